@@ -1,0 +1,14 @@
+namespace Fenmerex.WP.Applications.FieldFlash.Libraries.UI.Views.Pages
+{
+    public partial class FieldFlashView : ThemesNet6.UserControlBase
+    {
+        /// <summary>
+        /// Builds the named fields from the XAML; elements such as CheckUpdateButton are null until
+        /// this runs.
+        /// </summary>
+        public FieldFlashView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+using Fenmerex.WP.Themes;
+
+namespace Fenmerex.WP.Applications.SensorTest.Libraries.UI.Views.Pages.MKIII
+{
+    public partial class CableTestResultsView : UserControlBase
+    {
+        public CableTestResultsView()
+        {
+            // Loads the XAML-defined content; named elements are unset until this runs.
+            InitializeComponent();
+        }
+    }
+}

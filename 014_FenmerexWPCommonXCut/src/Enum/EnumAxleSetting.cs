@@ -1,0 +1,17 @@
+namespace Fenmerex.WP.Common.XCut.Enum
+{
+	/// <summary>
+	/// Axle Setting enumeration
+	/// </summary>
+	public enum EnumAxleSetting : int
+	{
+		/// <summary>
+		/// Front axle
+		/// </summary>
+		FrontAxle,
+		/// <summary>
+		/// Rear axle
+		/// </summary>
+		RearAxle
+	}
+}

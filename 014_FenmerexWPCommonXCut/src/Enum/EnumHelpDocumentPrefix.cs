@@ -1,0 +1,13 @@
+namespace Fenmerex.WP.Common.XCut.Enum
+{
+    /// <summary>
+    ///     Defines the prefixes for all the help documents
+    /// </summary>
+    public enum EnumHelpDocumentPrefix
+    {
+        /// <summary>
+        ///     Prefix to help for all custom bench test pages
+        /// </summary>
+        CustomBenchTest = 0
+    }
+}

@@ -1,0 +1,168 @@
+namespace Fenmerex.WP.Common.XCut.Enum
+{
+    /// <summary>
+    /// Supported Country
+    /// </summary>
+    public enum EnumSupportedCountry
+    {
+        /// <summary>
+        /// No information available
+        /// </summary>
+        No_Information_Available = 0,
+
+        /// <summary>
+        /// Austria
+        /// </summary>
+        Austria = 1,
+
+        /// <summary>
+        /// Belgium
+        /// </summary>
+        Belguim = 6,
+
+        /// <summary>
+        /// Bulgaria
+        /// </summary>
+        Bulgaria = 7,
+
+        /// <summary>
+        /// Croatia
+        /// </summary>
+        Croatia = 25,
+
+        /// <summary>
+        /// Czech_Republic
+        /// </summary>
+        Czech_Republic = 12,
+
+        /// <summary>
+        /// Denmark
+        /// </summary>
+        Denmark = 14,
+
+        /// <summary>
+        /// Estonia
+        /// </summary>
+        Estonia = 16,
+
+        /// <summary>
+        /// Finland
+        /// </summary>
+        Finland = 18,
+
+        /// <summary>
+        /// France
+        /// </summary>
+        France = 17,
+
+        /// <summary>
+        /// Germany
+        /// </summary>
+        Germany = 13,
+
+        /// <summary>
+        /// Greece
+        /// </summary>
+        Greece = 23,
+
+        /// <summary>
+        /// Hungary
+        /// </summary>
+        Hungary = 24,
+
+        /// <summary>
+        /// Ireland
+        /// </summary>
+        Ireland = 27,
+
+        /// <summary>
+        /// Italy
+        /// </summary>
+        Italy = 26,
+
+        /// <summary>
+        /// Latvia
+        /// </summary>
+        Latvia = 32,
+
+        /// <summary>
+        /// Lithuania
+        /// </summary>
+        Lithuania = 31,
+
+        /// <summary>
+        /// Luxembourg
+        /// </summary>
+        Luxembourg = 30,
+
+        /// <summary>
+        /// NL
+        /// </summary>
+        The_Netherlands = 38,
+
+        /// <summary>
+        /// NO
+        /// </summary>
+        Norway = 37,
+
+        /// <summary>
+        /// PL
+        /// </summary>
+        Poland = 40,
+
+        /// <summary>
+        /// PT
+        /// </summary>
+        Portugal = 39,
+
+        /// <summary>
+        /// RO
+        /// </summary>
+        Romania = 41,
+
+        /// <summary>
+        /// RU
+        /// </summary>
+        Russian_Federation = 43,
+
+        /// <summary>
+        /// SI
+        /// </summary>
+        Slovenia = 46,
+
+        /// <summary>
+        /// SRB
+        /// </summary>
+        Serbia = 52,
+
+        /// <summary>
+        /// Spain
+        /// </summary>
+        Spain = 15,
+
+        /// <summary>
+        /// Sweden
+        /// </summary>
+        Sweden = 44,
+
+        /// <summary>
+        /// Switzerland
+        /// </summary>
+        Switzerland = 10,
+
+        /// <summary>
+        /// Turkey
+        /// </summary>
+        Turkey = 48,
+
+        /// <summary>
+        /// UA
+        /// </summary>
+        Ukraine = 49,
+
+        /// <summary>
+        /// United_Kingdom
+        /// </summary>
+        United_Kingdom = 21,
+    }
+}

@@ -1,0 +1,23 @@
+namespace Fenmerex.WP.Common.XCut.Enum
+{
+    /// <summary>
+    /// Additional Definition for EnumTachoParameterValue.
+    /// </summary>
+    public enum EnumTachoParameterValue
+    {
+        /// <summary>
+        /// The true
+        /// </summary>
+        True,
+
+        /// <summary>
+        /// The false
+        /// </summary>
+        False,
+
+        /// <summary>
+        /// The unknown
+        /// </summary>
+        Unknown
+    }
+}

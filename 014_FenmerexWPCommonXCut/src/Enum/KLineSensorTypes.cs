@@ -1,0 +1,40 @@
+using System.ComponentModel;
+
+namespace Fenmerex.WP.Common.XCut.Enum
+{
+    /// <summary>
+    /// List of K-Line Sensor Types
+    /// </summary>
+    public enum KLineSensorTypes : byte
+    {
+        /// <summary>
+        /// 3 Wire sensor
+        /// </summary>
+        [Description("Str3Wire")]
+        Wire3,
+
+        /// <summary>
+        /// 4 Wire sensor
+        /// </summary>
+        [Description("Str4Wire")]
+        Wire4,
+
+        /// <summary>
+        /// Encrypted sensor
+        /// </summary>
+        [Description("Encrypted")]
+        Encrypted,
+
+        /// <summary>
+        /// Proximity sensor
+        /// </summary>
+        [Description("Proximity")]
+        Proximity,
+
+        /// <summary>
+        /// NONE
+        /// </summary>
+        [Description(" ")]
+        None
+    }
+}

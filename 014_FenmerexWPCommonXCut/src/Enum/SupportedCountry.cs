@@ -1,0 +1,19 @@
+using System;
+using System.ComponentModel;
+
+namespace Fenmerex.WP.Common.XCut.Enum
+{
+    public static class SupportedCountry
+    {
+        /// <summary>
+        /// The field is looked up on EnumCountry by the name of the EnumSupportedCountry member, so
+        /// every supported country needs an EnumCountry member with the same name.
+        /// </summary>
+        public static string GetAnnex1BTag(EnumSupportedCountry supportedCountry)
+        {
+            DescriptionAttribute[] attributes = (DescriptionAttribute[])typeof(EnumCountry).GetField(supportedCountry.ToString()).
+                                                    GetCustomAttributes(typeof(DescriptionAttribute), false);
+            return attributes[0].Description;
+        }
+    }
+}

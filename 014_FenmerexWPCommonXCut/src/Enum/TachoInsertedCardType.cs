@@ -1,0 +1,38 @@
+namespace Fenmerex.WP.Common.XCut.Enum
+{
+    /// <summary>
+    /// Enumerated types of inserted tachograph cards required by the WPU
+    /// </summary>
+    public enum TachoInsertedCardType
+    {
+        /// <summary>
+        /// No card is inserted
+        /// </summary>
+        NoCardInserted = 0,
+
+        /// <summary>
+        /// An incorrect card has been inserted e.g. a DriverCard has been inserted on the passenger side
+        /// </summary>
+        IncorrectCardType = 1,
+
+        /// <summary>
+        /// An inserted card type has been reported but has not been identified by the WPU library
+        /// </summary>
+        UnknownCardType = 2,
+
+        /// <summary>
+        /// A Workshop Card has been inserted in the Tachograph
+        /// </summary>
+        WorkshopCard = 3,
+
+        /// <summary>
+        /// A Driver Card has been inserted in the Tachograph
+        /// </summary>
+        DriverCard = 4,
+
+        /// <summary>
+        /// A Company Card has been inserted in the Tachograph
+        /// </summary>
+        CompanyCard = 5
+    }
+}

@@ -1,0 +1,19 @@
+using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
+using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Common.XCut.SreExceptions;
+
+namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
+{
+    /// <summary>
+    /// Reads digital-tachograph parameters by RDI. Each result pairs the decoded value with an
+    /// error code, so the caller must check the code first.
+    /// </summary>
+    public interface IFormatDisplayDigitalParameters
+    {
+        (byte, EnumErrorCode) FormatDisplayDigitalSingleByteResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
+        (string, EnumErrorCode) FormatDisplayDigitalASCIIStringResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
+        (ushort, EnumErrorCode) FormatDisplayDigitalUshortResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
+        (byte[], EnumErrorCode) FormatDisplayDigitalByteArrayResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
+    }
+}

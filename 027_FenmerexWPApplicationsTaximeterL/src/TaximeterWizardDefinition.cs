@@ -1,0 +1,118 @@
+namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Diagnostics;
+
+    using Caliburn.Micro;
+
+    using Fenmerex.WP.Applications.Taximeter.BL.Interfaces.Models;
+    using Fenmerex.WP.Applications.Taximeter.Libraries.PL.Messages;
+    using Fenmerex.WP.Applications.Taximeter.Libraries.PL.ViewModels.Pages;
+    using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
+    using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+    using Fenmerex.WP.Common.XCut.Enum;
+    using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
+    using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;
+    using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
+    using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
+    using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
+
+    /// <summary>
+    /// The taximeter wizard definition.
+    /// </summary>
+    public sealed class TaximeterWizardDefinition : WizardDefinitionBase, 
+        IDefaultWizardDefinition, 
+        IHandleSubWizard<InvokeKeyboardSubWizardMessage>, 
+        IHandle<InvokeKeyboardSubWizardMessage>, 
+        IHandle<ISubWizardDoneMessage>
+    {
+        #region Constructors and Destructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="TaximeterWizardDefinition"/> class.
+        /// </summary>
+        public TaximeterWizardDefinition()
+            : base(null)
+        {
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// The implementation must initialise the IPageViewModels for each step (page) in the wizard.
+        /// This can/should be done lazily to improve the applications' startup time.
+        /// </summary>
+        /// <returns>
+        /// The list.
+        /// </returns>
+        protected override IList<Lazy<IPageViewModel>> InitialisePages()
+        {
+            // Subscribing here rather than in the constructor ties message handling to page setup;
+            // DoHomeActionCleanup undoes it, so each initialisation must be paired with that
+            // cleanup or the instance stays subscribed.
+            EA.Subscribe(this);
+
+            // Page order is the order the operator walks through: factor entry, vehicle
+            // identifiers, factor correction, tariff selection, tariff entry, then measurements as
+            // the final page.
+            return
+                MakeWizard().WithModelOfType<ITaximeterModel>().AddPageOfType<TaximeterEnterLFactorViewModel>()
+                    .WithDescription(
+                        string.Empty).AddPageOfType<TaximeterEnterVinVrnViewModel>().WithDescription(
+                            string.Empty).AddPageOfType<TaximeterCorrectingLFactorViewModel>().WithDescription(
+                                string.Empty).AddPageOfType<TaximeterSelectTariffsViewModel>().WithDescription(
+                                    string.Empty).AddPageOfType<TaximeterEnterTariffsViewModel>().WithDescription(
+                                        string.Empty).EndsWithPageOfType<TaximeterMeasurementsViewModel>().WithDescription(
+                                            "TaximeterMeasurementsViewModel");
+        }
+
+        /// <summary>
+        /// Handles the specified message.
+        /// </summary>
+        /// <param name="message">
+        /// The message.
+        /// </param>
+        public void Handle(InvokeKeyboardSubWizardMessage message)
+        {
+            // The direct cast throws InvalidCastException if a message carries any model other
+            // than ParameterEx.
+            var model = (ParameterEx)message.Model;
+            // Resets the help section to the enum's default before the keypad step reads it in its
+            // constructor, so a value left from an earlier use is not carried over.
+            model.IntEnumHelpFileSection = Convert.ToInt32(default(EnumHelpFileSection));
+
+            // The message is passed on so the keypad step works on the same model the page sent.
+            InvokeSubWizard<KeypadSubWizardDefintion>(this, message);
+        }
+
+        /// <summary>
+        /// Handles the specified message.
+        /// </summary>
+        /// <param name="message">
+        /// The message.
+        /// </param>
+        public void Handle(ISubWizardDoneMessage message)
+        {
+            Trace.WriteLine("Resuming Main Wizard");
+            // Any sub-wizard completion resumes this wizard, since the handler does not check
+            // which sub-wizard finished.
+            ResumeMainWizard();
+        }
+
+        /// <summary>
+        /// The do home action cleanup.
+        /// </summary>
+        public override void DoHomeActionCleanup()
+        {
+            // Unsubscribe before base cleanup so no keypad or completion message reaches this
+            // instance while it is being torn down.
+            EA.Unsubscribe(this);
+            base.DoHomeActionCleanup();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,19 @@
+using Fenmerex.WP.Themes;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Fenmerex.WP.Common.Controls.KeyboardControl.UI.Views
+{
+    /// <summary>
+    /// Interaction logic for HexPadView.xaml
+    /// </summary>
+    public partial class HexPadView : UserControlBase
+    {
+        public HexPadView()
+        {
+            // Caliburn.Micro binds the named XAML elements by convention, so their names must
+            // match view model members.
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.BL
+{
+    using System.ComponentModel.Composition;
+    using System.ComponentModel.Composition.Hosting;
+
+    using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+
+    using Microsoft.Practices.Unity;
+
+    using MefContrib.Integration.Unity;
+
+    [Export(typeof(IPartImportsSatisfiedNotification))]
+    public sealed class PluginBootstrapper : IPartImportsSatisfiedNotification
+    {
+        public void OnImportsSatisfied()
+        {
+            // The container must be populated before the notifications are resolved below, so
+            // their imports can be satisfied from the data-access catalog.
+            BuildContainer();
+
+            // trigger Import PartImportsSatisfied
+            var satisfiedNotifications = IoC.Get<System.Collections.Generic.IEnumerable<IPartImportsSatisfiedNotification>>();
+        }
+
+        private static void BuildContainer()
+        {
+            var container = IoC.Get<IUnityContainer>();
+            // Only the named data-access assembly is loaded, and only from the process working
+            // directory, so launching from another directory finds no plugins.
+            var catalog = new DirectoryCatalog(System.Environment.CurrentDirectory, "Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.dll");
+            // The second argument is passed as false to RegisterCatalog.
+            container.RegisterCatalog(catalog, false);
+        }
+    }
+}

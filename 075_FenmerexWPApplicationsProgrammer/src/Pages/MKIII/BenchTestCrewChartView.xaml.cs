@@ -1,0 +1,15 @@
+using System.Windows;
+
+namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views.Pages.MKIII
+{
+    public partial class BenchTestCrewChartView
+    {
+        /// <summary>
+        /// Base type and content come from the XAML half of this partial class.
+        /// </summary>
+        public BenchTestCrewChartView()
+        {
+            InitializeComponent();
+        }        
+    }
+}

@@ -1,0 +1,12 @@
+using Fenmerex.WP.Themes;
+
+namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views.Pages.MKIII
+{
+	public partial class ClockTestCheckConnView : UserControlBase
+	{
+		/// <summary>
+		/// Empty page shell; all layout comes from the XAML.
+		/// </summary>
+		public ClockTestCheckConnView() => InitializeComponent();
+	}
+}

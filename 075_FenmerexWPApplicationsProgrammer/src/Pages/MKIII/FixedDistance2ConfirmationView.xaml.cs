@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using Fenmerex.WP.Themes;
+
+namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views.Pages.MKIII
+{
+    /// <summary>
+    /// Interaction logic for FixedDistance2ConfirmationView.xaml
+    /// </summary>
+    public partial class FixedDistance2ConfirmationView : UserControlBase
+    {
+        /// <summary>
+        /// This view has no named elements, so only the XAML base layout is built here.
+        /// </summary>
+        public FixedDistance2ConfirmationView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using Fenmerex.WP.Themes;
+
+namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views.Pages.MKIII
+{
+    public partial class RollingRoadHartridgeRunView 
+    {
+        /// <summary>
+        /// Base type and content come from the XAML half of this partial class.
+        /// </summary>
+        public RollingRoadHartridgeRunView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using Newtonsoft.Json;
+using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Enumerations;
+using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Interfaces;
+
+namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.JsonModels
+{
+    /// <summary>
+    /// Forms the template for the remote function, "TimeSet", request immediate portion, sent by the SRC-615
+    /// </summary>
+    public class TimeSetRqRoot : IQMessage
+    {
+       /// <summary>
+        /// Constructor for the TimeSet request message
+       /// </summary>
+        public TimeSetRqRoot()
+        {
+            // set the name of the inheriting type to the class name;
+            this.InheritedType = this.GetType().Name;
+        }
+       #region Properties
+        /// <summary>
+        /// Returns the message name
+        /// </summary>
+        [JsonIgnore]
+        public string MessageName { get; set; }
+        /// <summary>
+        /// Returns the inheriting type name
+        /// </summary>
+         [JsonIgnore]
+        public string InheritedType { get; private set; }
+        /// <summary>
+        /// Returns the message type as defined by the application
+        /// </summary>
+         [JsonIgnore]
+        public Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Enumerations.Enumerations.QMessageType MessageType { get; set; }
+        /// <summary>
+        /// Returns the JSON string defining the message
+        /// </summary>
+         [JsonIgnore]
+        public string JSONMessage { get; set; }
+        /// <summary>
+        /// Returns the element definining the TimeSet test request
+        /// </summary>
+         [JsonProperty("TimeSet-Rq")]
+        public TimeSetRq TimeSet_Rq { get; set; }
+        /// <summary>
+        /// Returns the error code
+        /// </summary>
+         [JsonIgnore]
+        public int ErrorCode { get; set; }
+        #endregion
+    }
+    /// <summary>
+    /// Element definining the TimeSet test request
+    /// </summary>
+    public class TimeSetRq
+    {
+        /// <summary>
+        /// Returns the id
+        /// </summary>
+         [JsonProperty("id")]
+         public int Id { get; set; }
+        /// <summary>
+        /// A Time Set Rq Data element
+        /// </summary>
+         [JsonProperty("data")]
+         public TimeSetRqData TimeSetRqDataElement { get; set; }
+    }
+    /// <summary>
+    /// Element definining the TimeSet request data
+    /// </summary>
+    public class TimeSetRqData
+    {
+        /// <summary>
+        /// Returns the time
+        /// </summary>
+        [JsonProperty("time")]
+        public string DateTimeValue { get; set; }
+    }
+}

@@ -1,0 +1,53 @@
+using Newtonsoft.Json;
+using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Enumerations;
+using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Interfaces;
+
+namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.JsonModels
+{
+    /// <summary>
+    /// Forms the template for the remote function, "TransEcho", request immediate portion, sent by the SRC-615
+    /// </summary>
+    public class TransEchoStartRqRoot : IQMessage
+    {
+       /// <summary>
+        /// Constructor for the TransEcho start request message
+       /// </summary>
+        public TransEchoStartRqRoot()
+        {
+            // set the name of the inheriting type to the class name;
+            this.InheritedType = this.GetType().Name;
+        }
+       #region Properties
+        /// <summary>
+        /// Returns the message name
+        /// </summary>
+        [JsonIgnore]
+        public string MessageName { get; set; }
+        /// <summary>
+        /// Returns the inheriting type name
+        /// </summary>
+         [JsonIgnore]
+        public string InheritedType { get; private set; }
+        /// <summary>
+        /// Returns the message type as defined by the application
+        /// </summary>
+         [JsonIgnore]
+        public Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Enumerations.Enumerations.QMessageType MessageType { get; set; }
+        /// <summary>
+        /// Returns the JSON string defining the message
+        /// </summary>
+         [JsonIgnore]
+        public string JSONMessage { get; set; }
+        /// <summary>
+        /// Returns the element definining the TransEcho test request
+        /// </summary>
+         [JsonProperty("TransStart")]
+        public TransEchoStartRq TransEchoStart_Rq { get; set; }
+        /// <summary>
+        /// Returns the error code
+        /// </summary>
+        [JsonIgnore]
+        public int ErrorCode { get; set; }
+        #endregion
+    }
+}

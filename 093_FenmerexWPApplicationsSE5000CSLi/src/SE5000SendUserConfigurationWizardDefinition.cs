@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using Caliburn.Micro;
+using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces.Models;
+using Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII;
+using Fenmerex.WP.Common.Attributes;
+using Fenmerex.WP.Common.Helpers;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
+using Fenmerex.WP.Resources.Properties;
+
+namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.WizardDefinitions.MK
+{
+    /// <summary>
+    /// Writes parameters to the device, then shows the final page.
+    /// </summary>
+    [SE5000CS("SendUserConfiguration")]
+    public class SE5000SendUserConfigurationWizardDefinition : SubWizardDefinitionBase<ISE5000WriteUserConfigurationModel>
+    {
+        public SE5000SendUserConfigurationWizardDefinition(ISE5000WriteUserConfigurationModel model)
+            : base(model)
+        {
+            // Subscribes in the constructor and never unsubscribes in this class.
+            CaliburnMicroExtensions.EA.Subscribe(this);
+        }
+
+        protected override IList<Lazy<IPageViewModel>> InitialisePages()
+        {
+            return base.MakeWizard()
+                       .AddPageOfType<SE5000WriteParametersViewModel>()
+                       .WithDescription(WPResources.NoResource)
+                       .EndsWithPageOfType<SE5000FinalWizardPageViewModel>()
+                       .WithDescription(WPResources.NoResource);
+        }
+
+        /// <summary>
+        /// A plain Handle method rather than HandleAsync, and the class declares no handler
+        /// interface, so the aggregator may never call it.
+        /// </summary>
+        public  void Handle(ISubWizardDoneMessage message)
+        {
+            ResumeMainWizard();           
+        }
+    }
+}

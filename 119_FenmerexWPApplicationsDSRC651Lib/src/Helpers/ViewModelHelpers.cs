@@ -1,0 +1,6 @@
+namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Helpers
+{
+    public class ViewModelHelpers
+    {
+    }
+}

@@ -1,0 +1,24 @@
+namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
+{
+    /// <summary>
+    /// Different states that the French rolling can be in
+    /// </summary>
+    public enum EnumRollingRoadFrenchState
+    {
+        /// <summary>
+        /// The L factor states run before the W factor states, so W is measured only after L is
+        /// known.
+        /// </summary>
+        WaitingForLFactorChoice = 0,
+        WaitingForLFactorVehicle,
+        WaitingForCorrectionFactor,
+        LFactorTestStarted,
+        CalculatingLFactor,
+        LFactorTestAbandoned,
+        WaitingForLFactor,
+        WaitingForWFactorVehicle,
+        WFactorTestStarted,
+        CalculatingWFactor,
+        DisplayingResults
+    }
+}

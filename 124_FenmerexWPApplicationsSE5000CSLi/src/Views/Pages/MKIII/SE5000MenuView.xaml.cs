@@ -1,0 +1,15 @@
+using Fenmerex.WP.Themes;
+
+namespace Fenmerex.WP.Applications.SE5000CS.Libraries.UI.Views.Pages.MKIII
+{
+    public partial class SE5000MenuView : UserControlBase
+    {
+        /// <summary>
+        /// Loads the XAML markup; named elements exist only after this call.
+        /// </summary>
+        public SE5000MenuView()
+        {
+            InitializeComponent();
+        }
+    }
+}

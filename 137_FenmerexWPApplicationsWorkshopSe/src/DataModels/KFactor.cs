@@ -1,0 +1,80 @@
+namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
+{
+    using System.Data;
+
+    using Interfaces.DataModels;
+    using Interfaces.Enums;
+
+    using Resources.Text;
+
+    using SQLDataProvider;
+
+    /// <summary>
+    /// K factor setting for the rolling road, typed as text of up to seven characters and stored as
+    /// an integer.
+    /// </summary>
+    public class KFactor : IKFactor
+    {
+        private string kFactorData;
+
+        public KFactor()
+        {
+            SettingsUpdateType = WorkshopSettingsUpdateTypeEnum.RollingRoad;
+        }
+
+        public bool ValidatePropertyForSave()
+        {
+            if (FieldValue == null)
+            {
+                return false;
+            }
+
+            // Only length is checked, so an empty string passes here and then makes int.Parse
+            // throw when the parameter is built.
+            return (FieldValue.Length <= MaximumLength);
+        }
+
+        /// <summary>
+        /// FieldValue must not be null here, or reading Length throws.
+        /// </summary>
+        public bool ValidatePropertyForAdd(string character)
+        {
+            return FieldValue.Length < MaximumLength;
+        }
+
+        public string FieldValue
+        {
+            get
+            {
+                return kFactorData;
+            }
+
+            set
+            {
+                kFactorData = value;
+            }
+        }
+
+        public SreSqlParameter ReturnDatabaseParameter()
+        {
+            // Seven digits, at most 9999999, always fit in an int, so parsing only fails on
+            // non-digit text.
+            return new SreSqlParameter("kFactor", SqlDbType.Int, int.Parse(FieldValue));
+        }
+
+        public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }
+
+        public string RetrieveResourceId()
+        {
+            return "WPKFactor";
+        }
+
+        public int MaximumLength
+        {
+            get
+            {
+                return 7;
+            }
+        }
+    }
+}

@@ -1,0 +1,77 @@
+namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
+{
+    using System.Data;
+
+    using Interfaces.DataModels;
+    using Interfaces.Enums;
+
+    using Resources.Text;
+
+    using SQLDataProvider;
+
+    /// <summary>
+    /// Maximum L factor error for the rolling road, typed as up to seven characters and stored as
+    /// an integer.
+    /// </summary>
+    public class MaxLFactorError : IMaxLFactorError
+    {
+        private string lFactor;
+
+        public MaxLFactorError()
+        {
+            SettingsUpdateType = WorkshopSettingsUpdateTypeEnum.RollingRoad;
+        }
+
+        public bool ValidatePropertyForSave()
+        {
+            if (FieldValue == null)
+            {
+                return false;
+            }
+
+            // Only length is checked, so empty or non-digit text passes here and makes int.Parse
+            // throw when the parameter is built.
+            return (FieldValue.Length <= MaximumLength);
+        }
+
+        public bool ValidatePropertyForAdd(string character)
+        {
+            // Allows another character only while fewer than seven are held; throws if FieldValue
+            // is null.
+            return FieldValue.Length < MaximumLength;
+        }
+
+        public string FieldValue
+        {
+            get
+            {
+                return lFactor;
+            }
+
+            set
+            {
+                lFactor = value;
+            }
+        }
+
+        public SreSqlParameter ReturnDatabaseParameter()
+        {
+            return new SreSqlParameter("maxLFactorError", SqlDbType.Int, int.Parse(FieldValue));
+        }
+
+        public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }
+
+        public string RetrieveResourceId()
+        {
+            return "MaxLError";
+        }
+
+        public int MaximumLength 
+        {
+            get
+            {
+                return 7;
+            }
+        }
+    }
+}

@@ -1,0 +1,76 @@
+namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
+{
+    using System.Data;
+
+    using Interfaces.DataModels;
+    using Interfaces.Enums;
+
+    using Resources.Text;
+
+    using SQLDataProvider;
+
+    /// <summary>
+    /// Maximum discard setting for the rolling road, a whole number up to 100 typed as at most
+    /// three characters.
+    /// </summary>
+    public class MaximumDiscard : IMaximumDiscard
+    {
+        private string maximumDiscardData;
+
+        public MaximumDiscard()
+        {
+            SettingsUpdateType = WorkshopSettingsUpdateTypeEnum.RollingRoad;
+        }
+        
+        public bool ValidatePropertyForSave()
+        {
+            if (FieldValue == null)
+            {
+                return false;
+            }
+
+            // The && stops int.Parse from running on text over three characters; "100" passes and
+            // "101" fails, but empty or non-digit text throws.
+            return (FieldValue.Length <= MaximumLength && int.Parse(FieldValue) <= 100);
+        }
+
+        public bool ValidatePropertyForAdd(string character)
+        {
+            return FieldValue.Length < MaximumLength;
+        }
+
+        public string FieldValue
+        {
+            get
+            {
+                return maximumDiscardData;
+            }
+
+            set
+            {
+                maximumDiscardData = value;
+            }
+        }
+
+        public SreSqlParameter ReturnDatabaseParameter()
+        {
+            // Parsed again at save, so the same text rules as the save check apply.
+            return new SreSqlParameter("maximumDiscard", SqlDbType.Int, int.Parse(FieldValue));
+        }
+
+        public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }
+
+        public string RetrieveResourceId()
+        {
+            return "MaxDiscardPerc";
+        }
+
+        public int MaximumLength 
+        {
+            get 
+            { 
+                return 3;
+            }
+        }
+    }
+}

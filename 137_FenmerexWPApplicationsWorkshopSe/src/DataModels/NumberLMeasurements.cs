@@ -1,0 +1,77 @@
+namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
+{
+    using System.Data;
+
+    using Interfaces.DataModels;
+    using Interfaces.Enums;
+
+    using Resources.Text;
+
+    using SQLDataProvider;
+
+    /// <summary>
+    /// Number of L measurements for the rolling road, typed as at most two characters and stored as
+    /// an integer.
+    /// </summary>
+    public class NumberLMeasurements : INumberLMeasurements
+    {
+        private string numberLMeasurementsData;
+
+        public NumberLMeasurements()
+        {
+            SettingsUpdateType = WorkshopSettingsUpdateTypeEnum.RollingRoad;
+        }
+
+        public bool ValidatePropertyForSave()
+        {
+            if (FieldValue == null)
+            {
+                return false;
+            }
+
+            // No lower bound and no digit check: "" passes here and then makes int.Parse throw;
+            // "0" passes and is saved as 0.
+            return (FieldValue.Length <= MaximumLength);
+        }
+
+        public bool ValidatePropertyForAdd(string character)
+        {
+            // The character argument is not checked, so only the count limits input.
+            return FieldValue.Length < MaximumLength;
+        }
+
+        public string FieldValue
+        {
+            get
+            {
+                return numberLMeasurementsData;
+            }
+
+            set
+            {
+                numberLMeasurementsData = value;
+            }
+        }
+
+        public SreSqlParameter ReturnDatabaseParameter()
+        {
+            // Two digits give at most 99, so the int parse never overflows.
+            return new SreSqlParameter("numberLMeasurements", SqlDbType.Int, int.Parse(FieldValue));
+        }
+
+        public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }
+
+        public string RetrieveResourceId()
+        {
+            return "NumOfLMeasurements";
+        }
+
+        public int MaximumLength 
+         {
+             get
+             {
+                 return 2;
+             }
+         }
+    }
+}

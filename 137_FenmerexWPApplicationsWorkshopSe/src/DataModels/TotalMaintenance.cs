@@ -1,0 +1,67 @@
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.Enums;
+using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
+using System.Data;
+
+namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
+{
+    public class TotalMaintenance : ITotalMaintenance
+    {
+        private string myFieldValue;
+        private WorkshopSettingsUpdateTypeEnum myType;
+
+        public TotalMaintenance()
+           
+        {
+            SettingsUpdateType = WorkshopSettingsUpdateTypeEnum.Int;
+        }
+
+        #region ITotalMaintenance Members
+
+        /// <summary>
+        /// Accepts 0 up to 99999998; the length is checked first so int.Parse only sees at most 8
+        /// characters, yet non-digit text still throws rather than returning false.
+        /// </summary>
+        public bool ValidatePropertyForSave()
+        {
+            return (FieldValue != null && FieldValue.Length <= MaximumLength && int.Parse(FieldValue) >= 0 && int.Parse(FieldValue) < 99999999); 
+        }
+        /// <summary>
+        /// Uses &lt;= rather than &lt;, so one more character is allowed when the value already
+        /// holds 8.
+        /// </summary>
+        public bool ValidatePropertyForAdd(string character)
+        {
+            return FieldValue.Length <= MaximumLength;
+        }
+        public string FieldValue { get { return myFieldValue; } set { myFieldValue = value; } }
+
+        public SreSqlParameter ReturnDatabaseParameter()
+        {
+            // The value is parsed again here, so it should pass ValidatePropertyForSave first or
+            // int.Parse can throw.
+            return new SreSqlParameter("totalMaintenance", SqlDbType.Int, int.Parse(FieldValue), ParameterDirection.Input);
+        }
+
+        public WorkshopSettingsUpdateTypeEnum SettingsUpdateType
+        {
+            get
+            {
+                return myType;
+            }
+            private set
+            {
+                myType = value;
+            }
+        }
+        public string RetrieveResourceId()
+        {
+            return "TOTALMAINTENANCE";
+        }
+        public int MaximumLength
+        {
+            get { return 8; }
+        }
+        #endregion
+    }
+}

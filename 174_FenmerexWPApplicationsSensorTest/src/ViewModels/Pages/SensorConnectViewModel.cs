@@ -1,0 +1,10 @@
+using Fenmerex.WP.Applications.SensorTest.Libraries.PL.Interfaces;
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Pages.Generic;
+
+namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages
+{
+    // Sensor connect view model
+    public class SensorConnectViewModel : PageViewModel, ISensorConnectViewModel
+    {
+    }
+}

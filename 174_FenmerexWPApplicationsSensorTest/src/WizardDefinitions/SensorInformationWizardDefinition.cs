@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using Fenmerex.WP.Applications.SensorTest.Libraries.BL.Interfaces.Models;
+using Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages;
+using Fenmerex.WP.Common.AttributesNet6;
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic;
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDefinitions;
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Enums;
+using Fenmerex.WP.Resources.Properties;
+
+namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.WizardDefinitions
+{
+    // Sensor Information wizard definition
+    [SensorAndCableMenuAttribute("WPSensorInformation", ButtonGroup.IconButton, "/Images/T5/T5",
+        "sensor_btn_up",
+        "sensor_btn_down",
+        "sensor_btn_disabled", 1)]
+    public class SensorInformationWizardDefinition : WizardDefinitionBase
+    {
+        /// <summary>
+        /// The previous definition is kept by the base so that this wizard can be chained after the
+        /// options menu.
+        /// </summary>
+        public SensorInformationWizardDefinition(WizardDefinitionBase previousDefinition) : base(previousDefinition)
+        {
+        }
+
+        /// <summary>
+        /// This is a single page information wizard with an ISensorInformationModel behind it.
+        /// </summary>
+        protected override IList<Lazy<IPageViewModel>> InitialisePages()
+        {
+            return MakeWizard().WithModelOfType<ISensorInformationModel>().EndsWithPageOfType<SensorInformationViewModel>().WithDescription(WPResources.NoResource);
+        }
+    }
+}

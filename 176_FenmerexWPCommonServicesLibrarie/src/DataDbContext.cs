@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using Microsoft.EntityFrameworkCore;
+using Fenmerex.WP.Common.Services.Libraries.DataRepository.DataEntities.TachoSwap;
+#nullable disable
+
+namespace Fenmerex.WP.Common.Services.Libraries.DataRepository
+{
+    /// <summary>
+    /// Defines the database context for the local SQLite database connection.
+    /// </summary>
+    internal class DataDbContext : DbContext
+    {
+        /// <summary>
+        /// Gets or sets the path to the local data folder in the shared programdata location.
+        /// </summary>
+        private static readonly string dbPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Fenmerex\\Optimo";
+
+        /// <summary>
+        /// Gets or sets the filename for the database
+        /// </summary>
+        private static readonly string dbName = "appdata.db";
+
+        /// <summary>
+        /// One row per saved swap record; SaveTachoSwapRecord keeps at most one here.
+        /// </summary>
+        public DbSet<TachoSwapRecord> TachoSwapRecords { get; set; }
+
+        public DbSet<TachoRDI> TachoRDIs { get; set; }
+
+        protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
+        {
+            // SQLite creates the database file but not missing folders, so the folder must exist
+            // before the connection opens.
+            if (!Directory.Exists(dbPath))
+            {
+                Directory.CreateDirectory(dbPath);
+            }
+
+            // Every new context resolves the same file in the shared application-data folder, so
+            // all users of the machine share one database.
+            optionsBuilder.UseSqlite("Data Source=" + Path.Join(dbPath, dbName));
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
+{
+    /// <summary>
+    /// Nullable flag; null means the CAN support is not known.
+    /// </summary>
+    [ExcludeFromCodeCoverage]
+    public interface ITachoAuxParams
+    {
+        bool? C2CanSupported { get; set; }
+    }
+}

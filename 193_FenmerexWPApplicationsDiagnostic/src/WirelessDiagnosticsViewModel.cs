@@ -1,0 +1,28 @@
+using Caliburn.Micro;
+using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Interfaces.Models;
+using Fenmerex.WP.Applications.Diagnostics.Libraries.PL.Interfaces;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
+
+namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
+{
+    /// <summary>
+    /// Page with no actions of its own; population disables both wizard navigation buttons.
+    /// </summary>
+    public class WirelessDiagnosticsViewModel : PageViewModel, IWirelessDiagnosticsViewModel
+    {
+        private IWirelessDiagnosticsModel _model;
+
+        public WirelessDiagnosticsViewModel(IWirelessDiagnosticsModel model)
+        {
+            _model = model;
+            base.Description = "Wireless diagnostics";
+        }
+
+        public override void Populate()
+        {
+            CanNext = false;
+            CanPrevious = false;
+            ParentRefresh();
+        }
+    }
+}
