@@ -12,7 +12,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Libraries.RP1210Interface;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 // ReSharper disable once CheckNamespace
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
@@ -62,7 +62,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         returnValue = Comms.status;
                         _kLine.StopTesterPresent();
                     }
-                    catch (SreCommunicationException ex)
+                    catch (SyleliaCommunicationException ex)
                     {
                         Trace.WriteLine("[BenchTest2400TachoCommands][CloseComms] - Exception Error Message  : " + ex.Message);
                         Trace.WriteLine("[BenchTest2400TachoCommands][CloseComms] - Exception Error Code     : " + ex.ErrorCode);
@@ -189,7 +189,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     dutyValue = GetDriverDutyAction(driver);
                     retrySucceeded = true;
                 }
-                catch (SreException ex)
+                catch (SyleliaException ex)
                 {
                     Trace.WriteLine("[BenchTest2400TachoCommands][GetDriverDuty] - ex : " + ex.Message);
                     Trace.WriteLine("[BenchTest2400TachoCommands][GetDriverDuty] - ex : " + ex.ErrorCode);
@@ -220,7 +220,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         /// reaches RETRY_LIMIT. Example: counts 0 and 1 become 1 and 2 and comms reopen; count 2
         /// becomes 3 and it throws.
         /// </summary>
-        private int ResetComms(SreException sreEx, int currentRetryCount, bool programmingSessionRequired = false)
+        private int ResetComms(SyleliaException sreEx, int currentRetryCount, bool programmingSessionRequired = false)
         {
             currentRetryCount++;
 
@@ -270,7 +270,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     SetDriverDutyAction(driver, duty);
                     retrySucceeded = true;
                 }
-                catch (SreException ex)
+                catch (SyleliaException ex)
                 {
                     Trace.WriteLine("[BenchTest2400TachoCommands][SetDriverDuty] - ex : " + ex.Message);
                     Trace.WriteLine("[BenchTest2400TachoCommands][SetDriverDuty] - ex : " + ex.ErrorCode);
@@ -318,8 +318,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
         public bool OpenDutyComms(bool programmingSessionRequired)
         {
-            if (_kLine == null) throw new SreException("_kLine is Null", EnumErrorCode.ProgramError, new SreAppExtendedExceptionInfo());
-            if (_interfaceComms == null) throw new SreException("_interfaceComms is Null", EnumErrorCode.ProgramError, new SreAppExtendedExceptionInfo());
+            if (_kLine == null) throw new SyleliaException("_kLine is Null", EnumErrorCode.ProgramError, new SyleliaAppExtendedExceptionInfo());
+            if (_interfaceComms == null) throw new SyleliaException("_interfaceComms is Null", EnumErrorCode.ProgramError, new SyleliaAppExtendedExceptionInfo());
 
             // Opened with a 6000 timeout; a failed start throws here before any session setup.
             Comms = _kLine.StartKlineComms(_interfaceComms, 6000);

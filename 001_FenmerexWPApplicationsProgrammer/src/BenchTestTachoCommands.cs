@@ -189,10 +189,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             Trace.WriteLine("BENCH TEST TACHO COMMANDS :  Open Comms ::::   Initiate Comms :::   Comms Status : " + Comms.status);
 
             if (_kLine == null)
-                throw new Common.XCut.SreExceptions.SreException("_kLine is Null", EnumErrorCode.Unexpected, new Common.XCut.SreExceptions.SreAppExtendedExceptionInfo());
+                throw new Common.XCut.SyleliaExceptions.SyleliaException("_kLine is Null", EnumErrorCode.Unexpected, new Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo());
 
             if (_interfaceComms == null)
-                throw new Common.XCut.SreExceptions.SreException("_interfaceComms is Null", EnumErrorCode.Unexpected, new Common.XCut.SreExceptions.SreAppExtendedExceptionInfo());
+                throw new Common.XCut.SyleliaExceptions.SyleliaException("_interfaceComms is Null", EnumErrorCode.Unexpected, new Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo());
 
             Comms = _kLine.InitiateComms(_interfaceComms, KlineMessage.KlineIoControlTypes.DefaultClock);//Init comms
             _kLine.CheckForException(Comms);
@@ -366,7 +366,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         Comms = _kLine.StopCommsResources(_interfaceComms, TachoType.TachoNameId);
                         _interfaceComms.Wait(1000);
                     }
-                    catch (Common.XCut.SreExceptions.SreCommunicationException ex)
+                    catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException ex)
                     {
                         //Ignore the specific exception where we could not talk to IFB, just try to shutdown the comms in any way we can
                         //This can happen when TACH VIIs are removed on the bench, it's up to the higher level code to confirm we are still connected correctly
@@ -845,16 +845,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 _interfaceComms.StopTachoPulseCapture();
             }
-            catch (Common.XCut.SreExceptions.SreCommunicationException ex)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException ex)
             {
                 Trace.WriteLine("BENCH TEST TACHO COMMANDS : StopThePulses: Timed out on an attempt");
                 //Ignore the NET timeouts and fail on all other communications exception
                 if (ex.ErrorCode != EnumErrorCode.CommunicationLost)
                     throw;
 
-                // A CommunicationLost error is swapped for a TimedOut SreCommunicationException;
+                // A CommunicationLost error is swapped for a TimedOut SyleliaCommunicationException;
                 // every other communication error is rethrown unchanged.
-                throw new Common.XCut.SreExceptions.SreCommunicationException("Tried to stop sending speed to the tacho, timed out, and getting no love in return. I'm outta here!", EnumErrorCode.TimedOut, new Common.XCut.SreExceptions.SreAppExtendedExceptionInfo());
+                throw new Common.XCut.SyleliaExceptions.SyleliaCommunicationException("Tried to stop sending speed to the tacho, timed out, and getting no love in return. I'm outta here!", EnumErrorCode.TimedOut, new Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo());
             }
         }
 

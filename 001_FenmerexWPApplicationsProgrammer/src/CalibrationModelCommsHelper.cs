@@ -5,7 +5,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 #endregion
 
@@ -25,7 +25,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         #region Public Methods
 
         /// <summary>
-        /// Throws SreCommunicationException when the frequency adjustment is not accepted, and puts
+        /// Throws SyleliaCommunicationException when the frequency adjustment is not accepted, and puts
         /// the value that was sent into the error data.
         /// </summary>
         public void InitialiseRenesasWithFrequenctAdjustment(byte frequencyAdjustmentValue)
@@ -34,8 +34,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             if(!theResult)
             {
-                throw new SreCommunicationException("Failed to send frequency adjustment to Renesas", EnumErrorCode.F_FILE_LOAD_F,
-                    new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Failed to send frequency adjustment to Renesas", EnumErrorCode.F_FILE_LOAD_F,
+                    new SyleliaAppExtendedExceptionInfo
                     {
                         SupportingData = $"frequencyAdjustmentValue = {frequencyAdjustmentValue}"
                     });

@@ -4,7 +4,7 @@ using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 {
@@ -98,15 +98,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         }
 
         /// <summary>
-        /// Throws SreException with the invalid speed calibration code when no calibration
+        /// Throws SyleliaException with the invalid speed calibration code when no calibration
         /// adjustment value is stored.
         /// </summary>
         public void ValidateUnitHasBeenCalibrated()
         {
             if (!HasBeenCalibrated())
             {
-                var xe = new SreAppExtendedExceptionInfo();
-                throw new SreException("Unit calibrated validation failed", EnumErrorCode.SRE_INTERNAL_INVAILD_SPEED_CAL_VALUE, xe);
+                var xe = new SyleliaAppExtendedExceptionInfo();
+                throw new SyleliaException("Unit calibrated validation failed", EnumErrorCode.SRE_INTERNAL_INVAILD_SPEED_CAL_VALUE, xe);
             }            
         }
 

@@ -13,7 +13,7 @@ using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Timers;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Resources.Properties;
@@ -239,7 +239,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         /// Sends the time to the currently connected Gen2 or Gen2v2 Tacho.
         /// </summary>
         /// <returns></returns>
-        /// <exception cref="SreException">
+        /// <exception cref="SyleliaException">
         /// </exception>
         private ClockTestSendCurrentTimeEventArgs SendTimeToTacho()
         {
@@ -258,8 +258,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             }
             catch (FormatException exception)
             {
-                throw new SreException(WPResources.ApplicationErr, exception,
-                    EnumErrorCode.ERRORCODE_108, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException(WPResources.ApplicationErr, exception,
+                    EnumErrorCode.ERRORCODE_108, new SyleliaAppExtendedExceptionInfo());
             }
 
             // This needs a prior successful time read, because _optimoTime is only set by the

@@ -383,10 +383,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             if (MyInterfaceComms.TimeoutState)
             {
-                throw new Fenmerex.WP.Common.XCut.SreExceptions.SreCommunicationException(
+                throw new Fenmerex.WP.Common.XCut.SyleliaExceptions.SyleliaCommunicationException(
                     "Timed out waiting for roller pulses",
                     Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.Communications,
-                    new Fenmerex.WP.Common.XCut.SreExceptions.SreAppExtendedExceptionInfo());
+                    new Fenmerex.WP.Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo());
             }
         }
 

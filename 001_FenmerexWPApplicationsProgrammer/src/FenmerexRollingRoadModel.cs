@@ -8,7 +8,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadManager;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
@@ -374,7 +374,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             if (!myCommsHelper.StopCommsResources())
             {
-                throw new SreCommunicationException("Unable to stop comms or set default session", EnumErrorCode.UnknownOemError, new SreAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
+                throw new SyleliaCommunicationException("Unable to stop comms or set default session", EnumErrorCode.UnknownOemError, new SyleliaAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
             }
         }
 
@@ -506,7 +506,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     if (!tachoUpdated)
                     {
                         myCommsHelper.StopCommsResources();
-                        throw new SreCommunicationException("Unable to send data to tachograph", EnumErrorCode.UnknownOemError, new SreAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
+                        throw new SyleliaCommunicationException("Unable to send data to tachograph", EnumErrorCode.UnknownOemError, new SyleliaAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
                     }
                 }
                 if (CurrentTachographCanBeUpdatedWithKFactor)
@@ -524,7 +524,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     if (!tachoUpdated)
                     {
                         myCommsHelper.StopCommsResources();
-                        throw new SreCommunicationException("Unable to send data to tachograph", EnumErrorCode.UnknownOemError, new SreAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
+                        throw new SyleliaCommunicationException("Unable to send data to tachograph", EnumErrorCode.UnknownOemError, new SyleliaAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
                     }
                 }
                 if (CurrentTachographCanBeUpdatedWithLFactor)
@@ -542,14 +542,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     if (!tachoUpdated)
                     {
                         myCommsHelper.StopCommsResources();
-                        throw new SreCommunicationException("Unable to send data to tachograph", EnumErrorCode.UnknownOemError, new SreAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
+                        throw new SyleliaCommunicationException("Unable to send data to tachograph", EnumErrorCode.UnknownOemError, new SyleliaAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
                     }
                 }
             }
             else
             {
                 myCommsHelper.StopCommsResources();
-                throw new SreCommunicationException("Unable to start comms or set session", result, new SreAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId });
+                throw new SyleliaCommunicationException("Unable to start comms or set session", result, new SyleliaAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId });
             }
         }
 
@@ -598,7 +598,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
                 if (!myCommsHelper.StopCommsResources())
                 {
-                    throw new SreCommunicationException("Unable to stop comms or set default session", EnumErrorCode.UnknownOemError, new SreAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
+                    throw new SyleliaCommunicationException("Unable to stop comms or set default session", EnumErrorCode.UnknownOemError, new SyleliaAppExtendedExceptionInfo { TachoType = CurrentTacographTachoId, SupportingData = "Unable to get exact error due to code abstraction" });
                 }
 
                 myState = EnumRollingRoadFenmerexState.FenmerexRollingRodParametersSent;

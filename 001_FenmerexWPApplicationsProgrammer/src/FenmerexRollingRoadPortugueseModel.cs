@@ -5,7 +5,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Utils;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using System.Diagnostics;

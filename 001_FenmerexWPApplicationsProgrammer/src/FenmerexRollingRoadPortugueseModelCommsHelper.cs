@@ -14,7 +14,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     using Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
     using Fenmerex.WP.Common.XCut.EventArgs;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
     using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 
@@ -718,10 +718,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             MyInterfaceComms.WaitForResponse(ModelCommsHelperBase.PULSE_CAPTURE_MESSAGE_TYPE);
             if (MyInterfaceComms.TimeoutState)
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     string.Format("Timed out waiting for roller pulses"),
                     EnumErrorCode.Pcan_RR_NoResponse,
-                    new SreAppExtendedExceptionInfo());
+                    new SyleliaAppExtendedExceptionInfo());
             }
         }
         #endregion Private Methods

@@ -9,7 +9,7 @@ using Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
 using Fenmerex.WP.Common.XCut.CommsDependency;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.Logging;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadingExtensions;
 using Fenmerex.WP.Common.XCut.TraceTagManager.Tagging;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
@@ -110,7 +110,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 {
                     if (MyInterfaceComms.WaitForResponseResult == EnumWaitForResponseResult.OperationAborted)
                         return;
-                    throw new SreCommunicationException("No response to pulse capture message", EnumErrorCode.COMUnableToSendPulseCaptureMsgToIFBoard, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaCommunicationException("No response to pulse capture message", EnumErrorCode.COMUnableToSendPulseCaptureMsgToIFBoard, new SyleliaAppExtendedExceptionInfo());
                 }
                 bool loop = true;
                 // Busy-polls the last received message type; only a PulseCounterInfo message or

@@ -20,7 +20,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SuperEnums;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 {
@@ -544,10 +544,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
 			if (!myCommsHelper.InitiateComms(false))
 			{
-				throw new SreCommunicationException(
+				throw new SyleliaCommunicationException(
 					"Unable to start comms or set session type",
 					EnumErrorCode.SnglCommsAppTachPrtcl,
-					new SreAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
+					new SyleliaAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
 			}
 		}
 
@@ -555,10 +555,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 		{
 			if (!myCommsHelper.StopCommsResources())
 			{
-				throw new SreCommunicationException(
+				throw new SyleliaCommunicationException(
 					"Unable to stop comms or set default session",
 					EnumErrorCode.SnglCommsAppTachPrtcl,
-					new SreAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
+					new SyleliaAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
 			}
 
 			// The photocell goes back to idle only after comms have stopped cleanly; if that
@@ -581,10 +581,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
 			if (!myCommsHelper.InitiateComms(true))
 			{
-				throw new SreCommunicationException(
+				throw new SyleliaCommunicationException(
 					"Unable to start comms or set session type",
 					EnumErrorCode.SnglCommsAppTachPrtcl,
-					new SreAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
+					new SyleliaAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
 			}
 			Boolean result = false;
 			if (CurrentTachographCanBeUpdatedWithWFactor)
@@ -607,10 +607,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 				if (!result)
 				{
 					myCommsHelper.StopCommsResources();
-					throw new SreCommunicationException(
+					throw new SyleliaCommunicationException(
 						"Unable to stop comms or set default session",
 						EnumErrorCode.SnglCommsAppTachPrtcl,
-						new SreAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
+						new SyleliaAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
 				}
 			}
 
@@ -630,19 +630,19 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 				if (!result)
 				{
 					myCommsHelper.StopCommsResources();
-					throw new SreCommunicationException(
+					throw new SyleliaCommunicationException(
 						"Unable to stop comms or set default session",
 						EnumErrorCode.SnglCommsAppTachPrtcl,
-						new SreAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
+						new SyleliaAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
 				}
 			}
 
 			if (!myCommsHelper.StopCommsResources())
 			{
-				throw new SreCommunicationException(
+				throw new SyleliaCommunicationException(
 					"Unable to stop comms or set default session",
 					EnumErrorCode.SnglCommsAppTachPrtcl,
-					new SreAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
+					new SyleliaAppExtendedExceptionInfo() { TachoType = myDataProvider.CurrentTacographTachoId, Country = myDataProvider.CurrentCountryId, SupportingData = "Unable to get exact error code due to code abstraction" });
 			}
 		}
 
@@ -968,7 +968,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 			}
 			catch (ArgumentOutOfRangeException ex)
 			{
-				Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA.Publish(new ThreadingExceptionMessage(this, new SreException("Argument out of range : " + ex.ParamName, ex, EnumErrorCode.NQPT_HyperI2CDataException, new SreAppExtendedExceptionInfo() { Country = myDataProvider.CurrentCountryId, TachoType = myDataProvider.CurrentTacographTachoId })));
+				Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA.Publish(new ThreadingExceptionMessage(this, new SyleliaException("Argument out of range : " + ex.ParamName, ex, EnumErrorCode.NQPT_HyperI2CDataException, new SyleliaAppExtendedExceptionInfo() { Country = myDataProvider.CurrentCountryId, TachoType = myDataProvider.CurrentTacographTachoId })));
 			}
 		}
 

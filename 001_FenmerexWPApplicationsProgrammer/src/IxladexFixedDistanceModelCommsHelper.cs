@@ -15,7 +15,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
-using SreExceptions = Fenmerex.WP.Common.XCut.SreExceptions;
+using SyleliaExceptions = Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using static Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
 using static Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureData;
 
@@ -76,7 +76,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             if (settingsDataProvider == null)
             {
-                throw new SreExceptions.SreException("ISettingsDataProvider is null", new ArgumentNullException(), Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.UnExpectedAppException, new SreExceptions.SreAppExtendedExceptionInfo());
+                throw new SyleliaExceptions.SyleliaException("ISettingsDataProvider is null", new ArgumentNullException(), Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.UnExpectedAppException, new SyleliaExceptions.SyleliaAppExtendedExceptionInfo());
             }
             _settingsDataProvider = settingsDataProvider;
             // Read once at construction; later changes to the setting are not seen by this

@@ -26,7 +26,7 @@ using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 {
@@ -489,8 +489,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // device.
             if (wFactor < tachoType.WFactorMin || wFactor > tachoType.WFactorMax)
             {
-                throw new SreException("Calculated W Factor out of range", EnumErrorCode.B_OUT_OF_RANGE,
-                    new SreAppExtendedExceptionInfo()
+                throw new SyleliaException("Calculated W Factor out of range", EnumErrorCode.B_OUT_OF_RANGE,
+                    new SyleliaAppExtendedExceptionInfo()
                         { TachoType = tachoType.TachoId, SupportingData = ("wFactor = " + wFactor) });
             }
 
@@ -525,8 +525,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 }
                 else
                 {
-                    throw new SreCommunicationException("Attempting to write to a tachograph which cannot be written to.",
-                        EnumErrorCode.UNKNOWN_ERROR, new SreAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
+                    throw new SyleliaCommunicationException("Attempting to write to a tachograph which cannot be written to.",
+                        EnumErrorCode.UNKNOWN_ERROR, new SyleliaAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
                 }
 
                 var sendAnnex1b = new FormatSendAnnex1bParameters();
@@ -553,8 +553,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // The range check is inclusive and uses the type's limits, as for W.
             if (kFactor < tachoType.KFactorMin || kFactor > tachoType.KFactorMax)
             {
-                throw new SreException("Calculated K Factor out of range", EnumErrorCode.B_OUT_OF_RANGE,
-                    new SreAppExtendedExceptionInfo()
+                throw new SyleliaException("Calculated K Factor out of range", EnumErrorCode.B_OUT_OF_RANGE,
+                    new SyleliaAppExtendedExceptionInfo()
                        {
                            TachoType = tachoType.TachoId,
                            SupportingData = ("kFactor = " + kFactor)
@@ -629,8 +629,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             if (lFactor < tachoType.LFactorMin || lFactor > tachoType.LFactorMax)
             {
-                throw new SreException("Calculated L Factor out of range", EnumErrorCode.B_OUT_OF_RANGE,
-                    new SreAppExtendedExceptionInfo()
+                throw new SyleliaException("Calculated L Factor out of range", EnumErrorCode.B_OUT_OF_RANGE,
+                    new SyleliaAppExtendedExceptionInfo()
                     {
                         TachoType = tachoType.TachoId,
                         SupportingData = ("lFactor = " + lFactor)
@@ -686,8 +686,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             }
             else
             {
-                throw new SreCommunicationException("Attempting to write to a tachograph which cannot be written to.",
-                    EnumErrorCode.UNKNOWN_ERROR, new SreAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
+                throw new SyleliaCommunicationException("Attempting to write to a tachograph which cannot be written to.",
+                    EnumErrorCode.UNKNOWN_ERROR, new SyleliaAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
             }
 
             var sendAnnex1b = new FormatSendAnnex1bParameters();
@@ -946,10 +946,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                             {
                                 /* Communication problem so throw the
                                  * exception to be caught in Thread function. */
-                                throw new SreCommunicationException(
+                                throw new SyleliaCommunicationException(
                                     "No response to stop pulse capture message",
                                     EnumErrorCode.PULSE_CAPTURE_RESPONSE_ERROR,
-                                    new SreAppExtendedExceptionInfo());
+                                    new SyleliaAppExtendedExceptionInfo());
                             }
                         }
                     }
@@ -996,10 +996,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                             {
                                 /* Communication problem so throw the
                                  * exception to be caught in Thread function. */
-                                throw new SreCommunicationException(
+                                throw new SyleliaCommunicationException(
                                     "No response to stop pulse gen message",
                                     EnumErrorCode.PULSE_CAPTURE_RESPONSE_ERROR,
-                                    new SreAppExtendedExceptionInfo());
+                                    new SyleliaAppExtendedExceptionInfo());
                             }
                         }
                     }
@@ -1028,10 +1028,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                             {
                                 /* Communication problem so throw the
                                  * exception to be caught in Thread function. */
-                                throw new SreCommunicationException(
+                                throw new SyleliaCommunicationException(
                                     "No response to stop pulse capture message",
                                     EnumErrorCode.PULSE_CAPTURE_RESPONSE_ERROR,
-                                    new SreAppExtendedExceptionInfo());
+                                    new SyleliaAppExtendedExceptionInfo());
                             }
                         }
                     }
@@ -1083,8 +1083,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 EnumErrorCode err = myKlineMessageRoutines.DetermineKlineResponseError(response, true);
 
-                throw new SreCommunicationException("GetDigitalECUSerialNumber", err,
-                    new SreAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
+                throw new SyleliaCommunicationException("GetDigitalECUSerialNumber", err,
+                    new SyleliaAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
             }
 
             return serialNumber;
@@ -1114,8 +1114,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 {
                     err = myKlineMessageRoutines.DetermineKlineResponseError(response, true);
 
-                    throw new SreCommunicationException("GetAnalogECUSerialNumber", err,
-                        new SreAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
+                    throw new SyleliaCommunicationException("GetAnalogECUSerialNumber", err,
+                        new SyleliaAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
                 }
             }
             else
@@ -1130,8 +1130,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 {
                     err = myKlineMessageRoutines.DetermineKlineResponseError(response, true);
 
-                    throw new SreCommunicationException("GetAnalogECUSerialNumber", err,
-                        new SreAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
+                    throw new SyleliaCommunicationException("GetAnalogECUSerialNumber", err,
+                        new SyleliaAppExtendedExceptionInfo() { TachoType = tachoType.TachoId });
                 }
             }
 

@@ -18,7 +18,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadingTpl;
 using Fenmerex.WP.Resources;
 
@@ -183,7 +183,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
       //This handles exceptions thrown in CleanUpTachographComms.
       private void TaskCleanup( Task[] tasks )
       {
-         SreException innerException = null;
+         SyleliaException innerException = null;
 
          Trace.WriteLine( this.GetType() + ".TaskCleanup() ---> entered." );
 
@@ -192,7 +192,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // Kept in a field so CleanupExceptionHandler can still report the original fault if
             // TaskCleanup throws after this point.
             faultedTaskWithInnerException = task;
-            innerException = task.Exception.InnerException as SreException;
+            innerException = task.Exception.InnerException as SyleliaException;
             break;
          }
 
@@ -360,13 +360,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
          this.comms.StopWheelPulseCapture();
 
          if( timedOut || this.comms.TimeoutState )
-            throw new SreCommunicationException( "Timed out waiting for pulse data", EnumErrorCode.sreExceptionLinkError, new SreAppExtendedExceptionInfo{TachoType = this.tachoType.TachoId } );
+            throw new SyleliaCommunicationException( "Timed out waiting for pulse data", EnumErrorCode.sreExceptionLinkError, new SyleliaAppExtendedExceptionInfo{TachoType = this.tachoType.TachoId } );
 
          if( !this.token.IsCancellationRequested )
             this.PublishResults( distance, actualDistance );
       }
 
-      private void CleanUpTachoComms( SreException sreEx )
+      private void CleanUpTachoComms( SyleliaException sreEx )
       {
          // After a timeout error the board is not sent further commands, but resetEvent is still
          // set so StopTest cannot hang.

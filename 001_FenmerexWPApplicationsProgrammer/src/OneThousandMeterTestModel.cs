@@ -16,7 +16,7 @@ using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadingTpl;
 using Fenmerex.WP.Resources;
 
@@ -96,9 +96,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
          {
             ecComs = klineRoutine.DetermineKlineResponseError( resBody, true );
 
-            throw new SreCommunicationException( "Unable to start comms or open tachograph pulse input",
+            throw new SyleliaCommunicationException( "Unable to start comms or open tachograph pulse input",
                                  ecComs,
-                                 new SreAppExtendedExceptionInfo( ) );
+                                 new SyleliaAppExtendedExceptionInfo( ) );
          }
       }
 

@@ -6,7 +6,7 @@ using Caliburn.Micro;
 using Messages = Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages;
 using Enum = Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
 using EnumXcut = Fenmerex.WP.Common.XCut.Enum;
-using SreExceptions = Fenmerex.WP.Common.XCut.SreExceptions;
+using SyleliaExceptions = Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using EventArgs = Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
@@ -459,9 +459,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             if (!myCommsHelper.InitiateComms(false))
             {
                 myCommsHelper.StopCommsResources();
-                throw new SreExceptions.SreCommunicationException("Unable to start comms or set session",
+                throw new SyleliaExceptions.SyleliaCommunicationException("Unable to start comms or set session",
                                                                     EnumXcut.EnumErrorCode.K_ERROR,
-                                                                    new SreExceptions.SreAppExtendedExceptionInfo
+                                                                    new SyleliaExceptions.SyleliaAppExtendedExceptionInfo
                                                                     {
                                                                         SupportingData =
                                                                             "Unable to get exact error due to code abstraction"
@@ -482,9 +482,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             if (!myCommsHelper.StopCommsResources())
             {
-                throw new SreExceptions.SreCommunicationException("Failed to stop comms or return to default session",
+                throw new SyleliaExceptions.SyleliaCommunicationException("Failed to stop comms or return to default session",
                                                                     EnumXcut.EnumErrorCode.K_ERROR,
-                                                                    new SreExceptions.SreAppExtendedExceptionInfo
+                                                                    new SyleliaExceptions.SyleliaAppExtendedExceptionInfo
                                                                     {
                                                                         SupportingData =
                                                                             "Unable to get exact error due to code abstraction"
@@ -561,9 +561,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     if (!bErr)
                     {
                         myCommsHelper.StopCommsResources();
-                        throw new SreExceptions.SreCommunicationException("Unable to send data to tachograph",
+                        throw new SyleliaExceptions.SyleliaCommunicationException("Unable to send data to tachograph",
                                                         EnumXcut.EnumErrorCode.K_ERROR,
-                                                        new SreExceptions.SreAppExtendedExceptionInfo
+                                                        new SyleliaExceptions.SyleliaAppExtendedExceptionInfo
                                                         {
                                                             TachoType = xCurTacho.TachoId,
                                                             SupportingData = "Unable to get exact error due to code abstraction",
@@ -587,9 +587,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     if (!bErr)
                     {
                         myCommsHelper.StopCommsResources();
-                        throw new SreExceptions.SreCommunicationException("Unable to send data to tachograph",
+                        throw new SyleliaExceptions.SyleliaCommunicationException("Unable to send data to tachograph",
                                                         EnumXcut.EnumErrorCode.K_ERROR,
-                                                        new SreExceptions.SreAppExtendedExceptionInfo
+                                                        new SyleliaExceptions.SyleliaAppExtendedExceptionInfo
                                                         {
                                                             TachoType = xCurTacho.TachoId,
                                                             SupportingData = "Unable to get exact error due to code abstraction",
@@ -612,9 +612,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     if (!bErr)
                     {
                         myCommsHelper.StopCommsResources();
-                        throw new SreExceptions.SreCommunicationException("Unable to send data to tachograph",
+                        throw new SyleliaExceptions.SyleliaCommunicationException("Unable to send data to tachograph",
                                                                           EnumXcut.EnumErrorCode.K_ERROR,
-                                                                          new SreExceptions.SreAppExtendedExceptionInfo
+                                                                          new SyleliaExceptions.SyleliaAppExtendedExceptionInfo
                                                                               {
                                                                                   TachoType = xCurTacho.TachoId,
                                                                                   SupportingData = "Unable to get exact error due to code abstraction",
@@ -625,17 +625,17 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             else
             {
                 myCommsHelper.StopCommsResources();
-                System.Diagnostics.Trace.WriteLine("---> [EXCEPTION]" + GetType().Name + ".SendResultsToTachograph() --> Throwing SreCommunicationException err=" + wErr);
-                throw new SreExceptions.SreCommunicationException("Error starting kline programmins session", wErr, new SreExceptions.SreAppExtendedExceptionInfo { TachoType = xCurTacho.TachoId });
+                System.Diagnostics.Trace.WriteLine("---> [EXCEPTION]" + GetType().Name + ".SendResultsToTachograph() --> Throwing SyleliaCommunicationException err=" + wErr);
+                throw new SyleliaExceptions.SyleliaCommunicationException("Error starting kline programmins session", wErr, new SyleliaExceptions.SyleliaAppExtendedExceptionInfo { TachoType = xCurTacho.TachoId });
             }
 
             //comms resources can only be stopped once everything is done
             if (!myCommsHelper.StopCommsResources())
             {
-                System.Diagnostics.Trace.WriteLine("---> [EXCEPTION]" + GetType().Name + ".SendResultsToTachograph() --> Throwing SreCommunicationException err=" + wErr);
-                throw new SreExceptions.SreCommunicationException("Unable to stop comms or set default session",
+                System.Diagnostics.Trace.WriteLine("---> [EXCEPTION]" + GetType().Name + ".SendResultsToTachograph() --> Throwing SyleliaCommunicationException err=" + wErr);
+                throw new SyleliaExceptions.SyleliaCommunicationException("Unable to stop comms or set default session",
                                                                     EnumXcut.EnumErrorCode.K_ERROR,
-                                                                    new SreExceptions.SreAppExtendedExceptionInfo
+                                                                    new SyleliaExceptions.SyleliaAppExtendedExceptionInfo
                                                                     {
                                                                         TachoType = xCurTacho.TachoId
                                                                     });

@@ -10,7 +10,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     using Fenmerex.WP.Common.XCut.Enum;
     using Fenmerex.WP.Common.XCut.EventArgs;
     using Fenmerex.WP.Common.XCut.Helper;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Common.XCut.ThreadManager;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.MessageAggregator;
 
@@ -269,7 +269,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         /// <summary>
         /// Performs the work required to start communication with the tachograph.
         /// </summary>
-        /// <exception cref="SreCommunicationException">Throws exception if comms non-functional or failure occurs.</exception>
+        /// <exception cref="SyleliaCommunicationException">Throws exception if comms non-functional or failure occurs.</exception>
         public virtual void InitiateComms()
         {
             switch (myDataProvider.CurrentTacographTachoId)
@@ -288,19 +288,19 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             if (!myCommsHelper.InitiateComms(false))
             {
                 myCommsHelper.StopCommsResources();
-                throw new SreCommunicationException("Unable to start comms or set session", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SreAppExtendedExceptionInfo() { SupportingData = "Unable to get exact error due to code abstraction" });
+                throw new SyleliaCommunicationException("Unable to start comms or set session", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SyleliaAppExtendedExceptionInfo() { SupportingData = "Unable to get exact error due to code abstraction" });
             }
         }
 
         /// <summary>
         /// Stops any communication with the tachograph in a tidy manner.
         /// </summary>
-        /// <exception cref="SreCommunicationException">Throws exception if comms non-functional or failure occurs.</exception>
+        /// <exception cref="SyleliaCommunicationException">Throws exception if comms non-functional or failure occurs.</exception>
         public void StopComms()
         {
             if (!myCommsHelper.StopCommsResources())
             {
-                throw new SreCommunicationException("Unable to stop comms or set default session", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SreAppExtendedExceptionInfo() { SupportingData = "Unable to get exact error due to code abstraction" });
+                throw new SyleliaCommunicationException("Unable to stop comms or set default session", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SyleliaAppExtendedExceptionInfo() { SupportingData = "Unable to get exact error due to code abstraction" });
             }
         }
 
@@ -315,7 +315,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         /// <summary>
         /// Performs the actions to store the calculated data to the tachograph.
         /// </summary>
-        /// <exception cref="SreCommunicationException">Throws exception if comms non-functional or failure occurs.</exception>
+        /// <exception cref="SyleliaCommunicationException">Throws exception if comms non-functional or failure occurs.</exception>
         public virtual void SendResultsToTachograph()
         {
             var tachographType = myDataProvider.CurrentTacograph;
@@ -352,7 +352,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     if (!success)
                     {
                         myCommsHelper.StopCommsResources();
-                        throw new SreCommunicationException("Unable to send data to tachograph", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SreAppExtendedExceptionInfo() { TachoType = tachographType.TachoId, SupportingData = "Unable to get exact error due to code abstraction" });
+                        throw new SyleliaCommunicationException("Unable to send data to tachograph", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SyleliaAppExtendedExceptionInfo() { TachoType = tachographType.TachoId, SupportingData = "Unable to get exact error due to code abstraction" });
                     }
                 }
 
@@ -373,20 +373,20 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     if (!success)
                     {
                         myCommsHelper.StopCommsResources();
-                        throw new SreCommunicationException("Unable to send data to tachograph", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SreAppExtendedExceptionInfo() { TachoType = tachographType.TachoId, SupportingData = "Unable to get exact error due to code abstraction" });
+                        throw new SyleliaCommunicationException("Unable to send data to tachograph", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SyleliaAppExtendedExceptionInfo() { TachoType = tachographType.TachoId, SupportingData = "Unable to get exact error due to code abstraction" });
                     }
                 }
             }
             else
             {
                 myCommsHelper.StopCommsResources();
-                throw new SreCommunicationException("Unable to start comms or set programming session", errorCode, new SreAppExtendedExceptionInfo() { TachoType = tachographType.TachoId });
+                throw new SyleliaCommunicationException("Unable to start comms or set programming session", errorCode, new SyleliaAppExtendedExceptionInfo() { TachoType = tachographType.TachoId });
             }
 
             // A failure to close the line is reported even after both writes have succeeded.
             if (!myCommsHelper.StopCommsResources())
             {
-                throw new SreCommunicationException("Unable to stop comms or set default session", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SreAppExtendedExceptionInfo() { TachoType = tachographType.TachoId, SupportingData = "Unable to get exact error due to code abstraction" });
+                throw new SyleliaCommunicationException("Unable to stop comms or set default session", EnumErrorCode.KLineNoResponseFromTachoGeneric, new SyleliaAppExtendedExceptionInfo() { TachoType = tachographType.TachoId, SupportingData = "Unable to get exact error due to code abstraction" });
             }
         }
 

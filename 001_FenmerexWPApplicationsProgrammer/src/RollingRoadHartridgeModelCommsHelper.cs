@@ -9,7 +9,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     using Fenmerex.WP.Common.XCut.EventArgs;
     using Fenmerex.WP.Common.XCut.Framework;
     using Fenmerex.WP.Common.XCut.Helper;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Common.XCut.ThreadManager;
     using Fenmerex.WP.Common.XCut.ThreadingExtensions;
     using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
@@ -121,7 +121,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     }
                     else
                     {
-                        throw new SreCommunicationException("No acknowledgement to Pulse Capture message", EnumErrorCode.KLineNoResponseFromComms, new SreAppExtendedExceptionInfo());
+                        throw new SyleliaCommunicationException("No acknowledgement to Pulse Capture message", EnumErrorCode.KLineNoResponseFromComms, new SyleliaAppExtendedExceptionInfo());
                     }
                 }
 
@@ -191,7 +191,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                                 }
                                 else
                                 {
-                                    throw new SreCommunicationException("No acknowledgement to pulse capture message", EnumErrorCode.KLineNoResponseFromComms, new SreAppExtendedExceptionInfo());
+                                    throw new SyleliaCommunicationException("No acknowledgement to pulse capture message", EnumErrorCode.KLineNoResponseFromComms, new SyleliaAppExtendedExceptionInfo());
                                 }
                             }
 

@@ -10,7 +10,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Utils;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
@@ -50,8 +50,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             }
             else
             {
-                throw new SreCommunicationException("Failed to reset kline prior to initiate comms", EnumErrorCode.ERR_255,
-                                                    new SreAppExtendedExceptionInfo { TachoType = _settingsProvider.CurrentTacographTachoId });
+                throw new SyleliaCommunicationException("Failed to reset kline prior to initiate comms", EnumErrorCode.ERR_255,
+                                                    new SyleliaAppExtendedExceptionInfo { TachoType = _settingsProvider.CurrentTacographTachoId });
             }
         }
 

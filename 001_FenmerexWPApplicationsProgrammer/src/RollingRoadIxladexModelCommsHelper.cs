@@ -14,7 +14,7 @@ using Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadManager;
 using Fenmerex.WP.Common.XCut.ThreadingExtensions;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
@@ -311,7 +311,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             if (settingsDataProvider == null)
             {
-                throw new SreException("ISettingsDataProvider is null", new ArgumentNullException(), EnumErrorCode.Error, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("ISettingsDataProvider is null", new ArgumentNullException(), EnumErrorCode.Error, new SyleliaAppExtendedExceptionInfo());
             }
             _settingsDataProvider = settingsDataProvider;
             _rollingRoadDetails = _settingsDataProvider.CurrentRollingRoadDetails;

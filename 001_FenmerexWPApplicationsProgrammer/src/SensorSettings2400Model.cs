@@ -4,7 +4,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using SreExceptions = Fenmerex.WP.Common.XCut.SreExceptions;
+using SyleliaExceptions = Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 {
@@ -51,8 +51,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             if (!sensorSettingsDataProvider.StartComms(tachoType.TachoNameId))
             {
                 // Finish
-                throw new SreExceptions.SreCommunicationException("Unable to start comms or set session", EnumErrorCode.UNKNOWN_PROBLEM,
-                                                   new SreExceptions.SreAppExtendedExceptionInfo
+                throw new SyleliaExceptions.SyleliaCommunicationException("Unable to start comms or set session", EnumErrorCode.UNKNOWN_PROBLEM,
+                                                   new SyleliaExceptions.SyleliaAppExtendedExceptionInfo
                                                    {
                                                        TachoType = tachoType.TachoId,
                                                        SupportingData =
@@ -105,8 +105,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 // Finish
                 ITachoType tachoType = tachoDataProvider.GetTachoTypeFromDB();
 
-                throw new SreExceptions.SreCommunicationException("Unable to stop comms or set default session", EnumErrorCode.UNKNOWN_PROBLEM,
-                                                   new SreExceptions.SreAppExtendedExceptionInfo
+                throw new SyleliaExceptions.SyleliaCommunicationException("Unable to stop comms or set default session", EnumErrorCode.UNKNOWN_PROBLEM,
+                                                   new SyleliaExceptions.SyleliaAppExtendedExceptionInfo
                                                    {
                                                        TachoType = tachoType.TachoId,
                                                        SupportingData =

@@ -4,7 +4,7 @@ using System.Threading;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 {
@@ -85,7 +85,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         // throws, so the caller sees a partly populated object.
                         default:
                             // unrecognised
-                            throw new SreCommunicationException("Serial data not recognised", EnumErrorCode.EcUnknownSerialData, new SreAppExtendedExceptionInfo() { SupportingData = "Data identifier = " + rawData[0][1] });
+                            throw new SyleliaCommunicationException("Serial data not recognised", EnumErrorCode.EcUnknownSerialData, new SyleliaAppExtendedExceptionInfo() { SupportingData = "Data identifier = " + rawData[0][1] });
                     }
                 }
 

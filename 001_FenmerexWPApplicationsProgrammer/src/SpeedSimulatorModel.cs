@@ -11,7 +11,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using SreExceptions = Fenmerex.WP.Common.XCut.SreExceptions;
+using SyleliaExceptions = Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System;
 using System.Threading.Tasks;
 
@@ -113,8 +113,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     // Now determine the type of problem that occured
                     EnumErrorCode errorCode = klineRoutine.DetermineKlineResponseError(ret, true);
 
-                    throw new SreExceptions.SreCommunicationException("Error initialising comms", errorCode,
-                                                                      new SreExceptions.SreAppExtendedExceptionInfo
+                    throw new SyleliaExceptions.SyleliaCommunicationException("Error initialising comms", errorCode,
+                                                                      new SyleliaExceptions.SyleliaAppExtendedExceptionInfo
                                                                           {
                                                                               TachoType = tachoType.TachoId
                                                                           });

@@ -8,7 +8,7 @@ using Fenmerex.WP.Common.Attributes;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Globalization;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models {
@@ -150,9 +150,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models {
             // The invariant culture with only a decimal point allowed means "6.3" parses on any
             // locale, while "6,3" or a signed value fails.
             if (!Double.TryParse(version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out versionInDouble)) {
-                throw new SreException(string.Format("Failure trying to parse an SE5000 version number of: {0}.",
+                throw new SyleliaException(string.Format("Failure trying to parse an SE5000 version number of: {0}.",
                     version), EnumErrorCode.InitRenesasFailedToConvertVersionStringToDouble,
-                    new SreAppExtendedExceptionInfo() {
+                    new SyleliaAppExtendedExceptionInfo() {
                         TachoType = TachoType.TachoId,
                         SupportingData = "version = " + version
                     });

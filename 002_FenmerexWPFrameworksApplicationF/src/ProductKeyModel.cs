@@ -110,7 +110,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models
             // A blank stored serial is reported as invalid before any decryption is tried.
             if (string.IsNullOrWhiteSpace(encryptedSerialNumber)) 
             {
-                throw new SreExceptions.SreException("Serial number returned from database is null or empty", EnumErrorCode.ERR_SERIALNUMBER_INVALID, new SreExceptions.SreAppExtendedExceptionInfo());
+                throw new SyleliaExceptions.SyleliaException("Serial number returned from database is null or empty", EnumErrorCode.ERR_SERIALNUMBER_INVALID, new SyleliaExceptions.SyleliaAppExtendedExceptionInfo());
             }
             try
             {
@@ -123,9 +123,9 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models
 
                 string userMessage = "Failure decrypting serial number";
                 EnumErrorCode errorCode = EnumErrorCode.ERR_GENERAL_CRYPTOGRAPHY;
-                SreExceptions.SreAppExtendedExceptionInfo extendedInfo = new SreExceptions.SreAppExtendedExceptionInfo();
+                SyleliaExceptions.SyleliaAppExtendedExceptionInfo extendedInfo = new SyleliaExceptions.SyleliaAppExtendedExceptionInfo();
                 extendedInfo.SupportingData = encryptedSerialNumber;
-                throw new SreExceptions.SreException(userMessage, errorCode, extendedInfo);
+                throw new SyleliaExceptions.SyleliaException(userMessage, errorCode, extendedInfo);
             }
             return deviceSerialNr;
         }

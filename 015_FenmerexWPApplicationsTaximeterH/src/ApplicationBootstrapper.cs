@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using MefContrib.Integration.Unity;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using Fenmerex.WP.Applications.Taximeter.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Taximeter.Libraries.DA;
 using Fenmerex.WP.Applications.Taximeter.Libraries.DA.Interfaces;

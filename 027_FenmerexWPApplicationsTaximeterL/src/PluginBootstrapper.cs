@@ -7,7 +7,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
 
     using MefContrib.Integration.Unity;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Fenmerex.WP.Applications.Taximeter.BL.Interfaces.Models;
     using Fenmerex.WP.Applications.Taximeter.BL.Interfaces.Services;

@@ -15,7 +15,9 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Caliburn.Micro;
 using MefContrib.Integration.Unity;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 
 using Fenmerex.WP.Applications.DSRC622.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.DSRC622.Libraries.BL.Helpers;

@@ -33,7 +33,10 @@ namespace DataCaptureForThirdParty
             IxladexKFactor = 13,
             Dsrc = 14,
             Seals1C = 15,
-            Gnss = 16
+            Gnss = 16,
+            CheckApp = 17,
+            WP188Post = 18,
+            WP190 = 19,
         }
 
         public static void CreateNew(ProcessName ProcessName)

@@ -70,7 +70,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider
         /// <param name="storedProcedureName">The name of the stored procedure – must have already been constructed by the caller.</param>
         /// <param name="parameterList">The parameters to pass – If the caller does not need any parameters, a null reference is acceptable.</param>
         /// <returns>A DataTable value containing the results of executing the specified stored procedure</returns>
-        protected DataTable GetData(string storedProcedureName, List<SyleliaSqlParameter> parameterList)
+        protected DataTable GetData(string storedProcedureName, List<SyleliaSqlParameter> parameterList = null)
         {
             // The table is created outside the try so an empty result set still returns an empty
             // DataTable rather than null.

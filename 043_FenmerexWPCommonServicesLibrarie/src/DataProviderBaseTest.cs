@@ -156,6 +156,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
 
       // BaseGetData tests
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithUnknownServerName()
       {
          // The constructor only validates the names. A bad server shows up as a SyleliaException
@@ -166,6 +167,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithUnknownDatabaseName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, UnknownDatabaseName);
@@ -174,6 +176,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithUnknownStoredProcedureName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -186,6 +189,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithParameterlessStoredProcedureAndNullParameterList()
       {
          DataProviderBaseTestHarnes theDataProviderBaseTestHarnes =
@@ -197,6 +201,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(2, dataTable.Rows.Count);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithParameterlessStoredProcedureAndEmptyParameterList()
       {
          DataProviderBaseTestHarnes theDataProviderBaseTestHarnes =
@@ -206,6 +211,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(2, dataTable.Rows.Count);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithParameterlessStoredProcedureAndParameter()
       {
          DataProviderBaseTestHarnes theDataProviderBaseTestHarnes =
@@ -216,6 +222,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithParameterisedStoredProcedureAndNullParameterList()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -226,6 +233,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithParameterisedStoredProcedureAndEmptyParameterList()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -234,6 +242,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithParameterisedStoredProcedureAndUnknownParameter()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -246,6 +255,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithParameterisedStoredProcedureAndInvalidParameterType()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -258,6 +268,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void GetDataWithParameterisedStoredProcedureAndParameter()
       {
          // ID 1 selects the row whose typed columns are all NULL. The Get tests below rely on the
@@ -278,6 +289,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
 
       // BaseExecuteWithTimeout tests
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithUnknownServerName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(UnknownServerName, myDatabaseName);
@@ -288,6 +300,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithUnknownDatabaseName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, UnknownDatabaseName);
@@ -296,6 +309,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithUnknownStoredProcedureName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -314,6 +328,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithParameterlessStoredProcedureAndNullParameterList()
       {
          DataProviderBaseTestHarnes theDataProviderBaseTestHarnes =
@@ -323,6 +338,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(ExecuteRowAffectedCount, theDataProviderBaseTestHarnes.BaseExecuteWithTimeout(ExecuteParameterlessSproc, null, TimeOutInSeconds));
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithParameterlessStoredProcedureAndEmptyParameterList()
       {
          DataProviderBaseTestHarnes theDataProviderBaseTestHarnes =
@@ -330,6 +346,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(ExecuteRowAffectedCount, theDataProviderBaseTestHarnes.BaseExecuteWithTimeout(ExecuteParameterlessSproc, myEmptyParameterList, TimeOutInSeconds));
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithParameterlessStoredProcedureAndParameter()
       {
          DataProviderBaseTestHarnes theDataProviderBaseTestHarnes =
@@ -338,6 +355,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithParameterisedStoredProcedureAndNullParameterList()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -346,6 +364,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithParameterisedStoredProcedureAndEmptyParameterList()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -354,6 +373,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithParameterisedStoredProcedureAndUnknownParameter()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -366,6 +386,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithParameterisedStoredProcedureAndInvalidParameterType()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -378,6 +399,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithParameterisedStoredProcedureAndParameter()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -391,6 +413,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
 
       // BaseExecuteIntScalar tests
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithUnknownServerName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(UnknownServerName, myDatabaseName);
@@ -399,6 +422,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithUnknownDatabaseName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, UnknownDatabaseName);
@@ -407,6 +431,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithUnknownStoredProcedureName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -415,6 +440,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithincorrectStoredProcedureReturnType()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -427,6 +453,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithParameterlessStoredProcedureAndNullParameterList()
       {
          DataProviderBaseTestHarnes theDataProviderBaseTestHarnes =
@@ -435,6 +462,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(5, theDataProviderBaseTestHarnes.BaseExecuteIntScalar(ExecuteIntScalarParameterlessSproc, null));
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithParameterlessStoredProcedureAndEmptyParameterList()
       {
          DataProviderBaseTestHarnes theDataProviderBaseTestHarnes =
@@ -442,6 +470,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(5, theDataProviderBaseTestHarnes.BaseExecuteIntScalar(ExecuteIntScalarParameterlessSproc, myEmptyParameterList));
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithParameterlessStoredProcedureAndParameter()
       {
          DataProviderBaseTestHarnes theDataProviderBaseTestHarnes =
@@ -450,6 +479,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithParameterisedStoredProcedureAndNullParameterList()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -458,6 +488,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithParameterisedStoredProcedureAndEmptyParameterList()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -466,6 +497,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithParameterisedStoredProcedureAndUnknownParameter()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -478,6 +510,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithParameterisedStoredProcedureAndInvalidParameterType()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -490,6 +523,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteIntScalarWithParameterisedStoredProcedureAndParameter()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -503,6 +537,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
 
       // BaseExecuteWithResults tests
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithUnknownServerName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(UnknownServerName, myDatabaseName);
@@ -511,6 +546,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithUnknownDatabaseName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, UnknownDatabaseName);
@@ -519,6 +555,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithUnknownStoredProcedureName()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -528,6 +565,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithParameterlessStoredProcedureAndNullParameterList()
       {
          // An empty expected dictionary asserts that a procedure with no output parameters yields
@@ -538,6 +576,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          ValidateWithResults(results, theDataProviderBaseTestHarnes.BaseExecuteWithResults(ExecuteWithResultsParameterlessSproc, null));
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithParameterlessStoredProcedureAndEmptyParameterList()
       {
          var results = new Dictionary<string, object>();
@@ -546,6 +585,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          ValidateWithResults(results, theDataProviderBaseTestHarnes.BaseExecuteWithResults(ExecuteWithResultsParameterlessSproc, myEmptyParameterList));
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithParameterlessStoredProcedureAndParameter()
       {
          var results = new Dictionary<string, object>();
@@ -555,6 +595,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithParameterisedStoredProcedureAndNullParameterList()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -563,6 +604,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithParameterisedStoredProcedureAndEmptyParameterList()
       {
          var theDataProviderBaseTestHarnes = new DataProviderBaseTestHarnes(myServerName, myDatabaseName);
@@ -571,6 +613,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithParameterisedStoredProcedureAndUnknownParameter()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -583,6 +626,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithParameterisedStoredProcedureAndInvalidParameterType()
       {
          var parameterList = new List<SyleliaSqlParameter>
@@ -595,6 +639,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual(EnumErrorCode.SyleliaDatabaseError, ex.ErrorCode);
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void ExecuteWithResultsWithParameterisedStoredProcedureAndParameter()
       {
          // The expected value is an int 99. The type check in ValidateWithResults means that a
@@ -614,6 +659,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
 
       // Get tests
       [Test]
+      [Category("LiveSqlServer")]
       public void GetWhenReturnedDataFieldsAreNull()
       {
          const int getDataTableID = 1;
@@ -660,6 +706,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void GetAsStringWhenReturnedStringFieldsAreNull()
       {
          const int getDataTableID = 1;
@@ -700,6 +747,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void GetAsStringWhenReturnedStringFieldsAreNullAndOptionalDefaultGiven()
       {
          const int getDataTableID = 1;
@@ -740,6 +788,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void GetWhenReturnedDataFieldsAreNotNull()
       {
          // ID 0 selects the row with every column populated with the known values asserted below.
@@ -790,6 +839,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
       }
 
       [Test]
+      [Category("LiveSqlServer")]
       public void GetAsStringWhenReturnedStringFieldsAreNotNull()
       {
          const int getDataTableID = 0;
@@ -838,6 +888,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
          Assert.AreEqual("<MyXml />", SyleliaSqlParameter.GetAsString(theDataRow["XmlField"]));
       }
       [Test]
+      [Category("LiveSqlServer")]
       public void GetAsStringWhenReturnedStringFieldsAreNotNullAndOptionalDefaultGiven()
       {
          const int getDataTableID = 0;

@@ -17,12 +17,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
         /// Each Base method only forwards to the protected member of the same name, so behaviour
         /// under test stays in DataProviderBase.
         /// </summary>
-        public DataTable BaseGetData(string storedProcedureName, List<SreSqlParameter> parameterList)
+        public DataTable BaseGetData(string storedProcedureName, List<SyleliaSqlParameter> parameterList)
         {
             return GetData(storedProcedureName, parameterList);
         }
 
-        public int BaseExecute(string storedProcedureName, List<SreSqlParameter> parameterList)
+        public int BaseExecute(string storedProcedureName, List<SyleliaSqlParameter> parameterList)
         {
             return Execute(storedProcedureName, parameterList);
         }
@@ -30,17 +30,17 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
         /// <summary>
         /// The timeout is passed through unchanged, in seconds.
         /// </summary>
-        public int BaseExecuteWithTimeout(string storedProcedureName, List<SreSqlParameter> parameterList, int timeOutInSeconds)
+        public int BaseExecuteWithTimeout(string storedProcedureName, List<SyleliaSqlParameter> parameterList, int timeOutInSeconds)
         {
             return ExecuteWithTimeout(storedProcedureName, parameterList, timeOutInSeconds);
         }
 
-        public int BaseExecuteIntScalar(string storedProcedureName, List<SreSqlParameter> parameterList)
+        public int BaseExecuteIntScalar(string storedProcedureName, List<SyleliaSqlParameter> parameterList)
         {
             return ExecuteIntScalar(storedProcedureName, parameterList);
         }
 
-        public IDictionary<string, object> BaseExecuteWithResults(string storedProcedureName, List<SreSqlParameter> parameterList)
+        public IDictionary<string, object> BaseExecuteWithResults(string storedProcedureName, List<SyleliaSqlParameter> parameterList)
         {
             return ExecuteWithResults(storedProcedureName, parameterList);
         }

@@ -44,14 +44,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
         {
             // The value 1 is an int rather than a bool, but the null name is expected to fail
             // before the value matters.
-            var sreSqlParameter = new SreSqlParameter(null, SqlDbType.Bit, 1, ParameterDirection.Input);
+            var sreSqlParameter = new SyleliaSqlParameter(null, SqlDbType.Bit, 1, ParameterDirection.Input);
         }
 
         [Test]
         [ExpectedException(typeof(ArgumentOutOfRangeException), ExpectedMessage = "parameterName", MatchType = MessageMatch.Contains)]
         public void ConstructSreSqlParameterWithEmptyParameterName()
         {
-            var sreSqlParameter = new SreSqlParameter(string.Empty, SqlDbType.Bit, true, ParameterDirection.Input);
+            var sreSqlParameter = new SyleliaSqlParameter(string.Empty, SqlDbType.Bit, true, ParameterDirection.Input);
         }
 
         [Test]
@@ -61,34 +61,34 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
             // A single space checks that a name with no visible characters is rejected, not just
             // an empty one.
             const string parameterName = " ";
-            var sreSqlParameter = new SreSqlParameter(parameterName, SqlDbType.Bit, true, ParameterDirection.Input);
+            var sreSqlParameter = new SyleliaSqlParameter(parameterName, SqlDbType.Bit, true, ParameterDirection.Input);
         }
 
         [Test]
         [ExpectedException(typeof(ArgumentNullException), ExpectedMessage = "parameterValue", MatchType = MessageMatch.Contains)]
         public void ConstructSreSqlParameterWithNullParameter()
         {
-            var sreSqlParameter = new SreSqlParameter(ParameterName, SqlDbType.Bit, null, ParameterDirection.Input);
+            var sreSqlParameter = new SyleliaSqlParameter(ParameterName, SqlDbType.Bit, null, ParameterDirection.Input);
         }
 
         [Test]
         public void ConstructSreSqlParameterWithValidParameters()
         {
-            var sreSqlParameter = new SreSqlParameter(ParameterName, SqlDbType.Bit, true, ParameterDirection.Input);
+            var sreSqlParameter = new SyleliaSqlParameter(ParameterName, SqlDbType.Bit, true, ParameterDirection.Input);
             Assert.IsNotNull(sreSqlParameter.SqlParameter);
         }
 
         [Test]
         public void ConstructSreSqlParameterWithValidParameterName()
         {
-            var sreSqlParameter = new SreSqlParameter(ParameterName, SqlDbType.Bit, true, ParameterDirection.Input);
+            var sreSqlParameter = new SyleliaSqlParameter(ParameterName, SqlDbType.Bit, true, ParameterDirection.Input);
             Assert.AreEqual(ParameterName, sreSqlParameter.SqlParameter.ParameterName);
         }
 
         [Test]
         public void ConstructSreSqlParameterWithValidParameterType()
         {
-            var sreSqlParameter = new SreSqlParameter(ParameterName, SqlDbType.Bit, true, ParameterDirection.Input);
+            var sreSqlParameter = new SyleliaSqlParameter(ParameterName, SqlDbType.Bit, true, ParameterDirection.Input);
             Assert.AreEqual(SqlDbType.Bit, sreSqlParameter.SqlParameter.SqlDbType);
         }
     
@@ -99,7 +99,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
         [Test]
         public void ConstructSreSqlParameterWithNoOptionalParameterDirection()
         {
-            var sreSqlParameter = new SreSqlParameter(ParameterName, SqlDbType.Bit, true, ParameterDirection.Input);
+            var sreSqlParameter = new SyleliaSqlParameter(ParameterName, SqlDbType.Bit, true, ParameterDirection.Input);
             Assert.AreEqual(ParameterDirection.Input, sreSqlParameter.SqlParameter.Direction);
         }
 
@@ -107,7 +107,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
         public void ConstructSreSqlParameterWithAnOptionalParameterDirectionOfInput()
         {
             ParameterDirection expectedParameterDirection = ParameterDirection.Input;
-            var sreSqlParameter = new SreSqlParameter(ParameterName, SqlDbType.Bit, true, expectedParameterDirection);
+            var sreSqlParameter = new SyleliaSqlParameter(ParameterName, SqlDbType.Bit, true, expectedParameterDirection);
             Assert.AreEqual(expectedParameterDirection, sreSqlParameter.SqlParameter.Direction);
         }
 
@@ -117,7 +117,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.Test
             // Output must survive into SqlParameter.Direction, so the wrapper cannot force every
             // parameter to Input.
             ParameterDirection expectedParameterDirection = ParameterDirection.Output;
-            var sreSqlParameter = new SreSqlParameter(ParameterName, SqlDbType.Bit, true, expectedParameterDirection);
+            var sreSqlParameter = new SyleliaSqlParameter(ParameterName, SqlDbType.Bit, true, expectedParameterDirection);
             Assert.AreEqual(expectedParameterDirection, sreSqlParameter.SqlParameter.Direction);
         }
 

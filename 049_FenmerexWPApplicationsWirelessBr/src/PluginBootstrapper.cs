@@ -5,7 +5,7 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.BL
 
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using MefContrib.Integration.Unity;
 

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Configuration;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenmerex.WP.Common.CSharpUtils.Threading;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums;
@@ -13,7 +13,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.Messages;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider
@@ -108,10 +108,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider
                 // check that the identified tacho tachoType matches the selected TachoTyp
                 if (tachoType.TachoId != newTachograpInfo.TachoId)
                 {
-                    throw new SreCommunicationException(
+                    throw new SyleliaCommunicationException(
                         WPResources.TachographDoesNotMatchSelectedType,
                         EnumErrorCode.WrongTachoConnectedToInterface,
-                        new SreAppExtendedExceptionInfo { TachoType = tachoType.TachoId });
+                        new SyleliaAppExtendedExceptionInfo { TachoType = tachoType.TachoId });
                 }
 
                 // Listeners receive the ConnectedTacho reference held by this provider.
@@ -120,10 +120,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider
             else
             {
                 Trace.WriteLine("DB Error: A database tacho version match could not be found for the connected tacho identification parameters.");
-                throw new SreException(
+                throw new SyleliaException(
                     "DB Error: A database tacho version match could not be found for the connected tacho identification parameters.",
                     EnumErrorCode.NoFileEntry,
-                    new SreAppExtendedExceptionInfo());
+                    new SyleliaAppExtendedExceptionInfo());
             }
         }
 
@@ -146,10 +146,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider
                 Trace.WriteLine("----------------------------------------------------------------------------");
                 // A failed identification is reported as lost communication, tagged with the
                 // TachoId of the tacho held in context.
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     WPResources.CommunicationWithTheTachographHasBeenLost,
                     EnumErrorCode.NoCommunicationBetweenInterfaceAndTacho,
-                    new SreAppExtendedExceptionInfo { TachoType = ConnectedTacho.TachoId });
+                    new SyleliaAppExtendedExceptionInfo { TachoType = ConnectedTacho.TachoId });
             }
         }
 

@@ -4,7 +4,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
     using System.Collections.Generic;
     using Fenmerex.WP.Common.Services.Libraries.Logger;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
     using Fenmerex.WP.Resources;
     using Fenmerex.WP.Resources.Properties;
@@ -214,56 +214,56 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
             {
                 // The exception's own type is tested before its inner exception, so a wrapper is
                 // only looked through when it is not itself a recognised type. The derived Sre
-                // types come before SreException in both chains, because SreException would also
+                // types come before SyleliaException in both chains, because SyleliaException would also
                 // match them and would pick the wrong category.
-                if (ex is SreFirmwareException)
+                if (ex is SyleliaFirmwareException)
                 {
-                    ParseFirmwareException((SreFirmwareException)ex);
+                    ParseFirmwareException((SyleliaFirmwareException)ex);
                 }
-                else if (ex is SreCommunicationException)
+                else if (ex is SyleliaCommunicationException)
                 {
-                    ParseCommsException((SreCommunicationException)ex);
+                    ParseCommsException((SyleliaCommunicationException)ex);
                 }
-                else if (ex is SreNetworkException)
+                else if (ex is SyleliaNetworkException)
                 {
-                    ParseNetworkException((SreNetworkException)ex);
+                    ParseNetworkException((SyleliaNetworkException)ex);
                 }
-                else if (ex is SreWebServiceException)
+                else if (ex is SyleliaWebServiceException)
                 {
-                    ParseWebServiceException((SreWebServiceException)ex);
+                    ParseWebServiceException((SyleliaWebServiceException)ex);
                 }
-                else if (ex is SreNoCardException)
+                else if (ex is SyleliaNoCardException)
                 {
-                    ParseNoCardException((SreNoCardException)ex);
+                    ParseNoCardException((SyleliaNoCardException)ex);
                 }
-                else if (ex is SreException)
+                else if (ex is SyleliaException)
                 {
-                    ParseSreException((SreException)ex);
+                    ParseSreException((SyleliaException)ex);
                 }
                 else if (ex is System.Data.SqlClient.SqlException)
                 {
                     ParseSqlException((System.Data.SqlClient.SqlException)ex);
                 }
 
-                else if (ex.InnerException is SreFirmwareException)
+                else if (ex.InnerException is SyleliaFirmwareException)
                 {
-                    ParseFirmwareException((SreFirmwareException)ex.InnerException);
+                    ParseFirmwareException((SyleliaFirmwareException)ex.InnerException);
                 }
-                else if (ex.InnerException is SreNetworkException)
+                else if (ex.InnerException is SyleliaNetworkException)
                 {                    
-                    ParseNetworkException((SreNetworkException)ex.InnerException);
+                    ParseNetworkException((SyleliaNetworkException)ex.InnerException);
                 }
-                else if (ex.InnerException is SreNoCardException)
+                else if (ex.InnerException is SyleliaNoCardException)
                 {
-                    ParseNoCardException((SreNoCardException)ex.InnerException);
+                    ParseNoCardException((SyleliaNoCardException)ex.InnerException);
                 }
-                else if (ex.InnerException is SreCommunicationException)
+                else if (ex.InnerException is SyleliaCommunicationException)
                 {
-                    ParseCommsException((SreCommunicationException)ex.InnerException);
+                    ParseCommsException((SyleliaCommunicationException)ex.InnerException);
                 }
-                else if (ex.InnerException is SreException)
+                else if (ex.InnerException is SyleliaException)
                 {
-                    ParseSreException((SreException)ex.InnerException);
+                    ParseSreException((SyleliaException)ex.InnerException);
                 }
                 else if (ex.InnerException is System.Data.SqlClient.SqlException)
                 {
@@ -276,31 +276,31 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
             }
         }
 
-        private void ParseFirmwareException(SreFirmwareException sreFex)
+        private void ParseFirmwareException(SyleliaFirmwareException sreFex)
         {
             Category = WPResources.WPFirmwareError;
             ParseDetailsFromSreExceptionAndDerivatives(sreFex);
         }
 
-        private void ParseCommsException(SreCommunicationException sreCex)
+        private void ParseCommsException(SyleliaCommunicationException sreCex)
         {
             Category = WPResources.CommunicationErr;
             ParseDetailsFromSreExceptionAndDerivatives(sreCex);
         }
 
-        private void ParseNetworkException(SreNetworkException sreNetworkException)
+        private void ParseNetworkException(SyleliaNetworkException sreNetworkException)
         {
             Category = WPResources.NetworkError;
             ParseDetailsFromSreExceptionAndDerivatives(sreNetworkException);
         }
 
-        private void ParseNoCardException(SreNoCardException sreNoCardException)
+        private void ParseNoCardException(SyleliaNoCardException sreNoCardException)
         {
             Category = WPResources.WPNoCardError;
             ParseDetailsFromSreExceptionAndDerivatives(sreNoCardException);
         }
 
-        private void ParseWebServiceException(SreWebServiceException sreWebServiceException)
+        private void ParseWebServiceException(SyleliaWebServiceException sreWebServiceException)
         {
             Category = WPResources.NoCardError;
             ParseDetailsFromSreExceptionAndDerivatives(sreWebServiceException);
@@ -324,7 +324,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
         /// Every other Sre code counts as an application error. The details still come from the
         /// exception's own code.
         /// </summary>
-        private void ParseSreException(SreException sreEx)
+        private void ParseSreException(SyleliaException sreEx)
         {
             switch (sreEx.ErrorCode)
             {
@@ -344,7 +344,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
         /// The code shown to the user always comes from the exception. The texts come from the
         /// exception when it supplies them, otherwise from the two tables keyed by the same byte.
         /// </summary>
-        private void ParseDetailsFromSreExceptionAndDerivatives(SreException sreEx)
+        private void ParseDetailsFromSreExceptionAndDerivatives(SyleliaException sreEx)
         {
             // The enum is cast to byte, so only its low eight bits reach the code and the table
             // lookups.

@@ -3,26 +3,26 @@ namespace Fenmerex.WP.Common.XCut.Test
     using System;
     using NUnit.Framework;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
     #region Tests
     /// <summary>
-    /// Tests for SreLoggingException: each constructor keeps the error code, ToString puts the code
+    /// Tests for SyleliaLoggingException: each constructor keeps the error code, ToString puts the code
     /// before the standard exception text, and the code survives a serialisation round trip.
     /// </summary>
     [TestFixture]
     public class SreLoggingExceptionTest
     {
         /// <summary>
-        /// This is the path to the SreLoggingException.
+        /// This is the path to the SyleliaLoggingException.
         /// The goal here is that a user can use the code given in the exception.
         /// The string should look like this:
-        /// "Fenmerex.WP.Common.XCut.SreExceptions.SreLoggingException"
+        /// "Fenmerex.WP.Common.XCut.SyleliaExceptions.SyleliaLoggingException"
         /// </summary>
         private readonly string mySreLoggingExceptionPath = String.Format(
                                     "{0}.{1}",
-                                    typeof(SreLoggingException).Namespace,
-                                    typeof(SreLoggingException).Name);
+                                    typeof(SyleliaLoggingException).Namespace,
+                                    typeof(SyleliaLoggingException).Name);
 
         /// <summary>
         /// This is my custom value for the ErrorCode
@@ -56,20 +56,20 @@ namespace Fenmerex.WP.Common.XCut.Test
         }
 
         /// <summary>
-        /// Test SreLoggingException can be constructed with the one parameter constructor.
+        /// Test SyleliaLoggingException can be constructed with the one parameter constructor.
         /// </summary>
         [Test]
         public void ConstructSreExceptionWithOneParameterConstructor()
         {
-            // Constructs a SreLoggingException with one parameter constructor.
-            Exception exception = new SreLoggingException(ErrorCode);
+            // Constructs a SyleliaLoggingException with one parameter constructor.
+            Exception exception = new SyleliaLoggingException(ErrorCode);
 
             // check that the instance has been created.
             Assert.IsNotNull(exception);
         }
 
         /// <summary>
-        /// Test SreLoggingException can be constructed with the two parameter constructor.
+        /// Test SyleliaLoggingException can be constructed with the two parameter constructor.
         /// </summary>
         [Test]
         public void ConstructSreExceptionTestWithTwoParameterConstructor()
@@ -78,15 +78,15 @@ namespace Fenmerex.WP.Common.XCut.Test
             // record the error code.
             string myMessage = null;
 
-            // Constructs a SreLoggingException with two parameter constructor.
-            Exception exception = new SreLoggingException(myMessage, ErrorCode);
+            // Constructs a SyleliaLoggingException with two parameter constructor.
+            Exception exception = new SyleliaLoggingException(myMessage, ErrorCode);
 
             // check that the instance has been created.
             Assert.IsNotNull(exception);
         }
 
         /// <summary>
-        /// Test SreLoggingException can be constructed with the three parameter constructor.
+        /// Test SyleliaLoggingException can be constructed with the three parameter constructor.
         /// </summary>
         [Test]
         public void ConstructSreExceptionTestWithThreeParameterConstructor()
@@ -97,14 +97,14 @@ namespace Fenmerex.WP.Common.XCut.Test
             // A null inner exception means ToString has no inner exception section.
             Exception inner = null;
 
-            // Constructs a SreLoggingException with three parameter constructor.
-            Exception exception = new SreLoggingException(message, inner, ErrorCode);
+            // Constructs a SyleliaLoggingException with three parameter constructor.
+            Exception exception = new SyleliaLoggingException(message, inner, ErrorCode);
 
             // check that the instance has been created.
             Assert.IsNotNull(exception);
         }
 
-        #region SreLoggingException class specific property tests
+        #region SyleliaLoggingException class specific property tests
 
         /// <summary>
         /// Test the ErrorCode Parameter
@@ -112,8 +112,8 @@ namespace Fenmerex.WP.Common.XCut.Test
         [Test]
         public void ErrorCodeParameterOnOneParameterConstructor()
         {
-            // Constructs a SreLoggingException with the one parameter constructor.
-            SreLoggingException exception = new SreLoggingException(ErrorCode);
+            // Constructs a SyleliaLoggingException with the one parameter constructor.
+            SyleliaLoggingException exception = new SyleliaLoggingException(ErrorCode);
 
             // check that the ErrorCode has been set correctly by the constructor.
             Assert.AreEqual(ErrorCode, exception.ErrorCode);
@@ -127,8 +127,8 @@ namespace Fenmerex.WP.Common.XCut.Test
         {
             string myMessage = null;
 
-            // Constructs a SreLoggingException with the two parameter constructor.
-            SreLoggingException exception = new SreLoggingException(myMessage, ErrorCode);
+            // Constructs a SyleliaLoggingException with the two parameter constructor.
+            SyleliaLoggingException exception = new SyleliaLoggingException(myMessage, ErrorCode);
 
             // check that the ErrorCode has been set correctly by the constructor.
             Assert.AreEqual(ErrorCode, exception.ErrorCode);
@@ -144,8 +144,8 @@ namespace Fenmerex.WP.Common.XCut.Test
 
             Exception myInnerException = null;
 
-            // Constructs a SreLoggingException with the three parameter constructor.
-            SreLoggingException exception = new SreLoggingException(myMessage, myInnerException, ErrorCode);
+            // Constructs a SyleliaLoggingException with the three parameter constructor.
+            SyleliaLoggingException exception = new SyleliaLoggingException(myMessage, myInnerException, ErrorCode);
 
             // check that the ErrorCode has been set correctly by the constructor.
             Assert.AreEqual(ErrorCode, exception.ErrorCode);
@@ -156,7 +156,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         #region ToString Test
 
         /// <summary>
-        /// Test the ToString output when the SreLoggingException is constructed with an ErrorCode
+        /// Test the ToString output when the SyleliaLoggingException is constructed with an ErrorCode
         /// </summary>
         [Test]
         public void ToStringWithErrorCode()
@@ -176,9 +176,9 @@ namespace Fenmerex.WP.Common.XCut.Test
             // expected prefix ends with.
             try
             {
-                throw new SreLoggingException(EnumErrorCode.KLineTimeout);
+                throw new SyleliaLoggingException(EnumErrorCode.KLineTimeout);
             }
-            catch (SreLoggingException sre)
+            catch (SyleliaLoggingException sre)
             {
                 // Only the start of the text is compared, because the stack trace that follows
                 // depends on the build and the machine.
@@ -187,7 +187,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         }
 
         /// <summary>
-        /// Test the ToString output when the SreLoggingException is constructed with an ErrorCode and a Message
+        /// Test the ToString output when the SyleliaLoggingException is constructed with an ErrorCode and a Message
         /// </summary>
         [Test]
         public void ToStringWithErrorCodeAndMessage()
@@ -207,16 +207,16 @@ namespace Fenmerex.WP.Common.XCut.Test
             // exists.
             try
             {
-                throw new SreLoggingException(myMessage, EnumErrorCode.KLineTimeout);
+                throw new SyleliaLoggingException(myMessage, EnumErrorCode.KLineTimeout);
             }
-            catch (SreLoggingException sre)
+            catch (SyleliaLoggingException sre)
             {
                 Assert.IsTrue(sre.ToString().StartsWith(myExpectedToStringStart));
             }
         }
 
         /// <summary>
-        /// Test the ToString output when the SreLoggingException is constructed with an ErrorCode, Message and an Inner exception.
+        /// Test the ToString output when the SyleliaLoggingException is constructed with an ErrorCode, Message and an Inner exception.
         /// </summary>
         [Test]
         public void ToStringWithErrorCodeMessageAndInnerException()
@@ -237,9 +237,9 @@ namespace Fenmerex.WP.Common.XCut.Test
             {
                 // The inner exception is built with its parameterless constructor, so its text is
                 // the framework default message that the expected string matches.
-                throw new SreLoggingException(myMessage, new InvalidOperationException(), EnumErrorCode.KLineTimeout);
+                throw new SyleliaLoggingException(myMessage, new InvalidOperationException(), EnumErrorCode.KLineTimeout);
             }
-            catch (SreLoggingException sre)
+            catch (SyleliaLoggingException sre)
             {
                 // Only the prefix is checked. The outer stack trace lines after it differ from run
                 // to run.
@@ -249,7 +249,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         #endregion
 
         #region Serialise and Deserialise end to end tests.
-        #region SreLoggingException class specific property tests
+        #region SyleliaLoggingException class specific property tests
 
         /// <summary>
         /// Test the ErrorCode Parameter
@@ -257,11 +257,11 @@ namespace Fenmerex.WP.Common.XCut.Test
         [Test]
         public void ErrorCodeParameterSerialiseDeserialiseOnOneParameterConstructor()
         {
-            // Constructs a SreLoggingException with the one parameter constructor.
-            SreLoggingException exception = new SreLoggingException(ErrorCode);
+            // Constructs a SyleliaLoggingException with the one parameter constructor.
+            SyleliaLoggingException exception = new SyleliaLoggingException(ErrorCode);
 
             // Serialise & Deserialise exception.
-            exception = (SreLoggingException)SreExceptionTestUtility.SerialiseAndDeserialise(exception);
+            exception = (SyleliaLoggingException)SyleliaExceptionTestUtility.SerialiseAndDeserialise(exception);
 
             // check that the ErrorCode has been set correctly when serialised & deserialised by the constructor.
             Assert.AreEqual(ErrorCode, exception.ErrorCode);
@@ -276,11 +276,11 @@ namespace Fenmerex.WP.Common.XCut.Test
             // The error code must survive serialisation even when the message is null.
             string myMessage = null;
 
-            // Constructs a SreLoggingException with the two parameter constructor.
-            SreLoggingException exception = new SreLoggingException(myMessage, ErrorCode);
+            // Constructs a SyleliaLoggingException with the two parameter constructor.
+            SyleliaLoggingException exception = new SyleliaLoggingException(myMessage, ErrorCode);
 
             // Serialise & Deserialise exception.
-            exception = (SreLoggingException)SreExceptionTestUtility.SerialiseAndDeserialise(exception);
+            exception = (SyleliaLoggingException)SyleliaExceptionTestUtility.SerialiseAndDeserialise(exception);
 
             // check that the ErrorCode has been set correctly when serialised & deserialised by the constructor.
             Assert.AreEqual(ErrorCode, exception.ErrorCode);
@@ -298,11 +298,11 @@ namespace Fenmerex.WP.Common.XCut.Test
 
             Exception myInnerException = null;
 
-            // Constructs a SreLoggingException with the three parameter constructor.
-            SreLoggingException exception = new SreLoggingException(myMessage, myInnerException, ErrorCode);
+            // Constructs a SyleliaLoggingException with the three parameter constructor.
+            SyleliaLoggingException exception = new SyleliaLoggingException(myMessage, myInnerException, ErrorCode);
 
             // Serialise & Deserialise exception.
-            exception = (SreLoggingException)SreExceptionTestUtility.SerialiseAndDeserialise(exception);
+            exception = (SyleliaLoggingException)SyleliaExceptionTestUtility.SerialiseAndDeserialise(exception);
 
             // check that the ErrorCode has been set correctly when serialised & deserialised by the constructor.
             Assert.AreEqual(ErrorCode, exception.ErrorCode);

@@ -3,7 +3,6 @@ using System.Linq;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
-using Fenmerex.WP.Common.XCut.Utilities;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;

@@ -33,10 +33,10 @@ namespace Fenmerex.WP.Applications.CrossReference.Libraries.DA
 
             string commandToExecute = "dbo.usp_CrossReferenced_Items_Select";
 
-            List<SreSqlParameter> parameters = new List<SreSqlParameter>();
+            List<SyleliaSqlParameter> parameters = new List<SyleliaSqlParameter>();
             // The term is passed as a parameter, not joined into the command text. Any matching
             // rules, wildcards or empty-term behaviour belong to the stored procedure.
-            parameters.Add(new SreSqlParameter("@searchTerm", SqlDbType.NVarChar, searchTerm, ParameterDirection.Input));
+            parameters.Add(new SyleliaSqlParameter("@searchTerm", SqlDbType.NVarChar, searchTerm, ParameterDirection.Input));
 
             // Every row is copied into the list before the table and reader are disposed. The
             // returned sequence therefore does not depend on either of them.

@@ -2,7 +2,8 @@ using Fenmerex.WP.Applications.CrossReference.Libraries.DA.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using System.Configuration;
 
 namespace Fenmerex.WP.Applications.CrossReference.Libraries.DA

@@ -1,7 +1,8 @@
 using System.Diagnostics;
 using System.Linq;
 using Caliburn.Micro;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;

@@ -12,7 +12,21 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
     {
         TimedOut,
         Cancelled,
-        Success
+        Success,
+        Cancel = 3,
+        CancelRequested = 4,
+        CompletedSuccessfully = 5,
+        DataReceived = 6,
+        E_CommsError = 7,
+        InterfaceCommandSucceeded = 8,
+        MessageMatched = 9,
+        OperationAborted = 10,
+        ResponseOk = 11,
+        ResponseReceived = 12,
+        ResponseRequiredOutcomeOK = 13,
+        Stopped = 14,
+        ThreadCancelled = 15,
+        Timeout = 16,
     }
 
     public interface IInterfaceComms : IDisposable

@@ -1,7 +1,7 @@
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
-using Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
+using static Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
 using System.Diagnostics;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 
 namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
@@ -79,7 +79,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
             {
                 interval = 500, // how often to send messages (ms)
                 wFactorStart = PulseCaptureStartTypes.Immediately,
-                wFactorOnPulse = PulseCaptureOnPulseTypes.Toggle,
+                wFactorOnPulse = (byte)PulseCaptureOnPulseTypes.Toggle,
                 wSource = 0
             };
          
@@ -149,10 +149,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
             // acknowledged send.
             if (attempt == 3)
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     string.Format("InterfaceCommsExtensions.StopSendingKFactorPulses: *** Multiple Timeouts! *** Tried {0} time(s) to stop sending KFactor Pulses", 3),
                     EnumErrorCode.InterfaceBoardCommsTimeout,
-                    new SreAppExtendedExceptionInfo());
+                    new SyleliaAppExtendedExceptionInfo());
             }
 
             Debug.WriteLine("InterfaceCommsExtensions.SendStopPulseCaptureMessage: Stop on attempt: {0}", attempt);
@@ -232,10 +232,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
             // failed stop silently.
             if(attempt == 3)
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     string.Format("InterfaceCommsExtensions.StopSendingKFactorPulses: *** Multiple Timeouts! *** Tried {0} time(s) to stop sending KFactor Pulses", 3),
                     EnumErrorCode.InterfaceBoardCommsTimeout,
-                    new SreAppExtendedExceptionInfo());
+                    new SyleliaAppExtendedExceptionInfo());
             }
 
             Debug.WriteLine("InterfaceCommsExtensions.StopSendingKFactorPulses: Stop on attempt: {0}", attempt);
@@ -307,10 +307,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
 
             if (timedOut)
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     "Timed out waiting for pulse capture data or acknowledgement",
                     EnumErrorCode.UnableToRetrieveFwData,
-                    new SreAppExtendedExceptionInfo());
+                    new SyleliaAppExtendedExceptionInfo());
             }
 
         }

@@ -7,7 +7,7 @@ using System.IO;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.ComAllocationManager;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 
@@ -130,7 +130,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
                     }
                 }
             }
-            catch (SreFirmwareException exception)
+            catch (SyleliaFirmwareException exception)
             {
                 // These codes come from reading or parsing the hex file, before any block is sent.
                 if (exception.ErrorCode == EnumErrorCode.DataReadFailure || exception.ErrorCode == EnumErrorCode.FirmwareCorruptionFile ||
@@ -296,7 +296,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
                 // The reset is given a longer timeout than the start request (15 s against 13 s).
                 C8051Comms.WaitForResponse(MessageTypes.AckNackResponse, 15000);
             }
-            catch (SreFirmwareException e)
+            catch (SyleliaFirmwareException e)
             {
                 if (e.ErrorCode == EnumErrorCode.DataReadFailure || e.ErrorCode == EnumErrorCode.FirmwareCorruptionFile ||
                     e.ErrorCode == EnumErrorCode.EcuResponseFailure || e.ErrorCode == EnumErrorCode.FirmwareInUse)
@@ -384,20 +384,20 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
                             // Checks ID. If valid, ID will be 0xFF else its a different device and data is invalid
                             if (GetFileData(readData, 9) != 255)
                             {
-                                throw new SreException("C8051 reported wrong device ID", EnumErrorCode.EcuResponseFailure, new SreAppExtendedExceptionInfo { SupportingData = "ID = " + GetFileData(readData, 9) });
+                                throw new SyleliaException("C8051 reported wrong device ID", EnumErrorCode.EcuResponseFailure, new SyleliaAppExtendedExceptionInfo { SupportingData = "ID = " + GetFileData(readData, 9) });
                             }
                         }
                         else
                         {
                             reader.DiscardBufferedData();
-                            throw new SreException("Invalid record format byte", EnumErrorCode.EcuResponseFailure, new SreAppExtendedExceptionInfo { SupportingData = "recordType = " + recordType });
+                            throw new SyleliaException("Invalid record format byte", EnumErrorCode.EcuResponseFailure, new SyleliaAppExtendedExceptionInfo { SupportingData = "recordType = " + recordType });
                         }
                         // The checksum is read but never checked.
                         checkSum = GetFileData(readData, (byte)((dataLength * 2) + (byte)9));
                     }
                     else
                     {
-                        throw new SreFirmwareException("First byte in file incorrect", EnumErrorCode.FirmwareInUse, new SreAppExtendedExceptionInfo { SupportingData = "Byte = " + readData[0] });
+                        throw new SyleliaFirmwareException("First byte in file incorrect", EnumErrorCode.FirmwareInUse, new SyleliaAppExtendedExceptionInfo { SupportingData = "Byte = " + readData[0] });
                     }
                     // The loop ends on end of stream, not on the EOF record, so lines after it are
                     // still parsed.
@@ -410,9 +410,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
             }
             catch (Exception exception)
             {
-                // Every failure, including the SreException thrown above, is rewrapped with
+                // Every failure, including the SyleliaException thrown above, is rewrapped with
                 // FirmwareInUse. The caller therefore treats it as "not upgraded" and returns 0.
-                throw new SreFirmwareException("An unknown error occurred during C8051 update", exception, EnumErrorCode.FirmwareInUse, new SreAppExtendedExceptionInfo { SupportingData = "See inner exception for more detail" });
+                throw new SyleliaFirmwareException("An unknown error occurred during C8051 update", exception, EnumErrorCode.FirmwareInUse, new SyleliaAppExtendedExceptionInfo { SupportingData = "See inner exception for more detail" });
             }
 
             return fileData;

@@ -320,7 +320,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger
                 }
                 // Matches every ".LOG" file in the folder, including the file this instance is
                 // currently writing to.
-                string[] files = Directory.GetFiles(myAbsolutePath, '*' + LogFileExtension);
+                string[] files = Array.FindAll(Directory.GetFiles(myAbsolutePath), f => f.EndsWith(LogFileExtension, StringComparison.OrdinalIgnoreCase));
                 for (int i = 0; i < files.Length; i++)
                 {
                     string filename = files[i];
@@ -354,7 +354,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger
             }
 
             text = text.Replace(Delimiter, '¦');
-            return text.Replace(Environment.NewLine, " ");
+            return text.Replace("\r\n", " ").Replace(Environment.NewLine, " ");
         }
 
         #endregion

@@ -10,7 +10,8 @@ using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
 using MefContrib.Integration.Unity;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using Fenmerex.WP.Applications.SensorTest.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.SensorTest.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SensorTest.Libraries.BL.Interfaces.Models;
@@ -27,7 +28,7 @@ using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host;
@@ -113,7 +114,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Host
             Trace.WriteLine("--> SensorTest.ApplicationBootstrapper : handling ThreadingExceptionMessage for " + message.ThreadException.Source); 
 
             // Just ignore ERROR_NONE
-            if (((SreException)message.ThreadException).ErrorCode == EnumErrorCode.ERROR_NONE)
+            if (((SyleliaException)message.ThreadException).ErrorCode == EnumErrorCode.ERROR_NONE)
                 return;
 
             

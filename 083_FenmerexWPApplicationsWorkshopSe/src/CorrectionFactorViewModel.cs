@@ -10,7 +10,7 @@ using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using WPLanguageModel = Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
@@ -152,8 +152,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                     {
                         const string message = @"Problem saving numeric value";
                         const EnumErrorCode errorCode = EnumErrorCode.Communication_FailedTo_ReceiveMessage;
-                        var appExInfo = new SreAppExtendedExceptionInfo {SupportingData = "Value = " + valueString};
-                        throw new SreCommunicationException(message, errorCode, appExInfo);
+                        var appExInfo = new SyleliaAppExtendedExceptionInfo {SupportingData = "Value = " + valueString};
+                        throw new SyleliaCommunicationException(message, errorCode, appExInfo);
                     }
                 }
             }

@@ -6,7 +6,7 @@ using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Resources.Properties;
@@ -220,7 +220,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             // effect.
             if (!countryModel.UpdateCountry(updateCountry))
             {
-                throw new SreCommunicationException("Problem saving country", EnumErrorCode.ExceptionWhileExecutingWcfOperation, new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Problem saving country", EnumErrorCode.ExceptionWhileExecutingWcfOperation, new SyleliaAppExtendedExceptionInfo
                 {
                     SupportingData = "Update Country = " + updateCountry.CountryDescription
                 });

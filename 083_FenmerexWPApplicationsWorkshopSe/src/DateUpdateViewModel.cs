@@ -12,7 +12,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
     using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
     using Fenmerex.WP.Resources;
@@ -127,8 +127,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                 {
                     string message = "Problem saving date value";
                     EnumErrorCode code = EnumErrorCode.ErrorCodeDatabaseUpdateError;
-                    var extendedInfo = new SreAppExtendedExceptionInfo { SupportingData = "Date = " + this.companyDetailsUpdateModel.WorkshopSettingsProperty.FieldValue };
-                    throw new SreCommunicationException(message, code, extendedInfo);
+                    var extendedInfo = new SyleliaAppExtendedExceptionInfo { SupportingData = "Date = " + this.companyDetailsUpdateModel.WorkshopSettingsProperty.FieldValue };
+                    throw new SyleliaCommunicationException(message, code, extendedInfo);
                 }
             }
 

@@ -5,7 +5,7 @@ using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataMode
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources;
@@ -173,12 +173,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             // enabled when only part of the work was done.
             if (!eulaModel.UpdateEulaApproved())
             {
-                throw new SreException("Error Updating EULA", EnumErrorCode.AccessItemError, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Error Updating EULA", EnumErrorCode.AccessItemError, new SyleliaAppExtendedExceptionInfo());
             }
 
             if (!eulaModel.ReconfigureStartUp())
             {
-                throw new SreException("Error Reconfiguring start up", EnumErrorCode.AccessItemError, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Error Reconfiguring start up", EnumErrorCode.AccessItemError, new SyleliaAppExtendedExceptionInfo());
             }
                        
             // Next is enabled before the auto advance message is sent, so the wizard is allowed to

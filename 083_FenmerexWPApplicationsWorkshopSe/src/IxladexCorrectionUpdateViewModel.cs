@@ -7,7 +7,7 @@ using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using KeypadCtrlLang = Fenmerex.WP.Common.Controls.KeyboardControl.BL.Languages;
@@ -118,7 +118,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                 }
                 else
                 {
-                    throw new SreException("Failed to update correction value in database", EnumErrorCode.Configuration_CouldNot_UpdateFirmware);
+                    throw new SyleliaException("Failed to update correction value in database", EnumErrorCode.Configuration_CouldNot_UpdateFirmware);
                 }
             }
 

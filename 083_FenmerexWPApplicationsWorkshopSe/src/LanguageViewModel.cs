@@ -7,7 +7,7 @@ using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources;
@@ -249,7 +249,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                 // are changed.
                 if (!_languageModel.UpdateLanguage(_updateLanguage))
                 {
-                    throw new SreCommunicationException("Problem saving language", EnumErrorCode.ExceptionWhileExecutingWcfOperation, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaCommunicationException("Problem saving language", EnumErrorCode.ExceptionWhileExecutingWcfOperation, new SyleliaAppExtendedExceptionInfo());
                 }
                 _languageModel.UpdateOSLanguage(_updateLanguage);
                 _languageModel.UpdateOSKeyboard(_updateLanguage);

@@ -17,7 +17,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
     using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
     using Fenmerex.WP.Resources;
@@ -133,7 +133,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                     }
                     else
                     {
-                        throw new SreCommunicationException("Problem saving numeric value", EnumErrorCode.ErrorCodeDatabaseUpdateError, new SreAppExtendedExceptionInfo());
+                        throw new SyleliaCommunicationException("Problem saving numeric value", EnumErrorCode.ErrorCodeDatabaseUpdateError, new SyleliaAppExtendedExceptionInfo());
                     }
                 }
             }

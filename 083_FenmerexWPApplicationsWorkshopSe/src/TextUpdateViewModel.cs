@@ -17,7 +17,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
     using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
     using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Interfaces;
     using Fenmerex.WP.Common.Controls.KeyboardControl.PL.Bindings;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Common.XCut.Enum;
     using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels;
     using Fenmerex.WP.Resources;
@@ -199,7 +199,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                     }
                     else
                     {
-                        throw new SreCommunicationException("Problem saving text value", EnumErrorCode.CouldNotInsertUserToCompanyProfileTable, new SreAppExtendedExceptionInfo());
+                        throw new SyleliaCommunicationException("Problem saving text value", EnumErrorCode.CouldNotInsertUserToCompanyProfileTable, new SyleliaAppExtendedExceptionInfo());
                     }
                 }
             }

@@ -8,7 +8,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL
     using System.ComponentModel.Composition.Hosting;
     
     using MefContrib.Integration.Unity;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 

@@ -4,7 +4,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser
     using System.Diagnostics;
     using System.Numerics;
 
-    using KLine.KlineMessage;
+    using static KLine.KlineMessage;
 
     /// <summary>
     /// One identifier/data block. RDI always holds two bytes; Data may stay null when a block

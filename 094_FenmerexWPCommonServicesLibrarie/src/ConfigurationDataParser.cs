@@ -11,9 +11,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser
     using System.Xml;
     using System.Numerics;
 
-    using KLine.KlineMessage;
+    using static KLine.KlineMessage;
 
     using Utils;
+
+    using XCut.Enum;
 
     #endregion
 
@@ -257,7 +259,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser
         /// <param name="configData">
         ///     The configuration data.
         /// </param>
-        public ConfigurationDataParser(byte[] configData)
+        public ConfigurationDataParser(byte[] configData, EnumSupportedTachographModel tachographModel = default) : this(tachographModel)
         {
             // Only this constructor sets the byte buffer; ParseSE5000ConfigData needs it and fails
             // on an instance built with the parameterless constructor.
@@ -275,6 +277,16 @@ namespace Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser
         public ConfigurationDataParser()
         {
         }
+
+        public ConfigurationDataParser(EnumSupportedTachographModel tachographModel)
+        {
+            this.TachographModel = tachographModel;
+        }
+
+        /// <summary>
+        ///     The tachograph model the configuration data is for.
+        /// </summary>
+        public EnumSupportedTachographModel TachographModel { get; }
 
         #endregion
 

@@ -44,7 +44,8 @@ using System.Reflection;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using MefContrib.Integration.Unity;
 
 #endregion

@@ -8,7 +8,7 @@ using Fenmerex.WP.Applications.DSRC622.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.DSRC622.Libraries.DA.Messages;
 using Fenmerex.WP.Applications.DSRC622.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
@@ -421,7 +421,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
             // wraps e.Error's inner exception, which can be null when the error has none.
             if (e.Error != null)
             {
-                throw new SreException("Error Ocurred Running Bst Test Thread.", e.Error.InnerException);
+                throw new SyleliaException("Error Ocurred Running Bst Test Thread.", e.Error.InnerException);
             }
         }
 

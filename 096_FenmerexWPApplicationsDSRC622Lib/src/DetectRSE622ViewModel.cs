@@ -13,7 +13,7 @@ using Fenmerex.WP.Applications.DSRC622.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Interfaces;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
@@ -492,11 +492,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
             // later attempt as timed out.
             timeoutTimer.Stop();
 
-            // Rethrows a worker exception on the UI thread as an SreException, keeping the
+            // Rethrows a worker exception on the UI thread as an SyleliaException, keeping the
             // original message and inner exception.
             if (e.Error != null)
             {
-                throw new SreException(e.Error.Message, e.Error.InnerException, EnumErrorCode.Unknown);
+                throw new SyleliaException(e.Error.Message, e.Error.InnerException, EnumErrorCode.Unknown);
             }
 
             // portFoundOk is set only in OnDeviceConnected. Any run that ends without that event,

@@ -14,13 +14,13 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host
 
 	using Caliburn.Micro;
 
-	using Microsoft.Practices.Unity;
+	using Unity;
 
 	using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 	using Fenmerex.WP.Common.Utils;
 	using Fenmerex.WP.Common.XCut.Constants;
 	using Fenmerex.WP.Common.XCut.Enum;
-	using Fenmerex.WP.Common.XCut.SreExceptions;
+	using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 	using Fenmerex.WP.Common.XCut.ThreadManager;
 	using Fenmerex.WP.Common.XCut.ThreadingTpl;
 	using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHandling;
@@ -236,7 +236,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host
 				const string notSupplied = "ERROR: AppBootstrapper.LocateForModelType() No model type supplied!";
 				Trace.WriteLine(notSupplied);
 
-				throw new SreException(notSupplied, EnumErrorCode.TooLong);
+				throw new SyleliaException(notSupplied, EnumErrorCode.TooLong);
 			}
 
 			#region Replace FullName aspects
@@ -313,7 +313,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host
 				Trace.WriteLine(noview);
 
 				_currentViewLocatorSearch = string.Empty;
-				throw new SreException(noview, EnumErrorCode.TooLong);
+				throw new SyleliaException(noview, EnumErrorCode.TooLong);
 			}
 
 			_currentViewLocatorSearch = string.Empty;

@@ -14,7 +14,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.UserImpersonation;
 using Fenmerex.WP.Common.Services.Contracts.UserImpersonation;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
@@ -203,20 +203,20 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Libraries.PL.ViewModels.Pages
                     }
                     else
                     {
-                        throw new SreException("Product Upgrade file not valid for this platform",
+                        throw new SyleliaException("Product Upgrade file not valid for this platform",
                             EnumErrorCode.CommonUpdateVersionNotValid,
-                            new SreAppExtendedExceptionInfo());
+                            new SyleliaAppExtendedExceptionInfo());
                     }
                 }
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception ex)
             {
-                throw new SreException("An Unknown error occurred with the product upgrade", ex, EnumErrorCode.CommonUnableToExecuteApp,
-                    new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("An Unknown error occurred with the product upgrade", ex, EnumErrorCode.CommonUnableToExecuteApp,
+                    new SyleliaAppExtendedExceptionInfo());
             }
         }
 
@@ -252,9 +252,9 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Libraries.PL.ViewModels.Pages
             catch (Win32Exception e)
             {
                 // The system cannot find the file specified
-                throw new SreException("Unable to run the upgrade", e,
+                throw new SyleliaException("Unable to run the upgrade", e,
                     EnumErrorCode.CommonUnableToExecuteApp,
-                    new SreAppExtendedExceptionInfo
+                    new SyleliaAppExtendedExceptionInfo
                     {
                         SupportingData = "fullPath = " + fullPath
                     });

@@ -1,6 +1,6 @@
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System;
 
 namespace Fenmerex.WP.Common.Services.Libraries.RS232

@@ -2,7 +2,7 @@ using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.RS232.Interfaces;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System;
 
 namespace Fenmerex.WP.Common.Services.Libraries.RS232
@@ -43,16 +43,16 @@ namespace Fenmerex.WP.Common.Services.Libraries.RS232
 							responsePendingCount++;
 							if (response.errorCode != EnumErrorCode.None)
 							{
-								var ex = new SreAppExtendedExceptionInfo();
+								var ex = new SyleliaAppExtendedExceptionInfo();
 								ex.SupportingData = "expectedResponse = " + expectedResponse;
-								throw new SreException("DecodeRs232ResponseMessage returned error code", response.errorCode, ex);
+								throw new SyleliaException("DecodeRs232ResponseMessage returned error code", response.errorCode, ex);
 							}
 						}
 						else
 						{
-							var ex = new SreAppExtendedExceptionInfo();
+							var ex = new SyleliaAppExtendedExceptionInfo();
 							ex.SupportingData = "expectedResponse = " + expectedResponse;
-							throw new SreException("No response from Tachograph", EnumErrorCode.NoResponse, ex);
+							throw new SyleliaException("No response from Tachograph", EnumErrorCode.NoResponse, ex);
 						}
 					} while (response.responsePending == true && responsePendingCount < 300);
 				}

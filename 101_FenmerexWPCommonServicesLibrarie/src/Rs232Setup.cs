@@ -70,7 +70,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.RS232
 			/// <summary>
 			/// 750000 baud
 			/// </summary>
-			baud750000 = 0x0B
+			baud750000 = 0x0B,
+			_250000_ = 12,
 		};
 
 		public enum Rs232DataBitTypes : byte

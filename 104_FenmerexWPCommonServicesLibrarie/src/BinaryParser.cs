@@ -1,5 +1,5 @@
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Common.Services.Libraries.ECUMemory;
 
@@ -15,21 +15,21 @@ public static class BinaryParser
 
         if (!File.Exists(fileName))
         {
-            throw new SreException($"File '{fileName}' does not exist", EnumErrorCode.EcumemFileDoesNotExist);
+            throw new SyleliaException($"File '{fileName}' does not exist", EnumErrorCode.EcumemFileDoesNotExist);
         }
 
         if (length.HasValue)
         {
             if (length.Value == 0)
             {
-                throw new SreException($"Load chunk size can't be zero", EnumErrorCode.EcumemLoadChunkSizeEqualsZero);
+                throw new SyleliaException($"Load chunk size can't be zero", EnumErrorCode.EcumemLoadChunkSizeEqualsZero);
             }
 
             // Written as MaxValue - (length - 1) so the check itself cannot overflow; address
             // 0xFFFFFF00 with length 0x100 is the last range that passes.
             if (address > uint.MaxValue - (length.Value - 1))
             {
-                throw new SreException("Address + length exceeds 32-bit boundary", EnumErrorCode.EcumemAddressLengthMoreThan32Bits);
+                throw new SyleliaException("Address + length exceeds 32-bit boundary", EnumErrorCode.EcumemAddressLengthMoreThan32Bits);
             }
         }
 
@@ -44,7 +44,7 @@ public static class BinaryParser
 
         if (offset >= reader.BaseStream.Length)
         {
-            throw new SreException("Offset is bigger than the size of the file", EnumErrorCode.EcumemOffsetBiggerThanFileSize);
+            throw new SyleliaException("Offset is bigger than the size of the file", EnumErrorCode.EcumemOffsetBiggerThanFileSize);
         }
 
         uint lengthTotalRead;
@@ -52,7 +52,7 @@ public static class BinaryParser
         {
             if ((reader.BaseStream.Length - offset - length.Value) < 0)
             {
-                throw new SreException("Expected read length is bigger than size of the file", EnumErrorCode.EcumemExpReadLengthBigger);
+                throw new SyleliaException("Expected read length is bigger than size of the file", EnumErrorCode.EcumemExpReadLengthBigger);
             }
 
             lengthTotalRead = length.Value;
@@ -70,7 +70,7 @@ public static class BinaryParser
         // any address passes this check.
         if (address > uint.MaxValue - lengthTotalRead + 1)
         {
-            throw new SreException("File '" + fileName + "' with offset does not fit into the 32-bit address space",
+            throw new SyleliaException("File '" + fileName + "' with offset does not fit into the 32-bit address space",
                 EnumErrorCode.EcumemFileWithOffsetDoesntFitInto32Bits);
         }
 
@@ -92,7 +92,7 @@ public static class BinaryParser
 
         if (address > uint.MaxValue - length + 1)
         {
-            throw new SreException("File '" + fileName + "' does not fit to 32-bit address space",
+            throw new SyleliaException("File '" + fileName + "' does not fit to 32-bit address space",
                 EnumErrorCode.EcumemFileDoesntFitInto32Bits);
         }
 

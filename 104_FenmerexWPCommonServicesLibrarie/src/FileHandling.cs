@@ -1,5 +1,5 @@
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Fenmerex.WP.Common.Services.Libraries.ECUMemory;
@@ -14,7 +14,7 @@ public static class FileHandling
     {
         if (!File.Exists(fileName))
         {
-            throw new SreException($"{fileName} does not exist", EnumErrorCode.EcumemFileDoesNotExist);
+            throw new SyleliaException($"{fileName} does not exist", EnumErrorCode.EcumemFileDoesNotExist);
         }
 
         byte[] startBytes;

@@ -1,5 +1,5 @@
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Text;
 
 namespace Fenmerex.WP.Common.Services.Libraries.ECUMemory;
@@ -46,7 +46,7 @@ public static class IntelHexParser
             {
                 if (eofFound)
                 {
-                    throw new SreException($"{fileParsingInformation} line {lineNumber} should not appear after End-of-File record", EnumErrorCode.EcumemEofRecordNotAppear);
+                    throw new SyleliaException($"{fileParsingInformation} line {lineNumber} should not appear after End-of-File record", EnumErrorCode.EcumemEofRecordNotAppear);
                 }
 
                 switch (type)
@@ -70,7 +70,7 @@ public static class IntelHexParser
                         }
                         else
                         {
-                            throw new SreException($"{fileParsingInformation} line {lineNumber} has invalid extended segment address", EnumErrorCode.EcumemExtSegAddressByteCount);
+                            throw new SyleliaException($"{fileParsingInformation} line {lineNumber} has invalid extended segment address", EnumErrorCode.EcumemExtSegAddressByteCount);
                         }
 
                         break;
@@ -83,7 +83,7 @@ public static class IntelHexParser
                         }
                         else
                         {
-                            throw new SreException($"{fileParsingInformation} line {lineNumber} has invalid start segment address", EnumErrorCode.EcumemStartSegAddressByteCount);
+                            throw new SyleliaException($"{fileParsingInformation} line {lineNumber} has invalid start segment address", EnumErrorCode.EcumemStartSegAddressByteCount);
                         }
 
                         break;
@@ -97,7 +97,7 @@ public static class IntelHexParser
                         }
                         else
                         {
-                            throw new SreException($"{fileParsingInformation} line {lineNumber} has invalid extended linear address", EnumErrorCode.EcumemExtLinearAddressByteCount);
+                            throw new SyleliaException($"{fileParsingInformation} line {lineNumber} has invalid extended linear address", EnumErrorCode.EcumemExtLinearAddressByteCount);
                         }
 
                         break;
@@ -110,13 +110,13 @@ public static class IntelHexParser
                         }
                         else
                         {
-                            throw new SreException($"{fileParsingInformation} line {lineNumber} has invalid start linear address", EnumErrorCode.EcumemStartExtLinearAddressByteCount);
+                            throw new SyleliaException($"{fileParsingInformation} line {lineNumber} has invalid start linear address", EnumErrorCode.EcumemStartExtLinearAddressByteCount);
                         }
 
                         break;
 
                     default:
-                        throw new SreException($"{fileParsingInformation} line {lineNumber} contains unsupported record type ({type})", EnumErrorCode.EcumemUnsupportedRecordType);
+                        throw new SyleliaException($"{fileParsingInformation} line {lineNumber} contains unsupported record type ({type})", EnumErrorCode.EcumemUnsupportedRecordType);
                 }
             }
         }
@@ -133,27 +133,27 @@ public static class IntelHexParser
         // data.
         if (line.Length < 11)
         {
-            throw new SreException($"{filePath} line {lineNumber} is too short to be a valid record", EnumErrorCode.EcumemRecordTooShort);
+            throw new SyleliaException($"{filePath} line {lineNumber} is too short to be a valid record", EnumErrorCode.EcumemRecordTooShort);
         }
 
         if (line[0] != ':')
         {
-            throw new SreException($"{filePath} line {lineNumber} has invalid line start (\"{line[0]}\" is not :)", EnumErrorCode.EcumemInvalidRecordStart);
+            throw new SyleliaException($"{filePath} line {lineNumber} has invalid line start (\"{line[0]}\" is not :)", EnumErrorCode.EcumemInvalidRecordStart);
         }
 
         if (!Parser.TryParseHex(line, 1, out byte length))
         {
-            throw new SreException($"{filePath} line {lineNumber} has invalid length (not a number)", EnumErrorCode.EcumemInvalidLengthOfData);
+            throw new SyleliaException($"{filePath} line {lineNumber} has invalid length (not a number)", EnumErrorCode.EcumemInvalidLengthOfData);
         }
 
         if (!Parser.TryParseHex(line, 3, out address))
         {
-            throw new SreException($"{filePath} line {lineNumber} has invalid address (not a number)", EnumErrorCode.EcumemInvalidAddressFormat);
+            throw new SyleliaException($"{filePath} line {lineNumber} has invalid address (not a number)", EnumErrorCode.EcumemInvalidAddressFormat);
         }
 
         if (!Parser.TryParseHex(line, 7, out type))
         {
-            throw new SreException($"{filePath} line {lineNumber} has invalid type (not a number)", EnumErrorCode.EcumemInvalidType);
+            throw new SyleliaException($"{filePath} line {lineNumber} has invalid type (not a number)", EnumErrorCode.EcumemInvalidType);
         }
 
         data = new byte[length];
@@ -161,7 +161,7 @@ public static class IntelHexParser
         {
             if (!Parser.TryParseHex(line, 9 + (i * 2), out data[i]))
             {
-                throw new SreException(filePath + " line " + lineNumber + " has invalid data byte " + i, EnumErrorCode.EcumemInvalidDataByte);
+                throw new SyleliaException(filePath + " line " + lineNumber + " has invalid data byte " + i, EnumErrorCode.EcumemInvalidDataByte);
             }
         }
 
@@ -169,12 +169,12 @@ public static class IntelHexParser
         // byte first.
         if (line.Length < 11 + (length * 2))
         {
-            throw new SreException($"{filePath} line {lineNumber} is incomplete", EnumErrorCode.EcumemLineIncomplete);
+            throw new SyleliaException($"{filePath} line {lineNumber} is incomplete", EnumErrorCode.EcumemLineIncomplete);
         }
 
         if (!Parser.TryParseHex(line, 9 + (length * 2), out byte checksum))
         {
-            throw new SreException($"{filePath} line {lineNumber} has invalid checksum byte", EnumErrorCode.EcumemInvalidChecksumByte);
+            throw new SyleliaException($"{filePath} line {lineNumber} has invalid checksum byte", EnumErrorCode.EcumemInvalidChecksumByte);
         }
 
         // Sums the length, both address bytes, the type and the data, then takes the two's
@@ -189,7 +189,7 @@ public static class IntelHexParser
         calculatedChecksum = (calculatedChecksum ^ 0xFF) + 1 & 0xFF;
         if (checksum != calculatedChecksum)
         {
-            throw new SreException($"{filePath} line {lineNumber} has invalid checksum (is 0x{checksum:X2}, should be 0x{calculatedChecksum:X2}", EnumErrorCode.EcumemInvalidCalculatedChecksum);
+            throw new SyleliaException($"{filePath} line {lineNumber} has invalid checksum (is 0x{checksum:X2}, should be 0x{calculatedChecksum:X2}", EnumErrorCode.EcumemInvalidCalculatedChecksum);
         }
 
         return true;

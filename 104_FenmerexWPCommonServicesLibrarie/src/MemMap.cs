@@ -1,5 +1,5 @@
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Runtime.CompilerServices;
 
 namespace Fenmerex.WP.Common.Services.Libraries.ECUMemory;

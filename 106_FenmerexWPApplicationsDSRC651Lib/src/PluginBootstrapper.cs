@@ -5,7 +5,7 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
-using Microsoft.Practices.Unity;
+using Unity;
 using MefContrib.Integration.Unity;
 
 namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.WizardDefinitions

@@ -13,24 +13,68 @@ namespace Fenmerex.WP.Common.Services.Libraries.PulseCapture
 					ignore = 0,
 					start = 1,
 					stop = 2,
+					Disabled = 3,
+					Immediately = 4,
+					OnPulseEvent = 5,
+					Pulse_Capture_New_Response = 6,
+					Pulse_Capture_Off = 7,
+					START_NOW = 8,
+					START_PULSE_CAPTURE_AT_START = 9,
+					START_PULSE_CAPTURE_DISABLED = 10,
+					Start = 11,
+					StartFlexiPulseCount = 12,
+					StopAll = 13,
+					StopFlexiPulseCount = 14,
+					WHEEL_SPEED2_SM = 15,
+					noBuzzerAllow = 16,
+					pcstNoEvent = 17,
+					withBuzzer = 18,
 					}
 
 				public enum PulseCaptureOnPulseTypes : byte
 					{
 					ignore = 0,
 					enable = 1,
+					Continuous = 2,
+					Falling = 3,
+					LowPulse = 4,
+					MinimumTime = 5,
+					ON_PULSE = 6,
+					PULSE_CAPTURE_ON_PULSE_ON_INPUT = 7,
+					PULSE_CAPTURE_ON_PULSE_ON_LEADING_EDGE = 8,
+					PULSE_CAPTURE_ON_PULSE_ON_TRAILING_EDGE = 9,
+					Pulse_Capture_No_Change = 10,
+					RisingOrFallingEdge = 11,
+					SstsVbatt = 12,
+					Toggle = 13,
+					pcopFirstPulse = 14,
 					}
 
 				public enum PulseCapturePulseSource : byte
 					{
 					Standard = 0,
-					EGK100 = 1
+					EGK100 = 1,
+					ExternalTachoD0 = 2,
+					KLineCommsLine = 3,
+					OptoIsolatedInput = 4,
+					PULSE_CAPTURE_PULSE_SOURCE_NONE = 5,
+					Pulse_Capture_wSource_Interface_Board = 6,
+					pcpsAltWheelSpeed = 7,
+					pcpsCalibWheelSpeed = 8,
 					}
 
 				public enum PulseCaptureDebounce : byte
 					{
 					Disable = 0,
 					Enable = 1,
+					CaptureOn = 2,
+					Debounce1mS = 3,
+					FiftyMilliseconds = 4,
+					No_Debounce = 5,
+					PREDIV_251 = 6,
+					PULSE_CAPTURE_DEBOUNCE_NONE = 7,
+					Pulse_Capture_Debounce_None = 8,
+					pcd25ms = 9,
 					}
 
 				/// <summary>

@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadManager;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.EventArgs;
@@ -295,7 +295,7 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.BL
          #endregion
 
          if (!ranges.Count.Equals(resultsList.Count))
-            throw new SreException("Calibration test results do not match test ranges", EnumErrorCode.SRE_APPLICATION_ERROR, new SreAppExtendedExceptionInfo());
+            throw new SyleliaException("Calibration test results do not match test ranges", EnumErrorCode.SRE_APPLICATION_ERROR, new SyleliaAppExtendedExceptionInfo());
 
          // DefaultIfEmpty yields 0.0 when one side has no results, which then matches a zero
          // result or fails the index check below.
@@ -306,7 +306,7 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.BL
          var upperBoundaryIndex = resultsList.FindIndex(x => x.Equals(smallestPositive));
 
          if (lowerBoundaryIndex.Equals(-1) || upperBoundaryIndex.Equals(-1))
-            throw new SreException("Invalid calibration range results", EnumErrorCode.SRE_APPLICATION_ERROR, new SreAppExtendedExceptionInfo());
+            throw new SyleliaException("Invalid calibration range results", EnumErrorCode.SRE_APPLICATION_ERROR, new SyleliaAppExtendedExceptionInfo());
 
          //set the clock accuracy value
          if (Math.Abs(smallestNegative) <= smallestPositive)
@@ -600,12 +600,12 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.BL
          }
          catch (Exception ex)
          {
-            throw new SreException("Calibration Result Error", ex, EnumErrorCode.SRE_PDF_GENERIC_ERROR, new SreAppExtendedExceptionInfo());
+            throw new SyleliaException("Calibration Result Error", ex, EnumErrorCode.SRE_PDF_GENERIC_ERROR, new SyleliaAppExtendedExceptionInfo());
          }
 
          if (!saveReportResult)
          {
-            throw new SreException("The PDF was not created", EnumErrorCode.SRE_PDF_GENERIC_ERROR, new SreAppExtendedExceptionInfo());
+            throw new SyleliaException("The PDF was not created", EnumErrorCode.SRE_PDF_GENERIC_ERROR, new SyleliaAppExtendedExceptionInfo());
          }
 
          return true;

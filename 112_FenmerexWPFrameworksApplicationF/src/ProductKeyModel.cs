@@ -2,7 +2,7 @@
 
 using Fenmerex.WP.Common.Services.Libraries.ProductValidationLibrary;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.BL.Models;
 using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.DA.DataProviders;
 using System;
@@ -118,7 +118,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.BL.Models
             // being passed to decryption.
             if (string.IsNullOrWhiteSpace(encryptedSerialNumber))
             {
-                throw new SreException("Serial number returned from database is null or empty", EnumErrorCode.SRE_DATABASE_PRODUCTKEY_INVALID_SERIALNUMBER, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Serial number returned from database is null or empty", EnumErrorCode.SRE_DATABASE_PRODUCTKEY_INVALID_SERIALNUMBER, new SyleliaAppExtendedExceptionInfo());
             }
             try
             {
@@ -128,11 +128,11 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.BL.Models
             {
                 Trace.WriteLine(cryptographicException.Message);
                 Trace.WriteLine(cryptographicException.StackTrace);
-                SreAppExtendedExceptionInfo exceptionInfo = new SreAppExtendedExceptionInfo
+                SyleliaAppExtendedExceptionInfo exceptionInfo = new SyleliaAppExtendedExceptionInfo
                 {
                     SupportingData = encryptedSerialNumber
                 };
-                throw new SreException("Failure decrypting serial number", EnumErrorCode.FePe_SerialNumber_General_failure, exceptionInfo);
+                throw new SyleliaException("Failure decrypting serial number", EnumErrorCode.FePe_SerialNumber_General_failure, exceptionInfo);
             }
             return decryptedSerialNumber;
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics.CodeAnalysis;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenmerex.WP.Applications.WirelessPhotocellTest.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.Models;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;

@@ -5,7 +5,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Reflection;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using Fenmerex.WP.Common.XCut.Messages;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.DA;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders;
@@ -135,9 +137,9 @@ namespace Fenmerex.WP.Applications.TachographSwap.Host
         {
             Trace.WriteLine("--> TachoSwap.ApplicationBootstrapper : handling ThreadingExceptionMessage for " + message.ThreadException.Source);
 
-            // The cast assumes every threading exception is an SreException; errors with the EMPTY
+            // The cast assumes every threading exception is an SyleliaException; errors with the EMPTY
             // code are ignored without being shown.
-            if (((Fenmerex.WP.Common.XCut.SreExceptions.SreException)message.ThreadException).ErrorCode == Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.EMPTY)
+            if (((Fenmerex.WP.Common.XCut.SyleliaExceptions.SyleliaException)message.ThreadException).ErrorCode == Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.EMPTY)
                 return;
             
             // A null sender is passed because the exception did not arrive through a UI event.

@@ -1,8 +1,5 @@
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Exceptions;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Readers.RDIReader32;
-using Fenmerex.WP.Common.Services.Libraries.TachoSecurity1381;
 using Fenmerex.WP.Common.XCut.Enum;
 using System;
 using System.Linq;
@@ -13,8 +10,6 @@ using Timer = System.Timers.Timer;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
 {
-    using Fenmerex.WP.Common.Services.Libraries.KLine.Exceptions;
-    using Fenmerex.WP.Common.Services.Libraries.TachoSecurity1381;
     using System;
     using System.Windows;
 

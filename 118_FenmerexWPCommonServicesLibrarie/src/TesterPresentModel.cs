@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Timers;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Exceptions;
 using Timer = System.Timers.Timer;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging

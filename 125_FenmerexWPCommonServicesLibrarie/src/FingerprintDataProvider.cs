@@ -67,7 +67,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Fingerprint
 		{
 			try
 			{
-                var settings = GetData("usp_WorkshopSettings_Select", (List<SreSqlParameter>)null);
+                var settings = GetData("usp_WorkshopSettings_Select", (List<SyleliaSqlParameter>)null);
                 // Zero rows or more than one row leave the station number empty. This case is only
                 // traced and does not throw.
                 if (settings.Rows.Count == 1)

@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using ComPort = Fenmerex.WP.Common.Services.Contracts.ComPort;
 namespace Fenmerex.WP.Applications.Calibration.Libraries.DA.DataProviders
 {
@@ -49,9 +49,9 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.DA.DataProviders
             _interfaceComms.WaitForResponse(MessageTypes.FirmwareVersion, 1000);
             // A timeout is reported as an exception, never as an empty result.
             if (_interfaceComms.TimeoutState)
-                throw new SreCommunicationException("message_IBStatus() timeout", EnumErrorCode.GenericCommunicationsNoResponse, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("message_IBStatus() timeout", EnumErrorCode.GenericCommunicationsNoResponse, new SyleliaAppExtendedExceptionInfo());
             if (_interfaceComms.ReceivedData == null)
-                throw new SreCommunicationException("message_IBStatus() no data received", EnumErrorCode.CommsUnexpectedData, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("message_IBStatus() no data received", EnumErrorCode.CommsUnexpectedData, new SyleliaAppExtendedExceptionInfo());
             string result = GetIBStatusResult(_interfaceComms.ReceivedData, statusMessageType);
             return result;
         }

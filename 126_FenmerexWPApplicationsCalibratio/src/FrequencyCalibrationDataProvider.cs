@@ -119,10 +119,10 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.DA.DataProviders
         public bool SaveCalibrationValues(byte adjustmentValue, DateTime nextCalibrationDueDate)
         {
             const string sqlProc = "usp_UnitCalibrationSettings_Update";
-            List<SreSqlParameter> param = new List<SreSqlParameter> 
+            List<SyleliaSqlParameter> param = new List<SyleliaSqlParameter> 
             {
-                new SreSqlParameter("@AdjustmentValue", SqlDbType.SmallInt, adjustmentValue, ParameterDirection.Input),
-                new SreSqlParameter("@NextCalibrationDueDate", SqlDbType.Date, nextCalibrationDueDate, ParameterDirection.Input)
+                new SyleliaSqlParameter("@AdjustmentValue", SqlDbType.SmallInt, adjustmentValue, ParameterDirection.Input),
+                new SyleliaSqlParameter("@NextCalibrationDueDate", SqlDbType.Date, nextCalibrationDueDate, ParameterDirection.Input)
             };
             
             // Success means exactly one row affected; zero or several rows both return false.

@@ -5,7 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Diagnostics.Libraries.DA.DataProviders
 {
@@ -40,16 +40,16 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.DA.DataProviders
             {
                 // Only the inner exception is kept, so a failure with no inner exception loses its
                 // cause.
-                throw new SreException("Cannot get serial number from database", e.InnerException,
-                    EnumErrorCode.IoSerialNumberGetError, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Cannot get serial number from database", e.InnerException,
+                    EnumErrorCode.IoSerialNumberGetError, new SyleliaAppExtendedExceptionInfo());
             }
         }
 
         public int UpdateSerialNumberInDb(string encryptedSerialNumber)
         {
-            var parameters = new List<SreSqlParameter>
+            var parameters = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@serialNumber", SqlDbType.NVarChar,
+                new SyleliaSqlParameter("@serialNumber", SqlDbType.NVarChar,
                     encryptedSerialNumber, ParameterDirection.Input)
             };
 

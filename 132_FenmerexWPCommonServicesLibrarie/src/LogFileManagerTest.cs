@@ -5,7 +5,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
     using System.IO;
     using NUnit.Framework;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
     /// <summary>
     /// This class is used to test the methods in the LogFileManager class.
@@ -21,7 +21,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// <summary>
         /// Represents the Log File name template.
         /// </summary>
-        private const string myLogFileNameTemplate = "AppLog_{0:ddMMyy}{1}";
+        private const string myLogFileNameTemplate = "AppLog_{0:MMddyyyy}{1}";
 
         /// <summary>
         /// Represents the Log File path.
@@ -71,9 +71,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
             //// Create a CREATE SRE LOG entry to be used as default expected entry in all tests unless the 
             //// test requires an initialised log without this CREATE SRE LOG entry.
-            this.myExpectedCreateLogFileEntry = LoggingTestUtility.CreateSreAppLog2LogEntry(
+            this.myExpectedCreateLogFileEntry = LoggingTestUtility.CreateSyleliaAppLog2LogEntry(
                 EnumAppCode.Undefined,
-                EnumLogEntryType.InternalHouseKeeping,
+                EnumLogEntryType.Information,
                 LogFileManager.NoDataMarker,
                 LogFileManager.NoDataMarker,
                 "HOUSE KEEPING",
@@ -117,10 +117,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// with Null File Path.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "filePath", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "filePath", MatchType = MessageMatch.Contains)]
         public void ConstructLogFileManagerWithNullFilePath()
         {
-            // A null path must fail with an SreLoggingException whose message names "filePath",
+            // A null path must fail with an SyleliaLoggingException whose message names "filePath",
             // not with a plain argument exception.
             new LogFileManager(EnumLogFormat.SreAppLog2, EnumAppCode.Undefined, null, false);
         }
@@ -130,7 +130,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// with Empty File Path.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "filePath", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "filePath", MatchType = MessageMatch.Contains)]
         public void ConstructLogFileManagerWithEmptyFilePath()
         {
             // An empty path fails the same way as a null one.
@@ -142,7 +142,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// with White Space File Path.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "filePath", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "filePath", MatchType = MessageMatch.Contains)]
         public void ConstructLogFileManagerWithWhiteSpaceAsFilePath()
         {
             // No Trailing Directory Separator Character
@@ -157,7 +157,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// with Illegal File Path Character.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "Illegal characters in path.")]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "Illegal characters in path.")]
+        [Platform("Win")] // '*' is a legal file name character on Unix file systems.
         public void ConstructLogFileManagerWithIllegalFilePath()
         {
             // No Trailing Directory Separator Character
@@ -165,7 +166,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
             // The expected message is the exact text the framework's path methods raise for a
             // character such as '*'. Because the message must match exactly, that inner text has
-            // to come through unchanged inside the SreLoggingException.
+            // to come through unchanged inside the SyleliaLoggingException.
             new LogFileManager(EnumLogFormat.SreAppLog2, EnumAppCode.Undefined, filePath, false);
         }
 
@@ -273,7 +274,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// Test the LogFileManager AddLogEntry method with a Null Operation input.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "operation", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "operation", MatchType = MessageMatch.Contains)]
         public void AddLogEntryWithNullOperation()
         {
             //// Ensure File Does Not exist
@@ -286,7 +287,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
                 EnumAppCode.Undefined, 
                 myFilePath, 
                 false);
-            // Null operation must throw an SreLoggingException whose message names "operation".
+            // Null operation must throw an SyleliaLoggingException whose message names "operation".
             // The null data is not what triggers it.
             manager.AddLogEntry(EnumLogEntryType.InternalInformation, null, null);
 
@@ -297,7 +298,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// Test the LogFileManager AddLogEntry method with an Empty Operation input.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "operation", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "operation", MatchType = MessageMatch.Contains)]
         public void AddLogEntryWithEmptyOperation()
         {
             //// Ensure File Does Not exist
@@ -315,7 +316,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// Test the LogFileManager AddLogEntry method with an White Space Operation input.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "operation", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "operation", MatchType = MessageMatch.Contains)]
         public void AddLogEntryWithWhiteSpaceOperation()
         {
             //// Ensure File Does Not exist
@@ -349,7 +350,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
@@ -382,7 +383,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, "This is a Bar ¦ Character. This is a CRLF Pair.", LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, "This is a Bar ¦ Character. This is a CRLF Pair.", LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
@@ -412,7 +413,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
@@ -441,7 +442,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
@@ -471,7 +472,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker)
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
@@ -502,7 +503,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, data, LogFileManager.NoDataMarker)
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, data, LogFileManager.NoDataMarker)
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
@@ -534,7 +535,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, "This is a Bar ¦ Character. This is a CRLF Pair.", LogFileManager.NoDataMarker)
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, "This is a Bar ¦ Character. This is a CRLF Pair.", LogFileManager.NoDataMarker)
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
@@ -575,7 +576,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             manager.ClearCustomerAccount();
             manager.ClearUserName();
 
-            expectedLogEntries.Add(LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker));
+            expectedLogEntries.Add(LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker));
 
             // Written before any account or user name is set.
             manager.AddLogEntry(EnumLogEntryType.InternalInformation, operation, null);
@@ -592,7 +593,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
             // The second entry expects the set account and user name in their own columns.
             // Operation and data are the same as in the first entry.
-            expectedLogEntries.Add(LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, customerAccount, userName, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker));
+            expectedLogEntries.Add(LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, customerAccount, userName, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker));
 
             // Written while the account and user name are set.
             manager.AddLogEntry(EnumLogEntryType.InternalInformation, operation, null);
@@ -606,7 +607,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
             // The third row matches the first, which shows that clearing fully undoes the earlier
             // set.
-            expectedLogEntries.Add(LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker));
+            expectedLogEntries.Add(LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker));
 
             // Written after clearing, so both context columns must fall back to NoDataMarker.
             manager.AddLogEntry(EnumLogEntryType.InternalInformation, operation, null);
@@ -648,7 +649,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
             // Both context columns expect the cleaned text, so cleaning happens when the entry is
             // written, not only when operation and data are passed in.
-            expectedLogEntries.Add(LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, "This is a Bar ¦ Character. This is a CRLF Pair.", "This is a Bar ¦ Character. This is a CRLF Pair.", operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker));
+            expectedLogEntries.Add(LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.Undefined, EnumLogEntryType.InternalInformation, "This is a Bar ¦ Character. This is a CRLF Pair.", "This is a Bar ¦ Character. This is a CRLF Pair.", operation, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker));
 
             // This entry picks up the account and user name set above, with no further arguments.
             manager.AddLogEntry(EnumLogEntryType.InternalInformation, operation, null);
@@ -688,7 +689,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         }
 
         /// <summary>
-        /// Test the LogFileManager AddExceptionLogEntry method with a SreLoggingException.
+        /// Test the LogFileManager AddExceptionLogEntry method with a SyleliaLoggingException.
         /// </summary>
         [Test]
         public void AddExceptionLogEntryWithSreLoggingException()
@@ -696,9 +697,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             // Ensure File Does Not exist
             LoggingTestUtility.DeleteFile(this.myAbsoluteFileName);
 
-            // An SreLoggingException passed to AddExceptionLogEntry adds no row. The expected file
-            // holds only the housekeeping row, unlike the SreException case below.
-            SreLoggingException exception = new SreLoggingException(EnumErrorCode.ObjectNotInitialized);
+            // An SyleliaLoggingException passed to AddExceptionLogEntry adds no row. The expected file
+            // holds only the housekeeping row, unlike the SyleliaException case below.
+            SyleliaLoggingException exception = new SyleliaLoggingException(EnumErrorCode.ObjectNotInitialized);
 
             //// Expected Output
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
@@ -708,6 +709,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
             //// Create a log file and flush to file when buffer is full.
             LogFileManager manager = new LogFileManager(EnumLogFormat.SreAppLog2, EnumAppCode.DataLayer, myFilePath, false);
+            this.myExpectedCreateLogFileEntry["EnumAppCode"] = EnumAppCode.DataLayer.ToString(); // the housekeeping row carries the manager's app code
             // The type and app code differ from the other tests here, yet the file still holds
             // only the housekeeping row.
             manager.AddExceptionLogEntry(EnumLogEntryType.InternalDebug, exception);
@@ -719,7 +721,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
         /// <summary>
         /// Test the LogFileManager AddExceptionLogEntry method with a
-        /// Non-SreLoggingException with No Message.
+        /// Non-SyleliaLoggingException with No Message.
         /// </summary>
         [Test]
         public void AddExceptionLogEntryWithExceptionWithEmptyMessage()
@@ -735,11 +737,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.DataLayer, EnumLogEntryType.InternalDebug, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, LogFileManager.TransformForLogging(exception.ToString()))
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.DataLayer, EnumLogEntryType.InternalDebug, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, LogFileManager.TransformForLogging(exception.ToString()))
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
             LogFileManager manager = new LogFileManager(EnumLogFormat.SreAppLog2, EnumAppCode.DataLayer, myFilePath, false);
+            this.myExpectedCreateLogFileEntry["EnumAppCode"] = EnumAppCode.DataLayer.ToString(); // the housekeeping row carries the manager's app code
             // A DataLayer manager writes DataLayer as the app code of exception rows, as the
             // expected row shows.
             manager.AddExceptionLogEntry(EnumLogEntryType.InternalDebug, exception);
@@ -751,7 +754,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
         /// <summary>
         /// Test the LogFileManager AddExceptionLogEntry method with a
-        /// Non-SreLoggingException with a Message.
+        /// Non-SyleliaLoggingException with a Message.
         /// </summary>
         [Test]
         public void AddExceptionLogEntryWithExceptionWithMessage()
@@ -769,11 +772,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.DataLayer, EnumLogEntryType.InternalDebug, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, exceptionMessage, LogFileManager.NoDataMarker, LogFileManager.TransformForLogging(exception.ToString()))
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.DataLayer, EnumLogEntryType.InternalDebug, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, exceptionMessage, LogFileManager.NoDataMarker, LogFileManager.TransformForLogging(exception.ToString()))
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
             LogFileManager manager = new LogFileManager(EnumLogFormat.SreAppLog2, EnumAppCode.DataLayer, myFilePath, false);
+            this.myExpectedCreateLogFileEntry["EnumAppCode"] = EnumAppCode.DataLayer.ToString(); // the housekeeping row carries the manager's app code
             manager.AddExceptionLogEntry(EnumLogEntryType.InternalDebug, exception);
 
             LoggingTestUtility.AssertLogFileContents(myFilePath, this.myFileName, expectedLogEntries);
@@ -783,7 +787,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
         /// <summary>
         /// Test the LogFileManager AddExceptionLogEntry method with a
-        /// Non-SreLoggingException with a Message containing Log Entry forbidden characters.
+        /// Non-SyleliaLoggingException with a Message containing Log Entry forbidden characters.
         /// </summary>
         [Test]
         public void AddExceptionLogEntryWithExceptionWithMessageContainingForbiddenCharacters()
@@ -802,11 +806,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.DataLayer, EnumLogEntryType.InternalDebug, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, "This is a Bar ¦ Character. This is a CRLF Pair.", LogFileManager.NoDataMarker, LogFileManager.TransformForLogging(exception.ToString()))
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.DataLayer, EnumLogEntryType.InternalDebug, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, "This is a Bar ¦ Character. This is a CRLF Pair.", LogFileManager.NoDataMarker, LogFileManager.TransformForLogging(exception.ToString()))
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
             LogFileManager manager = new LogFileManager(EnumLogFormat.SreAppLog2, EnumAppCode.DataLayer, myFilePath, false);
+            this.myExpectedCreateLogFileEntry["EnumAppCode"] = EnumAppCode.DataLayer.ToString(); // the housekeeping row carries the manager's app code
             // The row's last column is built with the same TransformForLogging, so it must give
             // the same output for the same exception text.
             manager.AddExceptionLogEntry(EnumLogEntryType.InternalDebug, exception);
@@ -818,7 +823,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
         /// <summary>
         /// Test the LogFileManager AddExceptionLogEntry method with a
-        /// SreException with a Custom Error Code.
+        /// SyleliaException with a Custom Error Code.
         /// </summary>
         [Test]
         public void AddExceptionLogEntryWithSreException()
@@ -828,19 +833,20 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
             string exceptionMessage = "Valid Message";
 
-            // An SreException is logged like any other non-logging exception: the message goes in
+            // An SyleliaException is logged like any other non-logging exception: the message goes in
             // the operation column and the transformed exception text goes in the last column.
-            SreException exception = new SreException(exceptionMessage, EnumErrorCode.ObjectNotInitialized);
+            SyleliaException exception = new SyleliaException(exceptionMessage, EnumErrorCode.ObjectNotInitialized);
 
             //// Expected Output
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>
                                                                                   {
                                                                                       this.myExpectedCreateLogFileEntry, 
-                                                                                      LoggingTestUtility.CreateSreAppLog2LogEntry(EnumAppCode.DataLayer, EnumLogEntryType.InternalDebug, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, exceptionMessage, LogFileManager.NoDataMarker, LogFileManager.TransformForLogging(exception.ToString()))
+                                                                                      LoggingTestUtility.CreateSyleliaAppLog2LogEntry(EnumAppCode.DataLayer, EnumLogEntryType.InternalDebug, LogFileManager.NoDataMarker, LogFileManager.NoDataMarker, exceptionMessage, LogFileManager.NoDataMarker, LogFileManager.TransformForLogging(exception.ToString()))
                                                                                   };
 
             //// Create a log file and flush to file when buffer is full.
             LogFileManager manager = new LogFileManager(EnumLogFormat.SreAppLog2, EnumAppCode.DataLayer, myFilePath, false);
+            this.myExpectedCreateLogFileEntry["EnumAppCode"] = EnumAppCode.DataLayer.ToString(); // the housekeeping row carries the manager's app code
             manager.AddExceptionLogEntry(EnumLogEntryType.InternalDebug, exception);
 
             LoggingTestUtility.AssertLogFileContents(myFilePath, this.myFileName, expectedLogEntries);
@@ -856,14 +862,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// argument.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "customerAccount", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "customerAccount", MatchType = MessageMatch.Contains)]
         public void SetCustomerAccountWithNullText()
         {
             // Ensure File Does Not exist
             LoggingTestUtility.DeleteFile(this.myAbsoluteFileName);
 
             LogFileManager manager = new LogFileManager(EnumLogFormat.SreAppLog2, EnumAppCode.Undefined, myFilePath, false);
-            // Null account must throw an SreLoggingException whose message names
+            // Null account must throw an SyleliaLoggingException whose message names
             // "customerAccount".
             manager.SetCustomerAccount(null);
 
@@ -875,7 +881,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// argument.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "customerAccount", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "customerAccount", MatchType = MessageMatch.Contains)]
         public void SetCustomerAccountWithEmptyText()
         {
             // Ensure File Does Not exist
@@ -894,7 +900,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// text argument.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "customerAccount", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "customerAccount", MatchType = MessageMatch.Contains)]
         public void SetCustomerAccountWithWhiteSpaceText()
         {
             // Ensure File Does Not exist
@@ -917,14 +923,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// argument.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "userName", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "userName", MatchType = MessageMatch.Contains)]
         public void SetUserNameWithNullText()
         {
             // Ensure File Does Not exist
             LoggingTestUtility.DeleteFile(this.myAbsoluteFileName);
 
             LogFileManager manager = new LogFileManager(EnumLogFormat.SreAppLog2, EnumAppCode.Undefined, myFilePath, false);
-            // Null user name must throw an SreLoggingException whose message names "userName".
+            // Null user name must throw an SyleliaLoggingException whose message names "userName".
             manager.SetUserName(null);
 
             LoggingTestUtility.DeleteFile(this.myAbsoluteFileName);
@@ -935,7 +941,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// argument.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "userName", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "userName", MatchType = MessageMatch.Contains)]
         public void SetUserNameWithEmptyText()
         {
             // Ensure File Does Not exist
@@ -953,7 +959,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// argument.
         /// </summary>
         [Test]
-        [ExpectedException(typeof(SreLoggingException), ExpectedMessage = "userName", MatchType = MessageMatch.Contains)]
+        [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "userName", MatchType = MessageMatch.Contains)]
         public void SetUserNameWithWhiteSpaceText()
         {
             // Ensure File Does Not exist

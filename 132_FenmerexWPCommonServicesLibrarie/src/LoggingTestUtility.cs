@@ -19,13 +19,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
     private const string LogFormat2DateOnlyFormat = "dd'-'MM'-'yyyy";
 
     internal static void AssertLogFileContents(string absoluteFilePath,
-                string fileName, IList<IDictionary<string, string>> expectedContents)
+                string fileName, IEnumerable<IDictionary<string, string>> expectedContents)
     {
       string absoluteFilePathName = Path.Combine(absoluteFilePath, fileName);
 
       Assert.IsTrue(File.Exists(absoluteFilePathName));
 
-      new LogFileTestParser(absoluteFilePathName).AssertSyleliaAppLog2Contents(expectedContents);
+      new LogFileTestParser(absoluteFilePathName).AssertSyleliaAppLog2Contents(new List<IDictionary<string, string>>(expectedContents));
     }
     
     internal static void CreateDirectory(string absoluteFilePath)
@@ -127,7 +127,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
     {
       Dictionary<string, string> logEntry = new Dictionary<string, string>();
 
-      logEntry.Add("EnumLogFormat", EnumLogFormat.SyleliaAppLog2.ToString());
+      logEntry.Add("EnumLogFormat", EnumLogFormat.SreAppLog2.ToString());
       logEntry.Add("EnumAppCode", appCode.ToString());
       logEntry.Add("EnumLogEntryType", logEntryType.ToString());
       // The time is taken when the entry is built. If the log is written after midnight, the date

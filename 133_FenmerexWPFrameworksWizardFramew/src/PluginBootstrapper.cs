@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
+using Unity.Resolution;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;

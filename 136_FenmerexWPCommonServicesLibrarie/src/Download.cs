@@ -11,7 +11,7 @@ using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.Services.Libraries.CardDldAPI.Exceptions;
 using Fenmerex.WP.Common.Services.Libraries.CardComms.Interfaces;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Threading.Tasks;
 using Fenmerex.WP.Common.Services.Libraries.ComAllocationManager;
 using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
@@ -405,7 +405,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.CardDldAPI
                 {
                     SelectDFTachographG2(ref retVal, token);
                 }
-                catch (SreCommunicationException e)
+                catch (SyleliaCommunicationException e)
                 {
                     if (e.ErrorCode == EnumErrorCode.ZERR_CARD_COMMS_ERR_NACK)
                     {
@@ -505,7 +505,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.CardDldAPI
 
                 retVal = iCardMsg.SendDeactivateCardMessage(iComms);
             }
-            catch (SreCommunicationException comEx)
+            catch (SyleliaCommunicationException comEx)
             {
                 if (comEx.ErrorCode == EnumErrorCode.ZERR_CARD_COMMS_ERR_NACK)
                 {
@@ -514,19 +514,19 @@ namespace Fenmerex.WP.Common.Services.Libraries.CardDldAPI
                     if (comEx.Message.Contains(string.Format(error, "0x20")))
                     {
                         Trace.WriteLine("CardDownloadException(Card Comms Timeout)");
-                        throw new SreException("Card Comms Timeout!", EnumErrorCode.ZERR_CARD_COMMS_TIMEOUT);
+                        throw new SyleliaException("Card Comms Timeout!", EnumErrorCode.ZERR_CARD_COMMS_TIMEOUT);
                     }
                     else if (comEx.Message.Contains(string.Format(error, "0x21")))
                     {
                         Trace.WriteLine("CardDownloadException(Card Not Present)");
-                        throw new SreException("Card Not Present!", EnumErrorCode.ZERR_CARD_COMMS_NO_CARD);
+                        throw new SyleliaException("Card Not Present!", EnumErrorCode.ZERR_CARD_COMMS_NO_CARD);
                     }
                     else if (comEx.Message.Contains(string.Format(error, "0x22")))
                     {
                         Trace.WriteLine("CardDownloadException(Card Incorrect Convention)");
                         // Incorrect convention is reported with the timeout error code, not a
                         // separate one.
-                        throw new SreException("Card Incorrect Convention!", EnumErrorCode.ZERR_CARD_COMMS_TIMEOUT);
+                        throw new SyleliaException("Card Incorrect Convention!", EnumErrorCode.ZERR_CARD_COMMS_TIMEOUT);
                     }
                     else if (comEx.Message.Contains(string.Format(error, "0x23")))
                     {
@@ -548,7 +548,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.CardDldAPI
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
-                throw new SreException(ex.Message, EnumErrorCode.ZERR_CARD_COMMS_TIMEOUT);
+                throw new SyleliaException(ex.Message, EnumErrorCode.ZERR_CARD_COMMS_TIMEOUT);
             }
             finally
             {

@@ -9,7 +9,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using MefContrib.Integration.Unity;
 using Caliburn.Micro;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;

@@ -3,7 +3,7 @@ using System.Diagnostics;
 
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions ;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions ;
 
 using Fenmerex.WP.Common.Services.Libraries.CardComms.Interfaces;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
@@ -71,13 +71,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.CardComms
                             retryCount++;
                             if (rxMessage.errorCode != EnumErrorCode.NO_ERROR)
                             {
-                                throw new SreException("Error code generated from DecodeCardResponseMessage()", rxMessage.errorCode, new SreAppExtendedExceptionInfo());
+                                throw new SyleliaException("Error code generated from DecodeCardResponseMessage()", rxMessage.errorCode, new SyleliaAppExtendedExceptionInfo());
                             }
                         }
                         else
                         {   // No response from card
-                            throw new SreException(
-                              "No response from card", (EnumErrorCode)EnumErrorCode.CARD_NO_RESPONSE_FAULT, new SreAppExtendedExceptionInfo()) ;
+                            throw new SyleliaException(
+                              "No response from card", (EnumErrorCode)EnumErrorCode.CARD_NO_RESPONSE_FAULT, new SyleliaAppExtendedExceptionInfo()) ;
                         }
 
                         // Loop until data is valid or retry count is exceeded

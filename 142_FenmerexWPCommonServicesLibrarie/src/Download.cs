@@ -3,7 +3,7 @@ using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,7 +11,7 @@ using FTD2XX_NET;
 
 namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
 {
-    public class Download
+    public partial class Download
     {
         /// <summary>
         /// A single driver handle is shared by every open, read and close in this class, so only
@@ -94,7 +94,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         public byte[] DownloadData => this.downloadData.ToArray();
 
         /// <summary>
-        /// Runs the whole session. Device-specific failures surface as SreException, and the device
+        /// Runs the whole session. Device-specific failures surface as SyleliaException, and the device
         /// is always closed on exit. When the token is cancelled, the work stops early but
         /// DownloadIsComplete can still become true with partial data.
         /// </summary>
@@ -143,31 +143,31 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 this.DownloadTacho();
                 this.DownloadIsComplete = true;
             }
-            catch (SreCommunicationException ex)
+            catch (SyleliaCommunicationException ex)
             {
-                SreCommunicationException sreCommunicationException = ex;
-                if (((SreException)sreCommunicationException).ErrorCode == XCut.Enum.EnumErrorCode.E2812_ERR_CARD_COMMS_TIMEOUT)
+                SyleliaCommunicationException sreCommunicationException = ex;
+                if (((SyleliaException)sreCommunicationException).ErrorCode == XCut.Enum.EnumErrorCode.E2812_ERR_CARD_COMMS_TIMEOUT)
                 {
                     string arg = "Nack Error Code = {0}";
                     if (((Exception)sreCommunicationException).Message.Contains(string.Format(arg, "0x20")))
                     {
                         Trace.WriteLine("CardDownloadException(Card Comms Timeout)");
-                        throw new SreException("Card Comms Timeout!", XCut.Enum.EnumErrorCode.E2800_ERR_FTD2XX_TIMEOUT);
+                        throw new SyleliaException("Card Comms Timeout!", XCut.Enum.EnumErrorCode.E2800_ERR_FTD2XX_TIMEOUT);
                     }
                     Trace.WriteLine("TachographDownloadCommunicationException (RS232 Comms Error)");
-                    throw new SreException("Tachograph RS232 communication exception!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
+                    throw new SyleliaException("Tachograph RS232 communication exception!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
                 }
                 else
                 {
                     Trace.WriteLine(sreCommunicationException.Message);
-                    throw new SreException(sreCommunicationException.Message, XCut.Enum.EnumErrorCode.E9999_ERR_GENERAL_EXCEPTION);
+                    throw new SyleliaException(sreCommunicationException.Message, XCut.Enum.EnumErrorCode.E9999_ERR_GENERAL_EXCEPTION);
                 }
             }
             catch (Exception ex2)
             {
                 Exception ex3 = ex2;
                 Trace.WriteLine(ex3.Message);
-                throw new SreException(ex3.Message, XCut.Enum.EnumErrorCode.E9999_ERR_GENERAL_EXCEPTION);
+                throw new SyleliaException(ex3.Message, XCut.Enum.EnumErrorCode.E9999_ERR_GENERAL_EXCEPTION);
             }
             finally
             {
@@ -191,7 +191,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 // leaves the device open when it returns true.
                 if (this.ftStatus != FTDI.FT_STATUS.FT_OK && !this.FindLisleComms() && !this.FindGenericComms())
                 {
-                    throw new SreException("Serial to USB adapter with descriptions \"US232R\" or \"USB Tacho DL Cable\" could not be opened!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
+                    throw new SyleliaException("Serial to USB adapter with descriptions \"US232R\" or \"USB Tacho DL Cable\" could not be opened!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
                 }
             }
             
@@ -320,7 +320,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                     }
                     if (!flag)
                     {
-                        throw new SreException("Unknown tachograph generation encountered!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
+                        throw new SyleliaException("Unknown tachograph generation encountered!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
                     }
                 }
                 else
@@ -612,7 +612,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 155
             }))
             {
-                throw new SreCommunicationException("Could not open tachograph communication!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
+                throw new SyleliaCommunicationException("Could not open tachograph communication!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
             }
         }
 
@@ -647,7 +647,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 49
             }))
             {
-                throw new SreCommunicationException("Could not open diagnostics session!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
+                throw new SyleliaCommunicationException("Could not open diagnostics session!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
             }
         }
 
@@ -661,6 +661,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             foreach (object obj in Enum.GetValues(typeof(EnumBaudRates)))
             {
                 EnumBaudRates enumBaudRates2 = (EnumBaudRates)obj;
+                if (enumBaudRates2 > this.maxBaudRate)
+                {
+                    break;
+                }
                 if (this.token.IsCancellationRequested)
                 {
                     return;
@@ -757,7 +761,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 213
             }))
             {
-                throw new SreCommunicationException("Could not open diagnostics session!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
+                throw new SyleliaCommunicationException("Could not open diagnostics session!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
             }
         }
 
@@ -785,7 +789,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             this.GetRs232Message();
             if (this.rxdata![4] != 118 || this.rxdata[5] != 6)
             {
-                throw new SreCommunicationException("Tachograph download communication error!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
+                throw new SyleliaCommunicationException("Tachograph download communication error!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
             }
         }
 
@@ -809,7 +813,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             // session.
             if (this.rxdata![4] != 118 || this.rxdata[5] != trep)
             {
-                throw new SreCommunicationException("Tachograph download communication error!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
+                throw new SyleliaCommunicationException("Tachograph download communication error!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
             }
         }
 
@@ -842,7 +846,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             }
             if (this.rxdata[4] != 118 || this.rxdata[5] != (byte)(2 + this.addon))
             {
-                throw new SreCommunicationException("Tachograph download communication error!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
+                throw new SyleliaCommunicationException("Tachograph download communication error!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
             }
             return true;
         }
@@ -907,7 +911,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 214
             }))
             {
-                throw new SreCommunicationException("Could not close upload session!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
+                throw new SyleliaCommunicationException("Could not close upload session!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
             }
         }
 
@@ -936,7 +940,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 33
             }))
             {
-                throw new SreCommunicationException("Could not close comms session!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
+                throw new SyleliaCommunicationException("Could not close comms session!", XCut.Enum.EnumErrorCode.E2801_ERR_COMPORT_NOTREADY);
             }
         }
 
@@ -952,7 +956,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             this.ftStatus = this.ftdi.Write(this.txdata, this.txdata.Length, ref num);
             if (this.ftStatus != FTDI.FT_STATUS.FT_OK || (long)((ulong)num) != (long)this.txdata.Length)
             {
-                throw new SreCommunicationException(string.Format("Could not write message [{0}] to serial device \"{1}\"!", text, "US232R"), XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
+                throw new SyleliaCommunicationException(string.Format("Could not write message [{0}] to serial device \"{1}\"!", text, "US232R"), XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
             }
             Trace.WriteLine(string.Format("[Rs232Comms][ThreadID = {0}][SendRs232Message()] Sent Message: {1}", Environment.CurrentManagedThreadId, text));
         }
@@ -972,14 +976,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 // The 6 s limit covers the whole message, not each single read.
                 if ((DateTime.Now - dateTime).TotalSeconds > 6)
                 {
-                    throw new SreCommunicationException("UDS timed out on serial device \"US232R\"!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
+                    throw new SyleliaCommunicationException("UDS timed out on serial device \"US232R\"!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
                 }
                 byte[] data = new byte[1];
                 uint num3 = 0U;
                 this.ftStatus = this.ftdi.Read(data, 1U, ref num3);
                 if (this.ftStatus != FTDI.FT_STATUS.FT_OK)
                 {
-                    throw new SreCommunicationException("Invalid UDS message received on serial device \"US232R\"!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
+                    throw new SyleliaCommunicationException("Invalid UDS message received on serial device \"US232R\"!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
                 }
                 if (num3 != 0U)
                 {
@@ -1003,7 +1007,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             // callers.
             if (num < 6U)
             {
-                throw new SreCommunicationException(string.Format("Invalid UDS message received [{0}] on serial device \"{1}\"!", text, "US232R"), XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
+                throw new SyleliaCommunicationException(string.Format("Invalid UDS message received [{0}] on serial device \"{1}\"!", text, "US232R"), XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
             }
             // A reject whose third byte is 120 means the reply is still pending. The method reads
             // again, up to maxDepth (5) more times, and the final message replaces rxdata.
@@ -1011,7 +1015,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             {
                 if (depth >= maxDepth)
                 {
-                    throw new SreCommunicationException("UDS timed out on serial device \"US232R\"!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
+                    throw new SyleliaCommunicationException("UDS timed out on serial device \"US232R\"!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
                 }
                 this.rxdata = (byte[])this.GetRs232Message(depth + 1, maxDepth);
             }

@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Common.Services.Libraries.Logger;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
 {
@@ -217,36 +217,36 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
         {
             if (ex != null)
             {
-                // Derived SRE types are tested before SreException, so each gets its own category;
-                // moving the SreException test up would hide them.
-                if (ex is SreFirmwareException)
-                    ParseFirmwareException((SreFirmwareException)ex);
-                else if (ex is SreCommunicationException)
-                    ParseCommsException((SreCommunicationException)ex);
-                else if (ex is SreNetworkException)
-                    ParseNetworkException((SreNetworkException)ex);
-                else if (ex is SreWebServiceException)
-                    ParseWebServiceException((SreWebServiceException)ex);
-                else if (ex is SreNoCardException)
-                    ParseNoCardException((SreNoCardException)ex);
-                else if (ex is SreException)
-                    ParseSreException((SreException)ex);
+                // Derived SRE types are tested before SyleliaException, so each gets its own category;
+                // moving the SyleliaException test up would hide them.
+                if (ex is SyleliaFirmwareException)
+                    ParseFirmwareException((SyleliaFirmwareException)ex);
+                else if (ex is SyleliaCommunicationException)
+                    ParseCommsException((SyleliaCommunicationException)ex);
+                else if (ex is SyleliaNetworkException)
+                    ParseNetworkException((SyleliaNetworkException)ex);
+                else if (ex is SyleliaWebServiceException)
+                    ParseWebServiceException((SyleliaWebServiceException)ex);
+                else if (ex is SyleliaNoCardException)
+                    ParseNoCardException((SyleliaNoCardException)ex);
+                else if (ex is SyleliaException)
+                    ParseSreException((SyleliaException)ex);
                 else if (ex is SqlException)
                     ParseSqlException((SqlException)ex);
                 else
                 {
                     // Only one level of inner exception is checked; anything deeper falls through
                     // to the generic application error.
-                    if (ex.InnerException is SreFirmwareException)
-                        ParseFirmwareException((SreFirmwareException)ex.InnerException);
-                    else if (ex.InnerException is SreNetworkException)
-                        ParseNetworkException((SreNetworkException)ex.InnerException);
-                    else if (ex.InnerException is SreNoCardException)
-                        ParseNoCardException((SreNoCardException)ex.InnerException);
-                    else if (ex.InnerException is SreCommunicationException)
-                        ParseCommsException((SreCommunicationException)ex.InnerException);
-                    else if (ex.InnerException is SreException)
-                        ParseSreException((SreException)ex.InnerException);
+                    if (ex.InnerException is SyleliaFirmwareException)
+                        ParseFirmwareException((SyleliaFirmwareException)ex.InnerException);
+                    else if (ex.InnerException is SyleliaNetworkException)
+                        ParseNetworkException((SyleliaNetworkException)ex.InnerException);
+                    else if (ex.InnerException is SyleliaNoCardException)
+                        ParseNoCardException((SyleliaNoCardException)ex.InnerException);
+                    else if (ex.InnerException is SyleliaCommunicationException)
+                        ParseCommsException((SyleliaCommunicationException)ex.InnerException);
+                    else if (ex.InnerException is SyleliaException)
+                        ParseSreException((SyleliaException)ex.InnerException);
                     else if (ex.InnerException is SqlException)
                         ParseSqlException((SqlException)ex.InnerException);
                     else
@@ -255,31 +255,31 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
             }
         }
 
-        private void ParseFirmwareException(SreFirmwareException sreFex)
+        private void ParseFirmwareException(SyleliaFirmwareException sreFex)
         {
             Category = WPResources.WPFirmwareError;
             ParseDetailsFromSreExceptionAndDerivatives(sreFex);
         }
 
-        private void ParseCommsException(SreCommunicationException sreCex)
+        private void ParseCommsException(SyleliaCommunicationException sreCex)
         {
             Category = WPResources.CommunicationErr;
             ParseDetailsFromSreExceptionAndDerivatives(sreCex);
         }
 
-        private void ParseNetworkException(SreNetworkException sreNetworkException)
+        private void ParseNetworkException(SyleliaNetworkException sreNetworkException)
         {
             Category = WPResources.NetworkError;
             ParseDetailsFromSreExceptionAndDerivatives(sreNetworkException);
         }
 
-        private void ParseNoCardException(SreNoCardException sreNoCardException)
+        private void ParseNoCardException(SyleliaNoCardException sreNoCardException)
         {
             Category = WPResources.WPNoCardError;
             ParseDetailsFromSreExceptionAndDerivatives(sreNoCardException);
         }
 
-        private void ParseWebServiceException(SreWebServiceException sreWebServiceException)
+        private void ParseWebServiceException(SyleliaWebServiceException sreWebServiceException)
         {
             // Web service errors are given the no-card category text, not a category of their own.
             Category = WPResources.NoCardError;
@@ -300,7 +300,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
             SuggestedHelpMessage = WPResources.DatabaseErr;
         }
 
-        private void ParseSreException(SreException sreEx)
+        private void ParseSreException(SyleliaException sreEx)
         {
             // Missing server or database is reported as a database error; every other SRE code
             // counts as an application error.
@@ -317,7 +317,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
             ParseDetailsFromSreExceptionAndDerivatives(sreEx);
         }
 
-        private void ParseDetailsFromSreExceptionAndDerivatives(SreException sreEx)
+        private void ParseDetailsFromSreExceptionAndDerivatives(SyleliaException sreEx)
         {
             ErrorCode = string.Format("{0} : {1}", WPResources.WPErrorCode, FormatErrorCode(_appCode, (byte)sreEx.ErrorCode));
             // Strings carried by the exception win over the local tables.

@@ -5,7 +5,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.Interfaces.ViewModel;
 using Fenmerex.WP.Applications.WirelessBrake.BL.Interfaces.Models;
@@ -138,7 +138,7 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages
                 {
                     // Cleared before throwing so the next button press starts with a fresh retry.
                     count = 0;
-                    throw new SreException("success = false reported from ReleaseWirelessBrake()", EnumErrorCode.WP_FATAL_BREAK_DETECTED, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaException("success = false reported from ReleaseWirelessBrake()", EnumErrorCode.WP_FATAL_BREAK_DETECTED, new SyleliaAppExtendedExceptionInfo());
                 }
             }
             else
@@ -172,7 +172,7 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages
                 else
                 {
                     count = 0;
-                    throw new SreException("success = false reported from ApplyWirelessBrake()", EnumErrorCode.WP_FATAL_BREAK_DETECTED, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaException("success = false reported from ApplyWirelessBrake()", EnumErrorCode.WP_FATAL_BREAK_DETECTED, new SyleliaAppExtendedExceptionInfo());
                 }
             }
             else

@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models;

@@ -11,7 +11,9 @@ using System.Reflection;
 using System.Threading;
 using System.Windows;
 using Caliburn.Micro;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
+using Unity.Lifetime;
 using MefContrib.Integration.Unity;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
@@ -40,7 +42,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host;
@@ -108,10 +110,10 @@ namespace Fenmerex.WP.Applications.Programmer.Host
         {
             Trace.WriteLine("--> Programmer.ApplicationBootstrapper : handling ThreadingExceptionMessage for " + message.ThreadException.Source);
 
-            // NOTE: we can pass an empty SreException if we do not want the program to exit - meaning that
+            // NOTE: we can pass an empty SyleliaException if we do not want the program to exit - meaning that
             // we want to log an error or display an error, but not exit, eg. when the TextboxLogging Input, got an
             // incomplete / incorrect string to push via the [ForegroundWriteLine(...)] method
-            if (((SreException)message.ThreadException).ErrorCode == EnumErrorCode.NoError)
+            if (((SyleliaException)message.ThreadException).ErrorCode == EnumErrorCode.NoError)
                 return;
 
             // unhandled exception occurred - we are not worried about the sender

@@ -9,13 +9,15 @@ namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
             // The aggregator is resolved on every call, so a subscriber must use the same
             // aggregator instance to unsubscribe.
             var ea = IoC.Get<IEventAggregator>();
-            ea.Publish(instance);
+            var publishing = ea.PublishOnUIThreadAsync(instance);
+            if (publishing.IsFaulted)
+                publishing.GetAwaiter().GetResult();
         }
 
         public static void Subscribe(object instance)
         {
             var ea = IoC.Get<IEventAggregator>();
-            ea.Subscribe(instance);
+            ea.SubscribeOnPublishedThread(instance);
         }
         public static void Unsubscribe(object instance)
         {

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using Caliburn.Micro;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 
 namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
 {
@@ -40,6 +43,11 @@ namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
         public static T Get<T>(string key)
         {
             return (T)GetInstance(typeof(T), key);
+        }
+
+        public static IEnumerable<T> GetAll<T>()
+        {
+            return GetAllInstances(typeof(T)).Cast<T>();
         }
 
         public static T Get<T>(string key, string param1, object value1)
@@ -119,6 +127,33 @@ namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
                 var container = Get<IUnityContainer>();
                 container.AddExtension(queryExtension);
                 return queryExtension;
+            }
+        }
+
+        /// <summary>
+        /// The window manager helpers, reachable as IoC.WM.
+        /// </summary>
+        public static class WM
+        {
+            public static Task<bool?> ShowDialogAsync(object viewModel)
+            {
+                return CaliburnMicroExtensions.WM.ShowDialogAsync(viewModel);
+            }
+        }
+
+        /// <summary>
+        /// The event aggregator helpers, reachable as IoC.EA.
+        /// </summary>
+        public static class EA
+        {
+            public static void Publish<T>(T instance)
+            {
+                CaliburnMicroExtensions.EA.Publish(instance);
+            }
+
+            public static void Subscribe(object instance)
+            {
+                CaliburnMicroExtensions.EA.Subscribe(instance);
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Extension;
 
 namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
 {

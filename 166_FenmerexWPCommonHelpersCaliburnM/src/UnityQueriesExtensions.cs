@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Extension;
+using Unity.Events;
 
 namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 
 namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
@@ -65,6 +66,17 @@ namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
 
                 return WinMgr.ShowDialog(viewModel);
             
+        }
+
+        /// <summary>
+        /// Shows a modal dialog for the specified model; the task ends with the dialog result when the dialog closes.
+        /// </summary>
+        public static Task<bool?> ShowDialogAsync(object viewModel)
+        {
+            if (viewModel == null)
+                throw new ArgumentNullException("viewModel");
+
+            return WinMgr.ShowDialogAsync(viewModel);
         }
     }
 }

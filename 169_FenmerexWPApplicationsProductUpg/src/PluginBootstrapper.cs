@@ -1,7 +1,7 @@
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using MefContrib.Integration.Unity;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
 using static System.Environment;
 using static Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;

@@ -14,7 +14,7 @@ using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using EA = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA;
 using WM = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.WM;
 
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Messages;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.PL.Interfaces.Services;
@@ -196,7 +196,7 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Host
             {
                 var message = $"ERROR: AppBootstrapper.LocateForModelType() No model type supplied!";
                 Trace.WriteLine(message);
-                throw new SreException(message);
+                throw new SyleliaException(message);
             }
 
             // The generic arity suffix (from the backtick on) is cut off first. Then every "Model"

@@ -4,7 +4,7 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.WizardDefinitio
     using System.ComponentModel.Composition;
     using System.ComponentModel.Composition.Hosting;
     using System.Reflection;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using MefContrib.Integration.Unity;
     using Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.WizardDefinitions.MK;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;

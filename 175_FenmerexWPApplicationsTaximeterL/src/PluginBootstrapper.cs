@@ -4,7 +4,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.DA
     using System.ComponentModel.Composition;
     using System.Configuration;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 

@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Threading;
 using Caliburn.Micro;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Unity;
 using System.Configuration;
 using Unity.Injection;
@@ -176,7 +176,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host
             {
                 String errorMsg = "ERROR: AppBootstrapper.LocateForModelType() No model type supplied!";
                 Trace.WriteLine(errorMsg);
-                throw new SreException(errorMsg, EnumErrorCode.Unknown);
+                throw new SyleliaException(errorMsg, EnumErrorCode.Unknown);
             }
 
             // Generic arity after the backtick is dropped, and every "Model" in the full name is
@@ -242,7 +242,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host
 
                 Trace.WriteLine(errorMsg);
                 _currentViewLocatorSearch = string.Empty;
-                throw new SreException(errorMsg, EnumErrorCode.Unknown);
+                throw new SyleliaException(errorMsg, EnumErrorCode.Unknown);
             }
 
             _currentViewLocatorSearch = string.Empty;

@@ -1,7 +1,6 @@
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
-using Fenmerex.WP.Common.XCut.CentralLogging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -495,7 +494,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
         /// <summary>
         /// Payloads up to 7 bytes go out as one frame. Longer ones are split into frames and sent
         /// in batches, pausing for flow control from the receiver. A null payload ends up as an
-        /// Err_CommsStop SreException.
+        /// Err_CommsStop SyleliaException.
         /// </summary>
         public void SendCanMessage(IInterfaceComms interfaceComms, uint identifier, byte[] payload)
         {
@@ -532,7 +531,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
                                 //Wait for the response
                                 if(interfaceComms.WaitForResponse(MessageTypes.TransmitDataMessage, 1000))
                                 {
-                                    throw new SreException("CAN comms have timed out!", EnumErrorCode.Err_CommsFailed);
+                                    throw new SyleliaException("CAN comms have timed out!", EnumErrorCode.Err_CommsFailed);
                                 }
 
                                 //Parse the message
@@ -585,13 +584,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
                     return;
                 }
             }
-            catch (SreException oException)
+            catch (SyleliaException oException)
             {
                 throw oException;
             }
             catch (Exception)
             {
-                throw new SreException("Unknown CAN comms error occured!", EnumErrorCode.Err_CommsStop);
+                throw new SyleliaException("Unknown CAN comms error occured!", EnumErrorCode.Err_CommsStop);
             }
         }
 
@@ -635,7 +634,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
                     //Wait for a response
                     if (interfaceComms.WaitForResponse(responseType, timeout))
                     {
-                        throw new SreException("CAN comms have timed out!", EnumErrorCode.Err_CommsFailed);
+                        throw new SyleliaException("CAN comms have timed out!", EnumErrorCode.Err_CommsFailed);
                     }
 
                     int i = 0;
@@ -676,13 +675,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
                 Trace.WriteLine("Got CAN message: " + BitConverter.ToString(newData));
                 return newData;
             }
-            catch (SreException oException)
+            catch (SyleliaException oException)
             {
                 throw oException;
             }
             catch (Exception)
             {
-                throw new SreException("Unknown CAN comms error!", EnumErrorCode.Err_CommsStop);
+                throw new SyleliaException("Unknown CAN comms error!", EnumErrorCode.Err_CommsStop);
             }
         }
 
@@ -731,7 +730,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
                     return ((FrameType)(frame[5] & 0xF0));
 
                 default:
-                    throw new SreException(string.Format("Unknown CAN frame type encountered {0}", (frame[5] & 0xF0)), EnumErrorCode.Err_CommsStop);
+                    throw new SyleliaException(string.Format("Unknown CAN frame type encountered {0}", (frame[5] & 0xF0)), EnumErrorCode.Err_CommsStop);
             }
         }
 
@@ -802,7 +801,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
             }
             else
             {
-                throw new SreException("Expected Flow Control Frame", EnumErrorCode.Err_CommsStop);
+                throw new SyleliaException("Expected Flow Control Frame", EnumErrorCode.Err_CommsStop);
             }
             return (flowState, messagesBeforeNextWait, timeout);
         }

@@ -1,5 +1,4 @@
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
-using Fenmerex.WP.Common.XCut.CentralLogging;
 using System;
 
 namespace Fenmerex.WP.Common.Services.Libraries.Canbus
@@ -17,7 +16,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
         public enum CanbusPowerTypes : byte
         {
             EnablePower = 0x00,
-            DisablePower = 0x01
+            DisablePower = 0x01,
+            eCANPowerOn = EnablePower,
+            eCANPowerOff = DisablePower
         }
 
         public enum CanbusTerminationTypes : byte
@@ -36,13 +37,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
         public enum BaudRateTypes : byte
         {
             baud250000 = 0x00,
-            baud500000 = 0x01
+            baud500000 = 0x01,
+            EXTENDED = 2,
+            eBaudRate250 = baud250000,
+            eBaudRate500 = baud500000,
         }
 
         public enum CanbusMessageTypes : byte
         {
             standard = 0x00,
-            extended = 0x01
+            extended = 0x01,
+            eCanMessageIdMask_StandardMsg_0 = standard,
+            eCanMessageIdMask_ExtendedMsg_1 = extended
         }
 
         public struct CanbusMaskSetting

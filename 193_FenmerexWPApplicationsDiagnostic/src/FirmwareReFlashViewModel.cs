@@ -6,7 +6,7 @@ using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Resources.Properties;
 
@@ -150,8 +150,8 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
             // indicator is visible.
             EA.Publish(new WizardContentBusyIndicatorMessage(true, WPResources.PleaseWait, true));
             if (worker == null)
-                throw new SreException("Count not load data on background thread", EnumErrorCode.Unknown,
-                    new SreAppExtendedExceptionInfo()
+                throw new SyleliaException("Count not load data on background thread", EnumErrorCode.Unknown,
+                    new SyleliaAppExtendedExceptionInfo()
                     {
                         SupportingData = "Background worker is null"
                     });

@@ -5,7 +5,7 @@ using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
@@ -96,14 +96,14 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
             try
             {
                 // The database is written before the board. If the board update fails, the
-                // database already holds the new number; any failure is raised as SreException,
+                // database already holds the new number; any failure is raised as SyleliaException,
                 // and the busy indicator is not cleared.
                 await _model.UpdateSerialNumberInDb(serialNumber);
                 await _model.UpdateSerialNumberInIfBoard(serialNumber);
             }
             catch (System.Exception)
             {
-                throw new SreException(EnumErrorCode.ProgrammaticError);
+                throw new SyleliaException(EnumErrorCode.ProgrammaticError);
             }
 
             EA.Publish(new WizardContentBusyIndicatorMessage(false, null));

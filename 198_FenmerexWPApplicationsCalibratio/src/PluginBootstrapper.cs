@@ -3,7 +3,7 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.WizardDefinitions.MK
     using System.ComponentModel.Composition;
     using System.ComponentModel.Composition.Hosting;
     using System.Reflection;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Fenmerex.WP.Applications.Calibration.Libraries.PL.WizardDefinitions.MK;
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
     using Common.Helpers.CaliburnMicroExtensions;

@@ -11,8 +11,8 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
     using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
     using Fenmerex.WP.Common.Services.Libraries.UDSOnCAN;
     using Fenmerex.WP.Common.XCut.LogSource;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
-    using Fenmerex.WP.Common.XCut.SreExceptions.Enum;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions.Enum;
     using System;
     using System.Linq;
     using System.Text;
@@ -57,7 +57,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
         /// <param name="detectedAddress">The detected address.</param>
         /// <param name="detectedBaud">The detected baud.</param>
         /// <returns></returns>
-        /// <exception cref="SreException">
+        /// <exception cref="SyleliaException">
         /// Error occurred when reading DSRC identification data
         /// </exception>
         public string ReadDSRCSerialNumber(byte detectedAddress, BaudRateTypes detectedBaud)
@@ -88,15 +88,15 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
                     dsrcSerialNumber = Encoding.ASCII.GetString(uds.ReadDataByIdentifier(0xF18C).Data[2..]).PadLeft(10, '0');
                 }
             }
-            catch (SreException ex)
+            catch (SyleliaException ex)
             {
-                // SreExceptions pass through unchanged; every other exception is wrapped as
+                // SyleliaExceptions pass through unchanged; every other exception is wrapped as
                 // GENERAL_ERROR below.
                 throw;
             }
             catch (Exception ex)
             {
-                throw new SreException("Error occurred when reading DSRC identification data!", ex,
+                throw new SyleliaException("Error occurred when reading DSRC identification data!", ex,
                         Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.GENERAL_ERROR);
             }
             finally
@@ -166,7 +166,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
                 // True from this wait is treated as no response from the product.
                 if (interfaceComms.WaitForResponse(MessageTypes.SEND_CAN, 500))
                 {
-                    throw new SreException(Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.PRODUCT_GIVEN_NO_RESPONSE);
+                    throw new SyleliaException(Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.PRODUCT_GIVEN_NO_RESPONSE);
                 }
                 // Returns whatever the interface buffered last; callers index into it without a
                 // length check.
@@ -174,7 +174,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
             }
 
             // Reached only when no port is held, e.g. when called outside a read method.
-            throw new SreException(Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.GENERAL_ERROR);
+            throw new SyleliaException(Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.GENERAL_ERROR);
         }
 
         private string ParseExtendedSerialNumber(byte[] data)
@@ -287,13 +287,13 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
                 data.DSRCSerialNumber = ParseExtendedSerialNumber(dsrcResponse[5..]);
                 return data;
             }
-            catch (SreException ex)
+            catch (SyleliaException ex)
             {
                 throw;
             }
             catch (Exception ex)
             {
-                throw new SreException("Error occurred when reading DSRC identification data!", ex,
+                throw new SyleliaException("Error occurred when reading DSRC identification data!", ex,
                         Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.GENERAL_ERROR);
             }
             finally

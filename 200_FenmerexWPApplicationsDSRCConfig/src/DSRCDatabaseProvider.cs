@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataModels;
@@ -30,22 +30,22 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
 
             // Hardware and software numbers default to empty text when null, but serial number and
             // software version are passed as they are.
-            List<SreSqlParameter> parameters = new()
+            List<SyleliaSqlParameter> parameters = new()
             {
-                new SreSqlParameter("serialNumber", SqlDbType.NVarChar, data.SerialNumber, ParameterDirection.Input),
-                new SreSqlParameter("hardwareVersion", SqlDbType.NVarChar, data.HWVersion ?? string.Empty, ParameterDirection.Input),
-                new SreSqlParameter("hardwareNumber", SqlDbType.NVarChar, data.HWNumber ?? string.Empty, ParameterDirection.Input),
-                new SreSqlParameter("softwareNumber", SqlDbType.NVarChar, data.SWNumber ?? string.Empty, ParameterDirection.Input),
-                new SreSqlParameter("softwareVersion", SqlDbType.NVarChar, data.SWVersion, ParameterDirection.Input),
-                new SreSqlParameter("failedMessage", SqlDbType.NVarChar, failedMessage, ParameterDirection.Input),
-                new SreSqlParameter("timestamp", SqlDbType.DateTime, timestamp, ParameterDirection.Input),
+                new SyleliaSqlParameter("serialNumber", SqlDbType.NVarChar, data.SerialNumber, ParameterDirection.Input),
+                new SyleliaSqlParameter("hardwareVersion", SqlDbType.NVarChar, data.HWVersion ?? string.Empty, ParameterDirection.Input),
+                new SyleliaSqlParameter("hardwareNumber", SqlDbType.NVarChar, data.HWNumber ?? string.Empty, ParameterDirection.Input),
+                new SyleliaSqlParameter("softwareNumber", SqlDbType.NVarChar, data.SWNumber ?? string.Empty, ParameterDirection.Input),
+                new SyleliaSqlParameter("softwareVersion", SqlDbType.NVarChar, data.SWVersion, ParameterDirection.Input),
+                new SyleliaSqlParameter("failedMessage", SqlDbType.NVarChar, failedMessage, ParameterDirection.Input),
+                new SyleliaSqlParameter("timestamp", SqlDbType.DateTime, timestamp, ParameterDirection.Input),
             };
 
             // The stored procedure is expected to affect exactly one row; any other count,
             // including zero, is treated as a failed insert.
             if (Execute("usp_DSRCUpdates_Insert", parameters) != 1)
             {
-                throw new SreException($"Could not insert DSRC update record: [SN: {data.SerialNumber}, HWVersion: {data.HWVersion}," +
+                throw new SyleliaException($"Could not insert DSRC update record: [SN: {data.SerialNumber}, HWVersion: {data.HWVersion}," +
                     $" HWNumber: {data.HWNumber}, SoftwareNumber: {data.SWNumber}, SoftwareVersion: {data.SWVersion}, FailedMessage: {failedMessage}, timestamp: {timestamp}]", Common.XCut.Enum.EnumErrorCode.BasicIo);
             }
         }
@@ -60,22 +60,22 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
         {
             DateTime timestamp = DateTime.Now;
 
-            List<SreSqlParameter> parameters = new()
+            List<SyleliaSqlParameter> parameters = new()
             {
-                new SreSqlParameter("ecuSerialNumber", SqlDbType.NVarChar, data.SerialNumber, ParameterDirection.Input),
-                new SreSqlParameter("hardwareVersion", SqlDbType.NVarChar, config.Name ?? string.Empty, ParameterDirection.Input),
-                new SreSqlParameter("hardwareNumber", SqlDbType.NVarChar, data.HWNumber ?? string.Empty, ParameterDirection.Input),
-                new SreSqlParameter("softwareNumber", SqlDbType.NVarChar, data.SWNumber ?? string.Empty, ParameterDirection.Input),
-                new SreSqlParameter("softwareVersion", SqlDbType.NVarChar, data.SWVersion, ParameterDirection.Input),
-                new SreSqlParameter("failedMessage", SqlDbType.NVarChar, failedMessage, ParameterDirection.Input),
-                new SreSqlParameter("timestamp", SqlDbType.DateTime, timestamp, ParameterDirection.Input),
+                new SyleliaSqlParameter("ecuSerialNumber", SqlDbType.NVarChar, data.SerialNumber, ParameterDirection.Input),
+                new SyleliaSqlParameter("hardwareVersion", SqlDbType.NVarChar, config.Name ?? string.Empty, ParameterDirection.Input),
+                new SyleliaSqlParameter("hardwareNumber", SqlDbType.NVarChar, data.HWNumber ?? string.Empty, ParameterDirection.Input),
+                new SyleliaSqlParameter("softwareNumber", SqlDbType.NVarChar, data.SWNumber ?? string.Empty, ParameterDirection.Input),
+                new SyleliaSqlParameter("softwareVersion", SqlDbType.NVarChar, data.SWVersion, ParameterDirection.Input),
+                new SyleliaSqlParameter("failedMessage", SqlDbType.NVarChar, failedMessage, ParameterDirection.Input),
+                new SyleliaSqlParameter("timestamp", SqlDbType.DateTime, timestamp, ParameterDirection.Input),
             };
 
             if (Execute("usp_DSRCConfigs_Insert", parameters) != 1)
             {
                 // The message lists the unit's hardware version, while the inserted row holds the
                 // variant name in that column.
-                throw new SreException($"Could not insert DSRC config record: [SN: {data.SerialNumber}, HWVersion: {data.HWVersion}," +
+                throw new SyleliaException($"Could not insert DSRC config record: [SN: {data.SerialNumber}, HWVersion: {data.HWVersion}," +
                     $" HWNumber: {data.HWNumber}, SoftwareNumber: {data.SWNumber}, SoftwareVersion: {data.SWVersion}, FailedMessage: {failedMessage}, timestamp: {timestamp}]", Common.XCut.Enum.EnumErrorCode.BasicIo);
             }
         }
@@ -85,7 +85,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
         /// </summary>
         public IEnumerable<IDSRCVariantDB> GetDSRCVariants()
         {
-            using DataTable dataTable = this.GetData("usp_DSRCVariants_Select", new List<SreSqlParameter> { });
+            using DataTable dataTable = this.GetData("usp_DSRCVariants_Select", new List<SyleliaSqlParameter> { });
             List<IDSRCVariantDB> variants = new();
             foreach (DataRow row in dataTable.Rows)
             {
@@ -96,7 +96,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
                 // Termination or Aftermarket passes this check and fails at the bool cast below.
                 if (variantVal == null || termVal == null || aftermarketVal == null)
                 {
-                    throw new SreException(Common.XCut.Enum.EnumErrorCode.BasicIo);
+                    throw new SyleliaException(Common.XCut.Enum.EnumErrorCode.BasicIo);
                 }
 
                 // "N/A" stands in when the variant text converts to null; the two flags must be
@@ -112,7 +112,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
         /// </summary>
         public IEnumerable<IDSRCVariantEquivalence> GetDSRCVariantsEquivalence()
         {
-            using DataTable dataTable = this.GetData("usp_DSRCVariantsEquivalence_Select", new List<SreSqlParameter> { });
+            using DataTable dataTable = this.GetData("usp_DSRCVariantsEquivalence_Select", new List<SyleliaSqlParameter> { });
             List<IDSRCVariantEquivalence> variants = new();
             foreach (DataRow row in dataTable.Rows)
             {
@@ -120,7 +120,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
                 object oldVariantVal = row["OldVariant"];
                 if (variantVal == null || oldVariantVal == null)
                 {
-                    throw new SreException(Common.XCut.Enum.EnumErrorCode.BasicIo);
+                    throw new SyleliaException(Common.XCut.Enum.EnumErrorCode.BasicIo);
                 }
 
                 // Each row pairs a current variant with the older variant it stands for; "N/A"

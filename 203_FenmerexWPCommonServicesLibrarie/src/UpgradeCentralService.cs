@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 using Fenmerex.WP.Common.Services.Libraries.ConnectedService.DataModels;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using System;
 using System.Net;
@@ -33,28 +33,28 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
             XmlDocument doc = new XmlDocument();
             doc.Load(api_manifest);
             // The manifest must have an api_manifest root. Any missing node throws the same
-            // SreException, so the message never says which element was absent.
-            XmlNode root = doc.SelectSingleNode("api_manifest") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            // SyleliaException, so the message never says which element was absent.
+            XmlNode root = doc.SelectSingleNode("api_manifest") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
             // The "production" block is chosen when the lower-cased machine name equals
             // "devhost.example" or overrideDebug is set. Every other machine reads the "debug"
             // block.
             XmlNode setup = root.SelectSingleNode((System.Environment.MachineName.ToLower() == "devhost.example" || overrideDebug) ? "production" : "debug");
             if (setup == null)
             {
-                throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
             }
 
-            XmlNode endpoints = setup.SelectSingleNode("endpoints") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode endpoint = endpoints.SelectSingleNode("vuUpgrade") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode vupInfoEndpoint = endpoints.SelectSingleNode("vupInfo") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode vupInfoPayloadEndpoint = endpoints.SelectSingleNode("vupInfoPayload") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode vupEndpoint = endpoints.SelectSingleNode("vup") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode vuActivityEndpoint = endpoints.SelectSingleNode("updateActivity") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode dsrcUpgrade = endpoints.SelectSingleNode("dsrcUpgrade") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode dsrcPostback = endpoints.SelectSingleNode("dsrcPostback") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode dsrcConfigs = endpoints.SelectSingleNode("dsrcConfigs") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode dsrcData = endpoints.SelectSingleNode("dsrcData") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode dsrcConfigPostback = endpoints.SelectSingleNode("dsrcConfigPostback") ?? throw new SreException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode endpoints = setup.SelectSingleNode("endpoints") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode endpoint = endpoints.SelectSingleNode("vuUpgrade") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode vupInfoEndpoint = endpoints.SelectSingleNode("vupInfo") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode vupInfoPayloadEndpoint = endpoints.SelectSingleNode("vupInfoPayload") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode vupEndpoint = endpoints.SelectSingleNode("vup") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode vuActivityEndpoint = endpoints.SelectSingleNode("updateActivity") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode dsrcUpgrade = endpoints.SelectSingleNode("dsrcUpgrade") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode dsrcPostback = endpoints.SelectSingleNode("dsrcPostback") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode dsrcConfigs = endpoints.SelectSingleNode("dsrcConfigs") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode dsrcData = endpoints.SelectSingleNode("dsrcData") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
+            XmlNode dsrcConfigPostback = endpoints.SelectSingleNode("dsrcConfigPostback") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
 
             // Endpoints are read once here. A changed manifest only takes effect for a new
             // instance.
@@ -74,7 +74,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
 
         /// <summary>
         /// Asks for a VU update. A null result means the VU is up to date. Every other failure
-        /// surfaces as an SreException carrying user-facing texts.
+        /// surfaces as an SyleliaException carrying user-facing texts.
         /// </summary>
         public async Task<Smart2RUPResponse> VUUpdateRequestAsync(Smart2RUPRequest request)
         {
@@ -120,11 +120,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                             // Rate limiting and an unknown VU are both reported with
                             // EnumErrorCode.AlreadyActivated. Callers that switch on the code
                             // cannot tell the two apart.
-                            throw new SreException("Bad VU update request: " + badRequestMessage, WPResources.TooManyRequests, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
+                            throw new SyleliaException("Bad VU update request: " + badRequestMessage, WPResources.TooManyRequests, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
                         }
                         else if (badRequestMessage.Contains("VU not found."))
                         {
-                            throw new SreException("Bad VU update request: " + badRequestMessage, WPResources.UnknownVU, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
+                            throw new SyleliaException("Bad VU update request: " + badRequestMessage, WPResources.UnknownVU, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
                         }
                         else if (badRequestMessage.Contains("RUP match not found.") || badRequestMessage.Contains("There are no new releases for this vehicle unit."))
                         {
@@ -133,7 +133,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         }
                         else
                         {
-                            throw new SreException("Bad VU update request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
+                            throw new SyleliaException("Bad VU update request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
                         }
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden:
@@ -143,18 +143,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
-                        throw new SreException($"VU update request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"VU update request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
             }
             catch (HttpRequestException e)
             {
                 // Transport failures such as DNS, refused connections or TLS problems arrive as
                 // HttpRequestException. They map to the "check internet connection" advice.
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
@@ -162,7 +162,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
             {
                 // Anything else lands here, for example JSON parse errors, a null error object or
                 // a failure inside GetToken.
-                throw new SreException("Unknown exception during VU update request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during VU update request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
 
@@ -195,29 +195,29 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);
                         var badRequestMessage = error.Errors.Messages[0];
-                        throw new SreException("Bad VUP information request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
+                        throw new SyleliaException("Bad VUP information request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden:
                         content = await response.Content.ReadAsStringAsync();
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
-                        throw new SreException($"VUP information request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"VUP information request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
             }
             catch (HttpRequestException e)
             {
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception e)
             {
-                throw new SreException("Unknown exception during vup information request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during vup information request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
 
@@ -255,38 +255,38 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);
                         var badRequestMessage = error.Errors.Messages[0];
-                        throw new SreException("Bad VUP information request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
+                        throw new SyleliaException("Bad VUP information request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden:
                         content = await response.Content.ReadAsStringAsync();
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
-                        throw new SreException($"VUP information request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"VUP information request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
 
                 // The comparison ignores case, so "Processing" and "COMPLETED" pass. A null Status
                 // throws a NullReferenceException, which becomes UncategorisedError.
                 if (res.Status.ToLower() != "processing" && res.Status.ToLower() != "completed")
                 {
-                    throw new SreException("VUP information payload request returned unknown status [" + res.Status + "]", WPResources.CloudCommsError, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                    throw new SyleliaException("VUP information payload request returned unknown status [" + res.Status + "]", WPResources.CloudCommsError, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
 
                 return res;
             }
             catch (HttpRequestException e)
             {
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception e)
             {
-                throw new SreException("Unknown exception during vup information request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during vup information request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
 
@@ -319,29 +319,29 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);
                         var badRequestMessage = error.Errors.Messages[0];
-                        throw new SreException("Bad VUP request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
+                        throw new SyleliaException("Bad VUP request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden:
                         content = await response.Content.ReadAsStringAsync();
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
-                        throw new SreException($"VUP request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"VUP request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
             }
             catch (HttpRequestException e)
             {
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception e)
             {
-                throw new SreException("Unknown exception during the vup request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during the vup request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
 
@@ -352,10 +352,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
         public async Task<DSRCDataResponse> DSRCDataRequestAsync(string ecuSerialNumber)
         {
             // This check sits outside the try, so a null or empty serial throws a plain
-            // SreException without the user-facing texts the catches would add.
+            // SyleliaException without the user-facing texts the catches would add.
             if (ecuSerialNumber == null || ecuSerialNumber == String.Empty)
             {
-                throw new SreException("Null DSRC serial number for DSRC Data Request", EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Null DSRC serial number for DSRC Data Request", EnumErrorCode.UncategorisedError);
             }
 
             try
@@ -388,15 +388,15 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         var badRequestMessage = error.Errors.Messages[0];
                         if (badRequestMessage.Contains("Too many requests. Try again later"))
                         {
-                            throw new SreException("Bad DSRC data request: " + badRequestMessage, WPResources.TooManyRequests, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
+                            throw new SyleliaException("Bad DSRC data request: " + badRequestMessage, WPResources.TooManyRequests, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
                         }
                         else if (badRequestMessage.Contains("DSRC not found."))
                         {
-                            throw new SreException("Bad DSRC data request: " + badRequestMessage, WPResources.UnknownDSRC, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
+                            throw new SyleliaException("Bad DSRC data request: " + badRequestMessage, WPResources.UnknownDSRC, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
                         }
                         else
                         {
-                            throw new SreException("Bad DSRC data request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
+                            throw new SyleliaException("Bad DSRC data request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
                         }
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden:
@@ -404,24 +404,24 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
                         // This default message says "upgrade" although the call is a data request.
                         // Callers only see CloudCommsError with the status code.
-                        throw new SreException($"DSRC upgrade request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"DSRC upgrade request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
             }
             catch (HttpRequestException e)
             {
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception e)
             {
-                throw new SreException("Unknown exception during the DSRC data request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during the DSRC data request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
         /// <summary>
@@ -434,7 +434,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
             // request throws NullReferenceException unwrapped.
             if (request.ECUSerialNumber == null || request.ECUSerialNumber == String.Empty)
             {
-                throw new SreException("Null DSRC serial number for DSRC Upgrade Request", EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Null DSRC serial number for DSRC Upgrade Request", EnumErrorCode.UncategorisedError);
             }
 
             try
@@ -468,15 +468,15 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
 
                         if (badRequestMessage.Contains("Too many requests. Try again later"))
                         {
-                            throw new SreException("Bad DSRC update request: " + badRequestMessage, WPResources.TooManyRequests, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
+                            throw new SyleliaException("Bad DSRC update request: " + badRequestMessage, WPResources.TooManyRequests, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
                         }
                         else if (badRequestMessage.Contains("DSRC not found."))
                         {
-                            throw new SreException("Bad DSRC update request: " + badRequestMessage, WPResources.UnknownDSRC, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
+                            throw new SyleliaException("Bad DSRC update request: " + badRequestMessage, WPResources.UnknownDSRC, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
                         }
                         else if (badRequestMessage.Contains("Upgrade package was not found") || badRequestMessage.Contains("There are no new releases for this DSRC unit."))
                         {
-                            throw new SreException("Bad DSRC update request: " + badRequestMessage, WPResources.UpToDate, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
+                            throw new SyleliaException("Bad DSRC update request: " + badRequestMessage, WPResources.UpToDate, WPResources.TryAgainLater, EnumErrorCode.AlreadyActivated);
                         }
                         else if (badRequestMessage.Contains("Release match not found."))
                         {
@@ -484,7 +484,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         }
                         else
                         {
-                            throw new SreException("Bad DSRC update request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
+                            throw new SyleliaException("Bad DSRC update request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
                         }
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden:
@@ -492,22 +492,22 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
-                        throw new SreException($"DSRC upgrade request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"DSRC upgrade request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
             }
             catch (HttpRequestException e)
             {
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception e)
             {
-                throw new SreException("Unknown exception during the DSRC upgrade request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during the DSRC upgrade request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
 
@@ -553,24 +553,24 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
-                        throw new SreException($"DSRC configs request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"DSRC configs request failed with HTTP response {(int)response.StatusCode}", WPResources.CloudCommsError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
 
                 return res;
             }
             catch (HttpRequestException e)
             {
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception e)
             {
-                throw new SreException("Unknown exception during the DSRC configs request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during the DSRC configs request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
 
@@ -641,9 +641,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                             dataProvider.IncreaseVUActivityTries(id);
                         }
 
-                        // prevTask.Exception is an AggregateException that wraps the SreException
+                        // prevTask.Exception is an AggregateException that wraps the SyleliaException
                         // from VUActivityAsync.
-                        throw new SreException("Failed posting oldest VU activity", prevTask.Exception, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException("Failed posting oldest VU activity", prevTask.Exception, EnumErrorCode.CloudReadError);
                     }
                 });
 
@@ -682,7 +682,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                             dataProvider.IncreaseDSRCUpdateLogTries(id);
                         }
 
-                        throw new SreException("Failed posting oldest DSRC activity", prevTask.Exception, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException("Failed posting oldest DSRC activity", prevTask.Exception, EnumErrorCode.CloudReadError);
                     }
                 });
 
@@ -720,7 +720,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                             dataProvider.IncreaseDSRCConfigLogTries(id);
                         }
 
-                        throw new SreException("Failed posting oldest DSRC activity", prevTask.Exception, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException("Failed posting oldest DSRC activity", prevTask.Exception, EnumErrorCode.CloudReadError);
                     }
                 });
 
@@ -757,31 +757,31 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);
                         var badRequestMessage = error.Errors.Messages[0];
-                        throw new SreException("Bad VU activity request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
+                        throw new SyleliaException("Bad VU activity request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden:
                         content = await response.Content.ReadAsStringAsync();
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
                         // Non-400 failures here use the RegistrationError text rather than
                         // CloudCommsError.
-                        throw new SreException($"VU activity failed with HTTP response {(int)response.StatusCode}", WPResources.RegistrationError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"VU activity failed with HTTP response {(int)response.StatusCode}", WPResources.RegistrationError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
             }
             catch (HttpRequestException e)
             {
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception e)
             {
-                throw new SreException("Unknown exception during VU activity request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during VU activity request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
 
@@ -816,29 +816,29 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);
                         var badRequestMessage = error.Errors.Messages[0];
-                        throw new SreException("Bad DSRC activity request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
+                        throw new SyleliaException("Bad DSRC activity request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden:
                         content = await response.Content.ReadAsStringAsync();
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
-                        throw new SreException($"DSRC activity failed with HTTP response {(int)response.StatusCode}", WPResources.RegistrationError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"DSRC activity failed with HTTP response {(int)response.StatusCode}", WPResources.RegistrationError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
             }
             catch (HttpRequestException e)
             {
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception e)
             {
-                throw new SreException("Unknown exception during DSRC activity request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during DSRC activity request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
 
@@ -872,29 +872,29 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);
                         var badRequestMessage = error.Errors.Messages[0];
-                        throw new SreException("Bad DSRC activity request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
+                        throw new SyleliaException("Bad DSRC activity request: " + badRequestMessage, WPResources.BadAPIRequest, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.BadAPIRequest);
                     case HttpStatusCode.Unauthorized:
                     case HttpStatusCode.Forbidden:
                         content = await response.Content.ReadAsStringAsync();
                         error = JsonConvert.DeserializeObject<BadRequest>(content);
                         badRequestMessage = error.Errors.Messages[0];
 
-                        throw new SreException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
+                        throw new SyleliaException("Access to this resource was denied: " + badRequestMessage, WPResources.AccessDenied, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.AccessDenied);
                     default:
-                        throw new SreException($"DSRC activity failed with HTTP response {(int)response.StatusCode}", WPResources.RegistrationError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
+                        throw new SyleliaException($"DSRC activity failed with HTTP response {(int)response.StatusCode}", WPResources.RegistrationError + $" (HTTP - {(int)response.StatusCode})", WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.CloudReadError);
                 }
             }
             catch (HttpRequestException e)
             {
-                throw new SreException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
+                throw new SyleliaException("Could not contact Fenmerex cloud services", e, WPResources.CloudCommsError, WPResources.CheckInternetConnection, EnumErrorCode.CloudReadError);
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception e)
             {
-                throw new SreException("Unknown exception during DSRC activity request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
+                throw new SyleliaException("Unknown exception during DSRC activity request", e, WPResources.WPFriendlyError0xFF, WPResources.PleaseContactFenmerexWorkshopSupport, EnumErrorCode.UncategorisedError);
             }
         }
 

@@ -8,7 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using Kvaser.CanLib;
 
@@ -160,7 +160,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             // Only the bus-on status is checked. The preceding ioctl result is not checked.
             if (status != Canlib.canStatus.canOK)
             {
-                throw new SreException($"Could not open canlib handle! Cause {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                throw new SyleliaException($"Could not open canlib handle! Cause {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
             }
             ApplyCANSettings();
         }
@@ -186,26 +186,26 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     status = Canlib.canIoCtl(canlibhandle, Canlib.canIOCTL_PREFER_EXT, out int code);
                     if (status != Canlib.canStatus.canOK)
                     {
-                        throw new SreException($"Could not set identifier preference! Cause: {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                        throw new SyleliaException($"Could not set identifier preference! Cause: {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
                     }
                     // The mask compares only the low 24 bits of the identifier, so frames that
                     // differ only above bit 23 also pass the filter.
                     status = Canlib.canAccept(canlibhandle, 0xFFFFFF, Canlib.canFILTER_SET_MASK_EXT);
                     if (status != Canlib.canStatus.canOK)
                     {
-                        throw new SreException($"Could not set identifier mask! Cause: {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                        throw new SyleliaException($"Could not set identifier mask! Cause: {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
                     }
                     status = Canlib.canAccept(canlibhandle, (int)receiveIdentifier, Canlib.canFILTER_SET_CODE_EXT);
                     if (status != Canlib.canStatus.canOK)
                     {
-                        throw new SreException($"Could not set identifier code! Cause: {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                        throw new SyleliaException($"Could not set identifier code! Cause: {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
                     }
                     // Bus parameters are set after the filters on every call, so changing
                     // BaudRateType needs a further call here.
                     status = Canlib.canSetBusParams(canlibhandle, baudRate, 0, 0, 0, 0);
                     if (status != Canlib.canStatus.canOK)
                     {
-                        throw new SreException($"Could not set the baud rate! Cause: {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                        throw new SyleliaException($"Could not set the baud rate! Cause: {status}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
                     }
                     break;
                 case IUDSOnCAN.EnumMessageType.Standard:
@@ -235,7 +235,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     // thrown and the timer stays stopped.
                     if (UDSMessage.Data[0] != subFunction)
                     {
-                        throw new SreException("Could not open diagnostic session", WPResources.WPFriendlyError0x03, WPResources.CheckConnectionToECU, Common.XCut.Enum.EnumErrorCode.UserVisibleError);
+                        throw new SyleliaException("Could not open diagnostic session", WPResources.WPFriendlyError0x03, WPResources.CheckConnectionToECU, Common.XCut.Enum.EnumErrorCode.UserVisibleError);
                     }
                 }
             }
@@ -301,7 +301,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                         // The seed handed to the calculation method is keyLength bytes starting
                         // after the echoed security level. A null key throws before any key
                         // message is sent.
-                        byte[] key = securityFunction(UDSMessage.Data[1..(1 + keyLength)], securityLevel) ?? throw new SreException("Null key returned by calculation method");
+                        byte[] key = securityFunction(UDSMessage.Data[1..(1 + keyLength)], securityLevel) ?? throw new SyleliaException("Null key returned by calculation method");
                         UDSMessage = UDSMessage.BuildSendKeyMessage(securityLevel, key, keyLength);
                     }
                     else
@@ -580,7 +580,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     // high byte then low byte. For example, routine 0x0203 expects 01 02 03.
                     if (UDSMessage.Data[0] != 0x01 || UDSMessage.Data[1] != (routine & 0xFF00) >> 8 || UDSMessage.Data[2] != (routine & 0x00FF))
                     {
-                        throw new SreException("Failed to start routine", Common.XCut.Enum.EnumErrorCode.UserVisibleError);
+                        throw new SyleliaException("Failed to start routine", Common.XCut.Enum.EnumErrorCode.UserVisibleError);
                     }
                 }
             }
@@ -671,7 +671,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     // The response must echo the sub-function, 0x01 for on and 0x02 for off.
                     if (UDSMessage.Data[0] != (on ? 0x01 : 0x02))
                     {
-                        throw new SreException("ControlDTCSettings failed", Common.XCut.Enum.EnumErrorCode.UserVisibleError);
+                        throw new SyleliaException("ControlDTCSettings failed", Common.XCut.Enum.EnumErrorCode.UserVisibleError);
                     }
                 }
             }
@@ -723,7 +723,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     
                     if (UDSMessage.Data[0] != resetType)
                     {
-                        throw new SreException("ECU Reset failed", Common.XCut.Enum.EnumErrorCode.UserVisibleError);
+                        throw new SyleliaException("ECU Reset failed", Common.XCut.Enum.EnumErrorCode.UserVisibleError);
                     }
 
                     // Wait for power down time if we're doing a Power Down, otherwise wait 1500 ms
@@ -762,7 +762,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     // The response must echo the requested sub-function.
                     if (UDSMessage.Data[0] != subFunction)
                     {
-                        throw new SreException("Communication control failed", Common.XCut.Enum.EnumErrorCode.UserVisibleError);
+                        throw new SyleliaException("Communication control failed", Common.XCut.Enum.EnumErrorCode.UserVisibleError);
                     }
                 }
             }
@@ -780,7 +780,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         /// </summary>
         /// <param name="timeout">time to wait for negative response if response expected, if 0 then don't expect a response</param>
         /// <param name="retriesLeft">Max amount of retries before throwing exception</param>
-        /// <exception cref="SreException"></exception>
+        /// <exception cref="SyleliaException"></exception>
         void SendMessage(ushort timeout = 1000, byte retriesLeft = 3)
         {
             try
@@ -831,7 +831,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     Task.Delay(100);
                 }
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 //if it is the first message, it is possible the ECU was still booting
                 if (inSession && retriesLeft > 0)
@@ -845,7 +845,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     throw; //re-throw
                 }
             }
-            catch (SreException ex)
+            catch (SyleliaException ex)
             {
                 // Only timeouts and the exhausted-retries code are retried. Negative responses
                 // carry other codes and propagate.
@@ -866,7 +866,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         /// </summary>
         /// <param name="identifier"></param>
         /// <param name="payload"></param>
-        /// <exception cref="SreException"></exception>
+        /// <exception cref="SyleliaException"></exception>
         void SendMessageCANLib(uint identifier, byte[] payload)
         {
             try
@@ -924,18 +924,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
 
                     if (ret != Canlib.canStatus.canOK)
                     {
-                        throw new SreException($"Writing CAN frame failed! Cause: {ret}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                        throw new SyleliaException($"Writing CAN frame failed! Cause: {ret}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
                     }
                 }
 
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch(Exception)
             {
-                throw new SreException("Unknown CAN comms error occured!", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                throw new SyleliaException("Unknown CAN comms error occured!", Common.XCut.Enum.EnumErrorCode.CommunicationError);
             }
         }
         byte[] ReadFrameCANLib()
@@ -945,12 +945,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             Canlib.canStatus ret = Canlib.canReadWait(canlibhandle, out int _, buffer, out int dlc, out int _, out long _, 1000);
             if (ret == Canlib.canStatus.canERR_NOMSG)
             {
-                throw new SreException("CAN comms have timed out!", Common.XCut.Enum.EnumErrorCode.CommsTimeout);
+                throw new SyleliaException("CAN comms have timed out!", Common.XCut.Enum.EnumErrorCode.CommsTimeout);
             }
 
             if (ret != Canlib.canStatus.canOK)
             {
-                throw new SreException($"Reading CAN message failed! Cause: {ret}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                throw new SyleliaException($"Reading CAN message failed! Cause: {ret}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
             }
 
             return buffer[..dlc];
@@ -971,7 +971,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             }
             else
             {
-                throw new SreException("Expected Flow Control Frame", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                throw new SyleliaException("Expected Flow Control Frame", Common.XCut.Enum.EnumErrorCode.CommunicationError);
             }
 
             return (flowState, blockSize, timeout);
@@ -985,7 +985,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             0x10 => FrameType.FirstFrame,
             0x20 => FrameType.ConsecutiveFrame,
             0x30 => FrameType.FlowControl,
-            _ => throw new SreException($"Unknown CAN frame type encountered {frame[0] & 0xF0}", Common.XCut.Enum.EnumErrorCode.CommunicationError),
+            _ => throw new SyleliaException($"Unknown CAN frame type encountered {frame[0] & 0xF0}", Common.XCut.Enum.EnumErrorCode.CommunicationError),
         };
         /// <summary>
         /// Splits a payload longer than 7 bytes into ISO-TP frames. The first frame holds a 12-bit
@@ -1057,7 +1057,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
 
             if (ret != Canlib.canStatus.canOK)
             {
-                throw new SreException($"Could not write message to channel! Cause: {ret}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                throw new SyleliaException($"Could not write message to channel! Cause: {ret}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
             }
 
             Trace.WriteLine("CAN frame written: " + BitConverter.ToString(bytes).Replace('-', ' '));
@@ -1098,13 +1098,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                 return bytes.ToArray();
 
             }
-            catch (SreException)
+            catch (SyleliaException)
             {
                 throw;
             }
             catch (Exception)
             {
-                throw new SreException("Unknown CAN comms error!", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                throw new SyleliaException("Unknown CAN comms error!", Common.XCut.Enum.EnumErrorCode.CommunicationError);
             }
         }
         void SendCanFlowControlMessage(uint identifier, FlowState flowState, byte blockSize, byte timeout)
@@ -1126,7 +1126,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
 
             if (ret != Canlib.canStatus.canOK)
             {
-                throw new SreException($"Could not write message to channel! Cause: {ret}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
+                throw new SyleliaException($"Could not write message to channel! Cause: {ret}", Common.XCut.Enum.EnumErrorCode.CommunicationError);
             }
 
             Trace.WriteLine($"CAN flow frame written, [canlib handle: {canlibhandle:X8}][Identifier: {identifier:X8}], [Payload: {BitConverter.ToString(flowControlFrame).Replace('-', ' ')}]");
@@ -1169,7 +1169,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             // A non-negative-response check failure is thrown at once and is never retried here.
             if (uDSException is not NegativeResponseException)
             {
-                throw (SreException)uDSException;
+                throw (SyleliaException)uDSException;
             }
 
             switch (((NegativeResponseException)uDSException).ErrorCode)
@@ -1185,7 +1185,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     UDSMessage = new UDSMessage(WaitMessageCANLib(receiveIdentifier, timeout));
                     return true;
                 default:
-                    throw (SreException)uDSException;
+                    throw (SyleliaException)uDSException;
             }
         }
         static List<byte[]> ChunkArray(byte[] array, int chunkSize)
@@ -1210,7 +1210,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         {
             if (retries < 1)
             {
-                throw new SreException("UDS communication timed out", Common.XCut.Enum.EnumErrorCode.UnknownError);
+                throw new SyleliaException("UDS communication timed out", Common.XCut.Enum.EnumErrorCode.UnknownError);
             }
         }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Utils {
@@ -19,12 +19,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Utils {
             bool success = false;
             do {
                 try {
-                    // The action's return value is ignored, and only an SreException counts as
+                    // The action's return value is ignored, and only an SyleliaException counts as
                     // failure.
                     action();
                     success = true;
                 }
-                catch (SreException ex) {
+                catch (SyleliaException ex) {
                     Trace.WriteLine("[RollingRoadUtil][PerformRetryableAction] - ex : " + ex.Message);
                     Trace.WriteLine("[RollingRoadUtil][PerformRetryableAction] - ex : " + ex.ErrorCode);
                     Trace.WriteLine("[RollingRoadUtil][PerformRetryableAction] Retry : " + _currentRetryCount);

@@ -17,7 +17,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
     using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Interfaces;
     using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.JsonModels;
     using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Models;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
     /// <summary>
     /// Model class for the RSE Library
@@ -422,7 +422,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
                 this.IsCardInserted = false;
                 this.IsCardInserted = this.rSE622CardDataProvider.IsCardInserted();
             }
-            catch (SreNoCardException ex)
+            catch (SyleliaNoCardException ex)
             {
                 // issue with device - port needs to be closed
                 try

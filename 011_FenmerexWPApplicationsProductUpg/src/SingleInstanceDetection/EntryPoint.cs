@@ -12,7 +12,7 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host.SingleInstanceDetection
     using System.Threading;
     using System.Windows;
     using Common.Helpers.CaliburnMicroExtensions;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Fenmerex.WP.Common.XCut.Messages;
 
     public class EntryPoint

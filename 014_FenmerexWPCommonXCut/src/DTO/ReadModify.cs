@@ -8,7 +8,6 @@ using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.Interfaces;
-using Fenmerex.WP.Common.XCut.Exceptions;
 
 namespace Fenmerex.WP.Common.XCut.DTO
 {

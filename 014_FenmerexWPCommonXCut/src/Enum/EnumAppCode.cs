@@ -80,6 +80,24 @@ namespace Fenmerex.WP.Common.XCut.Enum
 		/// <summary>
 		/// None
 		/// </summary>
-		None 
+		None,
+		App_Optimo_FieldFlash = 16,
+		ApplicationHost = 17,
+		ApplicationSheet = 18,
+		CardAndVUDownloader = 19,
+		CloudServiceWorker = 20,
+		CrossRef = 21,
+		DSRC622 = 22,
+		DSRC651 = 23,
+		DSRCConfigStation = 24,
+		DataLayer = 25,
+		FieldFlash = 26,
+		Internal = 27,
+		PowerManagementIcon = 28,
+		SE5000 = 29,
+		SE5000CS1381 = 30,
+		StsApplication_GNSS = 31,
+		Syscan = 32,
+		Undefined = 33, 
 	}
 }

@@ -24,6 +24,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
 		/// <summary>
 		/// ERSL
 		/// </summary>
-		ERSL = 16
+		ERSL = 16,
+		Analog = 17,
+		Unknown = 18,
 	}
 }

@@ -12,6 +12,10 @@ namespace Fenmerex.WP.Common.XCut.Enum
 		/// <summary>
 		/// Rear axle
 		/// </summary>
-		RearAxle
+		RearAxle,
+		Dual = 2,
+		Front = 3,
+		Rear = 4,
+		Single = 5,
 	}
 }

@@ -16,6 +16,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
 		/// <summary>
 		/// Instruction type step
 		/// </summary>
-		Instruction = 3
+		Instruction = 3,
+		Duty = 4,
+		SpeedSweep = 5,
 	}
 }

@@ -8,6 +8,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// Custom Application Testing
         /// </summary>
-        Custom = 6
+        Custom = 6,
+        Test = 7,
     }
 }

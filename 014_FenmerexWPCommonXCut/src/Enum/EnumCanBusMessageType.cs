@@ -12,6 +12,10 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// Extended message with bout standard message details
         /// </summary>
-        ExtendedMessageType = 0x01
+        ExtendedMessageType = 0x01,
+        Base = 2,
+        Extended = 3,
+        None = 4,
+        Normal = 5,
     }
 }

@@ -20,6 +20,18 @@ namespace Fenmerex.WP.Common.XCut.Enum
 		/// <summary>
 		/// result for product Id mismatch
 		/// </summary>
-		ProductIdMismatch
+		ProductIdMismatch,
+		IdMismatch = 4,
+		IncorrectProductKey = 5,
+		IncorrectProductKeyForThisCompute = 6,
+		KeyIsInvalidWithWrongProduct = 7,
+		KeyIsValid = 8,
+		KeyIsValidAndSerialMatches = 9,
+		KeyIsValidAndSerialMismatch = 10,
+		NotForCurrentProduct = 11,
+		Ok = 12,
+		ProductKeyAccepted = 13,
+		ProductKeyCorrect = 14,
+		SerialNumberMismatch = 15,
 	}
 }

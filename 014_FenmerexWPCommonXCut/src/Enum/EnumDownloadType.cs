@@ -63,6 +63,13 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// Dumps Vehicle speed data for the special vehicle speed file (only supported from v7.4 and CU)
         /// </summary>
-        VehicleSpeedSRE = 0xe2
+        VehicleSpeedSRE = 0xe2,
+        Activities_deprecated = 227,
+        D1D2_SRE = 228,
+        D1D2_deprecated = 229,
+        EngineSpeed_SRE = 230,
+        EngineSpeed_deprecated = 231,
+        VehicleSpeed_SRE = 232,
+        VehicleSpeed_deprecated = 233,
     }
 }

@@ -23,6 +23,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         EuropeanRootCaErca = 13,
         MemberStateCaMrca = 14,
         WPExternalGNSSConnection = 15,
-        WPUnusedMeaningSealPositionNoUsed = 16
+        WPUnusedMeaningSealPositionNoUsed = 16,
+        EnumEquipTypeDriverCard = 17,
+        EnumEquipTypeK2Sensor = 18,
+        EnumEquipTypeMotionSensor = 19,
+        EnumEquipTypeTachographVu = 20,
+        EnumEquipTypeWorkshopCard = 21,
+        Unspecified = 22,
     }
 }

@@ -8,6 +8,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         ///     Prefix to help for all custom bench test pages
         /// </summary>
-        CustomBenchTest = 0
+        CustomBenchTest = 0,
+        CBT = 1,
+        WPHELPPDF = 2,
     }
 }

@@ -18,6 +18,9 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         ///     Temperature of C8051
         /// </summary>
-        Temperature = 0x03
+        Temperature = 0x03,
+        IBStatusBatVoltageType = 4,
+        IBStatusHexMessageType = 5,
+        IBStatusTextMessageType = 6,
     }
 }

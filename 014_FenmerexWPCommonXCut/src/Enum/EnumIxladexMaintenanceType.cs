@@ -13,6 +13,10 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// A total maintenance donwload
         /// </summary>
-        TotalMaintenance
+        TotalMaintenance,
+        ChanOffset = 2,
+        Current = 3,
+        PanDistance = 4,
+        Total = 5,
     }
 }

@@ -18,6 +18,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         ///     Information of something that happened in the app (this is basically the general log)
         /// </summary>
-        Information = 0x04
+        Information = 0x04,
+        Event = 5,
+        Exception = 6,
+        InternalDebug = 7,
+        InternalHouseKeeping = 8,
+        InternalInformation = 9,
+        Trace = 10,
     }
 }

@@ -13,6 +13,13 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         ///     Sre App Log 2
         /// </summary>
-        SreAppLog2 = 0x02
+        SreAppLog2 = 0x02,
+        CSV = 3,
+        FreeForm = 4,
+        PlainText = 5,
+        SyleliaAppLog2 = 6,
+        TextAndXml = 7,
+        TextFile = 8,
+        TextFormat = 9,
     }
 }

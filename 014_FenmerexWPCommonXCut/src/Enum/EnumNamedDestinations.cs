@@ -105,6 +105,10 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// To be used in radio testers with Square screens (potentially Dutch or Swedish), where the 2nd half of the 
         /// test had another page
         /// </summary>
-        BenchTestRadioSized2 = 19
+        BenchTestRadioSized2 = 19,
+        CBTRun_en = 20,
+        Key_en = 21,
+        M1N1_ProgNTest = 22,
+        MKIII_ProgNTest = 23,
     }
 }

@@ -19,6 +19,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// Selecting this removes the passing on a 1000m message to the C8051
         /// </summary>
-        NoRollingRoad
+        NoRollingRoad,
+        FenmerexRR = 4,
+        HartridgeRR = 5,
+        NullRollingRoad = 6,
+        RBTError = 7,
+        ROLLING_ROAD_GENERIC = 8,
+        Spidex = 9,
     }
 }

@@ -48,6 +48,15 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// Used when an Ack is passed back from a 1C card
         /// </summary>
-        AcknowledgeSubmessage
+        AcknowledgeSubmessage,
+        AcknowledgeSubMessage = 9,
+        CommsBaudNegotiation = 10,
+        CommsBaudNegotiationConfirm = 11,
+        CommsReset = 12,
+        CommsSetHigherSpeed = 13,
+        CommsStart = 14,
+        CommsStop = 15,
+        CommsTransferExit = 16,
+        DiagnosticSession = 17,
     }
 }

@@ -83,5 +83,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// </summary>
         [Description("WPInvalid")]
         Invalid = 0xFF,
+        HeavyVehicles = 256,
+        LightVehicles = 257,
     }
 }

@@ -56,6 +56,14 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// IMS enabled by CAN2 Geolocation (Version 3)
         /// </summary>
-        CAN2GeolocV3 = 0x26
+        CAN2GeolocV3 = 0x26,
+        SecondSourceOfMotionIMSOptionDSI = 39,
+        SecondSourceOfMotionIMSOptionDSIOutputXmlLabel = 40,
+        SecondSourceOfMotionIMSOptionExtendedDSI = 41,
+        SecondSourceOfMotionIMSOptionExtendedDSIOutputXmlLabel = 42,
+        SecondSourceOfMotionIMSOptionGeoDSI = 43,
+        SecondSourceOfMotionIMSOptionGeoDSIOutputXmlLabel = 44,
+        SecondSourceOfMotionIMSOptionGeoExtendedDSI = 45,
+        SecondSourceOfMotionIMSOptionGeoExtendedDSIOutputXmlLabel = 46,
     }
 }

@@ -39,6 +39,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// C3 Supported 2nd source of motion
         /// </summary>
         [System.ComponentModel.Description("C3ENABLED")]
-        SupportedC3 = 0x04
+        SupportedC3 = 0x04,
+        ACANAndCCAN = 5,
+        ACANOnly = 6,
+        C3Mode = 7,
+        CCANOnly = 8,
+        Disabled = 9,
+        NOT_SUPPORTED = 10,
     }
 }

@@ -44,7 +44,13 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// IMS Adaption Factor
         /// </summary>
-        IMSAdaptionFactor  = 0xFD95
+        IMSAdaptionFactor  = 0xFD95,
+        C3SpeedFactorUpdate = 64933,
+        CANBusMessageUpdate = 64934,
+        R39CANMessageUpdate = 64935,
+        SecondSourceOfMotionAdaptionFactorParameter = 64936,
+        SecondSourceOfMotionIMSEnableParameter = 64937,
+        SecondSourceOfMotionIMSUpdate = 64938,
 
     }
 }

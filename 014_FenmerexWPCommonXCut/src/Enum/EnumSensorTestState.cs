@@ -18,6 +18,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// Test is active and is receiving sensor pulses
         /// </summary>
-        Sensing = 2
+        Sensing = 2,
+        END = 3,
+        StartPulseCapture = 4,
+        Test1 = 5,
+        Test2 = 6,
+        TestSensor = 7,
+        TestSensor1PulsePerKm = 8,
     }
 }

@@ -29,5 +29,23 @@ namespace Fenmerex.WP.Common.XCut.Enum
         ///     Serial Data Type for DTCO Data Format 
         /// </summary>
         Serial8300 = 0x04,
+        Calibration = 5,
+        ExtAnalog = 6,
+        FMS = 7,
+        Gmt180DataRateData = 8,
+        Gmt180TimeDateSpeedOdoData = 9,
+        Gps = 10,
+        Medium = 11,
+        MsgBoard = 12,
+        NdsTimeDateSpeedData = 13,
+        Radio = 14,
+        RslAnalog = 15,
+        RslBasic = 16,
+        Short = 17,
+        TachoStatusLegLengthLegacyMode = 18,
+        TimeDateSpeedOdoData = 19,
+        Unknown = 20,
+        UnknownData = 21,
+        Unsupported = 22,
     }
 }

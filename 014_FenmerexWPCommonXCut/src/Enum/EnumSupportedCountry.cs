@@ -164,5 +164,28 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// United_Kingdom
         /// </summary>
         United_Kingdom = 21,
+        AU_AUSTRALIA = 53,
+        Australia = 54,
+        Brazil = 55,
+        CANADA = 56,
+        CC2010IA = 57,
+        DE_GERMANY = 58,
+        EU = 59,
+        FRANCE = 60,
+        India = 61,
+        KOREA = 62,
+        NA_NORTH_AMERICA = 63,
+        NETHERLANDS = 64,
+        NORTH_AMERICA = 65,
+        NORWAY = 66,
+        Netherlands = 67,
+        NewZealand = 68,
+        POLAND = 69,
+        PortugalTyreValue = 70,
+        SYLELIA_LABELS_UNITED_STATES = 71,
+        SouthAfrica = 72,
+        SpainPortugal = 73,
+        USA = 74,
+        UnitedStates = 75,
     }
 }

@@ -149,6 +149,30 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// Hungarian (Hungary)
         /// </summary>
         [Description("hu-HU")]
-        Hungarian_Hungary
+        Hungarian_Hungary,
+        BulgarianBulgaria = 24,
+        CzechCzech = 25,
+        DanishDenmark = 26,
+        DutchBelgium = 27,
+        DutchNetherlands = 28,
+        EnglishUnitedKingdom = 29,
+        FinnishFinland = 30,
+        FrenchBelgium = 31,
+        FrenchFrance = 32,
+        FrenchLuxembourg = 33,
+        GermanGermany = 34,
+        GermanLuxembourg = 35,
+        GermanSwitzerland = 36,
+        HungarianHungary = 37,
+        ItalianItaly = 38,
+        PolishPoland = 39,
+        PortuguesePortugal = 40,
+        RomanianRomania = 41,
+        RussianRussia = 42,
+        SerbianSerbia = 43,
+        SpanishSpain = 44,
+        SwedishSweden = 45,
+        TurkishTurkey = 46,
+        UkrainianUkraine = 47,
     }
 }

@@ -18,6 +18,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// The unknown
         /// </summary>
-        Unknown
+        Unknown,
+        AdrBlank = 3,
+        AdrFalse = 4,
+        AdrTrue = 5,
+        Maybe = 6,
+        No = 7,
+        Yes = 8,
     }
 }

@@ -18,6 +18,9 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// The revision
         /// </summary>
-        Revision
+        Revision,
+        ChanId = 3,
+        WirelessChanID = 4,
+        WirelessPanID = 5,
     }
 }

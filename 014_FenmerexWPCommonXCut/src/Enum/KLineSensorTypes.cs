@@ -35,6 +35,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// NONE
         /// </summary>
         [Description(" ")]
-        None
+        None,
+        ASC_250 = 5,
+        Digital = 6,
+        KLineSensor3Wire = 7,
+        KLineSensor4Wire = 8,
+        KLineSensorEncrypted = 9,
+        KLineSensorProximity = 10,
     }
 }

@@ -14,8 +14,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
 
             switch (tachographModel)
             {
-                case EnumSupportedTachographModel.SreSE5000:
-                case EnumSupportedTachographModel.SreSE5000_Connekt:
+                case EnumSupportedTachographModel.SyleliaSE5000:
+                case EnumSupportedTachographModel.SyleliaSE5000_Connekt:
                 case EnumSupportedTachographModel.Quarirex1381:
                 case EnumSupportedTachographModel.Quarirex1381_1C:
                 case EnumSupportedTachographModel.Actia:
@@ -35,7 +35,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         {
             // The 1C variants are a subset of IsDigital; Intellic_1C is digital but is not listed
             // here.
-            return tachographModel == EnumSupportedTachographModel.SreSE5000_Connekt ||
+            return tachographModel == EnumSupportedTachographModel.SyleliaSE5000_Connekt ||
                    tachographModel == EnumSupportedTachographModel.Quarirex1381_1C;
         }
 
@@ -44,8 +44,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
             // Every digital model is radio-style, so IsRadioStyle true does not mean the model is
             // analogue.
             return IsDigital(tachographModel) ||
-                   tachographModel == EnumSupportedTachographModel.Sre2400 ||
-                   tachographModel == EnumSupportedTachographModel.Sre2200 ||
+                   tachographModel == EnumSupportedTachographModel.Sylelia2400 ||
+                   tachographModel == EnumSupportedTachographModel.Sylelia2200 ||
                    tachographModel == EnumSupportedTachographModel.Quarirex1324;
         }
 
@@ -58,8 +58,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
         public static bool HasDilSwitches(EnumSupportedTachographModel tachographModel)
         {
             return tachographModel == EnumSupportedTachographModel.Quarirex1318 ||
-                   tachographModel == EnumSupportedTachographModel.Sre8300 ||
-                   tachographModel == EnumSupportedTachographModel.Sre8400;
+                   tachographModel == EnumSupportedTachographModel.Sylelia8300 ||
+                   tachographModel == EnumSupportedTachographModel.Sylelia8400;
         }
     }
 }

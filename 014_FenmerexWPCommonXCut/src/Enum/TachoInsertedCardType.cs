@@ -33,6 +33,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// A Company Card has been inserted in the Tachograph
         /// </summary>
-        CompanyCard = 5
+        CompanyCard = 5,
+        Incorrect = 6,
+        None = 7,
+        TCTNone = 8,
+        TCTSpecificCardType = 9,
+        TCTThirdPartyCard = 10,
+        Workshop = 11,
     }
 }

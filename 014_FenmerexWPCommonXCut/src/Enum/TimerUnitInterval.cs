@@ -18,6 +18,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// The timer counts in minutes
         /// </summary>
-        Minute = 2
+        Minute = 2,
+        Seconds = 3,
     }
 }

@@ -1,4 +1,4 @@
-using Fenmerex.WP.Common.XCut.DTO.ReadModify;
+using static Fenmerex.WP.Common.XCut.DTO.ReadModify;
 using Fenmerex.WP.Common.XCut.Enum;
 using System.Collections.Generic;
 

@@ -18,7 +18,12 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums
             TimeDateOnly,
 
             [Description("DATE_ONLY")]
-            DateOnly
+            DateOnly,
+            Complete = 4,
+            Date = 5,
+            LocalDateTime = 6,
+            Time = 7,
+            UTCDateTime = 8,
         }
 
         /// <summary>

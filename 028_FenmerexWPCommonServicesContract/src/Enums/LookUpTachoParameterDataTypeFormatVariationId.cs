@@ -30,8 +30,11 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums
         CondCTBcdDateRwDateByteArrayV4 = 3,
 
         [Description("BCD_DATE, BCD_DATE_TIME, BINARY_DATE")] 
-        BcdDateRwDateByteArrayV4 = 4
-        #endregion
+        BcdDateRwDateByteArrayV4 = 4,
+        #endregion,
+        BCD = 5,
+        HighLow = 6,
+        None = 7,
 
     }
 }

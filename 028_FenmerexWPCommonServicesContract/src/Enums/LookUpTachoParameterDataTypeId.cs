@@ -26,5 +26,15 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums
         [Description("DATE_ASCII(6)")] TachoDateAscii6 = 8,
         [Description("TIME_DATE")] TachoTimeDateInt = 9,
         [Description("TIME_OFFSET")] TachoTimeOffsetInt = 10,
+        Ascii = 11,
+        Byte = 12,
+        ByteArray = 13,
+        DateAscii6 = 14,
+        DateByteArray3V4 = 15,
+        Int = 16,
+        ShortInt = 17,
+        TimeDateInt = 18,
+        TimeDateOffsetByteArray8 = 19,
+        TimeOffsetInt = 20,
     }
 }

@@ -32,5 +32,6 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums
         [Description("SE 5000 Config Station Specific")] Se5000ConfigStationSpecific = 13,
         [Description("Tachograph information parameters")] TACHOINFORMATION = 14,
         [Description("WP GNSS Parameters")] WPGNSSParameters = 15,
+        Null = 16,
     }
 }

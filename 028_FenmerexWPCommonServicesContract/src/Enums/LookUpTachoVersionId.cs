@@ -22,6 +22,10 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums
         [Description("DTCO 1324")] Quarirex1324 = 6,
         [Description("Actia")] Actia = 3,
         [Description("Efkon")] Efkon = 4,
-        [Description("-Empty-")] Empty = 0
+        [Description("-Empty-")] Empty = 0,
+        Ignore = 10,
+        LookupVersionByNonPersistentParameters = 11,
+        Special2200 = 12,
+        Special2400WithNoCustomerType = 13,
     }
 }

@@ -14,7 +14,9 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums
         {
             CustomerDc = 0x04,
             
-            CustomerTypeDc = 0x47
+            CustomerTypeDc = 0x47,
+            ATG_GS = 72,
+            Continental = 73,
         }
     }
 }

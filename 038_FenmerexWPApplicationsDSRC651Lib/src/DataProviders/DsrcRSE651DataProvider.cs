@@ -17,7 +17,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataProviders
     {
       IDsrcRSE651Settings settings = new DsrcRSE651Settings();
       // The stored procedure takes no parameters, so null is passed for the parameter list.
-      DataTable dataTable = GetData("usp_DsrcSettings_Select", (List<SreSqlParameter>)null);
+      DataTable dataTable = GetData("usp_DsrcSettings_Select", (List<SyleliaSqlParameter>)null);
 
       settings = ReturnDsrcSettings(dataTable);
 

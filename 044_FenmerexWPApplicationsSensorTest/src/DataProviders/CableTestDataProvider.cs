@@ -3,7 +3,7 @@ using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Applications.SensorTest.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
 {
@@ -47,10 +47,10 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
             // The timeout is checked before the data, so a timeout is reported as a timeout and
             // not as missing data.
             if (_interfaceComms.TimeoutState)
-                throw new SreCommunicationException("message_CableTest() timeout", EnumErrorCode.CommsInterfaceTimeout, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("message_CableTest() timeout", EnumErrorCode.CommsInterfaceTimeout, new SyleliaAppExtendedExceptionInfo());
 
             if (_interfaceComms.ReceivedData == null)
-                throw new SreCommunicationException("message_CableTest() no data received", EnumErrorCode.CommsRxNoData, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("message_CableTest() no data received", EnumErrorCode.CommsRxNoData, new SyleliaAppExtendedExceptionInfo());
 
             bool retVal = getCableTestResult(_interfaceComms.ReceivedData);
             return retVal;
@@ -70,7 +70,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
             else
             {
                 string message = string.Format("Unexpected cable test result : {0}.", BitConverter.ToString(receivedData));
-                throw new SreException(message, EnumErrorCode.InvalidDataReceived, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException(message, EnumErrorCode.InvalidDataReceived, new SyleliaAppExtendedExceptionInfo());
             }
 
             return retVal;

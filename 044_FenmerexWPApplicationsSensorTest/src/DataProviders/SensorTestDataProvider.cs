@@ -9,7 +9,7 @@ using Fenmerex.WP.Applications.SensorTest.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.EventArgs;
 
 namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
@@ -244,10 +244,10 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
                 _interfaceComms.WaitForResponse(MessageTypes.PulseInput, COMMS_MESSAGE_WAIT_MS);
 
                 if (_interfaceComms.TimeoutState)
-                    throw new SreCommunicationException("setPulseCaptureState() timeout", EnumErrorCode.CommsInterfaceTimeout, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaCommunicationException("setPulseCaptureState() timeout", EnumErrorCode.CommsInterfaceTimeout, new SyleliaAppExtendedExceptionInfo());
 
                 if (_interfaceComms.ReceivedData == null)
-                    throw new SreCommunicationException("setPulseCaptureState() no data received", EnumErrorCode.CommsRxNoData, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaCommunicationException("setPulseCaptureState() no data received", EnumErrorCode.CommsRxNoData, new SyleliaAppExtendedExceptionInfo());
             }
         }
 
@@ -259,10 +259,10 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
             _interfaceComms.WaitForResponse(MessageTypes.PulseInput, COMMS_MESSAGE_WAIT_MS);
 
             if (_interfaceComms.TimeoutState)
-                throw new SreCommunicationException("message_SensorTest() timeout", EnumErrorCode.CommsInterfaceTimeout, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("message_SensorTest() timeout", EnumErrorCode.CommsInterfaceTimeout, new SyleliaAppExtendedExceptionInfo());
 
             if (_interfaceComms.ReceivedData == null)
-                throw new SreCommunicationException("message_SensorTest() no data received", EnumErrorCode.CommsRxNoData, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("message_SensorTest() no data received", EnumErrorCode.CommsRxNoData, new SyleliaAppExtendedExceptionInfo());
         }
 
         /// <summary>

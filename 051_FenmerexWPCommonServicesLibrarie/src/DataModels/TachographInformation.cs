@@ -1,6 +1,7 @@
 using System;
 using System.Text;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 using Fenmerex.WP.Common.CSharpUtils.Logger;
 using Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Fingerprint;

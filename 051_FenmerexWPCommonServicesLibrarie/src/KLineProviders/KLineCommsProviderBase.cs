@@ -9,7 +9,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 #endregion
 
@@ -121,19 +121,19 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     klineResponse = _kline.StartKlineSession(_boardComms, (byte)KlineMessage.KlineMessageTypes.Programming, true);
                     if (!klineResponse.status)
                     {
-                        throw new SreCommunicationException(
+                        throw new SyleliaCommunicationException(
                             "Unable to start comms or open programming session",
                             _kline.DetermineKlineResponseError(klineResponse, false),
-                            new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                            new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
                     }
                 }
             }
             else
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     "Could not start kline comms.",
                     _kline.DetermineKlineResponseError(klineResponse, _connectedTacho.IsDigital),
-                    new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                    new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
             }
 
             // Keep-alive starts only after the session is in place; its type must match digital or
@@ -190,10 +190,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         _boardComms.Wait(20);
                         if (!klineResponse.status)
                         {
-                            throw new SreCommunicationException(
+                            throw new SyleliaCommunicationException(
                                 "Could not write fingerprint.",
                                 _kline.DetermineKlineResponseError(klineResponse, _connectedTacho.IsDigital),
-                                new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                                new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
                         }
 
                         if (_connectedTacho.IsDigital)
@@ -209,26 +209,26 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     }
                     else
                     {
-                        throw new SreCommunicationException(
+                        throw new SyleliaCommunicationException(
                             "Security process failed.",
                             _kline.DetermineKlineResponseError(klineResponse, _connectedTacho.IsDigital),
-                            new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                            new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
                     }
                 }
                 else
                 {
-                    throw new SreCommunicationException(
+                    throw new SyleliaCommunicationException(
                         "Could not start kline programming session.",
                         _kline.DetermineKlineResponseError(klineResponse, _connectedTacho.IsDigital),
-                        new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                        new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
                 }
             }
             else
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     "Could not start kline comms.",
                     _kline.DetermineKlineResponseError(klineResponse, _connectedTacho.IsDigital),
-                    new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                    new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
             }
         }
 
@@ -246,10 +246,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     _kline.StartKlineSession(_boardComms, (byte)KlineMessage.KlineMessageTypes.IdentifySupplier, true);
                 if (!klineResponse.status)
                 {
-                    throw new SreCommunicationException(
+                    throw new SyleliaCommunicationException(
                         "1324 kLine read programming session could not be started",
                         _kline.DetermineKlineResponseError(klineResponse, _connectedTacho.IsDigital),
-                        new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                        new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
                 }
             }
 
@@ -257,10 +257,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
 
             if (!klineResponse.status)
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     "Could not stop kline comms.",
                     _kline.DetermineKlineResponseError(klineResponse, _connectedTacho.IsDigital),
-                    new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                    new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
             }
         }
 
@@ -280,18 +280,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                 klineResponse = _kline.StopKlineComms(_boardComms);
                 if (!klineResponse.status)
                 {
-                    throw new SreCommunicationException(
+                    throw new SyleliaCommunicationException(
                         "Could not stop kline comms.",
                         _kline.DetermineKlineResponseError(klineResponse, _connectedTacho.IsDigital),
-                        new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                        new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
                 }
             }
             else
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     "Could not start kline standard session.",
                     _kline.DetermineKlineResponseError(klineResponse, _connectedTacho.IsDigital),
-                    new SreAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
+                    new SyleliaAppExtendedExceptionInfo() { TachoType = _connectedTacho.TachoId });
             }
         }
     }

@@ -1,7 +1,7 @@
 using System;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL;
 using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces;
 using MefContrib.Integration.Unity;

@@ -8,6 +8,7 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
         Pressed,
         Active,
         Disabled,
-        Stored
+        Stored,
+        Idle = 4,
     }
 }

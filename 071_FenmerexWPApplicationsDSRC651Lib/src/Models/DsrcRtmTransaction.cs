@@ -5,7 +5,7 @@ using Fenmerex.WP.Applications.DSRC651.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.Messages;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.Interfaces;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataModels;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
 {
@@ -53,7 +53,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                 dsrcRSE651WebServiceProvider.UpdateApplicationId(2);
                 return this;
             }
-            catch (SreWebServiceException ex)
+            catch (SyleliaWebServiceException ex)
             {
                 // Rethrowing with "throw ex" resets the stack trace to this method, so callers see
                 // the failure as raised here.
@@ -72,7 +72,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                 dsrcRSE651WebServiceProvider.SetRtmConfiguration();
                 return this;
             }
-            catch (SreWebServiceException ex)
+            catch (SyleliaWebServiceException ex)
             {
                 throw ex;
             }
@@ -89,7 +89,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                 dsrcRSE651WebServiceProvider.SetRtmExtendedConfiguration();
                 return this;
             }
-            catch (SreWebServiceException ex)
+            catch (SyleliaWebServiceException ex)
             {
                 throw ex;
             }
@@ -106,7 +106,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                 dsrcRSE651WebServiceProvider.IncrementBeaconId();
                 return this;
             }
-            catch (SreWebServiceException ex)
+            catch (SyleliaWebServiceException ex)
             {
                 throw ex;
             }
@@ -123,7 +123,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                 dsrcRSE651WebServiceProvider.ClearWebStorage();
                 return this;
             }
-            catch (SreWebServiceException ex)
+            catch (SyleliaWebServiceException ex)
             {
                 throw ex;
             }
@@ -165,7 +165,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                     Thread.Sleep(2000);
                 }
             }
-            catch (SreWebServiceException ex)
+            catch (SyleliaWebServiceException ex)
             {
                 throw ex;
             }
@@ -199,7 +199,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                     Thread.Sleep(2000);
                 }
             }
-            catch (SreWebServiceException ex)
+            catch (SyleliaWebServiceException ex)
             {
                 throw ex;
             }

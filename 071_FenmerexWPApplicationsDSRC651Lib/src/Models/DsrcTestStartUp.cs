@@ -3,7 +3,7 @@ using System.IO;
 using System.Threading;
 using System.Diagnostics;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Applications.DSRC651.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.DSRC651.BL.Interfaces.Helpers;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataModels;
@@ -105,9 +105,9 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
             }
             catch
             {
-                throw new SreNetworkException("RSE651 Web Sevice not Responding", "Optimo RSE651 Web Service is not Responding.",
+                throw new SyleliaNetworkException("RSE651 Web Sevice not Responding", "Optimo RSE651 Web Service is not Responding.",
                    "Please speak to IT administator to enable network connectivity and firewall access.",
-                   EnumErrorCode.GenericNetworkError, new SreAppExtendedExceptionInfo());
+                   EnumErrorCode.GenericNetworkError, new SyleliaAppExtendedExceptionInfo());
             }
 
             return this;

@@ -7,7 +7,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
     using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
     using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Resources.Properties;
 
     /// <summary>
@@ -48,7 +48,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
         /// <param name="sourceTachoVersionId">Source tachograph version ID to read swap parameters for.</param>
         /// <param name="connectedTacho">Connected target Tacho information.</param>
         /// <returns>IList TachoSwapParams for the specified source tacho ID.</returns>
-        /// <exception>SreException thrown if error reading from database.</exception>
+        /// <exception>SyleliaException thrown if error reading from database.</exception>
         public IList<ITachoParameter> ReadSwapParameterSetWithDataFromDb(ushort sourceTachoVersionId, ITachographInformation connectedTacho)
         {
             try
@@ -61,10 +61,10 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
             }
             catch (Exception ex)
             {
-                throw new SreException(WPResources.DatabaseErr
+                throw new SyleliaException(WPResources.DatabaseErr
                                     , ex
                                     , EnumErrorCode.DATABASE_CONNECTION_ERROR //223
-                                    , new SreAppExtendedExceptionInfo()
+                                    , new SyleliaAppExtendedExceptionInfo()
                                             {
                                                 TachoType = connectedTacho.TachoId
                                                 , SupportingData = "Rev = " + connectedTacho.RevVersion.ToString()
@@ -83,10 +83,10 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
             {
                 IList<Tuple<ushort, EnumSupportedTachographModel>> tachoVersions = new List<Tuple<ushort, EnumSupportedTachographModel>>();
 
-                List<SreSqlParameter> paramNames =
-                    new List<SreSqlParameter>
+                List<SyleliaSqlParameter> paramNames =
+                    new List<SyleliaSqlParameter>
                     {
-                        new SreSqlParameter("@TargetTachoVersionId", System.Data.SqlDbType.SmallInt, targetTachoVersionId, System.Data.ParameterDirection.Input)
+                        new SyleliaSqlParameter("@TargetTachoVersionId", System.Data.SqlDbType.SmallInt, targetTachoVersionId, System.Data.ParameterDirection.Input)
                     };
 
                 // Each result row gives the source version ID in column 0 and the model in column
@@ -105,10 +105,10 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
             }
             catch (Exception ex)
             {
-                throw new SreException(WPResources.DatabaseErr
+                throw new SyleliaException(WPResources.DatabaseErr
                                     , ex
                                     , EnumErrorCode.DATABASE_CONNECTION_ERROR //223
-                                    , new SreAppExtendedExceptionInfo()
+                                    , new SyleliaAppExtendedExceptionInfo()
                                     {
                                         SupportingData = "targetTachoVersionId = " + targetTachoVersionId
                                     });

@@ -5,7 +5,7 @@ using System.Linq;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TypeExtensions;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Diagnostics;
 
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
@@ -63,13 +63,13 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
             try
             {
                 using (DataTable dt = GetData("usp_TachoSwapDownloadParameterSetDataByTachoECUSerialAndVersion_Select",
-                                              new List<SreSqlParameter>
+                                              new List<SyleliaSqlParameter>
 												 {
-													 new SreSqlParameter("@TachoVersionId",
+													 new SyleliaSqlParameter("@TachoVersionId",
 																		 SqlDbType.SmallInt,
 																		 tachoVersionId,
 																		 ParameterDirection.Input),
-													 new SreSqlParameter("@ECUSerialNo",
+													 new SyleliaSqlParameter("@ECUSerialNo",
 																		 SqlDbType.NVarChar,
 																		 ecuSerialNumber,
 																		 ParameterDirection.Input)
@@ -349,8 +349,8 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
             {
                 // Every failure here, including a cast or a conversion, is reported as a database
                 // error together with the version id and the serial number.
-                throw new SreException(WPResources.DatabaseErr, ex, EnumErrorCode.MsgError_SqlExceptionError,
-                                       new SreAppExtendedExceptionInfo { SupportingData = "tachoVersionId = " + tachoVersionId + "ecuSerialNumber = " + ecuSerialNumber });
+                throw new SyleliaException(WPResources.DatabaseErr, ex, EnumErrorCode.MsgError_SqlExceptionError,
+                                       new SyleliaAppExtendedExceptionInfo { SupportingData = "tachoVersionId = " + tachoVersionId + "ecuSerialNumber = " + ecuSerialNumber });
             }
         }
 
@@ -366,11 +366,11 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
             {
                 IList<ITachoParameter> tachoParams = new List<ITachoParameter>();
                 using (DataTable dt = GetData("usp_TachoSwapTargetParameterSetBySwapMap_Select",
-                         new List<SreSqlParameter>
+                         new List<SyleliaSqlParameter>
                              {
-                                 new SreSqlParameter("@SourceTachoVersionId", SqlDbType.SmallInt, sourceTachoVersionId,
+                                 new SyleliaSqlParameter("@SourceTachoVersionId", SqlDbType.SmallInt, sourceTachoVersionId,
                                                      ParameterDirection.Input),
-                                 new SreSqlParameter("@TargetTachoVersionId", SqlDbType.SmallInt, targetTachoVersionId,
+                                 new SyleliaSqlParameter("@TargetTachoVersionId", SqlDbType.SmallInt, targetTachoVersionId,
                                                      ParameterDirection.Input)
                              }))
                 {
@@ -391,8 +391,8 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
             }
             catch (Exception ex)
             {
-                throw new SreException(WPResources.DatabaseErr, ex, EnumErrorCode.MsgError_SqlExceptionError,
-                    new SreAppExtendedExceptionInfo { TachoType = connectedTacho.TachoId, SupportingData = "sourceTachoVersionId = " + sourceTachoVersionId.ToString() });
+                throw new SyleliaException(WPResources.DatabaseErr, ex, EnumErrorCode.MsgError_SqlExceptionError,
+                    new SyleliaAppExtendedExceptionInfo { TachoType = connectedTacho.TachoId, SupportingData = "sourceTachoVersionId = " + sourceTachoVersionId.ToString() });
             }
         }
 
@@ -414,12 +414,12 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
                 SwapParamFormatConverter swapParamConverter = new SwapParamFormatConverter();
 
                 using (DataTable dt = GetData("usp_TachoSwapTargetParameterSetDataBySwapMap_Select",
-                                              new List<SreSqlParameter>
+                                              new List<SyleliaSqlParameter>
                                                   {
-                                                      new SreSqlParameter("@SourceTachoVersionId", SqlDbType.SmallInt,
+                                                      new SyleliaSqlParameter("@SourceTachoVersionId", SqlDbType.SmallInt,
                                                                           sourceTachoVersionId,
                                                                           ParameterDirection.Input),
-                                                      new SreSqlParameter("@TargetTachoVersionId", SqlDbType.SmallInt,
+                                                      new SyleliaSqlParameter("@TargetTachoVersionId", SqlDbType.SmallInt,
                                                                           targetTachoVersionId,
                                                                           ParameterDirection.Input)
                                                   }))
@@ -548,8 +548,8 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
                                 }
                                 catch (Exception ex)
                                 {
-                                    throw new SreException(WPResources.DatabaseErr, ex, EnumErrorCode.MsgError_SqlExceptionError,
-                                        new SreAppExtendedExceptionInfo { SupportingData = "sourceTachoVersionId = " + sourceTachoVersionId.ToString() + "targetTachoVersionId = " + targetTachoVersionId.ToString() });
+                                    throw new SyleliaException(WPResources.DatabaseErr, ex, EnumErrorCode.MsgError_SqlExceptionError,
+                                        new SyleliaAppExtendedExceptionInfo { SupportingData = "sourceTachoVersionId = " + sourceTachoVersionId.ToString() + "targetTachoVersionId = " + targetTachoVersionId.ToString() });
                                 }
                             }
 
@@ -584,8 +584,8 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
             }
             catch (Exception ex)
             {
-                throw new SreException(WPResources.DatabaseErr, ex, EnumErrorCode.MsgError_SqlExceptionError,
-                    new SreAppExtendedExceptionInfo { SupportingData = "sourceTachoVersionId = " + sourceTachoVersionId.ToString() + "targetTachoVersionId = " + targetTachoVersionId.ToString() });
+                throw new SyleliaException(WPResources.DatabaseErr, ex, EnumErrorCode.MsgError_SqlExceptionError,
+                    new SyleliaAppExtendedExceptionInfo { SupportingData = "sourceTachoVersionId = " + sourceTachoVersionId.ToString() + "targetTachoVersionId = " + targetTachoVersionId.ToString() });
             }
         }
 

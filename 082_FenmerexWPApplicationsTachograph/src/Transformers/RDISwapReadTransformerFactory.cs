@@ -20,8 +20,8 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.Transformers
             return sourceTacho.TachoId switch
             {
                 EnumSupportedTachographModel.Quarirex1324 or EnumSupportedTachographModel.Quarirex1324_1C => new RDISwapReadTransformerQUARIREX1324(sourceTacho),
-                EnumSupportedTachographModel.Sre2400 or EnumSupportedTachographModel.Sre2400_1C => new RDISwapReadTransformerSre2400(sourceTacho),
-                EnumSupportedTachographModel.SreSE5000 => new RDISwapReadTransformerSreSE5000(sourceTacho),
+                EnumSupportedTachographModel.Sylelia2400 or EnumSupportedTachographModel.Sre2400_1C => new RDISwapReadTransformerSre2400(sourceTacho),
+                EnumSupportedTachographModel.SyleliaSE5000 => new RDISwapReadTransformerSreSE5000(sourceTacho),
                 EnumSupportedTachographModel.SreSE5000Connect => new RDISwapReadTransformerSreSE5000_Connekt(sourceTacho),
                 EnumSupportedTachographModel.SreSmart2 => new RDISwapReadTransformerSreSmart_2(sourceTacho),
                 EnumSupportedTachographModel.Quarirex1381 => new RDISwapReadTransformerQUARIREX1381(sourceTacho),

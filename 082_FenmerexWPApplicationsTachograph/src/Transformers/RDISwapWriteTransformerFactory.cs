@@ -18,8 +18,8 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.Transformers
             // analogue or digital writer.
             return targetTacho.TachoId switch
             {
-                EnumSupportedTachographModel.Sre2400 or EnumSupportedTachographModel.Sre2400_1C => new RDISwapWriteTransformerSre2400(targetTacho),
-                EnumSupportedTachographModel.SreSE5000 => new RDISwapWriteTransformerSreSE5000(targetTacho),
+                EnumSupportedTachographModel.Sylelia2400 or EnumSupportedTachographModel.Sre2400_1C => new RDISwapWriteTransformerSre2400(targetTacho),
+                EnumSupportedTachographModel.SyleliaSE5000 => new RDISwapWriteTransformerSreSE5000(targetTacho),
                 EnumSupportedTachographModel.SreSE5000Connect => new RDISwapWriteTransformerSreSE5000_Connekt(targetTacho),
                 EnumSupportedTachographModel.SreSmart2 => new RDISwapWriteTransformerSreSmart_2(targetTacho),
                 _ => throw new System.NotImplementedException()

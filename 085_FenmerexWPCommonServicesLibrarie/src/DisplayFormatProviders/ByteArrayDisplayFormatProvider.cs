@@ -5,7 +5,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Compound
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums.FormatConfigEnums;
+using static Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums.FormatConfigEnums;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.DataModels;
 using Kline.Parameters.Additional.ValueLists;
 using Fenmerex.WP.Resources.Properties;

@@ -1,4 +1,4 @@
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums.FormatConfigEnums;
+using static Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums.FormatConfigEnums;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using System;
 

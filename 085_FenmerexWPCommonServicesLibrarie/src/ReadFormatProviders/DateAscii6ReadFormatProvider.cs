@@ -3,13 +3,12 @@ using System.Diagnostics;
 using System.Linq;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.ReadFormatProviders;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.DisplayFormatProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Helpers;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.WriteFormatProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.DisplayFormatProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Helpers;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.ReadFormatProviders
 {

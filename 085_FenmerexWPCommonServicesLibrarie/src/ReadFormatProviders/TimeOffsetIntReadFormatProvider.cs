@@ -1,7 +1,6 @@
 using System;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.ReadFormatProviders;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.DisplayFormatProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Helpers;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.WriteFormatProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.DisplayFormatProviders;

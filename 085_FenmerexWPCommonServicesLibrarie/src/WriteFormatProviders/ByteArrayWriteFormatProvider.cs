@@ -1,12 +1,11 @@
 using System;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Boundaries;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.WriteFormatProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.FormatVariationProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Helpers;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProviders
 {
@@ -26,7 +25,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
       // A length mismatch is rejected rather than padded or truncated.
       if (byteArray.Length != Config.Size)
       {
-        throw new SreException("[ERROR][KLine.Parameters.WriteFormatProviders.ByteArrayWriteFormatProvider] Message=Provided byte[] value length=" + byteArray.Length + " does not match parameter size=" + Config.Size + ".", EnumErrorCode.IncorrectSwVersion, new SreAppExtendedExceptionInfo());
+        throw new SyleliaException("[ERROR][KLine.Parameters.WriteFormatProviders.ByteArrayWriteFormatProvider] Message=Provided byte[] value length=" + byteArray.Length + " does not match parameter size=" + Config.Size + ".", EnumErrorCode.IncorrectSwVersion, new SyleliaAppExtendedExceptionInfo());
       }
 
       // This uses the caller's array rather than a copy, so the fix-ups below also change

@@ -1,17 +1,13 @@
 using System;
 using System.Diagnostics;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Boundaries;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.WriteFormatProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.FormatVariationProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Helpers;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Mappers;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Models;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Mappers;
 using Fenmerex.WP.Common.XCut.Enum;
 using Kline.Parameters.Additional.ValueLists;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProviders
 {
@@ -54,7 +50,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
     }
 
     /// <summary>
-    /// NormalisedSwVersion must parse as a byte (0 to 255), or an SreException is thrown. Versions
+    /// NormalisedSwVersion must parse as a byte (0 to 255), or an SyleliaException is thrown. Versions
     /// below 26 and versions 26 to 28 map letters to numeric codes. Later versions map those
     /// numeric codes back to letters.
     /// </summary>
@@ -71,7 +67,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
 
         if ( !byte.TryParse(Config.NormalisedSwVersion, out VersionToParseByte))
         {
-            throw new SreException(string.Format("Failure trying to parse an 2400's version number of: {0}.", Config.NormalisedSwVersion), EnumErrorCode.IncorrectSwVersion, new SreAppExtendedExceptionInfo());
+            throw new SyleliaException(string.Format("Failure trying to parse an 2400's version number of: {0}.", Config.NormalisedSwVersion), EnumErrorCode.IncorrectSwVersion, new SyleliaAppExtendedExceptionInfo());
         }
         
         
@@ -203,7 +199,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
 
         if (!byte.TryParse(Config.NormalisedSwVersion, out VersionToParseByte))
         {
-            throw new SreException(string.Format("Failure trying to parse an 2400's version number of: {0}.", Config.NormalisedSwVersion), EnumErrorCode.IncorrectSwVersion, new SreAppExtendedExceptionInfo());
+            throw new SyleliaException(string.Format("Failure trying to parse an 2400's version number of: {0}.", Config.NormalisedSwVersion), EnumErrorCode.IncorrectSwVersion, new SyleliaAppExtendedExceptionInfo());
         }
         
         if (VersionToParseByte < 26) //Version 14-25

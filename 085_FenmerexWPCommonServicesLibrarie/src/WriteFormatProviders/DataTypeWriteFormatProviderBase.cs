@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Boundaries;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.WriteFormatProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.FormatVariationProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Helpers;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.FormatVariationProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Helpers;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProviders

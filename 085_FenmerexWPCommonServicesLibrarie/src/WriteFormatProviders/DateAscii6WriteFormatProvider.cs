@@ -1,5 +1,4 @@
 using System.Text;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Boundaries;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.WriteFormatProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.FormatVariationProviders;

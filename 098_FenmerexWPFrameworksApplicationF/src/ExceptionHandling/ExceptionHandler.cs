@@ -7,7 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.Services.Libraries.Logger;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
@@ -85,13 +85,13 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
                 _logFileManager.AddNewExceptionLogEntry(EnumLogEntryType.Error, ex, methodname);
 
                 // Create the message which will be reported to the Windows event log and unpack
-                // the exception(s) to establish if an SreException must be extracted for customised
+                // the exception(s) to establish if an SyleliaException must be extracted for customised
                 // user reporting
                 string unpackedExceptions = String.Empty;
       
                 // Shown to the user only if nothing unpacked below replaces it. It also gives the
                 // display path a non-null exception.
-                Exception exInnermost = new SreException(
+                Exception exInnermost = new SyleliaException(
                             "HandleUnhandledException did not find any inner exceptions.",
                             EnumErrorCode.ErrBaseNotHandled);
 
@@ -101,8 +101,8 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
                     ex = ex.InnerException;
                 }
 
-                // Check the innermost exception first and if it is SreException, we have enough information
-                // to display a message directly to the user. If the top exception is a SreException, it
+                // Check the innermost exception first and if it is SyleliaException, we have enough information
+                // to display a message directly to the user. If the top exception is a SyleliaException, it
                 // will nominally contain information about the failure and do a better job than the innermost
                 // exception.
                 //
@@ -118,10 +118,10 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
                 // setting.
                 EventLog.WriteEntry(eSource, unpackedExceptions, EventLogEntryType.Error);
 
-                // Check the hierarchy for an SreException and extract the SreException if present.
-                // If no SreException is present, report the innermost standard exception to the user.
+                // Check the hierarchy for an SyleliaException and extract the SyleliaException if present.
+                // If no SyleliaException is present, report the innermost standard exception to the user.
                 Exception exForDisplay;
-                // An SreException carries details meant for the user, so it is preferred over the
+                // An SyleliaException carries details meant for the user, so it is preferred over the
                 // innermost plain exception.
                 if (sreExCheckResult.SreExceptionForDisplay != null)
                 {
@@ -129,7 +129,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
                 }
                 else
                 {
-                    Trace.WriteLine("ExceptionHandler.HandleUnhandledException : No SreException was found in unpacked exception hierarchy.");
+                    Trace.WriteLine("ExceptionHandler.HandleUnhandledException : No SyleliaException was found in unpacked exception hierarchy.");
                     Trace.WriteLine("ExceptionHandler.HandleUnhandledException : Will display innermost exception to user.");
                     exForDisplay = exInnermost;
                 }
@@ -152,7 +152,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
         /// Unpack inner exceptions if present and build detailed string to log to server
         /// </summary>
         /// <param name="ex">Exception being unpacked</param>
-        /// <param name="sreExCheckResult">SreException check results</param>
+        /// <param name="sreExCheckResult">SyleliaException check results</param>
         /// <param name="eInnermost">The inner most standard exception returned by the call</param>
         /// <returns>String containing unpacked exception detail</returns>
         private static string UnpackInnerExceptions(
@@ -252,8 +252,8 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
         }
 
         /// <summary>
-        /// Checks to find an SreException if present as the thrown exception or an inner exception.
-        /// The first SreException found is returned.
+        /// Checks to find an SyleliaException if present as the thrown exception or an inner exception.
+        /// The first SyleliaException found is returned.
         /// </summary>
         /// <param name="ex">The exception to be checked</param>
         /// <param name="topExceptionCheck">Optional parameter to indiate if this is the top exception</param>
@@ -265,12 +265,12 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
             Trace.WriteLine("[STATE] exception being checked info : type=" + ex.GetType());
 
             // A new result starts with all flags false and no exception chosen. Only an
-            // SreException changes it.
+            // SyleliaException changes it.
             SreExceptionCheckResult sreExCheckResult = new SreExceptionCheckResult();
 
-            // Check if the calling exception is an SreException and if so, get the error code
+            // Check if the calling exception is an SyleliaException and if so, get the error code
             // Convert the exception to the application specific SRExcption, if relevant
-            var sreNativeEx = ex as SreException;
+            var sreNativeEx = ex as SyleliaException;
             // Only the exception passed in is tested. Its inner exceptions are walked by the
             // callers.
             if (sreNativeEx != null)
@@ -282,11 +282,11 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
                 if (topExceptionCheck)
                 {
                     sreExCheckResult.TopSreExceptionDetected = true;
-                    Trace.WriteLine("----> [STATE] CheckForSreException() : Top exception is an SreException and has been selected for display.");
+                    Trace.WriteLine("----> [STATE] CheckForSreException() : Top exception is an SyleliaException and has been selected for display.");
                 }
                 else
                 {
-                    Trace.WriteLine("----> [STATE] CheckForSreException() : An inner SreException has been selected for display.");
+                    Trace.WriteLine("----> [STATE] CheckForSreException() : An inner SyleliaException has been selected for display.");
                 }
 
 
@@ -324,7 +324,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
         /// <param name="aggex">The <see cref="AggregateException" />
         /// handled by either the task scheduler or while waiting on the Task result.</param>
         /// <param name="eInnermost">The inner most standard exception returned by the call</param>
-        /// <param name="sreExceptionCheckResult">The result of checking passed in exceptions for SreException instances.</param>
+        /// <param name="sreExceptionCheckResult">The result of checking passed in exceptions for SyleliaException instances.</param>
         /// <returns>String containing any unpacked exception detail</returns>
         private static string HandleUnhandledAggregateException(AggregateException aggex,
                                                                 ref Exception eInnermost,
@@ -340,7 +340,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
             var unpackedExceptions = string.Empty;
             // Placeholder kept only when no inner exception of this aggregate overwrites it
             // through UnpackInnerExceptions.
-            Exception exAggrCurrent = new SreException(
+            Exception exAggrCurrent = new SyleliaException(
                         "HandleUnhandledAggregateException did not find any inner exceptions.",
                         EnumErrorCode.ErrBaseNotHandled);
             // The ref parameters are copied into locals because C# does not allow a ref parameter
@@ -372,7 +372,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
                 else
                 {
                     // Each non-aggregate inner exception is walked down its own InnerException
-                    // chain with the shared check result. This lets an SreException anywhere in
+                    // chain with the shared check result. This lets an SyleliaException anywhere in
                     // any branch be picked for display.
                     unpackedExceptions += UnpackInnerExceptions(x, ref sreExCheckResult, ref exAggrCurrent);
                     // Calling this Handle method, so we can mark the exception as observed on the
@@ -388,7 +388,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
             sreExceptionCheckResult = sreExCheckResult;
             // The last non-aggregate exception unpacked inside this aggregate becomes the caller's
             // innermost exception. If the aggregate holds no inner exceptions, the caller gets the
-            // placeholder SreException created above.
+            // placeholder SyleliaException created above.
             eInnermost = exAggrCurrent;
             return unpackedExceptions;
         }
@@ -467,23 +467,23 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
     }
 
     /// <summary>
-    /// Struct containing results of checking for the presence of a rethrown SreException
+    /// Struct containing results of checking for the presence of a rethrown SyleliaException
     /// (and where it is not the top exception in a hierarchy, unpacking it).
     /// </summary>
     public struct SreExceptionCheckResult
     {
         /// <summary>
-        /// Indicates whether the top exception is an SreException.
+        /// Indicates whether the top exception is an SyleliaException.
         /// </summary>
         public bool TopSreExceptionDetected;
 
         /// <summary>
-        /// Indicates whether any SreExceptions were detected.
+        /// Indicates whether any SyleliaExceptions were detected.
         /// </summary>
         public bool SreExceptionDetected;
 
         /// <summary>
-        /// Contains an SreException found during unpacking, to be displayed to the user
+        /// Contains an SyleliaException found during unpacking, to be displayed to the user
         /// if available.
         /// </summary>
         public Exception SreExceptionForDisplay;

@@ -248,9 +248,9 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.DataProviders
         {            
             string spname = "usp_CountryByCountryId_Select";
             DataTable dt;
-            List<SreSqlParameter> sploop = new List<SreSqlParameter>();
+            List<SyleliaSqlParameter> sploop = new List<SyleliaSqlParameter>();
             // The enum is sent as its integer value inside an NVarChar parameter.
-            sploop.Add(new SreSqlParameter("@CountryId", SqlDbType.NVarChar, (int)countryId, ParameterDirection.Input));
+            sploop.Add(new SyleliaSqlParameter("@CountryId", SqlDbType.NVarChar, (int)countryId, ParameterDirection.Input));
 
             // Unlike the lists, this lookup is not cached and queries the database on every call.
             dt = base.GetData(spname, sploop);
@@ -306,9 +306,9 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.DataProviders
         {
             string spname = "usp_LanguageByLanguageId_Select";
             DataTable dt;
-            List<SreSqlParameter> sploop = new List<SreSqlParameter>();
+            List<SyleliaSqlParameter> sploop = new List<SyleliaSqlParameter>();
             // The integer value of the enum is passed as an NVarChar parameter.
-            sploop.Add(new SreSqlParameter("@LanguageId", SqlDbType.NVarChar, (int)languageId, ParameterDirection.Input));
+            sploop.Add(new SyleliaSqlParameter("@LanguageId", SqlDbType.NVarChar, (int)languageId, ParameterDirection.Input));
 
             dt = base.GetData(spname, sploop);
 

@@ -30,9 +30,9 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.DA.DataProviders
 
             var allManufacturers = new List<IManufacturer>();
             
-            var parms = new List<SreSqlParameter>
+            var parms = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@SheetType", SqlDbType.TinyInt, (int)applicationSheetType, ParameterDirection.Input)
+                new SyleliaSqlParameter("@SheetType", SqlDbType.TinyInt, (int)applicationSheetType, ParameterDirection.Input)
             };
 
             DataTable table = GetData("usp_VehicleManufacturersBySheetType_Select", parms);
@@ -54,9 +54,9 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.DA.DataProviders
         public IManufacturer GetManufacturer(short id)
         {
             Manufacturer manufacturer = null;
-            var parms = new List<SreSqlParameter>
+            var parms = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@manufacturerID", SqlDbType.TinyInt, id, ParameterDirection.Input)
+                new SyleliaSqlParameter("@manufacturerID", SqlDbType.TinyInt, id, ParameterDirection.Input)
             }; 
             
             DataTable table = GetData("usp_VehicleManufacturersById_Select", parms);

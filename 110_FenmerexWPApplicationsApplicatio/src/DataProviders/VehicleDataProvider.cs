@@ -28,10 +28,10 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.DA.DataProviders
             var allManufacturerVehicles = new List<IVehicle>();
             if (manufacturerId > 0)
             {
-                var parms = new List<SreSqlParameter>
+                var parms = new List<SyleliaSqlParameter>
                 {
-                    new SreSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
-                    new SreSqlParameter("@SheetType", SqlDbType.TinyInt, (int)applicationSheetType, ParameterDirection.Input)
+                    new SyleliaSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
+                    new SyleliaSqlParameter("@SheetType", SqlDbType.TinyInt, (int)applicationSheetType, ParameterDirection.Input)
                 };
                 DataTable table = GetData("usp_VehicleModelsByManufacturer_Select", parms);
                 if (table.Rows.Count > 0)
@@ -53,9 +53,9 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.DA.DataProviders
             Vehicle vehicle = null;
             if (vehicleId > 0)
             {
-                var parms = new List<SreSqlParameter>
+                var parms = new List<SyleliaSqlParameter>
                 {
-                    new SreSqlParameter("@vehicleID", SqlDbType.SmallInt, vehicleId, ParameterDirection.Input)
+                    new SyleliaSqlParameter("@vehicleID", SqlDbType.SmallInt, vehicleId, ParameterDirection.Input)
                 };
                 DataTable table = GetData("usp_VehicleModelsByID_Select", parms);
                 if (table.Rows.Count > 0)

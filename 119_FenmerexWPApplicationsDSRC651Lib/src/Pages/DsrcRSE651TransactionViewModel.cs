@@ -9,7 +9,7 @@ using Fenmerex.WP.Applications.DSRC651.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.Enums;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.Messages;
 using Fenmerex.WP.Applications.DSRC651.Libraries.PL.Interfaces;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
@@ -645,15 +645,15 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
             // exception handling.
             if (null != e.Error)
             {
-                // SreWebServiceException is rethrown unchanged so its specific type is kept; every
-                // other error is wrapped as an SreException with UnknownError.
-                if (e.Error.GetType().Name == "SreWebServiceException")
+                // SyleliaWebServiceException is rethrown unchanged so its specific type is kept; every
+                // other error is wrapped as an SyleliaException with UnknownError.
+                if (e.Error.GetType().Name == "SyleliaWebServiceException")
                 {
-                    var ex = (SreWebServiceException)e.Error;
+                    var ex = (SyleliaWebServiceException)e.Error;
                     throw ex;
                 }
 
-                throw new SreException(e.Error.Message, e.Error.InnerException, Common.XCut.Enum.EnumErrorCode.UnknownError);
+                throw new SyleliaException(e.Error.Message, e.Error.InnerException, Common.XCut.Enum.EnumErrorCode.UnknownError);
             }
         }
 
@@ -682,13 +682,13 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
             // else becomes UnknownError.
             if (null != e.Error)
             {
-                if (e.Error.GetType().Name == "SreWebServiceException")
+                if (e.Error.GetType().Name == "SyleliaWebServiceException")
                 {
-                    var ex = (SreWebServiceException)e.Error;
+                    var ex = (SyleliaWebServiceException)e.Error;
                     throw ex;
                 }
 
-                throw new SreException(e.Error.Message, e.Error.InnerException, Common.XCut.Enum.EnumErrorCode.UnknownError);
+                throw new SyleliaException(e.Error.Message, e.Error.InnerException, Common.XCut.Enum.EnumErrorCode.UnknownError);
             }
         }
 
@@ -721,14 +721,14 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
             if(null != e.Error)
             {
                 // A no-card exception keeps its own type; any other error is wrapped as an
-                // SreException with UnknownError.
-                if (e.Error.GetType().Name == "SreNoCardException")
+                // SyleliaException with UnknownError.
+                if (e.Error.GetType().Name == "SyleliaNoCardException")
                 {
-                    var ex = (SreNoCardException)e.Error;
+                    var ex = (SyleliaNoCardException)e.Error;
                     throw ex;
                 }
 
-                throw new SreException(e.Error.Message, e.Error.InnerException, Common.XCut.Enum.EnumErrorCode.UnknownError);
+                throw new SyleliaException(e.Error.Message, e.Error.InnerException, Common.XCut.Enum.EnumErrorCode.UnknownError);
             }
 
             // A found card goes straight to the selected transaction as a continuation run, so any
@@ -741,7 +741,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
             {
                 // A missing card is reported with WPNoInstallationCard instead of returning
                 // quietly.
-                throw new SreNoCardException("Workshop Card Not Detected", Common.XCut.Enum.EnumErrorCode.WPNoInstallationCard, new SreAppExtendedExceptionInfo());
+                throw new SyleliaNoCardException("Workshop Card Not Detected", Common.XCut.Enum.EnumErrorCode.WPNoInstallationCard, new SyleliaAppExtendedExceptionInfo());
             }
         }
         /// <summary>

@@ -9,6 +9,10 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         FourByTwo,
         FourByFour,
         SixByFour,
-        SixBySix
+        SixBySix,
+        FourBy2 = 5,
+        FourBy4 = 6,
+        SixBy4 = 7,
+        SixBy6 = 8,
     }
 }

@@ -11,6 +11,10 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         WaitForStart = 0,
         WaitForStop,
         StopPressed,
-        EndTest
+        EndTest,
+        Finished = 4,
+        Processing = 5,
+        Ready = 6,
+        Running = 7,
     }
 }

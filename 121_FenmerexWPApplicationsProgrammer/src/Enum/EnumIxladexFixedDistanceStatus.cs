@@ -12,6 +12,17 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
        On,
        Finish,
        Auto,
-       FinishAuto
+       FinishAuto,
+       Complete = 5,
+       EnmPulseCalculationComplete = 6,
+       EnmWaitingForCommand = 7,
+       Fail = 8,
+       Finished = 9,
+       FinishedAuto = 10,
+       NotStarted = 11,
+       ON = 12,
+       Pass = 13,
+       Start = 14,
+       Stop = 15,
     }
 }

@@ -10,6 +10,12 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         /// </summary>
         TestNotRunning,
         TestRunning,
-        DisplayFinalResult
+        DisplayFinalResult,
+        KFactorAvailable = 3,
+        NotSet = 4,
+        NotStarted = 5,
+        TestCompletedPass = 6,
+        Testing = 7,
+        WaitingForPulses = 8,
     }
 }

@@ -14,6 +14,8 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         /// <summary>
         /// Simulates a rolling road measurement from the rim diameter.
         /// </summary>
-        WheelRim
+        WheelRim,
+        FromCenter = 2,
+        FromCircumference = 3,
     }
 }

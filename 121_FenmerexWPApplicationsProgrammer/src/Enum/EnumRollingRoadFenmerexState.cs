@@ -16,6 +16,15 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         DisplayingResults,
         WaitingForSpeed,
         CalculatingLFactorWithoutNext,
-        Nothing
+        Nothing,
+        BaseSpeedCalibration = 9,
+        FenmerexRollingRodParametersSent = 10,
+        Idle = 11,
+        LFactor = 12,
+        LFactorCalc = 13,
+        LFactorCalculationAborted = 14,
+        RunSucceeded = 15,
+        WFactor = 16,
+        WFactorCalc = 17,
     }
 }

@@ -19,6 +19,15 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         WaitingForWFactorVehicle,
         WFactorTestStarted,
         CalculatingWFactor,
-        DisplayingResults
+        DisplayingResults,
+        AutomaticLFactorCalculation = 11,
+        CalculatingIfWFactor = 12,
+        ChooseTyreFrench = 13,
+        ConfirmVehicleOnRoadFrench = 14,
+        LFactorRollingRoadTestFrench = 15,
+        ManualLFactorEntryStart = 16,
+        RequestCalculateIfWFactor = 17,
+        RequestIfVehicleIsOnRoadIfWFactor = 18,
+        RollingRoadFinished = 19,
     }
 }

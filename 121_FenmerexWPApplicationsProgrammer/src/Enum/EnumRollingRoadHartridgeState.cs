@@ -11,6 +11,17 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         IncreaseSpeedState,
         PulsesReceivedState,
         TestRunning,
-        DisplayFinalResult
+        DisplayFinalResult,
+        IncreaseRollingRoadSpeed = 4,
+        Initial = 5,
+        NotRunningHartridgeTest = 6,
+        PulsesAccumulating = 7,
+        RunningHartridgeTest = 8,
+        StateFourTestCompleted = 9,
+        StateOneStart = 10,
+        StateThreeCompleted = 11,
+        StateTwoPulsesReceived = 12,
+        StopReached = 13,
+        TestComplete = 14,
     }
 }

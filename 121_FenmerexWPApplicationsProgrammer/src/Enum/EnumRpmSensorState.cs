@@ -10,6 +10,17 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         /// </summary>
         IncreaseRpmState = 0,
         TestRunning,
-        DisplayFinalResult
+        DisplayFinalResult,
+        NotStarted = 3,
+        PressToInitiateSpeedIncrease = 4,
+        Ready = 5,
+        RotoiAvailable = 6,
+        StepCompleted = 7,
+        TestComplete = 8,
+        TestCompleteWaitPulseCaptureData = 9,
+        TestCompleted = 10,
+        WaitingForPulses = 11,
+        WelterexDisplayFinalResult = 12,
+        WelterexEditTestRpm = 13,
     }
 }

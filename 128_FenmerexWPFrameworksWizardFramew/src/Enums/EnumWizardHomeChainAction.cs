@@ -6,6 +6,14 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.E
     public enum EnumWizardHomeChainAction
     {
         DoNothing,
-        DisposePredecessor
+        DisposePredecessor,
+        ClearWizardHistory = 2,
+        CloseAllSubWizards = 3,
+        DisposeChain = 4,
+        GoToHomeOfThisWizard = 5,
+        HalfBackAndHalfHome = 6,
+        NoAction = 7,
+        NoChain = 8,
+        None = 9,
     }
 }

@@ -8,7 +8,7 @@ using Fenmerex.WP.Common.Services.Libraries.Canbus;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 {
@@ -188,7 +188,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             {
                 // Unlike the slow mode, the fast modes treat a missing acknowledgement to the
                 // settings message as a hard failure.
-                throw new SreCommunicationException("Timed out waiting for acknowledgement to CAN setting message", EnumErrorCode.commandFailed, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("Timed out waiting for acknowledgement to CAN setting message", EnumErrorCode.commandFailed, new SyleliaAppExtendedExceptionInfo());
             }
            
             if (cancellationToken.IsCancellationRequested)
@@ -255,7 +255,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             }
             else
             {
-                throw new SreCommunicationException("Timed out waiting for acknowledgement to CAN setting message", EnumErrorCode.commandFailed, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("Timed out waiting for acknowledgement to CAN setting message", EnumErrorCode.commandFailed, new SyleliaAppExtendedExceptionInfo());
             }
 
 
@@ -270,7 +270,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             #endregion
 
             // ok we timed out last time lets throw our exception
-            throw new SreCommunicationException("Timed out waiting for CAN message", EnumErrorCode.commandFailed, new SreAppExtendedExceptionInfo());
+            throw new SyleliaCommunicationException("Timed out waiting for CAN message", EnumErrorCode.commandFailed, new SyleliaAppExtendedExceptionInfo());
 
 
 
@@ -307,7 +307,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 if (cancellationToken.IsCancellationRequested)
                     return null;
 
-                throw new SreCommunicationException("CAN Comms Timeout", EnumErrorCode.commandFailed, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("CAN Comms Timeout", EnumErrorCode.commandFailed, new SyleliaAppExtendedExceptionInfo());
             } 
         }
 

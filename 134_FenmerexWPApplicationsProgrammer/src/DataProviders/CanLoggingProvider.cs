@@ -7,7 +7,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Diagnostics;
 using System.Threading;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
@@ -122,9 +122,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             }
             else
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     "Timed out waiting for acknowledgement to CAN setting message",
-                    EnumErrorCode.Unknown, new SreAppExtendedExceptionInfo());
+                    EnumErrorCode.Unknown, new SyleliaAppExtendedExceptionInfo());
             }
 
             if (cancellationToken.IsCancellationRequested)
@@ -159,9 +159,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             }
             else
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     "Timed out waiting for acknowledgement to CAN setting message",
-                    EnumErrorCode.Unknown, new SreAppExtendedExceptionInfo());
+                    EnumErrorCode.Unknown, new SyleliaAppExtendedExceptionInfo());
             }
 
             if (cancellationToken.IsCancellationRequested)
@@ -176,8 +176,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
             // Reached only when all three settings ended in a timeout and no cancellation was
             // requested.
-            throw new SreCommunicationException(
-                "Timed out waiting for CAN message", EnumErrorCode.Unknown, new SreAppExtendedExceptionInfo());
+            throw new SyleliaCommunicationException(
+                "Timed out waiting for CAN message", EnumErrorCode.Unknown, new SyleliaAppExtendedExceptionInfo());
         }
 
         /// <summary>
@@ -209,9 +209,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 {
                     return null;
                 }
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     "CAN Comms Timeout",
-                    EnumErrorCode.Unknown, new SreAppExtendedExceptionInfo());
+                    EnumErrorCode.Unknown, new SyleliaAppExtendedExceptionInfo());
             
         }
 

@@ -17,7 +17,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal.FormatDataPar
 using Fenmerex.WP.Common.XCut.Constants;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Utility;
 using Fenmerex.WP.Common.XCut.Utility.Extensions;
 using Fenmerex.WP.Resources.Properties;
@@ -86,7 +86,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
         private void AddDimParameters()
         {
-            // Throws SreException when the version string cannot be parsed, unless the model is
+            // Throws SyleliaException when the version string cannot be parsed, unless the model is
             // rev C, which is fixed at 4.1.
             var tachoVersion = GetTachoVersion(((ITachoTypeExt)TachoType).Version);
             // dim parameters are not used with 2.2 or greater fw versions
@@ -140,10 +140,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             else if (!double.TryParse(version, NumberStyles.AllowDecimalPoint,
                 CultureInfo.InvariantCulture, out result))
             {
-                throw new SreException(
+                throw new SyleliaException(
                     $"Failure trying to parse an DTCO1381 version number of: {version}.",
                 EnumErrorCode.ParseError,
-                new SreAppExtendedExceptionInfo()
+                new SyleliaAppExtendedExceptionInfo()
                 {
                     SupportingData = "version = " + version,
                     TachoType = TachoType.TachoId

@@ -4,7 +4,7 @@ using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using System.Data;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using EnumErrorCode = Fenmerex.WP.Common.XCut.Enum.EnumErrorCode;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
@@ -15,14 +15,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
         public void InsertRDIWriteLog(IRDIWrite data)
         {
-            List<SreSqlParameter> parameters = new List<SreSqlParameter> { new SreSqlParameter("rdi", SqlDbType.NVarChar, data.RDI, ParameterDirection.Input),
-                                                                           new SreSqlParameter("hardwareVersion", SqlDbType.NVarChar, data.HardwareVersion??string.Empty, ParameterDirection.Input),
-                                                                           new SreSqlParameter("hardwareNumber", SqlDbType.NVarChar, data.HardwareNumber??string.Empty, ParameterDirection.Input),
-                                                                           new SreSqlParameter("softwareNumber", SqlDbType.NVarChar, data.SoftwareNumber??string.Empty, ParameterDirection.Input),
-                                                                           new SreSqlParameter("softwareVersion", SqlDbType.NVarChar, data.SoftwareVersion, ParameterDirection.Input),
-                                                                           new SreSqlParameter("vin", SqlDbType.NVarChar, data.VIN, ParameterDirection.Input),
-                                                                           new SreSqlParameter("from", SqlDbType.NVarChar, data.From, ParameterDirection.Input),
-                                                                           new SreSqlParameter("to", SqlDbType.NVarChar, data.To, ParameterDirection.Input)
+            List<SyleliaSqlParameter> parameters = new List<SyleliaSqlParameter> { new SyleliaSqlParameter("rdi", SqlDbType.NVarChar, data.RDI, ParameterDirection.Input),
+                                                                           new SyleliaSqlParameter("hardwareVersion", SqlDbType.NVarChar, data.HardwareVersion??string.Empty, ParameterDirection.Input),
+                                                                           new SyleliaSqlParameter("hardwareNumber", SqlDbType.NVarChar, data.HardwareNumber??string.Empty, ParameterDirection.Input),
+                                                                           new SyleliaSqlParameter("softwareNumber", SqlDbType.NVarChar, data.SoftwareNumber??string.Empty, ParameterDirection.Input),
+                                                                           new SyleliaSqlParameter("softwareVersion", SqlDbType.NVarChar, data.SoftwareVersion, ParameterDirection.Input),
+                                                                           new SyleliaSqlParameter("vin", SqlDbType.NVarChar, data.VIN, ParameterDirection.Input),
+                                                                           new SyleliaSqlParameter("from", SqlDbType.NVarChar, data.From, ParameterDirection.Input),
+                                                                           new SyleliaSqlParameter("to", SqlDbType.NVarChar, data.To, ParameterDirection.Input)
                                                                                };
 
             int rows = Execute("usp_RDIWriteLogs_Insert", parameters);
@@ -32,7 +32,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             {
                 // The whole record is serialized into the message so the failed values can be seen
                 // in the log.
-                throw new SreException("Could not insert RDI Write Log record: " + Newtonsoft.Json.JsonConvert.SerializeObject(data, Newtonsoft.Json.Formatting.Indented), EnumErrorCode.DataFailed);
+                throw new SyleliaException("Could not insert RDI Write Log record: " + Newtonsoft.Json.JsonConvert.SerializeObject(data, Newtonsoft.Json.Formatting.Indented), EnumErrorCode.DataFailed);
             }
         }
 

@@ -13,7 +13,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 {
@@ -336,7 +336,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // with the decoded K-Line error.
             if (received_4 != 0x71)
             {
-                throw new SreCommunicationException("response message signals an error", _kLine.DetermineKlineResponseError(response, true), new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("response message signals an error", _kLine.DetermineKlineResponseError(response, true), new SyleliaAppExtendedExceptionInfo());
             }
         }
 

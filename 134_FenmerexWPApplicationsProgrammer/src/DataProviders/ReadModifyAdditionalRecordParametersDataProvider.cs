@@ -14,7 +14,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
@@ -175,9 +175,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             {
                 // Any failure while reading is reported as a communication exception, with the
                 // original message kept in SupportingData.
-                throw new SreCommunicationException("kLine parameter not read",
+                throw new SyleliaCommunicationException("kLine parameter not read",
                     EnumErrorCode.LdaCommunicationReadKlineAdditionalDataFailure,
-                    new SreAppExtendedExceptionInfo
+                    new SyleliaAppExtendedExceptionInfo
                     {
                         TachoType = TachoType.TachoId,
                         SupportingData = "Original Exception message = " + ex.Message
@@ -281,7 +281,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         break;
                 }
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw; //re-throw
             }
@@ -340,7 +340,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return blnResponse;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw; //re-throw
             }
@@ -384,7 +384,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return blnResponse;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw; //re-throw
             }
@@ -605,7 +605,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return resp;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -642,7 +642,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return resp;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -679,7 +679,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return resp;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -842,7 +842,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// <summary>
         /// This maps a name such as "VURangesEngineSpeedData3" to its enum member. The Contains
         /// scan only gates the parse; Enum.Parse then needs an exact, case-insensitive name match.
-        /// If no name contains the text, an SreException is thrown.
+        /// If no name contains the text, an SyleliaException is thrown.
         /// </summary>
         private static ReadModifyParameterType paramTypeFromName(string paramName)
         {
@@ -859,8 +859,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             Enum.Parse(typeof(ReadModifyParameterType), paramName, true);
                 }
             }
-            throw new SreException("Could not find paramName in array", EnumErrorCode.UtGeneralException,
-                new SreAppExtendedExceptionInfo { SupportingData = "paramName = " + paramName });
+            throw new SyleliaException("Could not find paramName in array", EnumErrorCode.UtGeneralException,
+                new SyleliaAppExtendedExceptionInfo { SupportingData = "paramName = " + paramName });
         }
 
         /// <summary>

@@ -917,7 +917,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return result;
             }
-            catch (Common.XCut.SreExceptions.SreCommunicationException)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException)
             {
                 throw;
             }
@@ -967,7 +967,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         return canParams.FormatCANDiagnostic(InterfaceComms, this.TachoType.TachoNameId, ValueToByte(value), AnalogueTimeout);
                 }
             }
-            catch (Common.XCut.SreExceptions.SreCommunicationException)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException)
             {
                 throw;
             }
@@ -1185,7 +1185,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // than defaulted.
             if (!double.TryParse(version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out converted))
             {
-                throw new Common.XCut.SreExceptions.SreException(string.Format("Failure trying to parse an DTCO1381 version number of: {0}.", version), EnumErrorCode.DevelopmentError, new Common.XCut.SreExceptions.SreAppExtendedExceptionInfo { SupportingData = "version = " + version });
+                throw new Common.XCut.SyleliaExceptions.SyleliaException(string.Format("Failure trying to parse an DTCO1381 version number of: {0}.", version), EnumErrorCode.DevelopmentError, new Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo { SupportingData = "version = " + version });
             }
 
             return converted;
@@ -1251,7 +1251,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return result;
             }
-            catch (Common.XCut.SreExceptions.SreCommunicationException)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException)
             {
                 throw;
             }
@@ -1546,7 +1546,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 else
                 {
-                    throw new Common.XCut.SreExceptions.SreException("Incorrect message length for DSRC CAN Selection", EnumErrorCode.GeneralMessageError, new Common.XCut.SreExceptions.SreAppExtendedExceptionInfo { TachoType = TachoType.TachoId, SupportingData = "Byte array must be at least 6 bytes long" });
+                    throw new Common.XCut.SyleliaExceptions.SyleliaException("Incorrect message length for DSRC CAN Selection", EnumErrorCode.GeneralMessageError, new Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo { TachoType = TachoType.TachoId, SupportingData = "Byte array must be at least 6 bytes long" });
                 }
 
                 results[i++] = new ReadModify(
@@ -1584,7 +1584,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 else
                 {
-                    throw new Common.XCut.SreExceptions.SreException("Incorrect message length for DSRC CAN Selection", EnumErrorCode.GeneralMessageError, new Common.XCut.SreExceptions.SreAppExtendedExceptionInfo { TachoType = TachoType.TachoId, SupportingData = "Byte array must be at least 4 bytes long" });
+                    throw new Common.XCut.SyleliaExceptions.SyleliaException("Incorrect message length for DSRC CAN Selection", EnumErrorCode.GeneralMessageError, new Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo { TachoType = TachoType.TachoId, SupportingData = "Byte array must be at least 4 bytes long" });
                 }
 
                 results[i++] = new ReadModify(
@@ -1620,7 +1620,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 else
                 {
-                    throw new Common.XCut.SreExceptions.SreException("Incorrect message length for DSRC CAN Selection", EnumErrorCode.GeneralMessageError, new Common.XCut.SreExceptions.SreAppExtendedExceptionInfo { TachoType = TachoType.TachoId, SupportingData = "Byte array must be at least 2 bytes long" });
+                    throw new Common.XCut.SyleliaExceptions.SyleliaException("Incorrect message length for DSRC CAN Selection", EnumErrorCode.GeneralMessageError, new Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo { TachoType = TachoType.TachoId, SupportingData = "Byte array must be at least 2 bytes long" });
                 }
 
                 results[i++] = new ReadModify(

@@ -12,7 +12,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using System;
 using System.Collections.Generic;
@@ -129,9 +129,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                     if (!commsResponse.status)
                     {
-                        throw new SreCommunicationException("kLine comms not started",
+                        throw new SyleliaCommunicationException("kLine comms not started",
                             KLine.DetermineKlineResponseError(commsResponse),
-                            new SreAppExtendedExceptionInfo { TachoType = TachoType.TachoId });
+                            new SyleliaAppExtendedExceptionInfo { TachoType = TachoType.TachoId });
                     }
 
                     _byteResponse = param.FormatServiceDelay(InterfaceComms, TachoType.TachoNameId);
@@ -584,7 +584,7 @@ break;
 
                 return success;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }

@@ -12,7 +12,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Resources.Properties;
 
@@ -164,8 +164,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             {
                 // Any failure, including a comms open failure, is rethrown as a read-parameter
                 // communication error. The original message is kept in SupportingData.
-                throw new SreCommunicationException(@"kLine parameter not read", EnumErrorCode.ReadParameter,
-                                                    new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException(@"kLine parameter not read", EnumErrorCode.ReadParameter,
+                                                    new SyleliaAppExtendedExceptionInfo
                                                     {
                                                         TachoType =
                                                            TachoType.TachoId,
@@ -225,7 +225,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                     return singleParameter;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -257,7 +257,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 // Any error code other than EC_None throws here, before the supported check runs.
                 if (_gnssCurrentStateResponse.Item2 != EnumErrorCode.EC_None)
                 {
-                    throw (new SreException(_gnssCurrentStateResponse.Item2));
+                    throw (new SyleliaException(_gnssCurrentStateResponse.Item2));
                 }
 
                 if (KLineMessageRoutines.CheckForParameterSupported(_gnssCurrentStateResponse.Item2))
@@ -273,7 +273,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 _gnssInfoResponse = displayGNSSData.FormatGNSSInfo(InterfaceComms, TachoType.TachoNameId);
                 if (_gnssInfoResponse.Item2 != EnumErrorCode.EC_None)
                 {
-                    throw (new SreException(_gnssInfoResponse.Item2));
+                    throw (new SyleliaException(_gnssInfoResponse.Item2));
                 }
 
                 if (KLineMessageRoutines.CheckForParameterSupported(_gnssInfoResponse.Item2))
@@ -402,7 +402,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 return result;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }

@@ -12,7 +12,7 @@ using Fenmerex.WP.Common.XCut.Enum;
 using Kline.Parameters.Additional.ValueLists;
 using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Common.XCut.DTO;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
@@ -152,7 +152,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         double version = GetTachoVersion(((ITachoTypeExt)TachoType).Version);
 
                         // DIM compound is read only below version 2.2, as the note says.
-                        // GetTachoVersion throws an SreException if the version string does not
+                        // GetTachoVersion throws an SyleliaException if the version string does not
                         // parse, and that stops the whole read.
                         if (version < 2.2) // 2.2 && CAN is not supported in Ver2.2
                         {
@@ -342,7 +342,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return updated;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 // Communication errors are thrown again unchanged, so callers can tell a line
                 // failure apart from other errors.
@@ -510,10 +510,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // Parse to central double format (2.1 instead of 2,1).
             if (!Double.TryParse(version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out num))
             {
-                throw new SreException(
+                throw new SyleliaException(
                     String.Format("Failure trying to parse an DTCO1381 version number of: {0}.",
                     version), EnumErrorCode.ErrorInvalidResponse,
-                new SreAppExtendedExceptionInfo
+                new SyleliaAppExtendedExceptionInfo
                 {
                     SupportingData = "version = " + version,
                     TachoType = TachoType.TachoId

@@ -8,9 +8,9 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
-using Fenmerex.WP.Common.XCut.DTO.ReadModify;
+using static Fenmerex.WP.Common.XCut.DTO.ReadModify;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using System.Globalization;
 
@@ -109,13 +109,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // Process the response
             if (InterfaceComms.TimeoutState)
             {
-                throw new SreCommunicationException("Communications error whilst attempting to read M1N1 data", EnumErrorCode.TEST_FAILURE,
-                    new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("Communications error whilst attempting to read M1N1 data", EnumErrorCode.TEST_FAILURE,
+                    new SyleliaAppExtendedExceptionInfo());
             }
             else if (InterfaceComms.ReceivedMessageType == MessageTypes.NoConnection)
             {
-                throw new SreCommunicationException("Communications error whilst attempting to read M1N1 data",
-                    EnumErrorCode.PROGRAMMING_NOT_READY, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("Communications error whilst attempting to read M1N1 data",
+                    EnumErrorCode.PROGRAMMING_NOT_READY, new SyleliaAppExtendedExceptionInfo());
             }
             else
             {
@@ -204,14 +204,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
             if (InterfaceComms.TimeoutState)
             {
-                throw new SreCommunicationException("Communications error whilst attempting to save M1N1 data", EnumErrorCode.READ_FAILURE,
-                    new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("Communications error whilst attempting to save M1N1 data", EnumErrorCode.READ_FAILURE,
+                    new SyleliaAppExtendedExceptionInfo());
             }
 
             else if (InterfaceComms.ReceivedMessageType == MessageTypes.NoConnection)
             {
-                throw new SreCommunicationException("Communications error whilst attempting to save M1N1 data",
-                    EnumErrorCode.PROGRAMMING_NOT_READY, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("Communications error whilst attempting to save M1N1 data",
+                    EnumErrorCode.PROGRAMMING_NOT_READY, new SyleliaAppExtendedExceptionInfo());
             }
             else
             {
@@ -344,8 +344,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 // that does not parse, negative numbers, and counts above 223999.
                 if (result == 0)
                 {
-                    throw new SreException(
-                        "Invalid division ratio", EnumErrorCode.ERROR_253, new SreAppExtendedExceptionInfo
+                    throw new SyleliaException(
+                        "Invalid division ratio", EnumErrorCode.ERROR_253, new SyleliaAppExtendedExceptionInfo
                         {
                             TachoType = _settingsDataProvider.CurrentTacographTachoId,
                             SupportingData = "wFactor = " + wFactor
@@ -387,7 +387,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
             if (errorMessage != String.Empty)
             {
-                throw new SreCommunicationException("Error message  = " + errorMessage, EnumErrorCode.ERROR_253, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("Error message  = " + errorMessage, EnumErrorCode.ERROR_253, new SyleliaAppExtendedExceptionInfo());
             }
         }
     }

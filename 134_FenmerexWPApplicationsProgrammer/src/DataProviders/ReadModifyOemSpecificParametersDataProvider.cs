@@ -16,7 +16,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.DTO;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Resources.Properties;
 
@@ -88,12 +88,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 // vehicle is never null past this point.
                 if(vehicle == null)
                 {
-                    throw new SreException($"No configuration found for tachograpgh serial number: {serialNumber}.", EnumErrorCode.WPSE5KDNTBISR);
+                    throw new SyleliaException($"No configuration found for tachograpgh serial number: {serialNumber}.", EnumErrorCode.WPSE5KDNTBISR);
                 }
             }
             else
             {
-                throw new SreException($"Failure trying to parse an SE5000's version number of: {((ITachoTypeExt)TachoType).Version}.", EnumErrorCode.WPTBG_DEVREPVERFAIL);
+                throw new SyleliaException($"Failure trying to parse an SE5000's version number of: {((ITachoTypeExt)TachoType).Version}.", EnumErrorCode.WPTBG_DEVREPVERFAIL);
             }
 
             // Only the two SE5000 name IDs yield any parameters. Any other name returns an empty
@@ -437,7 +437,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return ret;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }

@@ -17,7 +17,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
     using Fenmerex.WP.Common.XCut.DTO;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Resources.Properties;
 
     /// <summary>
@@ -542,7 +542,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return bParameterSaved;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -591,7 +591,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         return _kLineSendFormat.FormatSerialDataOutput(InterfaceComms, TachoType.TachoNameId, ValueToByte(value), AnalogueSendCode);
                 }
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }

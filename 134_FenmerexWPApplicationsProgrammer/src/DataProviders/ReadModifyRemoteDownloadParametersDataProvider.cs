@@ -11,7 +11,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Resources.Properties;
 using System;
@@ -251,8 +251,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             }
             else if (!Double.TryParse(version, System.Globalization.NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out convertedValue))
             {
-                throw new SreException(String.Format("Failure trying to parse an tachograph version number of: {0}.", version),
-                    EnumErrorCode.KLINE_MODIFY_PARAMETERS_READ_VERSION, new SreAppExtendedExceptionInfo() { TachoType = _enumTacho, SupportingData = "version = " + version });
+                throw new SyleliaException(String.Format("Failure trying to parse an tachograph version number of: {0}.", version),
+                    EnumErrorCode.KLINE_MODIFY_PARAMETERS_READ_VERSION, new SyleliaAppExtendedExceptionInfo() { TachoType = _enumTacho, SupportingData = "version = " + version });
             }
             return convertedValue;
         }
@@ -380,7 +380,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             }
             catch (Exception ex)
             {
-                throw new SreCommunicationException("parameter not read", ex, EnumErrorCode.KLINE_MODIFY_PARAMETERS_READ_SINGLE_PARAM_FAILURE, new SreAppExtendedExceptionInfo() { TachoType = TachoType.TachoId });
+                throw new SyleliaCommunicationException("parameter not read", ex, EnumErrorCode.KLINE_MODIFY_PARAMETERS_READ_SINGLE_PARAM_FAILURE, new SyleliaAppExtendedExceptionInfo() { TachoType = TachoType.TachoId });
             }
 
             return readModifyParameter;
@@ -435,11 +435,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             else
                             {
                                 // The exception is rethrown unchanged by the
-                                // SreCommunicationException handler below, so the caller sees this
+                                // SyleliaCommunicationException handler below, so the caller sees this
                                 // message and code.
-                                throw new SreCommunicationException( "Incorrect tacho type when processing parameter 0xFD80",
+                                throw new SyleliaCommunicationException( "Incorrect tacho type when processing parameter 0xFD80",
                                     EnumErrorCode.KLINE_MODIFY_PARAMETERS_SAVE_SINGLE_PARAM_TYPE, 
-                                    new SreAppExtendedExceptionInfo() { TachoType = TachoType.TachoId, SupportingData = "Tacho Version  = " + tachoVersion });
+                                    new SyleliaAppExtendedExceptionInfo() { TachoType = TachoType.TachoId, SupportingData = "Tacho Version  = " + tachoVersion });
                             }
                             break;
                         case KlineDigitalRDITypes.ShowDriverCardDownload:
@@ -502,7 +502,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return success;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -534,7 +534,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return success;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }

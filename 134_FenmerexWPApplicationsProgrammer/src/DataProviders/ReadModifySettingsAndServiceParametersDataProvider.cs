@@ -21,7 +21,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
     using Fenmerex.WP.Common.XCut.DTO;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Resources.Properties;
 
     using Controls = Fenmerex.WP.Common.Controls;
@@ -126,7 +126,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 case "1381":
                 case "1381_1C":
                     {
-                        // Throws an SreException if the version is not a plain decimal number.
+                        // Throws an SyleliaException if the version is not a plain decimal number.
                         // This also happens on firmware that never reaches the chano branch below.
                         double version = GetTachoVersion(((ITachoTypeExt)TachoType).Version);
 
@@ -553,7 +553,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return res;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 // Rethrow this so that the top level handles it.
                 throw;
@@ -603,7 +603,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return res;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 // Rethrow this so that the top level handles it.
                 throw;
@@ -693,7 +693,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 return res;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 // Rethrow this so that the top level handles it.
                 throw;
@@ -895,15 +895,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
         /// <summary>
         /// Parses the version with a decimal point and the invariant culture, so "3" gives 3.0.
-        /// Text that cannot be parsed throws an SreException rather than returning -1.
+        /// Text that cannot be parsed throws an SyleliaException rather than returning -1.
         /// </summary>
         private double GetTachoVersion(string version)
         {
             double retVal = -1;
 
             if (!Double.TryParse(version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out retVal))
-                throw new SreException(string.Format("Failure trying to parse an DTCO1381 version number of: {0}.", version), EnumErrorCode.EC_INVALID_SW_FOUND,
-                                       new SreAppExtendedExceptionInfo { SupportingData = "version = " + version, TachoType = TachoType.TachoId });
+                throw new SyleliaException(string.Format("Failure trying to parse an DTCO1381 version number of: {0}.", version), EnumErrorCode.EC_INVALID_SW_FOUND,
+                                       new SyleliaAppExtendedExceptionInfo { SupportingData = "version = " + version, TachoType = TachoType.TachoId });
 
             return retVal;
         }
@@ -965,7 +965,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 return res;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 // Rethrow this so that the top level handles it.
                 throw;
@@ -1030,7 +1030,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 return res;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 // Rethrow this so that the top level handles it.
                 throw;
@@ -1390,7 +1390,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 return res;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 // Rethrow this so that the top level handles it.
                 throw;

@@ -8,7 +8,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Job;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut;
-using Fenmerex.WP.Common.XCut.DTO.ReadModify;
+using static Fenmerex.WP.Common.XCut.DTO.ReadModify;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Resources.Properties;
 using System.Diagnostics;
@@ -536,7 +536,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 var returnedMsg = boardComms.ResponseMessage;
 
             }             
-            catch (SreExceptions.SreCommunicationException e)
+            catch (SyleliaExceptions.SyleliaCommunicationException e)
             {
                 // A TestingFailed error returns NoError unless the board timed out or reported the
                 // recorder unavailable.

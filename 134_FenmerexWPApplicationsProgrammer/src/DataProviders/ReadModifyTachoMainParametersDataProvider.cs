@@ -21,7 +21,7 @@ using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using System;
 using System.Collections.Generic;
@@ -470,7 +470,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 return _result;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -528,7 +528,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 return _result;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -1026,7 +1026,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
                 return result;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }

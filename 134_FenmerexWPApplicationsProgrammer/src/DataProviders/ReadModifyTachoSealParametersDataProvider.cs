@@ -11,7 +11,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
     using Fenmerex.WP.Common.Utils;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Common.XCut.DTO;
     using Fenmerex.WP.Resources;
     using Fenmerex.WP.Resources.Properties;
@@ -150,9 +150,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             {
                 // Every failure, including a seal-decoding exception, surfaces as a communication
                 // failure carrying the original message as supporting data.
-                throw new SreCommunicationException("kLine parameter not read", EnumErrorCode.AppSpecCommunicationFailure)
+                throw new SyleliaCommunicationException("kLine parameter not read", EnumErrorCode.AppSpecCommunicationFailure)
                 {
-                    AdditionalExceptionInfo = new SreAppExtendedExceptionInfo
+                    AdditionalExceptionInfo = new SyleliaAppExtendedExceptionInfo
                     {
                         TachoType = this.TachoType.TachoId,
                         SupportingData = "Original Exception message = " + e.Message
@@ -187,7 +187,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 }
 
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -219,7 +219,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                  return returnResult;
               
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -313,7 +313,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     
                     if (seal == EnumEquipmentType.Unspecified)
                     {
-                        throw new SreException("Unable to parse seal equipment type", EnumErrorCode.GenericCommunicationError);
+                        throw new SyleliaException("Unable to parse seal equipment type", EnumErrorCode.GenericCommunicationError);
                     }
 
                     // The equipment type is sent as a single byte, so its value must fit in 0 to
@@ -466,7 +466,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     }
                     else
                     {
-                        throw new SreException("The current tachograph does not support tachograph seals", EnumErrorCode.TachoDoesNotSupportDocument,new SreAppExtendedExceptionInfo{TachoType = tachoId});
+                        throw new SyleliaException("The current tachograph does not support tachograph seals", EnumErrorCode.TachoDoesNotSupportDocument,new SyleliaAppExtendedExceptionInfo{TachoType = tachoId});
                     }
                     
 

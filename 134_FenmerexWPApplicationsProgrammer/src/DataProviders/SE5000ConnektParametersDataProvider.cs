@@ -15,7 +15,7 @@ using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.Utils.Enums;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.SystemCallbackExtensions;
 using Fenmerex.WP.Common.XCut.Types.FileTypes;
 using Fenmerex.WP.Common.XCut.Utils.Attributes;
@@ -363,9 +363,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             }
             else
             {
-                throw new SreException("Incorrect message length for DSRC CAN Selection", 
+                throw new SyleliaException("Incorrect message length for DSRC CAN Selection", 
                     EnumErrorCode.InvalidLength, 
-                    new SreAppExtendedExceptionInfo { TachoType = TachoType.TachoId, SupportingData = "Byte array must be at least 6 bytes long" });
+                    new SyleliaAppExtendedExceptionInfo { TachoType = TachoType.TachoId, SupportingData = "Byte array must be at least 6 bytes long" });
             }
             // 0xFE46 is the value-list key for the selection options. It is passed literally
             // rather than as a KlineDigitalRDITypes member.

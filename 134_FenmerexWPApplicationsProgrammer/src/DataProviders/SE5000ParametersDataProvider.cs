@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 {
@@ -33,7 +33,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // string that fails to parse raises EF1324.
             if (!double.TryParse(version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out versionDbl))
             {
-               throw new SreException(string.Format("Failure trying to parse an tachograph version number of: {0}.", version), EnumErrorCode.EF1324, new SreAppExtendedExceptionInfo() { TachoType = TachoType.TachoId, SupportingData = "version = " + version });
+               throw new SyleliaException(string.Format("Failure trying to parse an tachograph version number of: {0}.", version), EnumErrorCode.EF1324, new SyleliaAppExtendedExceptionInfo() { TachoType = TachoType.TachoId, SupportingData = "version = " + version });
             }
          }
 

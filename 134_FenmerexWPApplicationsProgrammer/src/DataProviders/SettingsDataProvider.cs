@@ -7,7 +7,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
@@ -517,7 +517,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // The enum is sent as its integer value, with the parameter declared as NVarChar. The
             // result is not cached, and null is returned when no row matches.
             DataTable retDataTable = GetData("usp_CountryByCountryId_Select",
-                                             new List<SreSqlParameter> { new SreSqlParameter("@CountryId",
+                                             new List<SyleliaSqlParameter> { new SyleliaSqlParameter("@CountryId",
                                                                                              SqlDbType.NVarChar,
                                                                                              (int)countryId,
                                                                                              ParameterDirection.Input)
@@ -540,7 +540,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // Works the same way as the country lookup: the integer value goes under an NVarChar
             // parameter, and null is returned when nothing matches.
             DataTable retDataTable = GetData("usp_LanguageByLanguageId_Select",
-                                             new List<SreSqlParameter> { new SreSqlParameter("@LanguageId",
+                                             new List<SyleliaSqlParameter> { new SyleliaSqlParameter("@LanguageId",
                                                                                              SqlDbType.NVarChar,
                                                                                              (int)languageId,
                                                                                              ParameterDirection.Input)
@@ -562,7 +562,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         {
             // Only stored values 2 and 8 are accepted. Every exception raised inside the try,
             // including the two thrown here on purpose, is caught below and rethrown wrapped as an
-            // unknown error. Callers therefore always see the outer SreException, with the
+            // unknown error. Callers therefore always see the outer SyleliaException, with the
             // specific cause in its inner exception.
             try
             {
@@ -583,7 +583,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             case 8:
                                 return EnumSupportedSensorPulsesPerRevType.PULSE1_8;
                             default:
-                                throw new SreException("usp_CurrentPulsar_Select did not return valid value", EnumErrorCode.SystemSettingsDataProvider_CurrentSensorPulsesPerRev_UnhandledException, new SreAppExtendedExceptionInfo
+                                throw new SyleliaException("usp_CurrentPulsar_Select did not return valid value", EnumErrorCode.SystemSettingsDataProvider_CurrentSensorPulsesPerRev_UnhandledException, new SyleliaAppExtendedExceptionInfo
                                 {
                                     SupportingData = "pulsePerRev = " + pulsePerRev
                                 });
@@ -592,12 +592,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 }
                 // This is reached when the table has no rows, or when the first cell is a C# null.
-                throw new SreException("usp_CurrentPulsar_Select did not return any data", EnumErrorCode.SystemSettings_DataNotFound, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("usp_CurrentPulsar_Select did not return any data", EnumErrorCode.SystemSettings_DataNotFound, new SyleliaAppExtendedExceptionInfo());
 
             }
             catch (Exception ex)
             {
-                throw new SreException("An unknown error occurred", ex, EnumErrorCode.SystemSettingsDataProvider_CurrentSensorPulsesPerRev_UnhandledException, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("An unknown error occurred", ex, EnumErrorCode.SystemSettingsDataProvider_CurrentSensorPulsesPerRev_UnhandledException, new SyleliaAppExtendedExceptionInfo());
             }
         }
 

@@ -138,10 +138,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             int countOffset = 0;
 
             DataTable dtSpeeds = GetData("usp_BenchTestSteps_Select",
-                 new List<SreSqlParameter>
+                 new List<SyleliaSqlParameter>
                  {
-                     new SreSqlParameter("@benchTestTypeID", SqlDbType.Int, 6, ParameterDirection.Input),
-                     new SreSqlParameter("@benchTestStepType", SqlDbType.TinyInt, (byte)2, ParameterDirection.Input)
+                     new SyleliaSqlParameter("@benchTestTypeID", SqlDbType.Int, 6, ParameterDirection.Input),
+                     new SyleliaSqlParameter("@benchTestStepType", SqlDbType.TinyInt, (byte)2, ParameterDirection.Input)
                  });
 
             DataRow dr = null;
@@ -207,10 +207,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             int? intStepTime = 0;
 
             DataTable dtTimings = GetData("usp_BenchTestSteps_Select",
-                new List<SreSqlParameter>
+                new List<SyleliaSqlParameter>
                  {
-                     new SreSqlParameter("@benchTestTypeID", SqlDbType.Int, 6, ParameterDirection.Input),
-                     new SreSqlParameter("@benchTestStepType", SqlDbType.TinyInt, (byte)1, ParameterDirection.Input)
+                     new SyleliaSqlParameter("@benchTestTypeID", SqlDbType.Int, 6, ParameterDirection.Input),
+                     new SyleliaSqlParameter("@benchTestStepType", SqlDbType.TinyInt, (byte)1, ParameterDirection.Input)
                  });
 
             DataRow dr = null;

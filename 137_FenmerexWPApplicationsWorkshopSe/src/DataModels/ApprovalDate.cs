@@ -64,9 +64,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             set { _fieldValue = value; }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            var parameter = new SreSqlParameter("approvalDate", System.Data.SqlDbType.Date, ExtractDate(), System.Data.ParameterDirection.Input);
+            var parameter = new SyleliaSqlParameter("approvalDate", System.Data.SqlDbType.Date, ExtractDate(), System.Data.ParameterDirection.Input);
             return parameter;
         }
 

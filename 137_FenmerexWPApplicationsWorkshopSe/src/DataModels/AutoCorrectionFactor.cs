@@ -32,9 +32,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// The text is parsed with the current culture, so a decimal separator that the culture
         /// does not expect either throws or changes the value.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            var parameter = new SreSqlParameter("autoCorrFact", System.Data.SqlDbType.Float, double.Parse(FieldValue), System.Data.ParameterDirection.Input);
+            var parameter = new SyleliaSqlParameter("autoCorrFact", System.Data.SqlDbType.Float, double.Parse(FieldValue), System.Data.ParameterDirection.Input);
             return parameter;
         }
 

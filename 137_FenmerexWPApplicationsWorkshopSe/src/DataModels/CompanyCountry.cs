@@ -69,10 +69,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// Sent as NVarChar with no explicit size, so the length rule above is the only limit
         /// applied before saving.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
 
-            var parameter = new SreSqlParameter("country", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
+            var parameter = new SyleliaSqlParameter("country", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
             return parameter;
         }
 

@@ -64,9 +64,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 			set { _fieldValue = value; }
 		}
 
-		public SreSqlParameter ReturnDatabaseParameter()
+		public SyleliaSqlParameter ReturnDatabaseParameter()
 		{
-			var parameter = new SreSqlParameter("companyName", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
+			var parameter = new SyleliaSqlParameter("companyName", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
 			return parameter;
 		}
 

@@ -51,10 +51,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             set { _resetValue = value; }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
 
-            var parameter = new SreSqlParameter("currentMaintenance", System.Data.SqlDbType.Int, int.Parse(FieldValue), System.Data.ParameterDirection.Input);
+            var parameter = new SyleliaSqlParameter("currentMaintenance", System.Data.SqlDbType.Int, int.Parse(FieldValue), System.Data.ParameterDirection.Input);
             return parameter;
 
         }

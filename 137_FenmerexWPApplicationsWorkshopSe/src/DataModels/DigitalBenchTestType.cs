@@ -45,10 +45,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// Parsing happens before the parameter is built, so non-numeric text throws here rather
         /// than at the database.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             var newValue = int.Parse(FieldValue);
-            var parameter = new SreSqlParameter("digitalBenchTestType", System.Data.SqlDbType.TinyInt, newValue, System.Data.ParameterDirection.Input);
+            var parameter = new SyleliaSqlParameter("digitalBenchTestType", System.Data.SqlDbType.TinyInt, newValue, System.Data.ParameterDirection.Input);
             return parameter;
 
         }

@@ -57,11 +57,11 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// Function to return the Stored Proc parameter for the Distributor Name
         /// </summary>
         /// <returns>The Stored Proc parameter for the Distributor Name</returns>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // NVarChar keeps non-ASCII characters in the name when it is sent to the stored
             // procedure.
-            return new SreSqlParameter("distributorName", SqlDbType.NVarChar, FieldValue, ParameterDirection.Input);
+            return new SyleliaSqlParameter("distributorName", SqlDbType.NVarChar, FieldValue, ParameterDirection.Input);
         }
 
         /// <summary>

@@ -40,9 +40,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             set { _fieldValue = value; }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            var parameter = new SreSqlParameter("dsrcServerPort", System.Data.SqlDbType.Int, int.Parse(FieldValue), System.Data.ParameterDirection.Input);
+            var parameter = new SyleliaSqlParameter("dsrcServerPort", System.Data.SqlDbType.Int, int.Parse(FieldValue), System.Data.ParameterDirection.Input);
             return parameter;
         }
 

@@ -43,9 +43,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             set { _fieldValue = value; }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            var parameter = new SreSqlParameter("dsrcServerUrl", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
+            var parameter = new SyleliaSqlParameter("dsrcServerUrl", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
             return parameter;
         }
 

@@ -55,9 +55,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         }
 
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            return new SreSqlParameter("eMailAddress", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
+            return new SyleliaSqlParameter("eMailAddress", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
         }
 
 

@@ -67,9 +67,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         }
 
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            return new SreSqlParameter("faxNumber", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
+            return new SyleliaSqlParameter("faxNumber", System.Data.SqlDbType.NVarChar, FieldValue, System.Data.ParameterDirection.Input);
         }
 
 

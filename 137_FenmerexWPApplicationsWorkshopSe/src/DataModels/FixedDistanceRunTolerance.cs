@@ -31,9 +31,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// Parsed as float and passed to a Decimal parameter, so binary rounding can shift the
         /// stored value slightly; for example 0.1 is not exact as a float.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            var parameter = new SreSqlParameter("fixedDistanceRunTolerance", System.Data.SqlDbType.Decimal, float.Parse(FieldValue), System.Data.ParameterDirection.Input);
+            var parameter = new SyleliaSqlParameter("fixedDistanceRunTolerance", System.Data.SqlDbType.Decimal, float.Parse(FieldValue), System.Data.ParameterDirection.Input);
             return parameter;
         }
 

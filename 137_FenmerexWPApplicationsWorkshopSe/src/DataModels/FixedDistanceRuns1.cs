@@ -40,9 +40,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             set { _fieldValue = value; }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            return new SreSqlParameter("fixedDistanceRuns1", System.Data.SqlDbType.Int, int.Parse(FieldValue), System.Data.ParameterDirection.Input);
+            return new SyleliaSqlParameter("fixedDistanceRuns1", System.Data.SqlDbType.Int, int.Parse(FieldValue), System.Data.ParameterDirection.Input);
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType

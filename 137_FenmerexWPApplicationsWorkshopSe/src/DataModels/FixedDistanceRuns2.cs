@@ -55,10 +55,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // Parses at save time, so FieldValue must already have passed ValidatePropertyForSave.
-            return new SreSqlParameter("fixedDistanceRuns2", SqlDbType.Int, int.Parse(FieldValue));
+            return new SyleliaSqlParameter("fixedDistanceRuns2", SqlDbType.Int, int.Parse(FieldValue));
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }

@@ -46,10 +46,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// bool.Parse accepts only "True" or "False" in any letter case, with surrounding spaces
         /// allowed; any other text throws FormatException, and null throws ArgumentNullException.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             var fieldValue = bool.Parse(FieldValue);
-            return new SreSqlParameter("enableCorrectionFactor", System.Data.SqlDbType.Bit, fieldValue, System.Data.ParameterDirection.Input);
+            return new SyleliaSqlParameter("enableCorrectionFactor", System.Data.SqlDbType.Bit, fieldValue, System.Data.ParameterDirection.Input);
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType

@@ -29,9 +29,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// decimal.Parse uses the current culture, so "1,25" and "1.25" can parse differently from
         /// one machine to another; empty or null input throws.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            return new SreSqlParameter("linearFactor", System.Data.SqlDbType.Decimal, decimal.Parse(FieldValue), System.Data.ParameterDirection.Input);
+            return new SyleliaSqlParameter("linearFactor", System.Data.SqlDbType.Decimal, decimal.Parse(FieldValue), System.Data.ParameterDirection.Input);
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType

@@ -46,10 +46,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// Only "true" or "false" in any letter case get through bool.Parse; other text throws
         /// before the parameter is built.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             var fieldValue = bool.Parse(FieldValue);
-            return new SreSqlParameter("registerSpeed", System.Data.SqlDbType.Bit, fieldValue, System.Data.ParameterDirection.Input);
+            return new SyleliaSqlParameter("registerSpeed", System.Data.SqlDbType.Bit, fieldValue, System.Data.ParameterDirection.Input);
         }
 
 

@@ -55,11 +55,11 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // Seven digits, at most 9999999, always fit in an int, so parsing only fails on
             // non-digit text.
-            return new SreSqlParameter("kFactor", SqlDbType.Int, int.Parse(FieldValue));
+            return new SyleliaSqlParameter("kFactor", SqlDbType.Int, int.Parse(FieldValue));
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }

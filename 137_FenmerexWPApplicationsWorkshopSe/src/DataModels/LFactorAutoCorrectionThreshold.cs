@@ -35,11 +35,11 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // double.Parse uses the current culture, so the decimal separator accepted depends on
             // the thread culture, and null or empty text throws.
-            return new SreSqlParameter("lFactAutoCorrThresh", SqlDbType.Float, double.Parse(FieldValue));
+            return new SyleliaSqlParameter("lFactAutoCorrThresh", SqlDbType.Float, double.Parse(FieldValue));
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }

@@ -51,11 +51,11 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // Sent as NVarChar, so the digits are not parsed and any text that passed the length
             // check is stored.
-            return new SreSqlParameter("testSpeed", SqlDbType.NVarChar, FieldValue);
+            return new SyleliaSqlParameter("testSpeed", SqlDbType.NVarChar, FieldValue);
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }

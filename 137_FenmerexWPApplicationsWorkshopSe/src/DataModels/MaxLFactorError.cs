@@ -54,9 +54,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            return new SreSqlParameter("maxLFactorError", SqlDbType.Int, int.Parse(FieldValue));
+            return new SyleliaSqlParameter("maxLFactorError", SqlDbType.Int, int.Parse(FieldValue));
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }

@@ -52,10 +52,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // Parsed again at save, so the same text rules as the save check apply.
-            return new SreSqlParameter("maximumDiscard", SqlDbType.Int, int.Parse(FieldValue));
+            return new SyleliaSqlParameter("maximumDiscard", SqlDbType.Int, int.Parse(FieldValue));
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }

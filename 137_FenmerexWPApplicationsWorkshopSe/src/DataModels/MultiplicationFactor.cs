@@ -30,9 +30,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// A valid single digit gives 0 to 9; a non-digit that passed validation makes int.Parse
         /// throw.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            return new SreSqlParameter("multiFactor", System.Data.SqlDbType.Int, int.Parse(FieldValue), System.Data.ParameterDirection.Input);
+            return new SyleliaSqlParameter("multiFactor", System.Data.SqlDbType.Int, int.Parse(FieldValue), System.Data.ParameterDirection.Input);
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType

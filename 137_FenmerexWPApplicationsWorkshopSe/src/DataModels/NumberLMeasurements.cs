@@ -53,10 +53,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // Two digits give at most 99, so the int parse never overflows.
-            return new SreSqlParameter("numberLMeasurements", SqlDbType.Int, int.Parse(FieldValue));
+            return new SyleliaSqlParameter("numberLMeasurements", SqlDbType.Int, int.Parse(FieldValue));
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }

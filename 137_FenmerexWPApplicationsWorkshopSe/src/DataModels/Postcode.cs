@@ -54,10 +54,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // Stored as NVarChar exactly as typed, including spaces and letter case.
-            return new SreSqlParameter("postcode", SqlDbType.NVarChar, FieldValue);
+            return new SyleliaSqlParameter("postcode", SqlDbType.NVarChar, FieldValue);
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType { get; private set; }

@@ -53,10 +53,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // Sent as NVarChar, so leading zeros in the station number are kept.
-            return new SreSqlParameter("stationNumber", SqlDbType.NVarChar, FieldValue);
+            return new SyleliaSqlParameter("stationNumber", SqlDbType.NVarChar, FieldValue);
         }
 
         public string RetrieveResourceId()

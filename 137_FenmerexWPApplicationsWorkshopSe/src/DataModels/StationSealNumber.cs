@@ -53,11 +53,11 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // Sent as NVarChar exactly as typed, so leading zeros and letters in the seal number
             // are kept.
-            return new SreSqlParameter("stationSealNumber", SqlDbType.NVarChar, FieldValue);
+            return new SyleliaSqlParameter("stationSealNumber", SqlDbType.NVarChar, FieldValue);
         }
 
         public string RetrieveResourceId()

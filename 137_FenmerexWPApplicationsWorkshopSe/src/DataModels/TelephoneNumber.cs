@@ -61,9 +61,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// <summary>
         /// Sent as NVarChar text, so leading zeros and the "+" prefix are kept as typed.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            return new SreSqlParameter("telephoneNumber", SqlDbType.NVarChar, FieldValue, ParameterDirection.Input);
+            return new SyleliaSqlParameter("telephoneNumber", SqlDbType.NVarChar, FieldValue, ParameterDirection.Input);
         }
   
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType

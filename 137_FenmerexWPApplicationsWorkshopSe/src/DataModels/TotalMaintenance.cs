@@ -36,11 +36,11 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         }
         public string FieldValue { get { return myFieldValue; } set { myFieldValue = value; } }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             // The value is parsed again here, so it should pass ValidatePropertyForSave first or
             // int.Parse can throw.
-            return new SreSqlParameter("totalMaintenance", SqlDbType.Int, int.Parse(FieldValue), ParameterDirection.Input);
+            return new SyleliaSqlParameter("totalMaintenance", SqlDbType.Int, int.Parse(FieldValue), ParameterDirection.Input);
         }
 
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType

@@ -34,10 +34,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         /// Sent as TinyInt, so the parsed number must fit a byte (0 to 255) for the database to
         /// accept it, although 40 characters are allowed while typing.
         /// </summary>
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
             int numVal = int.Parse(FieldValue);
-            return new SreSqlParameter("tyreCorrectionFactor", SqlDbType.TinyInt, numVal, ParameterDirection.Input);
+            return new SyleliaSqlParameter("tyreCorrectionFactor", SqlDbType.TinyInt, numVal, ParameterDirection.Input);
 
         }
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType

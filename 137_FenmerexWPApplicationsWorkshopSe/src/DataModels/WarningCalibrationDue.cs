@@ -45,9 +45,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             get { return 3; }
         }
 
-        public SreSqlParameter ReturnDatabaseParameter()
+        public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            return new SreSqlParameter("warningCalibrationDue", SqlDbType.Int, int.Parse(FieldValue), ParameterDirection.Input); 
+            return new SyleliaSqlParameter("warningCalibrationDue", SqlDbType.Int, int.Parse(FieldValue), ParameterDirection.Input); 
         }
         public WorkshopSettingsUpdateTypeEnum SettingsUpdateType
         {

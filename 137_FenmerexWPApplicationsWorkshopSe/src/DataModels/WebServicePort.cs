@@ -34,9 +34,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 
 		public string FieldValue { get { return myFieldValue; } set { myFieldValue = value; } }
 
-		public SreSqlParameter ReturnDatabaseParameter()
+		public SyleliaSqlParameter ReturnDatabaseParameter()
 		{
-			return new SreSqlParameter("webServicePort", SqlDbType.Int, int.Parse(FieldValue), ParameterDirection.Input);
+			return new SyleliaSqlParameter("webServicePort", SqlDbType.Int, int.Parse(FieldValue), ParameterDirection.Input);
 		}  
 
 		public string RetrieveResourceId()

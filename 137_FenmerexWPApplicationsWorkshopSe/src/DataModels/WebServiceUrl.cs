@@ -35,9 +35,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 
 		public string FieldValue { get { return myFieldValue; } set { myFieldValue = value; } }
 
-		public SreSqlParameter ReturnDatabaseParameter()
+		public SyleliaSqlParameter ReturnDatabaseParameter()
 		{
-			return new SreSqlParameter("webServiceUrl", SqlDbType.NVarChar,FieldValue, ParameterDirection.Input);
+			return new SyleliaSqlParameter("webServiceUrl", SqlDbType.NVarChar,FieldValue, ParameterDirection.Input);
 		}
         public string RetrieveResourceId()
         {

@@ -56,16 +56,16 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
             object speed = convert.NullableToDB<int>(step.Speed);
             object stepTime = convert.NullableToDB<int>(step.Duration);
 
-            List<SreSqlParameter> storeStepParameters = new List<SreSqlParameter>();
+            List<SyleliaSqlParameter> storeStepParameters = new List<SyleliaSqlParameter>();
 
-            storeStepParameters.Add(new SreSqlParameter("@benchTestTypeID", SqlDbType.SmallInt, step.BenchTestTypeID, ParameterDirection.Input));
-            storeStepParameters.Add(new SreSqlParameter("@stepNumber", SqlDbType.SmallInt, step.StepNumber, ParameterDirection.Input));
-            storeStepParameters.Add(new SreSqlParameter("@stepType", SqlDbType.TinyInt, step.StepType, ParameterDirection.Input));
-            storeStepParameters.Add(new SreSqlParameter("@driverActivityID", SqlDbType.TinyInt, step.DriverActivityID, ParameterDirection.Input));
-            storeStepParameters.Add(new SreSqlParameter("@crewActivityID", SqlDbType.TinyInt, step.CrewActivityID, ParameterDirection.Input));
-            storeStepParameters.Add(new SreSqlParameter("@instructionID", SqlDbType.Int, step.InstructionID, ParameterDirection.Input));
-            storeStepParameters.Add(new SreSqlParameter("@speed", SqlDbType.Int, speed, ParameterDirection.Input));
-            storeStepParameters.Add(new SreSqlParameter("@stepTime", SqlDbType.Int, stepTime, ParameterDirection.Input));
+            storeStepParameters.Add(new SyleliaSqlParameter("@benchTestTypeID", SqlDbType.SmallInt, step.BenchTestTypeID, ParameterDirection.Input));
+            storeStepParameters.Add(new SyleliaSqlParameter("@stepNumber", SqlDbType.SmallInt, step.StepNumber, ParameterDirection.Input));
+            storeStepParameters.Add(new SyleliaSqlParameter("@stepType", SqlDbType.TinyInt, step.StepType, ParameterDirection.Input));
+            storeStepParameters.Add(new SyleliaSqlParameter("@driverActivityID", SqlDbType.TinyInt, step.DriverActivityID, ParameterDirection.Input));
+            storeStepParameters.Add(new SyleliaSqlParameter("@crewActivityID", SqlDbType.TinyInt, step.CrewActivityID, ParameterDirection.Input));
+            storeStepParameters.Add(new SyleliaSqlParameter("@instructionID", SqlDbType.Int, step.InstructionID, ParameterDirection.Input));
+            storeStepParameters.Add(new SyleliaSqlParameter("@speed", SqlDbType.Int, speed, ParameterDirection.Input));
+            storeStepParameters.Add(new SyleliaSqlParameter("@stepTime", SqlDbType.Int, stepTime, ParameterDirection.Input));
             
 
             // Returns whatever Execute reports for the update procedure.
@@ -85,9 +85,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
 
             String procedureName = "usp_BenchTestSteps_Select";
 
-            List<SreSqlParameter> selectParameters = new List<SreSqlParameter>();
-            selectParameters.Add(new SreSqlParameter("@benchTestTypeID", SqlDbType.Int, benchTestType, ParameterDirection.Input));
-            selectParameters.Add(new SreSqlParameter("@benchTestStepType", SqlDbType.TinyInt, stepType, ParameterDirection.Input));
+            List<SyleliaSqlParameter> selectParameters = new List<SyleliaSqlParameter>();
+            selectParameters.Add(new SyleliaSqlParameter("@benchTestTypeID", SqlDbType.Int, benchTestType, ParameterDirection.Input));
+            selectParameters.Add(new SyleliaSqlParameter("@benchTestStepType", SqlDbType.TinyInt, stepType, ParameterDirection.Input));
 
             DataTable table = GetData(procedureName, selectParameters);
 
@@ -128,8 +128,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         {
             String procedureName = "usp_BenchTestSteps_Clear";
 
-            List<SreSqlParameter> parameters = new List<SreSqlParameter>();
-            parameters.Add(new SreSqlParameter("@benchTestTypeID", SqlDbType.Int, (int)benchTestType, ParameterDirection.Input));
+            List<SyleliaSqlParameter> parameters = new List<SyleliaSqlParameter>();
+            parameters.Add(new SyleliaSqlParameter("@benchTestTypeID", SqlDbType.Int, (int)benchTestType, ParameterDirection.Input));
  
             return Execute(procedureName, parameters);
         }
@@ -141,8 +141,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         {
             String procedureName = "usp_AnalogueBenchTestType_Update";
 
-            List<SreSqlParameter> parameters = new List<SreSqlParameter>();
-            parameters.Add(new SreSqlParameter("@benchTestTypeID", SqlDbType.SmallInt, selectedBenchTestType, ParameterDirection.Input));
+            List<SyleliaSqlParameter> parameters = new List<SyleliaSqlParameter>();
+            parameters.Add(new SyleliaSqlParameter("@benchTestTypeID", SqlDbType.SmallInt, selectedBenchTestType, ParameterDirection.Input));
             return Execute(procedureName, parameters);
         }
         #endregion

@@ -103,7 +103,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         /// </summary>
         public bool UpateRollingRoadCalibrationSettings(IIndividualSetting individualSetting)
         {
-            var parameterList = new List<SreSqlParameter>
+            var parameterList = new List<SyleliaSqlParameter>
             {
                 individualSetting.ReturnDatabaseParameter()
             };

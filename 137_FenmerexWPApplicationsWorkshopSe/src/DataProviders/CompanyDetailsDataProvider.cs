@@ -49,7 +49,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         /// </summary>
         public bool UpdateCompanyDetails(IIndividualSetting individualSetting)
         {
-            var parameterList = new List<SreSqlParameter>
+            var parameterList = new List<SyleliaSqlParameter>
             {
                 individualSetting.ReturnDatabaseParameter()
             };
@@ -64,12 +64,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         /// </summary>
         public bool UpdateCompanyDetails(IAddressDetails addressDetails)
         {
-            var parameterList = new List<SreSqlParameter>
+            var parameterList = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("addressLine1", SqlDbType.NVarChar, addressDetails.AddressLine1, ParameterDirection.Input),
-                new SreSqlParameter("addressLine2", SqlDbType.NVarChar, addressDetails.AddressLine2, ParameterDirection.Input),
-                new SreSqlParameter("addressLine3", SqlDbType.NVarChar, addressDetails.AddressLine3, ParameterDirection.Input),
-                new SreSqlParameter("addressLine4", SqlDbType.NVarChar, addressDetails.AddressLine4, ParameterDirection.Input)
+                new SyleliaSqlParameter("addressLine1", SqlDbType.NVarChar, addressDetails.AddressLine1, ParameterDirection.Input),
+                new SyleliaSqlParameter("addressLine2", SqlDbType.NVarChar, addressDetails.AddressLine2, ParameterDirection.Input),
+                new SyleliaSqlParameter("addressLine3", SqlDbType.NVarChar, addressDetails.AddressLine3, ParameterDirection.Input),
+                new SyleliaSqlParameter("addressLine4", SqlDbType.NVarChar, addressDetails.AddressLine4, ParameterDirection.Input)
             };
             
             var returnValue = Execute("usp_WorkshopCompanyAddressDetails_Update", parameterList);

@@ -16,9 +16,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
 
         public bool UpdateCountry(ICountry country)
         {
-            var parameters = new List<SreSqlParameter>
+            var parameters = new List<SyleliaSqlParameter>
                              {
-                                 new SreSqlParameter("countryRef", SqlDbType.SmallInt, country.CountryRef, ParameterDirection.Input),
+                                 new SyleliaSqlParameter("countryRef", SqlDbType.SmallInt, country.CountryRef, ParameterDirection.Input),
                              };
 
             var retVal = Execute("usp_CurrentCountry_Update", parameters);

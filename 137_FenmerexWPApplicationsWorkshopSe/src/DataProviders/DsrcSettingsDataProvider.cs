@@ -57,12 +57,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         {
             // Parameter names are given without an "@" prefix here, while the card detail
             // parameters use one; keep each form as the stored procedure expects it.
-            var dsrcServerUrl = new SreSqlParameter("dsrcServerUrl", SqlDbType.NVarChar, dsrcSettings.DsrcServerUrl, ParameterDirection.Input);
-            var dsrcServerPort = new SreSqlParameter("dsrcServerPort", SqlDbType.Int, dsrcSettings.DsrcServerPort, ParameterDirection.Input);
-            var webServiceUrl = new SreSqlParameter("webServiceUrl", SqlDbType.NVarChar, dsrcSettings.WebServiceUrl, ParameterDirection.Input);
-            var webServicePort = new SreSqlParameter("webServicePort", SqlDbType.Int, dsrcSettings.WebServicePort, ParameterDirection.Input);
+            var dsrcServerUrl = new SyleliaSqlParameter("dsrcServerUrl", SqlDbType.NVarChar, dsrcSettings.DsrcServerUrl, ParameterDirection.Input);
+            var dsrcServerPort = new SyleliaSqlParameter("dsrcServerPort", SqlDbType.Int, dsrcSettings.DsrcServerPort, ParameterDirection.Input);
+            var webServiceUrl = new SyleliaSqlParameter("webServiceUrl", SqlDbType.NVarChar, dsrcSettings.WebServiceUrl, ParameterDirection.Input);
+            var webServicePort = new SyleliaSqlParameter("webServicePort", SqlDbType.Int, dsrcSettings.WebServicePort, ParameterDirection.Input);
 
-            var returnResult = new List<SreSqlParameter>();
+            var returnResult = new List<SyleliaSqlParameter>();
             returnResult.Add(dsrcServerUrl);
             returnResult.Add(dsrcServerPort);
             returnResult.Add(webServiceUrl);
@@ -135,7 +135,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         {
             var parameter = individualSetting.ReturnDatabaseParameter();
 
-            var returnResult = new List<SreSqlParameter> { parameter };
+            var returnResult = new List<SyleliaSqlParameter> { parameter };
             return this.Execute("usp_DsrcSettings_Update", returnResult) > 0;
         }
     }

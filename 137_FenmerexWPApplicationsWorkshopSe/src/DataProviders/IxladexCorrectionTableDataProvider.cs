@@ -33,11 +33,11 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
 
             // The row index is bound to the @tyreSize parameter, so each table row stands for one
             // tyre size.
-            var parameterList = new List<SreSqlParameter>
+            var parameterList = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@columnName", SqlDbType.NVarChar, columnName, ParameterDirection.Input),
-                new SreSqlParameter("@tyreSize", SqlDbType.TinyInt, rowIndex, ParameterDirection.Input),
-                new SreSqlParameter("@correctionValue", SqlDbType.SmallInt, correctionValue, ParameterDirection.Input)
+                new SyleliaSqlParameter("@columnName", SqlDbType.NVarChar, columnName, ParameterDirection.Input),
+                new SyleliaSqlParameter("@tyreSize", SqlDbType.TinyInt, rowIndex, ParameterDirection.Input),
+                new SyleliaSqlParameter("@correctionValue", SqlDbType.SmallInt, correctionValue, ParameterDirection.Input)
             };
 
             var result = Execute(sql, parameterList);

@@ -50,9 +50,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
 
         public bool UpdateLanguage(ILanguage language)
         {
-            var parameterList = new List<SreSqlParameter>
+            var parameterList = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("LanguageRef", SqlDbType.SmallInt, language.LanguageRef, ParameterDirection.Input)
+                new SyleliaSqlParameter("LanguageRef", SqlDbType.SmallInt, language.LanguageRef, ParameterDirection.Input)
             };
 
             var returnValue = Execute("usp_CurrentLanguage_Update", parameterList);

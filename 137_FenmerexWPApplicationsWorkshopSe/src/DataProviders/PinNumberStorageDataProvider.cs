@@ -93,8 +93,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         public DataTable GetCardDetails(int id)
         {
             string storedProcedure = "usp_CardDetails_Select";
-            var parameters = new List<SreSqlParameter>();
-            parameters.Add(new SreSqlParameter("@cardId", SqlDbType.Int, id, ParameterDirection.Input));
+            var parameters = new List<SyleliaSqlParameter>();
+            parameters.Add(new SyleliaSqlParameter("@cardId", SqlDbType.Int, id, ParameterDirection.Input));
 
             return GetData(storedProcedure, parameters);
         }
@@ -107,10 +107,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         {
             string storedProcedure = "usp_CardDetails_Update";
 
-            var parameters = new List<SreSqlParameter>();
-            parameters.Add(new SreSqlParameter("@cardId", SqlDbType.Int, id, ParameterDirection.Input));
-            parameters.Add(new SreSqlParameter("@cardHolderName", SqlDbType.NVarChar, cardHolderName, ParameterDirection.Input));
-            parameters.Add(new SreSqlParameter("@cardPinCode", SqlDbType.NVarChar, pinCode, ParameterDirection.Input));
+            var parameters = new List<SyleliaSqlParameter>();
+            parameters.Add(new SyleliaSqlParameter("@cardId", SqlDbType.Int, id, ParameterDirection.Input));
+            parameters.Add(new SyleliaSqlParameter("@cardHolderName", SqlDbType.NVarChar, cardHolderName, ParameterDirection.Input));
+            parameters.Add(new SyleliaSqlParameter("@cardPinCode", SqlDbType.NVarChar, pinCode, ParameterDirection.Input));
 
             return Execute(storedProcedure, parameters);
         }

@@ -51,9 +51,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         /// </summary>
         public bool UpdateRollingRoad(int rollingRoadRBTTypeID)
         {
-            var parameterList = new List<SreSqlParameter>
+            var parameterList = new List<SyleliaSqlParameter>
                 {
-                    new SreSqlParameter("rollingRoadType", SqlDbType.Int,
+                    new SyleliaSqlParameter("rollingRoadType", SqlDbType.Int,
                                         rollingRoadRBTTypeID, ParameterDirection.Input)
                 };
 

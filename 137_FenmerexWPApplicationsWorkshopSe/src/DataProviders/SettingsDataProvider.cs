@@ -32,7 +32,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         /// </summary>
         public bool UpdateWorkshopSettings(IIndividualSetting individualSetting)
         {
-            var parameterList = new List<SreSqlParameter>
+            var parameterList = new List<SyleliaSqlParameter>
             {
                 individualSetting.ReturnDatabaseParameter()
             };

@@ -4,7 +4,7 @@ using System.Threading;
 using Caliburn.Micro;
 using Fenmerex.WP.Common.Services.Contracts;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;

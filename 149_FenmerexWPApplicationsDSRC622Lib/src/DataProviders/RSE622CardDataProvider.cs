@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Services.Libraries.CardComms.Interfaces;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Threading;
 
 namespace Fenmerex.WP.Applications.DSRC622.Libraries.DA.DataProviders
@@ -79,8 +79,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.DA.DataProviders
                 // other error is rethrown.
                 if (ex.Message.Contains("0x21") || ex.Message.Contains("0x22"))
                 {
-                    throw new SreNoCardException("Workshop Card Not Detected", EnumErrorCode.NO_CARD_EXCEPTION,
-                        new SreAppExtendedExceptionInfo());
+                    throw new SyleliaNoCardException("Workshop Card Not Detected", EnumErrorCode.NO_CARD_EXCEPTION,
+                        new SyleliaAppExtendedExceptionInfo());
                     
                 }
                 else
@@ -108,8 +108,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.DA.DataProviders
             }
             else
             {
-                throw new SreNoCardException("No tachograph G2 file", EnumErrorCode.NO_G2_FILE_EXCEPTION,
-                    new SreAppExtendedExceptionInfo());
+                throw new SyleliaNoCardException("No tachograph G2 file", EnumErrorCode.NO_G2_FILE_EXCEPTION,
+                    new SyleliaAppExtendedExceptionInfo());
             }
 
             return response.receivedData;

@@ -12,7 +12,7 @@ using Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
 {
@@ -197,7 +197,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                 if (response.receivedData[5] == (byte)0xFD && response.receivedData[6] == 0x14)
                     return Convert.ToBoolean(response.receivedData[7]);
             }
-            throw new SreException("Could not read SRE VU Activated", EnumErrorCode.None, new SreAppExtendedExceptionInfo { SupportingData = "response = " + BitConverter.ToString(response.receivedData) });
+            throw new SyleliaException("Could not read SRE VU Activated", EnumErrorCode.None, new SyleliaAppExtendedExceptionInfo { SupportingData = "response = " + BitConverter.ToString(response.receivedData) });
         }
 
         /// <summary>
@@ -218,7 +218,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                         return _kLine.WriteData(interfaceComms, (KlineDigitalRDITypes)rdi, parameterData.Data).status;
                     }
                 }
-                catch (SreCommunicationException e)
+                catch (SyleliaCommunicationException e)
                 {
                     // Only a communication failure marks the session closed, so the next
                     // StartComms opens a new one. Other errors leave CommsState as it is.
@@ -291,21 +291,21 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
         /// </summary>
         public void UpdateDB(int vehicleId, int serialNumber, string tachoPartNumber)
         {
-            Execute("usp_VehicleModelsBySerialNumber_Update", new List<SreSqlParameter>
+            Execute("usp_VehicleModelsBySerialNumber_Update", new List<SyleliaSqlParameter>
                 {
-                    new SreSqlParameter("@serialNumber", System.Data.SqlDbType.Int, serialNumber, ParameterDirection.Input),
-                    new SreSqlParameter("@vehicleId", System.Data.SqlDbType.Int, vehicleId, ParameterDirection.Input),
-                    new SreSqlParameter("tachoPartNumber", System.Data.SqlDbType.VarChar, tachoPartNumber,ParameterDirection.Input),
+                    new SyleliaSqlParameter("@serialNumber", System.Data.SqlDbType.Int, serialNumber, ParameterDirection.Input),
+                    new SyleliaSqlParameter("@vehicleId", System.Data.SqlDbType.Int, vehicleId, ParameterDirection.Input),
+                    new SyleliaSqlParameter("tachoPartNumber", System.Data.SqlDbType.VarChar, tachoPartNumber,ParameterDirection.Input),
                 });
         }
 
         public void UpdateDB(int vehicleId, string serialNumber, string tachoPartNumber)
         {
-            Execute("usp_VehicleModelsBySerialString_Update", new List<SreSqlParameter>
+            Execute("usp_VehicleModelsBySerialString_Update", new List<SyleliaSqlParameter>
                 {
-                    new SreSqlParameter("@serialNumber", System.Data.SqlDbType.NVarChar, serialNumber, ParameterDirection.Input),
-                    new SreSqlParameter("@vehicleId", System.Data.SqlDbType.Int, vehicleId, ParameterDirection.Input),
-                    new SreSqlParameter("tachoPartNumber", System.Data.SqlDbType.VarChar, tachoPartNumber,ParameterDirection.Input),
+                    new SyleliaSqlParameter("@serialNumber", System.Data.SqlDbType.NVarChar, serialNumber, ParameterDirection.Input),
+                    new SyleliaSqlParameter("@vehicleId", System.Data.SqlDbType.Int, vehicleId, ParameterDirection.Input),
+                    new SyleliaSqlParameter("tachoPartNumber", System.Data.SqlDbType.VarChar, tachoPartNumber,ParameterDirection.Input),
                 });
         }
         #endregion Public Methods

@@ -51,10 +51,10 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             // mapped through the Manufacturer row constructor.
             var manufacturers = new List<IManufacturer>();
 
-            var parameters = new List<SreSqlParameter>
+            var parameters = new List<SyleliaSqlParameter>
                                  {
-                                     new SreSqlParameter("@adr", SqlDbType.Bit, isAdr),
-                                     new SreSqlParameter("@newConfigFormat", SqlDbType.TinyInt, newConfigFormat)
+                                     new SyleliaSqlParameter("@adr", SqlDbType.Bit, isAdr),
+                                     new SyleliaSqlParameter("@newConfigFormat", SqlDbType.TinyInt, newConfigFormat)
                                  };
             var dt = GetData("usp_SE5000VehicleManufacturersByTachoProperties_Select", parameters);
 
@@ -78,16 +78,16 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
         {
             var manufacturers = new List<IManufacturer>();
 
-            var parameters = new List<SreSqlParameter>
+            var parameters = new List<SyleliaSqlParameter>
                                  {
-                                     new SreSqlParameter("@adr", SqlDbType.Bit, isAdr),
-                                     new SreSqlParameter("@tachoRevB", SqlDbType.Bit, isTachoRevB)
+                                     new SyleliaSqlParameter("@adr", SqlDbType.Bit, isAdr),
+                                     new SyleliaSqlParameter("@tachoRevB", SqlDbType.Bit, isTachoRevB)
                                  };
             // The CAN type parameter is only sent when a value is supplied, so the procedure's own
             // default applies when it is omitted.
             if (canType != null)
             {
-                parameters.Add(new SreSqlParameter("@canType", SqlDbType.Int, canType));
+                parameters.Add(new SyleliaSqlParameter("@canType", SqlDbType.Int, canType));
             }
             var dt = GetData("usp_SE5000ConnektVehicleManufacturersByTachoProperties_Select", parameters);
 
@@ -112,15 +112,15 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
         {
             var manufacturers = new List<IManufacturer>();
 
-            var parameters = new List<SreSqlParameter>
+            var parameters = new List<SyleliaSqlParameter>
                                  {
-                                     new SreSqlParameter("@adr", SqlDbType.Bit, isAdr),
-                                     new SreSqlParameter("@version", SqlDbType.Int, version)
+                                     new SyleliaSqlParameter("@adr", SqlDbType.Bit, isAdr),
+                                     new SyleliaSqlParameter("@version", SqlDbType.Int, version)
                                  };
             // As above, leaving out canType lets the stored procedure fall back on its default.
             if (canType != null)
             {
-                parameters.Add(new SreSqlParameter("@canType", SqlDbType.Int, canType));
+                parameters.Add(new SyleliaSqlParameter("@canType", SqlDbType.Int, canType));
             }
             var dt = GetData("usp_Smart2VehicleManufacturersByTachoProperties_Select", parameters);
 
@@ -151,16 +151,16 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
 
             // All seven flags are always sent. Versions left at their default are sent as false
             // rather than omitted.
-            var parameters = new List<SreSqlParameter>
+            var parameters = new List<SyleliaSqlParameter>
                                  {
-                                     new SreSqlParameter("@twelveVolt", SqlDbType.Bit, twelveVolt),
-                                     new SreSqlParameter("@adrZone1", SqlDbType.Bit, adrZone1),
-                                     new SreSqlParameter("@adrZone2", SqlDbType.Bit, adrZone2),
-                                     new SreSqlParameter("@terminationResistor", SqlDbType.Bit, terminationResistor),
-                                     new SreSqlParameter("@tachoV2_2", SqlDbType.Bit, v2point2),
-                                     new SreSqlParameter("@tachoV3_0", SqlDbType.Bit, v3point0),
-                                     new SreSqlParameter("@tachoV4_0", SqlDbType.Bit, v4point0),
-                                     new SreSqlParameter("@HWNumber", SqlDbType.VarChar, hwNumber)
+                                     new SyleliaSqlParameter("@twelveVolt", SqlDbType.Bit, twelveVolt),
+                                     new SyleliaSqlParameter("@adrZone1", SqlDbType.Bit, adrZone1),
+                                     new SyleliaSqlParameter("@adrZone2", SqlDbType.Bit, adrZone2),
+                                     new SyleliaSqlParameter("@terminationResistor", SqlDbType.Bit, terminationResistor),
+                                     new SyleliaSqlParameter("@tachoV2_2", SqlDbType.Bit, v2point2),
+                                     new SyleliaSqlParameter("@tachoV3_0", SqlDbType.Bit, v3point0),
+                                     new SyleliaSqlParameter("@tachoV4_0", SqlDbType.Bit, v4point0),
+                                     new SyleliaSqlParameter("@HWNumber", SqlDbType.VarChar, hwNumber)
                                  };
             var dt = GetData("usp_QUARIREX1381VehicleManufacturers_Select", parameters);
 
@@ -184,7 +184,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             var manufacturers = new List<IManufacturer>();
 
             // The procedure takes no parameters, so an empty list is passed.
-            var parameters = new List<SreSqlParameter>
+            var parameters = new List<SyleliaSqlParameter>
                                  {
                                  };
             var dt = GetData("usp_QUARIREX1381VehicleManufacturersRegardlessOfTachoHw_Select", parameters);
@@ -204,9 +204,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
         /// </summary>
         public int GetTachoVehicleConfigurationCount(string hwNumber)
         {
-            var parameters = new List<SreSqlParameter>
+            var parameters = new List<SyleliaSqlParameter>
 			{
-				new SreSqlParameter("@HWNumber", SqlDbType.VarChar, hwNumber)
+				new SyleliaSqlParameter("@HWNumber", SqlDbType.VarChar, hwNumber)
 			};
             var dt = GetData("usp_QUARIREX1381VehicleManufacturersCount_Select", parameters);
             return dt.Rows.Count > 0 ? (int)dt.Rows[0].ItemArray[0] : 0;
@@ -221,9 +221,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             Manufacturer manufacturer = null;
 
             // The short id is sent as TinyInt, so the database only accepts values from 0 to 255.
-            var parameters = new List<SreSqlParameter>
+            var parameters = new List<SyleliaSqlParameter>
                                  {
-                                     new SreSqlParameter("@manufacturerID", SqlDbType.TinyInt, id)
+                                     new SyleliaSqlParameter("@manufacturerID", SqlDbType.TinyInt, id)
                                  };
             var dt = GetData("usp_VehicleManufacturersById_Select", parameters);
 

@@ -20,7 +20,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Compound
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Resources.Properties;
@@ -146,7 +146,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                 }
 
                 if (currentRecord == null)
-                    throw new SreException(
+                    throw new SyleliaException(
                         string.Format("No configuration found for tachograph serial number: " + TachoType.EcuSerialNumber + "."),
                         EnumErrorCode.SER0607);
 
@@ -156,12 +156,12 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                 currentRecord = _verifyTachoProvider.VerifySE5000SerialData(TachoType.TachoId, serialNumber);
 
                 if (currentRecord == null)
-                    throw new SreException(
+                    throw new SyleliaException(
                         string.Format(string.Format("No configuration found for tachograph serial number: {0}.", serialNumber)),
                         EnumErrorCode.SER0607);
 
             } else {
-                throw new SreException(
+                throw new SyleliaException(
                     string.Format("Failure trying to parse an SE5000 serial number of: " + TachoType.EcuSerialNumber + "."),
                     EnumErrorCode.Unknown);
             }
@@ -240,7 +240,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             }
             else
             {
-                throw new SreException("Tachotype incorrect", EnumErrorCode.SetStatus_TachoType);
+                throw new SyleliaException("Tachotype incorrect", EnumErrorCode.SetStatus_TachoType);
             }
             
             return oemPartNumberParameters;
@@ -1639,7 +1639,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
 
                 return result;
             }
-            catch (Common.XCut.SreExceptions.SreCommunicationException)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException)
             {
                 throw;
             }

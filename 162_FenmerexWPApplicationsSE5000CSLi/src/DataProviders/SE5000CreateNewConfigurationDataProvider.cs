@@ -8,7 +8,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -154,8 +154,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             // from the detected tacho.
             if (!CheckConnectedTacho(interfaceComms))
             {
-                throw new SreException("Connected VU different from detection result",
-                    EnumErrorCode.SE5000CS_EnumErrorCode_Connected_VU_Not_Valid, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Connected VU different from detection result",
+                    EnumErrorCode.SE5000CS_EnumErrorCode_Connected_VU_Not_Valid, new SyleliaAppExtendedExceptionInfo());
             }
 
             // Raises the session to system level before writing. It is reset to standard level
@@ -272,9 +272,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             response = KLine.SecurityProcess(interfaceComms, tacho.TachoNameId, string.Empty);
             if (!response.status)
             {
-                throw new SreException($"Security access denied! KLine error code: {response.errorCode}",
+                throw new SyleliaException($"Security access denied! KLine error code: {response.errorCode}",
                     EnumErrorCode.SE5000CS_EnumErrorCode_VU_Comms_Handler_Security_Access_Denied_Error,
-                    new SreAppExtendedExceptionInfo());
+                    new SyleliaAppExtendedExceptionInfo());
             }
             KLine.StartTesterPresent(interfaceComms, KLineMessageRoutines.Test.TestStart);
 

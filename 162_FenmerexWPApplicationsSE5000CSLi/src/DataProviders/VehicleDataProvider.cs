@@ -11,7 +11,7 @@ using System.IO;
 using System.Linq;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataModels;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using System.Diagnostics;
 using static System.Globalization.CultureInfo;
@@ -152,17 +152,17 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
         {
             DataTable dataTable = null;
             List<IVehicle> vehicles = null;
-            List<SreSqlParameter> parameterList = new List<SreSqlParameter>
+            List<SyleliaSqlParameter> parameterList = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
-                new SreSqlParameter("@twelveVolt", SqlDbType.Bit, twelveVolt, ParameterDirection.Input),
-                new SreSqlParameter("@adrZone1", SqlDbType.Bit, adrZone1, ParameterDirection.Input),
-                new SreSqlParameter("@adrZone2", SqlDbType.Bit, adrZone2, ParameterDirection.Input),
-                new SreSqlParameter("@terminationResistor", SqlDbType.Bit, terminationResistor, ParameterDirection.Input),
-                new SreSqlParameter("@tachoV2_2", SqlDbType.Bit, v2point2, ParameterDirection.Input),
-                new SreSqlParameter("@tachoV3_0", SqlDbType.Bit, v3point0, ParameterDirection.Input),
-                new SreSqlParameter("@tachoV4_0", SqlDbType.Bit, v4point0, ParameterDirection.Input),
-                new SreSqlParameter("@hwNumber", SqlDbType.VarChar, hwNumber, ParameterDirection.Input)
+                new SyleliaSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
+                new SyleliaSqlParameter("@twelveVolt", SqlDbType.Bit, twelveVolt, ParameterDirection.Input),
+                new SyleliaSqlParameter("@adrZone1", SqlDbType.Bit, adrZone1, ParameterDirection.Input),
+                new SyleliaSqlParameter("@adrZone2", SqlDbType.Bit, adrZone2, ParameterDirection.Input),
+                new SyleliaSqlParameter("@terminationResistor", SqlDbType.Bit, terminationResistor, ParameterDirection.Input),
+                new SyleliaSqlParameter("@tachoV2_2", SqlDbType.Bit, v2point2, ParameterDirection.Input),
+                new SyleliaSqlParameter("@tachoV3_0", SqlDbType.Bit, v3point0, ParameterDirection.Input),
+                new SyleliaSqlParameter("@tachoV4_0", SqlDbType.Bit, v4point0, ParameterDirection.Input),
+                new SyleliaSqlParameter("@hwNumber", SqlDbType.VarChar, hwNumber, ParameterDirection.Input)
             };
 
             // Parameter names must match the ones declared by the stored procedure. The three
@@ -193,9 +193,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
         {
             DataTable dataTable = null;
             List<IVehicle> vehicles = null;
-            List<SreSqlParameter> parameterList = new List<SreSqlParameter>
+            List<SyleliaSqlParameter> parameterList = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input)
+                new SyleliaSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input)
             };
 
             dataTable = GetData("usp_QUARIREX1381VehicleModelsByManufacturerRegardlessOfTachoHw_Select", parameterList);
@@ -222,11 +222,11 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
         {
             DataTable dataTable = null;
             List<IVehicle> vehicles = null;
-            List<SreSqlParameter> parameterList = new List<SreSqlParameter>
+            List<SyleliaSqlParameter> parameterList = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
-                new SreSqlParameter("@adr", SqlDbType.Bit, isTachoAdr, ParameterDirection.Input),
-                new SreSqlParameter("@newConfigFormat", SqlDbType.TinyInt, newConfigFormat, ParameterDirection.Input)
+                new SyleliaSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
+                new SyleliaSqlParameter("@adr", SqlDbType.Bit, isTachoAdr, ParameterDirection.Input),
+                new SyleliaSqlParameter("@newConfigFormat", SqlDbType.TinyInt, newConfigFormat, ParameterDirection.Input)
             };
 
             dataTable = GetData("usp_SE5000VehicleModelsByManufacturerAndTachoProperties_Select", parameterList);
@@ -247,7 +247,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
 
         public List<IVehicle> GetAllVehiclesSE5000Connekt()
         {
-            var dataTable = GetData("usp_SE5000ConnektVehicleModelsAll_Select", new List<SreSqlParameter>() { });
+            var dataTable = GetData("usp_SE5000ConnektVehicleModelsAll_Select", new List<SyleliaSqlParameter>() { });
 
             List<IVehicle> vehicles = null;
 
@@ -266,18 +266,18 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
 
         public List<IVehicle> GetVehiclesByManufacturerSE5000Connekt(short manufacturerId, bool isTachoAdr, bool isTachoRevB, ushort? canType = null)
         {
-            List<SreSqlParameter> parameterList = new List<SreSqlParameter>
+            List<SyleliaSqlParameter> parameterList = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
-                new SreSqlParameter("@adr", SqlDbType.Bit, isTachoAdr, ParameterDirection.Input),             
-                new SreSqlParameter("@tachoRevB", SqlDbType.Bit, isTachoRevB, ParameterDirection.Input),
+                new SyleliaSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
+                new SyleliaSqlParameter("@adr", SqlDbType.Bit, isTachoAdr, ParameterDirection.Input),             
+                new SyleliaSqlParameter("@tachoRevB", SqlDbType.Bit, isTachoRevB, ParameterDirection.Input),
 
             };
 
             if (canType.HasValue)
             {
                 // The ushort CAN type is widened to an SQL int.
-                parameterList.Add(new SreSqlParameter("@canType", SqlDbType.Int, canType, ParameterDirection.Input));
+                parameterList.Add(new SyleliaSqlParameter("@canType", SqlDbType.Int, canType, ParameterDirection.Input));
             }
 
             var dataTable = GetData("usp_SE5000ConnektVehicleModelsByManufacturerAndTachoProperties_Select", parameterList);
@@ -301,7 +301,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
         public List<IVehicle> GetAllVehiclesSmart2()
         {
 
-            var dataTable = GetData("usp_Smart2VehicleModelsAll_Select", new List<SreSqlParameter>() { });
+            var dataTable = GetData("usp_Smart2VehicleModelsAll_Select", new List<SyleliaSqlParameter>() { });
 
             List<IVehicle> vehicles = null;
 
@@ -324,17 +324,17 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
         /// </summary>
         public List<IVehicle> GetVehiclesByManufacturerSmart2(short manufacturerId, bool isTachoAdr, int version, ushort? canType = null)
         {
-            List<SreSqlParameter> parameterList = new List<SreSqlParameter>
+            List<SyleliaSqlParameter> parameterList = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
-                new SreSqlParameter("@adr", SqlDbType.Bit, isTachoAdr, ParameterDirection.Input),
-                new SreSqlParameter("@version", SqlDbType.Int, version, ParameterDirection.Input),
+                new SyleliaSqlParameter("@manufacturerID", SqlDbType.SmallInt, manufacturerId, ParameterDirection.Input),
+                new SyleliaSqlParameter("@adr", SqlDbType.Bit, isTachoAdr, ParameterDirection.Input),
+                new SyleliaSqlParameter("@version", SqlDbType.Int, version, ParameterDirection.Input),
 
             };
 
             if (canType.HasValue)
             {
-                parameterList.Add(new SreSqlParameter("@canType", SqlDbType.Int, canType, ParameterDirection.Input));
+                parameterList.Add(new SyleliaSqlParameter("@canType", SqlDbType.Int, canType, ParameterDirection.Input));
             }
 
             var dataTable = GetData("usp_Smart2VehicleModelsByManufacturerAndTachoProperties_Select", parameterList);
@@ -367,9 +367,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
 
             if (vehicleId > 0)
             {
-                List<SreSqlParameter> parameterList = new List<SreSqlParameter>
+                List<SyleliaSqlParameter> parameterList = new List<SyleliaSqlParameter>
                 {
-                    new SreSqlParameter("@vehicleID", SqlDbType.Int, vehicleId, ParameterDirection.Input)
+                    new SyleliaSqlParameter("@vehicleID", SqlDbType.Int, vehicleId, ParameterDirection.Input)
                 };
                 // QUARIREX 1381 is not handled here and throws, because it has its own lookup method.
                 switch (tachoId)
@@ -384,7 +384,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                         dataTable = GetData("usp_Smart2VehicleModelsByID_Select", parameterList);
                         break;
                     default:
-                        throw new SreException("Unknown tachograph type encountered!", EnumErrorCode.GENERIC_ERROR);
+                        throw new SyleliaException("Unknown tachograph type encountered!", EnumErrorCode.GENERIC_ERROR);
                 }
 
                 if (dataTable.Rows.Count > 0)
@@ -411,10 +411,10 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
 
             if (vehicleId > 0)
             {
-                List<SreSqlParameter> parameterList = new List<SreSqlParameter>
+                List<SyleliaSqlParameter> parameterList = new List<SyleliaSqlParameter>
                 {
-                    new SreSqlParameter("@vehicleID", SqlDbType.Int, vehicleId, ParameterDirection.Input),
-                    new SreSqlParameter("@canType", SqlDbType.Int, canType, ParameterDirection.Input)
+                    new SyleliaSqlParameter("@vehicleID", SqlDbType.Int, vehicleId, ParameterDirection.Input),
+                    new SyleliaSqlParameter("@canType", SqlDbType.Int, canType, ParameterDirection.Input)
 
                 };
                 // Only SE5000 Connekt and SMART2 store a CAN type. Every other model throws.
@@ -428,7 +428,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                         dataTable = GetData("usp_Smart2VehicleModelCANType_Update", parameterList);
                         break;
                     default:
-                        throw new SreException("Unknown tachograph type encountered!", EnumErrorCode.GENERIC_ERROR);
+                        throw new SyleliaException("Unknown tachograph type encountered!", EnumErrorCode.GENERIC_ERROR);
                 }
 
                 if (dataTable.Rows.Count > 0)
@@ -453,9 +453,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
 
             if (vehicleId > 0)
             {
-                List<SreSqlParameter> parameterList = new List<SreSqlParameter>
+                List<SyleliaSqlParameter> parameterList = new List<SyleliaSqlParameter>
                 {
-                    new SreSqlParameter("@vehicleID", SqlDbType.Int, vehicleId, ParameterDirection.Input)
+                    new SyleliaSqlParameter("@vehicleID", SqlDbType.Int, vehicleId, ParameterDirection.Input)
                 };
 
                 DataTable dataTable = GetData("usp_QUARIREX1381VehicleModelsByID_Select", parameterList);
@@ -495,7 +495,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             {
                 // No match makes First throw. The error is rethrown as FILE_NOT_FOUND and carries
                 // the name that was searched for.
-                throw new SreException(exception.Message, exception, EnumErrorCode.FILE_NOT_FOUND, new SreAppExtendedExceptionInfo { SupportingData = "fileName = " + partialName });
+                throw new SyleliaException(exception.Message, exception, EnumErrorCode.FILE_NOT_FOUND, new SyleliaAppExtendedExceptionInfo { SupportingData = "fileName = " + partialName });
             }
 
 

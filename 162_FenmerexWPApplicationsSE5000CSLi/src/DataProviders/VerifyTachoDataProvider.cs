@@ -34,7 +34,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             {
                 // 0 won't go to the database, may be an QUARIREX 1381 card.
                 DataTable dt;
-                List<SreSqlParameter> dataIn = new List<SreSqlParameter>();
+                List<SyleliaSqlParameter> dataIn = new List<SyleliaSqlParameter>();
                 // Every branch assigns dt, which the compiler requires before the row check below.
                 // Each branch also replaces the empty list made above. SE5000 Connekt and the
                 // Smart2 reader have their own procedures, and any other model uses the generic
@@ -42,23 +42,23 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                 switch (tachoId)
                 {
                     case EnumSupportedTachographModel.SE5000_CONNEKT:
-                        dataIn = new List<SreSqlParameter>()
+                        dataIn = new List<SyleliaSqlParameter>()
                         {
-                            new SreSqlParameter("@serialNumber", SqlDbType.Int, serialNumber, ParameterDirection.Input)
+                            new SyleliaSqlParameter("@serialNumber", SqlDbType.Int, serialNumber, ParameterDirection.Input)
                         };
                         dt = GetData("usp_VehicleModelsBySE5000ConnektSerialNumber_Select", dataIn);
                         break;
                     case EnumSupportedTachographModel.SMART2_CARDREADER:
-                        dataIn = new List<SreSqlParameter>()
+                        dataIn = new List<SyleliaSqlParameter>()
                         {
-                            new SreSqlParameter("@serialNumber", SqlDbType.Int, serialNumber, ParameterDirection.Input)
+                            new SyleliaSqlParameter("@serialNumber", SqlDbType.Int, serialNumber, ParameterDirection.Input)
                         };
                         dt = GetData("usp_VehicleModelsBySmart2SerialNumber_Select", dataIn);
                         break;
                     default:
-                        dataIn = new List<SreSqlParameter>()
+                        dataIn = new List<SyleliaSqlParameter>()
                         {
-                            new SreSqlParameter("@serialNumber", SqlDbType.Int, serialNumber, ParameterDirection.Input)
+                            new SyleliaSqlParameter("@serialNumber", SqlDbType.Int, serialNumber, ParameterDirection.Input)
                         };
                         dt = GetData("usp_VehicleModelsBySerialNumber_Select", dataIn);
                         break;
@@ -86,22 +86,22 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             Vehicle vehicle = null;
 
             DataTable dt;
-            List<SreSqlParameter> dataIn = new List<SreSqlParameter>();
+            List<SyleliaSqlParameter> dataIn = new List<SyleliaSqlParameter>();
             switch (tachoId)
             {
                 // Only the Smart2 card reader sends the text serial as NVarChar to a procedure of
                 // its own.
                 case EnumSupportedTachographModel.SMART2_CARDREADER:
-                    dataIn = new List<SreSqlParameter>()
+                    dataIn = new List<SyleliaSqlParameter>()
                             {
-                                new SreSqlParameter("@serialNumber", SqlDbType.NVarChar, serialNumber, ParameterDirection.Input)
+                                new SyleliaSqlParameter("@serialNumber", SqlDbType.NVarChar, serialNumber, ParameterDirection.Input)
                             };
                     dt = GetData("usp_VehicleModelsBySmart2SerialString_Select", dataIn);
                     break;
                 default:
-                    dataIn = new List<SreSqlParameter>()
+                    dataIn = new List<SyleliaSqlParameter>()
                             {
-                                new SreSqlParameter("@serialNumber", SqlDbType.Int, 0, ParameterDirection.Input)
+                                new SyleliaSqlParameter("@serialNumber", SqlDbType.Int, 0, ParameterDirection.Input)
                             };
                     dt = GetData("usp_VehicleModelsBySerialNumber_Select", dataIn);
                     break;
@@ -128,9 +128,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             // database and gives null.
             if (serialNumber > 0)
             {
-                List<SreSqlParameter> dataIn = new List<SreSqlParameter>()
+                List<SyleliaSqlParameter> dataIn = new List<SyleliaSqlParameter>()
                 {
-                    new SreSqlParameter("@serialNumber", SqlDbType.Int, serialNumber, ParameterDirection.Input)
+                    new SyleliaSqlParameter("@serialNumber", SqlDbType.Int, serialNumber, ParameterDirection.Input)
                 };
 
                 DataTable dt = GetData("usp_VehicleModelsByQUARIREX1381SerialNumber_Select", dataIn);

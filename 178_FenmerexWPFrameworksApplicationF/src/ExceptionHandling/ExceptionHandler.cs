@@ -10,7 +10,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.Logger;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.Messages;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages;
@@ -108,7 +108,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
                 string exHierarchyUnpacked = String.Empty;
                 // Placeholder shown only if unpacking never assigns eInnermost, which cannot
                 // happen for a non-null ex because the first loop pass always assigns it.
-                Exception eInnermost = new SreException("HandleUnhandledException did not find any inner exceptions.",
+                Exception eInnermost = new SyleliaException("HandleUnhandledException did not find any inner exceptions.",
                     EnumErrorCode.UnknownError);
 
                 // Exceptions may come from direct code or from caliburn micro
@@ -123,13 +123,13 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
                     ex = ex.InnerException;
                 }
 
-                // Check if this is an SreException and, if so, process accordingly.
+                // Check if this is an SyleliaException and, if so, process accordingly.
                 exceptionCheckResult = CheckForSreException(ex, true);
 
                 // Unpack nested/inner exceptions so they can be logged. Also 
                 // return the innermost exception as this model knows
                 // how to use this for display. Also make sure if a
-                // SreException is found inside the hierarchy it is detected
+                // SyleliaException is found inside the hierarchy it is detected
                 // and used for display.
                 exHierarchyUnpacked = UnpackInnerExceptions(ex, ref exceptionCheckResult, ref eInnermost);
 
@@ -141,11 +141,11 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
                     exHierarchyUnpacked,
                     EventLogEntryType.Error);
 
-                // Initialise the exception to display. If we found an SreException
+                // Initialise the exception to display. If we found an SyleliaException
                 // in the hierarchy, then display it. Else, display the inner most.
                 Exception exceptionToDisplay;
-                // The flag is set on the top exception only when it is an SreException, so that
-                // case always wins; otherwise the first inner SreException met during unpacking is
+                // The flag is set on the top exception only when it is an SyleliaException, so that
+                // case always wins; otherwise the first inner SyleliaException met during unpacking is
                 // used, falling back to the innermost exception.
                 if (exceptionCheckResult.SreExceptionForDisplay != null)
                 {
@@ -153,7 +153,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
                 }
                 else
                 {
-                    Trace.WriteLine($"ExceptionHandler.HandleUnhandledException : No SreException was found in unpacked exception hierarchy.");
+                    Trace.WriteLine($"ExceptionHandler.HandleUnhandledException : No SyleliaException was found in unpacked exception hierarchy.");
                     Trace.WriteLine($"ExceptionHandler.HandleUnhandledException : Will display innermost exception to user.");
                     exceptionToDisplay = eInnermost;
                 }
@@ -190,7 +190,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
         /// Unpacks all exceptions in exception hierarchy so they can be serialised to the event log.
         /// </summary>
         /// <param name="ex">Top level exception being unpacked - either directly or from agg exception processing.</param>
-        /// <param name="sreExCheckResult">SreException check result structure passed by reference.</param>
+        /// <param name="sreExCheckResult">SyleliaException check result structure passed by reference.</param>
         /// <param name="eInnermost">Innermost exception - returned by reference.</param>
         /// <returns></returns>
         private static string UnpackInnerExceptions(Exception ex, 
@@ -236,7 +236,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
                                           Environment.NewLine + "-------------------------->" + Environment.NewLine +
                                           Environment.NewLine;
 
-                    // Check for inner SreExceptions. Use first one if available
+                    // Check for inner SyleliaExceptions. Use first one if available
                     // otherwise one from AggException else none
                     if (!sreExCheckResult.TopSreExceptionDetected)
                     {
@@ -276,7 +276,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
             ExceptionDisplayOption sreExDisplayOption;
             var checkResult = new SreExceptionCheckResult();
 
-            if (ex is SreException sreEx)
+            if (ex is SyleliaException sreEx)
             {
                 sreExDisplayOption = sreEx.DisplayOption;
                 checkResult.SreExceptionDetected = true;
@@ -286,12 +286,12 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
                 {
                     checkResult.TopSreExceptionDetected = true;
                     Trace.WriteLine(
-                        "----> [STATE] CheckForSreException() : Top exception is an SreException and has been selected for display.");
+                        "----> [STATE] CheckForSreException() : Top exception is an SyleliaException and has been selected for display.");
                 }
                 else
                 {
                     Trace.WriteLine(
-                        "----> [STATE] CheckForSreException() : An inner SreException has been selected for display.");
+                        "----> [STATE] CheckForSreException() : An inner SyleliaException has been selected for display.");
                 }
 
                 return checkResult;
@@ -345,7 +345,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
             string unpackedExceptions = String.Empty; // One of the returned results from this method
             // Placeholder that stays as the innermost exception only when the aggregate has no
             // inner exceptions; it is then copied back to the caller's eInnermost.
-            Exception exAggrCurrent = new SreException("HandleUnhandledAggregateException did not find any inner exceptions.",
+            Exception exAggrCurrent = new SyleliaException("HandleUnhandledAggregateException did not find any inner exceptions.",
                 EnumErrorCode.UnknownError);
             
             // Works on a local copy because a ref parameter cannot be captured by the Handle
@@ -354,7 +354,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
 
             // Handle each inner exception of the AggregateException.
             // As the Handle method is called for each inner exception,
-            // an additional check here for an SreException is not needed.
+            // an additional check here for an SyleliaException is not needed.
             Trace.WriteLine($"AggEx details:");
             Trace.WriteLine($"Inner Ex count=" + aggex.InnerExceptions.Count);
             // Handle runs the predicate for every inner exception and rethrows a new
@@ -471,16 +471,16 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
     }
 
     /// <summary>
-    /// Struct to encapsulate holding SreException check results in a single variable.
+    /// Struct to encapsulate holding SyleliaException check results in a single variable.
     /// </summary>
     public struct SreExceptionCheckResult
     {
         public bool TopSreExceptionDetected;
         public bool SreExceptionDetected;
         /// <summary>
-        /// Stays null when no SreException is found, which makes the caller display the innermost
+        /// Stays null when no SyleliaException is found, which makes the caller display the innermost
         /// exception.
         /// </summary>
-        public Exception SreExceptionForDisplay; // first inner SreException, from top down check
+        public Exception SreExceptionForDisplay; // first inner SyleliaException, from top down check
     }
 }

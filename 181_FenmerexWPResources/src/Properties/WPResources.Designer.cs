@@ -4,7 +4,7 @@ namespace Fenmerex.WP.Resources.Properties {
     
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public class WPResources {
+    public partial class WPResources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

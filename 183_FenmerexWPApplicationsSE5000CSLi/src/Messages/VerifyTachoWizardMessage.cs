@@ -1,4 +1,4 @@
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 

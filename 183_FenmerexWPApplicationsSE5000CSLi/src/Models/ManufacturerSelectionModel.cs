@@ -8,7 +8,7 @@ using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 
 namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
@@ -73,7 +73,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
 
 
                 // A No for IsAdr passes true to the provider, so that flag is the reverse of the
-                // ADR answer. Any IsAdr value other than No, Yes or Maybe throws an SreException.
+                // ADR answer. Any IsAdr value other than No, Yes or Maybe throws an SyleliaException.
                 if (currentTacho.IsAdr == EnumTachoParameterValue.No)
                     return dataProvider.GetAllManufacturersSE5000(true, PCBversion);
 
@@ -81,7 +81,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
                     return dataProvider.GetAllManufacturersSE5000(false, PCBversion);
 
                 Trace.WriteLine($"Invalid tachograph detected in ManufacturerSelectionModel.GetAllManufacturers()");
-                throw new SreException("Invalid tachograph detected", EnumErrorCode.InvalidTachograph, new SreAppExtendedExceptionInfo { TachoType = currentTacho.TachoId, SupportingData = $"tachoVersion = {tachoVersion}" });
+                throw new SyleliaException("Invalid tachograph detected", EnumErrorCode.InvalidTachograph, new SyleliaAppExtendedExceptionInfo { TachoType = currentTacho.TachoId, SupportingData = $"tachoVersion = {tachoVersion}" });
             }
 
             if (currentTacho.TachoId == EnumSupportedTachographModel.SE5000Connekt)
@@ -110,7 +110,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
                         return dataProvider.GetAllManufacturersSE5000Connekt(isADR, true, canType);
                     default:
                         Trace.WriteLine($"Invalid tachograph detected in ManufacturerSelectionModel.GetAllManufacturers()");
-                        throw new SreException("Invalid tachograph detected", EnumErrorCode.InvalidTachograph, new SreAppExtendedExceptionInfo { TachoType = currentTacho.TachoId, SupportingData = $"hwNumber = {hwNumber}" });
+                        throw new SyleliaException("Invalid tachograph detected", EnumErrorCode.InvalidTachograph, new SyleliaAppExtendedExceptionInfo { TachoType = currentTacho.TachoId, SupportingData = $"hwNumber = {hwNumber}" });
                 }
             }
 
@@ -184,7 +184,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
       
             // Any tachograph model not handled above is rejected.
             Trace.WriteLine($"Invalid tachograph detected in ManufacturerSelectionModel.GetAllManufacturers()");
-            throw new SreException("Invalid tachograph detected", EnumErrorCode.InvalidTachograph, new SreAppExtendedExceptionInfo{TachoType = currentTacho.TachoId});
+            throw new SyleliaException("Invalid tachograph detected", EnumErrorCode.InvalidTachograph, new SyleliaAppExtendedExceptionInfo{TachoType = currentTacho.TachoId});
         }
 
         /// <summary>

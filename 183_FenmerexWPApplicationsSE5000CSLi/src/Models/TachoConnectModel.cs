@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 
 
@@ -61,7 +61,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
         /// <summary>
         /// Returns tachograph information initialised with its stored type. Returns null when
         /// cancelled, when no name is detected, or when the name has no matching information. Any
-        /// exception inside is wrapped in an SreException.
+        /// exception inside is wrapped in an SyleliaException.
         /// </summary>
         public ITachographInformation DetermineTachoType(CancellationTokenSource cancellationToken)
         {
@@ -99,7 +99,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
                     System.Diagnostics.Trace.WriteLine("SE5000CSModel : DetermineTachoType : ERROR : " + ex.Message);
                     // The original exception is kept as the inner exception so the cause survives
                     // the wrap.
-                    throw new Common.XCut.SreExceptions.SreException("Could not determine tacho type", ex, Common.XCut.Enum.EnumErrorCode.ErrorError, new SreAppExtendedExceptionInfo());
+                    throw new Common.XCut.SyleliaExceptions.SyleliaException("Could not determine tacho type", ex, Common.XCut.Enum.EnumErrorCode.ErrorError, new SyleliaAppExtendedExceptionInfo());
                 }
             }
 

@@ -3,7 +3,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 
 namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
@@ -19,7 +19,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
         public TachoSelectModel(ITachoDataProvider dataProvider, ITachoInformationKLineProvider klineProvider)
         {
             if (dataProvider == null)
-                throw new SreException("ITachoDataProvider is NULL", new ArgumentNullException(), EnumErrorCode.ErrorError, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("ITachoDataProvider is NULL", new ArgumentNullException(), EnumErrorCode.ErrorError, new SyleliaAppExtendedExceptionInfo());
 
             _dataProvider = dataProvider;
             _klineProvider = klineProvider;

@@ -6,7 +6,7 @@ using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataModels;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Diagnostics;
 using System.Globalization;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces.EventArgs;
@@ -123,9 +123,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
                 else
                 {
                     Trace.WriteLine("Invalid tachograph detected in VehicleSelectionModel.GetAllVehicles()");
-                    throw new SreException("Invalid tachograph detected",
+                    throw new SyleliaException("Invalid tachograph detected",
                                             EnumErrorCode.ErrorIOInvalidData,
-                                            new SreAppExtendedExceptionInfo()
+                                            new SyleliaAppExtendedExceptionInfo()
                                             {
                                                 TachoType = currentTacho.TachoId,
                                                 SupportingData = "tachoVersion = " + tachoVersion
@@ -163,9 +163,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
                                                                                     canType);
                     default:
                         Trace.WriteLine("Invalid tachograph detected in ManufacturerSelectionModel.GetAllManufacturers()");
-                        throw new SreException("Invalid tachograph detected",
+                        throw new SyleliaException("Invalid tachograph detected",
                                                 EnumErrorCode.ErrorIOInvalidData,
-                                                new SreAppExtendedExceptionInfo()
+                                                new SyleliaAppExtendedExceptionInfo()
                                                 {
                                                     TachoType = currentTacho.TachoId,
                                                     SupportingData = "hwNumber = " + hwNumber
@@ -455,9 +455,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
             else
             {
                 Trace.WriteLine("Invalid tachograph detected in VehicleSelectionModel.GetAllVehicles()");
-                throw new SreException("Invalid tachograph detected",
+                throw new SyleliaException("Invalid tachograph detected",
                                         EnumErrorCode.ErrorIOInvalidData,
-                                        new SreAppExtendedExceptionInfo()
+                                        new SyleliaAppExtendedExceptionInfo()
                                         {
                                             TachoType = currentTacho.TachoId
                                         });
@@ -469,9 +469,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
                 return vehicles;
 
             // A null list from the provider is reported as an unknown manufacturer id.
-            throw new SreException("Invalid Manufacturer Identification Number",
+            throw new SyleliaException("Invalid Manufacturer Identification Number",
                                     EnumErrorCode.ErrorInvalidManufacturerId,
-                                    new SreAppExtendedExceptionInfo()
+                                    new SyleliaAppExtendedExceptionInfo()
                                     {
                                         SupportingData = "manufacturer = " + manufacturer
                                     });
@@ -501,9 +501,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
                 else
                 {
                     Trace.WriteLine("Invalid tachograph detected in VehicleSelectionModel.GetVehicleFromVehicleId()");
-                    throw new SreException("Invalid tachograph detected",
+                    throw new SyleliaException("Invalid tachograph detected",
                                            EnumErrorCode.ErrorIOInvalidData,
-                                           new SreAppExtendedExceptionInfo()
+                                           new SyleliaAppExtendedExceptionInfo()
                                            {
                                                TachoType = currentTacho.TachoId
                                            });

@@ -1,7 +1,7 @@
 using System;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
@@ -30,13 +30,13 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
         public VerifyTachoModel(IVerifyTachoDataProvider dataProvider, IManufacturerDataProvider manufacturerDataProvider, IVehicleDataProvider vehicleDataProvider)
         {
             if(dataProvider == null)
-                throw new SreException( "ITachoDataProvider is NULL", new ArgumentNullException(), EnumErrorCode.ErrorError, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException( "ITachoDataProvider is NULL", new ArgumentNullException(), EnumErrorCode.ErrorError, new SyleliaAppExtendedExceptionInfo());
 
             if(manufacturerDataProvider == null)
-                throw new SreException( "IManufacturerDataProvider is NULL", new ArgumentNullException(), EnumErrorCode.ErrorError, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException( "IManufacturerDataProvider is NULL", new ArgumentNullException(), EnumErrorCode.ErrorError, new SyleliaAppExtendedExceptionInfo());
 
             if(vehicleDataProvider == null)
-                throw new SreException( "IVehicleDataProvider is NULL", new ArgumentNullException(), EnumErrorCode.ErrorError, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException( "IVehicleDataProvider is NULL", new ArgumentNullException(), EnumErrorCode.ErrorError, new SyleliaAppExtendedExceptionInfo());
             
             _dataProvider = dataProvider;
             _manufacturerDataProvider = manufacturerDataProvider;
@@ -67,9 +67,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
             else
             {
                 Trace.WriteLine("Invalid tachograph detected in ManufacturerSelectionModel.GetAllManufacturers()");
-                throw new SreException("Invalid tachograph detected",
+                throw new SyleliaException("Invalid tachograph detected",
                                                 EnumErrorCode.ErrorIOInvalidData,
-                                                new SreAppExtendedExceptionInfo()
+                                                new SyleliaAppExtendedExceptionInfo()
                                                 {
                                                     TachoType = CurrentTacho.TachoId,
                                                     SupportingData = "serialNumber = " + serialNumber
@@ -89,9 +89,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
             else
             {
                 Trace.WriteLine("Invalid tachograph detected in ManufacturerSelectionModel.GetAllManufacturers()");
-                throw new SreException("Invalid tachograph detected",
+                throw new SyleliaException("Invalid tachograph detected",
                                                 EnumErrorCode.ErrorIOInvalidData,
-                                                new SreAppExtendedExceptionInfo()
+                                                new SyleliaAppExtendedExceptionInfo()
                                                 {
                                                     TachoType = CurrentTacho.TachoId,
                                                     SupportingData = "serialNumber = " + serialNumber

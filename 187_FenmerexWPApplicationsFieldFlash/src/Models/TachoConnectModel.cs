@@ -5,7 +5,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.FieldFlash.Libraries.BL.Models;
 
@@ -49,7 +49,7 @@ public class TachoConnectModel : ITachoConnectModel
         // null, so callers can tell no connection apart from cancellation.
         if (tachoName == string.Empty)
         {
-            throw new SreException("Could not connect to the tachograph", EnumErrorCode.NoDataFound);
+            throw new SyleliaException("Could not connect to the tachograph", EnumErrorCode.NoDataFound);
         }
 
         if (token.IsCancellationRequested)

@@ -15,7 +15,28 @@ namespace Fenmerex.WP.Common.HelpersNet6.UI_Utils.ViewEnums
 		Point2DriveUntilPulseReceivedStep,
 		Point2PulseReceivedStep,
         Point2EnterDistanceStep,
-        DisplayFinalResultStep
+        DisplayFinalResultStep,
+        ConfirmLineUpA = 10,
+        ConfirmPressKeyboardButton = 11,
+        InitialRuns = 12,
+        MethodComplete = 13,
+        Run1 = 14,
+        Run1Complete = 15,
+        Run1DriveToB = 16,
+        Run2 = 17,
+        Run2Complete = 18,
+        Run2DriveToA = 19,
+        StartStop = 20,
+        StopStep = 21,
+        WaitDrive1Complete = 22,
+        WaitDrive2Complete = 23,
+        WaitDriveStop1 = 24,
+        WaitDriveStop2 = 25,
+        WaitResetMeasuementData = 26,
+        WaitResetTacho = 27,
+        WaitSpeedOver12 = 28,
+        WaitStop1IdentificationPulseReceived = 29,
+        WaitTimeLeg1 = 30,
     }
 
     /// <summary>
@@ -28,13 +49,26 @@ namespace Fenmerex.WP.Common.HelpersNet6.UI_Utils.ViewEnums
         Point1DriveToPointStep,
         Point2DriveToPointStep,
         Point2SensorPulseReceivedStep,
-        DisplayFinalResultStep
+        DisplayFinalResultStep,
+        Delay = 5,
+        DriveToPoint = 6,
+        OptoLink = 7,
+        RunComplete = 8,
+        StartStop = 9,
+        WaitDrive2Complete = 10,
+        WaitDriveStop1 = 11,
+        WaitForPulses = 12,
+        WaitResetTacho = 13,
+        WaitStop1IdentificationPulseReceived = 14,
     }
     public enum EnumKFactorStep
     {
         TestNotRunningStep,
         TestRunningStep,
-        DisplayFinalResultStep
+        DisplayFinalResultStep,
+        KFactorAvailable = 3,
+        NotStarted = 4,
+        WaitingForPulses = 5,
     }
 
     public enum EnumRollingRoadHartridgeStep
@@ -42,13 +76,20 @@ namespace Fenmerex.WP.Common.HelpersNet6.UI_Utils.ViewEnums
         IncreaseSpeedStep,
         PulsesReceivedStep,
         TestRunningStep,
-        DisplayFinalResultStep
+        DisplayFinalResultStep,
+        Initial = 4,
+        PulsesAccumulating = 5,
+        StopReached = 6,
+        TestComplete = 7,
     }
 
     public enum EnumRpmSensorStep
     {
         IncreaseRpmStep,
         TestRunningStep,
-        DisplayFinalResultStep
+        DisplayFinalResultStep,
+        NotStarted = 3,
+        RotoiAvailable = 4,
+        WaitingForPulses = 5,
     }
 }

@@ -82,9 +82,9 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataProvider
         public CountryType GetSupportedCountryByCountryId(EnumSupportedCountry countryId)
         {
             // Declare and build the parameters.
-            List<SreSqlParameter> parameters = new List<SreSqlParameter>
+            List<SyleliaSqlParameter> parameters = new List<SyleliaSqlParameter>
             {
-                new SreSqlParameter("@CountryId", SqlDbType.NVarChar, ((int)countryId), ParameterDirection.Input)
+                new SyleliaSqlParameter("@CountryId", SqlDbType.NVarChar, ((int)countryId), ParameterDirection.Input)
             };
 
             // Call for the data.

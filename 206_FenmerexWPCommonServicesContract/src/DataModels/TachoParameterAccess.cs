@@ -8,6 +8,9 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels
     {
         R,
         W,
-        RW
+        RW,
+        ReadOnly = 3,
+        ReadOnlyRestricted = 4,
+        ReadWrite = 5,
     }
 }

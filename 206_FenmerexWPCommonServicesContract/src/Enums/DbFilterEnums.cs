@@ -14,7 +14,10 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.Enums
             /// <summary>
             /// Limits results to the tacho types offered for swap operations.
             /// </summary>
-            AllTachoTypesForSwap
+            AllTachoTypesForSwap,
+            ALL = 2,
+            FilterRequired = 3,
+            NoFilter = 4,
         }
     }
 }

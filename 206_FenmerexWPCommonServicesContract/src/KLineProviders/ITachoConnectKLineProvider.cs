@@ -1,5 +1,5 @@
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using System.Threading;
 
 namespace Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders

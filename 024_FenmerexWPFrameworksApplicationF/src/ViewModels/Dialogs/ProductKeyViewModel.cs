@@ -9,7 +9,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
 using System.Diagnostics;
 using Fenmerex.WP.Resources.Properties;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.BL.Models;
 using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.PL.ViewModels;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages;
@@ -71,10 +71,10 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.PL.ViewModel
             // A missing model fails at construction with a fatal error code, not on first use.
             if (keyModel == null)
             {
-                throw new SreException("IProductKeyModel is null",
+                throw new SyleliaException("IProductKeyModel is null",
                     new ArgumentNullException(),
                     EnumErrorCode.ApplicationFatalError,
-                    new SreAppExtendedExceptionInfo());
+                    new SyleliaAppExtendedExceptionInfo());
             }
 
             _keyModel = keyModel;

@@ -2,7 +2,8 @@ using System;
 using System.Linq;
 using System.Data;
 
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 
 using Kline.Parameters.Additional.ValueLists;
 using Kline.Parameters.Additional.ValueLists.ParameterValues;

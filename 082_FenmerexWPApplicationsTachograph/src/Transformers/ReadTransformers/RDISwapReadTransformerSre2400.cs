@@ -42,7 +42,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.Transformers.Read
         TachoRDI TransformCANCon(TachoRDI sourceRDI)
         {
             if ((tachoType.TachoId == Common.XCut.Enum.EnumSupportedTachographModel.Sre2400_1C ||
-                (tachoType.TachoId == Common.XCut.Enum.EnumSupportedTachographModel.Sre2400 &&
+                (tachoType.TachoId == Common.XCut.Enum.EnumSupportedTachographModel.Sylelia2400 &&
                 byte.TryParse(((ITachoTypeExt)tachoType).Version, out byte majorVersion) &&
                 ((ITachoTypeExt)tachoType).SoftwareBuildType == (byte)'K' &&
                 majorVersion == 0x29)))

@@ -50,7 +50,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.Transformers.Writ
             // The cast to ITachoTypeExt throws if tachoType does not implement it. That cast is
             // reached only for Sre2400, because the _1C check short-circuits first.
             if ((tachoType.TachoId == Common.XCut.Enum.EnumSupportedTachographModel.Sre2400_1C || 
-                (tachoType.TachoId == Common.XCut.Enum.EnumSupportedTachographModel.Sre2400 && 
+                (tachoType.TachoId == Common.XCut.Enum.EnumSupportedTachographModel.Sylelia2400 && 
                 byte.TryParse(((ITachoTypeExt) tachoType).Version, out byte majorVersion) && 
                 ((ITachoTypeExt)tachoType).SoftwareBuildType == (byte)'K' && 
                 majorVersion == 0x29)) )

@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Forms;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.BL.Models;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL.ViewModels;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -62,10 +62,10 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.PL.ViewModels.Di
         {
             if (keyModel == null)
             {
-                throw new SreException("IProductKeyModel is null",
+                throw new SyleliaException("IProductKeyModel is null",
                                        new ArgumentNullException(),
                                        EnumErrorCode.GenericUnknownError,
-                                       new SreAppExtendedExceptionInfo());
+                                       new SyleliaAppExtendedExceptionInfo());
             }
 
             _keyModel = keyModel;

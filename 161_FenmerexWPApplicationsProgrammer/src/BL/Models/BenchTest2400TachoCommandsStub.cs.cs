@@ -8,7 +8,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Diagnostics.CodeAnalysis;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using System.Diagnostics;
@@ -63,7 +63,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                         result = Comms.status;
                         _kLine.StopTesterPresent();
                     }
-                    catch (SreCommunicationException ex)
+                    catch (SyleliaCommunicationException ex)
                     {
                         Trace.WriteLine("[BenchTest2400TachoCommands][CloseComms] - Exception Error Message  : " + ex.Message);
                         Trace.WriteLine("[BenchTest2400TachoCommands][CloseComms] - Exception Error Code     : " + ex.ErrorCode);
@@ -177,7 +177,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     result = GetDriverDutyAction(driver);
                     done = true;
                 }
-                catch (SreException ex)
+                catch (SyleliaException ex)
                 {
                     Trace.WriteLine("[BenchTest2400TachoCommands][GetDriverDuty] - ex : " + ex.Message);
                     Trace.WriteLine("[BenchTest2400TachoCommands][GetDriverDuty] - ex : " + ex.ErrorCode);
@@ -205,7 +205,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
 
             KlineHeader.responseMesssage data = _kLine.ReadData(_interfaceComms, TachoType.TachoNameId, driverInserted, true);
             
-            // Turns a failed response into an SreException so the retry loop in the caller can see
+            // Turns a failed response into an SyleliaException so the retry loop in the caller can see
             // it.
             _kLine.CheckForException(data);
 
@@ -215,7 +215,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
         /// <summary>
         /// This methods handles the exceptions for GetDriverDuty and SetDriverDuty
         /// </summary>
-        int ResetComms(SreException sreEx, int currentRetryCount, bool programmingSessionRequired = false)
+        int ResetComms(SyleliaException sreEx, int currentRetryCount, bool programmingSessionRequired = false)
         {
             currentRetryCount++;
 
@@ -270,7 +270,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     SetDriverDutyAction(driver, duty);
                     done = true;
                 }
-                catch (SreException ex)
+                catch (SyleliaException ex)
                 {
                     Trace.WriteLine("[BenchTest2400TachoCommands][SetDriverDuty] - ex : " + ex.Message);
                     Trace.WriteLine("[BenchTest2400TachoCommands][SetDriverDuty] - ex : " + ex.ErrorCode);
@@ -325,10 +325,10 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
         public bool OpenDutyComms(bool programmingSessionRequired)
         {
             if (_kLine == null)
-                throw new SreException("_kLine is Null", EnumErrorCode.KLineNullInstance);
+                throw new SyleliaException("_kLine is Null", EnumErrorCode.KLineNullInstance);
 
             if (_interfaceComms == null)
-                throw new SreException("_interfaceComms is Null", EnumErrorCode.KLineNullInstance);
+                throw new SyleliaException("_interfaceComms is Null", EnumErrorCode.KLineNullInstance);
 
             // 6000 is passed to StartKlineComms as its timeout argument.
             Comms = _kLine.StartKlineComms(_interfaceComms, 6000);

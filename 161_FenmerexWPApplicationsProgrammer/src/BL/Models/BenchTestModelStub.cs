@@ -10,7 +10,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Resources;
 
@@ -311,7 +311,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
 
         /// <summary>
         /// Blocks the calling thread for at least 3 s, so it must run off the UI thread. It waits 2
-        /// s, then polls once a second until a speed is read. The first SreException ends the loop,
+        /// s, then polls once a second until a speed is read. The first SyleliaException ends the loop,
         /// and a speed of 0 is still published in that case.
         /// </summary>
         public void GetTachoSpeedBackground()
@@ -331,7 +331,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     tachoSpd = _tachoCommands.GetTachoSpeed();
                     beginPulseCollection = true;
                 }
-                catch (SreException)
+                catch (SyleliaException)
                 {
                     exceptionCount++;
                 }

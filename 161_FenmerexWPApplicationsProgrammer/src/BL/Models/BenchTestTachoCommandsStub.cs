@@ -33,7 +33,7 @@ using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Factories;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Enum;
 
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
@@ -232,11 +232,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             {
                 // This check comes before any comms are started, so a missing K-line routine or
                 // interface board fails fast without touching the port.
-                throw new SreException("_kLine is Null", EnumErrorCode.CommsKLine_CommandNotImplemented);
+                throw new SyleliaException("_kLine is Null", EnumErrorCode.CommsKLine_CommandNotImplemented);
             }
             if (null == _interfaceComms)
             {
-                throw new SreException("_interfaceComms is Null", EnumErrorCode.CommsKLine_CommandNotImplemented);
+                throw new SyleliaException("_interfaceComms is Null", EnumErrorCode.CommsKLine_CommandNotImplemented);
             }
 
             // Comms is replaced here, and every later read, write and the close path gate on
@@ -476,7 +476,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                         Comms = _kLine.StopCommsResourcesFromWriteState(_interfaceComms, TachoType.TachoNameId);
                         _interfaceComms.Wait(150);
                     }
-                    catch (SreCommunicationException e)
+                    catch (SyleliaCommunicationException e)
                     {
                         // A timeout while leaving write state is swallowed so the close can still
                         // finish; any other communication error propagates after the finally block
@@ -1049,7 +1049,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             {
                 _interfaceComms.StopTachoPulseCapture();
             }
-            catch (SreCommunicationException commsEx)
+            catch (SyleliaCommunicationException commsEx)
             {
                 Trace.WriteLine("BENCH TEST TACHO COMMANDS : StopThePulses: Timed out on an attempt");
                 if (commsEx.ErrorCode != EnumErrorCode.Common_Timeout)
@@ -1059,7 +1059,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
 
                 // A timeout is turned into a different communication exception, so the capture
                 // stop still fails the caller rather than being ignored.
-                throw new SreCommunicationException("Tried to stop sending speed to the tacho, timed out, and getting no love in return. I'm outta here!", EnumErrorCode.Common_NotImplemented);
+                throw new SyleliaCommunicationException("Tried to stop sending speed to the tacho, timed out, and getting no love in return. I'm outta here!", EnumErrorCode.Common_NotImplemented);
             }      
         }
 

@@ -7,7 +7,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces.MessageEnums;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -107,7 +107,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 {
                     // A failed mode open is reported as an invalid-response error. The mode is
                     // still closed in finally.
-                    throw new SreCommunicationException("DTCInformationModel::ClearAllDTCs() : OpenDTCMode = false",
+                    throw new SyleliaCommunicationException("DTCInformationModel::ClearAllDTCs() : OpenDTCMode = false",
                         EnumErrorCode.KLineCommsErrorInvalidResponse);
                 }
             }

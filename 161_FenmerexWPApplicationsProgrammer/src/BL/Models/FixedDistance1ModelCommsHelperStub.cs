@@ -11,7 +11,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.EventArgs;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadingExtensions;
 using Fenmerex.WP.Common.XCut.ThreadManager;
 
@@ -103,7 +103,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     if (MyInterfaceComms.WaitForResponseResult == EnumWaitForResponseResult.Cancel)
                         return;
 
-                    throw new SreCommunicationException(EnumErrorCode.CommunicationMessageNotReceived);
+                    throw new SyleliaCommunicationException(EnumErrorCode.CommunicationMessageNotReceived);
                 }
 
 

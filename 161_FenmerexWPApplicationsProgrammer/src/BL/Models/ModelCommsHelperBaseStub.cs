@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
@@ -23,7 +23,7 @@ using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
 {
@@ -396,7 +396,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             // both 4000 and 25000 are accepted and 3999 throws before anything is sent.
             if (wFactor < tachoType.WFactorMin || wFactor > tachoType.WFactorMax)
             {
-                throw new SreException("Calculated W Factor out of range",
+                throw new SyleliaException("Calculated W Factor out of range",
                                        EnumErrorCode.PROGRAMMER_4_100_DIGITAL_WFACTOR_OUT_OF_RANGE);
             }
 
@@ -435,7 +435,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 }
                 else
                 {
-                    throw new SreCommunicationException("Attempting to write to a tachograph which cannot be written to.",
+                    throw new SyleliaCommunicationException("Attempting to write to a tachograph which cannot be written to.",
                                                         EnumErrorCode.PROGRAMMER_7_700_KLINE_TACHO_WRITE_NOT_SUPPORTED);
                 }
                 var formatSendAnnex1bParameters = new FormatSendAnnex1bParameters();
@@ -458,7 +458,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             // is also protected.
             if (kFactor < tachoType.KFactorMin || kFactor > tachoType.KFactorMax)
             {
-                throw new SreException("Calculated K Factor out of range",
+                throw new SyleliaException("Calculated K Factor out of range",
                                         EnumErrorCode.PROGRAMMER_4_100_DIGITAL_KFACTOR_OUT_OF_RANGE);
             }
 
@@ -525,7 +525,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             // Protocol of send L to tacho doesn't use underlying legalised values
             if (lFactor < tachoType.LFactorMin || lFactor > tachoType.LFactorMax)
             {
-                throw new SreException("Calculated L Factor out of range",
+                throw new SyleliaException("Calculated L Factor out of range",
                                        EnumErrorCode.PROGRAMMER_4_100_DIGITAL_WFACTOR_OUT_OF_RANGE);
             }
 
@@ -571,7 +571,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             }
             else
             {
-                throw new SreCommunicationException("Attempting to write to a tachograph which cannot be written to.",
+                throw new SyleliaCommunicationException("Attempting to write to a tachograph which cannot be written to.",
                                                     EnumErrorCode.PROGRAMMER_7_700_KLINE_TACHO_WRITE_NOT_SUPPORTED);
             }
 
@@ -777,7 +777,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                             else
                             {
                                 Debug.WriteLine("Did not respond to pulse capture stop order 3");
-                                throw new SreCommunicationException(
+                                throw new SyleliaCommunicationException(
                                     EnumErrorCode.PROGRAMMER_7_800_KLINE_TIMEOUT_ERROR);
                             }
                         }
@@ -830,7 +830,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                             if (success == false)
                             {
                                 Debug.WriteLine("Did not respond to pulse generation stop order 3");
-                                throw new SreCommunicationException(
+                                throw new SyleliaCommunicationException(
                                     EnumErrorCode.PROGRAMMER_7_800_KLINE_TIMEOUT_ERROR);
                             }
                         }
@@ -857,7 +857,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                             if (success == false)
                             {
                                 Debug.WriteLine("Did not respond to pulse capture stop order 3");
-                                throw new SreCommunicationException(
+                                throw new SyleliaCommunicationException(
                                     EnumErrorCode.PROGRAMMER_7_800_KLINE_TIMEOUT_ERROR);
                             }
                         }
@@ -907,7 +907,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             }
             else
             {
-                throw new SreCommunicationException("GetDigitalECUSerialNumber",
+                throw new SyleliaCommunicationException("GetDigitalECUSerialNumber",
                    EnumErrorCode.PROGRAMMER_7_500_KLINE_MESSAGE_ERROR);
             }
             return ecuSerialNumber;
@@ -930,7 +930,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 }
                 else
                 {
-                    throw new SreCommunicationException("GetAnalogECUSerialNumber:2400",
+                    throw new SyleliaCommunicationException("GetAnalogECUSerialNumber:2400",
                         EnumErrorCode.PROGRAMMER_7_500_KLINE_MESSAGE_ERROR);
                 }
             }
@@ -944,7 +944,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 }
                 else
                 {
-                    throw new SreCommunicationException("GetAnalogECUSerialNumber:1324",
+                    throw new SyleliaCommunicationException("GetAnalogECUSerialNumber:1324",
                             EnumErrorCode.PROGRAMMER_7_500_KLINE_MESSAGE_ERROR);
                 }
             }

@@ -14,7 +14,7 @@ using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.Exceptions;
 using Fenmerex.WP.Common.XCut.Helpers;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadManager;
 using Fenmerex.WP.Common.XCut.ThreadingExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
@@ -140,7 +140,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                         return;
                     }
 
-                    throw new SreCommunicationException(EnumErrorCode.ERR_PROGRAMMER_ECB_RESPONSE_RECEIVED_EXPECTED);
+                    throw new SyleliaCommunicationException(EnumErrorCode.ERR_PROGRAMMER_ECB_RESPONSE_RECEIVED_EXPECTED);
                 }
 
                 Boolean finished = true;

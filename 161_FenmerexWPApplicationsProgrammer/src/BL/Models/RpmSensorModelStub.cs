@@ -8,7 +8,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
 {
@@ -176,7 +176,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             if (false == myCommsHelper.InitiateComms(true))
             {
                 // If comms has broken down for geniune reasons.
-                throw new SreCommunicationException(EnumErrorCode.ERR_PROGRAMMER_ECB_RESOURCE_NOT_AVAILABLE);
+                throw new SyleliaCommunicationException(EnumErrorCode.ERR_PROGRAMMER_ECB_RESOURCE_NOT_AVAILABLE);
             }
 
             // Send the pulses per rev to the tachograph
@@ -187,14 +187,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 myCommsHelper.StopCommsResources();
 
                 // We got a "CMD_ERROR" return to the setting the PPR.
-                throw new SreCommunicationException(EnumErrorCode.ERR_PROGRAMM_SETTING_PULSES_PER_REV);
+                throw new SyleliaCommunicationException(EnumErrorCode.ERR_PROGRAMM_SETTING_PULSES_PER_REV);
             }
 
             // Now close the comms.
             if (false == myCommsHelper.StopCommsResources())
             {
                 // If comms has broken down for geniune reasons.
-                throw new SreCommunicationException(EnumErrorCode.ERR_PROGRAMMER_ECB_RESOURCE_NOT_AVAILABLE);
+                throw new SyleliaCommunicationException(EnumErrorCode.ERR_PROGRAMMER_ECB_RESOURCE_NOT_AVAILABLE);
             }
         }
 

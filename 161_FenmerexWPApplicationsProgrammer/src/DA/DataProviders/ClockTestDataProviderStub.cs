@@ -12,7 +12,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
     using Common.XCut.DTO;
     using Common.XCut.Enum;
     using Common.XCut.EventArgs;
-    using Common.XCut.SreExceptions;
+    using Common.XCut.SyleliaExceptions;
 
     using Programmer.Libraries.DA.Interfaces.DataModels;
     using Programmer.Libraries.DA.Interfaces.DataProviders;
@@ -346,7 +346,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         {
             if (!responseMessage.status)
             {
-                throw new SreCommunicationException(this._kLine.DetermineKlineResponseError(responseMessage, true));
+                throw new SyleliaCommunicationException(this._kLine.DetermineKlineResponseError(responseMessage, true));
             }
         }
 
@@ -436,7 +436,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             // A total of exactly 1440 minutes (24 hours) is refused. Any other total is formatted
             // from TimeSpan Hours and Minutes, so totals past a day would drop their whole days.
             if (totMins == MAXIMUM_OFFSET)
-                throw new SreException(EnumErrorCode.Tacho31ErrorOffsetOutOfRange);
+                throw new SyleliaException(EnumErrorCode.Tacho31ErrorOffsetOutOfRange);
 
             var newOffset = TimeSpan.FromMinutes(totMins);
 
@@ -493,7 +493,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
         /// <summary>
         /// Expects "dd.MM.yyyy" with two-digit fields. Text that is not numeric returns an empty
-        /// string, and an invalid date or text that is too short is wrapped in SreException.
+        /// string, and an invalid date or text that is too short is wrapped in SyleliaException.
         /// </summary>
         private string ConvertDateToOutput(string oldDate)
         {
@@ -515,7 +515,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             }
             catch (Exception ex)
             {
-                throw new SreException("Cannot convert DateTime", ex);
+                throw new SyleliaException("Cannot convert DateTime", ex);
             }
         }
 
@@ -571,7 +571,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             }
             catch (Exception ex)
             {
-                throw new SreException("Cannot convert DateTime", ex);
+                throw new SyleliaException("Cannot convert DateTime", ex);
             }
         }
 

@@ -151,10 +151,10 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 int lineJump = 0;
 
                 DataTable dtBenchTestSteps = GetData("usp_BenchTestSteps_Select",
-                    new List<SreSqlParameter>
+                    new List<SyleliaSqlParameter>
                     {
-                        new SreSqlParameter("@benchTestTypeID", SqlDbType.Int, 6,ParameterDirection.Input),
-                        new SreSqlParameter("@benchTestStepType", SqlDbType.TinyInt, (byte)EnumBenchTestStepType.SpeedSweep, ParameterDirection.Input)
+                        new SyleliaSqlParameter("@benchTestTypeID", SqlDbType.Int, 6,ParameterDirection.Input),
+                        new SyleliaSqlParameter("@benchTestStepType", SqlDbType.TinyInt, (byte)EnumBenchTestStepType.SpeedSweep, ParameterDirection.Input)
                     });
 
                 DataRow dr = null;
@@ -209,10 +209,10 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 int? stepTime = 0;
 
                 DataTable dtBenchTestSteps = GetData("usp_BenchTestSteps_Select", 
-                    new List<SreSqlParameter>
+                    new List<SyleliaSqlParameter>
                     {
-                        new SreSqlParameter("@benchTestTypeID", SqlDbType.Int, 6,ParameterDirection.Input),
-                        new SreSqlParameter("@benchTestStepType", SqlDbType.TinyInt, (byte)EnumBenchTestStepType.Duty, ParameterDirection.Input)
+                        new SyleliaSqlParameter("@benchTestTypeID", SqlDbType.Int, 6,ParameterDirection.Input),
+                        new SyleliaSqlParameter("@benchTestStepType", SqlDbType.TinyInt, (byte)EnumBenchTestStepType.Duty, ParameterDirection.Input)
                     });
 
                 DataRow dr = null;

@@ -12,7 +12,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders.ReadModifyImplementations.Helpers;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
@@ -61,7 +61,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         /// <summary>
         /// Writes only when at least one legal or CAN entry is dirty. StopComms always runs in
         /// finally, so a save closes the session and the line even when nothing is written.
-        /// SreException reaches the caller and other exceptions are only logged.
+        /// SyleliaException reaches the caller and other exceptions are only logged.
         /// </summary>
         public bool SaveAllActiaParams()
         {
@@ -104,12 +104,12 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                         Debug.WriteLine("SAVE ALL ACTIA METHOD ERROR:: Error saving CAN params");
                     }
 
-                    // Pairing runs after both write groups, and its SreCommunicationException goes
+                    // Pairing runs after both write groups, and its SyleliaCommunicationException goes
                     // to the caller.
                     SmartachPairSender();
                 }
             }
-            catch(SreException)
+            catch(SyleliaException)
             {
                 throw;
             }
@@ -127,7 +127,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         /// <summary>
         /// Writes each legal value in a fixed order and returns false at the first step the unit
         /// rejects, so later values are not sent. Conversions throw FormatException or
-        /// OverflowException for values that are not numbers or do not fit; only SreException is
+        /// OverflowException for values that are not numbers or do not fit; only SyleliaException is
         /// caught here, and it is rethrown with the same error code.
         /// </summary>
         public bool WriteLegalParams(List<ReadModify> ParamValues)
@@ -224,10 +224,10 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                 return retVal;
             }
-            catch (SreException sre)
+            catch (SyleliaException sre)
             {
                 Debug.WriteLine("WRITE LEGAL PARAMS ERROR:: " + sre.ErrorCode);
-                throw new SreException(sre.ErrorCode);
+                throw new SyleliaException(sre.ErrorCode);
             }
         }
 
@@ -244,7 +244,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         }
 
         /// <summary>
-        /// Sends pulses-per-revolution and then the speed input type. An SreException is only
+        /// Sends pulses-per-revolution and then the speed input type. An SyleliaException is only
         /// logged, and false comes back only when a step is rejected; an exception thrown before
         /// any step leaves the initial true.
         /// </summary>
@@ -267,7 +267,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 dataExchangeSuccessful = _canParams.FormatCANType(_interfaceComms, _tachoType.TachoNameId, ValueToByte(SpeedIn), Digital_RDI_Response);
                 #endregion
             }
-            catch (SreException sre)
+            catch (SyleliaException sre)
             {
                 Debug.WriteLine("WRITE CAN PARAMS ERROR:: " + sre.Message);
             }
@@ -316,10 +316,10 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 }
             } while (true);
 
-            // Any final status other than 113 is turned into an SreCommunicationException, so the
+            // Any final status other than 113 is turned into an SyleliaCommunicationException, so the
             // pairing steps after this one do not run.
             if (controlStatus != 113)
-                throw new SreCommunicationException(_kLine.DetermineKlineResponseError(pairSensorResponse, true));
+                throw new SyleliaCommunicationException(_kLine.DetermineKlineResponseError(pairSensorResponse, true));
         }
 
         /// <summary>

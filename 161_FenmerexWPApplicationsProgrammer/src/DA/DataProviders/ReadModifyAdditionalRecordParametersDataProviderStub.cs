@@ -16,7 +16,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
     using Fenmerex.WP.Common.XCut.DTO;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Resources.Properties;
 
     using Kline.Parameters.Additional;
@@ -72,7 +72,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         /// <summary>
         /// Builds the display list for the connected model. A model other than "2400" or "SE5000"
         /// yields an empty list. Any exception, including one from the format calls, is replaced by
-        /// SreCommunicationException E0001, and the original error is dropped.
+        /// SyleliaCommunicationException E0001, and the original error is dropped.
         /// </summary>
         public override List<ReadModify> GetAllReadModifyParameters()
         {
@@ -157,7 +157,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             }
             catch (Exception)
             {
-                throw new SreCommunicationException("kLine parameter not read", EnumErrorCode.E0001);
+                throw new SyleliaCommunicationException("kLine parameter not read", EnumErrorCode.E0001);
             }
 
             return returnList;
@@ -226,7 +226,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                         break;
                 }
             }
-            catch (SreCommunicationException) { throw; }
+            catch (SyleliaCommunicationException) { throw; }
             catch (Exception ex) { throw new Exception("General Exception", ex.InnerException); }
 
             return returnReadModify;
@@ -265,7 +265,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                 return result;
             }
-            catch (SreCommunicationException) { throw; }
+            catch (SyleliaCommunicationException) { throw; }
             catch (Exception ex) { throw new Exception("General Exception", ex.InnerException); }
         }
 
@@ -298,7 +298,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                 return result;
             }
-            catch (SreCommunicationException) { throw; }
+            catch (SyleliaCommunicationException) { throw; }
             catch (Exception ex) { throw new Exception("General Exception", ex.InnerException); }
         }
 
@@ -487,7 +487,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                 return result;
             }
-            catch (SreCommunicationException) { throw; }
+            catch (SyleliaCommunicationException) { throw; }
             catch (Exception ex) { throw new Exception("General Exception", ex.InnerException); }
         }
 
@@ -515,7 +515,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                 return result;
             }
-            catch (SreCommunicationException) { throw; }
+            catch (SyleliaCommunicationException) { throw; }
             catch (Exception ex) { throw new Exception("General Exception", ex.InnerException); }
         }
 
@@ -544,7 +544,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                 return result;
             }
-            catch (SreCommunicationException) { throw; }
+            catch (SyleliaCommunicationException) { throw; }
             catch (Exception ex) { throw new Exception("General Exception", ex.InnerException); }
         }
 
@@ -711,7 +711,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 }
             }
 
-            throw new SreException(EnumErrorCode.E00DF);
+            throw new SyleliaException(EnumErrorCode.E00DF);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using KlineInterface = Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KLineMessageRoutines;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Applications.ProgrammerTest.Stubs.RdiTestingObjects;
 using Kline.Parameters.Additional.ValueLists;
 using SREParamStringFormatter = Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.FormatDisplayCANParameters;
@@ -352,7 +352,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     return success;
 
                 }
-                catch (SreCommunicationException)
+                catch (SyleliaCommunicationException)
                 {
                     throw;
                 }
@@ -381,7 +381,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                             break;
                     }//end switch
                 }
-                catch (SreCommunicationException)
+                catch (SyleliaCommunicationException)
                 {
                     throw;
                 }
@@ -528,11 +528,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             {
                 double tachoVersion = -1;
                 // The version must be a plain decimal in invariant culture. "2.1" parses to 2.1,
-                // while text such as "v2" or an empty string throws SreException carrying the
+                // while text such as "v2" or an empty string throws SyleliaException carrying the
                 // DTCO1381 version error code.
                 if (!double.TryParse(version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out tachoVersion))
                 {
-                    throw new SreException(String.Format("Failure trying to parse an DTCO1381 version number of: {0}.", version), EnumErrorCode.READ_MODIFY_DTCO1381_CAN_NO_VERSION);
+                    throw new SyleliaException(String.Format("Failure trying to parse an DTCO1381 version number of: {0}.", version), EnumErrorCode.READ_MODIFY_DTCO1381_CAN_NO_VERSION);
                 } //end
 
                 return tachoVersion;
@@ -592,7 +592,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     return success;
 
                 }
-                catch (SreCommunicationException)
+                catch (SyleliaCommunicationException)
                 {
                     throw;
                 }

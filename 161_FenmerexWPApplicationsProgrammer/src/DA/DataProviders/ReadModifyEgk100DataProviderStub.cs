@@ -5,7 +5,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.XCut.Diagnostics;
 using Fenmerex.WP.Resources.Properties;
@@ -54,7 +54,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             // A timeout or Nak throws before _originalData is replaced, so data from an earlier
             // successful read stays in use.
             if (InterfaceComms.TimeoutState || InterfaceComms.ReceivedMessageType == MessageTypes.Nak)
-                throw new SreCommunicationException("Egk100 Parameters not read", EnumErrorCode.CommsError);
+                throw new SyleliaCommunicationException("Egk100 Parameters not read", EnumErrorCode.CommsError);
 
             _originalData = InterfaceComms.ReceivedData;
 
@@ -141,7 +141,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 InterfaceComms.WaitForResponse(MessageTypes.Bootloader, 5000);
 
                 if (InterfaceComms.TimeoutState || InterfaceComms.ReceivedMessageType == MessageTypes.Nak)
-                    throw new SreCommunicationException("Communications error whilst attempting to save data", EnumErrorCode.CommsErrorDataSave);
+                    throw new SyleliaCommunicationException("Communications error whilst attempting to save data", EnumErrorCode.CommsErrorDataSave);
 
                 byte[] returnMessage = new byte[message.Length];
 
@@ -162,9 +162,9 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 while (byteCount < _originalData.Length && hasMatched);
 
                 if (hasMatched) saved = true;
-                else throw new SreException("Data save confirmation failed", EnumErrorCode.CommsErrorSaveConfirmation);
+                else throw new SyleliaException("Data save confirmation failed", EnumErrorCode.CommsErrorSaveConfirmation);
             }
-            else throw new SreException("Data must be read before being saved", EnumErrorCode.CommsErrorSaveConfirmation);
+            else throw new SyleliaException("Data must be read before being saved", EnumErrorCode.CommsErrorSaveConfirmation);
 
             return saved;
         }

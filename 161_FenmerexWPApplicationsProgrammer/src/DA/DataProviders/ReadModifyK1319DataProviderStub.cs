@@ -8,7 +8,7 @@ using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using ValueListItem = Fenmerex.WP.Common.XCut.DTO.ReadModify.ValueListItem;
 
@@ -106,7 +106,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
             if (InterfaceComms.TimeoutState || InterfaceComms.ReceivedMessageType == MessageTypes.MsgComerror)
             {
-                throw new SreCommunicationException("K1319 Parameters not read",
+                throw new SyleliaCommunicationException("K1319 Parameters not read",
                                                     EnumErrorCode.ErrorFghCommunicationError);
             }
 
@@ -335,7 +335,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                         if (InterfaceComms.TimeoutState || InterfaceComms.ReceivedMessageType == MessageTypes.MsgComerror)
                         {
-                            throw new SreCommunicationException(
+                            throw new SyleliaCommunicationException(
                                 "Communications error whilst preparing to save data",
                                 EnumErrorCode.FghFaultCommunication);
                         }
@@ -373,7 +373,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                             if (InterfaceComms.TimeoutState || InterfaceComms.ReceivedMessageType == MessageTypes.MsgComerror)
                             {
                                 throw
-                                    new SreCommunicationException(
+                                    new SyleliaCommunicationException(
                                         "Communications error whilst attempting to save data",
                                         EnumErrorCode.FghFaultCommunication);
                             }
@@ -383,7 +383,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 }
                 else
                     throw
-                        new SreException("Data must be read before being saved",
+                        new SyleliaException("Data must be read before being saved",
                                          EnumErrorCode.FghFaultInternal);
             }
 

@@ -18,7 +18,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
     using Fenmerex.WP.Common.XCut.DTO;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Resources.Properties;
 
     /// <summary>
@@ -152,14 +152,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
         /// <summary>
         /// Accepts digits and a decimal point only, with the invariant culture: "1.4" gives 1.4,
-        /// while "1,4", "-1" or a value with spaces throws SreException.
+        /// while "1,4", "-1" or a value with spaces throws SyleliaException.
         /// </summary>
         private double GetTachoVersion(string version)
         {
             double vers = -1;
             if (!double.TryParse(version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out vers))
             {
-                throw new SreException(string.Format("Failure trying to parse an DTCO1381 version number of: {0}.", version), EnumErrorCode.ErrorProgrammerInvalidVersionNumber);
+                throw new SyleliaException(string.Format("Failure trying to parse an DTCO1381 version number of: {0}.", version), EnumErrorCode.ErrorProgrammerInvalidVersionNumber);
             }
 
             return vers;
@@ -238,7 +238,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             }
             catch (Exception)
             {
-                throw new SreCommunicationException("kFactor parameter not read", EnumErrorCode.ServiceNoComms);
+                throw new SyleliaCommunicationException("kFactor parameter not read", EnumErrorCode.ServiceNoComms);
             }
 
             return readModifyParam;
@@ -308,7 +308,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                 return result;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }
@@ -346,7 +346,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                
                 return result;
             }
-            catch (SreCommunicationException)
+            catch (SyleliaCommunicationException)
             {
                 throw;
             }

@@ -368,7 +368,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 }
                 return success;
             }
-            catch (Common.XCut.SreExceptions.SreCommunicationException)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException)
             {
                 throw;
             }
@@ -405,7 +405,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 }
                 return success;
             }
-            catch (Common.XCut.SreExceptions.SreCommunicationException)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException)
             {
                 throw;
             }
@@ -480,7 +480,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 }
                 return success;
             }
-            catch (Common.XCut.SreExceptions.SreCommunicationException)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException)
             {
                 throw;
             }
@@ -669,7 +669,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 }
                 return success;
             }
-            catch (Common.XCut.SreExceptions.SreCommunicationException)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException)
             {
                 throw;
             }

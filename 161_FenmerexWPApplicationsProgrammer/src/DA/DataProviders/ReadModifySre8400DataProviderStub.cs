@@ -8,7 +8,7 @@ using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using KlineHeaderClass = Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 
@@ -501,7 +501,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 boardComms.WaitForResponse(MessageTypes.Pos84, 2000, null, false);
                 ResponseMessageType loResponseMessageType = boardComms.ResponseMessage;
             }
-            catch (SreCommunicationException loException)
+            catch (SyleliaCommunicationException loException)
             {
                 // Only a timeout is inspected further. A timeout without the timeout state or a
                 // question-error reply still counts as success.

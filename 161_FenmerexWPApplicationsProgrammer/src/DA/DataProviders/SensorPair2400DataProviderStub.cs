@@ -12,7 +12,7 @@ using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Messages;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 {
@@ -208,11 +208,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             _interfaceComms.Wait(300);
             _interfaceComms.ReceivedMessageType = MessageTypes.None;
             // A fresh session of type 0x03 is started before the stop. If it fails,
-            // SreCommunicationException is thrown instead of returning false.
+            // SyleliaCommunicationException is thrown instead of returning false.
             KlineHeader.responseMesssage response =
                 kLineMessageRoutines.StartKlineSession(_interfaceComms, (byte)0x03, true);
             _interfaceComms.Wait(20);
-            if(!response.status) throw new SreCommunicationException(EnumErrorCode.ERR_CommsProtocolGeneric);
+            if(!response.status) throw new SyleliaCommunicationException(EnumErrorCode.ERR_CommsProtocolGeneric);
 
             _interfaceComms.Wait(300);
             _interfaceComms.ReceivedMessageType = MessageTypes.None;

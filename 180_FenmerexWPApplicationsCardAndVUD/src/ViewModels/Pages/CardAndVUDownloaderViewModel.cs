@@ -8,7 +8,7 @@ using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.WizardDefinition
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -89,13 +89,13 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
             {
                 // The menu refuses to load when this check fails; the exception stops the view
                 // from loading.
-                throw new SreException("EULA validation failed", EnumErrorCode.SRE_E_COMMON_DEVICE_TAMPERED, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("EULA validation failed", EnumErrorCode.SRE_E_COMMON_DEVICE_TAMPERED, new SyleliaAppExtendedExceptionInfo());
             }
             // The registration check is only made for the "Operator" account; other accounts skip
             // it.
             if (Environment.UserName == "Operator" && !RegistrationValidation.IsRegistered())
             {
-                throw new SreException("Device Registration not completed", EnumErrorCode.SRE_E_COMMON_DEVICE_NOT_REGISTERED, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Device Registration not completed", EnumErrorCode.SRE_E_COMMON_DEVICE_NOT_REGISTERED, new SyleliaAppExtendedExceptionInfo());
             }
 
             base.OnViewLoaded(view);

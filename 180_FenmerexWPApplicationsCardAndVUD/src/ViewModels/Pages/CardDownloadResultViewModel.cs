@@ -9,7 +9,7 @@ using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Interfaces.Model
 using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -221,7 +221,7 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
         private static void RunThread(BackgroundWorker worker)
         {
             if (worker == null)
-                throw new SreException("Count not load data on background thread", Common.XCut.Enum.EnumErrorCode.SRE_E_COMMON_UNKNOWN, new SreAppExtendedExceptionInfo { SupportingData = "Background worker is null" });
+                throw new SyleliaException("Count not load data on background thread", Common.XCut.Enum.EnumErrorCode.SRE_E_COMMON_UNKNOWN, new SyleliaAppExtendedExceptionInfo { SupportingData = "Background worker is null" });
 
             // Calling this while the worker is busy cancels the running load instead of starting a
             // second one.

@@ -10,7 +10,7 @@ using Fenmerex.WP.Common.XCut.Messages;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Pages.Generic;
 using System.Collections.ObjectModel;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages;
 using Fenmerex.WP.Resources.Properties;
@@ -291,7 +291,7 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
         {
             if (worker == null)
             {
-                throw new SreException("Count not load data on background thread", EnumErrorCode.Undefined, new SreAppExtendedExceptionInfo() { SupportingData = "Background worker is null" });
+                throw new SyleliaException("Count not load data on background thread", EnumErrorCode.Undefined, new SyleliaAppExtendedExceptionInfo() { SupportingData = "Background worker is null" });
             }
             if (worker.IsBusy)
             {

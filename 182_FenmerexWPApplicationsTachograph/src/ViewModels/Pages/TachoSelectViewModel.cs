@@ -14,7 +14,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
@@ -156,12 +156,12 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
         {
             if (!EULAValidation.AllowApplicationStart())
             {
-                throw new SreException("EULA validation failed", EnumErrorCode.EULAValidationFailure, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("EULA validation failed", EnumErrorCode.EULAValidationFailure, new SyleliaAppExtendedExceptionInfo());
             }
 
             if (RegistrationValidation.IsStandardUser() && !RegistrationValidation.IsRegistered())
             {
-                throw new SreException("Device Registration not completed", EnumErrorCode.RegistrationValidationFailure, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Device Registration not completed", EnumErrorCode.RegistrationValidationFailure, new SyleliaAppExtendedExceptionInfo());
             }
 
             base.OnViewLoaded(view);
@@ -364,9 +364,9 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
-                throw new SreException("Error occurred during tachograph selection",
+                throw new SyleliaException("Error occurred during tachograph selection",
                     EnumErrorCode.UndetermintedSelectedTachoType,
-                    new SreAppExtendedExceptionInfo { SupportingData = "CustomMenuButton.AssociatedText = " + selectedOption.AssociatedText });
+                    new SyleliaAppExtendedExceptionInfo { SupportingData = "CustomMenuButton.AssociatedText = " + selectedOption.AssociatedText });
             }
 
             // Cleared so a later activation cannot reuse a stale detection result.
@@ -426,9 +426,9 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
-                throw new SreException(ex.Message,
+                throw new SyleliaException(ex.Message,
                                        EnumErrorCode.UndetermintedSelectedTachoType,
-                                       new SreAppExtendedExceptionInfo());
+                                       new SyleliaAppExtendedExceptionInfo());
             }
         }
         #endregion

@@ -11,7 +11,7 @@ using Fenmerex.WP.Common.Helpers;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -182,14 +182,14 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.PL.ViewModels.Pag
         if (!EULAValidation.AllowApplicationStart())
         {
           // If EULA validation fails throw a soft exception which will close the application.
-          throw new SreException("EULA validation failed", EnumErrorCode.DSRC_CONFIG_EU_EULA_VALIDATION, new SreAppExtendedExceptionInfo());
+          throw new SyleliaException("EULA validation failed", EnumErrorCode.DSRC_CONFIG_EU_EULA_VALIDATION, new SyleliaAppExtendedExceptionInfo());
         }
 
         //if the user doesn't have registered device, display that to the user
         if (RegistrationValidation.IsStandardUser() && !RegistrationValidation.IsRegistered())
         {
           // Only standard users need a registered device; other user kinds skip this check.
-          throw new SreException("Device Registration not completed", EnumErrorCode.DSRC_CONFIG_EU_REGISTRATION_VALIDATION, new SreAppExtendedExceptionInfo());
+          throw new SyleliaException("Device Registration not completed", EnumErrorCode.DSRC_CONFIG_EU_REGISTRATION_VALIDATION, new SyleliaAppExtendedExceptionInfo());
         }
 
         //update the protected fields
@@ -237,7 +237,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.PL.ViewModels.Pag
       // Guards direct calls; OnViewLoaded already checks for null before calling this.
       if (this.model.DSRCData == null)
       {
-        throw new SreException("DSRC data is null", EnumErrorCode.DSRC_CONFIG_EU_NOT_INITIALIZED);
+        throw new SyleliaException("DSRC data is null", EnumErrorCode.DSRC_CONFIG_EU_NOT_INITIALIZED);
       }
 
       // Labels are built before values so both columns line up row for row, with seven rows in
@@ -412,7 +412,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.PL.ViewModels.Pag
       // The upgrade state is carried in UserState, so a null state cannot be mapped to a message.
       if (args.UserState == null)
       {
-        throw new SreException(EnumErrorCode.DSRC_CONFIG_EU_NOT_INITIALIZED);
+        throw new SyleliaException(EnumErrorCode.DSRC_CONFIG_EU_NOT_INITIALIZED);
       }
 
       // States not listed here leave the busy indicator as it was.
@@ -442,11 +442,11 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.PL.ViewModels.Pag
     /// </summary>
     /// <param name="ex"> Exception callstack </param>
     /// <returns> callstack soft exception, if any </returns>
-    private SreException GetSoftException(Exception ex)
+    private SyleliaException GetSoftException(Exception ex)
     {
-      // Walks the inner exception chain and returns the first SreException with a network response
+      // Walks the inner exception chain and returns the first SyleliaException with a network response
       // error code.
-      if (ex is SreException soft && soft.ErrorCode == EnumErrorCode.BL_NETWORK_ERROR_RESPONSE_NOT_OK)  //trying to find out if this exception is soft
+      if (ex is SyleliaException soft && soft.ErrorCode == EnumErrorCode.BL_NETWORK_ERROR_RESPONSE_NOT_OK)  //trying to find out if this exception is soft
       {
         return soft;
       }

@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
@@ -97,7 +97,7 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.ViewModels.Page
             // of letting the first page show.
             if (!EULAValidation.AllowApplicationStart())
             {
-                throw new SreException("EULA validation failed", EnumErrorCode.EULA, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("EULA validation failed", EnumErrorCode.EULA, new SyleliaAppExtendedExceptionInfo());
             }
 
             base.OnViewLoaded(view);

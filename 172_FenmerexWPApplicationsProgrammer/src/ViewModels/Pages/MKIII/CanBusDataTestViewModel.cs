@@ -12,7 +12,7 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
@@ -254,8 +254,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                         _doWork = false;
                         // The exception is rethrown as a communication error. BackgroundWorker
                         // passes it to RunWorkerCompleted as e.Error.
-                        throw new SreCommunicationException("CanBusTestViewModel::GetCanBusDataDoWork",
-                            ex, EnumErrorCode.ErrorCanBusRequest, new SreAppExtendedExceptionInfo());
+                        throw new SyleliaCommunicationException("CanBusTestViewModel::GetCanBusDataDoWork",
+                            ex, EnumErrorCode.ErrorCanBusRequest, new SyleliaAppExtendedExceptionInfo());
                     }
                 }
             }

@@ -15,7 +15,7 @@ using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Resources.Properties;
 using System.Globalization;
@@ -167,7 +167,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             {
                 // Comms resources stay open when the error is only that no CAN packet arrived; any
                 // other failure stops them before the exception is rethrown.
-                if ((e as SreException)?.ErrorCode != EnumErrorCode.ERROR_NO_DATA_CAN_PACKET)
+                if ((e as SyleliaException)?.ErrorCode != EnumErrorCode.ERROR_NO_DATA_CAN_PACKET)
                 {
                     _model.StopCommsResources();
                 }

@@ -12,7 +12,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces.ViewContexts;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Wizards.MKIII;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
@@ -64,14 +64,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             {
                 try
                 {
-                    // Any comms start failure becomes SreCommunicationException with
+                    // Any comms start failure becomes SyleliaCommunicationException with
                     // GeneralReject, and the original exception is kept as the inner one.
                     myModel.InitiateComms();
                 }
                 catch (Exception err)
                 {
-                    System.Diagnostics.Trace.WriteLine("SreCommunicationException(EnumErrorCode.GeneralReject); ");
-                    throw new SreCommunicationException("Failed to start comms", err, EnumErrorCode.GeneralReject, new SreAppExtendedExceptionInfo { SupportingData = "Check inner exception for more detail" });
+                    System.Diagnostics.Trace.WriteLine("SyleliaCommunicationException(EnumErrorCode.GeneralReject); ");
+                    throw new SyleliaCommunicationException("Failed to start comms", err, EnumErrorCode.GeneralReject, new SyleliaAppExtendedExceptionInfo { SupportingData = "Check inner exception for more detail" });
                 }
             }
 

@@ -13,7 +13,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Wizards.MKIII;
 using Fenmerex.WP.Common.Annex1bDataDefinitions;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
@@ -440,7 +440,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             if (myModel != null)
             {
                 // The test state is cleared before comms stop. A failure to stop is rethrown as
-                // SreCommunicationException with the original exception as the inner one.
+                // SyleliaCommunicationException with the original exception as the inner one.
                 myModel.CleanUpFenmerexRollingRoad();
                 try
                 {
@@ -448,8 +448,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 }
                 catch (Exception err)
                 {
-                    System.Diagnostics.Trace.WriteLine("---> [EXCEPTION]" + GetType().Name + ".StopCommsResources --> Throwing SreCommunicationException err=" + err);
-                    throw new SreCommunicationException("Failed to stop comms", err, EnumErrorCode.GeneralReject, new SreAppExtendedExceptionInfo { SupportingData = "Check inner exception for more detail" });
+                    System.Diagnostics.Trace.WriteLine("---> [EXCEPTION]" + GetType().Name + ".StopCommsResources --> Throwing SyleliaCommunicationException err=" + err);
+                    throw new SyleliaCommunicationException("Failed to stop comms", err, EnumErrorCode.GeneralReject, new SyleliaAppExtendedExceptionInfo { SupportingData = "Check inner exception for more detail" });
                 }
 
                 var navigationMessage = new AutoPreviousWizardMessage();

@@ -6,7 +6,7 @@ using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Helpers.UI_Utils.ViewEnums;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
@@ -55,7 +55,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
                 if (i >= 3000)
                 {
-                    throw new SreCommunicationException("Timed out waiting for run complete event", EnumErrorCode.UnknownError, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaCommunicationException("Timed out waiting for run complete event", EnumErrorCode.UnknownError, new SyleliaAppExtendedExceptionInfo());
                 }
                 else
                 {

@@ -163,8 +163,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 if (result.IsFaulted && result.Exception != null)
                 {
                     model.ResetCommsStatus();
-                    var e = result.Exception.InnerException as Common.XCut.SreExceptions.SreException;
-                    // Only SreException carries a user-friendly message; any other failure falls
+                    var e = result.Exception.InnerException as Common.XCut.SyleliaExceptions.SyleliaException;
+                    // Only SyleliaException carries a user-friendly message; any other failure falls
                     // back to the generic error text.
                     if (result.Exception.InnerException != null && e != null)
                     {
@@ -224,7 +224,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 if (result.IsFaulted && result.Exception != null)
                 {
                     model.ResetCommsStatus();
-                    var e = result.Exception.InnerException as Common.XCut.SreExceptions.SreException;
+                    var e = result.Exception.InnerException as Common.XCut.SyleliaExceptions.SyleliaException;
                     if (result.Exception.InnerException != null && e != null)
                     {
                         var ex = e;

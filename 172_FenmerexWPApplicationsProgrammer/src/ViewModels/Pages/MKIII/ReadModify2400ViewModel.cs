@@ -2,7 +2,7 @@ using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -93,7 +93,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 }
 
             }
-            catch (SreException sre)
+            catch (SyleliaException sre)
             {
                 if (sre.ErrorCode == EnumErrorCode.Error_NoValueRead)
                 {
@@ -155,7 +155,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             {
                 this.model.StopCommsResourcesWithoutDispose();
             }
-            catch (SreCommunicationException ex)
+            catch (SyleliaCommunicationException ex)
             {
                 Trace.WriteLine("[ReadModify2400ViewModel][CloseComms] SreEx --- " + ex.Message);
                 this.model.ResetCommsStatus();

@@ -16,7 +16,7 @@ using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Validation.ComplianceModels;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -178,12 +178,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         public void OptionSelected(ICustomButton optionSelected)
         {
             // Buttons that are not SelectableButton are treated as no selection and raise an
-            // SreException.
+            // SyleliaException.
             SelectedMenuOption = optionSelected as SelectableButton;
 
             if (SelectedMenuOption == null)
             {
-                throw new SreException("Selected Option was NULL", EnumErrorCode.RosyExtraVersion, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Selected Option was NULL", EnumErrorCode.RosyExtraVersion, new SyleliaAppExtendedExceptionInfo());
             }
             // The expert group is recognised by its display text, compared case-insensitively, and
             // opens the sub-wizard instead of advancing.
@@ -302,8 +302,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 }
                 catch (Exception ex)
                 {                   
-                    SreException se = ex as SreException;
-                        // On a timeout SreException the comms resources are left running; any
+                    SyleliaException se = ex as SyleliaException;
+                        // On a timeout SyleliaException the comms resources are left running; any
                         // other failure stops them. The rethrow reaches `SaveAllBgThreadCompleted`
                         // as `e.Error`.
                         if (!(se?.ErrorCode == EnumErrorCode.Timeout))
@@ -339,7 +339,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     // A TimeoutException asks for a controller reset before the communication
                     // error is raised.
                     EA.Publish(new ForceRenesasResetMessage(this.GetType().Name));
-                    throw new SreCommunicationException("Timeout", e.Error, EnumErrorCode.RosyExtraVersion, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaCommunicationException("Timeout", e.Error, EnumErrorCode.RosyExtraVersion, new SyleliaAppExtendedExceptionInfo());
                 }
                 else
                 {
@@ -365,7 +365,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             EA.Publish(new WizardContentBusyIndicatorMessage(true, WPResources.PleaseWait));
 
             if (worker == null)
-                throw new SreException("Count not load data on background thread", EnumErrorCode.RosyExtraVersion, new SreAppExtendedExceptionInfo() { SupportingData = "Background worker is null", TachoType = _tachoType.TachoId });
+                throw new SyleliaException("Count not load data on background thread", EnumErrorCode.RosyExtraVersion, new SyleliaAppExtendedExceptionInfo() { SupportingData = "Background worker is null", TachoType = _tachoType.TachoId });
 
             // If the worker is already running, this requests cancellation instead of starting a
             // second run. DoWork only checks for that before any work begins.

@@ -21,7 +21,7 @@ using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Views;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Windows.Controls;
 using System.Diagnostics;
 using System;
@@ -265,7 +265,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             }
             catch (Exception ex)
             {
-                SreException ex2 = ex as SreException;
+                SyleliaException ex2 = ex as SyleliaException;
                 // A CAN timeout leaves the comms resources running, presumably so a retry can
                 // reuse them. Any other error stops them, and the exception is always rethrown to
                 // the wizard.
@@ -602,7 +602,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             }
 
             if (item == null)
-                throw new SreException("Could not determine ReadModify parameter", EnumErrorCode.UndefinedError, new SreAppExtendedExceptionInfo()
+                throw new SyleliaException("Could not determine ReadModify parameter", EnumErrorCode.UndefinedError, new SyleliaAppExtendedExceptionInfo()
                 {
                     TachoType = this._tachoType.TachoId,
                     SupportingData = "Parameter = " + this.model.Parameter.ToString()
@@ -725,7 +725,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             EA.Publish(new WizardContentBusyIndicatorMessage(true, Resources.Properties.WPResources.PleaseWait));
 
             if (worker == null)
-                throw new SreException("Count not load data on background thread", EnumErrorCode.UndefinedError, new SreAppExtendedExceptionInfo() { SupportingData = "Background worker is null", TachoType = _tachoType.TachoId });
+                throw new SyleliaException("Count not load data on background thread", EnumErrorCode.UndefinedError, new SyleliaAppExtendedExceptionInfo() { SupportingData = "Background worker is null", TachoType = _tachoType.TachoId });
 
 			// A busy worker is only asked to cancel, and the new request is then dropped rather
 			// than queued. The busy indicator published above stays on until the running worker's
@@ -807,7 +807,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     readModifyParams = model.GetReadModifyParams();
                 }
             }
-            catch (SreException ex)
+            catch (SyleliaException ex)
             {
                 // The rule is the same as in Populate: a CAN timeout keeps comms running and keeps
                 // the edited list. Any other failure stops comms and drops the list, which forces

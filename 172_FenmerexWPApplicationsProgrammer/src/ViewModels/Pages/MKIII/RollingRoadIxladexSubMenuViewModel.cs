@@ -4,7 +4,7 @@ using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModelHelpers;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using System;
@@ -36,7 +36,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         public RollingRoadIxladexSubMenuViewModel(IRollingRoadIxladexModel model)
         {
-            if (model == null) throw new SreException("IRollingRoadIxladexModel is null", new ArgumentNullException(), Common.XCut.Enum.EnumErrorCode.CommIPCResult_CommServiceNotAccessibleByRefFile, new SreAppExtendedExceptionInfo());
+            if (model == null) throw new SyleliaException("IRollingRoadIxladexModel is null", new ArgumentNullException(), Common.XCut.Enum.EnumErrorCode.CommIPCResult_CommServiceNotAccessibleByRefFile, new SyleliaAppExtendedExceptionInfo());
 
             this.model = model;
 

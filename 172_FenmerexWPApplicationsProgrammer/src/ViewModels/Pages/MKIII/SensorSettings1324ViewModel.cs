@@ -6,7 +6,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
     using Messages;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -174,7 +174,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // error code says a wrong tachograph is connected.
             if (!sensorSettingsModel.ValidateTachoType())
             {
-                throw new Fenmerex.WP.Common.XCut.SreExceptions.SreException("Incorrect Tacho Connected", EnumErrorCode.WrongTachoConnected, new SreAppExtendedExceptionInfo());
+                throw new Fenmerex.WP.Common.XCut.SyleliaExceptions.SyleliaException("Incorrect Tacho Connected", EnumErrorCode.WrongTachoConnected, new SyleliaAppExtendedExceptionInfo());
             }
             Trace.WriteLine("VM : Start of worker thread Open Comms  ");
             // Comms must be open before the sensor settings are read on the next line.

@@ -11,7 +11,7 @@ using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -110,7 +110,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             if (!sensorSettingsModel.ValidateTachoType())
             {
                 // Unsupported Tacho
-                throw new SreException("Incorrect Tacho Connected", EnumErrorCode.WP_SV_TACHOTYPE, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Incorrect Tacho Connected", EnumErrorCode.WP_SV_TACHOTYPE, new SyleliaAppExtendedExceptionInfo());
             }
 
             // Check Tacho Version for Multi-Axel Support
@@ -121,7 +121,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             if (!double.TryParse(connectedTachograph.Version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out connectedTachographVersion))
             {
                 // Failed to parse DTCO1381 connected for version number
-                throw new SreException(
+                throw new SyleliaException(
                     string.Format(
                         "Failure trying to parse an DTCO1381 version number of: {0}.",
                         connectedTachograph.Version),

@@ -9,7 +9,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Messages;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -211,7 +211,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             HomeButtonAction = EnumHomeButtonAction.Hidden;
             if (this.sensorSettingsModel.ValidateTachoType() == false)
             {
-                throw new SreException("Incorrect Tacho Connected", EnumErrorCode.IncorrectTachoConnect, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Incorrect Tacho Connected", EnumErrorCode.IncorrectTachoConnect, new SyleliaAppExtendedExceptionInfo());
             }
             TranslatePageLabels();
             ConfigureBackgroundProcess();

@@ -7,7 +7,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
     using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -184,7 +184,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         {
             if (!sensorSettings8300Model.UpdatePulsarValue(2))
             {
-                throw new SreException("Error setting 8300 pulsar value", EnumErrorCode.DefaultError, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Error setting 8300 pulsar value", EnumErrorCode.DefaultError, new SyleliaAppExtendedExceptionInfo());
             }
             SetActualPulsarValue();
             XmlBuilder.UpdateParameter(processName: XmlBuilder.ProcessName.MK3Setting, parameterName: "SensorType", value: ReturnTranslatedSensorTypeString(value: 2, bIsForXmlOutput: true));
@@ -193,7 +193,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         {
             if (!sensorSettings8300Model.UpdatePulsarValue(8))
             {
-                throw new SreException("Error setting 8300 pulsar value", EnumErrorCode.DefaultError, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Error setting 8300 pulsar value", EnumErrorCode.DefaultError, new SyleliaAppExtendedExceptionInfo());
             }
             SetActualPulsarValue();
             XmlBuilder.UpdateParameter(processName: XmlBuilder.ProcessName.MK3Setting, parameterName: "SensorType", value: ReturnTranslatedSensorTypeString(value: 8, bIsForXmlOutput: true));

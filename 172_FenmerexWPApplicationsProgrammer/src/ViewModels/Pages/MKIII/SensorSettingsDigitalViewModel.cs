@@ -7,7 +7,7 @@ using System.Windows;
 using DataCaptureForThirdParty;
 
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.WpUtilTypes;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Resources;
@@ -106,8 +106,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // Check that we have the correct Tacho
             if(!sensorSettingsModel.ValidateTachoType())
             {
-                throw new SreException("Incorrect Tacho Connected",
-                   Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.WrongObject, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("Incorrect Tacho Connected",
+                   Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.WrongObject, new SyleliaAppExtendedExceptionInfo());
             }
 
             TranslatePageLabels();

@@ -12,7 +12,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModelHelpers;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources;
@@ -302,7 +302,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                         _doWork = false;
                         // The exception ends the loop and reaches RunWorkerCompleted through
                         // e.Error, where comms are shut down.
-                        throw new SreCommunicationException("SerialDataTestViewModel::GetSerialDataDoWork", exception, EnumErrorCode.CommsData, new SreAppExtendedExceptionInfo());
+                        throw new SyleliaCommunicationException("SerialDataTestViewModel::GetSerialDataDoWork", exception, EnumErrorCode.CommsData, new SyleliaAppExtendedExceptionInfo());
                     }
                 }
             }

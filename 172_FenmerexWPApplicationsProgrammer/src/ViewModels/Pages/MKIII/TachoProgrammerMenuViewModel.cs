@@ -20,7 +20,7 @@ using Fenmerex.WP.Common.Helpers.UI_Utils;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadingTpl;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
@@ -220,7 +220,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 				// Only a WizardMenuButton is accepted. Any other IWizardMenuButton is treated as
 				// an error.
 				if (SelectedMenuOption == null)
-					throw new SreException("Selected Option was NULL", EnumErrorCode.SreUnknownError);
+					throw new SyleliaException("Selected Option was NULL", EnumErrorCode.SreUnknownError);
 
 				CanNext = true;
                 // The translated button text is stored as the selected action. This means it

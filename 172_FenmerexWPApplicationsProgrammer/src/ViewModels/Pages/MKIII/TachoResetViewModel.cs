@@ -5,7 +5,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using System;
@@ -62,8 +62,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         public TachoResetViewModel(ITachoResetModel model, ITachoConnectModel tachoModel)
         {
-            if (model == null) throw new SreException("ITachoResetModel is NULL", new ArgumentNullException(), EnumErrorCode.SreUnknownError);
-            if (tachoModel == null) throw new SreException("ITachoConnectModel is NULL", new ArgumentNullException(), EnumErrorCode.SreUnknownError);
+            if (model == null) throw new SyleliaException("ITachoResetModel is NULL", new ArgumentNullException(), EnumErrorCode.SreUnknownError);
+            if (tachoModel == null) throw new SyleliaException("ITachoConnectModel is NULL", new ArgumentNullException(), EnumErrorCode.SreUnknownError);
             _model = model;
             _tachoModel = tachoModel;
             _currentTacho = _tachoModel.GetTachoTypeFromDB();

@@ -5,7 +5,7 @@ using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Interface;
 using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Resources.Properties;
@@ -143,7 +143,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // page before its view finishes loading.
             if (!EULAValidation.AllowApplicationStart())
             {
-                throw new SreException("EULA validation failed", EnumErrorCode.eEULAValidationFailed, new SreAppExtendedExceptionInfo
+                throw new SyleliaException("EULA validation failed", EnumErrorCode.eEULAValidationFailed, new SyleliaAppExtendedExceptionInfo
                 {
 
                 });
@@ -151,7 +151,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
             if (RegistrationValidation.IsStandardUser() && !RegistrationValidation.IsRegistered())
             {
-                throw new SreException("Device Registration not completed", EnumErrorCode.eDeviceRegistrationNotCompleted, new SreAppExtendedExceptionInfo { });
+                throw new SyleliaException("Device Registration not completed", EnumErrorCode.eDeviceRegistrationNotCompleted, new SyleliaAppExtendedExceptionInfo { });
             }
 
             base.OnViewLoaded(view);
@@ -369,9 +369,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
-                // Any lookup or save failure is rethrown as an SreException that carries the name
+                // Any lookup or save failure is rethrown as an SyleliaException that carries the name
                 // id that was chosen.
-                throw new SreException(ex.Message, EnumErrorCode.eChkPhaseOneConnectionToTacho, new SreAppExtendedExceptionInfo { SupportingData = "associatedText = " + associatedText, TachoType = currentTacho.TachoId });
+                throw new SyleliaException(ex.Message, EnumErrorCode.eChkPhaseOneConnectionToTacho, new SyleliaAppExtendedExceptionInfo { SupportingData = "associatedText = " + associatedText, TachoType = currentTacho.TachoId });
             }
         }
 
@@ -422,8 +422,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             {
                 Trace.WriteLine(ex.Message);
                 // Any failure while building the menu, including a missing button image, is
-                // reported as a single SreException.
-                throw new SreException("Unable to populate Tacho Menu", ex, EnumErrorCode.eChkPhaseOneConnectionToTacho, new SreAppExtendedExceptionInfo { });
+                // reported as a single SyleliaException.
+                throw new SyleliaException("Unable to populate Tacho Menu", ex, EnumErrorCode.eChkPhaseOneConnectionToTacho, new SyleliaAppExtendedExceptionInfo { });
             }
         }
     }

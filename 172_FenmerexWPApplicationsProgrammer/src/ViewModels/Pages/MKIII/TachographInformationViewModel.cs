@@ -9,7 +9,7 @@ using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
@@ -161,9 +161,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 ConfigureLoadBGThread();
 
             if (_bgThreadLoad == null)
-                throw new SreException("Count not load data on background thread",
+                throw new SyleliaException("Count not load data on background thread",
                     EnumErrorCode.ValidationExecutableNeither,
-                    new SreAppExtendedExceptionInfo { SupportingData = "Background worker is null" });
+                    new SyleliaAppExtendedExceptionInfo { SupportingData = "Background worker is null" });
 
             // When a load is still running this only cancels it and does not start a new one.
             if (_bgThreadLoad.IsBusy)
@@ -196,7 +196,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // is converted into a communication exception here.
             if (_tachographInformation.Error)
             {
-                throw new SreCommunicationException("Data parameters not read - timed out", EnumErrorCode.Undefined, new SreAppExtendedExceptionInfo());
+                throw new SyleliaCommunicationException("Data parameters not read - timed out", EnumErrorCode.Undefined, new SyleliaAppExtendedExceptionInfo());
             }
 
             MapObjectToCollection();

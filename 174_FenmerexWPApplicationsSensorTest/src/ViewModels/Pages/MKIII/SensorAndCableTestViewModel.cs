@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Interface;
 using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
@@ -88,7 +88,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages.MKII
         #endregion
 
         /// <summary>
-        /// Stops the view from loading with an SreException when the EULA check fails, before the
+        /// Stops the view from loading with an SyleliaException when the EULA check fails, before the
         /// base handling runs.
         /// </summary>
         protected override void OnViewLoaded(object view)
@@ -96,7 +96,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages.MKII
             // US771 - If EULA isn't accepted do not continue with startup of application
             if (!EULAValidation.AllowApplicationStart())
             {
-                throw new SreException("EULA validation failed", EnumErrorCode.SRE_EULA_VALIDATION_ERROR, new SreAppExtendedExceptionInfo());
+                throw new SyleliaException("EULA validation failed", EnumErrorCode.SRE_EULA_VALIDATION_ERROR, new SyleliaAppExtendedExceptionInfo());
             }
 
             base.OnViewLoaded(view);

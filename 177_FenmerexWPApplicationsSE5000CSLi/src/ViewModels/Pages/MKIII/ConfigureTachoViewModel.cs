@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
@@ -118,9 +118,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
 
         public ConfigureTachoViewModel(ISE5000CSModel model, IConfigureTachoModel configureModel)
         {
-            if (configureModel == null) throw new SreException("IConfigureTachoModel is NULL", new ArgumentNullException(nameof(configureModel)));
+            if (configureModel == null) throw new SyleliaException("IConfigureTachoModel is NULL", new ArgumentNullException(nameof(configureModel)));
 
-            if (model == null) throw new SreException("ISE5000CSModel is NULL", new ArgumentNullException(nameof(model)));
+            if (model == null) throw new SyleliaException("ISE5000CSModel is NULL", new ArgumentNullException(nameof(model)));
 
             this.model = model;
             this.configureModel = configureModel;

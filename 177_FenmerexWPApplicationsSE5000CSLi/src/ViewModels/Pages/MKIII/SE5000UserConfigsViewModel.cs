@@ -381,7 +381,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
         public TachoNotSupportedViewModel(ISE5000CSModel manufacturerModel, IVerifyTachoModel verifyTachoModel, IOEMPartNumberModel oemPartNumberModel)
         {
             if (manufacturerModel == null || verifyTachoModel == null || oemPartNumberModel == null)
-                throw new Common.XCut.SreExceptions.SreException("One of the parameters passed to TachoNotSupportedViewModel ctor is null");
+                throw new Common.XCut.SyleliaExceptions.SyleliaException("One of the parameters passed to TachoNotSupportedViewModel ctor is null");
 
             HomeButtonAction = EnumHomeButtonAction.StartAgain;
             Description = WPResources.WP1318CS;

@@ -83,9 +83,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             SetUIBusy(true);
             if (worker == null)
             {
-                throw new Common.XCut.SreExceptions.SreException("Count not load data on background thread",
+                throw new Common.XCut.SyleliaExceptions.SyleliaException("Count not load data on background thread",
                     Common.XCut.Enum.EnumErrorCode.NullArgumentValue,
-                    new Common.XCut.SreExceptions.SreAppExtendedExceptionInfo()
+                    new Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo()
                     {
                         SupportingData = "Background worker is null"
                     });

@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.Messages;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -92,8 +92,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
 
         public TachoSelectViewModel(ISE5000CSModel model, ITachoConnectModel connectModel)
         {
-            this.model = model ?? throw new SreException("model is NULL", new ArgumentNullException());
-            this.connectModel = connectModel ?? throw new SreException("connectModel is NULL", new ArgumentNullException());
+            this.model = model ?? throw new SyleliaException("model is NULL", new ArgumentNullException());
+            this.connectModel = connectModel ?? throw new SyleliaException("connectModel is NULL", new ArgumentNullException());
             Description = WPResources.TachographSelection;
             CanNext = false;
             ConfigureBackgroundWorkers();
@@ -189,7 +189,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 }
                 catch (Exception ex)
                 {
-                    EA.Publish(new ThreadingExceptionMessage(this, new SreException("Unknown error whilst attempting to determine tacho type", ex)));
+                    EA.Publish(new ThreadingExceptionMessage(this, new SyleliaException("Unknown error whilst attempting to determine tacho type", ex)));
                 }
             }
         }
@@ -240,7 +240,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                     else
                     {
                         //Threading Error Message
-                        EA.Publish(new ThreadingExceptionMessage(this, new SreException("_currentTacho is null")));
+                        EA.Publish(new ThreadingExceptionMessage(this, new SyleliaException("_currentTacho is null")));
                     }
                 }
             }
@@ -264,7 +264,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 // no arguments, arguments[1] is out of range and throws.
                 if (!arguments[1].Equals("SE5000"))
                 {
-                    throw new SreException("SE5000 not valid - use SE5000CS icon", EnumErrorCode.LaunchedWrongApplication);
+                    throw new SyleliaException("SE5000 not valid - use SE5000CS icon", EnumErrorCode.LaunchedWrongApplication);
                 }
                 else if (Double.Parse(currentTacho.NormalisedSwVersion, System.Globalization.CultureInfo.InvariantCulture) < 4.0)
                 {
@@ -272,7 +272,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 }
                 else if (Double.Parse(currentTacho.NormalisedSwVersion, System.Globalization.CultureInfo.InvariantCulture) < 7.0)
                 {
-                    throw new SreException("Rev < 7.0 SE5000 Tachograph Detected", EnumErrorCode.LaunchedWrongApplication, new SreAppExtendedExceptionInfo
+                    throw new SyleliaException("Rev < 7.0 SE5000 Tachograph Detected", EnumErrorCode.LaunchedWrongApplication, new SyleliaAppExtendedExceptionInfo
                     {
                         SupportingData = "Version = " + currentTacho.NormalisedSwVersion
                     });
@@ -283,7 +283,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 var arguments = System.Environment.GetCommandLineArgs();
                 if (!arguments[1].Equals("SE5000"))
                 {
-                    throw new SreException("SE5000 not valid - use SE5000CS icon", EnumErrorCode.LaunchedWrongApplication);
+                    throw new SyleliaException("SE5000 not valid - use SE5000CS icon", EnumErrorCode.LaunchedWrongApplication);
                 }
             }
             else if (currentTacho.TachoId == EnumSupportedTachographModel.Quarirex1381 || currentTacho.TachoId == EnumSupportedTachographModel.DTCO1381 || currentTacho.TachoId == EnumSupportedTachographModel.SE1381)
@@ -291,12 +291,12 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 var arguments = System.Environment.GetCommandLineArgs();
                 if (!arguments[1].Equals("1381"))
                 {
-                    throw new SreException("1381 not valid - use 1381CS icon", EnumErrorCode.LaunchedWrongApplication);
+                    throw new SyleliaException("1381 not valid - use 1381CS icon", EnumErrorCode.LaunchedWrongApplication);
                 }                
             }
             else
             {
-                throw new SreException("Invalid tachograph detected", EnumErrorCode.LaunchedWrongApplication, new SreAppExtendedExceptionInfo
+                throw new SyleliaException("Invalid tachograph detected", EnumErrorCode.LaunchedWrongApplication, new SyleliaAppExtendedExceptionInfo
                 {
                     TachoType = currentTacho.TachoId
                 });
@@ -311,12 +311,12 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
         {
             if (!EULAValidation.AllowApplicationStart())
             {
-                throw new SreException("EULA validation failed", EnumErrorCode.EULA_NotAccepted);
+                throw new SyleliaException("EULA validation failed", EnumErrorCode.EULA_NotAccepted);
             }
 
             if (RegistrationValidation.IsStandardUser() && !RegistrationValidation.IsRegistered())
             {
-                throw new SreException("Device Registration not completed", EnumErrorCode.RegistrationNotCompleted);
+                throw new SyleliaException("Device Registration not completed", EnumErrorCode.RegistrationNotCompleted);
             }
             base.OnViewLoaded(view);
         }

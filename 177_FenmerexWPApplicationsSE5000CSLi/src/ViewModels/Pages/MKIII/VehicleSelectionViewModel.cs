@@ -7,7 +7,7 @@ using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Interface;
 using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -68,7 +68,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
         #region Constructor
         public VehicleSelectionViewModel(ISE5000CSModel model)
         {
-            this.model = model ?? throw new SreException("ISE5000CSModel is NULL", new ArgumentNullException());
+            this.model = model ?? throw new SyleliaException("ISE5000CSModel is NULL", new ArgumentNullException());
 
             Description = WPResources.VehicleType;
             HomeButtonAction = EnumHomeButtonAction.BackButton;
@@ -185,7 +185,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             else
             {
                 System.Diagnostics.Trace.WriteLine("Invalid tachograph detected in ManufacturerSelectionModel.GetAllManufacturers()");
-                throw new SreException("Invalid tachograph detected", EnumErrorCode.LaunchedWrongApplication, new SreAppExtendedExceptionInfo
+                throw new SyleliaException("Invalid tachograph detected", EnumErrorCode.LaunchedWrongApplication, new SyleliaAppExtendedExceptionInfo
                 {
                     TachoType = model.CurrentTacho.TachoId
                 });

@@ -9,7 +9,7 @@ using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.MVVM.ViewModel;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewModels;
@@ -196,7 +196,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             IVerifyTachoModel model
             )
         {
-            if (model == null) throw new SreException("IverifyTachoModel is NULL", new ArgumentNullException(), EnumErrorCode.GenericNullError, new SreAppExtendedExceptionInfo());
+            if (model == null) throw new SyleliaException("IverifyTachoModel is NULL", new ArgumentNullException(), EnumErrorCode.GenericNullError, new SyleliaAppExtendedExceptionInfo());
             _model = model;
             // The keypad needs the updater so each key press copies its output into SerialNumber.
             Keypad = MakeKeyPad(SerialNumberUpdater);

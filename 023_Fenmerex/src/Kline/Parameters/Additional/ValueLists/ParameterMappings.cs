@@ -4,7 +4,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Globalization;
 
 namespace Kline.Parameters.Additional.ValueLists
@@ -122,13 +122,13 @@ namespace Kline.Parameters.Additional.ValueLists
             if (this.tachographModel == EnumSupportedTachographModel.SRE2400)
             {
                 // The version string must parse as a byte (0-255) for SRE2400, otherwise
-                // construction fails with an SreException. Text such as "7.6" or "300", or the
+                // construction fails with an SyleliaException. Text such as "7.6" or "300", or the
                 // default "0" when it is not a number, decides whether the constructor throws
                 // here.
                 if (!byte.TryParse(tachographVersion, out sreVersion))
                 {
                     var message = string.Format("Failure trying to parse an 2400's version number of: {0}.", tachographVersion);
-                    throw new SreException(message, EnumErrorCode.ERROR_SRE2_TACHO_FAILURE, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaException(message, EnumErrorCode.ERROR_SRE2_TACHO_FAILURE, new SyleliaAppExtendedExceptionInfo());
                 }
             }
 
@@ -318,7 +318,7 @@ namespace Kline.Parameters.Additional.ValueLists
                 if (!byte.TryParse(tachographVersion, out sreVersion2400))
                 {
                     var message = string.Format("Failure trying to parse an 2400's version number of: {0}.", tachographVersion);
-                    throw new SreException(message, EnumErrorCode.ERROR_SRE2_TACHO_FAILURE, new SreAppExtendedExceptionInfo());
+                    throw new SyleliaException(message, EnumErrorCode.ERROR_SRE2_TACHO_FAILURE, new SyleliaAppExtendedExceptionInfo());
                 }
             }
             else
@@ -328,7 +328,7 @@ namespace Kline.Parameters.Additional.ValueLists
                     if (!byte.TryParse(tachographVersion, out sreVersion2200))
                     {
                         var message = string.Format("Failure trying to parse a 2200's version number of: {0}.", tachographVersion);
-                        throw new SreException(message, EnumErrorCode.ERROR_SRE2_TACHO_FAILURE, new SreAppExtendedExceptionInfo());
+                        throw new SyleliaException(message, EnumErrorCode.ERROR_SRE2_TACHO_FAILURE, new SyleliaAppExtendedExceptionInfo());
                     }
                 }
             }

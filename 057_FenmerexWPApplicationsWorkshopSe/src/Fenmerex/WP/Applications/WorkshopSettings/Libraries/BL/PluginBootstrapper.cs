@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
-using Microsoft.Practices.Unity;
+using Unity;
 using MefContrib.Integration.Unity;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using System.Collections.Generic;

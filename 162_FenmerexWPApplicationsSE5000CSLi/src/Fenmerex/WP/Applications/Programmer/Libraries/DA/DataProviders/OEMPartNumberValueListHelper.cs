@@ -1,6 +1,6 @@
 using Kline.Parameters.Additional.ValueLists;
 using Fenmerex.WP.Common.XCut.DTO;
-using Fenmerex.WP.Common.XCut.DTO.ReadModify;
+using static Fenmerex.WP.Common.XCut.DTO.ReadModify;
 using System;
 using System.Collections;
 using System.Collections.Generic;

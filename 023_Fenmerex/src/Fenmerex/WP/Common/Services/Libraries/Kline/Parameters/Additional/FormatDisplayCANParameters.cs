@@ -516,7 +516,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                     // A "message not supported" reply code is passed through as it is, so callers
                     // can tell that the model lacks this item. Any other failure is mapped by
                     // DetermineKlineResponseError.
-                    returnResult = (theResponse.errorCode == (Byte)EnumErrorCode.KLineMessageNotSupported) ? EnumErrorCode.KLineMessageNotSupported : _klineRoutine.DetermineKlineResponseError(theResponse, true);
+                    returnResult = (theResponse.errorCode == (int)EnumErrorCode.KLineMessageNotSupported) ? EnumErrorCode.KLineMessageNotSupported : _klineRoutine.DetermineKlineResponseError(theResponse, true);
                 }
             }
             else
@@ -548,7 +548,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                 else
                 {
                     // Same pass-through of the "not supported" code as the TCO states read.
-                    returnResult = (theResponse.errorCode == (Byte)EnumErrorCode.KLineMessageNotSupported) ? EnumErrorCode.KLineMessageNotSupported : _klineRoutine.DetermineKlineResponseError(theResponse, true);
+                    returnResult = (theResponse.errorCode == (int)EnumErrorCode.KLineMessageNotSupported) ? EnumErrorCode.KLineMessageNotSupported : _klineRoutine.DetermineKlineResponseError(theResponse, true);
                 }
             }
             else
@@ -605,7 +605,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                         // Only the 1381_1C branch passes the "not supported" reply code straight
                         // through. The other two branches of this switch always map failures
                         // through DetermineKlineResponseError.
-                        returnResult = (theResponse.errorCode == (Byte)EnumErrorCode.KLineMessageNotSupported) ? EnumErrorCode.KLineMessageNotSupported : _klineRoutine.DetermineKlineResponseError(theResponse, true);
+                        returnResult = (theResponse.errorCode == (int)EnumErrorCode.KLineMessageNotSupported) ? EnumErrorCode.KLineMessageNotSupported : _klineRoutine.DetermineKlineResponseError(theResponse, true);
                     }                
                     break;
                 case "Intellic_1C":

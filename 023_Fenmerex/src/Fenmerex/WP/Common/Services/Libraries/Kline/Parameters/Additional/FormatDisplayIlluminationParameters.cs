@@ -28,7 +28,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         /// This is shared by all methods of the instance, so two reads running at the same time on
         /// one instance would overwrite each other's response.
         /// </summary>
-        private KLine.Messaging.KlineHeader.responseMesssage theResponse = new KLine.Messaging.KlineHeader.responseMesssage();
+        private KLine.KlineHeader.responseMesssage theResponse = new KLine.KlineHeader.responseMesssage();
 
         /// <summary>
         /// Function for formatting the Backlight Select

@@ -3,14 +3,14 @@ using System.Text;
 using System.Globalization;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
 using Kline.Parameters.Additional.CompoundParameters;
 
-namespace Fenmerex.WP.Common.Services.Libraries.Kline.Parameters.Additional
+namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 {
     /// <summary>
     /// Each method performs one read-by-identifier request and decodes the reply at fixed offsets,

@@ -22,7 +22,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         private const byte ANALOGUE_FIRST_DATA_BYTE = 6;
         private const byte ANALOGUE_FIRST_DATA_BYTE_LONG_RDI = 7;  // Long responses have response length in first data byte
         private const byte DIGITAL_FIRST_DATA_BYTE = 7;
-        private KLine.Messaging.KlineHeader.responseMesssage theResponse = new KLine.Messaging.KlineHeader.responseMesssage();
+        private KLine.KlineHeader.responseMesssage theResponse = new KLine.KlineHeader.responseMesssage();
         private const byte LONG_RESPONSE_SID_POSITION = 4;
 
         /// <summary>

@@ -1,4 +1,4 @@
-using KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.XCut.Enum;
 using System;
 using Fenmerex.WP.Common.Services.Contracts.KLine;

@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.Interface;
-using Fenmerex.WP.Common.XCut.Log;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Contracts.KLine;

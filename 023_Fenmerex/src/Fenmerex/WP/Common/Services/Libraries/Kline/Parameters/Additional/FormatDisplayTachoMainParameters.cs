@@ -4,11 +4,10 @@ using System;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.LoadConcrete.Client;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
-using KlineMessage = Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage;
+using KlineMessage = Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 
 #endregion
 
@@ -181,7 +180,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                         // None.
                         for (i = 0; i < expectedLength; i++)
                         {
-                            parameterValue += this.theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE + i].BcdToString();
+                            parameterValue += BcdConverter.BcdToString(this.theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE + i]);
                         }
                     }
                     else

@@ -3,7 +3,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
     /// <summary>
     /// Class to format parameters to 
@@ -60,9 +60,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -106,9 +106,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -152,9 +152,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -196,9 +196,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response

@@ -5,7 +5,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
     /// <summary>
     /// Class to format parameters to 
@@ -69,9 +69,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             {
                 // The rejected tacho name goes into SupportingData so the raised error shows which
                 // type was passed in.
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -122,9 +122,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -188,9 +188,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -234,9 +234,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -288,9 +288,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -334,9 +334,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -380,9 +380,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -424,9 +424,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -468,9 +468,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -525,9 +525,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tachoNameId;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response

@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 {
@@ -59,7 +59,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             else
             {
                 // Unsupported models are rejected here, before any data goes out on the bus.
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError, new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError, new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             // When status is false, the identifier is not inspected and the method returns false,
@@ -93,8 +93,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -121,8 +121,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -216,8 +216,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -256,8 +256,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -288,8 +288,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -337,8 +337,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -378,8 +378,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -411,8 +411,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -454,8 +454,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -493,8 +493,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -532,8 +532,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -560,8 +560,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -588,8 +588,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -631,8 +631,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -670,8 +670,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -744,8 +744,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -789,8 +789,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -821,8 +821,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -853,8 +853,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -880,8 +880,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -918,8 +918,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -946,8 +946,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -973,8 +973,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
@@ -1004,8 +1004,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
-                                                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.eClientSideError,
+                                                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)

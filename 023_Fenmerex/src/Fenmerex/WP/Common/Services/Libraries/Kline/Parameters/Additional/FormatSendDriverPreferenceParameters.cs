@@ -4,9 +4,8 @@ using System;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.LoadConcrete.Client;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 #endregion
 
@@ -234,10 +233,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException(
+                throw new SyleliaCommunicationException(
                     "Tacho type incorrect",
                     EnumErrorCode.KLineSendCommandInvalidParameter,
-                    new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                    new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (this.theResponse.status)

@@ -1,7 +1,7 @@
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 {
@@ -43,8 +43,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                             {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -87,8 +87,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -131,8 +131,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -174,8 +174,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -221,8 +221,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -264,8 +264,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -308,8 +308,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });

@@ -6,8 +6,8 @@ using Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using System.Text;
-using KlineMessage;
-using KlineHeader;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 using Kline.Parameters.Additional.CompoundParameters;
 
 #endregion

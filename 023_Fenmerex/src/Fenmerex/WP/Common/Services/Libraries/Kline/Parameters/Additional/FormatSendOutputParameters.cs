@@ -1,7 +1,7 @@
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 {
@@ -64,8 +64,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             {
                 // A model this method does not handle is a caller error. It throws instead of
                 // returning false, so false only ever means the device did not confirm the write.
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                    new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                    new SyleliaAppExtendedExceptionInfo
                     {
                         SupportingData = "TachoType = " + tacho
                     });
@@ -116,8 +116,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -158,8 +158,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -200,8 +200,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -242,8 +242,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -289,8 +289,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -331,8 +331,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -373,8 +373,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -420,8 +420,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -462,8 +462,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -515,8 +515,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -562,8 +562,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -609,8 +609,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -650,8 +650,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });
@@ -692,8 +692,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
-                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SREC_INTERNAL_ERROR,
+                        new SyleliaAppExtendedExceptionInfo
                         {
                             SupportingData = "TachoType = " + tacho
                         });

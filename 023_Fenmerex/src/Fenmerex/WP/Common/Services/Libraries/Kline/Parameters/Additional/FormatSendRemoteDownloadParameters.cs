@@ -5,7 +5,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
     /// <summary>
     /// Class to format parameters to 
@@ -65,9 +65,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -111,9 +111,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -156,9 +156,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -201,9 +201,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -249,9 +249,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -296,9 +296,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -347,9 +347,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -391,9 +391,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -435,9 +435,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -479,9 +479,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -523,9 +523,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -567,9 +567,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response
@@ -611,9 +611,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                SreAppExtendedExceptionInfo info = new SreAppExtendedExceptionInfo();
+                SyleliaAppExtendedExceptionInfo info = new SyleliaAppExtendedExceptionInfo();
                 info.SupportingData = "TachoType = " + tacho;
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.GenericWrongTachoTypeError, info);
             }
 
             // checks response

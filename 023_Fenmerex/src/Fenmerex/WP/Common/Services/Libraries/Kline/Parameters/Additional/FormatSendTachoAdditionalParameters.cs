@@ -7,9 +7,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Kline.Parameters.Additional.CompoundParameters;
     using System;
+    using static Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Tachos;
     #endregion
 
     /// <summary>
@@ -110,10 +111,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo:
-                                                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
                                                         {
                                                             SupportingData =
                                                                 "TachoType = " + tacho
@@ -156,10 +157,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo:
-                                                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
                                                         {
                                                             SupportingData =
                                                                 "TachoType = " + tacho
@@ -199,10 +200,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo:
-                                                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
                                                         {
                                                             SupportingData =
                                                                 "TachoType = " + tacho
@@ -474,9 +475,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo: new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo: new SyleliaAppExtendedExceptionInfo
                                                     {
                                                         SupportingData =
                                                             "TachoType = " + tachoNameId
@@ -521,9 +522,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo: new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo: new SyleliaAppExtendedExceptionInfo
                                                     {
                                                         SupportingData =
                                                             "TachoType = " + tacho
@@ -575,9 +576,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                   exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                   exceptionInfo: new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                   errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                   extendedInfo: new SyleliaAppExtendedExceptionInfo
                                                    {
                                                        SupportingData =
                                                            "TachoType = " + tacho
@@ -630,9 +631,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                   exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                   exceptionInfo: new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                   errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                   extendedInfo: new SyleliaAppExtendedExceptionInfo
                                                    {
                                                        SupportingData =
                                                            "TachoType = " + tacho
@@ -674,9 +675,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo: new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo: new SyleliaAppExtendedExceptionInfo
                                                     {
                                                         SupportingData =
                                                             "TachoType = " + tacho

@@ -8,11 +8,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.SreExceptions;
+    using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Kline.Parameters.Additional.CompoundParameters;
     using System;
     using System.Text;
     using Fenmerex.WP.Common.Utils;
+    using static Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Tachos;
 
     #endregion
 
@@ -194,10 +195,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo:
-                                                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
                                                         {
                                                             SupportingData =
                                                                 "TachoType = " + tacho
@@ -260,10 +261,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo:
-                                                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
                                                         {
                                                             SupportingData =
                                                                 "TachoType = " + tacho
@@ -302,10 +303,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo:
-                                                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
                                                         {
                                                             SupportingData =
                                                                 "TachoType = " + tacho
@@ -372,10 +373,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo:
-                                                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
                                                         {
                                                             SupportingData =
                                                                 "TachoType = " + tacho
@@ -417,10 +418,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo:
-                                                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
                                                         {
                                                             SupportingData =
                                                                 "TachoType = " + tacho
@@ -461,10 +462,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect",
-                                                    exceptionCode: EnumErrorCode.TachoTypeConfigurationError,
-                                                    exceptionInfo:
-                                                        new SreAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
                                                         {
                                                             SupportingData =
                                                                 "TachoType = " + tacho

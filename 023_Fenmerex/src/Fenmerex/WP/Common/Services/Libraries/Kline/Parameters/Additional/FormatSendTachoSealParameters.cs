@@ -2,7 +2,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Globalization;
 using System.Text;
 
@@ -48,7 +48,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else
             {
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.E_52_RUNTIME, new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tachoId.ToString() });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.E_52_RUNTIME, new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tachoId.ToString() });
             }
 
             // Success needs both a good status and the expected service identifier echoed at byte

@@ -2,7 +2,7 @@ using System;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SreExceptions;
+using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
@@ -59,7 +59,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             {
                 // Unlike the read methods, an unsupported type throws here instead of returning an
                 // error code.
-                throw new SreCommunicationException("Tacho type incorrect", EnumErrorCode.TYPE_NOT_APPLIED, new SreAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.TYPE_NOT_APPLIED, new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
 

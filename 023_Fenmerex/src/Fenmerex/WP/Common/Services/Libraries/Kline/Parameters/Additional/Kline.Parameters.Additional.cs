@@ -6,7 +6,6 @@ using System.Text;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
-using Fenmerex.WP.Resources.Device;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
