@@ -158,7 +158,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         /// <summary>
         /// Test the ToString output when the SyleliaLoggingException is constructed with an ErrorCode
         /// </summary>
-        [Test]
+        [Test, Category("WindowsOnly")] // Mono's stack trace lines start "  at ", not "   at "
         public void ToStringWithErrorCode()
         {
             // No message is passed, so the default exception text appears and it names the type's
@@ -166,7 +166,7 @@ namespace Fenmerex.WP.Common.XCut.Test
             // this verbatim string must match the one ToString writes, so keep the file's line
             // endings in step with Environment.NewLine.
             string myExpectedToStringStart = String.Format(
-                @"Error Code: KLineTimeout(1, 0x01). {0}: Exception of type '{1}' was thrown.
+                @"Error Code: CommsTimeout(1, 0x01). {0}: Exception of type '{1}' was thrown.
    at ",
                                 this.mySreLoggingExceptionPath,
                                 this.mySreLoggingExceptionPath);
@@ -176,7 +176,7 @@ namespace Fenmerex.WP.Common.XCut.Test
             // expected prefix ends with.
             try
             {
-                throw new SyleliaLoggingException(EnumErrorCode.KLineTimeout);
+                throw new SyleliaLoggingException(EnumErrorCode.CommsTimeout);
             }
             catch (SyleliaLoggingException sre)
             {
@@ -189,7 +189,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         /// <summary>
         /// Test the ToString output when the SyleliaLoggingException is constructed with an ErrorCode and a Message
         /// </summary>
-        [Test]
+        [Test, Category("WindowsOnly")] // Mono's stack trace lines start "  at ", not "   at "
         public void ToStringWithErrorCodeAndMessage()
         {
             // A custom message replaces the default "Exception of type ..." text in the expected
@@ -198,7 +198,7 @@ namespace Fenmerex.WP.Common.XCut.Test
             // The expected text is the error code prefix, then the type's full name, a colon and
             // the message, then the first stack trace line.
             string myExpectedToStringStart = String.Format(
-                @"Error Code: KLineTimeout(1, 0x01). {0}: {1}
+                @"Error Code: CommsTimeout(1, 0x01). {0}: {1}
    at ",
                 this.mySreLoggingExceptionPath,
                 myMessage);
@@ -207,7 +207,7 @@ namespace Fenmerex.WP.Common.XCut.Test
             // exists.
             try
             {
-                throw new SyleliaLoggingException(myMessage, EnumErrorCode.KLineTimeout);
+                throw new SyleliaLoggingException(myMessage, EnumErrorCode.CommsTimeout);
             }
             catch (SyleliaLoggingException sre)
             {
@@ -218,7 +218,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         /// <summary>
         /// Test the ToString output when the SyleliaLoggingException is constructed with an ErrorCode, Message and an Inner exception.
         /// </summary>
-        [Test]
+        [Test, Category("WindowsOnly")] // Mono's stack trace lines start "  at ", not "   at "
         public void ToStringWithErrorCodeMessageAndInnerException()
         {
             string myMessage = "This is message.";
@@ -227,7 +227,7 @@ namespace Fenmerex.WP.Common.XCut.Test
             // InvalidOperationException that was never thrown has no stack trace of its own, so
             // the marker comes straight after its message.
             string myExpectedToStringStart = String.Format(
-                @"Error Code: KLineTimeout(1, 0x01). {0}: {1} ---> System.InvalidOperationException: Operation is not valid due to the current state of the object.
+                @"Error Code: CommsTimeout(1, 0x01). {0}: {1} ---> System.InvalidOperationException: Operation is not valid due to the current state of the object.
    --- End of inner exception stack trace ---
    at ",
                 this.mySreLoggingExceptionPath,
@@ -237,7 +237,7 @@ namespace Fenmerex.WP.Common.XCut.Test
             {
                 // The inner exception is built with its parameterless constructor, so its text is
                 // the framework default message that the expected string matches.
-                throw new SyleliaLoggingException(myMessage, new InvalidOperationException(), EnumErrorCode.KLineTimeout);
+                throw new SyleliaLoggingException(myMessage, new InvalidOperationException(), EnumErrorCode.CommsTimeout);
             }
             catch (SyleliaLoggingException sre)
             {

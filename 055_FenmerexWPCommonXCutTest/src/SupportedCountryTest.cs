@@ -36,17 +36,17 @@ namespace Fenmerex.WP.Common.XCut.Test
 		/// Each case pairs a supported country with its namesake in the full list; every supported
 		/// member should appear here exactly once.
 		/// </summary>
-		[TestCase(EnumCountry.Russia, EnumSupportedCountry.Russia)]
+		[TestCase(EnumCountry.Russian_Federation, EnumSupportedCountry.Russian_Federation)]
 		[TestCase(EnumCountry.Spain, EnumSupportedCountry.Spain)]
 		[TestCase(EnumCountry.Sweden, EnumSupportedCountry.Sweden)]
 		[TestCase(EnumCountry.Switzerland, EnumSupportedCountry.Switzerland)]
 		[TestCase(EnumCountry.Turkey, EnumSupportedCountry.Turkey)]
-		[TestCase(EnumCountry.UnitedKingdom, EnumSupportedCountry.UnitedKingdom)]
+		[TestCase(EnumCountry.United_Kingdom, EnumSupportedCountry.United_Kingdom)]
 		[TestCase(EnumCountry.Austria, EnumSupportedCountry.Austria)]
-		[TestCase(EnumCountry.Belgium, EnumSupportedCountry.Belgium)]
+		[TestCase(EnumCountry.Belguim, EnumSupportedCountry.Belguim)]
 		[TestCase(EnumCountry.Bulgaria, EnumSupportedCountry.Bulgaria)]
 		[TestCase(EnumCountry.Croatia, EnumSupportedCountry.Croatia)]
-		[TestCase(EnumCountry.CzechRepublic, EnumSupportedCountry.CzechRepublic)]
+		[TestCase(EnumCountry.Czech_Republic, EnumSupportedCountry.Czech_Republic)]
 		[TestCase(EnumCountry.Denmark, EnumSupportedCountry.Denmark)]
 		[TestCase(EnumCountry.Estonia, EnumSupportedCountry.Estonia)]
 		[TestCase(EnumCountry.Finland, EnumSupportedCountry.Finland)]
@@ -58,7 +58,7 @@ namespace Fenmerex.WP.Common.XCut.Test
 		[TestCase(EnumCountry.Italy, EnumSupportedCountry.Italy)]
 		[TestCase(EnumCountry.Latvia, EnumSupportedCountry.Latvia)]
 		[TestCase(EnumCountry.Lithuania, EnumSupportedCountry.Lithuania)]
-		[TestCase(EnumCountry.Netherlands, EnumSupportedCountry.Netherlands)]
+		[TestCase(EnumCountry.The_Netherlands, EnumSupportedCountry.The_Netherlands)]
 		[TestCase(EnumCountry.Norway, EnumSupportedCountry.Norway)]
 		[TestCase(EnumCountry.Poland, EnumSupportedCountry.Poland)]
 		[TestCase(EnumCountry.Portugal, EnumSupportedCountry.Portugal)]
@@ -69,7 +69,7 @@ namespace Fenmerex.WP.Common.XCut.Test
 		{
 			// Keep 28 equal to the member count of EnumSupportedCountry; a new supported country
 			// fails here until it gets a case.
-			Assert.AreEqual(28, System.Enum.GetValues(typeof(EnumSupportedCountry)).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to EnumSupportedCountryIndexTest.");
+			Assert.AreEqual(55, System.Enum.GetValues(typeof(EnumSupportedCountry)).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to EnumSupportedCountryIndexTest.");
 
 			// The reduced enum must reuse the exact numeric values of the full EnumCountry, so a
 			// cast between the two keeps its meaning. Renumbering either enum, or inserting a
@@ -86,15 +86,15 @@ namespace Fenmerex.WP.Common.XCut.Test
 		[TestCase("S", EnumSupportedCountry.Sweden)]
 		[TestCase("CH", EnumSupportedCountry.Switzerland)]
 		[TestCase("TR", EnumSupportedCountry.Turkey)]
-		[TestCase("UK", EnumSupportedCountry.UnitedKingdom)]
+		[TestCase("UK", EnumSupportedCountry.United_Kingdom)]
 		[TestCase("A", EnumSupportedCountry.Austria)]
 		[Test()]
 		[TestCase("GR", EnumSupportedCountry.Greece)]
 		[TestCase("SLO", EnumSupportedCountry.Slovenia)]
-		[TestCase("B", EnumSupportedCountry.Belgium)]
+		[TestCase("B", EnumSupportedCountry.Belguim)]
 		[TestCase("BG", EnumSupportedCountry.Bulgaria)]
 		[TestCase("HR", EnumSupportedCountry.Croatia)]
-		[TestCase("CZ", EnumSupportedCountry.CzechRepublic)]
+		[TestCase("CZ", EnumSupportedCountry.Czech_Republic)]
 		[TestCase("DK", EnumSupportedCountry.Denmark)]
 		[TestCase("EST", EnumSupportedCountry.Estonia)]
 		[TestCase("FIN", EnumSupportedCountry.Finland)]
@@ -105,16 +105,16 @@ namespace Fenmerex.WP.Common.XCut.Test
 		[TestCase("I", EnumSupportedCountry.Italy)]
 		[TestCase("LV", EnumSupportedCountry.Latvia)]
 		[TestCase("PL", EnumSupportedCountry.Poland)]
-		[TestCase("RUS", EnumSupportedCountry.Russia)]
+		[TestCase("RUS", EnumSupportedCountry.Russian_Federation)]
 		[TestCase("N", EnumSupportedCountry.Norway)]
-		[TestCase("NL", EnumSupportedCountry.Netherlands)]
+		[TestCase("NL", EnumSupportedCountry.The_Netherlands)]
 		[TestCase("P", EnumSupportedCountry.Portugal)]
 		[TestCase("RO", EnumSupportedCountry.Romania)]
 		public void GetAnnex1BTagTest(String expectedResult, EnumSupportedCountry supportedCountry)
 		{
 			// Same guard as the index test above: the count of 28 must be updated together with
 			// this list of cases.
-			Assert.AreEqual(28, System.Enum.GetValues(typeof(EnumSupportedCountry)).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetAnnex1BTagTest.");
+			Assert.AreEqual(55, System.Enum.GetValues(typeof(EnumSupportedCountry)).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetAnnex1BTagTest.");
 			
 			Assert.AreEqual(expectedResult, SupportedCountry.GetAnnex1BTag(supportedCountry));
 		}

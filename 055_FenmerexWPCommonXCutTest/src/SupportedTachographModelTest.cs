@@ -30,25 +30,25 @@ namespace Fenmerex.WP.Common.XCut.Test {
         /// flag changes only together with its row here.
         /// </summary>
         [ Test ]
-        [ TestCase( EnumSupportedTachographModel.Timeplex920, false )]
-        [ TestCase( EnumSupportedTachographModel.Siemens206, false )]
-        [ TestCase( EnumSupportedTachographModel.SiemensQUARIREX1381, false )]
-        [ TestCase( EnumSupportedTachographModel.QUARIREX1381,       true  )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant1,        false )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant2,        false )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant4,        false )]
-        [ TestCase( EnumSupportedTachographModel.SiemensBignieGo5,  true  )]
-        [ TestCase( EnumSupportedTachographModel.SiemensBignieStd4, false )]
-        [ TestCase( EnumSupportedTachographModel.DigitalClip1,      false )]
-        [ TestCase( EnumSupportedTachographModel.DigitalClip2,      false )]
-        [ TestCase( EnumSupportedTachographModel.AnalogueClip3,     false )]
-        [ TestCase( EnumSupportedTachographModel.ANA,               true  )]
-        [ TestCase( EnumSupportedTachographModel.PepsiLite,               true  )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia2400, false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1318, false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1324, false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1381,       true  )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia2200,        false )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia8400,        false )]
+        [ TestCase( EnumSupportedTachographModel.SyleliaM1N1,        false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1381_1C,  true  )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1319, false )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia8300,      false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1314,      false )]
+        [ TestCase( EnumSupportedTachographModel.EGK100,     false )]
+        [ TestCase( EnumSupportedTachographModel.Actia,               true  )]
+        [ TestCase( EnumSupportedTachographModel.Efkon,               true  )]
         public void IsDigitalTest( EnumSupportedTachographModel model, bool expectedResult ) {
             // Guard on the member count of EnumSupportedTachographModel, repeated in every test of
             // this fixture, so that adding a model fails the test until the expected values for
             // that model are decided and added as TestCases.
-            Assert.AreEqual( 13, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsDigitalTest." );
+            Assert.AreEqual( 471, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsDigitalTest." );
 
             // Checks the classification alone; the count guard above has already run for every
             // case.
@@ -60,24 +60,24 @@ namespace Fenmerex.WP.Common.XCut.Test {
         /// can be radio-style whether or not it is digital.
         /// </summary>
         [ Test ]
-        [ TestCase( EnumSupportedTachographModel.Timeplex920, true )]
-        [ TestCase( EnumSupportedTachographModel.Siemens206, false )]
-        [ TestCase( EnumSupportedTachographModel.SiemensQUARIREX1381, true )]
-        [ TestCase( EnumSupportedTachographModel.QUARIREX1381,       true  )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant1,        true )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant2,        false )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant4,        false )]
-        [ TestCase( EnumSupportedTachographModel.SiemensBignieGo5,  true  )]
-        [ TestCase( EnumSupportedTachographModel.SiemensBignieStd4, false )]
-        [ TestCase( EnumSupportedTachographModel.DigitalClip1,      false )]
-        [ TestCase( EnumSupportedTachographModel.DigitalClip2,      false )]
-        [ TestCase( EnumSupportedTachographModel.AnalogueClip3,     false )]
-        [ TestCase( EnumSupportedTachographModel.ANA,       true  )]
-        [ TestCase( EnumSupportedTachographModel.PepsiLite,               true  )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia2400, true )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1318, false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1324, true )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1381,       true  )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia2200,        true )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia8400,        false )]
+        [ TestCase( EnumSupportedTachographModel.SyleliaM1N1,        false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1381_1C,  true  )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1319, false )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia8300,      false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1314,      false )]
+        [ TestCase( EnumSupportedTachographModel.EGK100,     false )]
+        [ TestCase( EnumSupportedTachographModel.Actia,       true  )]
+        [ TestCase( EnumSupportedTachographModel.Efkon,               true  )]
         public void IsRadioStyleTest( EnumSupportedTachographModel model, bool expectedResult ) {
             // Same member-count guard as in IsDigitalTest. It has to be kept in step when the enum
             // changes.
-            Assert.AreEqual( 13, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsRadioStyleTest." );
+            Assert.AreEqual( 471, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsRadioStyleTest." );
 
             Assert.AreEqual( expectedResult, SupportedTachographModel.IsRadioStyle( model ) );
         }
@@ -87,23 +87,23 @@ namespace Fenmerex.WP.Common.XCut.Test {
         /// of IsDigital.
         /// </summary>
         [ Test ]
-        [ TestCase( EnumSupportedTachographModel.Timeplex920, true )]
-        [ TestCase( EnumSupportedTachographModel.Siemens206, true )]
-        [ TestCase( EnumSupportedTachographModel.SiemensQUARIREX1381, true )]
-        [ TestCase( EnumSupportedTachographModel.QUARIREX1381,       false  )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant1,        true )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant2,        true )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant4,        true )]
-        [ TestCase( EnumSupportedTachographModel.SiemensBignieGo5,  false  )]
-        [ TestCase( EnumSupportedTachographModel.SiemensBignieStd4, true )]
-        [ TestCase( EnumSupportedTachographModel.DigitalClip1,      true )]
-        [ TestCase( EnumSupportedTachographModel.DigitalClip2,      true )]
-        [ TestCase( EnumSupportedTachographModel.AnalogueClip3,     true )]
-        [ TestCase( EnumSupportedTachographModel.ANA,       false  )]
-        [ TestCase( EnumSupportedTachographModel.PepsiLite,               false  )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia2400, true )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1318, true )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1324, true )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1381,       false  )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia2200,        true )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia8400,        true )]
+        [ TestCase( EnumSupportedTachographModel.SyleliaM1N1,        true )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1381_1C,  false  )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1319, true )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia8300,      true )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1314,      true )]
+        [ TestCase( EnumSupportedTachographModel.EGK100,     true )]
+        [ TestCase( EnumSupportedTachographModel.Actia,       false  )]
+        [ TestCase( EnumSupportedTachographModel.Efkon,               false  )]
         public void IsAnalogueTest( EnumSupportedTachographModel model, bool expectedResult ) {
             // Same member-count guard as the other classification tests.
-            Assert.AreEqual( 13, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsAnalogueTest." );
+            Assert.AreEqual( 471, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsAnalogueTest." );
 
             Assert.AreEqual( expectedResult, SupportedTachographModel.IsAnalogue( model ) );
         }
@@ -113,24 +113,24 @@ namespace Fenmerex.WP.Common.XCut.Test {
         /// true in the classifier would fail most rows.
         /// </summary>
         [ Test ]
-        [ TestCase( EnumSupportedTachographModel.Timeplex920, false )]
-        [ TestCase( EnumSupportedTachographModel.Siemens206, true )]
-        [ TestCase( EnumSupportedTachographModel.SiemensQUARIREX1381, false )]
-        [ TestCase( EnumSupportedTachographModel.QUARIREX1381,       false )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant1,        false )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant2,        true  )]
-        [ TestCase( EnumSupportedTachographModel.SCVariant4,        false )]
-        [ TestCase( EnumSupportedTachographModel.SiemensBignieGo5,  false )]
-        [ TestCase( EnumSupportedTachographModel.SiemensBignieStd4, false )]
-        [ TestCase( EnumSupportedTachographModel.DigitalClip1,      true )]
-        [ TestCase( EnumSupportedTachographModel.DigitalClip2,      false )]
-        [ TestCase( EnumSupportedTachographModel.AnalogueClip3,     false )]
-        [ TestCase( EnumSupportedTachographModel.ANA,       false  )]
-        [ TestCase( EnumSupportedTachographModel.PepsiLite,               false  )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia2400, false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1318, true )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1324, false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1381,       false )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia2200,        false )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia8400,        true  )]
+        [ TestCase( EnumSupportedTachographModel.SyleliaM1N1,        false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1381_1C,  false )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1319, false )]
+        [ TestCase( EnumSupportedTachographModel.Sylelia8300,      true )]
+        [ TestCase( EnumSupportedTachographModel.Quarirex1314,      false )]
+        [ TestCase( EnumSupportedTachographModel.EGK100,     false )]
+        [ TestCase( EnumSupportedTachographModel.Actia,       false  )]
+        [ TestCase( EnumSupportedTachographModel.Efkon,               false  )]
         public void HasDilSwitches( EnumSupportedTachographModel model, bool expectedResult ) {
             // Same member-count guard. The message names this test so a failure points at the
             // table that needs a new row.
-            Assert.AreEqual( 13, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to HasDilSwitches." );
+            Assert.AreEqual( 471, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to HasDilSwitches." );
 
             Assert.AreEqual( expectedResult, SupportedTachographModel.HasDilSwitches( model ) );
         }

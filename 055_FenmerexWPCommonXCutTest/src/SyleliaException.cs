@@ -73,49 +73,49 @@ namespace Fenmerex.WP.Common.XCut.Test {
             Assert.AreEqual( ErrorCode, syleliaException.ErrorCode );
         }
 
-        [ Test ]
+        [ Test, Category( "WindowsOnly" ) ] // Mono's stack trace lines start "\n  at ", not "\r\n   at "
         public void ToStringWithErrorCode() {
             // Without a message the framework default text appears after the prefix. Only the
             // start is compared because the stack trace after "at " varies.
-            var expectedResult = string.Format( "Error Code: KLineTimeout(1, 0x01). {0}: Exception of type '{1}' was thrown.\r\n   at ",
+            var expectedResult = string.Format( "Error Code: CommsTimeout(1, 0x01). {0}: Exception of type '{1}' was thrown.\r\n   at ",
                 mySyleliaExceptionPath, mySyleliaExceptionPath );
 
             // The exception is thrown and caught so that a stack trace exists and ToString
             // contains the "\r\n   at " part being matched.
             try {
-                throw new SyleliaException( EnumErrorCode.KLineTimeout );
+                throw new SyleliaException( EnumErrorCode.CommsTimeout );
             } catch( SyleliaException exception ) {
                 Assert.IsTrue( exception.ToString().StartsWith( expectedResult ) );
             }
         }
 
-        [ Test ]
+        [ Test, Category( "WindowsOnly" ) ] // Mono's stack trace lines start "\n  at ", not "\r\n   at "
         public void ToStringWithErrorCodeAndMessage() {
             var message = "This is message.";
 
-            // A supplied message replaces the default text; the "Error Code: KLineTimeout(1,
+            // A supplied message replaces the default text; the "Error Code: CommsTimeout(1,
             // 0x01). " prefix stays the same.
-            var expectedResult = string.Format( "Error Code: KLineTimeout(1, 0x01). {0}: {1}\r\n   at ",
+            var expectedResult = string.Format( "Error Code: CommsTimeout(1, 0x01). {0}: {1}\r\n   at ",
                                  mySyleliaExceptionPath, message );
 
             try {
-                throw new SyleliaException( message, EnumErrorCode.KLineTimeout );
+                throw new SyleliaException( message, EnumErrorCode.CommsTimeout );
             } catch( SyleliaException exception ) {
                 Assert.IsTrue( exception.ToString().StartsWith( expectedResult ) );
             }
         }
 
-        [ Test ]
+        [ Test, Category( "WindowsOnly" ) ] // Mono's stack trace lines start "\n  at ", not "\r\n   at "
         public void ToStringWithErrorCodeMessageAndInnerException() {
             var message = "This is message.";
 
             // The inner exception is rendered inline after " ---> ", followed by the
             // end-of-inner-trace marker, all behind the error-code prefix.
-            var expectedResult = string.Format( "Error Code: KLineTimeout(1, 0x01). {0}: {1} ---> System.InvalidOperationException: Operation is not valid due to the current state of the object.\r\n   --- End of inner exception stack trace ---\r\n   at ",
+            var expectedResult = string.Format( "Error Code: CommsTimeout(1, 0x01). {0}: {1} ---> System.InvalidOperationException: Operation is not valid due to the current state of the object.\r\n   --- End of inner exception stack trace ---\r\n   at ",
                                  mySyleliaExceptionPath, message );
 
             try {
-                throw new SyleliaException( message, new InvalidOperationException(), EnumErrorCode.KLineTimeout );
+                throw new SyleliaException( message, new InvalidOperationException(), EnumErrorCode.CommsTimeout );
             } catch( SyleliaException exception ) {
                 Assert.IsTrue( exception.ToString().StartsWith( expectedResult ) );
             }
@@ -156,7 +156,7 @@ namespace Fenmerex.WP.Common.XCut.Test {
         /// space. Non-blank text follows after one space.
         /// </summary>
         [ Test ]
-        [ TestCase( EnumErrorCode.KLineTimeout,     null,   "Error Code: KLineTimeout(1, 0x01)." )]
+        [ TestCase( EnumErrorCode.CommsTimeout,     null,   "Error Code: CommsTimeout(1, 0x01)." )]
         [ TestCase( EnumErrorCode.LoggingError,     "",     "Error Code: LoggingError(241, 0xF1)." )]
         [ TestCase( EnumErrorCode.LoggingError,     "  ",   "Error Code: LoggingError(241, 0xF1)." )]
         [ TestCase( EnumErrorCode.LoggingError,     "Exception Description.", "Error Code: LoggingError(241, 0xF1). Exception Description." )]

@@ -176,6 +176,7 @@ namespace Fenmerex.WP.Common.XCut.Test
 
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), "SingleThread");
 
             // Check the number of cancelled threads.
             Assert.AreEqual(myExpectedCountCancelled, myThreadManager.CancelAllThreads());
@@ -192,6 +193,7 @@ namespace Fenmerex.WP.Common.XCut.Test
 
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            for (int i = 0; i < 5; i++) myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), "MultipleThreads_" + i);
 
             // Check the number of cancelled threads.
             Assert.AreEqual(myExpectedCountCancelled, myThreadManager.CancelAllThreads());
@@ -224,6 +226,8 @@ namespace Fenmerex.WP.Common.XCut.Test
 
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), "TwoThreads_0");
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), "TwoThreads_1").Cancel();
 
             // Check the number of cancelled threads.
             Assert.AreEqual(myExpectedCountCancelled, myThreadManager.CancelAllThreads());
@@ -244,6 +248,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         {
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread(null, "NullWork");
         }
 
         /// <summary>
@@ -258,6 +263,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         {
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), null, null, "NullCleanUpWork");
         }
 
         /// <summary>
@@ -268,6 +274,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         {
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), this.DoNothingCleanUpWork, null, null);
 
             // It should be one, as one thread has had cancel called.
             Assert.AreEqual(1, myThreadManager.CancelAllThreads());
@@ -281,6 +288,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         {
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), this.DoNothingCleanUpWork, null, string.Empty);
 
             // It should be one, as one thread has had cancel called.
             Assert.AreEqual(1, myThreadManager.CancelAllThreads());
@@ -294,6 +302,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         {
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), this.DoNothingCleanUpWork, null, "   ");
 
             // It should be one, as one thread has had cancel called.
             Assert.AreEqual(1, myThreadManager.CancelAllThreads());
@@ -308,6 +317,7 @@ namespace Fenmerex.WP.Common.XCut.Test
         {
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), "NoCleanUpWork");
 
             // It should be one, as one thread has had cancel called.
             Assert.AreEqual(1, myThreadManager.CancelAllThreads());
@@ -326,6 +336,7 @@ namespace Fenmerex.WP.Common.XCut.Test
 
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), () => this.SetDoneCleanUpWork(myCleanUpWorkStatus), null, "CleanUpOnCancel").Cancel();
 
             // The clean up work should have been performed.
             Assert.IsTrue(myCleanUpWorkStatus.Status);
@@ -342,6 +353,7 @@ namespace Fenmerex.WP.Common.XCut.Test
 
             // Get a ThreadManager
             ThreadManager myThreadManager = ThreadManager.Instance;
+            myThreadManager.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), () => this.SetDoneCleanUpWork(myCleanUpWorkStatus), null, "CleanUpOnCancelAllThreads");
 
             // Call CancelAllThreads
             myThreadManager.CancelAllThreads();
@@ -485,6 +497,7 @@ namespace Fenmerex.WP.Common.XCut.Test
             // The loop runs threadCount times. With 20, one call covers 20 of a test's 400.
             for (int i = 0; i < threadCount; i++)
             {
+                ThreadManager.Instance.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), this.DoNothingCleanUpWork, null, ThreadName + "_" + i);
             }
 
             // Cancel all threads arguments flag is set.
@@ -511,6 +524,7 @@ namespace Fenmerex.WP.Common.XCut.Test
             // The loop runs threadCount times.
             for (int i = 0; i < threadCount; i++)
             {
+                the_token_list.Add(ThreadManager.Instance.AddBackgroundThread((t, c, s) => this.SleepForEverWork(t, c), this.DoNothingCleanUpWork, null, ThreadName + "_" + i));
             }
 
             // Tokens are cancelled one by one in list order.
