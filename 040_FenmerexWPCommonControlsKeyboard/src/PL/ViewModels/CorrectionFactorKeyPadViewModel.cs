@@ -6,13 +6,10 @@ using System.Text;
 using System.Windows;
 using System.Windows.Threading;
 
-using Fenmerex.WP.Common.Controls.Controls.ControlsXCut.PL.Views;
-using Fenmerex.WP.Common.Controls.Controls.ControlsXCut.PL.Helpers;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Interfaces;
 
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
-using Fenmerex.WP.Common.Controls.KeyboardControl.PL.Views;
 using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Themes;
 using System.Threading;

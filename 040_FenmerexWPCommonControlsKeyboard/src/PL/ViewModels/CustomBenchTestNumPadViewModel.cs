@@ -1,14 +1,10 @@
 using System;
 using System.Windows;
 
-using Fenmerex.WP.Common.Controls.Controls.ControlsXCut.PL.Views;
-using Fenmerex.WP.Common.Controls.Controls.ControlsXCut.PL.Helpers;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Interfaces;
 
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
-using Fenmerex.WP.Common.Controls.KeyboardControl.PL.Views;
-using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models.Languages;
 
 
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels

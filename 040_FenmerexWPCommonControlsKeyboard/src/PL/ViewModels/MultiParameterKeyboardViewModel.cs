@@ -3,10 +3,6 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
     using System;
     using System.Collections.ObjectModel;
     using System.Globalization;
-    using BL.BusinessLogic.InLanguage;
-    using BL.BusinessLogic.Numeric;
-    using BL.BusinessLogic.Qwerty;
-    using BL.Manager;
     using BL.Models;
     using Caliburn.Micro;
     using ControlsXCut.KeyBoardControl.Enums;
@@ -367,6 +363,14 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             set
             {
                 baseKeyboardViewModel.OutputVisible = value;
+            }
+        }
+
+        public string OutputContent
+        {
+            get
+            {
+                return baseKeyboardViewModel.OutputContent;
             }
         }
 
