@@ -19,7 +19,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-    using Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
+    using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
     using Fenmerex.WP.Common.XCut.ThreadManager;
     using Applications.Programmer.BL.Interfaces.Models.Messages;
     using Applications.Programmer.BL.Interfaces.Messages;

@@ -1,7 +1,7 @@
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models

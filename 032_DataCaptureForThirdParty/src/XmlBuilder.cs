@@ -165,13 +165,13 @@ namespace DataCaptureForThirdParty
             return sFilename;
         }
 
-        private static ICountry GetCurrentCountry()
+        internal static Func<ICountry> GetCurrentCountry = () =>
         {
             var serverName = ConfigurationManager.AppSettings["ServerName"];
             var databaseName = ConfigurationManager.AppSettings["DatabaseName"];
             CountryDataProvider provider = new CountryDataProvider(serverName, databaseName);
             return provider.ReturnSelectedCountry();
-        }
+        };
 
         private static string GetCulture(string strCountryName)
         {

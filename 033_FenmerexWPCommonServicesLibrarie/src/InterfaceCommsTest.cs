@@ -103,6 +103,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms.Test
         /// </summary>
         /// <seealso cref="UserStories.IntegrationTester.IUS3074"/>
         [Test]
+        [Category("NeedsInterfaceBox")] // needs the interface box attached (self-test start); left out of the CI run
         public void Fixed2TestMode_Test1()
         {
             // Sends the self-test start request with a one-byte payload. The test needs the

@@ -408,7 +408,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
             }
             else
             {
-                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Time_Date);
+                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Time_Date);
 
                 if (tachoResponse.status)
                 {
@@ -560,7 +560,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
             }
             else
             {
-                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.W);
+                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.W);
 
                 if (tachoResponse.status)
                 {
@@ -619,7 +619,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
             }
             else
             {
-                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.K);
+                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.K);
 
                 if (tachoResponse.status)
                 {
@@ -676,7 +676,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
             }
             else
             {
-                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.High_Res_Total_Vehicle_Distance);
+                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.High_Res_Total_Vehicle_Distance);
 
                 if (tachoResponse.status)
                 {
@@ -758,7 +758,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
             }
             else
             {
-                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.L);
+                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.L);
 
                 if (tachoResponse.status)
                 {
@@ -787,7 +787,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
             // Every tacho type uses the digital request here, and the tacho argument is not used.
             string tyreSize = null;
 
-            KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Tyre_Size);
+            KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Tyre_Size);
 
             if (tachoResponse.status)
             {
@@ -813,7 +813,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
         {
             byte[] nextCalDate = new byte[3];
 
-            KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Next_Calibration_Date);
+            KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Next_Calibration_Date);
 
             if (tachoResponse.status)
             {
@@ -843,7 +843,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
         {
             string VRN_nation = null;
 
-            KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Vehicle_Registration_Number_and_Nation);
+            KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Vehicle_Registration_Number_and_Nation);
 
             if (tachoResponse.status)
             {
@@ -869,7 +869,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
         {
             string _vrn = null;
 
-            KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Vehicle_Registration_Number);
+            KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Vehicle_Registration_Number);
 
             if (tachoResponse.status)
             {
@@ -919,7 +919,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
             }
             else
             {
-                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Speed_Authorised);
+                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Speed_Authorised);
 
                 if (tachoResponse.status)
                 {
@@ -977,7 +977,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
             }
             else
             {
-                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Vehicle_ID_Number);
+                KlineHeader.responseMesssage tachoResponse = _klineRoutine.ReadData(boardComms, (Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes)EnumKLineDigital.Vehicle_ID_Number);
 
                 if (tachoResponse.status)
                 {

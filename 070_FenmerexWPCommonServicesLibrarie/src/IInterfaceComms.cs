@@ -22,11 +22,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         MessageMatched = 9,
         OperationAborted = 10,
         ResponseOk = 11,
-        ResponseReceived = 12,
+        ResponseReceived = Success,
         ResponseRequiredOutcomeOK = 13,
         Stopped = 14,
         ThreadCancelled = 15,
-        Timeout = 16,
+        Timeout = TimedOut,
     }
 
     public interface IInterfaceComms : IDisposable

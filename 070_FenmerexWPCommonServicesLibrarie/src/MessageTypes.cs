@@ -134,7 +134,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         Invalid_Message = 69,
         KLINE_DATA = 70,
         KLineMessage = 71,
-        KLineShortMessage = 72,
+        KLineShortMessage = Kline, // tester-present frames (TesterPresentModel) go out as Kline packets: InterfaceComms.Send recognises them by id 0x10
         LaptopSetupRequest = 73,
         MSGID_GET_PAN_CHAN = 74,
         MSGID_NO_DATA = 75,
@@ -152,7 +152,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         MsgUnspec = 90,
         NAck = 91,
         NONE = 92,
-        NULL = 93,
+        NULL = None,
         NackResponse = 94,
         Nak = 95,
         Ne84 = 96,
@@ -239,7 +239,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         WirelessPhotocellModeAck = 195,
         WirelessWhoAreYou = 196,
         WirlessPanChanConfig = 197,
-        __MAX = 198,
+        __MAX = Nack,
     }
 
 	public struct ResponseMessageType
@@ -253,8 +253,5 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         Stop = 0x00,
         DigitalStart = 0x01,
         AnalogStart = 0x02,
-        DownloadBuilders = 3,
-        Models = 4,
-        Stubs = 5,
     }
 }

@@ -7,7 +7,7 @@ using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
 {
-    public class PacketFactory
+    public static class PacketFactory
     {
         public static Packet Make(MessageTypes dataType, byte[] data)
         {
@@ -122,7 +122,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         /// Converts a Packet into human readable Hex string format.
         /// </summary>
         /// <param name="thePacket"></param>
-        public static string PacketToHexString(Packet thePacket)
+        public static string PacketToHexString(this Packet thePacket)
         {
             if (thePacket == null) return string.Empty;
             return ByteArrayToHexFormat(thePacket.AsBytes);

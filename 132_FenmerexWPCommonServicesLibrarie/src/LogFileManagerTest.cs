@@ -158,7 +158,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
         /// </summary>
         [Test]
         [ExpectedException(typeof(SyleliaLoggingException), ExpectedMessage = "Illegal characters in path.")]
-        [Platform("Win")] // '*' is a legal file name character on Unix file systems.
+        [Category("WindowsOnly")] // '*' is a legal file name character on Unix file systems.
         public void ConstructLogFileManagerWithIllegalFilePath()
         {
             // No Trailing Directory Separator Character
@@ -731,7 +731,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Logger.Test
 
             // No message is given here, and the expected row puts NoDataMarker in the operation
             // column. The last column still holds TransformForLogging of the exception text.
-            InvalidOperationException exception = new InvalidOperationException();
+            InvalidOperationException exception = new InvalidOperationException(string.Empty);
 
             //// Expected Output
             IEnumerable<IDictionary<string, string>> expectedLogEntries = new List<IDictionary<string, string>>

@@ -14,7 +14,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.DataRepository
         /// <summary>
         /// Gets or sets the path to the local data folder in the shared programdata location.
         /// </summary>
-        private static readonly string dbPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Fenmerex\\Optimo";
+        internal static string dbPath = Path.Join(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Fenmerex", "Optimo");
 
         /// <summary>
         /// Gets or sets the filename for the database

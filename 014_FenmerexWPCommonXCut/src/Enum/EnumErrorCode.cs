@@ -725,5 +725,6 @@ namespace Fenmerex.WP.Common.XCut.Enum
         sreExceptionLinkError = 648,
         sreNoError = 649,
         sreTimeoutError = 650,
+        DatabaseError = 651,
     }
 }

@@ -173,5 +173,15 @@ namespace Fenmerex.WP.Common.XCut.Enum
         Translations = 74,
         WPRollingRoad = 75,
         eWorkShopSettingsCustomTestUnlock = 76,
+        ReadModify = 77,
+        DiagnosticTroubleCodes = 78,
+        RollingRoad = 79,
+        PinTest = 80,
+        Canbus = 81,
+        Serial = 82,
+        OneKmActual = 83,
+        OneKmRoller = 84,
+        CalculateDil = 85,
+        KFactor = 86,
     }
 }

@@ -130,7 +130,7 @@ namespace Fenmerex.WP.Common.XCut.SyleliaExceptions
         /// <param name="message"></param>
         /// <param name="friendlyDescription"></param>
         /// <param name="suggestedResolution"></param>
-        public SyleliaException(string message, string friendlyDescription, string suggestedResolution, EnumErrorCode errorCode, SyleliaAppExtendedExceptionInfo extendedInfo) :
+        public SyleliaException(string message, string friendlyDescription, string suggestedResolution, EnumErrorCode errorCode, SyleliaAppExtendedExceptionInfo extendedInfo = null) :
             base(message)
         {
             this.errorCode = errorCode;
@@ -157,7 +157,7 @@ namespace Fenmerex.WP.Common.XCut.SyleliaExceptions
         /// <param name="friendlyDescription"></param>
         /// <param name="suggestedResolution"></param>
         /// <param name="inner"></param>
-        public SyleliaException(string message, Exception inner, string friendlyDescription, string suggestedResolution, EnumErrorCode errorCode, SyleliaAppExtendedExceptionInfo extendedInfo) :
+        public SyleliaException(string message, Exception inner, string friendlyDescription, string suggestedResolution, EnumErrorCode errorCode, SyleliaAppExtendedExceptionInfo extendedInfo = null) :
             base(message, inner)
         {
             this.errorCode = errorCode;

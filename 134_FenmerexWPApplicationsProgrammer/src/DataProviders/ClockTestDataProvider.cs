@@ -8,8 +8,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
   using Interfaces.DataProviders;
   using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
   using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
-  using Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
-  using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+  using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
+  using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
   using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
   using Fenmerex.WP.Common.XCut.DTO;
   using Fenmerex.WP.Common.XCut.EventArgs;

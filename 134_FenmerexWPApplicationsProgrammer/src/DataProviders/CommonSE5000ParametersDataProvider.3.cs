@@ -6,7 +6,7 @@ using Kline.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.Controls.ControlsXCut.CheckboxListControl;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.XCut.DTO;

@@ -6,7 +6,7 @@ using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion.DateTimeIfVehicle
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion.MonthConverter;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;

@@ -9,7 +9,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.XCut;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal.FormatDisplay;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Service.Types.KLine;
 using Fenmerex.WP.Common.XCut.RawDataProcessing;

@@ -7,7 +7,7 @@ using Kline.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.Annex1bDataDefinitions;
 using Fenmerex.WP.Common.Services.Contracts.KLine.DTO;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;

@@ -1,5 +1,5 @@
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;

@@ -3,7 +3,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Libraries.KLine.KlineResponse;

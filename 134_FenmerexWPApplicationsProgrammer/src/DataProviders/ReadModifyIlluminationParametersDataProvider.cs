@@ -14,7 +14,7 @@ using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders

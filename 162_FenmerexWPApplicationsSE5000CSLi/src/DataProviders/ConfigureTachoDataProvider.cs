@@ -6,7 +6,7 @@ using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;

@@ -18,6 +18,7 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.Enums
             ALL = 2,
             FilterRequired = 3,
             NoFilter = 4,
+            Fenmerex,
         }
     }
 }

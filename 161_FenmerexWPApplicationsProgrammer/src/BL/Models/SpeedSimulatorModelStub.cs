@@ -9,7 +9,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.DTO;

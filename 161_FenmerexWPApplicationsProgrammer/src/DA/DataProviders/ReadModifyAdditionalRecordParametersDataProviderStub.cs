@@ -22,8 +22,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
     using Kline.Parameters.Additional;
     using Kline.Parameters.Additional.ValueLists;
 
-    using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
-    using Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
+    using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+    using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 
     /// <summary>
     /// Stub class to emulate KLine Services so that the Programmer Application can be operated without having to be connected to actual devices.

@@ -11,8 +11,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
     using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
     using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
     using Fenmerex.WP.Common.Services.Libraries.KLine;
-    using Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
-    using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+    using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
+    using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;

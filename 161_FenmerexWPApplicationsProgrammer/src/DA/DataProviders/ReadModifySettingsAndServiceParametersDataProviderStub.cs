@@ -6,7 +6,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
     using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
     using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
     using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
-    using Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
+    using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
     using Fenmerex.WP.Common.XCut.DTO;

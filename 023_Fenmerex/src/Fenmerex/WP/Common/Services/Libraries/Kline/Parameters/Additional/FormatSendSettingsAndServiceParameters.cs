@@ -233,7 +233,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                     {
                         // Compact 3-byte BCD date for newer DC-configured units.
                         theData3 = dc.getBCDFromDateString(value);
-                        theResponse = _klineRoutine.WriteData(boardComms, tacho, KlineMessage.KlineRDITypes.EquipmentDate, theData3);
+                        theResponse = _klineRoutine.WriteData(boardComms, tacho, KlineMessage.KlineRDITypes.EquipmentDate, theData3, true);
 
                     }
                     else
@@ -241,7 +241,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                         // Six ASCII characters for the date, for older versions or when isDC is
                         // false.
                         theData6 = dc.getASCIIFromDateString(value);
-                        theResponse = _klineRoutine.WriteData(boardComms, tacho, KlineMessage.KlineRDITypes.EquipmentDate, theData6);
+                        theResponse = _klineRoutine.WriteData(boardComms, tacho, KlineMessage.KlineRDITypes.EquipmentDate, theData6, true);
                     }
                 }
                 else
@@ -255,7 +255,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                 if (tacho == "1324" || tacho == "1391")
                 {
                     theData3 = dc.getBCDFromDateString(value);
-                    theResponse = _klineRoutine.WriteData(boardComms, tacho, KlineMessage.KlineRDITypes.EquipmentDate, theData3);
+                    theResponse = _klineRoutine.WriteData(boardComms, tacho, KlineMessage.KlineRDITypes.EquipmentDate, theData3, true);
                 }
                 else
                 {

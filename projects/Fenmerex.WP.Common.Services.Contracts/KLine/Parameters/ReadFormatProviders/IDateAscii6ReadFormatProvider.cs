@@ -1,0 +1,9 @@
+namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.ReadFormatProviders
+{
+    /// <summary>
+    /// Read format provider for the DateAscii6 parameter data type, implemented in part 085 (no part holds the contract).
+    /// </summary>
+    public interface IDateAscii6ReadFormatProvider<T> : IReadDataTypeFormatProviderBase<T>
+    {
+    }
+}

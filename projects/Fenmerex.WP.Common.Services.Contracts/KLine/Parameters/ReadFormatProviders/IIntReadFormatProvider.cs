@@ -1,0 +1,9 @@
+namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.ReadFormatProviders
+{
+    /// <summary>
+    /// Read format provider for the Int parameter data type, implemented in part 085 (no part holds the contract).
+    /// </summary>
+    public interface IIntReadFormatProvider<T> : IReadDataTypeFormatProviderBase<T>
+    {
+    }
+}

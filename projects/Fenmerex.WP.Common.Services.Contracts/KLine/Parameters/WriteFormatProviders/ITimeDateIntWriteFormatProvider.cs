@@ -1,0 +1,9 @@
+namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.WriteFormatProviders
+{
+    /// <summary>
+    /// Write format provider for the TimeDateInt parameter data type, implemented in part 085 (no part holds the contract).
+    /// </summary>
+    public interface ITimeDateIntWriteFormatProvider : IWriteDataTypeFormatProviderBase<uint>
+    {
+    }
+}
