@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Common.XCut;
+using SyleliaExceptions = Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.BL.Models;
 using Fenmerex.WP.Common.Services.Libraries.ProductValidationLibrary;

@@ -15,7 +15,7 @@ namespace Fenmerex.WP.Applications.FirmwareUpgrader
         {
             // Screen orientation is set before InitializeComponent so the window is laid out full
             // screen from the start.
-            ScreenLayout.SetScreenOrientation(ScreenLayout.eScreenLayout.FullScreen);
+            ScreenLayout.SetScreenOrientation(5); // landscape or landscape flipped
             InitializeComponent();
         }
 

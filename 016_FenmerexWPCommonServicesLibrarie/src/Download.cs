@@ -4,12 +4,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
     using System.Collections.Generic;
     using System.Threading;
     using System.Threading.Tasks;
+    using Fenmerex.WP.Common.Services.Contracts.ComPort;
     using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
     using Fenmerex.WP.Common.Services.Libraries.ComAllocationManager;
     using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
     using Fenmerex.WP.Common.Services.Libraries.RS232;
     using Fenmerex.WP.Common.Services.Libraries.RS232.Interfaces;
-    using Fenmerex.WP.Common.Services.Libraries.RS232.Rs232Setup;
+    using static Fenmerex.WP.Common.Services.Libraries.RS232.Rs232Setup;
     using Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Exceptions;
     using Fenmerex.WP.Common.XCut.Enum;
 

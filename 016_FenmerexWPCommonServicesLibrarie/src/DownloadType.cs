@@ -24,6 +24,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
         D1D2                       = 0x14   ,
         D1D2_SRE                   = 0xE0   ,
         EngineSpeed_SRE            = 0xE1   ,
-        VehicleSpeed_SRE           = 0xE2
+        VehicleSpeed_SRE           = 0xE2   ,
+        DownloadOverview           = Overview,
+        DownloadActivities         = Activites,
+        DownloadEventsAndFaults    = EventsAndFaults,
+        DownloadDetailedSpeed      = DetailedSpeed,
+        DownloadTechnicalData      = TechnicalData,
+        DownloadVehicleSpeed       = VehicleSpeed,
+        DownloadEngineSpeed        = EngineSpeed,
+        DownloadD1D2               = D1D2
     }
 }

@@ -33,7 +33,7 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool
             /// <value>
             /// The server name.
             /// </value>
-            [Option("ServerName", DefaultValue = @".\Workshop", Required = false, HelpText = "Server Name")]
+            [Option("ServerName", Default = @".\Workshop", Required = false, HelpText = "Server Name")]
             public string ServerName { get; set; }
             
             /// <summary>
@@ -42,7 +42,7 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool
             /// <value>
             /// The name of the database.
             /// </value>
-            [Option("DatabaseName", Required = false, DefaultValue = "WorkshopPlatform", HelpText = "Database Name")]
+            [Option("DatabaseName", Required = false, Default = "WorkshopPlatform", HelpText = "Database Name")]
             public string DatabaseName { get; set; }
 
             /// <summary>
@@ -51,7 +51,7 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool
             /// <value>
             /// The optimo version.
             /// </value>
-            [Option("OptimoVersion", DefaultValue = "2.4.0.76", Required = false, HelpText = "Server Name")]
+            [Option("OptimoVersion", Default = "2.4.0.76", Required = false, HelpText = "Server Name")]
             public string OptimoVersion { get; set; }
 
             /// <summary>
@@ -60,17 +60,8 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool
             /// <value>
             ///   <c>true</c> if the tests are run; otherwise, <c>false</c>.
             /// </value>
-            [Option("RunTests", Required = false, DefaultValue = true, HelpText = "")]
+            [Option("RunTests", Required = false, Default = true, HelpText = "")]
             public bool RunTests { get; set; }
-
-            /// <summary>
-            /// Gets or sets the last parser state.
-            /// </summary>
-            /// <value>
-            /// The last parser state.
-            /// </value>
-            [ParserState]
-            public IParserState LastParserState { get; set; }
 
             #endregion
 
@@ -79,12 +70,11 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool
             /// Gets the usage.
             /// </summary>
             /// <returns></returns>
-            [HelpOption]
-            public string GetUsage()
+            public string GetUsage(ParserResult<Options> result)
             {
                 // Parsing errors are folded into the help text, so a bad argument prints the usage
                 // instead of failing silently.
-                return HelpText.AutoBuild(this, (HelpText current) => HelpText.DefaultParsingErrorsHandler(this, current));
+                return HelpText.AutoBuild(result, (HelpText current) => HelpText.DefaultParsingErrorsHandler(result, current));
             }
             #endregion
         }
@@ -148,7 +138,7 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool
             // When parsing fails, only server and database fall back to their defaults;
             // optimoVersion stays null and RunTests stays false, so no legacy scripts run and no
             // report is printed.
-            if (parser.ParseArguments(args, options))
+            if (parser.ParseArguments<Options>(args).WithParsed(o => options = o).Tag == ParserResultType.Parsed)
             {
                 // Options
                 if (options.ServerName != null)

@@ -17,7 +17,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
         /// reference HEX file, then checks that aborts and bad date ranges end with the expected
         /// exception.
         /// </summary>
-        [TestFixture]
+        [TestFixture, Timeout(120000)] // a download task that faults early would leave WaitForSpecifiedDownload polling for ever
         public class DownloadTest
         {
             /// <summary>
@@ -64,6 +64,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             /// reference file byte for byte.
             /// </summary>
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void AllLegalFilesDownload_LastDownloadFalse()
             {
                 TestHelper helper = new TestHelper();
@@ -87,6 +88,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             /// reference file.
             /// </summary>
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void AllLegalFilesDownload_LastDownloadTrue()
             {
                 TestHelper helper = new TestHelper();
@@ -104,6 +106,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             /// the abort exception instead of data.
             /// </summary>
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void AllLegalFilesDownload_Aborted()
             {
                 TestHelper helper = new TestHelper();
@@ -128,6 +131,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             }
 
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void CustomTachographDownload_Overview()
             {
                 List<DownloadType> downloadSelection = new List<DownloadType> { DownloadType.DownloadOverview };
@@ -161,6 +165,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             }
 
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void CustomTachographDownload_ActivitiesAllDates()
             {
                 List<DownloadType> downloadSelection = new List<DownloadType> { DownloadType.DownloadActivities };
@@ -248,6 +253,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             }
 
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void CustomTachographDownload_EventsAndFaults()
             {
                 List<DownloadType> downloadSelection = new List<DownloadType> { DownloadType.DownloadEventsAndFaults };
@@ -280,6 +286,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             }
 
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void CustomTachographDownload_DetailedSpeed()
             {
                 List<DownloadType> downloadSelection = new List<DownloadType> { DownloadType.DownloadDetailedSpeed };
@@ -312,6 +319,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             }
 
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void CustomTachographDownload_TechnicalData()
             {
                 List<DownloadType> downloadSelection = new List<DownloadType> { DownloadType.DownloadTechnicalData };
@@ -344,6 +352,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             }
 
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void CustomTachographDownload_VehicleSpeed()
             {
                 List<DownloadType> downloadSelection = new List<DownloadType> { DownloadType.DownloadVehicleSpeed };
@@ -376,6 +385,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             }
 
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void CustomTachographDownload_EngineSpeed()
             {
                 List<DownloadType> downloadSelection = new List<DownloadType> { DownloadType.DownloadEngineSpeed };
@@ -412,6 +422,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test
             /// reference file.
             /// </summary>
             [Test]
+            [Category("SampleDownloadData")] // needs the R:\ reference .HEX files, not in the first commit
             public void CustomTachographDownload_D1D2()
             {
                 List<DownloadType> downloadSelection = new List<DownloadType> { DownloadType.DownloadD1D2 };

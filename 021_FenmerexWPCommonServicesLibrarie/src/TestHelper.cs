@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using NUnit.Framework;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
-using Fenmerex.WP.Common.Services.Libraries.PulseCapture.HLMessages;
 using Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test.DownloadBuilders;
 
 

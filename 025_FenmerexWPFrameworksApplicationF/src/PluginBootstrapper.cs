@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
@@ -59,11 +61,11 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Plugins
             unityContainer.RegisterCatalog(aggregateCatalog, false);
         }
 
-        public void Handle(HelpRequestMessage message)
+        public Task HandleAsync(HelpRequestMessage message, CancellationToken cancellationToken)
         {
             // The requested page reaches the dialog through the message passed under the
             // "pageDescription" key.
-            WM.ShowDialog<IHelpWindowViewModel>("pageDescription", message);
+            return WM.ShowDialogAsync(IoC.Get<IHelpWindowViewModel>("pageDescription", message));
         }
     }
 }

@@ -16,6 +16,10 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.BL.Models
         private readonly ITachoConnectKLineProvider _klineProvider;
         private readonly ITachoDataProvider _tachoDataProvider;
         private IInterfaceComms _interfaceComms;
+        public TachoConnectModel(IInterfaceComms interfaceComms, ITachoConnectKLineProvider klineProvider, ITachoDataProvider tachoDataProvider)
+        {
+            _interfaceComms = interfaceComms; _klineProvider = klineProvider; _tachoDataProvider = tachoDataProvider;
+        }
         public ITachoType GetTachoType(CancellationTokenSource token)
         {
             // Cancellation is checked before and after the line query so a cancelled run skips

@@ -29,6 +29,8 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.BL.Models
             set { _connectedTachoName = value; }
         }
 
+        public IList<(ITachoParameter Value, System.Exception Key)> Faults { get; set; } = new List<(ITachoParameter Value, System.Exception Key)>();
+
         private EnumSupportedTachographModel _sourceTachoType;
         public EnumSupportedTachographModel SourceTachoType
         {

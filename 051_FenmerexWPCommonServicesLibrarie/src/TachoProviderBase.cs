@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Unity;
-using Fenmerex.WP.Common.CSharpUtils.Threading;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider;
@@ -18,7 +17,7 @@ using Fenmerex.WP.Resources.Properties;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider
 {
-    public class TachoProviderBase : ITachoProviderBase
+    public partial class TachoProviderBase : ITachoProviderBase
     {
         # region Private Fields
 

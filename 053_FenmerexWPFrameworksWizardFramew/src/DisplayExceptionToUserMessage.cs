@@ -168,10 +168,19 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
         /// ErrorCode, which only the parse sets.
         /// </summary>
         public DisplayExceptionToUserMessage(Exception ex, EnumAppCode appCode)
+            : this(ex, appCode, string.Empty, "C:\\Your Documents\\OptimoErrorLogs\\")
+        {
+        }
+
+        /// <summary>
+        /// As above, with the application's fingerprint added to the log entry and the log kept in
+        /// <paramref name="logFolder"/>.
+        /// </summary>
+        public DisplayExceptionToUserMessage(Exception ex, EnumAppCode appCode, string fingerprint, string logFolder)
         {
             // Every message builds its own LogFileManager for the given app code, so each error
             // displayed produces a log entry.
-            _logFileManager = new LogFileManager(EnumLogFormat.TextAndXml, appCode, "C:\\Your Documents\\OptimoErrorLogs\\", true);
+            _logFileManager = new LogFileManager(EnumLogFormat.TextAndXml, appCode, logFolder, true);
             // Only the low byte of the app code is kept. It becomes the first two hex digits of
             // every ErrorCode this message builds.
             _appCode = (byte)appCode;
@@ -182,6 +191,8 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
             // Add error to error Log.
             string innerExceptionInfo = "Category = " + Category + " | App Code = " + ErrorCode + " | Source = " + ex.Source +
                                          " | Target = " + ex.TargetSite + " | Message = " + ex.Message;
+            if (!string.IsNullOrEmpty(fingerprint))
+                innerExceptionInfo += " | Fingerprint = " + fingerprint;
 
             // The entry is written on construction, so creating the message logs the error even if
             // nobody displays it.
@@ -372,7 +383,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
         private void ParseApplicationException(Exception ex)
         {
             Category = WPResources.ApplicationErr;
-            ErrorCode = string.Format("{0} : {1}", WPResources.WPErrorCode, FormatErrorCode(_appCode, (byte)EnumErrorCode.Unspecified));
+            ErrorCode = string.Format("{0} : {1}", WPResources.WPErrorCode, FormatErrorCode(_appCode, unchecked((byte)EnumErrorCode.Unspecified)));
             UserFriendlyErrorMessage = WPResources.WPFriendlyError0xFF;
             SuggestedHelpMessage = WPResources.WPErrorSolution0xFF;
         }

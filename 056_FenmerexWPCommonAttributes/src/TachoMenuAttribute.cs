@@ -17,17 +17,17 @@ namespace Fenmerex.WP.Common.Attributes
     /// <summary>
     /// Name of the plug in.
     /// </summary>
-    public string Name { get; private set; }
+    public string Name { get; set; }
 
     /// <summary>
     /// Image for the standard button
     /// </summary>
-    public string ImgDefault { get; private set; }
+    public string ImgDefault { get; set; }
 
     /// <summary>
     /// Which button group does this belong to
     /// </summary>
-    public ButtonGroup ButtonGroup { get; private set; }
+    public ButtonGroup ButtonGroup { get; set; }
 
     /// <summary>
     /// in which order does this belong in the button group
@@ -42,17 +42,27 @@ namespace Fenmerex.WP.Common.Attributes
     /// <summary>
     /// Image for the disabled button
     /// </summary>
-    public string ImgDisabled { get; private set; }
+    public string ImgDisabled { get; set; }
 
     /// <summary>
     /// Image for the button when pressed
     /// </summary>
-    public string ImgPressed { get; private set; }
+    public string ImgPressed { get; set; }
 
     /// <summary>
     /// To which group this menu item belongs in the nav bar
     /// </summary>
     public string GroupName { get; private set; }
+
+    /// <summary>
+    /// The names the other users of [TachoMenu] write for the properties above.
+    /// </summary>
+    public string DescriptionKey { get { return Name; } set { Name = value; } }
+    public string ImagePath { get { return ImageResDict; } set { ImageResDict = value; } }
+    public string IconActive { get { return ImgDefault; } set { ImgDefault = value; } }
+    public string IconClicked { get { return ImgPressed; } set { ImgPressed = value; } }
+    public string IconDisabled { get { return ImgDisabled; } set { ImgDisabled = value; } }
+    public int Priority { get { return Order; } set { Order = value; } }
     #endregion
 
     #region Constructors
@@ -100,6 +110,21 @@ namespace Fenmerex.WP.Common.Attributes
     /// <param name="order">Order</param>
     public TachoMenuAttribute(string name, ButtonGroup buttonGroup, string imgResDict, string imgDefault, string imgPressed, 
                               string imgDisabled, int order) : this(name, buttonGroup, imgResDict, imgDefault, imgPressed, imgDisabled, order, string.Empty)
+    {
+    }
+
+    /// <summary>
+    /// The argument names the other users of [TachoMenu] write (nameResource/imagesPath/buttonOnImageResource...,
+    /// imageFilePath/buttonUpFileName...gotoId, menuOrder, translationIdNumb, or properties only); each
+    /// order value is the button's Order.
+    /// </summary>
+    public TachoMenuAttribute(string nameResource = null, ButtonGroup buttonGroup = default(ButtonGroup), string imagesPath = null,
+                              string buttonOnImageResource = null, string buttonOffImageResource = null, string buttonDisabledImageResource = null,
+                              int order = 0, string imageFilePath = null, string buttonUpFileName = null, string buttonDownFileName = null,
+                              string buttonDisabledFileName = null, int gotoId = 0, int menuOrder = 0, int translationIdNumb = 0)
+      : this(nameResource, buttonGroup, imagesPath ?? imageFilePath, buttonOnImageResource ?? buttonUpFileName,
+             buttonOffImageResource ?? buttonDownFileName, buttonDisabledImageResource ?? buttonDisabledFileName,
+             order + gotoId + menuOrder + translationIdNumb)
     {
     }
     #endregion

@@ -1,5 +1,4 @@
 using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
-using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.Composition;
 using Fenmerex.WP.Common.XCut.Enum;
 using System.Windows;
 

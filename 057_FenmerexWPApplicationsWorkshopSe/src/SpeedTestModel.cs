@@ -1,4 +1,5 @@
 using System.ComponentModel.Composition;
+using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
 {

@@ -93,7 +93,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA
             TachoProvider.CheckForConnectedTachoChange();
             // The view set is read before the live read below replaces the stored data.
             this.viewTachoParameterSet = TachoProvider.DB.TachoParameters.ReadParameterSetFromDb(TachoProvider.ConnectedTacho, false);
-            this.tachoParameterSet = TachoProvider.KLineReadParameterSet(readOnlineTachoData: true);
+            this.tachoParameterSet = TachoProvider.KLineReadParameterSet(connectedTachoChecked: true);
             TachoProvider.WriteParameterSetDataToDB(tachoParameterSet);
             return true;
         }
@@ -112,7 +112,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA
         /// Writes stored data, for the provided version id, to connected tacho device
         /// </summary>
         /// <param name="sourceTachoVersionId"></param>
-        public void WriteStoredTachoSwapDataToConnectedTacho(ushort sourceTachoVersionId)
+        public IList<(ITachoParameter parameter, Exception ex)> WriteStoredTachoSwapDataToConnectedTacho(ushort sourceTachoVersionId)
         {
             TachoProvider.CheckForConnectedTachoChange();
             // Read after the connection check so it reflects the unit now attached.
@@ -120,11 +120,12 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA
             IList<ITachoParameter> paramSet = SwapDb.ReadSwapParameterSetWithDataFromDb(sourceTachoVersionId, TachoProvider.ConnectedTacho);
             try
             {
-                TachoProvider.KLine.InitiateComms(checkCurrentComms: true, keyReset: true);
+                TachoProvider.KLine.InitiateComms(openForWriting: true, tachoSwap: true);
                 // Parameters are written using the source version id, not the target unit's
                 // version.
-                TachoProvider.KLine.Parameters.WriteParametersToTacho((LookUpTachoVersionId)sourceTachoVersionId, paramSet, TachoProvider.ConnectedTacho);
+                var faults = TachoProvider.KLine.Parameters.WriteParametersToTacho((LookUpTachoVersionId)sourceTachoVersionId, paramSet, TachoProvider.ConnectedTacho);
                 TachoProvider.KLine.StopCommsResources();
+                return faults;
             }
             catch (Exception exc)
             {

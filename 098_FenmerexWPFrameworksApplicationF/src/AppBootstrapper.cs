@@ -96,14 +96,14 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host
 		/// Orientation 5 is passed straight to ScreenLayout, and only when landscapeOnly is set;
 		/// otherwise the current orientation is left alone.
 		/// </summary>
-		protected static void ShowWizard(bool landscapeOnly)
+		protected static async void ShowWizard(bool landscapeOnly)
 		{
 			if (landscapeOnly)
 			{
 				ScreenLayout.SetScreenOrientation(5);
 			}
 
-			WM.ShowDialog(IoC.Get<IWizardShellViewModel>("startupwizard"));
+			await WM.ShowDialogAsync(IoC.Get<IWizardShellViewModel>("startupwizard"));
 		}
 
 		#endregion

@@ -133,18 +133,18 @@ namespace Fenmerex.WP.Applications.TachographSwap.Host
         /// Handles ThreadingExceptions
         /// </summary>
         /// <param name="message"></param>
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             Trace.WriteLine("--> TachoSwap.ApplicationBootstrapper : handling ThreadingExceptionMessage for " + message.ThreadException.Source);
 
             // The cast assumes every threading exception is an SyleliaException; errors with the EMPTY
             // code are ignored without being shown.
             if (((Fenmerex.WP.Common.XCut.SyleliaExceptions.SyleliaException)message.ThreadException).ErrorCode == Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.EMPTY)
-                return;
+                return System.Threading.Tasks.Task.CompletedTask;
             
             // A null sender is passed because the exception did not arrive through a UI event.
             ExceptionHandler.HandleUnhandledException(null, (Exception) message.ThreadException);
-           
+            return System.Threading.Tasks.Task.CompletedTask;
         }
         #endregion
 

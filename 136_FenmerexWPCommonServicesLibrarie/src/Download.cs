@@ -5,8 +5,6 @@ using System.Text;
 using System.Diagnostics;
 
 using Fenmerex.WP.Common.Services.Libraries.CardComms;
-using Fenmerex.WP.Common.Services.Contracts.VIU;
-using Fenmerex.WP.Common.XCut.Log;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.Services.Libraries.CardDldAPI.Exceptions;
 using Fenmerex.WP.Common.Services.Libraries.CardComms.Interfaces;
@@ -14,6 +12,7 @@ using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using System.Threading.Tasks;
 using Fenmerex.WP.Common.Services.Libraries.ComAllocationManager;
+using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 
 namespace Fenmerex.WP.Common.Services.Libraries.CardDldAPI

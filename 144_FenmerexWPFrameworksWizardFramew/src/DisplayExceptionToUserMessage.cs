@@ -180,10 +180,18 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
         LogFileManager _logFileManager;
 
         public DisplayExceptionToUserMessage(Exception ex, EnumAppCode appCode)
+            : this(ex, appCode, string.Empty, @"C:\Your Documents\OptimoErrorLogs\")
+        {
+        }
+
+        /// <summary>
+        /// As above, with the station's fingerprint added to the log entry and the log kept in logFolder.
+        /// </summary>
+        public DisplayExceptionToUserMessage(Exception ex, EnumAppCode appCode, string fingerprint, string logFolder)
         {
             // The logger is created before parsing so every message gets logged, whatever the
             // exception type.
-            _logFileManager = new LogFileManager(EnumLogFormat.TextFormat, appCode, @"C:\Your Documents\OptimoErrorLogs\", true);
+            _logFileManager = new LogFileManager(EnumLogFormat.TextFormat, appCode, logFolder, true);
             _appCode = (byte)appCode;
             // Parsing must run before the log text is built, since Category and ErrorCode are read
             // from it.
@@ -195,6 +203,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
                           + " | Source = " + ex.Source
                           + " | Target = " + ex.TargetSite
                           + " | Message = " + ex.Message;
+            if (!string.IsNullOrEmpty(fingerprint))
+                logData += " | Fingerprint = " + fingerprint;
             // Logged on construction, so every instance writes one log entry even if it is never
             // displayed.
             _logFileManager.AddNewExceptionLogEntry(EnumLogEntryType.Error, ex, logData);

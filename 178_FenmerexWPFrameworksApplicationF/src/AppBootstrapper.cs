@@ -19,7 +19,7 @@ using Fenmerex.WP.Common.XCut.ThreadingTpl;
 using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.DA.DataProviders;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL;
 using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.ExceptionHandling;
-using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Messages;
+using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Messages;
 
 namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host
 {
@@ -76,7 +76,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host
         /// </summary>
         protected static async void ShowWizard(bool landscapeOnly)
         {
-            if (landscapeOnly) ScreenLayout.SetScreenOrientation(Common.XCut.Types.EnumScreenOrientation.Landscape);
+            if (landscapeOnly) ScreenLayout.SetScreenOrientation(5);
             await Common.Helpers.CaliburnMicroExtensions.WM.ShowDialogAsync(Common.Helpers.CaliburnMicroExtensions.IoC.Get<IWizardShellViewModel>("startupwizard"));
         }
 

@@ -1,5 +1,5 @@
 using Fenmerex.WP.Common.XCut.Constants;
-using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Messages;
+using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Messages;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

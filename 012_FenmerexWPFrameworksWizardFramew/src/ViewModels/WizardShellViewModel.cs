@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Caliburn.Micro;
@@ -313,7 +314,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
                     currentPage.Parent = this;
                     currentPage.Populate();
 
-                    ActivateItem(currentPage);
+                    ActivateItemAsync(currentPage);
                     ScreenSizeRefresh();
                     // Refresh re-raises every property, because all the Can* flags and Description
                     // now come from the new page.
@@ -328,12 +329,13 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             VMHeight = ScreenSize.GetScreenWorkingAreaHeight();
         }
 
-        protected override void OnInitialize()
+        protected override Task OnInitializeAsync(CancellationToken cancellationToken)
         {
             // Without a startup wizard, the menu wizard for the group is resolved from the
             // container with the group passed as a constructor argument.
             wizardDefinition = startupWizard ?? IoC.Get<IMenuWizard>("wizardGroup", wizardGroup);
             ChangePage(wizardDefinition.Next());
+            return Task.CompletedTask;
         }
 
         protected override void OnViewLoaded(object view)
@@ -360,7 +362,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             }
             finally
             {
-                TryClose();
+                TryCloseAsync();
             }
         }
 
@@ -372,7 +374,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             }
             finally
             {
-                this.TryClose(dialogResult);
+                this.TryCloseAsync(dialogResult);
             }
         }
 
@@ -498,16 +500,20 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             ChangePage(wizardDefinition.Previous());
         }
 
+        public Task HandleAsync(CloseWizardMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
+
         public void Handle(CloseWizardMessage message)
         {
             TidyUp();
-            TryClose();
+            TryCloseAsync();
         }
 
         /// <summary>
         /// Finishing returns to home rather than closing, and only when the current page allows
         /// finish.
         /// </summary>
+        public Task HandleAsync(WizardFinishedMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
+
         public void Handle(WizardFinishedMessage message)
         {
             if (!(CanFinish))
@@ -517,11 +523,15 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             ChangePage(wizardDefinition.Home(true, EnumWizardHomeChainAction.None));
         }
 
+        public Task HandleAsync(AutoAdvanceWizardMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
+
         public void Handle(AutoAdvanceWizardMessage message)
         {
             if (CanNext)
                 Next();
         }
+
+        public Task HandleAsync(AutoPreviousWizardMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
 
         public void Handle(AutoPreviousWizardMessage message)
         {
@@ -531,11 +541,15 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
                 Previous();
         }
 
+        public Task HandleAsync(WizardInvokedMessage invokedMessage, CancellationToken cancellationToken) { Handle(invokedMessage); return Task.CompletedTask; }
+
         public void Handle(WizardInvokedMessage invokedMessage)
         {
             if (currentPage.Validate())
                 ChangePage(invokedMessage.Wizard);
         }
+
+        public Task HandleAsync(IDisplayExceptionToUserMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
 
         public void Handle(IDisplayExceptionToUserMessage message)
         {
@@ -566,9 +580,11 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             };
 
             currentPageChangedInternally = true;
-            ActivateItem(currentPage);
+            ActivateItemAsync(currentPage);
             Refresh();
         }
+
+        public Task HandleAsync(IForceRenesasResetMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
 
         public void Handle(IForceRenesasResetMessage message)
         {
@@ -577,18 +593,24 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             allocationManager.EnsureComPortIsFree(this.GetType(), ComPortForceReleaseReason.DisplayComPortsDialog);
         }
 
+        public Task HandleAsync(TaskBarMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
+
         public void Handle(TaskBarMessage message)
         {
             TaskbarProgressState = message.ProgressState;
             TaskbarValue = message.Value;
         }
 
+        public Task HandleAsync(SkipToEndMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
+
         public void Handle(SkipToEndMessage message)
         {
             currentPageChangedInternally = true;
-            ActivateItem(currentPage);
+            ActivateItemAsync(currentPage);
             Refresh();
         }
+
+        public Task HandleAsync(WizardContentBusyIndicatorMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
 
         public void Handle(WizardContentBusyIndicatorMessage message)
         {
@@ -606,6 +628,8 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             Refresh();
         }
 
+        public Task HandleAsync(WizardContentBusyIndicatorUpdateMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
+
         public void Handle(WizardContentBusyIndicatorUpdateMessage message)
         {
             Trace.WriteLine("Wait spinner message update received.");
@@ -613,10 +637,14 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             WizardPageBusyIndicatorContent = message.Message.Trim();
         }
 
+        public Task HandleAsync(ScreenOrientationChangedMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
+
         public void Handle(ScreenOrientationChangedMessage message)
         {
             Trace.WriteLine("ORIENTATION:" + Convert.ToString(message.Orientation));  
         }
+
+        public Task HandleAsync(DigiPrintEnableMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
 
         public void Handle(DigiPrintEnableMessage message)
         {
@@ -662,10 +690,14 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             }
         }
 
+        public Task HandleAsync(IShrinkDescriptionMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
+
         public void Handle(IShrinkDescriptionMessage message)
         {
             DescriptionFontSize = message.FontSize;
         }
+
+        public Task HandleAsync(ApplicationShutDownMessage message, CancellationToken cancellationToken) { Handle(message); return Task.CompletedTask; }
 
         public void Handle(ApplicationShutDownMessage message)
         {

@@ -6,6 +6,7 @@ using System.Reflection;
 
 using Caliburn.Micro;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Attributes;
@@ -22,8 +23,6 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
 
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL;
 
-    using WP.Applications.Programmer.BL.Interfaces;
-    using WP.Applications.Programmer.Libraries.DA.Interfaces;
 
     #endregion
 
@@ -31,7 +30,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
     /// Wizard that lists the root wizards of one group as its single menu page and, once one is
     /// picked, hands over to a new instance of that wizard.
     /// </summary>
-    public sealed class AvailableWizards : WizardDefinitionBase, IAvailableWizards
+    public sealed class AvailableWizards : WizardDefinitionBase, IAvailableWizards, IMenuWizard
     {
         #region Constants
 

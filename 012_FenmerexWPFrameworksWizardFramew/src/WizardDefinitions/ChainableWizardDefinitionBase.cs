@@ -2,9 +2,12 @@
 
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
@@ -114,7 +117,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
         /// <param name="msg">
         /// The message.
         /// </param>
-        public virtual void Handle(TNextWizardMessage msg)
+        public virtual Task HandleAsync(TNextWizardMessage msg, CancellationToken cancellationToken)
         {
             // Only stores the request; the switch happens on the next call to Next.
             this.message = msg;
@@ -124,6 +127,8 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
             {
                 EA.Publish(new AutoAdvanceWizardMessage());
             }
+
+            return Task.CompletedTask;
         }
 
         #endregion

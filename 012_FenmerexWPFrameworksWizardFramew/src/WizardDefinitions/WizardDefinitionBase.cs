@@ -11,7 +11,6 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
   using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
   using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
   using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
-  using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Enums;
   using Libraries.Messages;
   using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 
@@ -65,6 +64,15 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
     /// </summary>
     /// <param name="previousDefinition">The previous definition.</param>
     /// <param name="pages">The pages.</param>
+    /// <summary>
+    /// Initializes a new instance of the <see cref="WizardDefinitionBase" /> class for a wizard with no
+    /// previous definition (the form the application wizards call).
+    /// </summary>
+    protected WizardDefinitionBase()
+      : this((WizardDefinitionBase)null)
+    {
+    }
+
     protected WizardDefinitionBase(WizardDefinitionBase previousDefinition, IList<Lazy<IPageViewModel>> pages)
       : this(previousDefinition)
     {
@@ -514,6 +522,14 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
     /// <param name="previousDefinition">
     /// The chained wizard.
     /// </param>
+    /// <summary>
+    /// Invokes a sub wizard of this wizard (this wizard is pushed and resumed when it is done).
+    /// </summary>
+    protected void InvokeSubWizard<TWizardDefinition>(IInvokeSubWizardMessage msg) where TWizardDefinition : IWizardDefinition
+    {
+      InvokeSubWizard<TWizardDefinition>(this, msg);
+    }
+
     protected static void InvokeChainedWizard<TWizardDefinition>(
       WizardDefinitionBase previousDefinition) where TWizardDefinition : IWizardDefinition
     {

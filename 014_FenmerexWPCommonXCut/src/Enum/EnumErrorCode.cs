@@ -726,5 +726,6 @@ namespace Fenmerex.WP.Common.XCut.Enum
         sreNoError = 649,
         sreTimeoutError = 650,
         DatabaseError = 651,
+        EMPTY,
     }
 }

@@ -113,7 +113,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test.Stubs
 
         public bool SetRenesasHighSpeedMode(bool highSpeed)
         {
-            throw new NotImplementedException();
+            return true; // the download now switches the board to high speed for 250000 baud: accept it
         }
 
         public long TimeSinceLastKlineMessage

@@ -26,14 +26,15 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.Views
 
             // Subscribing here makes this view receive CultureChangedMessage, which Handle needs
             // for the Exit caption.
-            this.Subscribe();
+            EA.Subscribe(this);
         }
 
-        public void Handle(CultureChangedMessage message)
+        public System.Threading.Tasks.Task HandleAsync(CultureChangedMessage message, System.Threading.CancellationToken cancellationToken)
         {
             // Runs on every culture change, rereading the resource so the caption follows the new
             // language.
             Exit.Caption = WPResources.NoResource;
+            return System.Threading.Tasks.Task.CompletedTask;
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Shell;
@@ -101,9 +103,9 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.ViewModels.Pages.G
       EA.Publish(new AutoAdvanceWizardMessage());
     }
 
-    protected override void OnDeactivate(bool close)
+    protected override async Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
     {
-      base.OnDeactivate(close);
+      await base.OnDeactivateAsync(close, cancellationToken);
 
       // Stopping the marquee on deactivation also resets the taskbar progress to None.
       StartMarquee = false;

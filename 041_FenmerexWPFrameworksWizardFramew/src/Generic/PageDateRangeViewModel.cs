@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -64,11 +66,12 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.ViewModels.Pages.G
       }
     }
 
-    protected override void OnInitialize()
+    protected override Task OnInitializeAsync(CancellationToken cancellationToken)
     {
         // The default range is the last seven days, for example a week before today up to today.
         this.FromDate = DateTime.Today.AddDays(-7);
         this.ToDate = DateTime.Today;
+        return Task.CompletedTask;
     }
 
     public override void Populate()

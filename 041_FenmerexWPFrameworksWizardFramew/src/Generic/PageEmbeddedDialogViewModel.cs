@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
@@ -52,12 +54,12 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.ViewModels.Pages.G
       }
     }
 
-    protected override void OnDeactivate(bool close)
+    protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
     {
       // Unsubscribing on deactivate means later refresh requests are no longer forwarded.
       EA.Unsubscribe(this);
 
-      base.OnDeactivate(close);
+      return base.OnDeactivateAsync(close, cancellationToken);
     }
 
     protected override void OnViewLoaded(object view)
@@ -79,11 +81,12 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.ViewModels.Pages.G
       return this.pageVm.Validate();
     }
 
-    public void Handle(RefreshRequestedMessage message)
+    public Task HandleAsync(RefreshRequestedMessage message, CancellationToken cancellationToken)
     {
       // Passes the refresh on so the wizard re-reads the button states, including CanNext from the
       // embedded page.
       this.ParentRefresh();
+      return Task.CompletedTask;
     }
   }
 }

@@ -1,6 +1,8 @@
 namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.ViewModels.Pages.MkIII
 {
     using System.Globalization;
+    using System.Threading;
+    using System.Threading.Tasks;
     using System.Windows.Forms;
     using Caliburn.Micro;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -20,9 +22,9 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.ViewModels.Pages.M
 
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
         {
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         #endregion

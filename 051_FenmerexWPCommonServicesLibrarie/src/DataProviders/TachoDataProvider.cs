@@ -4,7 +4,7 @@ using System.Data;
 using System.Diagnostics;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
-using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.Enums.DbFilterEnums;
+using static Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.Enums.DbFilterEnums;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;

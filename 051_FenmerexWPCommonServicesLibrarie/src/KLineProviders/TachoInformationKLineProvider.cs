@@ -3,32 +3,23 @@ using System;
 using System.ComponentModel.Composition;
 using System.Diagnostics;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Common.Services.Contracts.KLine.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
-using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders.PrinterStrings;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Fingerprint;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
-using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.Properties;
-using Fenmerex.WP.Common.Services.Libraries.KlLine.TachoProvider;
-using Fenmerex.WP.Common.Services.Libraries.KLineProvider.Data;
 using Fenmerex.WP.Common.Services.Libraries.Logger;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.v1.Parameters.Legal;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.v2.Parameters.Legal;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider.v6.Parameters;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
-using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders.PrinterStrings;
 using Kline.Parameters.Additional;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders
@@ -102,7 +93,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoId == "SE5000" || tachoId == "SE5000_Connekt")
                     {
                         Trace.WriteLine("kLine.ReadData for DiagnosticVariant on A-CAN.");
-                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes.ApplicationSoftwareVersion);
+                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes.ApplicationSoftwareVersion);
                         if (responseStart.status)
                         {
                             Byte[] receivedDataDiagVariant = responseStart.receivedData;
@@ -112,7 +103,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
 
                     
                     Trace.WriteLine("kLine.ReadData for 0xF18A SystemSupplierIdentifier.");
-                    responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes.SystemSupplierIdentifier);
+                    responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes.SystemSupplierIdentifier);
                     if (responseStart.status)
                     {
                         Byte[] receivedData = responseStart.receivedData;
@@ -127,7 +118,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0xF18B ECUManufacturingDate.");
-                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes.ECUManufacturingDate);
+                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes.ECUManufacturingDate);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -204,7 +195,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0xF18C ECUSerialNumber.");
-                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes.ECUSerialNumber);
+                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes.ECUSerialNumber);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -227,7 +218,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0xF192 SystemSupplierECUHardwareNumber.");
-                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes.SystemSupplierECUHardwareNumber);
+                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes.SystemSupplierECUHardwareNumber);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -243,7 +234,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0xF193 SystemSupplierECUHardwareVersionNumber.");
-                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes.SystemSupplierECUHardwareVersionNumber);
+                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes.SystemSupplierECUHardwareVersionNumber);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -259,7 +250,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0xF194 SystemSupplierECUSoftwareNumber.");
-                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes.SystemSupplierECUSoftwareNumber);
+                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes.SystemSupplierECUSoftwareNumber);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -275,7 +266,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0xF195 SystemSupplierECUSoftwareVersionNumber.");
-                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes.SystemSupplierECUSoftwareVersionNumber);
+                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes.SystemSupplierECUSoftwareVersionNumber);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -291,7 +282,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0xF197 SystemNameOrEngineType.");
-                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineDigitalRDITypes.SystemNameOrEngineType);
+                        responseStart = kLine.ReadData(boardComms, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineDigitalRDITypes.SystemNameOrEngineType);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -310,7 +301,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     Trace.WriteLine("-------------------------------------------------------------------------------------.");
 
                     Trace.WriteLine("kLine.ReadData for 0x008A SystemSupplierIdentifier.");
-                    responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierIdentifier, false);
+                    responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierIdentifier, false);
                     if (responseStart.status)
                     {
                         Byte[] receivedData = responseStart.receivedData;
@@ -327,7 +318,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         if (tachoInformation.Error == false)
                         {
                             Trace.WriteLine("kLine.ReadData for 0x008B ECUManufacturingDate.");
-                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.ECUManufacturingDate, false);
+                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.ECUManufacturingDate, false);
                             if (responseStart.status)
                             {
                                 Byte[] receivedData = responseStart.receivedData;
@@ -361,7 +352,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0x008C ECUSerialNumber.");
-                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.ECUSerialNumber, false);
+                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.ECUSerialNumber, false);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -377,7 +368,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0x0092 SystemSupplierECUHardwareNumber.");
-                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierECUHardwareNumber, false);
+                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierECUHardwareNumber, false);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -393,7 +384,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0x0093 SystemSupplierECUHardwareVersionNumber.");
-                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierECUHardwareVersionNumber, false);
+                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierECUHardwareVersionNumber, false);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -409,7 +400,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0x0094 SystemSupplierECUSoftwareNumber.");
-                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierECUSoftwareNumber, false);
+                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierECUSoftwareNumber, false);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -425,7 +416,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (tachoInformation.Error == false)
                     {
                         Trace.WriteLine("kLine.ReadData for 0x0095 SystemSupplierECUSoftwareVersionNumber.");
-                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierECUSoftwareVersionNumber, false);
+                        responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierECUSoftwareVersionNumber, false);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -443,7 +434,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         if (tachoInformation.Error == false)
                         {
                             Trace.WriteLine("kLine.ReadData for 0x0097 SystemNameOrEngineType.");
-                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemNameOrEngineType, false);
+                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemNameOrEngineType, false);
                             if (responseStart.status)
                             {
                                 Byte[] receivedData = responseStart.receivedData;
@@ -472,7 +463,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                     if (responseStart.status)
                     {
                         Trace.WriteLine("kLine.ReadData for 0x008A SystemSupplierIdentifier.");
-                        responseStart = kLine.ReadData1324(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierIdentifier, true);
+                        responseStart = kLine.ReadData1324(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierIdentifier, true);
                         if (responseStart.status)
                         {
                             Byte[] receivedData = responseStart.receivedData;
@@ -487,7 +478,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         if (tachoInformation.Error == false)
                         {
                             Trace.WriteLine("kLine.ReadData for 0x008B ECUManufacturingDate.");
-                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.ECUManufacturingDate, false);
+                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.ECUManufacturingDate, false);
                             if (responseStart.status)
                             {
                                 Byte[] receivedData = responseStart.receivedData;
@@ -515,7 +506,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         if (tachoInformation.Error == false)
                         {
                             Trace.WriteLine("kLine.ReadData for 0x008C ECUSerialNumber.");
-                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.ECUSerialNumber, false);
+                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.ECUSerialNumber, false);
                             if (responseStart.status)
                             {
                                 Byte[] receivedData = responseStart.receivedData;
@@ -531,7 +522,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         if (tachoInformation.Error == false)
                         {
                             Trace.WriteLine("kLine.ReadData for 0x0092 SystemSupplierECUHardwareNumber.");
-                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierECUHardwareNumber, false);
+                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierECUHardwareNumber, false);
                             if (responseStart.status)
                             {
                                 Byte[] receivedData = responseStart.receivedData;
@@ -547,7 +538,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         if (tachoInformation.Error == false)
                         {
                             Trace.WriteLine("kLine.ReadData for 0x0093 SystemSupplierECUHardwareVersionNumber.");
-                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierECUHardwareVersionNumber, false);
+                            responseStart = kLine.ReadData(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierECUHardwareVersionNumber, false);
                             if (responseStart.status)
                             {
                                 Byte[] receivedData = responseStart.receivedData;
@@ -563,7 +554,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         if (tachoInformation.Error == false)
                         {
                             Trace.WriteLine("kLine.ReadData for 0x0094 SystemSupplierECUSoftwareNumber.");
-                            responseStart = kLine.ReadData1324(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierECUSoftwareNumber, true);
+                            responseStart = kLine.ReadData1324(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierECUSoftwareNumber, true);
                             if (responseStart.status)
                             {
                                 Byte[] receivedData = responseStart.receivedData;
@@ -579,7 +570,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         if (tachoInformation.Error == false)
                         {
                             Trace.WriteLine("kLine.ReadData for 0x0095 SystemSupplierECUSoftwareVersionNumber.");
-                            responseStart = kLine.ReadData1324(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemSupplierECUSoftwareVersionNumber, true);
+                            responseStart = kLine.ReadData1324(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemSupplierECUSoftwareVersionNumber, true);
                             if (responseStart.status)
                             {
                                 Byte[] receivedData = responseStart.receivedData;
@@ -595,7 +586,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                         if (tachoInformation.Error == false)
                         {
                             Trace.WriteLine("kLine.ReadData for 0x0097 SystemNameOrEngineType.");
-                            responseStart = kLine.ReadData1324(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KlineMessage.KlineRDITypes.SystemNameOrEngineType, true);
+                            responseStart = kLine.ReadData1324(boardComms, tachoId, Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineRDITypes.SystemNameOrEngineType, true);
                             if (responseStart.status)
                             {
                                 Byte[] receivedData = responseStart.receivedData;

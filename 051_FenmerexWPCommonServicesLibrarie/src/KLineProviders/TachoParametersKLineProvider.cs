@@ -1,10 +1,8 @@
-using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.Extensions;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.ReadFormatProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.WriteFormatProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
-using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.Parameters;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
@@ -19,22 +17,18 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Caliburn.Micro;
-// ReSharper disable once RedundantUsingDirective
-using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.ViewModel;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders
 {
     using Contracts.KLine;
     using Contracts.KLine.Parameters.Enums;
-    using Enums;
-    using IFBoardComms.Enums;
     using Resources.Properties;
     
     /// <summary>
     /// Reads and writes tacho parameters over the K-Line through the interface board link. The
     /// board link is replaced when a NewInterfaceCommsMessage arrives.
     /// </summary>
-    public class TachoParametersKLineProvider : ITachoParametersKLineProvider, IHandle<ConnectedTachoChangedMessage>, IHandle<NewInterfaceCommsMessage>
+    public partial class TachoParametersKLineProvider : ITachoParametersKLineProvider, IHandle<ConnectedTachoChangedMessage>, IHandle<NewInterfaceCommsMessage>
     {
         #region Fields
         private const string byteDt = "Byte";
@@ -898,16 +892,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
 
         #region Tacho Parameter Provider interface Implementations
         // Not Required to implement as this class is not working out of the MessageBus
-        public void Handle(ConnectedTachoChangedMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ConnectedTachoChangedMessage message, System.Threading.CancellationToken cancellationToken)
         {
+            return System.Threading.Tasks.Task.CompletedTask;
         }
         #endregion
 
-        public void Handle(NewInterfaceCommsMessage message)
+        public System.Threading.Tasks.Task HandleAsync(NewInterfaceCommsMessage message, System.Threading.CancellationToken cancellationToken)
         {
             // Later reads and writes use the new interface board link. A write that is already
             // running keeps using whatever field value it reads on each call.
             boardComms = message.BoardComms;
+            return System.Threading.Tasks.Task.CompletedTask;
         }
     }
 }

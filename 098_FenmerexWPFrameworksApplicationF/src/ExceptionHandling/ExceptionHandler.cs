@@ -141,7 +141,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
                 // shell's UI dispatcher. BeginInvoke returns without waiting, so the lock is not
                 // held while the UI handles the message.
                 wizardShellViewModel.UiThreadDispatcher.BeginInvoke(DispatcherPriority.Render,
-                    (Action)(() => wizardShellViewModel.Handle(msg)));
+                    (Action)(() => wizardShellViewModel.HandleAsync(msg, CancellationToken.None)));
 
                 // Dispose the sender if we can so it can cleanup
                 ExceptionSenderDispose(sender);

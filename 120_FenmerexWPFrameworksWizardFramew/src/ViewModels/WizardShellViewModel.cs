@@ -10,7 +10,7 @@ using System.Windows.Shell;
 using Caliburn.Micro;
 using Microsoft.Win32;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.ScreenOrientationListener.Messages;
@@ -23,6 +23,7 @@ using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.WizardDefinitions;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Enums;
 using Fenmerex.WP.Framework.WizardFrameworkNet6.Libraries.UI.CustomControls;
@@ -457,7 +458,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
             if (application == "OPTIMO MKIIIProgrammer")
             {
                 var dataProvider = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC.Get<ITachoDataProvider>();
-                Applications.Programmer.Libraries.DA.Interfaces.DataModels.ITachoType tachoType = dataProvider.GetTachoTypeFromDB();
+                Common.Services.Contracts.KLine.TachoProvider.DataModels.ITachoType tachoType = dataProvider.GetTachoTypeFromDB();
                 if (tachoType != null)
                 {
                     tachoId = tachoType.TachoId;

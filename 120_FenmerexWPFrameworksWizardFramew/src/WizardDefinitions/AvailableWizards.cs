@@ -11,7 +11,7 @@ using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic;
 
 namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDefinitions
 {
-    public sealed class AvailableWizards : WizardDefinitionBase, IAvailableWizards
+    public sealed class AvailableWizards : WizardDefinitionBase, IAvailableWizards, IMenuWizard
     {
         private readonly WizardGroup wizardGroup;
         private Type nextWizardType;

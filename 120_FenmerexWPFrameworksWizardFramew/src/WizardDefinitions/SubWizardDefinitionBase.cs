@@ -35,7 +35,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
             // When there is no earlier page in this sub wizard, PreviousCore returns null, and the
             // parent's saved position is popped so navigation resumes there.
             var result = this.PreviousCore() ??
-                         this.WizardStack.Pop();
+                         WizardStack.Pop();
             return result;
         }
 
@@ -45,7 +45,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
             // to the parent.
             if (this.CurrentPageIndex + 1 < this.Pages.Count)
                 return base.Next();
-            return this.WizardStack.Pop();
+            return WizardStack.Pop();
         }
 
         public override Tuple<IWizardDefinition, IPageViewModel> Home(bool homeButtonActionIsLastPageOfPreviousWizard, EnumWizardHomeChainAction enumWizardHomeChnAct)
@@ -59,10 +59,10 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
             // stack is not empty.
             Trace.WriteLine(this.GetType().Name+"::{SubWizardDefinitionBase}.Home() -> WizardStack detail =");
             var ctr = 0;
-            foreach (var wizard in this.WizardStack.WStack) Trace.WriteLine("Wizard #" + ctr++ + " is " + wizard.Current().Item1.GetType().Name);
+            foreach (var wizard in WizardStack.WStack) Trace.WriteLine("Wizard #" + ctr++ + " is " + wizard.Current().Item1.GetType().Name);
 
-            Trace.WriteLine(this.GetType().Name + " Popping " + this.WizardStack.Peek().Item1.GetType().Name + ".Current() from top of sub WizardStack as return Tuple<IWizardDefinition, IPageViewModel> for Home() action.");
-            return this.WizardStack.Pop();
+            Trace.WriteLine(this.GetType().Name + " Popping " + WizardStack.Peek().Item1.GetType().Name + ".Current() from top of sub WizardStack as return Tuple<IWizardDefinition, IPageViewModel> for Home() action.");
+            return WizardStack.Pop();
         }
 
         /// <summary>
@@ -113,12 +113,12 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
         // wizard whose home button was pressed
         {
             // Home needs a parent on the stack and throws when the stack is empty.
-            if (this.WizardStack.Count > 0)
+            if (WizardStack.Count > 0)
             {
                 // The top entry becomes the previous definition and the rest of the stack is
                 // cleared, so the base Home starts from a single parent link.
-                this.PreviousDefinition = this.WizardStack.Pop().Item1;
-                this.WizardStack.Clear();
+                this.PreviousDefinition = WizardStack.Pop().Item1;
+                WizardStack.Clear();
             }
             else
             {

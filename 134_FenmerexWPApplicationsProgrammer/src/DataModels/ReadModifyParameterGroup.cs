@@ -7,7 +7,7 @@ using Fenmerex.WP.Common.XCut.DTO;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
 {
-    public class ReadModifyParameterGroup : IReadModifyParameterGroup
+    public partial class ReadModifyParameterGroup : IReadModifyParameterGroup
     {
         #region IReadModifyParameterGroup Members
 

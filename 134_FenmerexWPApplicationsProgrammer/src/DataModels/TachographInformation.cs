@@ -7,7 +7,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
     /// Mutable counterpart of TachoType: every field can be set by the caller, while TachoType
     /// fills its values once from a database row.
     /// </summary>
-    public class TachographInformation : ITachographInformation, ITachoType, ITachoTypeExt
+    public partial class TachographInformation : ITachographInformation, ITachoType, ITachoTypeExt
     {
         #region Implementation of ITachographInformation
         public TachographInformation()

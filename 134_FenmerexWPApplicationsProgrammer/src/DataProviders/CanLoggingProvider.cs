@@ -1,7 +1,6 @@
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Libraries.Canbus;
-using Fenmerex.WP.Common.Services.Libraries.CommsPortManagement;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;

@@ -327,7 +327,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     /// <remarks>First reset the Tacho to an unpowered state and then return the Tacho back to a powered state before checkResp message is sent or
     /// Due to the fact that timeAndDate should only be sent a few seconds before the unit is synched.
     /// The tacho will not ack this message until after it has received its 2nd 0x75 command</remarks>
-    public ClockTestSendCurrentTimeEventArgs SendTimeToTacho(string timedate, ITachoType tachoType, CancellationTokenSource token)
+    public ClockTestSendCurrentTimeEventArgs SendTimeToTacho(string timedate, ITachoType tachoType, CancellationTokenSource token, byte seconds = 0)
     {
       string formatTime = string.Empty;
       string timeDateWoOffset = string.Empty;

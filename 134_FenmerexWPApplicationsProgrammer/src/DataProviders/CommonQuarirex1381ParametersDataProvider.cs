@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Common;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
@@ -11,15 +10,12 @@ using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.FormatDataParameterResponse;
+using CompoundParameters = Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal.FormatDataParameterResponse;
 using Fenmerex.WP.Common.XCut.Constants;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
-using Fenmerex.WP.Common.XCut.Utility;
-using Fenmerex.WP.Common.XCut.Utility.Extensions;
 using Fenmerex.WP.Resources.Properties;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
-using Fenmerex.WP.Common.Utils.Reflection;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.EventArguments;
 using System.Linq.Expressions;
 using Fenmerex.WP.Common.Controls.ControlsXCut;
 using Fenmerex.WP.Common.Services.Contracts;
 using Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
-using Fenmerex.WP.Common.Services.Libraries.IFBoardComms.Enum;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;

@@ -1,9 +1,5 @@
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
-using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion.Base;
-using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion.DateTimeIFVehicleMonthFormat;
-using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion.DateTimeIfVehicleYearFormatConverter;
-using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion.MonthConverter;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using Kline.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.Annex1bDataDefinitions;
-using Fenmerex.WP.Common.Services.Contracts.KLine.DTO;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;

@@ -9,7 +9,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     using Common.Services.Libraries.KLine.Parameters.Additional;
     using Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
     using Common.Services.Libraries.KLine.Parameters.Legal;
-    using Common.Services.Libraries.KLine.KlineMessage;
+    using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
     using Common.XCut.DTO;
     using Common.XCut.Enum;
     using Resources.Properties;
@@ -17,8 +17,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     using Common.Services.Libraries.KLine.Messaging;
     using Common.Controls.ControlsXCut.KeyBoardControl.Enums;
     using Common.Controls.ControlsXCut.CheckboxListControl;
-    using Common.XCut.Status;
-    using Common.XCut.Status.EventArg;
     using Kline.Parameters.Additional.ValueLists;
 
     #endregion

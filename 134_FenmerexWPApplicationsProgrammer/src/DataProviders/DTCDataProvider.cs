@@ -6,7 +6,6 @@ using Fenmerex.WP.Common.Services.Libraries.KLine;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
-using Fenmerex.WP.Common.Services.Libraries.KLine.KlineResponse;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 

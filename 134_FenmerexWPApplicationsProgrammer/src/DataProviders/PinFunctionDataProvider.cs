@@ -4,7 +4,6 @@ using Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.dVDM;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
@@ -13,7 +12,6 @@ using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 using System.Diagnostics;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SyleliaExceptions.Mappings;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 {

@@ -14,7 +14,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     using Common.XCut.Enum;
     using DataModels;
 
-    public class ReadModifyBaseDataProvider : IReadModifyDataProvider
+    public partial class ReadModifyBaseDataProvider : IReadModifyDataProvider
     {
         /// <summary>
         /// Response identifiers for the analogue and digital variants, kept for derived providers.

@@ -8,7 +8,6 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Exceptions;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;

@@ -18,7 +18,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
-    using Fenmerex.WP.Common.Utils.LogProvider;
     using Fenmerex.WP.Common.XCut.DTO;
     using Fenmerex.WP.Common.XCut.Enum;
     using Fenmerex.WP.Resources;

@@ -9,18 +9,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     using Common.Services.Libraries.IFBoardComms;
     using Common.XCut;
     using Common.XCut.DTO;
+    using Common.XCut.Enum;
     using Resources.Properties;
     using Common.Services.Contracts.KLine;
     using Common.Services.Libraries.KLine.Messaging;
     using Common.Services.Libraries.KLine;
-    using Common.Services.Contracts.Canbus.DTO;
-    using Common.Services.Contracts.Canbus.CanBusClientHelpers;
-    using Common.XCut.Controls;
     using Common.XCut.SyleliaExceptions;
-    using Common.Services.Contracts.Canbus.Decoder.BaudRateDecoder;
     using DataModels;
-    using Common.Services.Libraries.KLine.Messaging.dVDM;
-    using Common.Services.Contracts.Canbus.FieldSettings;
     using Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Fenmerex.MkIII.Applications.Programmer.DA.Implementation.DataProviders;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
@@ -72,9 +71,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             CommsState = new ReadModifyComms();
         }
 
-        public override List<Common.XCut.DTO.ReadModify.ReadModify> GetAllReadModifyParameters()
+        public override List<Common.XCut.DTO.ReadModify> GetAllReadModifyParameters()
         {
-            var readModifyParameters = new List<Common.XCut.DTO.ReadModify.ReadModify>();
+            var readModifyParameters = new List<Common.XCut.DTO.ReadModify>();
             // The request frame is a 0x01 prefix, header bytes AA 0F, command 01 and length-like
             // byte 04, then a checksum. The checksum makes bytes 1 to 5 sum to zero mod 256. For
             // example, AA+0F+01+04 = 0xBE, so the checksum byte is 0x42.
@@ -126,24 +125,24 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 this.validateResponseMessage(receivedData);
 
                 // Parse the response
-                Common.XCut.DTO.ReadModify.ReadModify divisionRatio = getDivisionRatio(receivedData);
+                Common.XCut.DTO.ReadModify divisionRatio = getDivisionRatio(receivedData);
                 if (divisionRatio != null)
                     readModifyParameters.Add(divisionRatio);
 
-                Common.XCut.DTO.ReadModify.ReadModify programmingDeviceIdentification =
+                Common.XCut.DTO.ReadModify programmingDeviceIdentification =
                     getProgrammingDeviceIdentification(receivedData);
                 if (programmingDeviceIdentification != null)
                     readModifyParameters.Add(programmingDeviceIdentification);
 
-                Common.XCut.DTO.ReadModify.ReadModify pcbSerialNumber = getPCBSerialNumber(receivedData);
+                Common.XCut.DTO.ReadModify pcbSerialNumber = getPCBSerialNumber(receivedData);
                 if (pcbSerialNumber != null)
                     readModifyParameters.Add(pcbSerialNumber);
 
-                Common.XCut.DTO.ReadModify.ReadModify m1n1UnitSerialNumber = getM1N1UnitSerialNumber(receivedData);
+                Common.XCut.DTO.ReadModify m1n1UnitSerialNumber = getM1N1UnitSerialNumber(receivedData);
                 if(m1n1UnitSerialNumber != null)
                     readModifyParameters.Add(m1n1UnitSerialNumber);
 
-                Common.XCut.DTO.ReadModify.ReadModify programID = getProgramID(receivedData);
+                Common.XCut.DTO.ReadModify programID = getProgramID(receivedData);
                 if (programID != null)
                     readModifyParameters.Add(programID);
 
@@ -151,7 +150,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             }
         }
 
-        public override bool SaveAllReadModifyParameters(List<Common.XCut.DTO.ReadModify.ReadModify> readModifyParams)
+        public override bool SaveAllReadModifyParameters(List<Common.XCut.DTO.ReadModify> readModifyParams)
         {
             var result = false;
 
@@ -171,7 +170,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             TestPacket[4] = 0x01; // Modification Request = 0x01
             // A DivisionRatio parameter must be present in the list. Its value text is turned into
             // a range code, where self test or an empty value gives 0.
-            Common.XCut.DTO.ReadModify.ReadModify divRatio = Common.XCut.DTO.ReadModify.ReadModify.Utility.ExtractParameter(readModifyParams, ReadModifyParameterType.DivisionRatio);
+            Common.XCut.DTO.ReadModify divRatio = Common.XCut.DTO.ReadModify.Utility.ExtractParameter(readModifyParams, ReadModifyParameterType.DivisionRatio);
             TestPacket[5] = calculateDivisionRatio(divRatio.Value.ToString(CultureInfo.InvariantCulture));
             // The station number is written from byte 6 on. Anything longer than 10 characters
             // runs into the serial field. Characters are narrowed to one byte each.
@@ -225,7 +224,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
         }
 
-        public override EnumReadModifyDataProviderSaveSingleParameterResult SaveSingleReadModifyParameter(List<Common.XCut.DTO.ReadModify.ReadModify> readModifyParams,
+        public override EnumReadModifyDataProviderSaveSingleParameterResult SaveSingleReadModifyParameter(List<Common.XCut.DTO.ReadModify> readModifyParams,
             ReadModifyParameterType type)
         {
             // The adapter can only be written as a whole frame, so saving one parameter saves them
@@ -235,12 +234,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 : EnumReadModifyDataProviderSaveSingleParameterResult.SaveFailed;
         }
 
-        public override bool SaveReadModifyParams(List<Common.XCut.DTO.ReadModify.ReadModify> readModifyParams)
+        public override bool SaveReadModifyParams(List<Common.XCut.DTO.ReadModify> readModifyParams)
         {
             return SaveAllReadModifyParameters(readModifyParams);
         }
 
-        private Common.XCut.DTO.ReadModify.ReadModify getDivisionRatio(byte[] receivedData)
+        private Common.XCut.DTO.ReadModify getDivisionRatio(byte[] receivedData)
         {
             string pulseRange;
             var divisionRatioDecriptor = receivedData[BYTERANGE_DIVISIONRATIO.Item1];
@@ -259,7 +258,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 pulseRange = string.Format("/{0}", (divisionRatioDecriptor - 1) * 2);
             }
 
-            var readModifyParameter = new Common.XCut.DTO.ReadModify.ReadModify(ReadModifyParameterType.DivisionRatio, WPResources.DivisionRatio, pulseRange, divisionRatioList, true);
+            var readModifyParameter = new Common.XCut.DTO.ReadModify(ReadModifyParameterType.DivisionRatio, WPResources.DivisionRatio, pulseRange, divisionRatioList, true);
 
             // All list items are re-enabled each time, because the item list is shared by every
             // parameter this instance creates.
@@ -270,28 +269,28 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             return readModifyParameter;
         }
 
-        private Common.XCut.DTO.ReadModify.ReadModify getProgrammingDeviceIdentification(byte[] receivedData)
+        private Common.XCut.DTO.ReadModify getProgrammingDeviceIdentification(byte[] receivedData)
         {
             var progDeviceID = convertDataToAscii(receivedData, BYTERANGE_PROGDEVICEID);
-            return new Common.XCut.DTO.ReadModify.ReadModify(ReadModifyParameterType.ProgDeviceID, WPResources.ProgDeviceID, progDeviceID);
+            return new Common.XCut.DTO.ReadModify(ReadModifyParameterType.ProgDeviceID, WPResources.ProgDeviceID, progDeviceID);
         }
 
-        private Common.XCut.DTO.ReadModify.ReadModify getPCBSerialNumber(byte[] receivedData)
+        private Common.XCut.DTO.ReadModify getPCBSerialNumber(byte[] receivedData)
         {
             var serialNo = convertDataToAscii(receivedData, BYTERANGE_PCBSERIALNO);
-            return new Common.XCut.DTO.ReadModify.ReadModify(ReadModifyParameterType.PCBSerialNo, WPResources.PCBSerialNo, serialNo);
+            return new Common.XCut.DTO.ReadModify(ReadModifyParameterType.PCBSerialNo, WPResources.PCBSerialNo, serialNo);
         }
 
-        private Common.XCut.DTO.ReadModify.ReadModify getM1N1UnitSerialNumber(byte[] receivedData)
+        private Common.XCut.DTO.ReadModify getM1N1UnitSerialNumber(byte[] receivedData)
         {
             var m1n1Sno = convertDataToAscii(receivedData, BYTERANGE_M1N1SERIALNO);
-            return new Common.XCut.DTO.ReadModify.ReadModify(ReadModifyParameterType.M1N1Serial, WPResources.M1N1SerialNo, m1n1Sno);
+            return new Common.XCut.DTO.ReadModify(ReadModifyParameterType.M1N1Serial, WPResources.M1N1SerialNo, m1n1Sno);
         }
 
-        private Common.XCut.DTO.ReadModify.ReadModify getProgramID(byte[] receivedData)
+        private Common.XCut.DTO.ReadModify getProgramID(byte[] receivedData)
         {
             var programId = convertDataToAscii(receivedData, BYTERANGE_PROGRAMID);
-            return new Common.XCut.DTO.ReadModify.ReadModify(ReadModifyParameterType.ProgramID, WPResources.ProgramIDNo, programId);
+            return new Common.XCut.DTO.ReadModify(ReadModifyParameterType.ProgramID, WPResources.ProgramIDNo, programId);
         }
 
         private string convertDataToAscii(byte[] sourceData, Tuple<int, int> ArrayIndexes)

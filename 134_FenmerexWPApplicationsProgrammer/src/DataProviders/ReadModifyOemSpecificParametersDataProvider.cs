@@ -11,7 +11,6 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
-using Fenmerex.WP.Common.Services.Libraries.Kline.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;

@@ -1,20 +1,17 @@
 using System;
 using System.Collections.Generic;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Helpers;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Job;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut;
+using Fenmerex.WP.Common.XCut.DTO;
 using static Fenmerex.WP.Common.XCut.DTO.ReadModify;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Resources.Properties;
 using System.Diagnostics;
-using Fenmerex.WP.Common.Services.Contracts.KLineData;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
-using Fenmerex.WP.Common.Services.Libraries.KLine.InterfaceComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders

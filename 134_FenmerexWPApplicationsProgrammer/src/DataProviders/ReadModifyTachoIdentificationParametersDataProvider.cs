@@ -15,10 +15,8 @@ using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Common.Services.Libraries.Canbus;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal.TCO_26_6;
 
 using Kline.Parameters.Additional.ValueLists;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal.TCO_26_3;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 {

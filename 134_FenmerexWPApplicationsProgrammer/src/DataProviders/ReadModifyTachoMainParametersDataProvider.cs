@@ -1,9 +1,6 @@
-using DOMAIN.XCutServices;
 using Kline.Parameters.Additional;
-using Kline.Parameters.Additional.Enums;
 using Kline.Parameters.Additional.ValueLists;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Builder;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Helpers.Logging;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
@@ -27,8 +24,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using tachocode.Types;
-using Logger = Fenmerex.WP.Applications.Programmer.Libraries.DA.Helpers.Logging.Logger;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 {

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Kline.Parameters.Additional.ValueLists;
+using Fenmerex.WP.Common.XCut.DTO;
 using static Fenmerex.WP.Common.XCut.DTO.ReadModify;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders

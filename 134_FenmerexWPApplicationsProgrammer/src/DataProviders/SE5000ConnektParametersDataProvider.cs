@@ -1,9 +1,7 @@
 using Kline.Parameters.Additional;
 using Kline.Parameters.Additional.CompoundParameters;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataAccess;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
-using Fenmerex.WP.Common.Services.Contracts.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
@@ -12,16 +10,9 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Utils;
-using Fenmerex.WP.Common.Utils.Enums;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
-using Fenmerex.WP.Common.XCut.SystemCallbackExtensions;
-using Fenmerex.WP.Common.XCut.Types.FileTypes;
-using Fenmerex.WP.Common.XCut.Utils.Attributes;
-using Fenmerex.WP.Common.XCut.Utils.Extensions;
-using Fenmerex.WP.Common.XCut.Utils.KLineUtils;
-using Fenmerex.WP.Common.XCut.Utils.Time;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Resources.Properties;
 using System;
@@ -31,7 +22,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 
-using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage.KlineMessage;
+using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
 

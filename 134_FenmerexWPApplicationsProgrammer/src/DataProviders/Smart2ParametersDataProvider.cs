@@ -1,4 +1,3 @@
-using DataProvider;
 using Kline.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
@@ -11,12 +10,8 @@ using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
-using Fenmerex.WP.Common.Services.Libraries.Messaging;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Common.XCut.Messages.FeedbackMessages;
-using Fenmerex.WP.Common.XCut.Models;
 using Fenmerex.WP.Resources.Properties;
 using System;
 using System.Collections.Generic;

@@ -5,9 +5,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
     using Interfaces.DataModels;
     using Interfaces.Enums;
 
-    using Resources.Text;
 
-    using SQLDataProvider;
+    using Common.Services.Libraries.SQLDataProvider;
 
     /// <summary>
     /// Setting for fixed distance run 2, held as text while it is typed and saved as an integer

@@ -5,9 +5,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
     using Interfaces.DataModels;
     using Interfaces.Enums;
 
-    using Resources.Text;
 
-    using SQLDataProvider;
+    using Common.Services.Libraries.SQLDataProvider;
 
     /// <summary>
     /// K factor setting for the rolling road, typed as text of up to seven characters and stored as

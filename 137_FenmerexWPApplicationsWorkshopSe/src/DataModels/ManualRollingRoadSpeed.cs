@@ -2,7 +2,6 @@ using System.Data;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.Enums;
 using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
-using Fenmerex.WP.Resources.Text;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 {

@@ -5,9 +5,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
     using Interfaces.DataModels;
     using Interfaces.Enums;
 
-    using Resources.Text;
 
-    using SQLDataProvider;
+    using Common.Services.Libraries.SQLDataProvider;
 
     /// <summary>
     /// Maximum discard setting for the rolling road, a whole number up to 100 typed as at most

@@ -5,9 +5,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
     using Interfaces.DataModels;
     using Interfaces.Enums;
 
-    using Resources.Text;
 
-    using SQLDataProvider;
+    using Common.Services.Libraries.SQLDataProvider;
 
     /// <summary>
     /// Number of L measurements for the rolling road, typed as at most two characters and stored as

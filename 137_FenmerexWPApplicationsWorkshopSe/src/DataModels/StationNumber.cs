@@ -5,9 +5,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
     using Interfaces.DataModels;
     using Interfaces.Enums;
 
-    using Resources.Text;
 
-    using SQLDataProvider;
+    using Common.Services.Libraries.SQLDataProvider;
 
     /// <summary>
     /// Station number, held and stored as text of one to ten characters on the default screen.

@@ -90,7 +90,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
                 ExceptionHandler.logFileManager = new LogFileManager(EnumLogFormat.TextFile,
                     EnumAppCode.Internal,
                     "C:\\Your Documents\\OptimoErrorLogs\\",
-                    true, fingerprint);
+                    true);
 
                 string handleUnhandledParamExceptionMethodName = "HandleUnhandledException"; // Passed as null Source parameter.
 
@@ -336,7 +336,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
                     EnumLogFormat.TextFile,
                     EnumAppCode.Internal,
                     "C:\\Your Documents\\OptimoErrorLogs\\",
-                    true, fingerprint);
+                    true);
 
             // Write initial exception log entry.
             string handleUnhandledAggregateParamExceptionMethodName = "HandleUnhandledAggregateException"; // Passed as null Source parameter.

@@ -5,7 +5,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// Raw fault record with two packed uint timestamps.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IQuarirexDtcRecord
     {
         byte QuarirexMemCode { get; set; }

@@ -6,7 +6,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// One parameter write record, with hardware, software and vehicle details and its from and to
     /// values.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IRDIWrite
     {
         string RDI { get; set; }

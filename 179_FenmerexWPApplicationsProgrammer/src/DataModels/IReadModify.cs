@@ -5,7 +5,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// Main tacho parameters held as text; Error marks a failed read.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IReadModify
     {
         string WFactor { get; set; }

@@ -5,7 +5,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// Comms flags shared by the parameter read and save steps.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IReadModifyComms
     {
         bool CommsOpen { get; set; }

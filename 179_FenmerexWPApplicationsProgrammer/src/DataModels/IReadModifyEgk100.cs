@@ -5,7 +5,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// Parameters of this model as text, with the raw received bytes.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IReadModifyEgk100
     {
         string KFactor { get; set; }

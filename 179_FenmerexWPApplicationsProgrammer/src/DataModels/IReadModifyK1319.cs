@@ -5,7 +5,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// Parameters of this model as text; ReadFlag and Error show whether the read succeeded.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IReadModifyK1319
     {
         string KFactor { get; set; }

@@ -9,7 +9,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// A named group of parameters with its own provider and loaded and enabled flags.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IReadModifyParameterGroup
     {
         ReadModifyParameterGroupType Type { get; }

@@ -5,7 +5,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// Parameters of this model held as text.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IReadModifySre8400
     {
         string ScaleType { get; set; }

@@ -7,7 +7,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// CAN data received, held as a list of raw frames.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface ITachoCanBusData
     {
         bool CanBusSpeed { get; set; }

@@ -7,7 +7,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// Each method returns the parameters of one group for display.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface ITachoParametersProvider
     {
         List<ReadModify> GetCalibrationParameters();

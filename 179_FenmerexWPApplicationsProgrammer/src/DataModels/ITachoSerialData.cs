@@ -7,7 +7,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// Serial data received, held as a list of raw byte blocks.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface ITachoSerialData
     {
         EnumSerialDataType DataType { get; set; }

@@ -5,7 +5,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels
     /// <summary>
     /// Runtime details read from the connected tacho.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface ITachoTypeExt
     {
         bool IsRtcFitted { get; set; }

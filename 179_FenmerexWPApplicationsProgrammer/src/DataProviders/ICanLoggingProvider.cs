@@ -8,7 +8,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProvid
     /// CAN logging access; must be disposed, and exposes a timeout flag like the other CAN
     /// providers.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface ICanLoggingProvider : IDisposable
     {
         ITachoCanBusData GetLoggingData(System.Threading.CancellationTokenSource cancellationToken);

@@ -10,7 +10,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProvid
     /// <summary>
     /// Runs the clock test and raises PulseFired for each pulse; disposable.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IClockTestActionDataProvider : IDisposable
     {
         void ConfigureComms();

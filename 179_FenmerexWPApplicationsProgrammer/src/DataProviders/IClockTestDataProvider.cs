@@ -11,7 +11,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProvid
     /// <summary>
     /// Reads and sets tacho time; comms must be set up by ConfigureComms or InheritComms first.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IClockTestDataProvider
     {
         void ConfigureComms();

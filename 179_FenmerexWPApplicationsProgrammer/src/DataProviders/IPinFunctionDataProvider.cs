@@ -6,7 +6,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProvid
     /// <summary>
     /// PIN checking and inserted card checking against the tachograph.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IPinFunctionDataProvider
     {
         bool VerifyPin(string pinNumber);

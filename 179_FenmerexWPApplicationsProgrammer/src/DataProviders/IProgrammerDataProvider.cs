@@ -7,7 +7,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProvid
     /// <summary>
     /// Reads and writes stored tacho factors; each setter returns an int result.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IProgrammerDataProvider
     {
         ITachoType GetTachoType();

@@ -46,7 +46,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProvid
     /// <summary>
     /// Reads and writes tacho parameters over an open comms session.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IReadModifyDataProvider
     {
         ITachoType TachoType { get; }

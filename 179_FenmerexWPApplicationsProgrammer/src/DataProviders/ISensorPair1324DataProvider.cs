@@ -6,7 +6,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProvid
     /// <summary>
     /// Pairing for this tacho type, with flags that track the K-Line close and pairing errors.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface ISensorPair1324DataProvider : ISensorPairDataProvider
     {
         bool PairSender(CancellationToken token);

@@ -6,7 +6,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProvid
     /// <summary>
     /// Pairing for this tacho type; PairSender returns whether pairing finished.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface ISensorPair2400DataProvider : ISensorPairDataProvider
     {
         bool PairSender(CancellationToken token);

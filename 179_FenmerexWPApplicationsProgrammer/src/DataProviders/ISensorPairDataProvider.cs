@@ -5,7 +5,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProvid
     /// <summary>
     /// Opens and closes comms for pairing a sensor with the named tacho.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface ISensorPairDataProvider
     {
         bool StartComms(string tacho);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Caliburn.Micro;
-using Fenmerex.WP.Common.XCut.Logging;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.BL;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic;

@@ -65,10 +65,11 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
             ReturnResult();
         }
 
-        public void Execute(ActionExecutionContext context)
+        public void Execute(CoroutineExecutionContext context)
         {
-            // Runs Init again with the real action context, after the constructor call with null.
-            innerContent.Init(context);
+            // Runs Init again, after the constructor call; the coroutine context carries no
+            // action context, so null is passed as there.
+            innerContent.Init(null);
             Caliburn.Micro.IWindowManager wmgr = IoC.Get<Caliburn.Micro.IWindowManager>();
             // Shows the shell modally; the call returns once the window is closed.
             wmgr.ShowDialog(this);
@@ -89,7 +90,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
             }
             // Closes with dialog result true on OK and false on cancel, based on the content's
             // Cancelled flag.
-            TryClose(!Cancelled);
+            TryCloseAsync(!Cancelled);
         }
 
         public void Populate()

@@ -10,10 +10,10 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
     /// Caliburn.Micro result that opens the report in a modal window and raises Completed after the
     /// window closes.
     /// </summary>
-    public sealed class LargePrintPreviewDialogViewModel : Screen, IResult {
+    public sealed class LargePrintPreviewDialogViewModel : Caliburn.Micro.Screen, IResult {
         #region Private Fields
 
-        private SYLELIAReportControl reportPreview;
+        private SREReportControl reportPreview;
         private EventHandler<ResultCompletionEventArgs> completed;
         private ToolStrip toolstrip;
 
@@ -25,7 +25,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
         /// The report is configured before it is exposed, so the view binds to a control that
         /// already has its toolbar shown and zoom fixed at 100 percent.
         /// </summary>
-        public LargePrintPreviewDialogViewModel(SYLELIAReportControl report) {
+        public LargePrintPreviewDialogViewModel(SREReportControl report) {
             report.ShowToolBar = true;
             report.ZoomMode = ZoomMode.Percent;
             report.ZoomPercent = 100;
@@ -46,7 +46,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
 
         #region Public Properties
 
-        public SYLELIAReportControl ReportPreview {
+        public SREReportControl ReportPreview {
             get {
                 return reportPreview;
             }
@@ -64,7 +64,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
         /// ShowDialog blocks until the window closes, so Completed is raised only after the dialog
         /// is dismissed.
         /// </summary>
-        public void Execute(ActionExecutionContext context) {
+        public void Execute(CoroutineExecutionContext context) {
             IWindowManager windowManager = IoC.Get<IWindowManager>();
             windowManager.ShowDialog(this);
 

@@ -82,7 +82,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.Views.Dialogs
             {
                 this.PdfProcess.Dispose();
 
-                this.Unsubscribe();
+                EA.Unsubscribe(this);
             }
         }
 
@@ -107,7 +107,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.Views.Dialogs
         #region  Methods
         private void WindowClosing(object sender, CancelEventArgs e)
         {
-            this.Unsubscribe();
+            EA.Unsubscribe(this);
 
             if (wfiHost != null)
             {

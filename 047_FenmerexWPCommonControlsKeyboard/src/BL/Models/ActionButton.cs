@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.Controls;
 using Fenmerex.WP.ThemesNet6;
 
 namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models

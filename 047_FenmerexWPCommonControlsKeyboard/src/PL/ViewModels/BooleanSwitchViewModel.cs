@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using Caliburn.Micro;
-using Fenmerex.WP.Common.Controls.KeyboardControlNet6.CoordinatorService.Messages;
 
 namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels;
 

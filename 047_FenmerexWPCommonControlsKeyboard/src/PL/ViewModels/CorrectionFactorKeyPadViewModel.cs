@@ -1,6 +1,6 @@
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
-using Fenmerex.WP.Common.Helpers.UI_Utils;
+using Fenmerex.WP.Common.HelpersNet6.UI_Utils;
 using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.ThemesNet6;
 using System;

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Fenmerex.WP.Common.Controls.KeyboardControlNet6.Animations;
 using Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels;
-using Fenmerex.WP.Common.Controls.KeyboardControlNet6.Helpers;
 
 namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.UI.Views
 {

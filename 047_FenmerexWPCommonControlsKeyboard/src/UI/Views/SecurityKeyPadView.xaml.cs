@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Fenmerex.WP.Common.Controls.KeyboardControlNet6.Helpers;
 using Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels;
 
 namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.UI.Views

@@ -6,7 +6,7 @@ using Unity;
 using Unity.Resolution;
 
 using Kline.Parameters.Additional.ValueLists;
-using Kline.Parameters.Additional.ValueLists.ParameterValues;
+using static Kline.Parameters.Additional.ValueLists.ParameterValues;
 
 using Fenmerex.WP.Common.CSharpUtils;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
@@ -92,7 +92,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataProvider
                     : row[LookUpTachoParameterDataTypeFormatVariation_ID]);
 
             //--Used to pass dependencies required to read and write the data type to the parameter instace
-            IFormatConfig formatConfig = IoC.Get<IFormatConfig>().With(x =>
+            IFormatConfig formatConfig = IoC.Get<IFormatConfig>(); formatConfig.With(x =>
             {
                 x.TachoId = connectedTacho.TachoId;
                 x.ParameterId = Convert.ToUInt16(row[ID]);

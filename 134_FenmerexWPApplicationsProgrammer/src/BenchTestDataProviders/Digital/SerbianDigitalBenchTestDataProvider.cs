@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
-using Fenmerex.WP.Common.Annex1bDataDefinitions.BenchTest;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Resources;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.Services;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Resources;

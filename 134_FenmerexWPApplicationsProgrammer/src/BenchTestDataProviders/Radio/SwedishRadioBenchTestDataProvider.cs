@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
-using Fenmerex.WP.Common.XCut.Resources;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders.Calibration;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataServices;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.BenchTestDataProviders.Radio
 {

@@ -4,7 +4,7 @@ using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.BL.Models;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL.ViewModels;
 using Fenmerex.WP.Themes;
-using static Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.CaliburnMicroPublisher;
+using static Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.BL;
 
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.PL.ViewModels.Dialogs

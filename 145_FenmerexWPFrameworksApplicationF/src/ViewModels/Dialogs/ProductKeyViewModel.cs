@@ -14,7 +14,7 @@ using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Resources.Properties;
-using static Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.CaliburnMicroPublisher;
+using static Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.PL.ViewModels.Dialogs
 {

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 
 namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.Views.Dialogs
 {

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows;
 using System.Windows.Forms.Integration;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 
 namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.Views.Dialogs
 {

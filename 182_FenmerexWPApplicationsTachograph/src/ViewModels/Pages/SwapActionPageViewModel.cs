@@ -134,7 +134,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
 
         public void Send()
         {
-            EA.Publish(new InvokeWriteStoredDataToTachoSubWizardMessage());
+            EA.Publish(new InvokeWriteStoredDataToTachoChainedWizardMessage());
         }
     }
 }

@@ -100,7 +100,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
 
         public void ViewStoredTachoData()
         {
-            EA.Publish(new InvokeViewStoredDataSubWizardMessage());
+            EA.Publish(new InvokeViewStoredDataChainedWizardMessage());
         }
     }
 }

@@ -6,7 +6,6 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
-using Fenmerex.WP.Common.Utils.Extensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
@@ -247,7 +246,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
                     // This runs only on a fault. DoGetStoredData catches its own exceptions, so a
                     // fault here comes from AfterGetStoredData.
                     if (t.Exception != null)
-                        Context.EA.Publish(new DisplayExceptionToUserMessage(t.Exception));
+                        Context.EA.Publish(new DisplayExceptionToUserMessage(t.Exception, Common.XCut.Enum.EnumAppCode.TachographSwap));
                 },
                 TaskContinuationOptions.OnlyOnFaulted);
         }
@@ -257,7 +256,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
         {
 
             Context.EA.Publish(new WizardContentBusyIndicatorMessage(isBusy: true,
-                                                                     busyContent: ResourceResx.PleaseWait));
+                                                                     message: ResourceResx.PleaseWait));
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
         #region Constructors and Finalizers
 
 
-        public void SwapViewStoredDataPageViewModel(ITachoSwapModel model)
+        public SwapWriteResultPageViewModel(ITachoSwapModel model)
         {
             this.model = model;
             Description = ResourceResx.TachoSwap;

@@ -55,5 +55,6 @@ namespace Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums
     UInt8 = 46,
     UnsignedInt = 47,
     UnsignedInteger = 48,
+    Strings = 49,
   }
 }

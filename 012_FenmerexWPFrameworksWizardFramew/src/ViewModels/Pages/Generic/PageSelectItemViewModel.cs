@@ -1,3 +1,5 @@
+using System.Threading;
+using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Lists;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
@@ -69,10 +71,11 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pa
             }
         }
 
-        protected override void OnInitialize()
+        protected override Task OnInitializeAsync(CancellationToken cancellationToken)
         {
             CanPrevious = true;
             ParentRefresh();
+            return Task.CompletedTask;
         }
 
         public override void Populate()

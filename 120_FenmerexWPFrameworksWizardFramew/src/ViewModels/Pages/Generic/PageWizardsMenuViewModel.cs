@@ -1,6 +1,5 @@
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.BL;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic;
-using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.Wizard;
 using Fenmerex.WP.Common.Utils;
 using System;
 using System.Collections.ObjectModel;

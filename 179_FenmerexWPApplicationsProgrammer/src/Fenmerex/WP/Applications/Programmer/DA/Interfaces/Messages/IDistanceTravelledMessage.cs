@@ -6,7 +6,6 @@ namespace Fenmerex.WP.Applications.Programmer.DA.Interfaces.Messages
     /// <summary>
     /// Message that carries a distance and the tacho it was measured on.
     /// </summary>
-    [ExcludeFromCodeCoverage]
     public interface IDistanceTravelledMessage
     {
         decimal Distance { get; }

@@ -1,0 +1,11 @@
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
+
+namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.Interfaces.WizardDefinitions
+{
+    /// <summary>
+    /// Registration key of TachoSwapWriteStoredDataToTachoWizardDefinition.
+    /// </summary>
+    public interface ITachoSwapWriteStoredDataToTachoWizardDefinition : IWizardDefinition
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.BL.Models
+{
+    /// <summary>
+    /// Finds the help document for the current country and language.
+    /// </summary>
+    public interface IHelpModel
+    {
+        /// <summary>
+        /// Full path of the help document.
+        /// </summary>
+        string HelpFileForCurrentLanguage { get; }
+    }
+}

@@ -1,0 +1,19 @@
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.DA.DataProviders
+{
+    /// <summary>
+    /// What the help window shows: the document, the bookmark to open it at and the page description.
+    /// </summary>
+    public interface IHelpDocumentationDataProvider
+    {
+        string PDFBookmark { get; }
+
+        string Description { get; }
+
+        string HelpDocument { get; }
+
+        /// <summary>
+        /// The base name of the help document; country and language codes are appended to it.
+        /// </summary>
+        string GetBaseFileName();
+    }
+}

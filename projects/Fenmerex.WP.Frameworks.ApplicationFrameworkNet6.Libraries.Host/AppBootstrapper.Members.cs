@@ -1,0 +1,17 @@
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// The other half of the partial AppBootstrapper (part 178): what each host's ApplicationBootstrapper
+    /// must supply.
+    /// </summary>
+    public abstract partial class AppBootstrapper
+    {
+        /// <summary>
+        /// File names of the host's MVVM assemblies (views and view models) that the host does not reference;
+        /// SelectAssemblies loads each from the working directory.
+        /// </summary>
+        protected abstract IList<string> GetUnreferencedMvvmAssemblies();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL
+{
+    /// <summary>
+    /// Model of a report wizard: supplies the report (definition, data source, data) and the notes
+    /// printed with it.
+    /// </summary>
+    public interface IHandlesReports : IPrintPreview, IReportNotes
+    {
+    }
+}

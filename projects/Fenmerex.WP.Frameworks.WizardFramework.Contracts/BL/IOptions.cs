@@ -1,0 +1,21 @@
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
+using System;
+using System.Collections.Generic;
+
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL
+{
+    /// <summary>
+    /// Page data model offering wizard definitions by display name.
+    /// </summary>
+    public interface IOptions : IPageDataModel
+    {
+        /// <summary>
+        /// Each definition is lazy, so it is only built when its option is used.
+        /// </summary>
+        IList<Tuple<string, Lazy<IWizardDefinition>>> Options { get; }
+
+        string OptionsDescription { get; }
+
+        void SelectedOption(Tuple<string, Lazy<IWizardDefinition>> option);
+    }
+}

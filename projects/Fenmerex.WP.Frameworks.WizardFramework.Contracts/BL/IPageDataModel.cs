@@ -1,0 +1,6 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL
+{
+    public interface IPageDataModel
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL
+{
+    /// <summary>
+    /// A single step of work that a wizard page can run.
+    /// </summary>
+    public interface IPerformAction
+    {
+        void DoAction();
+    }
+}

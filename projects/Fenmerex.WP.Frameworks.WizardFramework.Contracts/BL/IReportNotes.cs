@@ -1,0 +1,10 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL
+{
+    /// <summary>
+    /// Page data model holding free text notes for a report.
+    /// </summary>
+    public interface IReportNotes : IPageDataModel
+    {
+        string Notes { get; set; }
+    }
+}

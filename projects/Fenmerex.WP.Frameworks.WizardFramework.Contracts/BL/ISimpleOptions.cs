@@ -1,0 +1,10 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL
+{
+    /// <summary>
+    /// Page data model where the user picks one option given as a plain string.
+    /// </summary>
+    public interface ISimpleOptions : IPageDataModel
+    {
+        void SelectedOption(string option);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages
+{
+    /// <summary>
+    /// Asks for the chained wizard to be invoked with the given model.
+    /// </summary>
+    public interface IInvokeChainedWizardWithModelMessage
+    {
+        object ChainedModel { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages
+{
+    /// <summary>
+    /// Sent when a custom bench test sub-wizard has finished.
+    /// </summary>
+    public interface ISubCbtWizardDoneMessage
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using Caliburn.Micro;
+
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Dialogs
+{
+    /// <summary>
+    /// The content of a dialog shell: OK/Cancel with their captions and the result handed back.
+    /// </summary>
+    public interface IDialogPageViewModel : IScreen
+    {
+        object Result { get; }
+
+        bool Cancelled { get; }
+
+        string ButtonOKCaption { get; }
+
+        string ButtonCancelCaption { get; }
+
+        bool CanOK { get; }
+
+        bool CanCancel { get; }
+
+        void OK();
+
+        void Cancel();
+
+        /// <summary>
+        /// Called with the action context the dialog is shown from (null when first built).
+        /// </summary>
+        void Init(ActionExecutionContext context);
+    }
+}

@@ -1,0 +1,12 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Lists
+{
+    /// <summary>
+    /// An item of a selectable list, known by its id.
+    /// </summary>
+    public interface IIdentifiable
+    {
+        int Id { get; }
+
+        bool Updated { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic
+{
+    /// <summary>
+    /// A page that lets the user browse for a file.
+    /// </summary>
+    public interface IHandlesABrowserDialog
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic
+{
+    /// <summary>
+    /// The generic print preview page (a marker the framework resolves and registers pages by).
+    /// </summary>
+    public interface IPagePrintPreviewViewModel : IPageViewModel
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts
+{
+    /// <summary>
+    /// Page that decides which of the embedded navigation buttons are enabled.
+    /// </summary>
+    public interface IEmbeddedPageViewContext : IPageViewContext
+    {
+        bool CanCancel { get; }
+        bool CanPrevious { get; }
+        bool CanNext { get; }
+        bool CanFinish { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts
+{
+    /// <summary>
+    /// Page backed by a file browser, with a caption for it.
+    /// </summary>
+    public interface IFileBrowserPageViewContext : IPageViewContext
+    {
+        public string FileBrowserTitle { get; }
+    }
+}

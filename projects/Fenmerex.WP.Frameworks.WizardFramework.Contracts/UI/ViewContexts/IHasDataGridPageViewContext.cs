@@ -1,0 +1,10 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts
+{
+    /// <summary>
+    /// Lets a page hand its data grid context to the view.
+    /// </summary>
+    public interface IHasDataGridPageViewContext : IPageViewContext
+    {
+        public IDataGridPageViewContext PageViewContext { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts
+{
+    /// <summary>
+    /// Base contract every page view context implements; only a description is required.
+    /// </summary>
+    public interface IPageViewContext
+    {
+        public string Description { get; }
+    }
+
+}

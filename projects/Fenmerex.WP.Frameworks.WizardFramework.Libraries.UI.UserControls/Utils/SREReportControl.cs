@@ -1,0 +1,20 @@
+using System;
+using Microsoft.Reporting.WinForms;
+
+namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.UserControls.Utils
+{
+    /// <summary>
+    /// The report viewer of the print-preview pages (012 named it SYLELIAReportControl, 041 SREReportControl);
+    /// a click on it raises OnControlClick, on which the page opens the large preview.
+    /// </summary>
+    public class SREReportControl : ReportViewer
+    {
+        public event EventHandler OnControlClick;
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            OnControlClick?.Invoke(this, e);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.BL
+{
+    public interface IPageDataModel
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.Messages
+{
+    /// <summary>
+    /// Asks a wizard to unsubscribe from the event aggregator; carries the page that asked.
+    /// </summary>
+    public interface IUnregisterWizardFromEA
+    {
+        object InvokingPage { get; }
+    }
+}

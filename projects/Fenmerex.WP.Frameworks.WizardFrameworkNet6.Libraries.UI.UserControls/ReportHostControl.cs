@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.UserControls
+{
+    /// <summary>
+    /// Hosts the report preview of a print-preview page: Caliburn binds the view model's report control
+    /// (ReportPreview) to it by name, and it shows it as its content.
+    /// </summary>
+    public class ReportHostControl : ContentControl
+    {
+    }
+}
