@@ -35,6 +35,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         
         bool SerialPortIsNull { get; }
 		bool TimeoutState { get; set; }
+        bool FastCAN { get; set; }
 		EnumWaitForResponseResult WaitForResponseResult { get; set; }
         long TimeSinceLastKlineMessage { get; }
 

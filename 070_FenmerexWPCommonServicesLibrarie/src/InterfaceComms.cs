@@ -132,6 +132,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
             return result;
         }
 
+        public bool FastCAN { get; set; }
+
         public bool TimeoutState
         {
             get

@@ -53,7 +53,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         /// The language is read on each activation so that the keyboard layout follows the
         /// currently selected culture.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             language = languageModel.ReturnSelectedLanguage();
             Parameter parameter = new Parameter
@@ -242,7 +242,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             if (this.addressUpdateModel.UpdateCompanyDetails())
             {
                 var location = this.addressUpdateModel.ResetWorkshopLocationFlag();
-                this.TryClose();
+                this.TryCloseAsync();
                 this.NextPage();
             }
         }

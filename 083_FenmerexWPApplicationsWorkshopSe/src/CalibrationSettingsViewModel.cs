@@ -253,7 +253,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         /// <summary>
         /// Called when this view model is activated, will set the current items.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Data is loaded on activation rather than in the constructor, so returning to this
             // page shows the stored values again.

@@ -9,7 +9,6 @@ using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Pages;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
-using Fenmerex.WP.Common.XCut.Enum.AppResults;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 
@@ -71,12 +70,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         /// Refills both fields from the model each time the page is shown, so editing another
         /// stored card shows that card's values.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             multiParameterKeyboard.Parameter1Text = _model.CardHolderName;
             multiParameterKeyboard.Parameter2Text = _model.WorkshopCardPin;
           
-            base.OnActivate();
+            await base.OnActivateAsync(cancellationToken);
         }
 
         /// <summary>

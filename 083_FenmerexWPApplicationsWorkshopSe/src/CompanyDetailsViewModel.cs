@@ -68,7 +68,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             ConfigureWizard();
         }
 
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Clears any field left over from an earlier edit, so a stale value is not taken as
             // the field being edited when the page comes back.

@@ -1,9 +1,7 @@
 using System.Diagnostics;
 using System.Globalization;
 using Caliburn.Micro;
-using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Mediators;
 using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
-using Fenmerex.WP.Applications.WorkshopSettings.BL.Models;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;

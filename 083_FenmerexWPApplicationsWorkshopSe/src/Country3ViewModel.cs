@@ -14,7 +14,6 @@ using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.Enum.AppResults;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Themes;
@@ -59,7 +58,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         /// The buttons are rebuilt before the selection is marked, because UpdateSelectedLanguage
         /// walks the new Options list.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             PopulateCountryOptions();
             selectedCountry = countryModel.ReturnSelectedCountry();

@@ -32,7 +32,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
 
         #region Properties
 
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Clears the field being edited whenever the page is shown, so no earlier setting
             // stays selected.

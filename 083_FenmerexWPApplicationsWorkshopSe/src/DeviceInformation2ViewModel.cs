@@ -29,7 +29,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
 
         #region Properties
 
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Clears the field being edited on each activation, as the first device information
             // page does.

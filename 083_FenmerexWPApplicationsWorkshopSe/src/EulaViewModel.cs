@@ -124,7 +124,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         }
 
         #region Lifecycle
-        protected override void OnActivate() 
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken) 
         {     
             language = languageModel.ReturnSelectedLanguage();
 

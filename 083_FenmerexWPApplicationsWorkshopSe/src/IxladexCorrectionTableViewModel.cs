@@ -71,7 +71,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         /// database and Save is enabled. Otherwise the controller's stored table is shown and Save
         /// stays off.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             this.SaveButtonIsEnabled = false;
             
@@ -89,7 +89,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                 this.CorrectionTable = this.pctModel.PopulateCorrectionTableFromController();
             }
             
-            base.OnActivate();
+            await base.OnActivateAsync(cancellationToken);
         }
 
         /// <summary>

@@ -10,7 +10,6 @@ using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
-using KeypadCtrlLang = Fenmerex.WP.Common.Controls.KeyboardControl.BL.Languages;
 using WPAppLang = Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 using WPRes = Fenmerex.WP.Resources;
 using WPResUtils = Fenmerex.WP.Resources.Utils;
@@ -84,7 +83,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         /// The stored value is loaded on every activation, so the pad shows the current database
         /// value rather than any digits left from an earlier visit.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             this.keyboard.Parameter.ParamContent = this.model.ValueToEdit.ToString();
             this.keyboard.OutputContent = this.model.ValueToEdit.ToString();

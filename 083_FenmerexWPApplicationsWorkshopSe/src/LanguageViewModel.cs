@@ -94,7 +94,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             Description = WPResources.LanguageSelect;
         }
 
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // A blank language is the default for the first-use path, where no stored selection is
             // read.

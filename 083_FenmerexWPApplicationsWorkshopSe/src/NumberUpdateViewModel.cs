@@ -95,7 +95,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         /// Each activation loads the current field value into the pad, so a revisited page shows
         /// what was last typed.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             this.numPadViewModel.Parameter.ParamContent = this._companyDetailsUpdateModel.WorkshopSettingsProperty.FieldValue;
             this.numPadViewModel.OutputContent = this._companyDetailsUpdateModel.WorkshopSettingsProperty.FieldValue;

@@ -4,7 +4,6 @@ using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models.Messages;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.Pages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
@@ -52,7 +51,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         }
 
        
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {                 
             // The data is reloaded on every activation, so edits made on the card holder page show
             // up when the user returns.
@@ -74,7 +73,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                 ParentRefresh();
             }
             
-            base.OnActivate();
+            await base.OnActivateAsync(cancellationToken);
         }
 
         /// <summary>

@@ -11,7 +11,6 @@ using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using WPAppLang = Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Resources;
-using KeypadCtrlLang = Fenmerex.WP.Common.Controls.KeyboardControl.BL.Languages;
 using WPResUtils = Fenmerex.WP.Resources.Utils;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Pages

@@ -102,7 +102,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         #endregion
 
         #region Protected methods
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Clears any field left over from a previous edit dialog so the next dialog starts
             // from this page's own choice.

@@ -70,7 +70,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         /// <summary>
         /// This overrides the Wizard base class method so all the required configuration can be performed.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Clears the shared edit target so that an editor opened later from this page cannot
             // pick up a field left over from an earlier edit. Each Set method assigns a fresh

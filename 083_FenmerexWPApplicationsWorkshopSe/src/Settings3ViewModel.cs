@@ -58,7 +58,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         }
         #endregion
         
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Clears any field left pending from an earlier visit, so an edit message from this
             // page only ever works on the field chosen by the Set methods below.

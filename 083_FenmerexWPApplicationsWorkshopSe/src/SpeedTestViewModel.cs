@@ -5,14 +5,11 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
 
     using Caliburn.Micro;
 
-    using global::WorkshopSettings.DA.Interfaces.Model;
 
     using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
     using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models;
     using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models.Messages;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-    using Fenmerex.WP.Common.Helpers.Enumerators;
-    using Fenmerex.WP.Common.Helpers.WindowsHelpers;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
     using System.Windows;
@@ -26,7 +23,6 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
     using System.Timers;
     using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
     using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
-    using Fenmerex.WP.Common.XCut.Enum.Log;
     using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 
     /// <summary>

@@ -9,14 +9,11 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
     using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
     using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-    using Fenmerex.WP.Common.Helpers.WindowsHelpers;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 
     using Caliburn.Micro;
     using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
-    using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Interfaces;
-    using Fenmerex.WP.Common.Controls.KeyboardControl.PL.Bindings;
     using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Common.XCut.Enum;
     using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels;
@@ -51,7 +48,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             this.language = languageModel.ReturnSelectedLanguage();
         }
 
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // The keyboard prompt, length limit and starting text all come from the field being
             // edited; MinParamLength of 0 allows an empty value at this level.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Caliburn.Micro;
 using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
-using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.Interfaces.ViewModels.Pages;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.Interfaces.WizardDefinitions;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Pages;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
-using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.Interfaces.ViewModels.Pages;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.Interfaces.WizardDefinitions;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Pages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;

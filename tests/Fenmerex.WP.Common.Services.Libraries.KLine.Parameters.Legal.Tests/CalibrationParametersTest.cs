@@ -23,6 +23,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal.Tests
             public bool ReneasasRunningInHighSpeedMode => false;
             public bool SerialPortIsNull => false;
             public bool TimeoutState { get; set; }
+            public bool FastCAN { get; set; }
             public EnumWaitForResponseResult WaitForResponseResult { get; set; }
             public long TimeSinceLastKlineMessage => 0;
             public ResponseMessageType ResponseMessage => default(ResponseMessageType);

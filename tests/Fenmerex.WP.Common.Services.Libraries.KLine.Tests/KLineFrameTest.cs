@@ -80,6 +80,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Tests
             public bool ReneasasRunningInHighSpeedMode => false;
             public bool SerialPortIsNull => true;
             public bool TimeoutState { get; set; }
+            public bool FastCAN { get; set; }
             public EnumWaitForResponseResult WaitForResponseResult { get; set; }
             public long TimeSinceLastKlineMessage => 0;
             public ResponseMessageType ResponseMessage => default(ResponseMessageType);

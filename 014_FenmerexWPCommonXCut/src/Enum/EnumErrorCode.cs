@@ -727,5 +727,11 @@ namespace Fenmerex.WP.Common.XCut.Enum
         sreTimeoutError = 650,
         DatabaseError = 651,
         EMPTY,
+        CommunicationError,
+        ECUDIAGSESSIONNOTOPENED,
+        ECUNORESPONSE,
+        UNDEFINED,
+        UNKNOWN,
+        UserVisibleError,
     }
 }

@@ -46,6 +46,11 @@ namespace Fenmerex.WP.Common.XCut.SyleliaExceptions
         /// unhandled exception.
         /// </summary>
         /// <param name="message"></param>
+        public SyleliaException(string message)
+            : this(message, EnumErrorCode.GeneralError)
+        {
+        }
+
         public SyleliaException(string message, EnumErrorCode errorCode)
             : base(message)
         {

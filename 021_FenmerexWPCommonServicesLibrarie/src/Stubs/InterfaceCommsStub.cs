@@ -121,6 +121,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test.Stubs
             get { throw new NotImplementedException(); }
         }
 
+        public bool FastCAN { get; set; }
+
         public bool TimeoutState
         {
             get

@@ -46,7 +46,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
                                     string[] textParams,
                                     int textPositionIndex,
                                     Enum.EnumBenchTestCommand command,
-                                    string[] commandParams,
+                                    string[] commandParams = null,
                                     double expectedValue = 0,
                                     int actualValue = 0,
                                     bool isUserActionRequired = false,

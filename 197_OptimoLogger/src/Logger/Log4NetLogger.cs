@@ -1,6 +1,8 @@
 using System;
 using Caliburn.Micro;
 using log4net;
+using ILog = Caliburn.Micro.ILog;
+using LogManager = log4net.LogManager;
 
 namespace OptimoLogger.Logger
 {

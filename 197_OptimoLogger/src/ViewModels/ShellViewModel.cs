@@ -40,7 +40,7 @@ namespace OptimoLogger.ViewModels
             {
                 this._processes = value;
                 // Notify all that the list changed.
-                RaisePropertyChangedEventImmediately("OptProcesses");
+                OnPropertyChanged(new PropertyChangedEventArgs("OptProcesses"));
             }
         }
         private ObservableCollection<Lazy<IProcess>> _processes = null;
@@ -54,7 +54,7 @@ namespace OptimoLogger.ViewModels
             set
             {
                 this._processList = value;
-                RaisePropertyChangedEventImmediately("ProcessList");
+                OnPropertyChanged(new PropertyChangedEventArgs("ProcessList"));
             }
         }
         private ObservableCollection<ProcessListItem> _processList = null;

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI.Test.DownloadBuilders
+{
+    /// <summary>The overview followed by the recorded detailed speed reply (one block).</summary>
+    internal class DetailedSpeedDownloadBuilder : IDownloadBuilder
+    {
+        public List<string> BuildDownload()
+        {
+            var recorded = new LastDownloadBuilder();
+            List<string> downloadData = new List<string>();
+
+            downloadData.AddRange(recorded.CreateOverViewData());
+            downloadData.AddRange(recorded.CreateDetailedSpeedData());
+
+            return downloadData;
+        }
+    }
+}
