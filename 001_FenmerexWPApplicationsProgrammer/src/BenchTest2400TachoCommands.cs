@@ -10,7 +10,6 @@ using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
-using Fenmerex.WP.Common.Services.Libraries.RP1210Interface;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 

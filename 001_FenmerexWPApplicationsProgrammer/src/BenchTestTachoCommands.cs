@@ -22,7 +22,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     using System.Text;
     using Fenmerex.WP.Common.XCut.DTO;
     using Fenmerex.WP.Common.XCut.Enum;
-    using Fenmerex.WP.Common.XCut.Utility;
     using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
     using Fenmerex.WP.Common.Annex1bDataDefinitions;
     using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
-using Fenmerex.WP.Common.Services.Contracts.IFBoardComms;
 using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;

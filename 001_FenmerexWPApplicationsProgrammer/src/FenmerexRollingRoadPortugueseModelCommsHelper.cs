@@ -7,11 +7,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
     using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
     using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
-    using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Interfaces;
     using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages;
     using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
     using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
-    using Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
+    using static Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
     using Fenmerex.WP.Common.XCut.EventArgs;
     using Fenmerex.WP.Common.XCut.Enum;
     using Fenmerex.WP.Common.XCut.SyleliaExceptions;
@@ -22,7 +21,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
     using Fenmerex.WP.Common.XCut.ThreadManager;
     using Applications.Programmer.BL.Interfaces.Models.Messages;
-    using Applications.Programmer.BL.Interfaces.Messages;
 
     /// <summary>
     /// Drives the rolling-road calibration for this recorder family on a background thread: it

@@ -14,12 +14,9 @@ using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.Messages;
 using Fenmerex.WP.Common.XCut.ThreadManager;
 using Fenmerex.WP.Common.Annex1bDataDefinitions;
-using Fenmerex.WP.Common.Annex1bDataDefinitions.Enum;
 using Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Legal;
-using Fenmerex.WP.Common.Services.Libraries.IFBoardComms.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SuperEnums;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
@@ -344,7 +341,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 		/// <exception cref="InvalidOperationException">Raised if <see cref="CurrentState"/> is not <see cref="EnumFixedDistance2State.Completed"/>.</exception>
 		/// <exception cref="OverflowException">Raised if value is outside acceptable parameters.</exception>
 		/// <exception cref="ArgumentNullException">Raised if value is null.</exception>
-		public int GetPercentageError()
+		public float GetPercentageError()
 		{
 			if (myState != SA.Completed)
 			{

@@ -1,11 +1,7 @@
 using System;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
-using Fenmerex.WP.Applications.Programmer.DA.Common.Settings;
 using System.Diagnostics;
-using Fenmerex.WP.Common.Kline.Parameters.Legal;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
-using Fenmerex.WP.Applications.Programmer.Libraries.Messages;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.VehicleSettings;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Utils;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;

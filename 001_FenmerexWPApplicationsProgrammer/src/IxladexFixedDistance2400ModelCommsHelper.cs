@@ -1,6 +1,5 @@
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
-using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Utilities;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine;

@@ -1,9 +1,7 @@
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Info;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.EventAggregator.Events;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages;
-using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Utilities;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;

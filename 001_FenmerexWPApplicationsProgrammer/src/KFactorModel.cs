@@ -8,7 +8,6 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.ThreadManager;
-using Fenmerex.WP.Common.XCut.Utility;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 {

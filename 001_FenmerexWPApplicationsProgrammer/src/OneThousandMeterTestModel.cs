@@ -1,5 +1,4 @@
 using System;
-using System.Concurrency;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;

@@ -278,7 +278,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     }
                     catch (Exception ex)
                     {
-                        Caliburn.Micro.EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+                        Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                             new ThreadingExceptionMessage(this, ex));
                     }
                 }
@@ -372,7 +372,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             if (myUseCorrectionFactors)
             {
                 myState = Enum.EnumRollingRoadFrenchState.WaitingForCorrectionFactor;
-                Caliburn.Micro.EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+                Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                     new Messages.RollingRoadFrenchStateMessage(myState));
             }
             else
@@ -381,7 +381,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 // during the call is not overwritten afterwards.
                 myState = Enum.EnumRollingRoadFrenchState.CalculatingLFactor;
                 StartLFactorCalculation();
-                Caliburn.Micro.EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+                Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                     new Messages.RollingRoadFrenchStateMessage(myState));
             }
         }
@@ -396,7 +396,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             myTyreCorrectionFactor = correctionFactor;
             myState = Enum.EnumRollingRoadFrenchState.CalculatingLFactor;
             StartLFactorCalculation();
-            Caliburn.Micro.EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+            Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                     new Messages.RollingRoadFrenchStateMessage(myState));
         }
 
@@ -420,7 +420,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // The state message is published before the runs start, so listeners see
             // CalculatingWFactor before any run result arrives.
             myState = Enum.EnumRollingRoadFrenchState.CalculatingWFactor;
-            Caliburn.Micro.EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+            Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                     new Messages.RollingRoadFrenchStateMessage(myState));
            
             StartWFactorCalculation();
@@ -677,13 +677,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         // the state stays at WaitingForLFactor so the user must either re-enter
                         // values or call MismatchAccepted, which only works from that state.
                         myState = Enum.EnumRollingRoadFrenchState.WaitingForWFactorVehicle;
-                        Caliburn.Micro.EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+                        Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                             new Messages.RollingRoadLFactorCalculatedMessage(myLFactor, true));
                     }
                     else
                     {
                         myState = Enum.EnumRollingRoadFrenchState.WaitingForLFactor;
-                        Caliburn.Micro.EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+                        Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                             new Messages.RollingRoadLFactorCalculatedMessage(myLFactor, false));
                     }
                 }
@@ -715,7 +715,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 // The pulse count is taken as the L factor directly and narrowed to ushort.
                 myLFactor = (ushort)e.PulseCount;
                 myState = Enum.EnumRollingRoadFrenchState.WaitingForWFactorVehicle;
-                EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+                Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                     new Messages.RollingRoadLFactorCalculatedMessage((ushort)e.PulseCount, true));
             }
             else
@@ -723,7 +723,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 // A failed measurement leaves the L factor unchanged and parks the model in a
                 // state from which none of the public confirm methods move it.
                 myState = Enum.EnumRollingRoadFrenchState.LFactorCalculationFailed;
-                EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+                Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                     new Messages.RollingRoadLFactorCalculatedMessage((ushort)e.PulseCount, false));
             }
         }
@@ -734,7 +734,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // the end of the list.
             myRunMetrics[myCurrentRun++] = e.PulseCount;
             myState = Enum.EnumRollingRoadFrenchState.CalculatingWFactor;
-            Caliburn.Micro.EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+            Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                     new Messages.RollingRoadFrenchStateMessage(myState));
         }
         /// <summary>
@@ -764,9 +764,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             
             myState = Enum.EnumRollingRoadFrenchState.DisplayingResults;
             
-            EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+            Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                     new Messages.RollingRoadFrenchStateMessage(myState));
-            EventAggregationExtensions.Publish(Common.Helpers.CaliburnMicroExtensions.EA,
+            Common.Helpers.CaliburnMicroExtensions.EA.Publish(
                 new Messages.RollingRoadWFactorCalculatedMessage(e.PulseCount));
         }
 

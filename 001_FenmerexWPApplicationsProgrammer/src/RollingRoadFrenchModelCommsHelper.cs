@@ -7,7 +7,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
-using Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
+using static Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.EventArgs;
@@ -16,7 +16,6 @@ using Fenmerex.WP.Common.XCut.ThreadManager;
 using Fenmerex.WP.Common.XCut.ThreadingExtensions;
 using System;
 using System.Diagnostics;
-using System.Reactive;
 using System.Threading;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models

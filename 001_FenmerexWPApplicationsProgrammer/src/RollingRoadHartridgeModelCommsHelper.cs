@@ -7,8 +7,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     using Fenmerex.WP.Common.XCut;
     using Fenmerex.WP.Common.XCut.Enum;
     using Fenmerex.WP.Common.XCut.EventArgs;
-    using Fenmerex.WP.Common.XCut.Framework;
-    using Fenmerex.WP.Common.XCut.Helper;
     using Fenmerex.WP.Common.XCut.SyleliaExceptions;
     using Fenmerex.WP.Common.XCut.ThreadManager;
     using Fenmerex.WP.Common.XCut.ThreadingExtensions;

@@ -4,7 +4,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
     using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
     using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
-    using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Types;
     using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
     using Fenmerex.WP.Common.XCut.Enum;
     using Fenmerex.WP.Common.XCut.EventArgs;

@@ -5,7 +5,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
-using Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
+using static Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadManager;

@@ -2,7 +2,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 {
     using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
     using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
-    using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Types;
     using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
     using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;

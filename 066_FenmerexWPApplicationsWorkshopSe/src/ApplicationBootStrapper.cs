@@ -7,6 +7,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.DA.DataProviders;
+using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Themes;
 using System;
@@ -45,13 +46,13 @@ using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Host
 {
-    internal sealed class ApplicationBootstrapper : Bootstrapper
+    internal sealed class ApplicationBootstrapper : AppBootstrapper
     {
         private bool _initialisationInProgress;
         private readonly IUnityContainer _unity;
 
         public ApplicationBootstrapper()
-            : base(true)
+            : base(unity => BuildContainer(unity))
         {
             _initialisationInProgress = false;
             // The flag stays set for the whole constructor. Any unhandled error raised while the
@@ -69,7 +70,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             // IoC would fail.
             if (!Execute.InDesignMode)
             {
-                _unity = BuildContainer();
+                _unity = base.Unity;
                 // Resolved here only for its side effect during start-up, and the result is
                 // discarded. A failure surfaces while the initialisation flag is still set.
                 IoC.Get<IEnumerable<IPartImportsSatisfiedNotification>>();
@@ -121,10 +122,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             WM.ShowDialog(IoC.Get<IWizardShellViewModel>("startupwizard"));
         }
 
-        private static IUnityContainer BuildContainer()
+        private static IUnityContainer BuildContainer(IUnityContainer unity)
         {
             //Unity Container
-            var unity = new UnityContainer();
             // Missing settings come back as null, and that null is passed unchanged to every
             // database provider registered below.
             string serverName = ConfigurationManager.AppSettings["ServerName"];
@@ -286,7 +286,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             // Maps the default wizard definition to the main wizard.
             unity.RegisterType<IDefaultWizardDefinition, MainWizardDefinition>();
 
-            unity.RegisterType<ICountry, Country>(new InjectionMember[0]);
+            unity.RegisterType<ICountry, Libraries.DA.DataModels.Country>(new InjectionMember[0]);
             unity.RegisterType<ILanguage, Language>(new InjectionMember[0]);
             unity.RegisterType<ICompanyDetails, CompanyDetails>();
             unity.RegisterType<IAddressDetails, AddressDetails>();
@@ -343,6 +343,13 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             // conventions can search them.
             AssemblySource.Instance.AddRange(assemblies);
             return base.SelectAssemblies();
+        }
+
+        // AppBootstrapper (part 098) asks for the UI assemblies the host does not reference; SelectAssemblies above
+        // already loads them by file name.
+        protected override IList<string> GetUnreferencedMvvmAssemblies()
+        {
+            return new List<string>();
         }
 
         static UIElement LocateForModelType(Type modelType, DependencyObject displayLocation, object context)

@@ -9,6 +9,6 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces.Models
         /// <summary>
         /// Returns a pair of counts from saving the whole parameter list.
         /// </summary>
-        ValueTuple<int, int> SaveAllConfigurationParameters(List<ISE5000ConfigurationParameter> parameters);
+        (int numParams, int unvalidatedParams) SaveAllConfigurationParameters(List<ISE5000ConfigurationParameter> parameters);
     }
 }

@@ -2,7 +2,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages
 {
     using System;
     using System.Linq;
-    using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Messages;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages

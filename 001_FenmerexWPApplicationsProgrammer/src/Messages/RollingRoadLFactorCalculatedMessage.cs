@@ -1,5 +1,4 @@
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages;
-using Fenmerex.WP.Common.XCut.Utility;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages
 {

@@ -5,7 +5,7 @@ using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Libraries.CardComms.Interfaces;
 using System;
-using Fenmerex.WP.Common.Services.Libraries.CardComms.CardMessage;
+using static Fenmerex.WP.Common.Services.Libraries.CardComms.CardMessage;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.Enum;
 using System.Diagnostics;

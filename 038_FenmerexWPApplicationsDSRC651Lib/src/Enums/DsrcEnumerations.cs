@@ -43,6 +43,17 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.DA.Enums
             RtmTransactionExtended = 0x2,
             EchoAndRtmTransaction = 0x3,
             EchoAndRtmTransactionExtended = 0x4,
+            None,
+            Cpm,
+            Airborne,
+            Rtm,
+            RtmExtended,
+            Echo,
+            InstallAndRemove,
+            Installation,
+            InstallationList,
+            PeriodicInspection,
+            PeriodicInspectionList,
         }
     }
 }

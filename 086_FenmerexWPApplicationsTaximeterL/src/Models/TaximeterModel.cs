@@ -12,15 +12,10 @@ using Fenmerex.WP.Applications.Taximeter.Libraries.BL.Models.Messages;
 using Fenmerex.WP.Applications.Taximeter.Libraries.DA.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts;
-using Fenmerex.WP.Common.Services.Contracts.DataContracts.Authentication;
 using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
-using Fenmerex.WP.Common.Services.Contracts.ServiceBehaviourAttributes;
-using Fenmerex.WP.Common.Services.Contracts.ServiceContractCallbackInterfaces;
-using Fenmerex.WP.Common.Services.Contracts.ServiceFaults;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
-using Fenmerex.WP.Common.XCut.CommonHelpers;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadingExtensions;
@@ -1014,7 +1009,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL.Models
 
             // The same message length is used for start, wheel start, stop wheel and stop all.
             myInterfaceComms.SendMessage(MessageTypes.SendDataMessageType, PULSE_CAPTURE_MESSAGE_LENGTH, thePulseCaptureMessage);
-            myInterfaceComms.WaitForResponse(MessageTypes.SendDataMessageType, periodMs: 1000, commandDescription: null, isLongerAllowed: false);
+            myInterfaceComms.WaitForResponse(MessageTypes.SendDataMessageType, timeOut: 1000, waitDesc: null, removeLock: false);
         }
 
         /// <summary>
@@ -1064,7 +1059,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL.Models
             myInterfaceComms.SendMessage(MessageTypes.SendDataMessageType, PULSE_CAPTURE_MESSAGE_LENGTH, thePulseCaptureMessage);
             // This start waits for the invalid command reply type with a 1002 ms period, unlike
             // StartPulseCapture.
-            myInterfaceComms.WaitForResponse(MessageTypes.InvalidCommandReplyMessageType, periodMs: 1002, commandDescription: null, isLongerAllowed: false);
+            myInterfaceComms.WaitForResponse(MessageTypes.InvalidCommandReplyMessageType, timeOut: 1002, waitDesc: null, removeLock: false);
 
         }
         /// <summary>
@@ -1111,7 +1106,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL.Models
             thePulseCaptureMessage.f8400Duration = 0x00000000;
 
             myInterfaceComms.SendMessage(MessageTypes.SendDataMessageType, PULSE_CAPTURE_MESSAGE_LENGTH, thePulseCaptureMessage);
-            myInterfaceComms.WaitForResponse(MessageTypes.SendDataMessageType, periodMs: 2000, commandDescription: null, isLongerAllowed: false);
+            myInterfaceComms.WaitForResponse(MessageTypes.SendDataMessageType, timeOut: 2000, waitDesc: null, removeLock: false);
 
         }
         /// <summary>
@@ -1159,7 +1154,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL.Models
 
             myInterfaceComms.SendMessage(MessageTypes.SendDataMessageType, PULSE_CAPTURE_MESSAGE_LENGTH, thePulseCaptureMessage);
             // Waits up to 1000 ms for the invalid command reply type after sending the stop.
-            myInterfaceComms.WaitForResponse(MessageTypes.InvalidCommandReplyMessageType, periodMs: 1000, commandDescription: null, isLongerAllowed: false);
+            myInterfaceComms.WaitForResponse(MessageTypes.InvalidCommandReplyMessageType, timeOut: 1000, waitDesc: null, removeLock: false);
 
         }
         #endregion

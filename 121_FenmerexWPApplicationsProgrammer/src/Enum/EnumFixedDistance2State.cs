@@ -31,5 +31,8 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         WaitForPulses = 20,
         WaitResetTacho = 21,
         WaitStop1IdentificationPulseReceived = 22,
+        Testing = 23,
+        StopStep = 24,
+        ReadyToContinue = 25,
     }
 }

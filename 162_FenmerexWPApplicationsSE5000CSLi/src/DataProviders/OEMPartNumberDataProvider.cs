@@ -107,7 +107,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             // The tacho id is mapped to the supported-model enum by name, ignoring case. A name
             // that matches no member makes Enum.Parse throw, so construction fails.
             _enumTacho = (EnumSupportedTachographModel)Enum.Parse(typeof(EnumSupportedTachographModel), tachoType.TachoId.ToString(), true);
-            _params = new ParameterMappings(_enumTacho, tachoType.NormalisedSwVersion, tachoType.SoftwareBuildType, null);
+            _params = new ParameterMappings(_enumTacho, tachoType.NormalisedSwVersion, tachoType.SoftwareBuildType);
             _ValListHelper = new OEMPartNumberValueListHelper(_params);
             KLine = new KLineMessageRoutines();
         }
@@ -177,7 +177,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
             // FD45 and FD51 must be read before any field reader, because the readers branch on
             // them. When a read is unsupported the previous value is kept, which is 0 on a fresh
             // instance.
-            _byteResponse = formatDisplayCanParameters.FormatDisplayDigitalSingleByteResponse(InterfaceComms, KlineDigitalRDITypes.CommsParameterFd45);
+            _byteResponse = formatDisplayTachoMainParameters.FormatDisplayDigitalSingleByteResponse(InterfaceComms, KlineDigitalRDITypes.CommsParameterFd45);
             if (KLineMessageRoutines.CheckForParameterSupported(_byteResponse.Item2))
             {
                 parameterFD45 = _byteResponse.Item1;

@@ -1,5 +1,4 @@
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataModels;
-using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataModels;
-using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;

@@ -21,7 +21,7 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataProvider
             download = new Download();
         }
 
-        public (byte[] downloadData, DownloadMetadata downloadMetadata) Download(IEnumerable<byte> treps, DateTime startDate, DateTime endDate, bool slot1, bool slot2)
+        public (byte[] downloadData, DownloadMetadata metadata) Download(IEnumerable<byte> treps, DateTime startDate, DateTime endDate, bool slot1, bool slot2)
         {
             cancellationTokenSource = new CancellationTokenSource();
             CancellationToken cancellationToken = cancellationTokenSource.Token;

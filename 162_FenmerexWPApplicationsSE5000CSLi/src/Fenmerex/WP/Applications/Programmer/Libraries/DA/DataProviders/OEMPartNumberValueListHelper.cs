@@ -38,7 +38,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 // Add Items to Value List
                 for (int ii = 0; ii < valueList.Values.Length; ii++)
                 {
-                    ValueListItem item = new ValueListItem();
+                    ValueListItem item = new ValueListItem(null, true, null);
                     item.LabelText = valueList.Values[ii].Option;
                     item.Value = valueList.Values[ii].Value;
                     // Duplicates are detected on the label text, not the value, so two values
