@@ -219,7 +219,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 if (myDataProvider.CurrentTachographHasDilSwitches)
                 {
-                    var dilInformation = myDilHelper.DILcalculate(this.myDataProvider, GetWFactor());
+                    var dilInformation = myDilHelper.DILcalculate(this.myDataProvider, GetWFactor(), false);
                     myCalculatedKFactor = (int)dilInformation.KFactor;
                     mySwitchSettings = dilInformation.SwitchSetting;
                 }
@@ -251,7 +251,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 if (myDataProvider.CurrentTachographHasDilSwitches)
                 {
-                    var dilInformation = myDilHelper.DILcalculate(this.myDataProvider, GetWFactor());
+                    var dilInformation = myDilHelper.DILcalculate(this.myDataProvider, GetWFactor(), false);
                     myCalculatedKFactor = (int)dilInformation.KFactor;
                     mySwitchSettings = dilInformation.SwitchSetting;
                 }

@@ -30,6 +30,8 @@ using System.ComponentModel.Composition.Hosting;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -132,9 +134,10 @@ namespace Fenmerex.WP.Applications.Taximeter.Host
             e.Handled = true;
         }
 
-        public void Handle(ThreadingExceptionMessage message)
+        public Task HandleAsync(ThreadingExceptionMessage message, CancellationToken cancellationToken)
         {
             HandleUnhandledException(message.ThreadException);
+            return Task.CompletedTask;
         }
 
 
@@ -206,7 +209,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Host
             container.RegisterType<ITaximeterViewModel, TaximeterViewModel>(new InjectionConstructor(typeof(ITaximeterModel)));
             
             container
-                .RegisterType<IKeyboardShellViewModel, KeyboardShellViewModel>();
+                .RegisterType<KeyboardShellViewModel>();
             container
                .RegisterType<IKeypadViewModel, KeyboardViewModel>();
             

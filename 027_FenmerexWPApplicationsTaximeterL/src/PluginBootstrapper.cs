@@ -10,7 +10,6 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
     using Unity;
 
     using Fenmerex.WP.Applications.Taximeter.BL.Interfaces.Models;
-    using Fenmerex.WP.Applications.Taximeter.BL.Interfaces.Services;
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
 
     using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;

@@ -3,6 +3,8 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
+    using System.Threading;
+    using System.Threading.Tasks;
 
     using Caliburn.Micro;
 
@@ -75,7 +77,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
         /// <param name="message">
         /// The message.
         /// </param>
-        public void Handle(InvokeKeyboardSubWizardMessage message)
+        public Task HandleAsync(InvokeKeyboardSubWizardMessage message, CancellationToken cancellationToken)
         {
             // The direct cast throws InvalidCastException if a message carries any model other
             // than ParameterEx.
@@ -86,6 +88,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
 
             // The message is passed on so the keypad step works on the same model the page sent.
             InvokeSubWizard<KeypadSubWizardDefintion>(this, message);
+            return Task.CompletedTask;
         }
 
         /// <summary>
@@ -94,12 +97,13 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
         /// <param name="message">
         /// The message.
         /// </param>
-        public void Handle(ISubWizardDoneMessage message)
+        public Task HandleAsync(ISubWizardDoneMessage message, CancellationToken cancellationToken)
         {
             Trace.WriteLine("Resuming Main Wizard");
             // Any sub-wizard completion resumes this wizard, since the handler does not check
             // which sub-wizard finished.
             ResumeMainWizard();
+            return Task.CompletedTask;
         }
 
         /// <summary>

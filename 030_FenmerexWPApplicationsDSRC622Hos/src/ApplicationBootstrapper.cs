@@ -104,9 +104,10 @@ namespace Fenmerex.WP.Applications.DSRC622.Host
         /// in the STA threads and the exceptions would happen prior to the execution
         /// getting to the bootstrapper.
 
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             this.HandleUnhandledException(message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private void HandleUnhandledException(Exception exp)
@@ -304,7 +305,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Host
 
         private void ShowWizard()
         {
-            ScreenLayout.SetScreenOrientation(ScreenLayoutDirection.Landscape);
+            ScreenLayout.SetScreenOrientation(5); // landscape or landscape flipped
             // The wizard is resolved by the key "startupwizard" and shown modally, so OnStartup
             // does not return until the dialog closes.
             WM.ShowDialog(IoC.Get<IWizardShellViewModel>("startupwizard"));

@@ -87,7 +87,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
             var target = new VehicleSelectionModel(_mockVehicleDataProvider);
             // Manufacturer number 1 is passed here, while the recorded call used -1; the test
             // still passes because arguments are ignored.
-            var vehicles = target.GetAllVehicles(1, _mockTachographInfo);
+            var vehicles = target.GetVehicles(1, _mockTachographInfo);
             Assert.AreEqual("Vehicle 1", vehicles.First().ModelName);
             // Three vehicles were recorded, so a count of 3 shows the list comes back without
             // filtering or duplication.
@@ -137,7 +137,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
             _mocks.ReplayAll();
 
             var target = new VehicleSelectionModel(_mockVehicleDataProvider);
-            var vehicles = target.GetAllVehicles(1, _mockTachographInfo);
+            var vehicles = target.GetVehicles(1, _mockTachographInfo);
             Assert.AreEqual(3, vehicles.Count);
             // Only the first vehicle is checked for the ADR flag, which relies on the order of the
             // returned list being kept.
@@ -185,7 +185,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
             _mocks.ReplayAll();
 
             var target = new VehicleSelectionModel(_mockVehicleDataProvider);
-            var vehicles = target.GetAllVehicles(1, _mockTachographInfo);
+            var vehicles = target.GetVehicles(1, _mockTachographInfo);
             Assert.AreEqual(3, vehicles.Count);
             Assert.AreEqual("Non-Adr Vehicle 1", vehicles.First().ModelName);
             Assert.IsFalse(vehicles.First().IsAdr);
@@ -212,7 +212,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
             var target = new VehicleSelectionModel(_mockVehicleDataProvider);
             // Zero is the manufacturer number that must be rejected with a SyleliaException
             // carrying the exact message given in the attribute.
-            target.GetAllVehicles(0, _mockTachographInfo);
+            target.GetVehicles(0, _mockTachographInfo);
         }
     }
 }

@@ -96,9 +96,10 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Host
             e.Handled = true;
         }
 
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             HandleUnhandledException(message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private void HandleUnhandledException(Exception exp)

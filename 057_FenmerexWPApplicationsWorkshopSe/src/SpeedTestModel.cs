@@ -1,5 +1,4 @@
 using System.ComponentModel.Composition;
-using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
 {

@@ -125,11 +125,12 @@ namespace Fenmerex.WP.Applications.Calibration.Host
         /// Handle the application using exception message.
         /// </summary>
         /// <param name="message"></param>
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             // Exceptions from other threads arrive here through the event aggregator, because the
             // dispatcher handler only sees exceptions on the UI thread.
             HandleUnhandledException(message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         /// <summary>

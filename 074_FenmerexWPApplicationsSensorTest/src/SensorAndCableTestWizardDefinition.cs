@@ -46,8 +46,9 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.WizardDefinitions.MK
 
         #region IHandle<WizardFinishedMessage> Members
 
-        public void Handle(WizardFinishedMessage msg)
+        public System.Threading.Tasks.Task HandleAsync(WizardFinishedMessage msg, System.Threading.CancellationToken cancellationToken)
         {
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         #endregion
@@ -58,7 +59,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.WizardDefinitions.MK
         /// Writes the error details to the debug output between separator lines; nothing is shown
         /// to the user.
         /// </summary>
-        public void Handle(ErrorDescriptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ErrorDescriptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
 
             Debug.WriteLine("==================================");
@@ -67,6 +68,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.WizardDefinitions.MK
             Debug.WriteLine(message.ExceptionInnerMessage);
             Debug.WriteLine(message.ExceptionStackTrace);
             Debug.WriteLine("==================================");
+            return System.Threading.Tasks.Task.CompletedTask;
         }
         #endregion
     }

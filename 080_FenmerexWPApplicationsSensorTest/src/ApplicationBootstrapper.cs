@@ -109,17 +109,18 @@ namespace Fenmerex.WP.Applications.SensorTest.Host
         /// loop (Dispatcher) to be able to signal exceptions and get them
         /// caught by the appbootstrapper.
         /// </summary>
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             Trace.WriteLine("--> SensorTest.ApplicationBootstrapper : handling ThreadingExceptionMessage for " + message.ThreadException.Source); 
 
             // Just ignore ERROR_NONE
             if (((SyleliaException)message.ThreadException).ErrorCode == EnumErrorCode.ERROR_NONE)
-                return;
+                return System.Threading.Tasks.Task.CompletedTask;
 
             
 
             ExceptionHandler.HandleUnhandledException(null, message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         public static IUnityContainer DoAppContainerRegistrations(IUnityContainer result)

@@ -43,8 +43,6 @@ using Fenmerex.WP.Applications.DSRC651.Libraries.DA.Interfaces;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages;
-using Fenmerex.WP.Applications.DSRC651.BL.Interfaces.Models.Validation;
-using Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models.Validation;
 
 
 
@@ -135,9 +133,10 @@ namespace Fenmerex.WP.Applications.DSRC651.Host
             e.Handled = true;
         }
 
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             HandleUnhandledException(message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private void HandleUnhandledException(Exception exp)
@@ -156,7 +155,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Host
 
         private void ShowWizard()
         {
-            ScreenLayout.SetScreenOrientation(EnumPageOrientation.Landscape);     
+            ScreenLayout.SetScreenOrientation(5); // landscape or landscape flipped     
             WM.ShowDialog(IoC.Get<IWizardShellViewModel>(@"startupwizard"));
         }
         #endregion

@@ -2,7 +2,7 @@ using System.ComponentModel.Composition;
 using System.Diagnostics;
 using Unity;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 
 namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.WizardDefinitions.MK
 {

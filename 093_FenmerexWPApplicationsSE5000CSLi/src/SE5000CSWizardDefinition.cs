@@ -7,7 +7,7 @@ using Caliburn.Micro;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Messages;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.PL.ViewModels.Dialogs;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;

@@ -6,7 +6,7 @@ using Fenmerex.WP.Applications.SE5000CS.Libraries.PL.Messages;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII;
 using Fenmerex.WP.Common.Attributes;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;

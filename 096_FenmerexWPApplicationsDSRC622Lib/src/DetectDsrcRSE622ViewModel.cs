@@ -138,7 +138,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
         /// <summary>
         /// The on activate.
         /// </summary>
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             TraceLog.WriteLine("DSRC  START OF ACTIVATE PROCEDURE");
             // Handlers are attached on each activation and detached in OnDeactivate, Cancel and
@@ -161,6 +161,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
 
             datetimeTimer.Start();
             StartDsrcSignalTest();
+            return base.OnActivateAsync(cancellationToken);
         }
 
         /// <summary>
@@ -169,14 +170,14 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
         /// <param name="close">
         /// The close.
         /// </param>
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             TraceLog.WriteLine("DTESCT DSRC  START OF DEACTIVATE PROCEDURE");
             UnsubscribeEvents();
 
             datetimeTimer.Stop();
             // Always passes true to the base, whatever close value this page received.
-            base.OnDeactivate(true);
+            return base.OnDeactivateAsync(true, cancellationToken);
         }
 
         /// <summary>
@@ -421,7 +422,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
             // wraps e.Error's inner exception, which can be null when the error has none.
             if (e.Error != null)
             {
-                throw new SyleliaException("Error Ocurred Running Bst Test Thread.", e.Error.InnerException);
+                throw new SyleliaException("Error Ocurred Running Bst Test Thread.", e.Error.InnerException, Common.XCut.Enum.EnumErrorCode.UnknownError);
             }
         }
 

@@ -96,7 +96,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
             startTimer.Start();
         }
 
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Closes any port left open by an earlier visit before searching again.
             dsrcRSE622Model.ClosePort();
@@ -105,14 +105,15 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
             ConfigureBackgroundProcess();
             ConfigureTimers();
 
-            base.OnActivate();
+            var activated = base.OnActivateAsync(cancellationToken);
 
             // Starting the timer last makes sure the worker, timers and reset UI state exist
             // before the first tick.
             startTimer.Start();
+            return activated;
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             // Cancel is requested only when a run is active. The worker stops at its next
             // cancellation check.
@@ -121,7 +122,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
                 openPortBackgroundWorker.CancelAsync();
             }
 
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         public override bool Cancel()

@@ -142,7 +142,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
         /// <summary>
         /// This method is run by the framework when the view is activated.
         /// </summary>
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             Console.WriteLine("TRANSACTION VM -START OF ON ACTIVATE EVENT TRANSACTION VIEW MODEL");
             HomeButtonAction = EnumHomeButtonAction.Cancel;
@@ -177,7 +177,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
             }
 
             Console.WriteLine("TRANSACTION VM - END OF ON ACTIVATE EVENT TRANSACTION VIEW MODEL");
-            base.OnActivate();
+            return base.OnActivateAsync(cancellationToken);
         }
 
         /// <summary>
@@ -224,12 +224,12 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
         /// The OnDeactivate
         /// </summary>
         /// <param name="close">The close<see cref="bool"/></param>
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             // Unsubscribing before the base deactivation stops late model events from updating a
             // page that is closing.
             UnsubscribeEvents();
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         #endregion
@@ -1089,11 +1089,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
 
             // The record is written on both pass and fail. After a failure the four values stay
             // empty.
-            XmlBuilder.CreateNew(XmlBuilder.ProcessName.WorkshopCard);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "VrnValue", VrnValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "LastCalibrationValue", LastCalibrationValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "TachographConnectionDateValue", TachographConnectionDateValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "RtmDataTimestampValue", RtmDataTimestampValue);
+            XmlBuilder.CreateNew(XmlBuilder.ProcessName.Dsrc);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "VrnValue", VrnValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "LastCalibrationValue", LastCalibrationValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "TachographConnectionDateValue", TachographConnectionDateValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "RtmDataTimestampValue", RtmDataTimestampValue);
 
         }
 
@@ -1179,11 +1179,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
 
             // The extended path records the same four fields as the standard path, which keeps the
             // record layout the same for both types.
-            XmlBuilder.CreateNew(XmlBuilder.ProcessName.WorkshopCard);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "VrnValue", VrnValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "LastCalibrationValue", LastCalibrationValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "TachographConnectionDateValue", TachographConnectionDateValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "RtmDataTimestampValue", RtmDataTimestampValue);
+            XmlBuilder.CreateNew(XmlBuilder.ProcessName.Dsrc);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "VrnValue", VrnValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "LastCalibrationValue", LastCalibrationValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "TachographConnectionDateValue", TachographConnectionDateValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "RtmDataTimestampValue", RtmDataTimestampValue);
         
         }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
-using BL_Calibration_Interfaces;
+using Fenmerex.WP.Applications.Calibration.Libraries.BL.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;

@@ -7,6 +7,8 @@ using System.Configuration;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -92,9 +94,10 @@ namespace Fenmerex.WP.Applications.CrossReference.Host
             e.Handled = true;
         }
 
-        public void Handle( ThreadingExceptionMessage message )
+        public Task HandleAsync( ThreadingExceptionMessage message, CancellationToken cancellationToken )
         {
             HandleUnhandledException( message.ThreadException );
+            return Task.CompletedTask;
         }
         
         private void HandleUnhandledException( Exception exp )

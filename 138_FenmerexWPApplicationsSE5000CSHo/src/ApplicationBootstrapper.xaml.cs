@@ -269,9 +269,10 @@ namespace Fenmerex.WP.Applications.SE5000CS.Host
 
         #region Unhandled Exception Handling
 
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             this.HandleUnhandledException(message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private void HandleUnhandledException(Exception exp)

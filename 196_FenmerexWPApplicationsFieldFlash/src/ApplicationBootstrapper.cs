@@ -19,6 +19,7 @@ using Fenmerex.WP.Applications.FieldFlash.Libraries.DA.Interfaces;
 using Fenmerex.WP.Applications.FieldFlash.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.FieldFlash.Libraries.PL.ViewModels.Pages;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Fenmerex.WP.Common.Services.Contracts;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;

@@ -60,9 +60,9 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.WizardDefinitions.MK
         /// <summary>
         /// Finishing the wizard triggers no further work here.
         /// </summary>
-        public void Handle(Frameworks.WizardFramework.Libraries.Messages.WizardFinishedMessage msg)
+        public System.Threading.Tasks.Task HandleAsync(Frameworks.WizardFramework.Libraries.Messages.WizardFinishedMessage msg, System.Threading.CancellationToken cancellationToken)
         {
-            
+            return System.Threading.Tasks.Task.CompletedTask;
         }
         #endregion
 
@@ -72,7 +72,7 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.WizardDefinitions.MK
         /// Handles the specified message.
         /// </summary>
         /// <param name="message">The message.</param>
-        public void Handle(Frameworks.WizardFramework.Libraries.Messages.ErrorDescriptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(Frameworks.WizardFramework.Libraries.Messages.ErrorDescriptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             // The error is only written to debug output and nothing is rethrown, so a failing
             // wizard goes no further than this trace.
@@ -82,6 +82,7 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.WizardDefinitions.MK
             System.Diagnostics.Debug.WriteLine(message.ExceptionInnerMessage);
             System.Diagnostics.Debug.WriteLine(message.ExceptionStackTrace);
             System.Diagnostics.Debug.WriteLine("==================================");
+            return System.Threading.Tasks.Task.CompletedTask;
         }
         #endregion
     }

@@ -1,7 +1,7 @@
 namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.WizardDefinitions.MK
 {
     using Messages;
-    using BL_Calibration_Interfaces;
+    using Fenmerex.WP.Applications.Calibration.Libraries.BL.Interfaces;
     using Fenmerex.WP.Applications.Calibration.Libraries.BL.Interfaces;
     using Fenmerex.WP.Applications.Calibration.Libraries.PL.ViewModels.Pages.MKIII;
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
@@ -70,18 +70,20 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.WizardDefinitions.MK
         /// A page asks for on-screen input by publishing this message. The keypad then runs as a
         /// sub-wizard, and the message is passed through as its model.
         /// </summary>
-        public void Handle(InvokeKeyboardSubWizardMessage message)
+        public System.Threading.Tasks.Task HandleAsync(InvokeKeyboardSubWizardMessage message, System.Threading.CancellationToken cancellationToken)
         {
             InvokeSubWizard<KeypadSubWizardDefintion>(this, message);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         /// <summary>
         /// This handles any ISubWizardDoneMessage, whichever sub-wizard sent it, and always resumes
         /// this wizard.
         /// </summary>
-        public void Handle(ISubWizardDoneMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ISubWizardDoneMessage message, System.Threading.CancellationToken cancellationToken)
         {
             ResumeMainWizard();
+            return System.Threading.Tasks.Task.CompletedTask;
         }
         #endregion
     }

@@ -9,7 +9,7 @@ using Fenmerex.WP.Common.XCut;
 [assembly: InternalsVisibleTo("SREV2WPTests")]
 namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
 {
-    public class UDSOnCAN : IUDSOnCAN, IDisposable
+    public partial class UDSOnCAN : IUDSOnCAN, IDisposable
     {
         private uint messageId = 6362;
         private uint sendIdentifier;

@@ -1,6 +1,10 @@
 using System.Windows.Controls;
 
+#if NET
+namespace Fenmerex.WP.Framework.WizardFrameworkNet6.Libraries.UI.CustomControls
+#else
 namespace Fenmerex.WP.Framework.WizardFramework.Libraries.UI.CustomControls
+#endif
 {
     /// <summary>
     /// The wizard shell's navigation bar (the shell view's "NavigationBar" element); the shell view

@@ -1,7 +1,11 @@
 using System;
 using System.Windows.Controls;
 
+#if NET
+namespace Fenmerex.WP.Framework.WizardFrameworkNet6.Libraries.UI.CustomControls
+#else
 namespace Fenmerex.WP.Framework.WizardFramework.Libraries.UI.CustomControls
+#endif
 {
     /// <summary>
     /// The standard layout of a wizard page: hosts the page content. Raises PreApplyTemplate just

@@ -2,10 +2,19 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+#if NET
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts;
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.Enums;
+#else
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Framework.WizardFrameworkNet6.Libraries.UI.CustomControls
+#else
 namespace Fenmerex.WP.Framework.WizardFramework.Libraries.UI.CustomControls
+#endif
 {
     /// <summary>
     /// A data grid whose columns are built from a page view context's column schema.

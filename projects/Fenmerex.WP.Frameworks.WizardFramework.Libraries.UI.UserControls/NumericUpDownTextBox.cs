@@ -3,7 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.UserControls
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.UserControls
+#endif
 {
     /// <summary>
     /// A text box for a whole number (the print dialog's copy counter): it takes digits only, Up/Down step

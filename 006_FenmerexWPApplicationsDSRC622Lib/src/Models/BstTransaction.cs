@@ -54,7 +54,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
         {
             BstRunRoot bstRunRoot = (BstRunRoot)qMessageEventArgs.QMessageParam;
             sid = bstRunRoot.BstRun.BstRunDataElement.SessionId;
-            Bsts currentBsts = bstRunRoot.BstRun.BstRunDataElement.Bsts;
+            int currentBsts = bstRunRoot.BstRun.BstRunDataElement.Bsts;
             OnDsrcSignal(new DsrcStrengthEventArgs(currentBsts));
         }
 

@@ -183,5 +183,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         OneKmRoller = 84,
         CalculateDil = 85,
         KFactor = 86,
+        speedTest = 87,
+        DigitalBenchTestSettings = 88,
     }
 }

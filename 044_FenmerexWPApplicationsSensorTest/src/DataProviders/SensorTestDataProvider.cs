@@ -276,7 +276,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
             {
                 interval = interval,
                 wFactorStart = type,
-                wFactorOnPulse = PulseCaptureSetup.PulseCaptureOnPulseTypes.Rising,
+                wFactorOnPulse = (byte)PulseCaptureSetup.PulseCaptureOnPulseTypes.Rising,
                 wFactorNumber = wFactorNumber,
                 wFactorDuration = wFactorDuration,
                 wFactorBuzzer = wFactorBuzzer,

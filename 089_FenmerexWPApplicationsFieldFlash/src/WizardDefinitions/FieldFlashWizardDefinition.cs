@@ -7,7 +7,7 @@ using Caliburn.Micro;
 using Fenmerex.WP.Applications.FieldFlash.Libraries.BL.Interfaces.Messages;
 using Fenmerex.WP.Applications.FieldFlash.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.FieldFlash.Libraries.PL.ViewModels.Pages;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.WizardDefinitions;
@@ -25,7 +25,7 @@ namespace Fenmerex.WP.Applications.FieldFlash.Libraries.PL.WizardDefinitions
         IDefaultWizardDefinition,
         IHandle<ErrorDescriptionMessage>
     {
-        public FieldFlashWizardDefinition()
+        public FieldFlashWizardDefinition() : base(null)
         {
             // Subscribing in the constructor lets HandleAsync receive ErrorDescriptionMessage from
             // the moment the definition is built.

@@ -1,7 +1,6 @@
 using System.ComponentModel.Composition;
-using Fenmerex.WP.Applications.FieldFlash.Libraries.BL.Interfaces.Facades;
 using Fenmerex.WP.Applications.FieldFlash.Libraries.PL.ViewModels.Pages;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Unity;
 namespace Fenmerex.WP.Applications.FieldFlash.Libraries.PL.WizardDefinitions
 {

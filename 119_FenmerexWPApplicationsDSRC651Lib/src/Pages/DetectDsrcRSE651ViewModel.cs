@@ -67,12 +67,13 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
 
         #region CalibureMicro Functions
 
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Every activation rebuilds the worker and timer, so re-entering the page restarts the
             // echo test from a zero reading.
             ConfigurationStartTest();
             Console.WriteLine("an activate event");
+            return base.OnActivateAsync(cancellationToken);
         }
 
         public override bool Cancel()
@@ -231,7 +232,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
                 {
                     // Only the message and inner exception are kept; the original stack trace is
                     // not carried over.
-                    throw new SyleliaException(e.Error.Message, e.Error.InnerException);
+                    throw new SyleliaException(e.Error.Message, e.Error.InnerException, Common.XCut.Enum.EnumErrorCode.UnknownError);
                 }
             }
         }

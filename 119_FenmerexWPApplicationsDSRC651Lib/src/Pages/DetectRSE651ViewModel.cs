@@ -107,26 +107,26 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
         /// Settings are loaded before the timers and worker are built, and ConfigurationStart needs
         /// startTimer to exist before it starts it.
         /// </summary>
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
-            base.OnActivate();
+            base.OnActivateAsync(cancellationToken);
 
             this.dsrcRSE651Model.GetDsrc651Settings();
 
             this.ConfigureTimers();
             this.ConfigureBackgroundProcess();
             this.ConfigurationStart();
-            base.OnActivate();
+            return base.OnActivateAsync(cancellationToken);
         }
 
         /// <summary>
         /// Leaving the page stops the timeout timer and waiting flag; the page is left in its
         /// failed state for the next activation.
         /// </summary>
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             ConfigurationEnd();
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         public override bool Cancel()
@@ -436,7 +436,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
                 }
                 else
                 {
-                    throw new SyleliaException(e.Error.Message, e.Error.InnerException);
+                    throw new SyleliaException(e.Error.Message, e.Error.InnerException, Common.XCut.Enum.EnumErrorCode.UnknownError);
                 }
             }
 

@@ -149,7 +149,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
         /// <summary>
         /// OnActivate - Overridden PageViewmodel base method
         /// </summary>
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Timers must exist before the workers and the flow below run, because both the card
             // check and the echo path start progressTimer or echoTimer.
@@ -185,6 +185,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
                 // check for card 
                 DetectWorkshopCard();
             }
+            return base.OnActivateAsync(cancellationToken);
         }
 
         /// <summary>
@@ -242,9 +243,9 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
         /// OnDeactivate Overriden View Model Method
         /// </summary>
         /// <param name="close">Bool - Close the viewmodel</param>
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         /// <summary>
@@ -741,7 +742,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
             {
                 // A missing card is reported with WPNoInstallationCard instead of returning
                 // quietly.
-                throw new SyleliaNoCardException("Workshop Card Not Detected", Common.XCut.Enum.EnumErrorCode.WPNoInstallationCard, new SyleliaAppExtendedExceptionInfo());
+                throw new SyleliaNoCardException("Workshop Card Not Detected", Common.XCut.Enum.EnumErrorCode.WorkshopCardNotDetected, new SyleliaAppExtendedExceptionInfo());
             }
         }
         /// <summary>

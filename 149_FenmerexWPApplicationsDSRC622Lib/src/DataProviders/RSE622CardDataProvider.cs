@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
-using Fenmerex.WP.Common.Services.Libraries.CardComms.CardMessage;
+using static Fenmerex.WP.Common.Services.Libraries.CardComms.CardMessage;
 using Fenmerex.WP.Common.Services.Libraries.CardComms.Interfaces;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;

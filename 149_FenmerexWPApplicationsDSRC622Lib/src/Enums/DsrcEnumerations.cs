@@ -18,7 +18,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.DA.Enums
             RTMTransaction = 6,
             VerifySecurityCheck = 7,
             RestartDevice = 8,
-            FailedTransaction = 9
+            FailedTransaction = 9,
+            TransactionCancelled,
+            echoTransaction,
+            rtmTransaction,
+            rtmTransactionStarted
         }
 
         /// <summary>
@@ -30,7 +34,17 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.DA.Enums
             RtmTransaction = 1,
             RtmTransactionExtended = 2,
             EchoAndRtmTransaction = 3,
-            EchoAndRtmTransactionExtended = 4
+            EchoAndRtmTransactionExtended = 4,
+            CardInstallation,
+            Echo,
+            EchoExtended,
+            EchoStandard,
+            Extended,
+            RtmEchoTransaction,
+            RtmEchoTransaction1000,
+            RtmTransaction1000,
+            RtmTransfer,
+            Standard
         }
         
     }

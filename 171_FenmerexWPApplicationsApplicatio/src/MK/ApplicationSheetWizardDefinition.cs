@@ -5,6 +5,8 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.WizardDefinitio
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
+    using System.Threading;
+    using System.Threading.Tasks;
     using Caliburn.Micro;
     using Fenmerex.WP.Applications.ApplicationSheet.Libraries.BL.Models;
     using Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.ViewModels.Pages.MKIII;
@@ -16,7 +18,6 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.WizardDefinitio
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
-    using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardModels;
     using Fenmerex.WP.Resources.Properties;
 
     #endregion
@@ -68,15 +69,15 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.WizardDefinitio
         /// Finishing the wizard needs no action here; the handler exists only to satisfy
         /// IHandle&lt;WizardFinishedMessage&gt;.
         /// </summary>
-        public void Handle(WizardFinishedMessage msg)
+        public Task HandleAsync(WizardFinishedMessage msg, CancellationToken cancellationToken)
         {
-            
+            return Task.CompletedTask;
         }
         /// <summary>
         /// Error details go to debug output only, so nothing is shown to the user and nothing
         /// appears in release builds.
         /// </summary>
-        public void Handle(ErrorDescriptionMessage message)
+        public Task HandleAsync(ErrorDescriptionMessage message, CancellationToken cancellationToken)
         {
             Debug.WriteLine("==================================");
             Debug.WriteLine("Error Description Message Caught: ");
@@ -84,6 +85,7 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.WizardDefinitio
             Debug.WriteLine(message.ExceptionInnerMessage);
             Debug.WriteLine(message.ExceptionStackTrace);
             Debug.WriteLine("==================================");
+            return Task.CompletedTask;
         }
         #endregion
 

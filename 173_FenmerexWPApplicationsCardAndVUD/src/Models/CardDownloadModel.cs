@@ -31,8 +31,8 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Models
             // Data and Metadata stay unset until this succeeds; if Download throws, nothing is
             // saved.
             var downloadResults = cardDownloadProvider.Download();
-            Data = downloadResults.fileData;
-            Metadata = downloadResults.metaData;
+            Data = downloadResults.downloadData;
+            Metadata = downloadResults.metadata;
             // SetData must come before SaveDownloadDataFile, which writes whatever was last set.
             downloadFileProvider.SetData(Data, Metadata, currentCountry);
             downloadFileProvider.SaveDownloadDataFile();

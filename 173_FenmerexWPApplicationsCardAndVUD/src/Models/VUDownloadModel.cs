@@ -43,8 +43,8 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Models
             // effect.
             tachoDownloadProvider.SetSpeed(Slow, SuperSlow);
             var downloadResults = tachoDownloadProvider.Download(TREPs, StartDate, EndDate, Slot1, Slot2);
-            Data = downloadResults.fileData;
-            Metadata = downloadResults.metaData;
+            Data = downloadResults.downloadData;
+            Metadata = downloadResults.metadata;
             downloadFileProvider.SetData(Data, Metadata, currentCountry);
             // Saving happens straight after the download, using the country captured in the
             // constructor.

@@ -24,7 +24,7 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.WizardDefini
         IHandle<InvokeCardDownloadSubWizardMessage>, IHandle<InvokeFileValidationSubWizardMessage>, IHandle<ErrorDescriptionMessage>
     {
         public CardAndVUDownloaderWizardDefinition()
-            : base()
+            : base(null)
         {
             // Subscribing here is what lets the menu page's published messages reach the
             // HandleAsync methods below; without it the menu buttons for card download and

@@ -279,7 +279,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
                 return false;
             }
 
-            result = tachoDataProvider.StartComms(interfaceComms, tacho);
+            result = tachoDataProvider.StartComms(interfaceComms, tacho, KlineMessageTypes.KLINE_PROG_MESSAGE, true, 10000);
 
             if (cancellationToken.IsCancellationRequested)
             {
@@ -424,7 +424,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
             //Hard reset the tacho
             if(success && tacho == EnumSupportedTachographModel.TachoSE4400)
             {
-                success = tachoDataProvider.ResetDigitalTacho(interfaceComms, cancellationToken);
+                success = tachoDataProvider.ResetDigitalTacho(interfaceComms, cancellationToken, KlineMessageTypes.ECU_RESET);
             }
 
             // This is always published once the loop has ended, including after a failed write.

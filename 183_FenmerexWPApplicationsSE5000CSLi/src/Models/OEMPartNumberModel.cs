@@ -305,7 +305,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
             // Writes only if at least one parameter is dirty, but then hands the whole list to the
             // provider.
             if (readModifyParams.Exists(rm => rm.IsDirty.Equals(true)))
-                _oemPartNumberDataProvider.SaveAllReadModifyParameters(readModifyParams);
+                _oemPartNumberDataProvider.SaveReadModifyParams(readModifyParams);
         }
 
         /// <summary>

@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
+#else
 namespace Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models
+#endif
 {
     /// <summary>
     /// An observable collection that shows one page of its items at a time: the collection's items are those of

@@ -2,9 +2,17 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.Linq;
+#if NET
+using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.DA.DataModels;
+#else
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataModels;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.DA.DataModels
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.DA.DataModels
+#endif
 {
     /// <summary>
     /// The current country (a row of usp_CurrentCountry_Select) with the current language: the

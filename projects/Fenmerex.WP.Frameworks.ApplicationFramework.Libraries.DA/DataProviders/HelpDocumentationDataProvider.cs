@@ -1,7 +1,16 @@
+#if NET
+using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.DA.DataProviders;
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages;
+#else
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.DA.DataProviders
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.DA.DataProviders
+#endif
 {
     /// <summary>
     /// The help details of one help request. The application framework plug-in shows the help

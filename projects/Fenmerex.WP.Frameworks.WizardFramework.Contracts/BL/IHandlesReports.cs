@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.BL
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.BL
+#endif
 {
     /// <summary>
     /// Model of a report wizard: supplies the report (definition, data source, data) and the notes

@@ -1,7 +1,11 @@
 using System.Drawing.Printing;
 using Microsoft.Reporting.WinForms;
 
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.UserControls.Utils
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.UserControls.Utils
+#endif
 {
     /// <summary>
     /// Prints a local report (PrinterSettings.Copies copies). The report viewer here renders no pages, so

@@ -4,7 +4,7 @@ using System;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
-using static Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 
 /// <summary>

@@ -1,6 +1,8 @@
 #region << System >>
 
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using System.ComponentModel;
 using System.Windows;
 
@@ -21,7 +23,6 @@ using Fenmerex.WP.Applications.Taximeter.Libraries.PL.Interfaces.ViewModel;
 using Fenmerex.WP.Applications.Taximeter.Libraries.PL.Messages;
 
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
-using Fenmerex.WP.Common.Controls.KeyboardControl.PL.Messages;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
@@ -252,16 +253,17 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.ViewModels.Pages
             TariffsMessageVisibility = Visibility.Visible;
         }
 
-        public void Handle(IRollingRoadSpeedMessage message)
+        public Task HandleAsync(IRollingRoadSpeedMessage message, CancellationToken cancellationToken)
         {
             Speed = message.Speed.ToString();
+            return Task.CompletedTask;
         }
 
         /// <summary>
         /// The message carries no value. The measured factor is read from the model, so the model
         /// must be updated before this message is published.
         /// </summary>
-        public void Handle(IRollingRoadLFactorCalculatedMessage message)
+        public Task HandleAsync(IRollingRoadLFactorCalculatedMessage message, CancellationToken cancellationToken)
         {
             LFactorRollerText = WPResources.LFactorRoller + ": " + _model.LFactorRoller.ToString() + WPResources.Mm;
 
@@ -277,6 +279,8 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.ViewModels.Pages
                 CorrectionFactorText = WPResources.ApplyCorrectionFactor;
                 ManualCorrectionFactorButtonsVisibility = Visibility.Visible;
             }
+
+            return Task.CompletedTask;
         }
 
         #endregion

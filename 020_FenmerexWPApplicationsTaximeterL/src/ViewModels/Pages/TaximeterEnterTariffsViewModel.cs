@@ -9,7 +9,7 @@ using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.
 using Fenmerex.WP.Resources.Properties;
 using System.Windows;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
-using static Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 
 namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.ViewModels.Pages;
 

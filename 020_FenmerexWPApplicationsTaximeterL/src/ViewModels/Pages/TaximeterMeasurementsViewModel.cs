@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.Windows;
@@ -183,14 +185,14 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.ViewModels.Pages
             myModel.StartRealTimeCaptureThreads();
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
         {
             // Communications are released before unsubscribing, and both happen on every
             // deactivation.
             myModel.InterfaceCommsDisposal();
             //stop listening for messages
             EA.Unsubscribe(this);
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         #endregion
@@ -905,20 +907,22 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.ViewModels.Pages
         /// This handler receives live readings from the rolling road. It updates the row of the
         /// current state until a capture freezes it.
         /// </summary>
-        public void Handle(IRollingRoadDistanceMessage message)
+        public Task HandleAsync(IRollingRoadDistanceMessage message, CancellationToken cancellationToken)
         {
             currentDistance = message.Distance;
             UpdateUIDistance();
+            return Task.CompletedTask;
         }
 
         /// <summary>
         /// This handler receives live time readings in milliseconds and updates the row of the
         /// current state.
         /// </summary>
-        public void Handle(IRollingRoadTimeMessage message)
+        public Task HandleAsync(IRollingRoadTimeMessage message, CancellationToken cancellationToken)
         {
             currentTime = message.Time;
             UpdateUITime();
+            return Task.CompletedTask;
         }
 
         #endregion

@@ -4,7 +4,7 @@ using Fenmerex.WP.Applications.Taximeter.BL.Interfaces.Models;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Resources.Properties;
-using static Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 
 namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.ViewModels.Pages;

@@ -109,5 +109,6 @@ namespace Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums
     UpdateEntry = 97,
     VinVrn = 98,
     WholeNum = 99,
+    Alphanumeric_and_other_characters_multiInput = 100,
   }
 }

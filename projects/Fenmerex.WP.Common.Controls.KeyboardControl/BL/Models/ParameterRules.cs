@@ -1,7 +1,11 @@
 using System.Globalization;
 using Fenmerex.WP.Resources;
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
+#endif
 {
     /// <summary>
     /// The limits a Parameter puts on what is typed: its value range (MinParamValue..MaxParamValue) and its length

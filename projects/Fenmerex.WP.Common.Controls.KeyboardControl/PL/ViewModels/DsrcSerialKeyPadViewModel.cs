@@ -1,10 +1,19 @@
 using System;
 using System.Collections.ObjectModel;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
+#if NET
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
+using Fenmerex.WP.ThemesNet6;
+#else
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Themes;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
+#endif
 {
     /// <summary>
     /// Keypad for a DSRC serial number such as 0200A00001 (QUARIREX) or 2620B00001 (SRE, see KeyboardInputType):

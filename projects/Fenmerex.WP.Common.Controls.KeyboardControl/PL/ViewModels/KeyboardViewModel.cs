@@ -6,11 +6,21 @@ using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
+#if NET
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.Interfaces;
+using Fenmerex.WP.ThemesNet6;
+#else
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.Interfaces;
 using Fenmerex.WP.Themes;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
+#endif
 {
     /// <summary>
     /// The on-screen keyboard and the base of every keypad (num, hex, date, time, PIN, security, DSRC serial,

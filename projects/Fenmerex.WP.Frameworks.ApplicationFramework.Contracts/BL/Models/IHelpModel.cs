@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.BL.Models
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.BL.Models
+#endif
 {
     /// <summary>
     /// Finds the help document for the current country and language.

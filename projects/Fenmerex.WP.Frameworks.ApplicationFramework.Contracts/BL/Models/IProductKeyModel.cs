@@ -1,6 +1,10 @@
 using Fenmerex.WP.Common.XCut.Enum;
 
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.BL.Models
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.BL.Models
+#endif
 {
     /// <summary>
     /// Checks product keys against this device's serial number and stores the correct ones.

@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.DA.DataModels
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataModels
+#endif
 {
     /// <summary>
     /// The country and languages the help document is chosen by.

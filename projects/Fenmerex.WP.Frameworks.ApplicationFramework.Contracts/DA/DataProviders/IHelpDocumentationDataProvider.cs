@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.DA.DataProviders
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders
+#endif
 {
     /// <summary>
     /// What the help window shows: the document, the bookmark to open it at and the page description.

@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.DA.DataProviders
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders
+#endif
 {
     /// <summary>
     /// Storage of the device serial number (encrypted) and of the product keys per product.

@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.PL.ViewModels
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL.ViewModels
+#endif
 {
     /// <summary>
     /// The help window shown on a help request.

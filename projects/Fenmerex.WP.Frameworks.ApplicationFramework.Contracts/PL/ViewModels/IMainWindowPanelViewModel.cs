@@ -1,6 +1,10 @@
 using Caliburn.Micro;
 
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.PL.ViewModels
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL.ViewModels
+#endif
 {
     /// <summary>
     /// A panel the main window conducts; its action returns the panel to show next.

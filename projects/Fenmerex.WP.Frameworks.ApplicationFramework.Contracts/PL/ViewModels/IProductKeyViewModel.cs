@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.PL.ViewModels
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL.ViewModels
+#endif
 {
     /// <summary>
     /// The page where the user enters a product key.

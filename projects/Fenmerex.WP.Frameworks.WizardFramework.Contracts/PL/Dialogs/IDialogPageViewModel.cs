@@ -1,6 +1,10 @@
 using Caliburn.Micro;
 
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Dialogs
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Dialogs
+#endif
 {
     /// <summary>
     /// The content of a dialog shell: OK/Cancel with their captions and the result handed back.

@@ -1,6 +1,10 @@
 using System.ComponentModel;
 
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Lists
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Lists
+#endif
 {
     /// <summary>
     /// An item the user can tick in a list.

@@ -1,9 +1,18 @@
 using System;
 using Fenmerex.WP.Common.XCut.Enum;
+#if NET
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic;
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.Enums;
+#else
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.WizardDefinitions
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions
+#endif
 {
     /// <summary>
     /// A wizard: an ordered list of pages with a current position. Each navigation returns the
@@ -32,8 +41,16 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions
 
         Tuple<IWizardDefinition, IPageViewModel> Current();
 
+#if NET
+        /// <summary>
+        /// The shell calls Home() for the home button and Home(true) after Finish.
+        /// </summary>
+        Tuple<IWizardDefinition, IPageViewModel> Home(bool homeButtonActionIsLastPageOfPreviousWizard = false,
+            EnumWizardHomeChainAction enumWizardHomeChnAct = EnumWizardHomeChainAction.NoAction);
+#else
         Tuple<IWizardDefinition, IPageViewModel> Home(bool homeButtonActionIsLastPageOfPreviousWizard,
             EnumWizardHomeChainAction enumWizardHomeChnAct);
+#endif
 
         /// <summary>
         /// Cleanup specific to the home button action.

@@ -3,7 +3,10 @@ using System.Reflection;
 using Fenmerex.WP.Applications.Calibration.Libraries.BL.Interfaces;
 using Fenmerex.WP.Applications.Calibration.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Calibration.Libraries.PL.Interfaces;
+using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
+using BL_Calibration_Interfaces = Fenmerex.WP.Applications.Calibration.Libraries.BL.Interfaces;
 
 namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.ViewModels.Pages.MKIII
 {
@@ -69,10 +72,10 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.ViewModels.Pages.MKI
             ParentRefresh();
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             _model.Dispose();
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         #endregion

@@ -9,6 +9,7 @@ using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Resources.Properties;
+using BL_Calibration_Interfaces = Fenmerex.WP.Applications.Calibration.Libraries.BL.Interfaces;
 
 namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.ViewModels.Pages.MKIII
 {
@@ -102,7 +103,7 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.ViewModels.Pages.MKI
 
             // The keyboard is opened through the event aggregator. The caller's KvmEnterPressed is
             // the only handler for the entered text.
-            _eventAggregator.Publish(new InvokeKeyboardSubWizardMessage(inputAlphaText));
+            _eventAggregator.PublishOnUIThreadAsync(new InvokeKeyboardSubWizardMessage(inputAlphaText));
         }
 
         public void SaveCalibrationValues()
@@ -112,7 +113,7 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.ViewModels.Pages.MKI
             // allowed to move on.
             base.CanNext = true;
           
-            _eventAggregator.Publish(new AutoAdvanceWizardMessage());
+            _eventAggregator.PublishOnUIThreadAsync(new AutoAdvanceWizardMessage());
         }
         #endregion
 

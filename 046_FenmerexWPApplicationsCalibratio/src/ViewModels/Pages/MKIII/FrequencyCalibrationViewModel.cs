@@ -10,6 +10,7 @@ using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
+using BL_Calibration_Interfaces = Fenmerex.WP.Applications.Calibration.Libraries.BL.Interfaces;
 
 namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.ViewModels.Pages.MKIII
 {
@@ -110,18 +111,18 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.ViewModels.Pages.MKI
             ParentRefresh();
         }
 
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Each activation starts a new test run.
             Begin();
-            base.OnActivate();
+            return base.OnActivateAsync(cancellationToken);
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             // The model is disposed on every deactivation, including when close is false.
             _model.Dispose();
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         private void ClockTestFailedEventHandler(object sender, System.EventArgs e)

@@ -67,7 +67,7 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.ViewModels.Page
         /// The viewer is disposed whenever the page is deactivated, so the PDF is released when the
         /// technician leaves the page.
         /// </summary>
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
         {
             if (this.attachedView != null)
             {
@@ -78,7 +78,7 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.ViewModels.Page
                 }
             }
 
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         private void setPageDescription()

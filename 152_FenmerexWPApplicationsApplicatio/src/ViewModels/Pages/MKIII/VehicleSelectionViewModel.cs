@@ -11,7 +11,6 @@ using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.ScreenOrientationListener;
 using Fenmerex.WP.Common.Services.Libraries.ScreenOrientationListener.Messages;
-using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.PageClassification;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -19,7 +18,6 @@ using Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.Interfaces;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Themes;
 using System.Windows.Media;
-using xCut;
 using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base;
 using Caliburn.Micro;
@@ -281,9 +279,10 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.ViewModels.Page
 		/// On a rotation, the background and content height are reloaded to match the new
 		/// orientation.
 		/// </summary>
-		public void Handle(ScreenOrientationChangedMessage message)
+		public System.Threading.Tasks.Task HandleAsync(ScreenOrientationChangedMessage message, System.Threading.CancellationToken cancellationToken)
 		{
 			getBackgroundImage();
+			return System.Threading.Tasks.Task.CompletedTask;
 		}
 
 		#endregion

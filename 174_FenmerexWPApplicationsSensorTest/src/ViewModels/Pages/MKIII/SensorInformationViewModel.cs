@@ -3,7 +3,6 @@ using Caliburn.Micro;
 using Fenmerex.WP.Applications.SensorTest.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.SensorTest.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.SensorTest.Libraries.BL.Models;
-using Fenmerex.WP.Applications.SensorTest.Libraries.Interfaces.Events;
 using Fenmerex.WP.Applications.SensorTest.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.XCut;

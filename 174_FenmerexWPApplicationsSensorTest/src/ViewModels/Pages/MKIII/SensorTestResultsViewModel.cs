@@ -95,20 +95,21 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages.MKII
         #region Methods
 
         //This function starts the Sensor test when the speed END and Generated Speed Text becomes ACTIVE
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // The test runs only while this page is active.
             _model.StartSensorTest();
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         //This Function stops the Sensor test when Speed END Text and Generated Speed Text becomes DEACTIVE
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             // The model is stopped and disposed each time the page is left, so a later visit runs
             // on a disposed model.
             _model.StopSensorTest();
             _model.Dispose();
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         #endregion

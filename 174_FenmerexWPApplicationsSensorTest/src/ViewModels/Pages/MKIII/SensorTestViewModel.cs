@@ -54,12 +54,13 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages.MKII
         }
 
         //This function starts the Sensor test when the speed END and Generated Speed Text becomes ACTIVE
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             _model.StartSensorTest();
+            return System.Threading.Tasks.Task.CompletedTask;
         }
         //This Function stops the Sensor test when Speed END Text and Generated Speed Text becomes DEACTIVE
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             _model.StopSensorTest();
             // The model is disposed only when the test did not reach END; after END it stays alive
@@ -69,7 +70,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages.MKII
                 _model.Dispose();
             }
 
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
         
 

@@ -118,9 +118,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
 
         public ConfigureTachoViewModel(ISE5000CSModel model, IConfigureTachoModel configureModel)
         {
-            if (configureModel == null) throw new SyleliaException("IConfigureTachoModel is NULL", new ArgumentNullException(nameof(configureModel)));
+            if (configureModel == null) throw new SyleliaException("IConfigureTachoModel is NULL", new ArgumentNullException(nameof(configureModel)), EnumErrorCode.Unspecified);
 
-            if (model == null) throw new SyleliaException("ISE5000CSModel is NULL", new ArgumentNullException(nameof(model)));
+            if (model == null) throw new SyleliaException("ISE5000CSModel is NULL", new ArgumentNullException(nameof(model)), EnumErrorCode.Unspecified);
 
             this.model = model;
             this.configureModel = configureModel;

@@ -63,14 +63,14 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             // unknown included.
             Aftermarket =
                 model.CurrentTacho.IsOem ==
-                Fenmerex.WP.Common.XCut.Enum.EnumTachoParameterValue.YES &&
+                Fenmerex.WP.Common.XCut.Enum.EnumTachoParameterValue.Yes &&
                 model.CurrentTacho.IsAdr !=
-                Fenmerex.WP.Common.XCut.Enum.EnumTachoParameterValue.NO; ;
+                Fenmerex.WP.Common.XCut.Enum.EnumTachoParameterValue.No; ;
 
             CanNext = false;
             // Sent with no arguments, presumably to clear the busy indicator left by the page
             // before.
-            EA.Publish(new WizardContentBusyIndicatorMessage());
+            EA.Publish(new WizardContentBusyIndicatorMessage(false));
             return base.OnActivateAsync(cancellationToken);
         }
 

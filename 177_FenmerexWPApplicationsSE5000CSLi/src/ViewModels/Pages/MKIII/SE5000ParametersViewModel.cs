@@ -47,7 +47,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
         {
             // Each message replaces the whole collection, 500 items per page, so earlier
             // parameters are dropped, not merged.
-            TachoParameters = new PaginatedObservableCollection<TachoParameter>(500); //change this number to change amount of results per PaginatedObservableCollection, https://codereview.stackexchange.com/questions/193340/paginatedobservablecollectiont
+            TachoParameters = new PaginatedObservableCollection<TachoParameter>() { PageSize = 500 }; //change this number to change amount of results per PaginatedObservableCollection, https://codereview.stackexchange.com/questions/193340/paginatedobservablecollectiont
             var configParameters = message.ConfigParams;
             // A null ConfigParams, sent when reading did not finish, throws here.
             foreach (var configParameter in configParameters)

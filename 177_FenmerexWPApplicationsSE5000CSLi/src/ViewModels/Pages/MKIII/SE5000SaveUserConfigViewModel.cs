@@ -69,7 +69,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
         {
             // The view collection is local and filled but never assigned anywhere, so only
             // configParameters outlives this handler.
-            ObservableCollection<TachoParameter> loadedTachoParameters = new PaginatedObservableCollection<TachoParameter>(500);
+            ObservableCollection<TachoParameter> loadedTachoParameters = new PaginatedObservableCollection<TachoParameter>() { PageSize = 500 };
 
             // common store
             configParameters = message.ConfigParams;

@@ -173,8 +173,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             Selected = true;
             // Sending needs an OEM-compliant tacho and an ADR value that is not NOT_COMPLIANT; any
             // other ADR value is accepted.
-            CanSend = Selected && (model.CurrentTacho.IsOem == Common.XCut.Enum.EnumTachoParameterValue.COMPLIANT && !(model.CurrentTacho
-                        .IsAdr == Common.XCut.Enum.EnumTachoParameterValue.NOT_COMPLIANT));
+            CanSend = Selected && (model.CurrentTacho.IsOem == Common.XCut.Enum.EnumTachoParameterValue.Yes && !(model.CurrentTacho
+                        .IsAdr == Common.XCut.Enum.EnumTachoParameterValue.No));
             // Next is enabled once any row is chosen, whatever the tacho flags are.
             CanNext = true;
         }

@@ -92,8 +92,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
 
         public TachoSelectViewModel(ISE5000CSModel model, ITachoConnectModel connectModel)
         {
-            this.model = model ?? throw new SyleliaException("model is NULL", new ArgumentNullException());
-            this.connectModel = connectModel ?? throw new SyleliaException("connectModel is NULL", new ArgumentNullException());
+            this.model = model ?? throw new SyleliaException("model is NULL", new ArgumentNullException(), EnumErrorCode.Unspecified);
+            this.connectModel = connectModel ?? throw new SyleliaException("connectModel is NULL", new ArgumentNullException(), EnumErrorCode.Unspecified);
             Description = WPResources.TachographSelection;
             CanNext = false;
             ConfigureBackgroundWorkers();
@@ -189,7 +189,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 }
                 catch (Exception ex)
                 {
-                    EA.Publish(new ThreadingExceptionMessage(this, new SyleliaException("Unknown error whilst attempting to determine tacho type", ex)));
+                    EA.Publish(new ThreadingExceptionMessage(this, new SyleliaException("Unknown error whilst attempting to determine tacho type", ex, EnumErrorCode.Unspecified)));
                 }
             }
         }

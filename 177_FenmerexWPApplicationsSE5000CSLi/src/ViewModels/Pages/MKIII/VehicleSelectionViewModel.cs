@@ -68,7 +68,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
         #region Constructor
         public VehicleSelectionViewModel(ISE5000CSModel model)
         {
-            this.model = model ?? throw new SyleliaException("ISE5000CSModel is NULL", new ArgumentNullException());
+            this.model = model ?? throw new SyleliaException("ISE5000CSModel is NULL", new ArgumentNullException(), EnumErrorCode.Unspecified);
 
             Description = WPResources.VehicleType;
             HomeButtonAction = EnumHomeButtonAction.BackButton;

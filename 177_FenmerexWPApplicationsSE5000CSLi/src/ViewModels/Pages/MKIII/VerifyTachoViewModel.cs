@@ -1,19 +1,13 @@
 using Caliburn.Micro;
-using Kline.Parameters.Additional.Interface;
-using KLine.TachoProvider.Contracts;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Interfaces.Models;
-using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.ModelParameters;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
-using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.MVVM.ViewModel;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
-using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewModels;
-using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewModels.Modal;
 using Fenmerex.WP.Resources.Properties;
 using System;
 using System.ComponentModel;
@@ -106,8 +100,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             MaxParamValue = int.MaxValue,
             MinParamLength = 4,
             MaxParamLength = 13,
-            ParameterType = Common.Controls.ControlsXCut.KeyBoardControl.Enums.KeyboardInputType.General,
-            DataType = Common.Controls.ControlsXCut.KeyBoardControl.Enums.KeyboardDataType.IntType,
+            ParameterType = Common.Controls.ControlsXCut.KeyBoardControl.Enums.KeyboardInputType.GENERIC,
+            DataType = Common.Controls.ControlsXCut.KeyBoardControl.Enums.KeyboardDataType.TypeInt,
             KeyPressed = (kpvm) => SerialNumber = kpvm.OutputContent,//func to call when key is pressed to verify or store text/vals entered
             ButtonPressed = (kpvm) => SerialNumber = kpvm.OutputContent//func to call when key is pressed to verify or store text/vals entered                                 
         });

@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Enums
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Enums
+#endif
 {
     /// <summary>
     /// The menu button group a [TachoMenu]-style wizard is shown in (written from the attributes'

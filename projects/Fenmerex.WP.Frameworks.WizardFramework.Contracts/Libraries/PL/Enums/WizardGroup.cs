@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Enums
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Enums
+#endif
 {
     /// <summary>
     /// The group a root wizard belongs to; the shell shows the menu wizard of its group

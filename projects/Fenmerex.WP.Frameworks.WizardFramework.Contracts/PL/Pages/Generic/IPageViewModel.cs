@@ -1,7 +1,15 @@
 using Caliburn.Micro;
+#if NET
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.Enums;
+#else
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic
+#endif
 {
     /// <summary>
     /// A page of a wizard: a screen the wizard shell conducts, with the navigation flags the shell

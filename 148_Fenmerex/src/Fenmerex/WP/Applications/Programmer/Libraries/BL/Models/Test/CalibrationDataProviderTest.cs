@@ -13,7 +13,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
     /// An integration test against the database named in app config, not a mocked test. The
     /// asserted values depend on that database's contents.
     /// </summary>
-    [TestFixture]
+    [TestFixture, Category("LiveSqlServer")]
     public class CalibrationDataProviderTest
     {
         /// <summary>

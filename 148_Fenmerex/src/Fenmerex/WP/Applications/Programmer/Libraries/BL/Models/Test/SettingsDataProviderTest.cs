@@ -13,7 +13,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
     /// Runs against the live database given by the ServerName and DatabaseName app settings.
     /// Results depend on the rows in the country, language and settings tables.
     /// </summary>
-    [TestFixture]
+    [TestFixture, Category("LiveSqlServer")]
     public class SettingsDataProviderTest
     {
         private const string AppSettingsServerName = "ServerName";

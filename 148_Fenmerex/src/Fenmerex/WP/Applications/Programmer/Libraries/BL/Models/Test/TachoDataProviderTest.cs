@@ -5,7 +5,7 @@ using Fenmerex.WP.Common.XCut.Enum;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 {
-    [TestFixture]
+    [TestFixture, Category("LiveSqlServer")]
     public class TachoDataProviderTest
     {
         #region Constructor

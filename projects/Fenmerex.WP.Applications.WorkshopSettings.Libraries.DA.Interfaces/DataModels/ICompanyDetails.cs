@@ -1,0 +1,24 @@
+// Declared in no part: written from its implementer (CompanyDetails, part 137) and its callers, in the namespace they use.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.Enums;
+using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
+
+namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels
+{
+    public interface ICompanyDetails
+    {
+        string CompanyName { get; set; }
+        string AddressLine1 { get; set; }
+        string AddressLine2 { get; set; }
+        string AddressLine3 { get; set; }
+        string AddressLine4 { get; set; }
+        string Postcode { get; set; }
+        string TelephoneNumber { get; set; }
+        string FaxNumber { get; set; }
+        string EMailAddress { get; set; }
+        string Country { get; set; }
+    }
+}

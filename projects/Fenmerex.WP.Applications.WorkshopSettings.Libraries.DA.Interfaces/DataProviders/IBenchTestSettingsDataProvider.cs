@@ -1,0 +1,19 @@
+// Declared in no part: written from its implementer (BenchTestSettingsDataProvider, part 137) and its callers, in the namespace they use.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.Enums;
+using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
+
+namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProviders
+{
+    public interface IBenchTestSettingsDataProvider
+    {
+        bool GetCustomBenchTestSelected();
+        int StoreBenchTestStep(IBenchTestStep step);
+        List<IBenchTestStep> GetBenchTestSteps(short benchTestType, byte stepType);
+        int ClearBenchTestSteps(short benchTestType);
+        int SaveSelectedBenchTestType(short selectedBenchTestType);
+    }
+}

@@ -1,0 +1,17 @@
+// Declared in no part: written from its implementer (LanguageDataProvider, part 137) and its callers, in the namespace they use.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.Enums;
+using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
+
+namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProviders
+{
+    public interface ILanguageDataProvider
+    {
+        ILanguage ReturnSelectedLanguage();
+        bool UpdateLanguage(ILanguage language);
+        IList<ILanguage> ReturnSupportedLanguages();
+    }
+}

@@ -1,0 +1,13 @@
+namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.UI.Views.Pages
+{
+    /// <summary>
+    /// Interaction logic for CustomBenchTestSettingsPinNumberView.xaml (missing from part 062; written in the form of its views).
+    /// </summary>
+    public partial class CustomBenchTestSettingsPinNumberView
+    {
+        public CustomBenchTestSettingsPinNumberView()
+        {
+            InitializeComponent();
+        }
+    }
+}

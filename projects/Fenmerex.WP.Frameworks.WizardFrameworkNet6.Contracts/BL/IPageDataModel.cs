@@ -1,6 +1,0 @@
-namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.BL
-{
-    public interface IPageDataModel
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.Messages
-{
-    /// <summary>
-    /// A description change carrying an error.
-    /// </summary>
-    public interface IErrorDescriptionMessage : IDescriptionChangedMessage
-    {
-    }
-}

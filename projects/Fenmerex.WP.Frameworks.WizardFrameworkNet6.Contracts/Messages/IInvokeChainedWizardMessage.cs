@@ -1,9 +1,0 @@
-namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.Messages
-{
-    /// <summary>
-    /// Asks for the chained wizard to be invoked; the type alone is the signal.
-    /// </summary>
-    public interface IInvokeChainedWizardMessage
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.Messages
-{
-    /// <summary>
-    /// Sent when a sub-wizard has finished, so that its parent wizard resumes.
-    /// </summary>
-    public interface ISubWizardDoneMessage
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Dialogs
-{
-    /// <summary>
-    /// A shell that shows a dialog page and returns its result.
-    /// </summary>
-    public interface IDialog
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic
-{
-    /// <summary>
-    /// The generic simple radio array page (a marker the framework resolves and registers pages by).
-    /// </summary>
-    public interface IPageSimpleRadioArrayViewModel : IPageViewModel
-    {
-    }
-}

@@ -1,9 +1,0 @@
-namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.WizardDefinitions
-{
-    /// <summary>
-    /// The menu wizard of a wizard group, shown by a shell that has no startup wizard.
-    /// </summary>
-    public interface IMenuWizard : IWizardDefinition
-    {
-    }
-}
