@@ -239,7 +239,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         WirelessPhotocellModeAck = 195,
         WirelessWhoAreYou = 196,
         WirlessPanChanConfig = 197,
+        SetSensorDivider = 198,
         __MAX = Nack,
+        Canbus = 72,
+        Pulse = 93,
     }
 
 	public struct ResponseMessageType

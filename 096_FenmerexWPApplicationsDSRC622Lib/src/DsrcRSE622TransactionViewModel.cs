@@ -1089,11 +1089,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
 
             // The record is written on both pass and fail. After a failure the four values stay
             // empty.
-            XmlBuilder.CreateNew(XmlBuilder.ProcessName.Dsrc);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "VrnValue", VrnValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "LastCalibrationValue", LastCalibrationValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "TachographConnectionDateValue", TachographConnectionDateValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "RtmDataTimestampValue", RtmDataTimestampValue);
+            XmlBuilder.CreateNew(XmlBuilder.ProcessName.WorkshopCard);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "VrnValue", VrnValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "LastCalibrationValue", LastCalibrationValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "TachographConnectionDateValue", TachographConnectionDateValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "RtmDataTimestampValue", RtmDataTimestampValue);
 
         }
 
@@ -1179,11 +1179,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
 
             // The extended path records the same four fields as the standard path, which keeps the
             // record layout the same for both types.
-            XmlBuilder.CreateNew(XmlBuilder.ProcessName.Dsrc);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "VrnValue", VrnValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "LastCalibrationValue", LastCalibrationValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "TachographConnectionDateValue", TachographConnectionDateValue);
-            XmlBuilder.AddParameter(XmlBuilder.ProcessName.Dsrc, "RtmDataTimestampValue", RtmDataTimestampValue);
+            XmlBuilder.CreateNew(XmlBuilder.ProcessName.WorkshopCard);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "VrnValue", VrnValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "LastCalibrationValue", LastCalibrationValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "TachographConnectionDateValue", TachographConnectionDateValue);
+            XmlBuilder.AddParameter(XmlBuilder.ProcessName.WorkshopCard, "RtmDataTimestampValue", RtmDataTimestampValue);
         
         }
 

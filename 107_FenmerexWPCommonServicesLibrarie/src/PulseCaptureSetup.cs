@@ -6,7 +6,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.PulseCapture
     /// Packs a PulseCaptureMessage into the fixed 51-byte settings layout, offsets 0 to 50.
     /// Multi-byte values go most significant byte first.
     /// </summary>
-    public class PulseCaptureSetup : IPulseCaptureSetup
+    public partial class PulseCaptureSetup : IPulseCaptureSetup
     {
 				public enum PulseCaptureStartTypes : byte
 					{
@@ -29,6 +29,19 @@ namespace Fenmerex.WP.Common.Services.Libraries.PulseCapture
 					noBuzzerAllow = 16,
 					pcstNoEvent = 17,
 					withBuzzer = 18,
+					Disable = 19,
+					Stop = stop,
+					Interval = 20,
+					PulseCapture = 21,
+					StopAndClearAll = 22,
+					Immediate10ms = 23,
+					NumberOfPulses = 24,
+					OnHigh = 25,
+					PULSE_CAPTURE_START_IMMEDIATELY = 26,
+					StartAndStopOnSuccessiveMessages = 27,
+					StopPulseCapture = 28,
+					atStart = 29,
+					pulse_capture_starting = 30,
 					}
 
 				public enum PulseCaptureOnPulseTypes : byte
@@ -48,6 +61,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.PulseCapture
 					SstsVbatt = 12,
 					Toggle = 13,
 					pcopFirstPulse = 14,
+					PositiveEdge = 15,
+					Rising = 16,
+					TachoClockPulse = 17,
+					OnZeroPulse = 18,
+					FallingToRising = 19,
+					High = 20,
+					High_Volt = 21,
+					Ignore = 22,
+					NegativeEdgeOnly = 23,
+					None = 24,
+					PositiveEdgeOnly = 25,
+					RisingToFalling = 26,
 					}
 
 				public enum PulseCapturePulseSource : byte
@@ -61,6 +86,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.PulseCapture
 					Pulse_Capture_wSource_Interface_Board = 6,
 					pcpsAltWheelSpeed = 7,
 					pcpsCalibWheelSpeed = 8,
+					Input_0 = 9,
+					Internal = 10,
+					NoPulseCapture = 11,
 					}
 
 				public enum PulseCaptureDebounce : byte
@@ -75,6 +103,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.PulseCapture
 					PULSE_CAPTURE_DEBOUNCE_NONE = 7,
 					Pulse_Capture_Debounce_None = 8,
 					pcd25ms = 9,
+					Zero = 10,
+					DebounceRoller = 11,
+					High = 12,
+					Highest = 13,
+					NoDebounce = 14,
+					None = 15,
 					}
 
 				/// <summary>

@@ -98,6 +98,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
 		SE5000CS1381 = 30,
 		StsApplication_GNSS = 31,
 		Syscan = 32,
-		Undefined = 33, 
+		Undefined = 33,
+		Diagnostics = 34, 
 	}
 }

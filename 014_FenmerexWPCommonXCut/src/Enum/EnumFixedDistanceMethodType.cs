@@ -77,5 +77,10 @@ namespace Fenmerex.WP.Common.XCut.Enum
         TT = 47,
         TwoRunMethod = 48,
         UKCheckWFactor = 49,
+        MK_3p1_SCANIA = 50,
+        MK_3p1_SWED_NON_RADIO = 51,
+        MK_3p1_SWED_RADIO = 52,
+        MK_3p1_VALEO = 53,
+        MK_3p2_IXLADEX = 54,
     }
 }

@@ -185,5 +185,9 @@ namespace Fenmerex.WP.Common.XCut.Enum
         KFactor = 86,
         speedTest = 87,
         DigitalBenchTestSettings = 88,
+        Bluetooth = 89,
+        ES_HELP_SUBJECT_CARD_VU_DOWNLOADER = 90,
+        KalCheck = 91,
+        KeyBoard = 92,
     }
 }

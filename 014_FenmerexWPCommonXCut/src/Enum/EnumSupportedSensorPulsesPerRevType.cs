@@ -20,5 +20,6 @@ namespace Fenmerex.WP.Common.XCut.Enum
         PULSE1_8 = 12,
         Pulse2PerRev = 13,
         Pulse8PerRev = 14,
+        PULSES_PER_REV_2000 = 15,
     }
 }

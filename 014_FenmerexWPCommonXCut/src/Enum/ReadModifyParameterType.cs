@@ -1664,5 +1664,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
         vrn = 773,
         wFactor = 774,
         wfTime = 775,
+        KFactorMinimum = 776,
+        String_Outputonly = 777,
+        String_ValueList = 778,
     }
 }

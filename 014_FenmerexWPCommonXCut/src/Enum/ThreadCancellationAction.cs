@@ -18,6 +18,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// The release communications
         /// </summary>
-        ReleaseComms = 2
+        ReleaseComms = 2,
+        CleanUpWork = 3,
+        Continue = 4,
     }
 }

@@ -742,7 +742,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
             {
                 // A missing card is reported with WPNoInstallationCard instead of returning
                 // quietly.
-                throw new SyleliaNoCardException("Workshop Card Not Detected", Common.XCut.Enum.EnumErrorCode.WorkshopCardNotDetected, new SyleliaAppExtendedExceptionInfo());
+                throw new SyleliaNoCardException("Workshop Card Not Detected", Common.XCut.Enum.EnumErrorCode.WPNoInstallationCard, new SyleliaAppExtendedExceptionInfo());
             }
         }
         /// <summary>

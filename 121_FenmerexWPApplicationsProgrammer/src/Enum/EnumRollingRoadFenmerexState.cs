@@ -26,5 +26,7 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         RunSucceeded = 15,
         WFactor = 16,
         WFactorCalc = 17,
+        Running = 18,
+        TestFinished = 19,
     }
 }

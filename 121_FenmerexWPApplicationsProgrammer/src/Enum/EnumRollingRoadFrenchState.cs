@@ -29,5 +29,6 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         RequestCalculateIfWFactor = 17,
         RequestIfVehicleIsOnRoadIfWFactor = 18,
         RollingRoadFinished = 19,
+        LFactorCalculationFailed = 20,
     }
 }

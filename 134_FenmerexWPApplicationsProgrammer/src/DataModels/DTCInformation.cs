@@ -28,6 +28,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
             Show2Bytes = 2, 
             Show3Bytes = 3,
             Show4Bytes = 4,
+            CALIFORNIA = 5,
+            QUARIREX_DIGITAL = 6,
+            QUARIREX_DIGITAL_2014 = 7,
+            ThreeBytesEeprom = 8,
         }
 
         #region Private DTC Variables

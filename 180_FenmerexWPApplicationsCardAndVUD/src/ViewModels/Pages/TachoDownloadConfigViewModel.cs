@@ -170,7 +170,7 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
             options.Add(new TREPOption(0x03) { Name = WPResources.EventsAndFaultsTREP, Gen1 = $"{(byte)0x03:X2}", Gen2v1 = $"{(byte)0x23:X2}", Gen2v2 = $"{(byte)0x33:X2}" });
             options.Add(new TREPOption(0x04) { Name = WPResources.DetailedSpeedTREP, Gen1 = $"{(byte)0x04:X2}", Gen2v1 = $"{(byte)0x24:X2}", Gen2v2 = $"{(byte)0x24:X2}" });
             options.Add(new TREPOption(0x05) { Name = WPResources.TechnicalData, Gen1 = $"{(byte)0x05:X2}", Gen2v1 = $"{(byte)0x25:X2}", Gen2v2 = $"{(byte)0x35:X2}" });
-            options.Add(new TREPOption(0x15) { Name = WPResources.SyleliaDiagnostics, Gen1 = $"{(byte)0x15:X2}", Gen2v1 = $"{(byte)0x15:X2}", Gen2v2 = $"{(byte)0x15:X2}" });
+            options.Add(new TREPOption(0x15) { Name = WPResources.SreDiagnostics, Gen1 = $"{(byte)0x15:X2}", Gen2v1 = $"{(byte)0x15:X2}", Gen2v2 = $"{(byte)0x15:X2}" });
             // The last two rows are speed-mode flags, not data blocks; OnDeactivateAsync finds
             // them by position, so they must stay at the end of the list.
             options.Add(new TREPOption(0xFF) { Name = WPResources.Slow, Gen1 = "-", Gen2v1 = "-", Gen2v2 = "-" });

@@ -56,5 +56,8 @@ namespace Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums
     UnsignedInt = 47,
     UnsignedInteger = 48,
     Strings = 49,
+    NumericFloatAllowed = 50,
+    Uint = 51,
+    Ulong = 52,
   }
 }

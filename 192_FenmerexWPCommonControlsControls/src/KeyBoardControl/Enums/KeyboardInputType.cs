@@ -110,5 +110,10 @@ namespace Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums
     VinVrn = 98,
     WholeNum = 99,
     Alphanumeric_and_other_characters_multiInput = 100,
+    Keypad = 101,
+    ALPHA = 102,
+    COMBOREALBOXWITHVALUELIST = 103,
+    DATE_TIME_GROUP = 104,
+    Num = 105,
   }
 }

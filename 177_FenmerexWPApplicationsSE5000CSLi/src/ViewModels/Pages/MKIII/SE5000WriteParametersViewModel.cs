@@ -84,7 +84,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             if (worker == null)
             {
                 throw new Common.XCut.SyleliaExceptions.SyleliaException("Count not load data on background thread",
-                    Common.XCut.Enum.EnumErrorCode.GenericNullError,
+                    Common.XCut.Enum.EnumErrorCode.NullArgumentValue,
                     new Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo()
                     {
                         SupportingData = "Background worker is null"

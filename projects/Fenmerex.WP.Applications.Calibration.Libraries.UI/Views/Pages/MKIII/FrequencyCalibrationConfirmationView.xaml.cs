@@ -1,0 +1,13 @@
+// Written for the Calibration program, which ships no views: the view its host locates for FrequencyCalibrationConfirmationViewModel.
+using Fenmerex.WP.Themes;
+
+namespace Fenmerex.WP.Applications.Calibration.Libraries.UI.Views.Pages.MKIII
+{
+    public partial class FrequencyCalibrationConfirmationView : UserControlBase
+    {
+        public FrequencyCalibrationConfirmationView()
+        {
+            InitializeComponent();
+        }
+    }
+}

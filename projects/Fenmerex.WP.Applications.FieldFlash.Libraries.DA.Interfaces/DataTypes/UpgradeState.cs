@@ -1,0 +1,21 @@
+namespace Fenmerex.WP.Applications.FieldFlash.Libraries.DA.Interfaces.DataTypes
+{
+    /// <summary>
+    /// Stage of a VU field flash reported through BackgroundWorker.ReportProgress's user state (written from
+    /// VUUpdateProvider, part 195, which reports the stages, and FieldFlashViewModel, 089, which shows them).
+    /// </summary>
+    public enum UpgradeState
+    {
+        Started,
+        Challenging,
+        DownloadingUpgrade,
+        UploadingRup,
+        Verifying,
+        Deploying,
+        GettingUpdate,
+        GettingChallenge,
+        UploadingUpdate,
+        VerifyingAndProgamming,
+        Finished
+    }
+}

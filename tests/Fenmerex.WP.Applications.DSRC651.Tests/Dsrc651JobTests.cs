@@ -1,0 +1,84 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models;
+using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataModels;
+using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataProviders;
+using Fenmerex.WP.Applications.DSRC651.Libraries.DA.Interfaces;
+using NUnit.Framework;
+
+namespace Fenmerex.WP.Applications.DSRC651.Tests
+{
+    [TestFixture]
+    public class Dsrc651JobTests
+    {
+        private sealed class Settings : IDsrcRSE651DataProvider
+        {
+            public int Port;
+            public IDsrcRSE651Settings GetDsrcSettings() => new DsrcRSE651Settings { WebServiceUrl = "127.0.0.1", WebServicePort = Port };
+        }
+
+        private sealed class Card : IRSE651CardDataProvider
+        {
+            public void ResetComms() { }
+            public void DeactivateCard() { }
+            public bool IsCardInserted() => true;
+            public byte[] DecryptRtmData(IRtmModel rtmModel)
+            {
+                var data = new byte[60];
+                Encoding.ASCII.GetBytes("AB12CDE").CopyTo(data, 0);
+                return data;
+            }
+        }
+
+        // Serves one request on 127.0.0.1 with the given body and returns the provider pointed at it.
+        private static DsrcRSE651WebServiceProvider Serve(string body, out Task served)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            served = Task.Run(() =>
+            {
+                var context = listener.GetContext();
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+                listener.Close();
+            });
+            return new DsrcRSE651WebServiceProvider(new Settings { Port = port });
+        }
+
+        [Test]
+        public void ReachesTheRse651WebService()
+        {
+            var provider = Serve("OK", out var served);
+            Assert.DoesNotThrow(() => provider.WebServiceOnline());
+            served.Wait(5000);
+        }
+
+        [Test]
+        public void EchoTestReadsTheLatestEchoResult()
+        {
+            var provider = Serve("{\"StreamId\":3,\"EchoSent\":10,\"EchoReceived\":9}", out var served);
+            var echo = provider.GetLatestEchoTest();
+            served.Wait(5000);
+            Assert.AreEqual(10, echo.EchoSent);
+            Assert.AreEqual(9, echo.EchoReceived);
+        }
+
+        [Test]
+        public void RtmTransactionIsDecryptedThroughTheWorkshopCard()
+        {
+            var rtm = new RtmModel { StreamId = 1, EncryptedTachographPayload = "00", DsrcSecurityData = "00", DsrcTransactionTime = DateTime.Now };
+            var decrypted = new ValidateRtmData(new Card()).ProcessRtmTransaction(rtm);
+            Assert.AreEqual("AB12CDE", decrypted.Vrn);
+        }
+    }
+}

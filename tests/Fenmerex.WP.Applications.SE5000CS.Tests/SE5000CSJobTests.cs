@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Caliburn.Micro;
+using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models;
+using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataModels;
+using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
+using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
+using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
+using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
+using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
+using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models;
+using NUnit.Framework;
+using Unity;
+using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
+
+namespace Fenmerex.WP.Applications.SE5000CS.Tests
+{
+    /// <summary>
+    /// The SE5000CS jobs through the program's own models, with the interface box, the K-line tacho provider and the
+    /// SQL data providers replaced by test doubles of their interfaces.
+    /// </summary>
+    [TestFixture]
+    public class SE5000CSJobTests
+    {
+        [Test]
+        public void ConnectAndIdentify_AsksTheKLineProviderForTheConnectedTacho()
+        {
+            IUnityContainer container = new UnityContainer();
+            container.RegisterInstance(Double.Of<IInterfaceComms>(out _));
+            container.RegisterInstance(Double.Of<IEventAggregator>(out _));
+            IoC.GetInstance = (type, key) => container.IsRegistered(type) ? container.Resolve(type, (string)null) : null;
+            var connect = Double.Of<ITachoConnectKLineProvider>(out Double kline);
+            kline.Returns["DetermineConnectedTachoType"] = a => "";
+
+            var model = new TachoConnectModel(connect, Double.Of<ITachoDataProvider>(out _));
+
+            Assert.IsNull(model.DetermineTachoType(new CancellationTokenSource()));
+            Assert.IsNotNull(kline.Call("DetermineConnectedTachoType"));
+        }
+
+        [Test]
+        public void ConfigureFromFactoryFiles_NonAdrSE5000BeforePcbRev1_ListsFormat0Manufacturers()
+        {
+            var tacho = Double.Of<ITachographInformation>(out _, ("TachoId", EnumSupportedTachographModel.Fenmerex),
+                ("NormalisedSwVersion", "7.5"), ("SystemSupplierEcuHardwareVersionNumber", "123R01"), ("IsAdr", EnumTachoParameterValue.No));
+            var db = Double.Of<IManufacturerDataProvider>(out Double sql);
+            sql.Returns["GetAllManufacturersSE5000"] = a => new List<IManufacturer> { new Manufacturer(7) { Name = "M7" } };
+
+            var result = new ManufacturerSelectionModel(db).GetAllManufacturers(tacho);
+
+            Assert.AreEqual("M7", result[0].Name);
+            CollectionAssert.AreEqual(new object[] { true, (byte)0 }, sql.Call("GetAllManufacturersSE5000"));
+        }
+
+        [Test]
+        public void VerifyTacho_QUARIREX1381_LooksUpTheSerialNumberIn1381Configurations()
+        {
+            var db = Double.Of<IVerifyTachoDataProvider>(out Double sql);
+            sql.Returns["VerifyQUARIREX1381SerialData"] = a => new Vehicle(42);
+            var model = new VerifyTachoModel(db, Double.Of<IManufacturerDataProvider>(out _), Double.Of<IVehicleDataProvider>(out _))
+            {
+                CurrentTacho = Double.Of<ITachographInformation>(out _, ("TachoId", EnumSupportedTachographModel.QUARIREX1381))
+            };
+
+            Assert.AreEqual(42, model.VerifyTachograph(1234).VehicleID);
+            Assert.AreEqual(1234, sql.Call("VerifyQUARIREX1381SerialData")[0]);
+        }
+
+        [Test]
+        public void UserConfigurations_LoadAndDeleteGoThroughTheUgcProvider()
+        {
+            var ugc = new SE5000UserConfig { Manufacturer = "M", Model = "X" };
+            var files = Double.Of<ISE5000UserConfigsDataProvider>(out Double provider);
+            provider.Returns["GetUserConfigs"] = a => new List<ISE5000UserConfig> { ugc };
+            var model = new SE5000UserConfigsModel(files);
+
+            Assert.AreSame(ugc, model.LoadUserConfigs()[0]);
+            model.DeleteUserConfig(ugc);
+            Assert.AreSame(ugc, provider.Call("DeleteUserConfig")[0]);
+        }
+
+        [Test]
+        public void ProductKey_NoStoredKey_ProductStaysLocked()
+        {
+            var keys = Double.Of<IProductKeyDataProvider>(out Double db);
+
+            Assert.IsFalse(new ProductKeyModel(keys).IsProductRegistered((byte)EnumAppCode.SE5000CS1381));
+            Assert.IsNotNull(db.Call("GetProductKey"));
+        }
+    }
+}
