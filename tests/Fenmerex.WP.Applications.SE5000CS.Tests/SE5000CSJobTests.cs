@@ -16,6 +16,7 @@ using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models;
 using NUnit.Framework;
 using Unity;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
+using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.SE5000CS.Tests
 {

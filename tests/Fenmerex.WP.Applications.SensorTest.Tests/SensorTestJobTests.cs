@@ -4,6 +4,7 @@ using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using NUnit.Framework;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
+using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.SensorTest.Tests
 {

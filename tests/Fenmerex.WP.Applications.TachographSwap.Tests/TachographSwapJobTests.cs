@@ -25,6 +25,7 @@ using NUnit.Framework;
 using Unity;
 using EA = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
+using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.TachographSwap.Tests
 {

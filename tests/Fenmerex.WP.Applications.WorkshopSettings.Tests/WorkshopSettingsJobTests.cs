@@ -6,6 +6,7 @@ using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProviders;
 using NUnit.Framework;
+using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Castle.DynamicProxy;
 
-namespace Fenmerex.WP.Applications.SensorTest.Tests
+namespace Fenmerex.WP.Tests.Shared
 {
     /// <summary>
     /// A test double of any interface: properties keep what is set, methods named in Returns answer with it, every
