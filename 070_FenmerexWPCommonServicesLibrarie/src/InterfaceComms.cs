@@ -1158,6 +1158,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
             }
         }
 
+        /// <summary>Drops the data of the last reply, so a frame already taken is not read again.</summary>
+        internal void ClearReceivedData()
+        {
+            ReceivedData = null;
+        }
+
         private void SubscribeToMessageStream()
         {
             try

@@ -19,6 +19,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         private const int PulseCaptureMessageLength = 0x33; // 51 bytes
 
         /// <summary>
+        /// Drops the data of the box's last reply (part 134's CanLoggingProvider takes each frame once).
+        /// </summary>
+        public static void ClearReceivedData(this IInterfaceComms ic)
+        {
+            (ic as InterfaceComms)?.ClearReceivedData();
+        }
+
+        /// <summary>
         /// Start measuring speed and distance using KF wheel pulses
         /// </summary>
         public static void StartWheelPulseCapture(this IInterfaceComms ic)

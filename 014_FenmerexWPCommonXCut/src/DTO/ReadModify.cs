@@ -29,11 +29,11 @@ namespace Fenmerex.WP.Common.XCut.DTO
         private string _preParsedValue;
         private string _value;
         private string _oldValue;
-        private readonly ReadModifyParameterType _type;
+        private ReadModifyParameterType _type;
         private bool _isDirty;
         private bool _errorOnSave;
         private ReadModifyParameterMetadata _metadata;
-        private readonly List<ValueListItem> _valueList;
+        private List<ValueListItem> _valueList;
         private bool _enableValueListReselection = false;
 
         public string Name { get; set; }
@@ -100,7 +100,19 @@ namespace Fenmerex.WP.Common.XCut.DTO
         public List<ValueListItem> ValueList
         {
             get { return _valueList; }
+            set { _valueList = value; }
         }
+
+        /// <summary>
+        /// The property form CommonSE5000ParametersDataProvider.6.cs builds its entries in: type, name,
+        /// value, list and metadata set one by one, the list's active item marked when IsValueListMode
+        /// is set (as the value-list constructor does).
+        /// </summary>
+        public ReadModify() { }
+        public ReadModifyParameterType ReadModifyParameterType { get { return _type; } set { _type = value; } }
+        public string DisplayName { get { return Name; } set { Name = value; } }
+        public string StSE5000Value { get { return Value; } set { Value = value; } }
+        public bool IsValueListMode { get { return _valueList != null; } set { if (value) enableActiveValueListItem(_value); } }
 
         public string FColor { get; set; }
         public string FFontWeight { get; set; } 

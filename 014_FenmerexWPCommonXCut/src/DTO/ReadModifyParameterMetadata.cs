@@ -23,6 +23,7 @@ namespace Fenmerex.WP.Common.XCut.DTO
 
         public bool ParameterIsBitField { get; set; }
         public List<CheckboxData> BitFieldParameterData { get; set; }
+        public List<CheckboxWarning> BitFieldParameterWarnings { get; set; }
 
         private double _maxValue;
         public double MaxValue
@@ -100,7 +101,7 @@ namespace Fenmerex.WP.Common.XCut.DTO
         /// validation events. DataType must be set before Precision is used, because the Precision
         /// setter checks it.
         /// </summary>
-        public ReadModifyParameterMetadata(KeyboardDataType dataType, int minParameterLength, int maxParameterLength, double minValue, double maxValue, KeyboardInputType keyboardKeyboardInputType)
+        public ReadModifyParameterMetadata(KeyboardDataType dataType = default(KeyboardDataType), int minParameterLength = 0, int maxParameterLength = -1, double minValue = -1, double maxValue = -1, KeyboardInputType keyboardKeyboardInputType = default(KeyboardInputType))
         {
             DataType =  dataType;
             if (dataType == KeyboardDataType.Decimal)
@@ -119,12 +120,23 @@ namespace Fenmerex.WP.Common.XCut.DTO
         /// Bit-field constructor: DataType keeps its default value, so the Precision setter will
         /// store 0 unless that default is Decimal.
         /// </summary>
-        public ReadModifyParameterMetadata(List<CheckboxData> inputOptions, ushort value, int maxParameterLength)
+        public ReadModifyParameterMetadata(List<CheckboxData> inputOptions, ushort value, int maxParameterLength, List<CheckboxWarning> warnings = null)
         {
+            BitFieldParameterWarnings = warnings;
             ParameterIsBitField = true;
             MaxParameterLength = maxParameterLength;
             BitFieldParameterData = inputOptions;
         }
+
+        /// <summary>
+        /// The property form CommonSE5000ParametersDataProvider.6.cs sets the limits in.
+        /// </summary>
+        public KeyboardDataType Format { get { return DataType; } set { DataType = value; } }
+        public int NumberOfCharsForValue { get { return MinParameterLength; } set { MinParameterLength = value; } }
+        public int StCharacterLimit { get { return MaxParameterLength; } set { MaxParameterLength = value; } }
+        public double LowerLimit { get { return MinValue; } set { MinValue = value; } }
+        public double UpperLimit { get { return MaxValue; } set { MaxValue = value; } }
+        public KeyboardInputType KeyboardInputType { get { return KeyboardKeyboardInputType; } set { KeyboardKeyboardInputType = value; } }
         #endregion Constructor
 
         #region Events

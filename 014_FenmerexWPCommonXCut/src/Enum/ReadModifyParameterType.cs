@@ -1667,5 +1667,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         KFactorMinimum = 776,
         String_Outputonly = 777,
         String_ValueList = 778,
+        DefaultLoadType = 779,
+        CalibrationCountry = 780,
     }
 }

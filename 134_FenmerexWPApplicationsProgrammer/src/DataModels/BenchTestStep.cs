@@ -43,9 +43,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
         /// <param name="stopPulses">if set to <c>true</c> [stop pulses].</param>
         /// <param name="beepOnTimerExpired">if set to <c>true</c> [beep on timer expired].</param>
         public BenchTestStep(string textTemplate,
-                                    string[] textParams,
-                                    int textPositionIndex,
-                                    Enum.EnumBenchTestCommand command,
+                                    string[] textParams = null,
+                                    int textPositionIndex = 0,
+                                    Enum.EnumBenchTestCommand command = Enum.EnumBenchTestCommand.None,
                                     string[] commandParams = null,
                                     double expectedValue = 0,
                                     int actualValue = 0,
@@ -107,6 +107,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
             this.BeepOnTimerExpired = beepOnTimerExpired;
         }
 
+        /// <summary>An empty step whose command and other values the caller sets by property.</summary>
+        public BenchTestStep() : this("")
+        {
+        }
+
         #region Properties
         /// <summary>
         /// Gets the text template.
@@ -138,7 +143,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
         /// <value>
         /// The command.
         /// </value>
-        public Enum.EnumBenchTestCommand Command { get; private set; }
+        public Enum.EnumBenchTestCommand Command { get; set; }
 
         /// <summary>
         /// Gets the bench test command parameter collection.
@@ -317,6 +322,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
         public bool BeepOnTimerExpired { get; set; }
 
         public byte ErrorCode { get; private set; }
+
+        // The names UKMKIIRadioBenchTestDataProvider sets its steps by, over the properties above.
+        public int OrderID { get => TextPositionIndex; set => TextPositionIndex = value; }
+        public string[] ValueList { get => CommandParams; set => CommandParams = value; }
+        public int WaitWp { get => Time; set => Time = value; }
+        public int Speed_Km { get => SpeedScaleFilter; set => SpeedScaleFilter = value; }
+        public bool AddStep { get => IsUserActionRequired; set => IsUserActionRequired = value; }
+        public int AmberLight { get => JumpButton; set => JumpButton = value; }
+        public bool StopPulseSimulation { get => StopPulses; set => StopPulses = value; }
+        public bool NoteTachoDrivenSpeed { get => StopPulses; set => StopPulses = value; }
 
         /// <summary>
         /// Verifies that the actual value has been set correctly and falls in to the tolerance threshold.

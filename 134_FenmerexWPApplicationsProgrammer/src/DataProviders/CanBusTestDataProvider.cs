@@ -44,9 +44,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (cancellationToken.IsCancellationRequested)
                 return;
 
-            CanbusSetup canbusSetup = new CanbusSetup();
+            CANBusSetup canbusSetup = new CANBusSetup();
             
-            CanbusSetup.CanbusSettingsMessage setting = new CanbusSetup.CanbusSettingsMessage();
+            CANBusSetup.CanbusSettingsMessage setting = new CANBusSetup.CanbusSettingsMessage();
 
             #region Normal Mode settings
             

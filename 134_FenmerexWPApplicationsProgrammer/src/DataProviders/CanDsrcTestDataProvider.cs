@@ -4,6 +4,7 @@ using System.Threading;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Libraries.Canbus;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
@@ -119,8 +120,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 return returnedValue;
             }
 
-            CanbusSetup setupMessage = new CanbusSetup();
-            CanbusSetup.CanbusSettingsMessage settingsMessage = new CanbusSetup.CanbusSettingsMessage();
+            CANBusSetup setupMessage = new CANBusSetup();
+            CANBusSetup.CanbusSettingsMessage settingsMessage = new CANBusSetup.CanbusSettingsMessage();
 
             // Only the 500 kbit/s setup clears the dc flag; the 250 kbit/s setup leaves it as it
             // was.
@@ -220,8 +221,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 return returnedValue;
             }
 
-            CanbusSetup setupMessage = new CanbusSetup();
-            CanbusSetup.CanbusSettingsMessage settingsMessage = new CanbusSetup.CanbusSettingsMessage();
+            CANBusSetup setupMessage = new CANBusSetup();
+            CANBusSetup.CanbusSettingsMessage settingsMessage = new CANBusSetup.CanbusSettingsMessage();
 
             // False records the 250 kbit/s rate, pairing with baud rate 0 below.
             _data.CanBusSpeed = false;
@@ -306,8 +307,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // Gives the bus a pause between requests before the next frame is built.
             this.interfaceComms.Wait(150);
 
-            CanbusMessage cbm = new CanbusMessage();
-            CanbusMessage.CanbusTxDataMessage canData = new CanbusMessage.CanbusTxDataMessage();
+            CANBusMessage cbm = new CANBusMessage();
+            CANBusMessage.CanbusTxDataMessage canData = new CANBusMessage.CanbusTxDataMessage();
 
             // Only used when messageNumber matches no case; every case replaces it with a shared
             // field array, which is read and never modified.

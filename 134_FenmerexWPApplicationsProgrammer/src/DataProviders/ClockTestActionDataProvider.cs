@@ -92,7 +92,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (CheckCancellationConditions(token))
                 return;
             
-            _interfaceComms.SendMessage(MessageTypes.FromPC, (ushort)InterfaceBoard.CommandTypes.SetupPulseCapture, s);
+            _interfaceComms.SendMessage(MessageTypes.PulseCapture, 0x33, s);
             _interfaceComms.WaitForResponse(MessageTypes.Response, DEFAULT_RESPONSE_DURATION, null, false);
 
             // Busy-polls ReceivedMessageType; the only pause in the loop is the 10 wait after a
@@ -214,7 +214,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             s.f8400Number = 0;
             s.f8400Duration = 0;
 
-            interfaceComms.SendMessage(MessageTypes.FromPC, (ushort)InterfaceBoard.CommandTypes.SetupPulseCapture, s);
+            interfaceComms.SendMessage(MessageTypes.PulseCapture, 0x33, s);
             interfaceComms.WaitForResponse(MessageTypes.Response, DEFAULT_RESPONSE_DURATION, null, false);
         }
 

@@ -20,7 +20,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     /// Reads calibration values from the tachograph and wraps each as a ReadModify entry; the other
     /// parameter groups return empty lists here so a tacho-specific subclass can override them.
     /// </summary>
-    public class CommonDigitalParametersDataProvider : IDigitalTachoParametersDataProvider
+    public partial class CommonDigitalParametersDataProvider : IDigitalTachoParametersDataProvider
     {
         protected readonly IInterfaceComms InterfaceComms;
         protected readonly ITachoType TachoType;
@@ -49,7 +49,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // The value lists depend on tacho id, version and build type, so tachoType must also
             // implement ITachoTypeExt or this cast throws.
             ValueListHelper = new ReadModifyValueListHelper(
-                    new Kline.Parameters.Additional.ValueLists.ParameterMappings(TachoType.TachoId, ((ITachoTypeExt)tachoType).Version, ((ITachoTypeExt)tachoType).SoftwareBuildType, new DataModels.TachoAuxParams()));
+                    new Kline.Parameters.Additional.ValueLists.ParameterMappings(TachoType.TachoId, ((ITachoTypeExt)tachoType).Version, ((ITachoTypeExt)tachoType).SoftwareBuildType));
 
             // The culture date separator is fetched once here and used for every date shown by
             // this instance.

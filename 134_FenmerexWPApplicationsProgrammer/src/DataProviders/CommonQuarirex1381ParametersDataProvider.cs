@@ -70,7 +70,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
         private void AddDimMode()
         {
-            dimModeResponse = dataFormat.FormatDimModeParameters(InterfaceComms, TachoType.TachoNameId);
+            dimModeResponse = dataFormat.FormatDimModeParameters(InterfaceComms, TachoType.TachoNameId).ToValueTuple();
             if (KLineMessageRoutines.CheckForParameterSupported(dimModeResponse.paramSupportResult))
             {
                 parameters.Add(GetParamFromValueList(dimModeResponse.dimModeParameters.DimMode.ToString(),

@@ -4,6 +4,7 @@ using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using System.Linq.Expressions;
 using Fenmerex.WP.Common.Controls.ControlsXCut;
+using CheckboxListControl = Fenmerex.WP.Common.Controls.ControlsXCut.CheckboxListControl;
 using Fenmerex.WP.Common.Services.Contracts;
 using Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;

@@ -93,7 +93,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             return new ReadModify(ReadModifyParameterType.DDSWarnings,
                 WPResources.DDSWarnings,
                 value.ToString("X4"),
-                new ReadModifyParameterMetadata(options, (ushort)value));
+                new ReadModifyParameterMetadata(options, (ushort)value, 4));
         }
         
         /// <summary>

@@ -66,7 +66,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // Left and right padding are both 28, so the editor holds the value at exactly the
             // length built above.
             return new ReadModify(ReadModifyParameterType.WPVehicleManufecturerHardwareNumber, WPResources.WPVehicleManufacturerHardwareNumber,
-                byteArray, new ReadModifyParameterMetadata(inputDataType: KeyboardDataType.StringData, paddingLengthLeft: 28, paddingLengthRight: 28));
+                byteArray, new ReadModifyParameterMetadata(dataType: KeyboardDataType.StringData, minParameterLength: 28, maxParameterLength: 28));
         }
 
         private void AddSystemName()
@@ -105,12 +105,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 // characters.
                 int length = expectedLength * 2;
                 return new ReadModify(ReadModifyParameterType.SystemName, WPResources.SystemName, value,
-                    new ReadModifyParameterMetadata(inputDataType: KeyboardDataType.StringData, paddingLengthLeft: length, paddingLengthRight: length, inputType: KeyboardInputType.HexInput));
+                    new ReadModifyParameterMetadata(dataType: KeyboardDataType.StringData, minParameterLength: length, maxParameterLength: length, keyboardKeyboardInputType: KeyboardInputType.HexInput));
             }
             else
             {
                 return new ReadModify(ReadModifyParameterType.SystemName, WPResources.SystemName, value,
-                    new ReadModifyParameterMetadata(inputDataType: KeyboardDataType.StringData, paddingLengthLeft: expectedLength, paddingLengthRight: expectedLength));
+                    new ReadModifyParameterMetadata(dataType: KeyboardDataType.StringData, minParameterLength: expectedLength, maxParameterLength: expectedLength));
             }
         }
 
@@ -120,7 +120,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (KLineMessageRoutines.CheckForParameterSupported(ret))
             {
                 parameters.Add(new ReadModify(ReadModifyParameterType.SystemSupplierIdentifier, WPResources.SystemSupplierIdentifier, identifier.ToString(CultureInfo.InvariantCulture),
-                    new ReadModifyParameterMetadata(paddingLengthRight: 14)));
+                    new ReadModifyParameterMetadata(maxParameterLength: 14)));
             }
         }
 
@@ -163,7 +163,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (KLineMessageRoutines.CheckForParameterSupported(ret))
             {
                 parameters.Add(new ReadModify(ReadModifyParameterType.AwakeWaitTimeout, WPResources.AwakeWaitTimeout, param.ToString(CultureInfo.InvariantCulture),
-                    new ReadModifyParameterMetadata(inputDataType: KeyboardDataType.NumericDataInRange, paddingLengthLeft: 0, paddingLengthRight: 3, minValue: 240.0, maxValue: 600.0, inputType: KeyboardInputType.NumericInput)));
+                    new ReadModifyParameterMetadata(dataType: KeyboardDataType.NumericDataInRange, minParameterLength: 0, maxParameterLength: 3, minValue: 240.0, maxValue: 600.0, keyboardKeyboardInputType: KeyboardInputType.NumericInput)));
             }
         }
 
@@ -173,7 +173,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (KLineMessageRoutines.CheckForParameterSupported(ret))
             {
                 parameters.Add(new ReadModify(ReadModifyParameterType.AwakeWaitShortTimeout, WPResources.AwakeWaitShortTimeout, param.ToString(CultureInfo.InvariantCulture),
-                    new ReadModifyParameterMetadata(inputDataType: KeyboardDataType.NumericDataInRange, paddingLengthLeft: 0, paddingLengthRight: 3, minValue: 240.0, maxValue: 600.0, inputType: KeyboardInputType.NumericInput)));
+                    new ReadModifyParameterMetadata(dataType: KeyboardDataType.NumericDataInRange, minParameterLength: 0, maxParameterLength: 3, minValue: 240.0, maxValue: 600.0, keyboardKeyboardInputType: KeyboardInputType.NumericInput)));
             }
         }
 

@@ -115,7 +115,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // GetOptionCanMessages1 looks its value up through this helper, so the helper must be
             // ready before AddOptionalCanMessages1 runs.
             var tachoParams = new TachoAuxParamProvider(TachoType, InterfaceComms).GetAllAuxParams();
-            ValueListHelper = new ReadModifyValueListHelper(new ParameterMappings(TachoType.TachoId, ((ITachoTypeExt)TachoType).Version, ((ITachoTypeExt)TachoType).SoftwareBuildType, tachoParams));
+            ValueListHelper = new ReadModifyValueListHelper(new ParameterMappings(TachoType.TachoId, ((ITachoTypeExt)TachoType).Version, ((ITachoTypeExt)TachoType).SoftwareBuildType));
             // The base list is fetched only after ValueListHelper is set, so the base class can
             // rely on the helper too.
             _readModifyList = base.GetCanParameters();
@@ -239,9 +239,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             AddMSPower();
             AddC1PinFunction();
             AddD7PinFunction();
-            AddBradetoCarGroupHWPartNumber();
-            AddBradetoTruckHWPartNumber();
-            AddBradetoTruckSWPartNumber();
+            AddMercedesCarGroupHWPartNumber();
+            AddMercedesTruckHWPartNumber();
+            AddMercedesTruckSWPartNumber();
             AddHWVersionInformation();
             AddSWVersionInformation();
             AddHWSupplierInformation();
@@ -430,7 +430,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
         protected virtual ReadModify GetOptionCanMessages1(byte value)
         {
-            return GetParamFromValueList(value.ToString(), (uint)KlineDigitalRDITypes.OptionalCanMessage1, ReadModifyParameterType.OptCanMessage1, WPResources.WPOptionalCANMessage1);
+            return GetParamFromValueList(value.ToString(), (ushort)KlineDigitalRDITypes.OptionalCanMessage1, ReadModifyParameterType.OptCanMessage1, WPResources.WPOptionalCANMessage1);
         }
 
         private void AddMinTimeBetweenCFsTransmissionOnACan()

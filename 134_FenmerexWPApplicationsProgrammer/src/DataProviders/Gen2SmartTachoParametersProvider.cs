@@ -41,7 +41,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             InterfaceComms = interfaceComms;
             TachoType = tachoType;
             ValueListHelper = new ReadModifyValueListHelper(
-                new ParameterMappings(TachoType.TachoId, ((ITachoTypeExt)tachoType).Version, ((ITachoTypeExt)tachoType).SoftwareBuildType, new TachoAuxParams()));
+                new ParameterMappings(TachoType.TachoId, ((ITachoTypeExt)tachoType).Version, ((ITachoTypeExt)tachoType).SoftwareBuildType));
         }
 
         public List<ReadModify> GetCalibrationParameters()
@@ -107,7 +107,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 RaiseParameterReadException();
                 return;
             }
-            parameters.Add(new ReadModify(DefaultLoadType, WPResources.DefaultLoadType, ValueListHelper.GetCurrentOption(address, param.ToString(CultureInfo.InvariantCulture)), ValueListHelper.GetValueList(address), true));
+            parameters.Add(new ReadModify(ReadModifyParameterType.DefaultLoadType, WPResources.DefaultLoadType, ValueListHelper.GetCurrentOption(address, param.ToString(CultureInfo.InvariantCulture)), ValueListHelper.GetValueList(address), true));
         }
 
         private void AddLastCalibrationCountry()
@@ -115,7 +115,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // The result code is ignored, so the country is always added, even when the read
             // failed.
             var (country, _) = calibrationDataFormat.FormatDisplayDigitalASCIIStringResponse(InterfaceComms, KlineDigitalRDITypes.CountryCodeLocationLastCalibrationAscii);
-            parameters.Add(new ReadModify(CalibrationCountry, WPResources.CalibrationCountry, country));
+            parameters.Add(new ReadModify(ReadModifyParameterType.CalibrationCountry, WPResources.CalibrationCountry, country));
         }
 
         protected void AddDsrcSerialNumber()

@@ -81,7 +81,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
          {
             // Card support goes in at index 15, so the list must already hold at least 15 entries
             // or Insert throws, which the caller swallows.
-            parameters.Insert(15, new ReadModify(Common.XCut.Enum.ReadModifyParameterType.String_ValueList, WPResources.WPCardSupport, ValueListHelper.GetCurrentOption(parameterNumber, displayData.ToString(CultureInfo.InvariantCulture)), ValueListHelper.GetValueList(parameterNumber), true));
+            r.Insert(15, new ReadModify(Common.XCut.Enum.ReadModifyParameterType.String_ValueList, WPResources.WPCardSupport, ValueListHelper.GetCurrentOption(parameterNumber, displayData.ToString(CultureInfo.InvariantCulture)), ValueListHelper.GetValueList(parameterNumber), true));
          }
          else
          {
@@ -100,6 +100,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
       /// Shows the absolute drift to one decimal, for example -12.34 s gives "12.3"; 300 s or more
       /// shows "&gt;300".
       /// </summary>
-      private void AddTimeAccuracy() => parameters.Insert(1, new ReadModify(Common.XCut.Enum.ReadModifyParameterType.String_Outputonly, WPResources.TimeAccuracy, (Math.Abs(timeAccuracy.TotalSeconds) < 300 ? Math.Abs(timeAccuracy.TotalSeconds).ToString("N1") : ">300") + " " + WPResources.WPSeconds));
+      private void AddTimeAccuracy() => r.Insert(1, new ReadModify(Common.XCut.Enum.ReadModifyParameterType.String_Outputonly, WPResources.TimeAccuracy, (Math.Abs(timeAccuracy.TotalSeconds) < 300 ? Math.Abs(timeAccuracy.TotalSeconds).ToString("N1") : ">300") + " " + WPResources.WPSeconds));
    }
 }

@@ -713,7 +713,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             const int analogueRevsVall = 0xBB;
             return new ReadModify(ReadModifyParameterType.AnalogueRevs, WPResources.AnalogueRevs,
                 _ValListHelper.GetCurrentOption((ushort)analogueRevsVall, value),
-                _ValListHelper.GetValueList((ushort)analogueRevsVall), isReadOnly: true);
+                _ValListHelper.GetValueList((ushort)analogueRevsVall), enableActive: true);
         }
 
         private ReadModify GetDTCsEnabled(string value)
@@ -721,7 +721,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             const int dtcEnabledVal = 0xDF;
             return new ReadModify(ReadModifyParameterType.DtcsEnabled, WPResources.DtcsEnabled,
                 _ValListHelper.GetCurrentOption((ushort) dtcEnabledVal, value),
-                _ValListHelper.GetValueList((ushort) dtcEnabledVal), isReadOnly: true);
+                _ValListHelper.GetValueList((ushort) dtcEnabledVal), enableActive: true);
         }
 
         private ReadModify GetFourthChartTrace(string value)
@@ -729,7 +729,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             const int eventFourthChartTraceVal = 0xEE;
             return new ReadModify(ReadModifyParameterType.Event4ChartTrace, WPResources.Str4ThChartTrace,
                 _ValListHelper.GetCurrentOption((ushort) eventFourthChartTraceVal, value),
-                _ValListHelper.GetValueList((ushort)eventFourthChartTraceVal), isReadOnly: true);
+                _ValListHelper.GetValueList((ushort)eventFourthChartTraceVal), enableActive: true);
         }
 
         private ReadModify GetIgnitionOnRecording(string value)
@@ -737,7 +737,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             const int ignOnRecVal = 0xED;
             return new ReadModify(ReadModifyParameterType.IgnitionOnRecording, WPResources.IgnitionOnRecording,
                 _ValListHelper.GetCurrentOption((ushort) ignOnRecVal, value),
-                _ValListHelper.GetValueList((ushort) ignOnRecVal), isReadOnly: true);
+                _ValListHelper.GetValueList((ushort) ignOnRecVal), enableActive: true);
         }
 
         private ReadModify[] GetRevBandLimits(RevBandLimitParameters value)
@@ -767,7 +767,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             return new ReadModify(ReadModifyParameterType.AdditionalDataRecordsAdder1and2, WPResources.AddEventRec,
                 _ValListHelper.GetCurrentOption((ushort)additionalDataRecAdderD1D2Val
                     , value),
-                _ValListHelper.GetValueList((ushort)additionalDataRecAdderD1D2Val), isReadOnly: true);
+                _ValListHelper.GetValueList((ushort)additionalDataRecAdderD1D2Val), enableActive: true);
         }
 
         private ReadModify GetEngineSpeedRegistration(string value)
@@ -775,7 +775,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             const int engineSpeedRegVal = 0xFD31;
             return new ReadModify(ReadModifyParameterType.EngineSpeedReg, WPResources.EngSpeedRec,
                 _ValListHelper.GetCurrentOption((ushort)engineSpeedRegVal, value),
-                _ValListHelper.GetValueList((ushort)engineSpeedRegVal), isReadOnly: true);
+                _ValListHelper.GetValueList((ushort)engineSpeedRegVal), enableActive: true);
         }
 
         private ReadModify[] GetVURangesEngineSpeedData(VURangesEngineSpeedData value)
@@ -817,7 +817,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             const int vehicleSpeedRegVal = 0xFD34;
             return new ReadModify(ReadModifyParameterType.VehicleSpeedReg, WPResources.VehSpeedRec,
                 _ValListHelper.GetCurrentOption((ushort)vehicleSpeedRegVal, value),
-                _ValListHelper.GetValueList((ushort)vehicleSpeedRegVal), isReadOnly: true);
+                _ValListHelper.GetValueList((ushort)vehicleSpeedRegVal), enableActive: true);
         }
 
         /// <summary>

@@ -89,9 +89,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         {
             List<ReadModify> paramsData;
             var dataFormat = new FormatDisplayCalibrationParameters();
-            responseMesssage response;
+            responseMesssage response = default;
             response.status = false;
-            response.error = EnumErrorCode.KNone;
+            response.errorCode = (int)EnumErrorCode.KNone;
             var tacho = TachoType.TachoNameId;
             var paramsDataError = false;
             // This opens comms if they are not already open and throws if opening fails. Every
@@ -323,7 +323,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                                     readModifyParams[indexOfKfactor] = GetSingleReadModifyParameter(ReadModifyParameterType.Kfactor);
                                     // The replaced entry is flagged as modified so the screen
                                     // knows the value changed without user input.
-                                    readModifyParams[indexOfKfactor].IsModified = true;
+                                    readModifyParams[indexOfKfactor].IsDirty = true;
                                 }
                             }
                         }
@@ -690,9 +690,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (indexOfKfactor >= 0 && indexOfWfactor >= 0)
             {
                 readModifyParams[indexOfKfactor] = GetSingleReadModifyParameter(ReadModifyParameterType.Kfactor);
-                readModifyParams[indexOfKfactor].IsModified = true;
+                readModifyParams[indexOfKfactor].IsDirty = true;
                 readModifyParams[indexOfWfactor] = GetSingleReadModifyParameter(ReadModifyParameterType.Wfactor);
-                readModifyParams[indexOfWfactor].IsModified = true;
+                readModifyParams[indexOfWfactor].IsDirty = true;
             }
         }
 
@@ -744,9 +744,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         private bool StoreAnalogueCalibrationParameters(KlineRDITypes parameter, string value)
         {
             var sendParameters = new FormatSendCalibrationParameters();
-            responseMesssage response;
+            responseMesssage response = default;
             response.status = false;
-            response.error = EnumErrorCode.KNone;
+            response.errorCode = (int)EnumErrorCode.KNone;
 
             var tacho = TachoType.TachoNameId;
             var value1 = false;
@@ -825,7 +825,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                                 break;
 
                             case KlineRDITypes.VIN:
-                                result = sendParameters.FormatVin(InterfaceComms, value, tacho);
+                                result = sendParameters.FormatVin(InterfaceComms, value, tacho, 0x7B);
                                 break;
                             case KlineRDITypes.ECUDate:
                                 // Customer types 4 and 71 select a different ECU installation date
@@ -912,7 +912,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         }
                         else if (parameter == KlineRDITypes.VIN)
                         {
-                            result = sendParameters.FormatVin(InterfaceComms, value, tacho);
+                            result = sendParameters.FormatVin(InterfaceComms, value, tacho, 0x7B);
                         }
                         else if (parameter == KlineRDITypes.ECUDate)
                         {
@@ -963,9 +963,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         private bool StoreDigitalCalibrationParameters(KlineDigitalRDITypes parameter, string value)
         {
             var sendParameters = new FormatSendCalibrationParameters();
-            responseMesssage response;
+            responseMesssage response = default;
             response.status = false;
-            response.error = EnumErrorCode.KNone;
+            response.errorCode = (int)EnumErrorCode.KNone;
 
             var tacho = TachoType.TachoNameId;
             var value1 = false;
@@ -1039,28 +1039,28 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 switch (parameter)
                 {
                     case KlineDigitalRDITypes.kFactor:
-                        result = sendParameters.FormatKfactor(InterfaceComms, Convert.ToUInt16(value), tacho);
+                        result = sendParameters.FormatKfactor(InterfaceComms, Convert.ToUInt16(value), tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.Odometer:
-                        result = sendParameters.FormatOdometer(InterfaceComms, Convert.ToUInt32(value), tacho);
+                        result = sendParameters.FormatOdometer(InterfaceComms, Convert.ToUInt32(value), tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.Date:
-                        result = sendParameters.FormatTimeDate(InterfaceComms, value, tacho);
+                        result = sendParameters.FormatTimeDate(InterfaceComms, value, tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.LFactor:
-                        result = sendParameters.FormatLFactor(InterfaceComms, Convert.ToUInt16(value), tacho);
+                        result = sendParameters.FormatLFactor(InterfaceComms, Convert.ToUInt16(value), tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.TyreSize:
-                        result = sendParameters.FormatTyreSize(InterfaceComms, value, tacho);
+                        result = sendParameters.FormatTyreSize(InterfaceComms, value, tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.WFactor:
-                        result = sendParameters.FormatWfactor(InterfaceComms, Convert.ToUInt16(value), tacho);
+                        result = sendParameters.FormatWfactor(InterfaceComms, Convert.ToUInt16(value), tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.NextCalDate:
-                        result = sendParameters.FormatNextCalDate(InterfaceComms, value, tacho);
+                        result = sendParameters.FormatNextCalDate(InterfaceComms, value, tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.VehRegNation:
-                        result = sendParameters.FormatVehRegNation(InterfaceComms, value, tacho);
+                        result = sendParameters.FormatVehRegNation(InterfaceComms, value, tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.VehRegNum:
                         // The registration number is encoded with the code page currently selected
@@ -1069,15 +1069,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         result = sendParameters.FormatVrn(InterfaceComms, value, tacho, 0x6E, currentCodePage.CodePageNr, currentCodePage.Encoding);
                         break;
                     case KlineDigitalRDITypes.SpeedAuth:
-                        result = sendParameters.FormatSpeedAuthorised(InterfaceComms, Convert.ToUInt16(value), tacho);
+                        result = sendParameters.FormatSpeedAuthorised(InterfaceComms, Convert.ToUInt16(value), tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.VIN:
-                        result = sendParameters.FormatVin(InterfaceComms, value, tacho);
+                        result = sendParameters.FormatVin(InterfaceComms, value, tacho, 0x6E);
                         break;
                         
                     case KlineDigitalRDITypes.DsrcSerialNumber:
                     case KlineDigitalRDITypes.VIRGSerialNumber:
-                        result = sendParameters.FormatDsrcSerialNumber(InterfaceComms, value, tacho);
+                        result = sendParameters.FormatDsrcSerialNumber(InterfaceComms, value, tacho, 0x6E);
                         break;
                     case KlineDigitalRDITypes.ECUDate:
                         bool isItTELSALIO = ((ITachoTypeExt)TachoType).CustomerType == 4 || ((ITachoTypeExt)TachoType).CustomerType == 71;
@@ -1103,7 +1103,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         result = sendParameters.FormatSendDigitalASCIIStringParameter(InterfaceComms, value, 3, parameter);
                         break;
                     case KlineDigitalRDITypes.VrnDate:
-                        result = sendParameters.FormatVehRegDate(InterfaceComms, value, tacho);
+                        result = sendParameters.FormatVehRegDate(InterfaceComms, value, tacho, 0x6E);
                         break;
                     default:
                         throw new SyleliaCommunicationException("invalid data parameter", EnumErrorCode.KInvalidValueData, new SyleliaAppExtendedExceptionInfo { TachoType = TachoType.TachoId, SupportingData = "Parameter = " + parameter });

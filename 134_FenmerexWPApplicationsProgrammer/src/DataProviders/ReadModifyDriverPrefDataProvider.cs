@@ -22,7 +22,7 @@ using Kline.Parameters.Additional.ValueLists;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 {
-    public class ReadModifyDriverPrefDataProvider : ReadModifyBaseDataProvider
+    public partial class ReadModifyDriverPrefDataProvider : ReadModifyBaseDataProvider
     {
         private readonly DateTimeConversion dc = new DateTimeConversion();
 
@@ -124,7 +124,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 {
                     // These models need a K-line session started before any parameter read, and
                     // reading stops with an exception if the session is not started.
-                    commsResponse = KLine.StartKlineSession(InterfaceComms);
+                    commsResponse = KLine.StartKlineSession(InterfaceComms, (byte)KlineSessionTypes.SessionTypeManufacturerExtended);
                     KLine.CheckForException(commsResponse);
 
                     if (!commsResponse.status)
@@ -487,7 +487,7 @@ break;
                         // Only the low 8 bits are kept, so a value outside 0 to 255 wraps instead
                         // of throwing. For example, 256 becomes 0.
                         serviceDelay = (byte)(valueOfServiceDelay & 0xff);
-                        success = param.FormatServiceDelay(InterfaceComms, TachoType.TachoNameId, serviceDelay);
+                        success = param.FormatServiceDelay(InterfaceComms, TachoType.TachoNameId, serviceDelay, 0x7B);
                         break;
 
                     case ReadModifyParameterType.WeeklyDriveTime:
@@ -578,7 +578,7 @@ break;
                         var timeOfChange = compoundParams[4].Value;
 
                         success = param.FormatActivityAtIgnitionOnOff(InterfaceComms, TachoType.TachoNameId,
-                            ValueToIgnitionParams(S1On, S2On, S1Off, S2Off, timeOfChange));
+                            ValueToIgnitionParams(S1On, S2On, S1Off, S2Off, timeOfChange), 0x6E);
                         break;
                 }
 

@@ -64,7 +64,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             CommsState = commsState;
             // TachoId is turned into text and parsed back by name, ignoring case. This throws if
             // the text is not an EnumSupportedTachographModel member.
-            _enumTacho = (EnumSupportedTachographModel)Enum.Parse(typeof(EnumSupportedTachographModel), ((ITachoTypeExt)tachoType).TachoId + "", true);
+            _enumTacho = (EnumSupportedTachographModel)Enum.Parse(typeof(EnumSupportedTachographModel), tachoType.TachoId + "", true);
             // The value-list mappings are fixed at construction from model and version, so a
             // provider instance serves only one tachograph type.
             _params = new ParameterMappings(_enumTacho, ((ITachoTypeExt)tachoType).Version, 0x00);

@@ -118,7 +118,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     // manufacturer string on the vehicle record that is checked later.
                     if (diagnosticVariatntOnACAN == MERCEDES)
                     {
-                        _diagnosticStandardResponse = formatter.FormatDiagnosticStandardMercedes(InterfaceComms);
+                        _diagnosticStandardResponse = formatter.FormatDiagnosticStandardBradeto(InterfaceComms);
 
                         // Each field is added only if the unit reports it as supported.
                         // Unsupported fields are left out silently instead of failing the read.
@@ -179,19 +179,19 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             parameters.Add(GetNumberOfDiscreteSignals(_byteResponse.Value.ToString(CultureInfo.InvariantCulture)));
                         }
 
-                        _stringResponse = formatter.FormatMercedesCarGroupHWPartNumber(InterfaceComms);
+                        _stringResponse = formatter.FormatBradetoCarGroupHWPartNumber(InterfaceComms);
                         if (KLineMessageRoutines.CheckForParameterSupported(_stringResponse.ErrorCode))
                         {
                             parameters.Add(GetMercedesCarGroupHWPartNumber(_stringResponse.Value.ToString(CultureInfo.InvariantCulture)));
                         }
 
-                        _stringResponse = formatter.FormatMercedesTruckHWPartNumber(InterfaceComms);
+                        _stringResponse = formatter.FormatBradetoTruckHWPartNumber(InterfaceComms);
                         if (KLineMessageRoutines.CheckForParameterSupported(_stringResponse.ErrorCode))
                         {
                             parameters.Add(GetMercedesTruckHWPartNumber(_stringResponse.Value.ToString(CultureInfo.InvariantCulture)));
                         }
 
-                        _stringResponse = formatter.FormatMercedesTruckSWPartNumber(InterfaceComms);
+                        _stringResponse = formatter.FormatBradetoTruckSWPartNumber(InterfaceComms);
                         if (KLineMessageRoutines.CheckForParameterSupported(_stringResponse.ErrorCode))
                         {
                             parameters.Add(GetMercedesTruckSWPartNumber(_stringResponse.Value.ToString(CultureInfo.InvariantCulture)));
@@ -342,7 +342,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     // The threshold write runs at standard security, so the level set on entry is
                     // dropped first and system level is restored only when the write reports
                     // success. If the write fails or throws, the session stays at standard level.
-                    ret = formatter.FormatSecondaryDTCSupplyTreshold(InterfaceComms, _secondaryDTCSupplyThresholdParameterOriginalValue, paramType, ValueToByte(value));
+                    ret = formatter.FormatSecondaryDTCSupplyTreshold(InterfaceComms, _secondaryDTCSupplyThresholdParameterOriginalValue, paramType, ValueToByte(value), 0x6E);
                     if(ret)
                     {
                         securityLevelProvider.SetToSystemLevelSecurity();
@@ -351,17 +351,17 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 case KlineDigitalRDITypes.NUMBER_OF_ANALOG_SIGNALS:
                     // ValueToByte accepts only decimal text from 0 to 255. Anything else throws
                     // inside the try and reaches the caller as a wrapped exception.
-                    ret = formatter.FormatNumberOfAnalogSignals(InterfaceComms, ValueToByte(value));
+                    ret = formatter.FormatNumberOfAnalogSignals(InterfaceComms, ValueToByte(value), 0x6E);
                     break;
                 case KlineDigitalRDITypes.NUMBER_OF_DISCRETE_SIGNALS:
-                    ret = formatter.FormatNumberOfDiscreteSignals(InterfaceComms, ValueToByte(value));
+                    ret = formatter.FormatNumberOfDiscreteSignals(InterfaceComms, ValueToByte(value), 0x6E);
                     break;
                 case KlineDigitalRDITypes.SUBSYSTEM_IDENTIFICATION:
                     // The ID and the message are written as one block, so the original read values
                     // are passed along and paramType picks which half the new value replaces. This
                     // relies on GetAllReadModifyParameters having filled the stored original
                     // first.
-                    ret = formatter.FormatSubsystemIdentification(InterfaceComms, _subsystemIdentificationParameterOriginalValue, paramType, value);
+                    ret = formatter.FormatSubsystemIdentification(InterfaceComms, _subsystemIdentificationParameterOriginalValue, paramType, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.DIAGNOSTIC_STANDARD:
                     // DIAGNOSTIC_STANDARD carries a free string. Every other type routed to this
@@ -369,68 +369,68 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     // reported.
                     if (paramType == ReadModifyParameterType.DIAGNOSTIC_STANDARD)
                     {
-                        ret = formatter.FormatDiagnosticStandard(InterfaceComms, value);
+                        ret = formatter.FormatDiagnosticStandard(InterfaceComms, value, 0x6E);
                     }
                     else
                     {
                         // All ACTIVE_DIAGNOSTIC_* types land here. The stored original block goes
                         // with paramType so the formatter can change the one selected byte and
                         // resend the others as they were read.
-                        ret = formatter.FormatDiagnosticStandardMercedes(InterfaceComms, _diagnosticStandardParameterOriginalValue, paramType, ValueToByte(value));
+                        ret = formatter.FormatDiagnosticStandardMercedes(InterfaceComms, _diagnosticStandardParameterOriginalValue, paramType, ValueToByte(value), 0x6E);
                     }
                     break;
                 case KlineDigitalRDITypes.MERCEDES_CAR_GROUP_HW_PART_NUMBER:
-                    ret = formatter.FormatMercedesCarGroupHWPartNumber(InterfaceComms, value);
+                    ret = formatter.FormatMercedesCarGroupHWPartNumber(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.MERCEDES_TRUCK_HW_PART_NUMBER:
-                    ret = formatter.FormatMercedesTruckHWPartNumber(InterfaceComms, value);
+                    ret = formatter.FormatMercedesTruckHWPartNumber(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.MERCEDES_TRUCK_SW_PART_NUMBER:
-                    ret = formatter.FormatMercedesTruckSWPartNumber(InterfaceComms, value);
+                    ret = formatter.FormatMercedesTruckSWPartNumber(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.HW_VERSION_INFORMATION:
-                    ret = formatter.FormatHWVersionInformation(InterfaceComms, value);
+                    ret = formatter.FormatHWVersionInformation(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.SW_VERSION_INFORMATION:
-                    ret = formatter.FormatSWVersionInformation(InterfaceComms, value);
+                    ret = formatter.FormatSWVersionInformation(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.HW_SUPPLIER_INFORMATION:
-                    ret = formatter.FormatHWSupplierInformation(InterfaceComms, value);
+                    ret = formatter.FormatHWSupplierInformation(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.SW_SUPPLIER_INFORMATION:
-                    ret = formatter.FormatSWSupplierInformation(InterfaceComms, value);
+                    ret = formatter.FormatSWSupplierInformation(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.ECU_SUPPLIER_NUMBER:
-                    ret = formatter.FormatECUSupplierNumber(InterfaceComms, value);
+                    ret = formatter.FormatECUSupplierNumber(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.VW_FAZIT_IDENTIFICATION_STRING:
-                    ret = formatter.FormatVWFAZITIdentificationString(InterfaceComms, value);
+                    ret = formatter.FormatVWFAZITIdentificationString(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.ECU_PRODUCTION_TEST_SYSTEM_NUMBER:
-                    ret = formatter.FormatECUProductionTestSystemNumber(InterfaceComms, value);
+                    ret = formatter.FormatECUProductionTestSystemNumber(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.VW_SUPPLIER_NUMBER:
-                    ret = formatter.FormatVWSupplierNumber(InterfaceComms, value);
+                    ret = formatter.FormatVWSupplierNumber(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.SYSTEM_SUPPLIER_IDENTIFIER:
-                    ret = formatter.FormatSystemSupplierIdentifier(InterfaceComms, value);
+                    ret = formatter.FormatSystemSupplierIdentifier(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.SYSTEM_SUPPLIER_ECU_HARDWARE_VERSION_NUMBER:
                     // paramType tells the formatter whether this is the TORRONIX form or the standard
                     // form of the field, since both arrive on this one RDI type.
-                    ret = formatter.FormatSystemSupplierECUHardwareVersionNumber(InterfaceComms, paramType, value);
+                    ret = formatter.FormatSystemSupplierECUHardwareVersionNumber(InterfaceComms, paramType, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.ASAM_ODX_FILE_IDENTIFIER:
-                    ret = formatter.FormatASAMODXFileIdentifier(InterfaceComms, value);
+                    ret = formatter.FormatASAMODXFileIdentifier(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.ASAM_ODX_FILE_VERSION:
-                    ret = formatter.FormatASAMODXFileVersion(InterfaceComms, value);
+                    ret = formatter.FormatASAMODXFileVersion(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.VW_ECU_HARDWARE_VERSION_NUMBER:
-                    ret = formatter.FormatVWECUHardwareVersionNumber(InterfaceComms, value);
+                    ret = formatter.FormatVWECUHardwareVersionNumber(InterfaceComms, value, 0x6E);
                     break;
                 case KlineDigitalRDITypes.VW_WORKSHOP_SYSTEM_NAME:
-                    ret = formatter.FormatVWWorkshopSystemName(InterfaceComms, value);
+                    ret = formatter.FormatVWWorkshopSystemName(InterfaceComms, value, 0x6E);
                     break;
                 }
 

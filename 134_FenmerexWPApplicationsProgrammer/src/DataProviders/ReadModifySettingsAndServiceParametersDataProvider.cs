@@ -933,7 +933,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
             // Changes the object kept from the last chano read and sends it back whole, so any
             // fields not edited here keep what the device returned.
-            _quarirexChanoNumberResponse.Item1.RenaultTorronixNumber = Encoding.ASCII.GetBytes(param.Value);
+            _quarirexChanoNumberResponse.Item1.JalberexTorronixNumber = Encoding.ASCII.GetBytes(param.Value);
             res = paramServicesDataProvider.FormatChanoNumber(InterfaceComms, TachoType.TachoNameId, _quarirexChanoNumberResponse.Item1,
                                                               (byte)KlineMessageConstRdbi.RdbiPosRespRoutineControlNoSessionRestore);
             return res;

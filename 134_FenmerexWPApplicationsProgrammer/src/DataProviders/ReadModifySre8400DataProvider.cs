@@ -533,7 +533,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 var returnedMsg = boardComms.ResponseMessage;
 
             }             
-            catch (SyleliaExceptions.SyleliaCommunicationException e)
+            catch (Common.XCut.SyleliaExceptions.SyleliaCommunicationException e)
             {
                 // A TestingFailed error returns NoError unless the board timed out or reported the
                 // recorder unavailable.

@@ -166,28 +166,28 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                     byteResponse = formatDisplayTachoParams.FormatDisplayAnalogueSingleByteResponse(InterfaceComms,
                         TachoType.TachoNameId,
-                        KlineRDITypes.AnalogueRevs);
+                        KlineRDITypes.AnalogueRevs, true);
                     if (KLineMessageRoutines.CheckForParameterSupported(byteResponse.ErrorCode))
                         readModifyParameters.Add(GetAnalogueRevs(
                             byteResponse.Response.ToString(CultureInfo.InvariantCulture)));
 
                     byteResponse = formatDisplayTachoParams.FormatDisplayAnalogueSingleByteResponse(InterfaceComms,
                         TachoType.TachoNameId,
-                        KlineRDITypes.IgnitionOnRecording);
+                        KlineRDITypes.IgnitionOnRecording, true);
                     if (KLineMessageRoutines.CheckForParameterSupported(byteResponse.ErrorCode))
                         readModifyParameters.Add(GetIgnitionOnRecording(
                             byteResponse.Response.ToString(CultureInfo.InvariantCulture)));
 
                     byteResponse = formatDisplayTachoParams.FormatDisplayAnalogueSingleByteResponse(InterfaceComms,
                         TachoType.TachoNameId,
-                        KlineRDITypes.Str4ThChartTrace);
+                        KlineRDITypes.Str4ThChartTrace, true);
                     if (KLineMessageRoutines.CheckForParameterSupported(byteResponse.ErrorCode))
                         readModifyParameters.Add(GetFourthChartTrace(
                             byteResponse.Response.ToString(CultureInfo.InvariantCulture)));
 
                     byteResponse = formatDisplayTachoParams.FormatDisplayAnalogueSingleByteResponse(InterfaceComms,
                         TachoType.TachoNameId,
-                        KlineRDITypes.KlineSpeedo);
+                        KlineRDITypes.KlineSpeedo, true);
                     if (KLineMessageRoutines.CheckForParameterSupported(byteResponse.ErrorCode))
                     {
                         readModifyParameters.Add(GetKlineSpeedo(
@@ -204,7 +204,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                     byteResponse = formatDisplayTachoParams.FormatDisplayAnalogueSingleByteResponse(InterfaceComms,
                         TachoType.TachoNameId,
-                        KlineRDITypes.CrewAutoDuty);
+                        KlineRDITypes.CrewAutoDuty, true);
                     if (KLineMessageRoutines.CheckForParameterSupported(byteResponse.ErrorCode))
                     {
                         readModifyParameters.Add(GetCrewAutoDuty(
@@ -213,7 +213,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                     byteResponse = formatDisplayTachoParams.FormatDisplayAnalogueSingleByteResponse(InterfaceComms,
                         TachoType.TachoNameId,
-                        KlineRDITypes.RPMDisplay);
+                        KlineRDITypes.RPMDisplay, true);
                     if (KLineMessageRoutines.CheckForParameterSupported(byteResponse.ErrorCode))
                     {
                         readModifyParameters.Add(GetRpmDisplay(
@@ -503,7 +503,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         // is the option value taken from the list, not its label.
                         success = formatSendTachoParams.FormatSendAnalogueSingleByteParameter(
                             InterfaceComms, TachoType.TachoNameId, ValueToByte(value),
-                            analogueParam);
+                            analogueParam, true);
                         break;
                     //0x15
                     case KlineRDITypes.ServiceDelay:

@@ -334,7 +334,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         if (paramType == ReadModifyParameterType.DIAGNOSTIC_STANDARDS)
                             _result = _formatSendParams.FormatSendDigitalASCIIStringParameter(InterfaceComms, value, 10, digitalParam);
                         else
-                            _result = _formatSendParams.FormatDiagnosticStandardMercedes(InterfaceComms, DiagnosticStandardParameterOriginalValue, paramType, ValueToByte(value));
+                            _result = new FormatSendOemSpecificParameters().FormatDiagnosticStandardMercedes(InterfaceComms, DiagnosticStandardParameterOriginalValue, paramType, ValueToByte(value), 0x6E);
                         _securityLevelDp.ResetToStandardLevelSecurity(TachoType.TachoNameId);
                         break;
 
@@ -409,11 +409,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             && (TachoType.TachoId == EnumSupportedTachographModel.DIGIT_1381_LIGHFOOT || TachoType.TachoId == EnumSupportedTachographModel.DIGIT_DTCO_1381)
                             || ((diagnosticVariant != (byte)2) && (identifierVersion == (byte)1) && (TachoType.TachoId == EnumSupportedTachographModel.DIGIT_1318)))
                         {
-                            _result = _formatSendParams.FormatVMSparePartNumber(InterfaceComms, TachoType.TachoNameId, value, true);
+                            _result = _formatSendParams.FormatVMSparePartNumber(InterfaceComms, TachoType.TachoNameId, value, true, 0x6E);
                         }
                         else
                         {
-                            _result = _formatSendParams.FormatVMSparePartNumber(InterfaceComms, TachoType.TachoNameId, value, false);
+                            _result = _formatSendParams.FormatVMSparePartNumber(InterfaceComms, TachoType.TachoNameId, value, false, 0x6E);
                         }
                         _securityLevelDp.ResetToStandardLevelSecurity(TachoType.TachoNameId);
                         break;
@@ -825,11 +825,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (TachoType.TachoNameId == "SE5000")
             {
                 Array.Copy(_appSwIdParams.AppSwIdParameters, 0, tempWriteArray, 0, 13);
-                result = _formatSendParams.FormatApplicationSwId(InterfaceComms, TachoType.TachoNameId, tempWriteArray);
+                result = _formatSendParams.FormatApplicationSwId(InterfaceComms, TachoType.TachoNameId, tempWriteArray, 0x6E);
             }
             else
             {
-                result = _formatSendParams.FormatApplicationSwId(InterfaceComms, TachoType.TachoNameId, _appSwIdParams.AppSwIdParameters);
+                result = _formatSendParams.FormatApplicationSwId(InterfaceComms, TachoType.TachoNameId, _appSwIdParams.AppSwIdParameters, 0x6E);
             }
             if (result)
                 _securityLevelDp.ResetToStandardLevelSecurity(TachoType.TachoNameId);
@@ -861,7 +861,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (TachoType.TachoId == EnumSupportedTachographModel.DIGIT_1381_LIGHFOOT || TachoType.TachoId == EnumSupportedTachographModel.DIGIT_DTCO_1381)
             {
                 Array.Copy(_appDataIdParams.AppDataIdParameters, 0, tempWriteArray, 0, tempWriteArray.Length);
-                result = _formatSendParams.FormatApplicationDataId(InterfaceComms, TachoType.TachoNameId, tempWriteArray);
+                result = _formatSendParams.FormatApplicationDataId(InterfaceComms, TachoType.TachoNameId, tempWriteArray, 0x6E);
             }
             if (result)
                 _securityLevelDp.ResetToStandardLevelSecurity(TachoType.TachoNameId);
@@ -919,7 +919,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             _vmHwNumParams.ModuleType = (byte)0x01;
             byte[] bValue = asciiEncoding.GetBytes(value);
             Array.Copy(bValue, 0, _vmHwNumParams.VehicleMECUHNParameters, 7, bValue.Length);
-            result = _formatSendParams.FormatVMECUHNTorronixFormat(InterfaceComms, TachoType.TachoNameId, _vmHwNumParams);
+            result = _formatSendParams.FormatVMECUHNTorronixFormat(InterfaceComms, TachoType.TachoNameId, _vmHwNumParams, 0x6E);
             _securityLevelDp.ResetToStandardLevelSecurity(TachoType.TachoNameId);
             return result;
         }
@@ -976,7 +976,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             _ecuIdent.ManufacturingDate0 = BcdConverter.BcdFromString(value, 26);
             _ecuIdent.ManufacturingDate1 = BcdConverter.BcdFromString(value, 28);
             _ecuIdent.ManufacturingDate2 = BcdConverter.BcdFromString(value, 30);
-            result = _formatSendParams.FormatECUId(InterfaceComms, TachoType.TachoNameId, _ecuIdent);
+            result = _formatSendParams.FormatECUId(InterfaceComms, TachoType.TachoNameId, _ecuIdent, 0x6E);
             if (result)
                 _securityLevelDp.ResetToStandardLevelSecurity(TachoType.TachoNameId);
             return result;
@@ -999,7 +999,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         // off voltage and the low limit goes to the on voltage.
                         Kl15Levels.IgnitionOffVoltage = ValueToByte(compoundParams[0].Value.ToString());
                         Kl15Levels.IgnitionOnVoltage = ValueToByte(compoundParams[1].Value.ToString());
-                        result = s.FormatKl15Levels(InterfaceComms, TachoType.TachoNameId, ref Kl15Levels);
+                        result = s.FormatKl15Levels(InterfaceComms, TachoType.TachoNameId, ref Kl15Levels, 0x6E);
                         _securityLevelDp.ResetToStandardLevelSecurity(TachoType.TachoNameId);
                         // After the write, the limits the unit reports are copied into the editor
                         // metadata. x keeps the position in step with the foreach so the matching

@@ -150,14 +150,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             {
                 // Every failure, including a seal-decoding exception, surfaces as a communication
                 // failure carrying the original message as supporting data.
-                throw new SyleliaCommunicationException("kLine parameter not read", EnumErrorCode.AppSpecCommunicationFailure)
-                {
-                    AdditionalExceptionInfo = new SyleliaAppExtendedExceptionInfo
+                throw new SyleliaCommunicationException("kLine parameter not read", EnumErrorCode.AppSpecCommunicationFailure,
+                    new SyleliaAppExtendedExceptionInfo
                     {
                         TachoType = this.TachoType.TachoId,
                         SupportingData = "Original Exception message = " + e.Message
-                    }
-                };
+                    });
             }
         }
 
@@ -215,7 +213,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                  // The buffer is passed by reference so the formatter can update the stored seal
                  // bytes in place.
-                 returnResult = updateParam.FormatTachoSeals(this.InterfaceComms,this.TachoType.TachoId,ref _tachoSealParamTachoData, editedSealIndex,value);
+                 returnResult = updateParam.FormatTachoSeals(this.InterfaceComms,this.TachoType.TachoId,ref _tachoSealParamTachoData, editedSealIndex,value, 0x6E);
                  return returnResult;
               
             }

@@ -154,7 +154,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
                         // treated as a read failure.
                         ReadModify dsrcSerialNumber = new ReadModify(ReadModifyParameterType.DSRCSerialNumber,
                                 WPResources.WPDsrcSerialNumber, calibrationDataFormat.FormatDsrcSerialNumber(InterfaceComms, TachoType.TachoNameId),
-                                new ReadModifyParameterMetadata(KeyboardDataType.Alphanumeric, 18, 18, undefinedKeyboardInputType: KeyboardInputType.AlphanumericInput));
+                                new ReadModifyParameterMetadata(KeyboardDataType.Alphanumeric, 18, 18, keyboardKeyboardInputType: KeyboardInputType.AlphanumericInput));
 
             if (dsrcSerialNumber.Value == null)
             {
@@ -365,14 +365,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
                             WPResources.WPDSRCCANSelection);
             r.Insert(11, dsrcCanSelection);
 
-            ReadModifyParameterMetadata metaData = new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 2, msgMinValue: 0, msgMaxValue: 255, undefinedKeyboardInputType: KeyboardInputType.HexInput);
+            ReadModifyParameterMetadata metaData = new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 2, minValue: 0, maxValue: 255, keyboardKeyboardInputType: KeyboardInputType.HexInput);
             ReadModify dsrcCanAddress = GetParamWithMetaData(address.ToString("X2"),
                             ReadModifyParameterType.DSRCCANAddress,
                             WPResources.WPDSRCCANAddress, metaData);
             r.Insert(12, dsrcCanAddress);
 
             // The entry allows up to eight hex digits, but msgMaxValue stops at 65535.
-            metaData = new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 8, msgMinValue: 0, msgMaxValue: 65535, undefinedKeyboardInputType: KeyboardInputType.HexInput);
+            metaData = new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 8, minValue: 0, maxValue: 65535, keyboardKeyboardInputType: KeyboardInputType.HexInput);
             ReadModify dsrcCanGroupNumber = GetParamWithMetaData(pgn.ToString("X8"),
                             ReadModifyParameterType.DSRCCANPGN,
                             WPResources.WPDSRCParameterGroupNumber, metaData);
@@ -517,7 +517,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             r.Add(new ReadModify(ReadModifyParameterType.PrewarningTime,
                                     WPResources.PrewarningTime,
                                     response.ToString(CultureInfo.InvariantCulture),
-                                    new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 0, 2, msgMinValue:0, msgMaxValue:60, undefinedKeyboardInputType: KeyboardInputType.Numeric)));
+                                    new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 0, 2, minValue:0, maxValue:60, keyboardKeyboardInputType: KeyboardInputType.Numeric)));
         }
 
         private void AddShowDriverCardDownload()
@@ -544,7 +544,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             r.Insert(13, new ReadModify(ReadModifyParameterType.RequestCardDownload,
                                     WPResources.RequestCardDownload,
                                     response.ToString(CultureInfo.InvariantCulture),
-                                    new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3, msgMinValue: 0, msgMaxValue: 255, undefinedKeyboardInputType:KeyboardInputType.Numeric)));
+                                    new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3, minValue: 0, maxValue: 255, keyboardKeyboardInputType:KeyboardInputType.Numeric)));
         }
 
         private void AddEnableDriverCardDlMenu()
@@ -577,7 +577,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
 
         private void AddGNSSSetup()
         {
-            var (response, ec) = gnssDataFormat.FormatGNSSSetup(InterfaceComms, TachoType.TachoId);
+            var (response, ec) = gnssDataFormat.FormatGNSSSetup(InterfaceComms, TachoType.TachoNameId);
             if (!KLineMessageRoutines.CheckForParameterSupported(ec)) 
             {
                 return;
@@ -596,7 +596,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             byte numOfSetup = 0;
             byte antennaChoice = value[0];
             byte speedLimit = value[1];
-            ReadModifyParameterMetadata metaData = new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 2, msgMinValue: 0, msgMaxValue: 99, undefinedKeyboardInputType: KeyboardInputType.Numeric);
+            ReadModifyParameterMetadata metaData = new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 2, minValue: 0, maxValue: 99, keyboardKeyboardInputType: KeyboardInputType.Numeric);
             gnssSetUp[numOfSetup++] = new ReadModify(ReadModifyParameterType.GNSSAntennaChoice,
                                                      WPResources.GNSSAntennaChoice,
                                                      ValueListHelper.GetCurrentOption((ushort)rdi, antennaChoice.ToString(CultureInfo.InvariantCulture)),
@@ -611,7 +611,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
 
         private void AddGNSSInfo()
         {
-            var (response, ec) = gnssDataFormat.FormatGNSSInfo(InterfaceComms, TachoType.TachoId);
+            var (response, ec) = gnssDataFormat.FormatGNSSInfo(InterfaceComms, TachoType.TachoNameId);
             if (!KLineMessageRoutines.CheckForParameterSupported(ec)) 
             {
                 return;
@@ -632,7 +632,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
 
         private void AddGNSSDOPData()
         {
-            var (response, ec) = gnssDataFormat.FormatGNSSDop(InterfaceComms, TachoType.TachoId);
+            var (response, ec) = gnssDataFormat.FormatGNSSDop(InterfaceComms, TachoType.TachoNameId);
             if (!KLineMessageRoutines.CheckForParameterSupported(ec))
             {
                 return;
@@ -670,7 +670,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
 
         private void AddGNSSFixData()
         {
-            var (response, ec) = gnssDataFormat.FormatGnssFixType(InterfaceComms, TachoType.TachoId);
+            var (response, ec) = gnssDataFormat.FormatGnssFixType(InterfaceComms, TachoType.TachoNameId);
             if (!KLineMessageRoutines.CheckForParameterSupported(ec))
             {
                 return;
@@ -694,7 +694,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
 
         private void AddGNSSClockDrift()
         {
-            var (clockDrift, ec) = gnssDataFormat.FormatGnssClockDrift(InterfaceComms, TachoType.TachoId);
+            var (clockDrift, ec) = gnssDataFormat.FormatGnssClockDrift(InterfaceComms, TachoType.TachoNameId);
             if (!KLineMessageRoutines.CheckForParameterSupported(ec))
             {
                 return;
@@ -763,7 +763,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             return new ReadModify(ReadModifyParameterType.SecondaryDTCSupplyUnderVoltage,
                                    WPResources.SecondaryDTCSupplyUnderVoltage,
                                    value,
-                                   new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3, msgMinValue: 0, msgMaxValue: 255, undefinedKeyboardInputType: KeyboardInputType.Numeric));
+                                   new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3, minValue: 0, maxValue: 255, keyboardKeyboardInputType: KeyboardInputType.Numeric));
         }
 
         private ReadModify GetOverVoltage(string value)
@@ -772,7 +772,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             return new ReadModify(ReadModifyParameterType.SecondaryDTCSupplyOverVoltage,
                                    WPResources.SecondaryDTCSupplyOverVoltage,
                                    value,
-                                   new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3, msgMinValue: 0, msgMaxValue: 255, undefinedKeyboardInputType: KeyboardInputType.Numeric));
+                                   new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3, minValue: 0, maxValue: 255, keyboardKeyboardInputType: KeyboardInputType.Numeric));
         }
 
         protected override void AddAppDataIdent()
@@ -800,7 +800,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             return new ReadModify(ReadModifyParameterType.CharString42,
                                    Utils.Translate("WPAppDataIdent"),
                                    appDataIdent,
-                                   new ReadModifyParameterMetadata(KeyboardDataType.Alphanumeric, 7, 7, undefinedKeyboardInputType: KeyboardInputType.Numeric));
+                                   new ReadModifyParameterMetadata(KeyboardDataType.Alphanumeric, 7, 7, keyboardKeyboardInputType: KeyboardInputType.Numeric));
 
         }
 
@@ -819,7 +819,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             return new ReadModify(ReadModifyParameterType.NoIgnitionDelay,
                                     WPResources.NoIgnitionDelay,
                                     value,
-                                    new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3,msgMinValue: 0, msgMaxValue: 255, undefinedKeyboardInputType: KeyboardInputType.Numeric));
+                                    new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3,minValue: 0, maxValue: 255, keyboardKeyboardInputType: KeyboardInputType.Numeric));
         }
 
         private void AddIgnitionVoltageLevel()
@@ -857,11 +857,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             r.Insert(14, new ReadModify(ReadModifyParameterType.IgnitionOffLevel,
                                         WPResources.IgnitionOffLevel,
                                         Kl15Levels.IgnitionOffVoltage.ToString(CultureInfo.InvariantCulture),
-                                        new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3,msgMinValue: 10, msgMaxValue: Kl15Levels.UpperLimit, undefinedKeyboardInputType: KeyboardInputType.Numeric)));
+                                        new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3,minValue: 10, maxValue: Kl15Levels.UpperLimit, keyboardKeyboardInputType: KeyboardInputType.Numeric)));
             r.Insert(15, new ReadModify(ReadModifyParameterType.IgnitionOnLevel,
                                         WPResources.IgnitionOnLevel,
                                         Kl15Levels.IgnitionOnVoltage.ToString(CultureInfo.InvariantCulture),
-                                        new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3, msgMinValue: Kl15Levels.LowerLimit, msgMaxValue: 255,undefinedKeyboardInputType: KeyboardInputType.Numeric)));
+                                        new ReadModifyParameterMetadata(KeyboardDataType.Numeric, 1, 3, minValue: Kl15Levels.LowerLimit, maxValue: 255,keyboardKeyboardInputType: KeyboardInputType.Numeric)));
         }
 
         protected override bool Se5000NewRdiFormat() => true;

@@ -203,7 +203,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         public bool UpdateDigitalSensorSetting(IDigitalSensorSetting digitalSensorSetting)
         {
             byte[] updateData;
-            var eKlineDigitalUpdateType = digitalSensorSetting.EnumSecondSourceOfMotionUpdate;
+            var eKlineDigitalUpdateType = (KlineDigitalRDITypes)digitalSensorSetting.EnumSecondSourceOfMotionUpdate;
             // Only the correction setting is written as two bytes, high byte first, matching the
             // two-byte read; every other setting is sent as one byte.
             if (eKlineDigitalUpdateType == KlineDigitalRDITypes.Second_Source_Correction)

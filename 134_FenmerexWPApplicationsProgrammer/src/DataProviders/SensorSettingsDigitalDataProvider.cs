@@ -237,7 +237,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         public bool UpdateDigitalSensorSetting(IDigitalSensorSetting digitalSensorSetting)
         {
             byte[] valueByte = new byte[1];
-            KlineMessage.KlineDigitalRDITypes cmdByte = digitalSensorSetting.EnumSecondSourceOfMotionUpdate;
+            KlineMessage.KlineDigitalRDITypes cmdByte = (KlineMessage.KlineDigitalRDITypes)digitalSensorSetting.EnumSecondSourceOfMotionUpdate;
             valueByte[0] = digitalSensorSetting.SettingValue;
 
             return kLineMessageRoutines.WriteData(_interfaceComms, cmdByte, valueByte).status;

@@ -2,6 +2,7 @@ using Kline.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Controls.ControlsXCut;
+using CheckboxListControl = Fenmerex.WP.Common.Controls.ControlsXCut.CheckboxListControl;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;

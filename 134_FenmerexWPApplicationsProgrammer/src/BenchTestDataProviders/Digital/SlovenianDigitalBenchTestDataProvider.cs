@@ -21,27 +21,27 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.BenchTestDataProvider
 
             // The first value is the speed shown to the operator and the second is the wait in
             // seconds, matching waitTime 60.
-            steps.Add(new BenchTestStep("KmPerHForSVerifyTachoSpeedDisplayed",new [] { "40", "60" }, testStepId: 1, commandType:EnumBenchTestCommand.SetSpeedAndRPM, parameters:new [] { "40" }, waitTime: 60));
-            steps.Add(new BenchTestStep("KmPerHForSVerifyTachoSpeedDisplayed", new[] { "80", "60" }, testStepId: 2, commandType: EnumBenchTestCommand.SetSpeedAndRPM, parameters: new[] { "80" }, waitTime: 60));
+            steps.Add(new BenchTestStep("KmPerHForSVerifyTachoSpeedDisplayed",new [] { "40", "60" }, textPositionIndex: 1, command:EnumBenchTestCommand.SetSpeedAndRPM, commandParams:new [] { "40" }, time: 60));
+            steps.Add(new BenchTestStep("KmPerHForSVerifyTachoSpeedDisplayed", new[] { "80", "60" }, textPositionIndex: 2, command: EnumBenchTestCommand.SetSpeedAndRPM, commandParams: new[] { "80" }, time: 60));
             // Only this step asks for the overspeed indication, so the 120 km/h step is where the
             // visual warning is checked.
-            steps.Add(new BenchTestStep("KmPerHForSVerifyOverspeedVisualWarning", new[] { "120", "60" }, testStepId: 3, commandType: EnumBenchTestCommand.SetSpeedAndRPM, parameters: new[] { "120" }, waitTime: 60, includeOverspeedIndication: true));
+            steps.Add(new BenchTestStep("KmPerHForSVerifyOverspeedVisualWarning", new[] { "120", "60" }, textPositionIndex: 3, command: EnumBenchTestCommand.SetSpeedAndRPM, commandParams: new[] { "120" }, time: 60, stopPulses: true));
             // This entry has no command type, so in step 5 it comes before the K-line command that
             // sets both drivers to Work.
-            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new[] { Utils.Translate("Work"), Utils.Translate("Work") }, testStepId: 5));
-            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new[] { Utils.Translate("Work"), Utils.Translate("Work") }, testStepId: 5, commandType : EnumBenchTestCommand.KLineCommand, parameters: new [] { "Both","Work"}, retryTime:2, retry: true));
+            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new[] { Utils.Translate("Work"), Utils.Translate("Work") }, textPositionIndex: 5));
+            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new[] { Utils.Translate("Work"), Utils.Translate("Work") }, textPositionIndex: 5, command: EnumBenchTestCommand.KLineCommand, commandParams: new [] { "Both","Work"}, expectedValue:2, isUserActionRequired: true));
             // The "120" in the display values matches the 120-second waitTime, so a change to one
             // should be made to the other.
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Work"), "120" }, testStepId: 5, commandType : EnumBenchTestCommand.KLineCommandWithWait, parameters: new [] { "Both" , "Work"}, waitTime: 120));
-            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Available"), Utils.Translate("Available") }, testStepId: 6, commandType: EnumBenchTestCommand.KLineCommand, parameters: new[] { "Both", "Available" }, retryTime: 3, retry: true));
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Available"), "120" }, testStepId: 6, commandType : EnumBenchTestCommand.KLineCommandWithWait, parameters: new [] { "Both" , "Available"}, waitTime: 120));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Work"), "120" }, textPositionIndex: 5, command: EnumBenchTestCommand.KLineCommandWithWait, commandParams: new [] { "Both" , "Work"}, time: 120));
+            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Available"), Utils.Translate("Available") }, textPositionIndex: 6, command: EnumBenchTestCommand.KLineCommand, commandParams: new[] { "Both", "Available" }, expectedValue: 3, isUserActionRequired: true));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Available"), "120" }, textPositionIndex: 6, command: EnumBenchTestCommand.KLineCommandWithWait, commandParams: new [] { "Both" , "Available"}, time: 120));
             // Repeats the Available text with no command and no wait after the timed hold.
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new[] { Utils.Translate("Available"), "120" }, testStepId: 6));
-            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Rest"), Utils.Translate("Rest") }, testStepId: 7, commandType: EnumBenchTestCommand.KLineCommand, parameters: new[] { "Both", "Rest" }, retryTime: 1, retry: true));
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Rest"), "120" }, testStepId: 7, commandType : EnumBenchTestCommand.KLineCommandWithWait, parameters: new [] { "Both" , "Rest"}, waitTime: 120));
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new[] { Utils.Translate("Rest"), "120" }, testStepId: 7));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new[] { Utils.Translate("Available"), "120" }, textPositionIndex: 6));
+            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Rest"), Utils.Translate("Rest") }, textPositionIndex: 7, command: EnumBenchTestCommand.KLineCommand, commandParams: new[] { "Both", "Rest" }, expectedValue: 1, isUserActionRequired: true));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Rest"), "120" }, textPositionIndex: 7, command: EnumBenchTestCommand.KLineCommandWithWait, commandParams: new [] { "Both" , "Rest"}, time: 120));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new[] { Utils.Translate("Rest"), "120" }, textPositionIndex: 7));
             // Step ids skip 4 and 8.
-            steps.Add(new BenchTestStep("TestCompletedHomeToExit", testStepId:9));
+            steps.Add(new BenchTestStep("TestCompletedHomeToExit", textPositionIndex:9));
 
             return steps;
         }

@@ -20,21 +20,21 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.BenchTestDataProvider
             List<IBenchTestStep> steps = new List<IBenchTestStep>();
 
             // Retry counts differ by mode: Rest and Available use 3 and Work uses 2.
-            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Rest"), Utils.Translate("Rest") }, testStepId: 1, commandType : EnumBenchTestCommand.KLineCommand, parameters: new [] { "Both" , "Rest"}, retryTime:3, retry: true));
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Rest"), "120" }, testStepId: 1, commandType : EnumBenchTestCommand.KLineCommandWithWait, parameters: new [] { "Both" , "Rest"}, waitTime: 120));
+            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Rest"), Utils.Translate("Rest") }, textPositionIndex: 1, command: EnumBenchTestCommand.KLineCommand, commandParams: new [] { "Both" , "Rest"}, expectedValue:3, isUserActionRequired: true));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Rest"), "120" }, textPositionIndex: 1, command: EnumBenchTestCommand.KLineCommandWithWait, commandParams: new [] { "Both" , "Rest"}, time: 120));
             // This entry carries only text, so it follows the timed Rest hold and sends no
             // command.
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Rest"), "120" }, testStepId: 1));
-            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Available"), Utils.Translate("Available") }, testStepId: 2, commandType : EnumBenchTestCommand.KLineCommand, parameters: new [] { "Both" , "Available"}, retryTime:3, retry: true));
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Available"), "120" }, testStepId: 2, commandType : EnumBenchTestCommand.KLineCommandWithWait, parameters: new [] { "Both" , "Available"}, waitTime: 120));
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new[] { Utils.Translate("Available"), "120" }, testStepId: 2));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Rest"), "120" }, textPositionIndex: 1));
+            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Available"), Utils.Translate("Available") }, textPositionIndex: 2, command: EnumBenchTestCommand.KLineCommand, commandParams: new [] { "Both" , "Available"}, expectedValue:3, isUserActionRequired: true));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Available"), "120" }, textPositionIndex: 2, command: EnumBenchTestCommand.KLineCommandWithWait, commandParams: new [] { "Both" , "Available"}, time: 120));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new[] { Utils.Translate("Available"), "120" }, textPositionIndex: 2));
             // This entry has no command, so it comes before the Work K-line command. Work has no
             // text-only entry after its wait.
-            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Work"), Utils.Translate("Work") }, testStepId: 3));
-            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Work"), Utils.Translate("Work") }, testStepId: 3, commandType : EnumBenchTestCommand.KLineCommand, parameters: new [] { "Both" , "Work"}, retryTime:2, retry: true));
-            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Work"), "120" }, testStepId: 3, commandType : EnumBenchTestCommand.KLineCommandWithWait, parameters: new [] { "Both" , "Work"}, waitTime: 120));
+            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Work"), Utils.Translate("Work") }, textPositionIndex: 3));
+            steps.Add(new BenchTestStep("SetDriverCrewDutyModes", new [] { Utils.Translate("Work"), Utils.Translate("Work") }, textPositionIndex: 3, command: EnumBenchTestCommand.KLineCommand, commandParams: new [] { "Both" , "Work"}, expectedValue:2, isUserActionRequired: true));
+            steps.Add(new BenchTestStep("Driver1And2SetTo", new [] { Utils.Translate("Work"), "120" }, textPositionIndex: 3, command: EnumBenchTestCommand.KLineCommandWithWait, commandParams: new [] { "Both" , "Work"}, time: 120));
             // Step ids skip 4.
-            steps.Add(new BenchTestStep("TestCompletedHomeToExit", testStepId:5));
+            steps.Add(new BenchTestStep("TestCompletedHomeToExit", textPositionIndex:5));
 
             return steps;
         }

@@ -59,5 +59,7 @@ namespace Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums
     NumericFloatAllowed = 50,
     Uint = 51,
     Ulong = 52,
+    FloatValue = Float,
+    NumericRangeLimited = NumericDataInRange,
   }
 }

@@ -17,7 +17,7 @@ namespace Kline.Parameters.Additional
     /// returns its value with an error code; a model without that RDI gets CLASS_DATA_NOT_AVAILABLE
     /// and the default value.
     /// </summary>
-    public class FormatDisplayGNSSParameters
+    public class FormatDisplayGNSSParameters : Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.FormatDisplayParameters
     {
         /// <summary>
         /// Index of the first payload byte in a received frame; the bytes before it are header,

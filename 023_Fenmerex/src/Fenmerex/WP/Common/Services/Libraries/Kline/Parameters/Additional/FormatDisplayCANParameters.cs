@@ -14,7 +14,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     /// EnumErrorCode means success. Tacho names are matched exactly and case-sensitively, and any
     /// other name gives DatalinkProductNotSupported without any bus traffic.
     /// </summary>
-    public class FormatDisplayCANParameters
+    public class FormatDisplayCANParameters : FormatDisplayParameters
     {
         #region Private Fields
 

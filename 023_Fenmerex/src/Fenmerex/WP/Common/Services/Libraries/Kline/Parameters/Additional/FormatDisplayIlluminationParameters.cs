@@ -9,7 +9,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     /// <summary>
     /// Class for formatting Display and Illumination Additional Parameters
     /// </summary>
-    public class FormatDisplayIlluminationParameters
+    public class FormatDisplayIlluminationParameters : FormatDisplayParameters
     {
         /// <summary>
         /// Every read overwrites theResponse, so after any method returns it holds only the

@@ -23,7 +23,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         private const byte ANALOGUE_FIRST_DATA_BYTE = 6;
         private const byte DIGITAL_FIRST_DATA_BYTE = 7;
 
-        public (byte, EnumErrorCode) FormatDisplayAnalogueSingleByteResponse(IInterfaceComms interfaceComms, string tacho, KlineRDITypes analogueRDI, bool flag)
+        public (byte Value, EnumErrorCode ErrorCode) FormatDisplayAnalogueSingleByteResponse(IInterfaceComms interfaceComms, string tacho, KlineRDITypes analogueRDI, bool flag)
         {
             byte itemValue = 0;
             var errorCode = EnumErrorCode.CODE_OK;
@@ -44,7 +44,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             return (itemValue, errorCode);
         }
 
-        public (string, EnumErrorCode) FormatDisplayAnalogueStringResponse(IInterfaceComms interfaceComms, string tacho, KlineRDITypes analogueRDI, bool flag)
+        public (string Value, EnumErrorCode ErrorCode) FormatDisplayAnalogueStringResponse(IInterfaceComms interfaceComms, string tacho, KlineRDITypes analogueRDI, bool flag)
         {
             var itemValue = string.Empty;
             var errorCode = EnumErrorCode.CODE_OK;
@@ -63,7 +63,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             return (itemValue, errorCode);
         }
 
-        public (ushort, EnumErrorCode) FormatDisplayAnalogueUshortResponse(IInterfaceComms interfaceComms, string tacho, KlineRDITypes analogueRDI, bool flag)
+        public (ushort Value, EnumErrorCode ErrorCode) FormatDisplayAnalogueUshortResponse(IInterfaceComms interfaceComms, string tacho, KlineRDITypes analogueRDI, bool flag)
         {
             ushort itemValue = 0;
             var errorCode = EnumErrorCode.CODE_OK;
@@ -83,7 +83,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             return (itemValue, errorCode);
         }
 
-        public (byte, EnumErrorCode) FormatDisplayDigitalSingleByteResponse(IInterfaceComms interfaceComms, KlineDigitalRDITypes digitalRDI)
+        public (byte Value, EnumErrorCode ErrorCode) FormatDisplayDigitalSingleByteResponse(IInterfaceComms interfaceComms, KlineDigitalRDITypes digitalRDI)
         {
             byte itemValue = 0;
             var errorCode = EnumErrorCode.CODE_OK;
@@ -102,7 +102,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             return (itemValue, errorCode);
         }
 
-        public (ushort, EnumErrorCode) FormatDisplayDigitalUshortResponse(IInterfaceComms interfaceComms, KlineDigitalRDITypes digitalRDI)
+        public (ushort Value, EnumErrorCode ErrorCode) FormatDisplayDigitalUshortResponse(IInterfaceComms interfaceComms, KlineDigitalRDITypes digitalRDI)
         {
             ushort itemValue = 0;
             var errorCode = EnumErrorCode.CODE_OK;
@@ -121,7 +121,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             return (itemValue, errorCode);
         }
 
-        public (string, EnumErrorCode) FormatDisplayDigitalASCIIStringResponse(IInterfaceComms interfaceComms, KlineDigitalRDITypes digitalRDI)
+        public (string Value, EnumErrorCode ErrorCode) FormatDisplayDigitalASCIIStringResponse(IInterfaceComms interfaceComms, KlineDigitalRDITypes digitalRDI)
         {
             var itemValue = string.Empty;
             var errorCode = EnumErrorCode.CODE_OK;
@@ -140,7 +140,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             return (itemValue, errorCode);
         }
 
-        public (byte[], EnumErrorCode) FormatDisplayAnalogueByteArrayResponse(IInterfaceComms interfaceComms, string tacho, KlineRDITypes analogueRDI, bool flag)
+        public (byte[] Value, EnumErrorCode ErrorCode) FormatDisplayAnalogueByteArrayResponse(IInterfaceComms interfaceComms, string tacho, KlineRDITypes analogueRDI, bool flag)
         {
             var itemValue = Array.Empty<byte>();
             var errorCode = EnumErrorCode.CODE_OK;
@@ -159,7 +159,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             return (itemValue, errorCode);
         }
 
-        public (byte[], EnumErrorCode) FormatDisplayDigitalByteArrayResponse(IInterfaceComms interfaceComms, KlineDigitalRDITypes digitalRDI)
+        public (byte[] Value, EnumErrorCode ErrorCode) FormatDisplayDigitalByteArrayResponse(IInterfaceComms interfaceComms, KlineDigitalRDITypes digitalRDI)
         {
             var itemValue = Array.Empty<byte>();
             var errorCode = EnumErrorCode.CODE_OK;

@@ -13,7 +13,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     /// the value keeps its default, 0 or false, so callers must check the error code before using
     /// it.
     /// </summary>
-    public class FormatDisplayRemoteDownloadParameters
+    public class FormatDisplayRemoteDownloadParameters : FormatDisplayParameters
     {
         private readonly IKLineMessageRoutines _klineRoutine = new KLineMessageRoutines();
         /// <summary>

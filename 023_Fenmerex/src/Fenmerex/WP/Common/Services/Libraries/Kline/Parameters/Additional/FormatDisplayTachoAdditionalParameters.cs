@@ -323,7 +323,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         /// Formats the MS Ground parameters
         /// </summary>
         /// <param name="boardComms">Reference to the Interface</param>
-        public (MSPowerParameter, EnumErrorCode) FormatMSGround(IInterfaceComms boardComms)
+        public (MSPowerParameter valueRead, EnumErrorCode errorCode) FormatMSGround(IInterfaceComms boardComms)
         {
             EnumErrorCode errorCode = 0;
             MSPowerParameter msp = new MSPowerParameter();

@@ -11,9 +11,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     /// </summary>
     public interface IFormatDisplayAnalogueParameters
     {
-        (byte, EnumErrorCode) FormatDisplayAnalogueSingleByteResponse(IInterfaceComms interfaceComms, string tacho, KlineMessage.KlineRDITypes analogueRDI, bool flag);
-        (string, EnumErrorCode) FormatDisplayAnalogueStringResponse(IInterfaceComms interfaceComms, string tacho, KlineMessage.KlineRDITypes analogueRDI, bool flag);
-        (ushort, EnumErrorCode) FormatDisplayAnalogueUshortResponse(IInterfaceComms interfaceComms, string tacho, KlineMessage.KlineRDITypes analogueRDI, bool flag);
-        (byte[], EnumErrorCode) FormatDisplayAnalogueByteArrayResponse(IInterfaceComms interfaceComms, string tacho, KlineMessage.KlineRDITypes analogueRDI, bool flag);
+        (byte Value, EnumErrorCode ErrorCode) FormatDisplayAnalogueSingleByteResponse(IInterfaceComms interfaceComms, string tacho, KlineMessage.KlineRDITypes analogueRDI, bool flag);
+        (string Value, EnumErrorCode ErrorCode) FormatDisplayAnalogueStringResponse(IInterfaceComms interfaceComms, string tacho, KlineMessage.KlineRDITypes analogueRDI, bool flag);
+        (ushort Value, EnumErrorCode ErrorCode) FormatDisplayAnalogueUshortResponse(IInterfaceComms interfaceComms, string tacho, KlineMessage.KlineRDITypes analogueRDI, bool flag);
+        (byte[] Value, EnumErrorCode ErrorCode) FormatDisplayAnalogueByteArrayResponse(IInterfaceComms interfaceComms, string tacho, KlineMessage.KlineRDITypes analogueRDI, bool flag);
     }
 }

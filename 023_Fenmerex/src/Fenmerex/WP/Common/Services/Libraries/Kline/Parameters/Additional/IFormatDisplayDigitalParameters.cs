@@ -11,9 +11,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
     /// </summary>
     public interface IFormatDisplayDigitalParameters
     {
-        (byte, EnumErrorCode) FormatDisplayDigitalSingleByteResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
-        (string, EnumErrorCode) FormatDisplayDigitalASCIIStringResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
-        (ushort, EnumErrorCode) FormatDisplayDigitalUshortResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
-        (byte[], EnumErrorCode) FormatDisplayDigitalByteArrayResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
+        (byte Value, EnumErrorCode ErrorCode) FormatDisplayDigitalSingleByteResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
+        (string Value, EnumErrorCode ErrorCode) FormatDisplayDigitalASCIIStringResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
+        (ushort Value, EnumErrorCode ErrorCode) FormatDisplayDigitalUshortResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
+        (byte[] Value, EnumErrorCode ErrorCode) FormatDisplayDigitalByteArrayResponse(IInterfaceComms interfaceComms, KlineMessage.KlineDigitalRDITypes digitalRDI);
     }
 }
