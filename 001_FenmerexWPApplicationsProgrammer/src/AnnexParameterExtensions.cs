@@ -21,7 +21,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         public static decimal WirelessSafeReadOdometer(this IFormatDisplayAnnex1bParameters ap,
                                                        IInterfaceComms comms, 
                                                        string tachoName, 
-                                                       int tries)
+                                                       int tries = 3)
         { 
 
            return RetryReadOdometer(ap, comms, tachoName, tries, GetMatchingOdoReadings);
@@ -33,7 +33,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         public static decimal RetryingFormatOdometerToKm(this IFormatDisplayAnnex1bParameters ap,
                                                          IInterfaceComms comms, 
                                                          string tachoName,
-                                                         int tries)
+                                                         int tries = 3)
         {
             Func<IFormatDisplayAnnex1bParameters, IInterfaceComms, string, decimal> f =
                 (a, c, t) => a.FormatOdometerToKm(c, t);

@@ -336,7 +336,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // the country-based title, even when a custom test is selected.
             if (_customBenchTestDataProvider.GetCustomBenchTestSelected() && _tachoCommands.TachoType.IsDigital == false)
             {
-                return Utils.Translate("CustomBenchTest") + " - " + _tachoCommands.TachoType.TachoNameId;
+                return Fenmerex.WP.Resources.Utils.Translate("CustomBenchTest") + " - " + _tachoCommands.TachoType.TachoNameId;
             }
             else
             {
@@ -381,7 +381,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     // The string is passed through string.Format with no arguments. A brace inside
                     // a translated country name or tacho name would make this throw a
                     // FormatException.
-                    benchTestTitle = string.Format(localeDescription + "; " + Utils.Translate("BENCHTEST") + " " + _tachoCommands.TachoType.TachoNameId);
+                    benchTestTitle = string.Format(localeDescription + "; " + Fenmerex.WP.Resources.Utils.Translate("BENCHTEST") + " " + _tachoCommands.TachoType.TachoNameId);
                 }
             }
 

@@ -524,11 +524,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 // Speed 0 stops speed output instead of starting it; both paths publish the
                 // InsertOutputCable step when the period ends.
-                _speedDataProvider.StopSpeed(period, () => EA.Publish(new BenchTestNextStepMessage(EnumBenchTestWizardSteps.InsertOutputCable, EnumBenchTestType.Test)));
+                _speedDataProvider.StopSpeed(period, () => EA.Publish(new BenchTestNextStepMessage()));
             }
             else
             {
-                _speedDataProvider.StartSpeed((byte)speed, (ushort)Kfactor, period, () => EA.Publish(new BenchTestNextStepMessage(EnumBenchTestWizardSteps.InsertOutputCable, EnumBenchTestType.Test)), isFinalSpeed);
+                _speedDataProvider.StartSpeed((byte)speed, (ushort)Kfactor, period, () => EA.Publish(new BenchTestNextStepMessage()), isFinalSpeed);
             }
 
         }

@@ -9,7 +9,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     /// board gives the L factor, then the W factor, and a separate thread waits for the rollers to
     /// stop. Results come back only through events, raised on the worker thread.
     /// </summary>
-    public class FenmerexRollingRoadModelCommsHelper : ModelCommsHelperBase,
+    public partial class FenmerexRollingRoadModelCommsHelper : ModelCommsHelperBase,
         Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.IFenmerexRollingRoadModelCommsHelper,
         Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.IModelCommsHelperBase
     {
@@ -97,6 +97,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         public void StartFenmerexRollingRoadTestCalculations(Fenmerex.WP.Common.XCut.ThreadManager.ThreadStates theStates, uint currentRollingRoadKFactor, double correctionFactor, bool dualAxleVehicle, Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders.ISettingsDataProvider SettingsDataProvider = null)
         {
             myCurrentRollingRoadKFactor = currentRollingRoadKFactor;
+            _runningStates = theStates;
             _correctionFactor = correctionFactor;
             _settingsDataProvider = SettingsDataProvider;
             _dualAxleVehicle = dualAxleVehicle;
@@ -344,7 +345,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             PCMessage.lFactor1OnPulse    = Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup.PulseCaptureOnPulseTypes.Ignore;
 
             MyInterfaceComms.SendMessage(Fenmerex.WP.Common.Services.Libraries.IFBoardComms.MessageTypes.PulseCaptureMessage,
-                                         (byte)Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup.PulseCaptureMessageSubType.StartStopPulseCapture,
+                                         PulseCaptureMessageLength,
                                          PCMessage);
             MyInterfaceComms.Wait(10);
         }
@@ -359,7 +360,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             PCMessage.lFactor1OnPulse    = Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup.PulseCaptureOnPulseTypes.Ignore;
 
             MyInterfaceComms.SendMessage(Fenmerex.WP.Common.Services.Libraries.IFBoardComms.MessageTypes.PulseCaptureMessage,
-                                         (byte)Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup.PulseCaptureMessageSubType.StartStopPulseCapture,
+                                         PulseCaptureMessageLength,
                                          PCMessage);
             MyInterfaceComms.Wait(10);
         }
@@ -377,7 +378,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             PCMessageStart.rollerFactor1Start = Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup.PulseCaptureStartTypes.Immediately;
 
             MyInterfaceComms.SendMessage(Fenmerex.WP.Common.Services.Libraries.IFBoardComms.MessageTypes.PulseCaptureMessage,
-                                         (byte)Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup.PulseCaptureMessageSubType.StartStopPulseCapture,
+                                         PulseCaptureMessageLength,
                                          PCMessageStart);
             MyInterfaceComms.WaitForResponse(Fenmerex.WP.Common.Services.Libraries.IFBoardComms.MessageTypes.PulseCaptureMessage, 1000, (string)null, false);
 

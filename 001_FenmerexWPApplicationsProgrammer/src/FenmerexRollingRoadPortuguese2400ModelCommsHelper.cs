@@ -6,6 +6,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
     using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
+    using Fenmerex.WP.Common.Services.Libraries.KLine;
     using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
     using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 

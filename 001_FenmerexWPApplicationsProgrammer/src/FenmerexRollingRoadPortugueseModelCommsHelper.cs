@@ -713,7 +713,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             // Only the speed capture waits for an acknowledgement and throws when none arrives.
             // The L and W starts only pause for 10.
-            MyInterfaceComms.WaitForResponse(ModelCommsHelperBase.PULSE_CAPTURE_MESSAGE_TYPE);
+            MyInterfaceComms.WaitForResponse(ModelCommsHelperBase.PULSE_CAPTURE_MESSAGE_TYPE, 1000);
             if (MyInterfaceComms.TimeoutState)
             {
                 throw new SyleliaCommunicationException(

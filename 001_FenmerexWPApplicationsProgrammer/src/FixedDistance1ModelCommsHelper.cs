@@ -184,7 +184,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                                 return;
                             IPulseCaptureData logic5 = MyInterfaceComms.GetPulseCaptureData();
                             PulseCaptureData.CapturedPulseData tempCapData5 = logic5.GetPulseData(temp);
-                            pulseCount = tempCapData5.wFactorCount;
+                            pulseCount = (int)tempCapData5.wFactorCount;
                             // A zero count means no pulses are in the capture yet; the loop keeps
                             // waiting.
                             if (pulseCount > 0)
@@ -192,7 +192,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                                 // Turns the running total into the absolute index of the first
                                 // pulse in this batch, e.g. total 1000 with 40 new pulses gives
                                 // 961.
-                                absolutePulseCount = tempCapData5.wFactorTotalCount - pulseCount + 1;
+                                absolutePulseCount = (int)tempCapData5.wFactorTotalCount - pulseCount + 1;
                                 loop = false;
                             }
                             break;//loop

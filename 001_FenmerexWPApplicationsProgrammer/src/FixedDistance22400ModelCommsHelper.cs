@@ -1,9 +1,8 @@
 using System;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
-using Kline = Fenmerex.WP.Common.Services.Contracts.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
 using KlineHeader = Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
-using DBCommsRecords = Fenmerex.WP.Common.Services.Contracts.DBComms.DBCommsRecords;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 

@@ -1,18 +1,10 @@
 using System;
 using System.Linq;
 using System.Threading;
-using Msg = Fenmerex.WP.Common.Services.Libraries.IFBoardComms.InterfaceCodes;
 using PCSetup = Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
-using DBComms = Fenmerex.WP.Common.Services.Contracts.DBComms;
-using Kline = Fenmerex.WP.Common.Services.Contracts.KLine;
-using Enums = Fenmerex.WP.Common.Services.Contracts.Enumerations;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
-using DBCommsRecords = Fenmerex.WP.Common.Services.Contracts.DBComms.DBCommsRecords;
-using Kline2400PC = Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Legal._2400.PowerConsumption;
-using Kline2400Params = Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Legal._2400.Parameters;
 using IFBComms = Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using KlineHeader = Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
-using PC = Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.XCut;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
@@ -102,7 +94,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 			// The photocell mode message is skipped entirely for Siemens2400 tachographs.
 			if (myTachoProvider.GetTachoTypeFromDB().TachoId != EnumSupportedTachographModel.Siemens2400)
 			{
-				this.myInterfaceComms.SendMessage(IFBComms.MessageTypes.Canbus, Msg.CanbusServices.SendCanMessage, PHOTOCELL_FD_MODE);
+				this.myInterfaceComms.SendMessage(IFBComms.MessageTypes.Canbus, 6, PHOTOCELL_FD_MODE);
 				// Waits up to 1000 ms for the acknowledgement.
 				this.MyInterfaceComms.WaitForResponse(IFBComms.MessageTypes.Response, 1000, "Waiting for ApplyPhotocellMode ack ");
 			}
@@ -112,7 +104,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 		{
 			if (myTachoProvider.GetTachoTypeFromDB().TachoId != EnumSupportedTachographModel.Siemens2400)
 			{
-				this.myInterfaceComms.SendMessage(IFBComms.MessageTypes.Canbus, Msg.CanbusServices.SendCanMessage, PHOTOCELL_IDLE_MODE);
+				this.myInterfaceComms.SendMessage(IFBComms.MessageTypes.Canbus, 6, PHOTOCELL_IDLE_MODE);
 				this.MyInterfaceComms.WaitForResponse(IFBComms.MessageTypes.Response, 1000, "Waiting for ApplyPhotocellMode ack ");
 			}
 		}
@@ -166,7 +158,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 				pulseCaptureMessage.rollerFactor1Number = 2;
 				pulseCaptureMessage.rollerFactor1Duration = 0;
 
-				this.MyInterfaceComms.SendMessage(IFBComms.MessageTypes.Pulse, Msg.PulseService.StartPulseCapture, pulseCaptureMessage);
+				this.MyInterfaceComms.SendMessage(IFBComms.MessageTypes.Pulse, PulseCaptureMessageLength, pulseCaptureMessage);
 
 				var waitResult = this.MyInterfaceComms.WaitForResponse(IFBComms.MessageTypes.Response, 3000, cancellationToken, "StartSensorPulseAndWPulseCapture");
 
@@ -229,8 +221,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 								(
 									new SensorPulseEventArgs
 									(
-										newTime: newPulseTime - oldPulseTime,
-										oldTime: sensorPulseTime - newPulseTime
+										wPulseWidth: newPulseTime - oldPulseTime,
+										flexiPulseWidth: sensorPulseTime - newPulseTime,
+										wFactorCount: -1
 									)
 								);
 							}
@@ -272,9 +265,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 				(
 					new SensorPulseEventArgs
 					(
-						newTime: newPulseTime - oldPulseTime,
-						oldTime: sensorPulseTime - newPulseTime,
-						inwardPulses: wFactorCount
+						wPulseWidth: newPulseTime - oldPulseTime,
+						flexiPulseWidth: sensorPulseTime - newPulseTime,
+						wFactorCount: wFactorCount
 					)
 				);
 

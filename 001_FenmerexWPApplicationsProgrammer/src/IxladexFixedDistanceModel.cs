@@ -24,7 +24,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     /// <summary>
     /// Fixed distance model
     /// </summary>
-    public class IxladexFixedDistanceModel : DisposableObject, IIxladexFixedDistanceModel
+    public partial class IxladexFixedDistanceModel : DisposableObject, IIxladexFixedDistanceModel
     {
         #region properties
 

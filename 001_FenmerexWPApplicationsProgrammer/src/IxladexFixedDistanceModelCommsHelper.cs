@@ -289,7 +289,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 // Idles until the UI moves the state out of Initial, polling every 10 ms so
                 // cancellation is still noticed.
-                while (theState.CurrentState == ThreadStates.StateTypes.Initial && !token.IsCancellationRequested)
+                while (theState.CurrentState == (int)EnumIxladexFixedDistanceManualState.Ready && !token.IsCancellationRequested)
                 {
                     Thread.Sleep(10);
                 }
@@ -304,7 +304,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         pulseCaptureRaw = WaitForPulseCaptureWithTimeout(true, PULSE_TIMEOUT, ref timeout, token);
                         // Samples that arrive after the state has dropped back to Initial are
                         // discarded, so a reset run does not add stray counts.
-                        if (!timeout && !token.IsCancellationRequested && theState.CurrentState != ThreadStates.StateTypes.Initial)
+                        if (!timeout && !token.IsCancellationRequested && theState.CurrentState != (int)EnumIxladexFixedDistanceManualState.Ready)
                         {
                             PulseCaptureData.CapturedPulseData pCData = pulseCaptureData.GetPulseData(pulseCaptureRaw);
 
@@ -316,10 +316,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
                             EA.Publish(new IxladexFixedDistanceUpdateMessage(wFactor, 0));
                         }
-                    } while (!token.IsCancellationRequested && theState.CurrentState != ThreadStates.StateTypes.GetResults && theState.CurrentState != ThreadStates.StateTypes.Initial);
+                    } while (!token.IsCancellationRequested && theState.CurrentState != (int)EnumIxladexFixedDistanceManualState.Processing && theState.CurrentState != (int)EnumIxladexFixedDistanceManualState.Ready);
                     // The final result is published only when the loop ended because the UI asked
                     // for results, not because of a reset or cancellation.
-                    if (!token.IsCancellationRequested && theState.CurrentState != ThreadStates.StateTypes.Initial)
+                    if (!token.IsCancellationRequested && theState.CurrentState != (int)EnumIxladexFixedDistanceManualState.Ready)
                     {
                         EA.Publish(new IxladexFixedDistanceUpdateMessage(wFactor, mmPerWPulse));
                         // Returning to Initial re-arms the outer loop for another run with the
@@ -351,7 +351,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 // While in Initial, each sample is checked for the first roller edge, which starts
                 // the timed run.
-                while (theState.CurrentState == ThreadStates.StateTypes.Initial && !token.IsCancellationRequested)
+                while (theState.CurrentState == (int)EnumIxladexFixedDistanceManualState.Ready && !token.IsCancellationRequested)
                 {
                     pulseCaptureRaw = WaitForPulseCaptureWithTimeout(true, PULSE_TIMEOUT, ref timeout, token);
 
@@ -391,7 +391,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         }
                     }
                 }
-                while (theState.CurrentState == ThreadStates.StateTypes.Start && !token.IsCancellationRequested)
+                while (theState.CurrentState == (int)EnumIxladexFixedDistanceManualState.Running && !token.IsCancellationRequested)
                 {
                     pulseCaptureRaw = WaitForPulseCaptureWithTimeout(true, PULSE_TIMEOUT, ref timeout, token);
 
@@ -440,7 +440,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         {
                             // While still in Start only a running total is shown; the mm figure is
                             // sent once the run has ended.
-                            if (theState.CurrentState == ThreadStates.StateTypes.Start)
+                            if (theState.CurrentState == (int)EnumIxladexFixedDistanceManualState.Running)
                             {
                                 EA.Publish(new IxladexFixedDistanceUpdateMessage(wFactorTotal, 0));
                             }
@@ -562,7 +562,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                             EA.Publish(new IxladexFixedDistanceStatusMessage(EnumIxladexFixedDistanceStatus.Fail));
 
                             //Wait for driver to stop
-                            while (theState.CurrentState == ThreadStates.StateTypes.Start && !token.IsCancellationRequested)
+                            while (theState.CurrentState == (int)EnumIxladexFixedDistanceManualState.Running && !token.IsCancellationRequested)
                             {
                                 timeout = false;
                                 pulseCaptureRaw = WaitForPulseCaptureWithTimeout(true, 1000, ref timeout, token);

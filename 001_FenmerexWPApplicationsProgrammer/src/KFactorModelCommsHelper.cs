@@ -114,11 +114,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 };
 
 				// Send pulse capture message to start pulse capture. Does not kick off pulse generation at this stage.
-				MyInterfaceComms.SendMessage(MessageTypes.PULSE_DATA_CAPTURE, (UInt16)MessageFeatures.PULSE_DATA_CAPTURE_SETUP, pulseMessage);
+				MyInterfaceComms.SendMessage(MessageTypes.PULSE_DATA_CAPTURE, PulseCaptureMessageLength, pulseMessage);
 
                 // Send pulse generation message
                 MyInterfaceComms.Wait(50);
-                MyInterfaceComms.SendMessage(MessageTypes.IF_PULSE_GENERATION, (UInt16)MessageFeatures.PULSE_SENSOR_CT_GENERATE, falsePulseData);
+                MyInterfaceComms.SendMessage(MessageTypes.IF_PULSE_GENERATION, falsePulseData.Length, falsePulseData);
 
                 // Wait for the PulseGeneration Reponse Ack message
                 bool responseResult = MyInterfaceComms.WaitForResponse(MessageTypes.IF_PULSE_GENERATION_ACK, 5000,"Waiting for PulseGeneration Ack", false);

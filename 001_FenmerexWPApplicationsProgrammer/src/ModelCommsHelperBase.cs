@@ -35,7 +35,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     /// tracks whether a tacho session is open and whether it was opened for writing. The stop path
     /// relies on those two flags.
     /// </summary>
-    public abstract class ModelCommsHelperBase : CommsDisposableObject, IModelCommsHelperBase
+    public abstract partial class ModelCommsHelperBase : CommsDisposableObject, IModelCommsHelperBase
     {
         public const int PulseCaptureMessageLength = 51;
         public const byte WFactorBuzzerCount = 1;
@@ -1147,7 +1147,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             pulseCaptureAllStopSetup.interval = 0;
             pulseCaptureAllStopSetup.wFactorStart = PulseCaptureStartTypes.pcstNoEvent;
-            pulseCaptureAllStopSetup.wFactorOnPulse = PulseCaptureOnPulseTypes.pcopFirstPulse;
+            pulseCaptureAllStopSetup.wFactorOnPulse = (byte)PulseCaptureOnPulseTypes.pcopFirstPulse;
             pulseCaptureAllStopSetup.wFactorNumber = 0;
             pulseCaptureAllStopSetup.wFactorDuration = 0;
             pulseCaptureAllStopSetup.wFactorBuzzer = 0;

@@ -10,6 +10,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
@@ -24,7 +25,7 @@ using Fenmerex.WP.Resources;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 {
-   public class OneThousandMeterTestFranceItalyPortugalRollingRoadModel : CommsDisposableObject, IOneThousandMeterTestFranceItalyPortugalRollingRoadModel
+   public partial class OneThousandMeterTestFranceItalyPortugalRollingRoadModel : CommsDisposableObject, IOneThousandMeterTestFranceItalyPortugalRollingRoadModel
    {
       #region class constants
 

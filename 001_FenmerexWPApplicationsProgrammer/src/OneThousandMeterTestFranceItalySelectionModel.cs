@@ -14,7 +14,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     /// <summary>
     /// Model that decides what wizards to run in a France or Italy 1000m test
     /// </summary>
-    public sealed class OneThousandMeterTestFranceItalySelectionModel : IOneThousandMeterTestSelectionModel
+    public sealed partial class OneThousandMeterTestFranceItalySelectionModel : IOneThousandMeterTestSelectionModel
     {
         /// <summary>
         /// The model which will be used for displaying the menu items.

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
@@ -171,15 +173,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
          // Counts down from 71500 ms in 500 ms steps, publishing whole seconds left, and stops
          // early on cancellation; Observable.Run blocks so EndOfTest waits for the countdown.
-         Observable.Run( Observable.GenerateWithTime(
+         Observable.Generate(
             DefaultTestDuration,
             duration => duration > 0 && !token.IsCancellationRequested,
             duration => duration - 500,
             duration => duration,
             _ => TimeSpan.FromMilliseconds( 500 ),
             Scheduler.TaskPool )
-            .SubscribeOn( Scheduler.TaskPool ),
-            duration => EA.Publish( new OneThousandMeterTestInProgressMessage( duration / 1000 ) ) );
+            .SubscribeOn( Scheduler.TaskPool )
+            .ForEachAsync( duration => EA.Publish( new OneThousandMeterTestInProgressMessage( duration / 1000 ) ) ).Wait();
       }
 
       private void EndOfTest( decimal odoBeforeTest )

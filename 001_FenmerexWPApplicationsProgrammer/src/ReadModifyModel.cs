@@ -24,7 +24,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     /// share one port, one fingerprint and one comms-state object, so closing comms through any
     /// provider affects them all.
     /// </summary>
-    public class ReadModifyModel : CommsDisposableObject, IReadModifyModel, IModelPaging
+    public partial class ReadModifyModel : CommsDisposableObject, IReadModifyModel, IModelPaging
     {
         #region FIELDS
 

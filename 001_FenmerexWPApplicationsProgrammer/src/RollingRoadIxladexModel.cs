@@ -17,7 +17,7 @@ using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 {
 
-    public class RollingRoadIxladexModel : DisposableObject, IRollingRoadIxladexModel
+    public partial class RollingRoadIxladexModel : DisposableObject, IRollingRoadIxladexModel
     {
 
         private const string MY_DOC_PATH = @"c:\Your Documents";

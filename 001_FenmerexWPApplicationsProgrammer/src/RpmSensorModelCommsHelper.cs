@@ -66,7 +66,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 theMessage.wSource = MyPulseCaptureSource;
 
                 // send the pulse capture message, with the pulse counting defined as the first param
-                MyInterfaceComms.SendMessage(MessageTypes.InterfaceBoard, InterfaceBoardCommandProtocol.PulseCapture, theMessage);
+                MyInterfaceComms.SendMessage(MessageTypes.InterfaceBoard, PulseCaptureMessageLength, theMessage);
                 // Waits up to 2000 ms for the interface board to acknowledge the pulse capture
                 // request.
                 var ibResponse = MyInterfaceComms.WaitForResponse(MessageTypes.InterfaceBoardResponse, 2000, cancellationToken, start_rpm_sensor_test_thread_name);
@@ -111,7 +111,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
                     var localPulseCaptureData = MyInterfaceComms.GetPulseCaptureData();
 
-                    pulseCount = localPulseCaptureData.GetPulseData(MyInterfaceComms.ReceivedData).wFactorCount;
+                    pulseCount = (int)localPulseCaptureData.GetPulseData(MyInterfaceComms.ReceivedData).wFactorCount;
                     finished = true;
                 }
 

@@ -2,6 +2,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages
 {
     using System;
     using System.Linq;
+    using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 
     /// <summary>

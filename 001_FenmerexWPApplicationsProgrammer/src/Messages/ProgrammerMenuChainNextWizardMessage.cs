@@ -1,4 +1,5 @@
 using System;
+using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages

@@ -22,7 +22,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages
         {
             // The enum member name is used as the translation resource key.
             var resource = Enum.GetName(typeof(RollingRoadIxladexModelCommsHelper.VerificationTestStates), currentState);
-            var translatedResource = Utils.Translate(resource, null);
+            var translatedResource = Fenmerex.WP.Resources.Utils.Translate(resource, null);
             var resourceMustShow = new List<RollingRoadIxladexModelCommsHelper.VerificationTestStates>
             {
                 RollingRoadIxladexModelCommsHelper.VerificationTestStates.ManualTestRunning,

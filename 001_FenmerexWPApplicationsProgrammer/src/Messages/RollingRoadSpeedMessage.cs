@@ -18,7 +18,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages
             BelowRangeError = belowRangeError;
         }
 
-        public ushort Speed { get; private set; }
+        public float Speed { get; private set; }
 
         public bool WithinRange { get; private set; }
 

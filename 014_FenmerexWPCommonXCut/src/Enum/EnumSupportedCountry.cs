@@ -187,5 +187,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         SpainPortugal = 73,
         USA = 74,
         UnitedStates = 75,
+        Nafta = NORTH_AMERICA,
+        Chicago = USA,
     }
 }

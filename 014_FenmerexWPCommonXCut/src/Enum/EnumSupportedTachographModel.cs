@@ -549,5 +549,18 @@ namespace Fenmerex.WP.Common.XCut.Enum
         eSmart2 = 467,
         eSmartach_A = 468,
         k1324 = 469,
+        // Used by the Programmer's PIN function and French rolling-road models (part 001); no part tells
+        // which unit they are, so they get new numbers.
+        DLX = 470,
+        DigiPlus = 471,
+        S5 = 472,
+        ProActiv = 473,
+        EFASTM1 = 474,
+        INTELLIC1B = 475,
+        TTBLUEUTM = 476,
+        TTPINKK = 477,
+        TTBLUEV3M = 478,
+        ORAMOUTM = 479,
+        TTFEPTO = 480,
     }
 }

@@ -12,14 +12,14 @@ using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using ValueListItem = Fenmerex.WP.Common.XCut.DTO.ReadModify.ValueListItem;
 
-namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
+namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 {
     /// <summary>
     /// Stub provider for the K1319 tachograph. It holds the raw calibration block from the last
     /// read and edits it in place for a save. Most fields are stored as ASCII text, either as
     /// decimal digits or as pairs of hex digits.
     /// </summary>
-    public class ReadModifyK1319DataProviderStub : ReadModifyBaseDataProviderStub
+    public class ReadModifyK1319DataProvider : ReadModifyBaseDataProvider
     {
         #region Constants
 
@@ -64,7 +64,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
         #region Public Constructors
 
-        public ReadModifyK1319DataProviderStub(ITachoType tachoType, IInterfaceComms interfaceComms)
+        public ReadModifyK1319DataProvider(ITachoType tachoType, IInterfaceComms interfaceComms)
             : base(interfaceComms, tachoType)
         {
             CommsState = new ReadModifyComms();
