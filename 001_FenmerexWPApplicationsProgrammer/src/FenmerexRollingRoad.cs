@@ -472,7 +472,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     // uncorrected value, kept for the auto correction
                     ulong lFactorAutoCorrection = LFactor64;
 
-                    if (_settingsDataProvider != null && _settingsDataProvider.CurrentCountryId == Fenmerex.WP.Common.XCut.Enum.EnumSupportedCountry.Chicago)
+                    if (_settingsDataProvider != null && _settingsDataProvider.CurrentCountryId == Fenmerex.WP.Common.XCut.Enum.EnumSupportedCountry.USA)
                     {
                         // The correction is a percentage scaled to parts per thousand. Example:
                         // 0.5 gives 5, so 60000 x 995 / 1000 = 59700. The cast to ulong truncates,

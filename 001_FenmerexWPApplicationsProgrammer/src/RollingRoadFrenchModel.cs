@@ -442,13 +442,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             // The photocell is only switched for the Nafta country setting; elsewhere these calls
             // do nothing.
-            if( myDataProvider.CurrentCountryId == EnumXcut.EnumSupportedCountry.Nafta )
+            if( myDataProvider.CurrentCountryId == EnumXcut.EnumSupportedCountry.NORTH_AMERICA )
                 myCommsHelper.SetPhotocellToWheelMode();
         }
 
         public void SetPhotocellToIdleMode()
         {
-            if( myDataProvider.CurrentCountryId == EnumXcut.EnumSupportedCountry.Nafta )
+            if( myDataProvider.CurrentCountryId == EnumXcut.EnumSupportedCountry.NORTH_AMERICA )
                 myCommsHelper.SetPhotocellToIdleMode();
         }
      

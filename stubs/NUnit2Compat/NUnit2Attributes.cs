@@ -18,12 +18,19 @@ namespace NUnit.Framework
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class ExpectedExceptionAttribute : NUnitAttribute, IWrapTestMethod
     {
-        private readonly Type _expectedType;
+        private Type _expectedType;
 
         public ExpectedExceptionAttribute(Type exceptionType)
         {
             _expectedType = exceptionType;
         }
+
+        /// <summary>The named form: [ExpectedException(ExpectedException = typeof(...))].</summary>
+        public ExpectedExceptionAttribute()
+        {
+        }
+
+        public Type ExpectedException { get => _expectedType; set => _expectedType = value; }
 
         public string ExpectedMessage { get; set; }
 

@@ -269,6 +269,8 @@ namespace Rhino.Mocks
             if (!Replaying)
             {
                 var e = new Expectation { Method = method, Arguments = (object[])invocation.Arguments.Clone(), Owner = this };
+                // What is recorded on a stub answers every call, as Rhino's stubs do.
+                if (Kind == MockKind.Stub) e.Max = int.MaxValue;
                 if (Kind == MockKind.Stub && IsPropertySetter(method))
                 {
                     _properties[method.Name.Substring(4)] = invocation.Arguments.Last();

@@ -187,7 +187,5 @@ namespace Fenmerex.WP.Common.XCut.Enum
         SpainPortugal = 73,
         USA = 74,
         UnitedStates = 75,
-        Nafta = NORTH_AMERICA,
-        Chicago = USA,
     }
 }

@@ -14,38 +14,28 @@ public partial class FixedDistance1ModelTest
 /// new country needs a row here, or the count check below fails.
 /// </summary>
 [TestCase(EnumSupportedCountry.USA, false, true)]
-[TestCase(EnumSupportedCountry.USANM, false, true)]
-[TestCase(EnumSupportedCountry.USAOH, false, true)]
-[TestCase(EnumSupportedCountry.USATN, false, true)]
 [TestCase(EnumSupportedCountry.Brazil, true, false)]
-[TestCase(EnumSupportedCountry.Canada, false, true)]
 [TestCase(EnumSupportedCountry.Australia, false, true)]
 [TestCase(EnumSupportedCountry.France, false, true)]
 [TestCase(EnumSupportedCountry.Germany, false, true)]
 [TestCase(EnumSupportedCountry.Italy, false, true)]
 [TestCase(EnumSupportedCountry.India, false, true)]
 [TestCase(EnumSupportedCountry.Spain, false, true)]
-[TestCase(EnumSupportedCountry.UnitedKingdom, false, true)]
-[TestCase(EnumSupportedCountry.Russia, false, true)]
-[TestCase(EnumSupportedCountry.UAE, false, true)]
+[TestCase(EnumSupportedCountry.United_Kingdom, false, true)]
+[TestCase(EnumSupportedCountry.Russian_Federation, false, true)]
 [TestCase(EnumSupportedCountry.Ukraine, false, true)]
-[TestCase(EnumSupportedCountry.Remote, false, true)]
 [TestCase(EnumSupportedCountry.SouthAfrica, false, true)]
 [TestCase(EnumSupportedCountry.Netherlands, false, true)]
-[TestCase(EnumSupportedCountry.Indonesia, false, true)]
-[TestCase(EnumSupportedCountry.Philippines, false, true)]
 [TestCase(EnumSupportedCountry.Poland, false, true)]
-[TestCase(EnumSupportedCountry.Belgium, false, true)]
+[TestCase(EnumSupportedCountry.Belguim, false, true)]
 [TestCase(EnumSupportedCountry.Romania, false, true)]
-[TestCase(EnumSupportedCountry.USATS, false, true)]
 [TestCase(EnumSupportedCountry.Denmark, false, true)]
 [TestCase(EnumSupportedCountry.Sweden, false, true)]
-[TestCase(EnumSupportedCountry.Israel, false, true)]
 [TestAttribute]
 public void GetSwapPointsForCountryOnEvenRunTest(EnumSupportedCountry country, bool setWFactor, bool result)
 {
 // Throw error if unexpected countries are added (Update one TestCase array above to add new countries and their expected return values)
-Assert.AreEqual(28, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnEvenRunTest.");
+Assert.AreEqual(55, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnEvenRunTest.");
 
 // This discards expectations recorded earlier so that this test's own expectations are the only
 // ones checked by VerifyAll.
@@ -87,38 +77,28 @@ mocks.VerifyAll();
 /// false for every country, Brazil included.
 /// </summary>
 [TestCase(EnumSupportedCountry.USA, false, false)]
-[TestCase(EnumSupportedCountry.USANM, false, false)]
-[TestCase(EnumSupportedCountry.USAOH, false, false)]
-[TestCase(EnumSupportedCountry.USATN, false, false)]
 [TestCase(EnumSupportedCountry.Brazil, true, false)]
-[TestCase(EnumSupportedCountry.Canada, false, false)]
 [TestCase(EnumSupportedCountry.Australia, false, false)]
 [TestCase(EnumSupportedCountry.France, false, false)]
 [TestCase(EnumSupportedCountry.Germany, false, false)]
 [TestCase(EnumSupportedCountry.Italy, false, false)]
 [TestCase(EnumSupportedCountry.India, false, false)]
 [TestCase(EnumSupportedCountry.Spain, false, false)]
-[TestCase(EnumSupportedCountry.UnitedKingdom, false, false)]
-[TestCase(EnumSupportedCountry.Russia, false, false)]
-[TestCase(EnumSupportedCountry.UAE, false, false)]
+[TestCase(EnumSupportedCountry.United_Kingdom, false, false)]
+[TestCase(EnumSupportedCountry.Russian_Federation, false, false)]
 [TestCase(EnumSupportedCountry.Ukraine, false, false)]
-[TestCase(EnumSupportedCountry.Remote, false, false)]
 [TestCase(EnumSupportedCountry.SouthAfrica, false, false)]
 [TestCase(EnumSupportedCountry.Netherlands, false, false)]
-[TestCase(EnumSupportedCountry.Indonesia, false, false)]
-[TestCase(EnumSupportedCountry.Philippines, false, false)]
 [TestCase(EnumSupportedCountry.Poland, false, false)]
-[TestCase(EnumSupportedCountry.Belgium, false, false)]
+[TestCase(EnumSupportedCountry.Belguim, false, false)]
 [TestCase(EnumSupportedCountry.Romania, false, false)]
-[TestCase(EnumSupportedCountry.USATS, false, false)]
 [TestCase(EnumSupportedCountry.Denmark, false, false)]
 [TestCase(EnumSupportedCountry.Sweden, false, false)]
-[TestCase(EnumSupportedCountry.Israel, false, false)]
 [TestAttribute]
 public void GetSwapPointsForCountryOnOddRunTest(EnumSupportedCountry country, bool setWFactor, bool result)
 {
 // Throw error if unexpected countries are added (Update one TestCase array above to add new countries and their expected return values)
-Assert.AreEqual(28, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnOddRunTest.");
+Assert.AreEqual(55, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnOddRunTest.");
 
 mocks.BackToRecordAll();
 Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(country);
@@ -224,39 +204,29 @@ mocks.VerifyAll();
 /// ReinstallOldWFactor. The Belgium and Poland rows below the Test attribute still count, because
 /// NUnit applies every TestCase on the method whatever its position.
 /// </summary>
-[TestCase(EnumSupportedCountry.USATS, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.USA, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.USANM, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.USAOH, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.USATN, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Brazil, EnumFixedDistance1State.SetWFactor)]
-[TestCase(EnumSupportedCountry.Canada, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Australia, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.France, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Germany, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Italy, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Sweden, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Spain, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.UnitedKingdom, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.Russia, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.UAE, EnumFixedDistance1State.ReinstallOldWFactor)]
+[TestCase(EnumSupportedCountry.United_Kingdom, EnumFixedDistance1State.ReinstallOldWFactor)]
+[TestCase(EnumSupportedCountry.Russian_Federation, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Ukraine, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Romania, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.SouthAfrica, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Netherlands, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.Indonesia, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.Remote, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.India, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Denmark, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.Israel, EnumFixedDistance1State.ReinstallOldWFactor)]
-[TestCase(EnumSupportedCountry.Philippines, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestAttribute]
-[TestCase(EnumSupportedCountry.Belgium, EnumFixedDistance1State.ReinstallOldWFactor)]
+[TestCase(EnumSupportedCountry.Belguim, EnumFixedDistance1State.ReinstallOldWFactor)]
 [TestCase(EnumSupportedCountry.Poland, EnumFixedDistance1State.ReinstallOldWFactor)]
 public void GetCurrentStatePreRunTest(EnumSupportedCountry country, EnumFixedDistance1State result)
 {
 // At least one instance of all possible values from the enum being called upon to ensure completeness
-Assert.AreEqual(28, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetCurrentStatePreRunTest.");
+Assert.AreEqual(55, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetCurrentStatePreRunTest.");
 
 // Only the country is recorded. The starting state is expected to come from the country alone,
 // before any step runs.

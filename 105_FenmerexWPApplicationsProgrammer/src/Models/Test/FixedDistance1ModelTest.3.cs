@@ -23,7 +23,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
             // With Japan the model starts at Point1DriveToPoint;
             // StopStepCompletedOnGetExistingWFactorStateTest shows Default starts elsewhere and
             // rejects StopStepCompleted.
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             // Four runs keeps this run from being the last, so the model must stop at
             // DisplayWorking rather than moving on to a final result.
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(4).Repeat.AtLeastOnce();
@@ -59,7 +59,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             // With a single run, completing it ends the workflow.
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(1).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
@@ -78,7 +78,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             // With two runs, completing the first starts the drive to point 1 again for the second
             // run.
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
@@ -123,7 +123,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -157,7 +157,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -179,7 +179,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 
             // Default country puts the model in the state that reuses an existing W factor, and
             // StopStepCompleted is not a valid step there.
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Default);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Switzerland);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -195,7 +195,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -214,7 +214,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -232,7 +232,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -254,7 +254,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -274,7 +274,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -298,7 +298,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -320,7 +320,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -343,7 +343,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -372,7 +372,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -398,7 +398,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Japan);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(1).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 

@@ -32,7 +32,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 
             // The country is expected to be read exactly once. With aub the model starts at the
             // point 1 drive step of run 1.
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             // AtLeastOnce makes VerifyAll fail if the model never reads the run count. The value 2
             // is what makes a second run follow the first.
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
@@ -69,7 +69,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -94,7 +94,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -128,7 +128,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -157,7 +157,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -196,7 +196,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -230,7 +230,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -265,7 +265,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -310,7 +310,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -350,7 +350,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -376,7 +376,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -405,7 +405,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -432,7 +432,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -463,7 +463,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -496,7 +496,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 
             // With pak the model starts in the get-existing-W-factor state instead of at point 1.
             // A distance cannot be set from that state.
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.pak);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Switzerland);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -516,7 +516,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 
@@ -538,7 +538,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.aub);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 

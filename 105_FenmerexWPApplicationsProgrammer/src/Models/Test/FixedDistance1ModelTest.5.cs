@@ -32,7 +32,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
             // Expect.Call on a property getter records one expected read; the country is read
             // once, while the run count and track length use Repeat.AtLeastOnce because the model
             // may read them many times.
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             // Two runs are configured here so that completing run 1 does not end the calibration.
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
@@ -62,7 +62,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -96,7 +96,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -125,7 +125,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -155,7 +155,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -191,7 +191,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -230,7 +230,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -256,7 +256,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             // One run is configured here, unlike the other tests, so after CompleteRun the model
             // sits on the final result and no further run can begin; the measured distance must
             // then be refused.
@@ -285,7 +285,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -307,7 +307,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -329,7 +329,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -357,7 +357,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -394,7 +394,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -425,7 +425,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -457,7 +457,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -493,7 +493,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.US);
+            Expect.Call(this.mockSettingsDataProvider.CurrentCountryId).Return(Common.XCut.Enum.EnumSupportedCountry.Germany);
             Expect.Call(this.mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(this.mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 

@@ -23,7 +23,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			// record its own. Replay must come before the model is built, because the model reads
 			// these settings while it is being constructed.
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			// Two runs are set, so the model moves to DisplayFinalResult only after both runs are
 			// complete.
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
@@ -62,7 +62,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetDistanceMeasuredOnDisplayFinalResultStateRun2Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -94,7 +94,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorWithWFactorLessThanMinWFactorTest()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.SAE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -117,7 +117,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorWithWFactorGreaterThanMaxWFactorTest()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.SAE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -137,7 +137,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorWithWFactorOfMinWFactorTest()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.SAE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -164,7 +164,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorWithWFactorOfMaxWFactorTest()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.SAE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -196,7 +196,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			// With SAE the model starts in GetExistingWFactor. The ECE tests below start in
 			// Point1DriveToPoint instead, so the country set here decides which actions the first
 			// state accepts.
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.SAE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -221,7 +221,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint1DriveToPointStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -245,7 +245,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint1DriveForOnePulseStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -270,7 +270,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint1ReceivedOnePulseStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -295,7 +295,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint1MeasureDistanceStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -320,7 +320,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint2DriveToPointStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -347,7 +347,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint2WaitForFinalPulseMessageOfDriveStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -373,7 +373,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint2DriveForOnePulseStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -411,7 +411,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint2ReceivedOnePulseStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -452,7 +452,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint2MeasureDistanceStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
@@ -491,7 +491,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnDisplayFinalResultStateRun1Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			// With one run set, the second SetDistanceMeasured below finishes the whole step and
 			// moves the model to DisplayFinalResult instead of starting a second run.
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(1).Repeat.AtLeastOnce();
@@ -534,7 +534,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 		public void SetExistingWFactorOnPoint1DriveToPointStateRun2Test()
 		{
 			mocks.BackToRecordAll();
-			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.ECE);
+			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
 			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();

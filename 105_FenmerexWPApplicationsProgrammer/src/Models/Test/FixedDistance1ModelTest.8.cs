@@ -38,7 +38,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
             //arrange
             bool[] expectedBools = {true, true, true, true, true, true, true, true};
             mocks.BackToRecordAll();
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Usa);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
             // The run count and track length are asked for more than once as the runs go on, so
             // both use AtLeastOnce; with 2 runs, the two CompleteRun calls below finish the drive
             // set.

@@ -158,10 +158,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [TestCase(EnumSupportedCountry.Austria, false)]
-        [TestCase(EnumSupportedCountry.Belgium, false)]
+        [TestCase(EnumSupportedCountry.Belguim, false)]
         [TestCase(EnumSupportedCountry.Bulgaria, false)]
         [TestCase(EnumSupportedCountry.Croatia, false)]
-        [TestCase(EnumSupportedCountry.Czech, false)]
+        [TestCase(EnumSupportedCountry.Czech_Republic, false)]
         [TestCase(EnumSupportedCountry.Denmark, false)]
         [TestCase(EnumSupportedCountry.Estonia, false)]
         [TestCase(EnumSupportedCountry.Finland, false)]
@@ -178,19 +178,19 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         [TestCase(EnumSupportedCountry.Poland, false)]
         [TestCase(EnumSupportedCountry.Portugal, false)]
         [TestCase(EnumSupportedCountry.Romania, false)]
-        [TestCase(EnumSupportedCountry.Russian, false)]
+        [TestCase(EnumSupportedCountry.Russian_Federation, false)]
         [TestCase(EnumSupportedCountry.Slovenia, false)]
         [TestCase(EnumSupportedCountry.Spain, false)]
         [TestCase(EnumSupportedCountry.Sweden, false)]
         [TestCase(EnumSupportedCountry.Switzerland, false)]
         [TestCase(EnumSupportedCountry.Turkey, false)]
-        [TestCase(EnumSupportedCountry.UnitedKingdom, false)]
+        [TestCase(EnumSupportedCountry.United_Kingdom, false)]
         public void GetSwapPointsForCountryPreRunTest(EnumSupportedCountry country, bool result)
         {
             // The 28 cases below must cover every value of EnumSupportedCountry, so this guard
             // fails first when a country is added without a matching TestCase. Before any run,
             // SwapPoints is expected to be false for every country.
-            Assert.AreEqual(28,
+            Assert.AreEqual(55,
                             Enum.GetValues(typeof (EnumSupportedCountry)).Length,
                             "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryDefaultTest.");
 
@@ -212,10 +212,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [TestCase(EnumSupportedCountry.Austria, false, true)]
-        [TestCase(EnumSupportedCountry.Belgium, false, true)]
+        [TestCase(EnumSupportedCountry.Belguim, false, true)]
         [TestCase(EnumSupportedCountry.Bulgaria, false, true)]
         [TestCase(EnumSupportedCountry.Croatia, false, true)]
-        [TestCase(EnumSupportedCountry.Czech, false, true)]
+        [TestCase(EnumSupportedCountry.Czech_Republic, false, true)]
         [TestCase(EnumSupportedCountry.Denmark, false, true)]
         [TestCase(EnumSupportedCountry.Estonia, false, true)]
         [TestCase(EnumSupportedCountry.Finland, false, true)]
@@ -232,19 +232,19 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         [TestCase(EnumSupportedCountry.Poland, false, true)]
         [TestCase(EnumSupportedCountry.Portugal, false, true)]
         [TestCase(EnumSupportedCountry.Romania, false, true)]
-        [TestCase(EnumSupportedCountry.Russian, false, true)]
+        [TestCase(EnumSupportedCountry.Russian_Federation, false, true)]
         [TestCase(EnumSupportedCountry.Slovenia, false, true)]
         [TestCase(EnumSupportedCountry.Spain, false, true)]
         [TestCase(EnumSupportedCountry.Sweden, true, false)]
         [TestCase(EnumSupportedCountry.Switzerland, false, true)]
         [TestCase(EnumSupportedCountry.Turkey, false, true)]
-        [TestCase(EnumSupportedCountry.UnitedKingdom, false, true)]
+        [TestCase(EnumSupportedCountry.United_Kingdom, false, true)]
         public void GetSwapPointsForCountryOnEvenRunTest(EnumSupportedCountry country, bool setWFactor, bool result)
         {
             // Guards that every EnumSupportedCountry value has a TestCase here. After one
             // completed run out of two, SwapPoints is expected to be true for every country except
             // Sweden, which enters through the existing-factor step.
-            Assert.AreEqual(28,
+            Assert.AreEqual(55,
                             Enum.GetValues(typeof (EnumSupportedCountry)).Length,
                             "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnEvenRunTest.");
 
@@ -280,10 +280,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [TestCase(EnumSupportedCountry.Austria, false, false)]
-        [TestCase(EnumSupportedCountry.Belgium, false, false)]
+        [TestCase(EnumSupportedCountry.Belguim, false, false)]
         [TestCase(EnumSupportedCountry.Bulgaria, false, false)]
         [TestCase(EnumSupportedCountry.Croatia, false, false)]
-        [TestCase(EnumSupportedCountry.Czech, false, false)]
+        [TestCase(EnumSupportedCountry.Czech_Republic, false, false)]
         [TestCase(EnumSupportedCountry.Denmark, false, false)]
         [TestCase(EnumSupportedCountry.Estonia, false, false)]
         [TestCase(EnumSupportedCountry.Finland, false, false)]
@@ -300,19 +300,19 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         [TestCase(EnumSupportedCountry.Poland, false, false)]
         [TestCase(EnumSupportedCountry.Portugal, false, false)]
         [TestCase(EnumSupportedCountry.Romania, false, false)]
-        [TestCase(EnumSupportedCountry.Russian, false, false)]
+        [TestCase(EnumSupportedCountry.Russian_Federation, false, false)]
         [TestCase(EnumSupportedCountry.Slovenia, false, false)]
         [TestCase(EnumSupportedCountry.Spain, false, false)]
         [TestCase(EnumSupportedCountry.Sweden, true, false)]
         [TestCase(EnumSupportedCountry.Switzerland, false, false)]
         [TestCase(EnumSupportedCountry.Turkey, false, false)]
-        [TestCase(EnumSupportedCountry.UnitedKingdom, false, false)]
+        [TestCase(EnumSupportedCountry.United_Kingdom, false, false)]
         public void GetSwapPointsForCountryOnOddRunTest(EnumSupportedCountry country, bool setWFactor, bool result)
         {
             // Guards that every EnumSupportedCountry value has a TestCase here. After two
             // completed runs out of four, SwapPoints is expected to be false for every country,
             // Sweden included, so swapping alternates from run to run.
-            Assert.AreEqual(28,
+            Assert.AreEqual(55,
                             Enum.GetValues(typeof(EnumSupportedCountry)).Length,
                             "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnOddRunTest.");
 
@@ -421,7 +421,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(1);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -469,7 +469,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(20);
 
@@ -512,7 +512,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -558,7 +558,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -585,7 +585,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -610,7 +610,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -636,7 +636,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -665,7 +665,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -690,7 +690,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -717,7 +717,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -839,7 +839,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -861,7 +861,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -884,7 +884,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -908,7 +908,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(1);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -932,7 +932,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -955,7 +955,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -979,7 +979,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -1005,7 +1005,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(10);
 
@@ -1027,7 +1027,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
 
             mocks.ReplayAll();
 
@@ -1109,7 +1109,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(20);
 
@@ -1150,7 +1150,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(20);
 
@@ -1192,7 +1192,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         {
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(20);
 
@@ -1322,7 +1322,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 
             mocks.BackToRecordAll();
 
-            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.UnitedKingdom);
+            Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.United_Kingdom);
             Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Repeat.AtLeastOnce().Return(2);
             Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Repeat.AtLeastOnce().Return(20);
 
