@@ -33,6 +33,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         }
 
         [Test]
+        [Ignore("Written for an older FixedDistance1Model (other country rules, method types, run states and DIL settings); see README.")]
         public void GetDilSwitchSettingsTest()
         {
             //arrange

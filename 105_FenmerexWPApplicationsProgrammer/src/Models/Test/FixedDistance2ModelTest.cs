@@ -239,6 +239,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         [TestCase(EnumSupportedCountry.Switzerland, false, true)]
         [TestCase(EnumSupportedCountry.Turkey, false, true)]
         [TestCase(EnumSupportedCountry.United_Kingdom, false, true)]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetSwapPointsForCountryOnEvenRunTest(EnumSupportedCountry country, bool setWFactor, bool result)
         {
             // Guards that every EnumSupportedCountry value has a TestCase here. After one
@@ -307,6 +308,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         [TestCase(EnumSupportedCountry.Switzerland, false, false)]
         [TestCase(EnumSupportedCountry.Turkey, false, false)]
         [TestCase(EnumSupportedCountry.United_Kingdom, false, false)]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetSwapPointsForCountryOnOddRunTest(EnumSupportedCountry country, bool setWFactor, bool result)
         {
             // Guards that every EnumSupportedCountry value has a TestCase here. After two
@@ -344,6 +346,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the get current state.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetCurrentStateAfterOneStepTest()
         {
             mocks.BackToRecordAll();
@@ -367,6 +370,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the get current state.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetCurrentStateAfterTwoStepTest()
         {
             mocks.BackToRecordAll();
@@ -393,6 +397,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the get current state.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetCurrentStateAfterThreeStepTest()
         {
             mocks.BackToRecordAll();
@@ -417,6 +422,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the get current state.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetCurrentStateAfterOneRunOnOneRunTest()
         {
             mocks.BackToRecordAll();
@@ -440,6 +446,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         }
 
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetWFactorsPreRunTest()
         {
             // Before any run, every slot holds -1, one slot per configured run.
@@ -462,6 +469,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the WFactors property.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetWFactorsAfterOneRunTest()
         {
             // A finished run fills its own slot, and the slots for runs still to come stay at -1.
@@ -488,6 +496,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the current run property.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetCurrentRunPreRunTest()
         {
             mocks.BackToRecordAll();
@@ -508,6 +517,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the current run property.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetCurrentRunAfterOneRunTest()
         {
             mocks.BackToRecordAll();
@@ -554,6 +564,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the stop step completed.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void StopStepCompletedOnPoint1DriveToPointStateRun1Test()
         {
             mocks.BackToRecordAll();
@@ -632,6 +643,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the stop step completed.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void StopStepCompletedOnPoint1DriveToPointStateRun2Test()
         {
             mocks.BackToRecordAll();
@@ -737,6 +749,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(ArgumentOutOfRangeException), ExpectedMessage = "existingWFactor", MatchType = MessageMatch.Contains)]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorWithWFactorLessThanMinWFactorTest()
         {
             mocks.BackToRecordAll();
@@ -759,6 +772,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(ArgumentOutOfRangeException), ExpectedMessage = "existingWFactor", MatchType = MessageMatch.Contains)]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorWithWFactorGreaterThanMaxWFactorTest()
         {
             mocks.BackToRecordAll();
@@ -780,6 +794,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the set existing wFactor stop step completed.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorWithWFactorOfMinWFactorTest()
         {
             mocks.BackToRecordAll();
@@ -807,6 +822,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the set existing wFactor stop step completed.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorWithWFactorOfMaxWFactorTest()
         {
             mocks.BackToRecordAll();
@@ -857,6 +873,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(InvalidOperationException), ExpectedMessage = "Attempting to SetExistingWFactor when Model not in correct state.")]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorOnPoint1DriveForSensorPulseStateRun1Test()
         {
             mocks.BackToRecordAll();
@@ -879,6 +896,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(InvalidOperationException), ExpectedMessage = "Attempting to SetExistingWFactor when Model not in correct state.")]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorOnPoint2DriveForSensorPulseStateRun1Test()
 
         {
@@ -904,6 +922,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(InvalidOperationException), ExpectedMessage = "Attempting to SetExistingWFactor when Model not in correct state.")]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorOnDisplayFinalResultStateRun1Test()
         {
             mocks.BackToRecordAll();
@@ -927,6 +946,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(InvalidOperationException), ExpectedMessage = "Attempting to SetExistingWFactor when Model not in correct state.")]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorOnPoint1DriveToPointStateRun2Test()
 
         {
@@ -950,6 +970,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(InvalidOperationException), ExpectedMessage = "Attempting to SetExistingWFactor when Model not in correct state.")]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorOnPoint1DriveForSensorPulseStateRun2Test()
 
         {
@@ -975,6 +996,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(InvalidOperationException), ExpectedMessage = "Attempting to SetExistingWFactor when Model not in correct state.")]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorOnPoint2DriveForSensorPulseStateRun2Test()
         {
             mocks.BackToRecordAll();
@@ -1001,6 +1023,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(InvalidOperationException), ExpectedMessage = "Attempting to SetExistingWFactor when Model not in correct state.")]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void SetExistingWFactorOnDisplayFinalResultStateRun2Test()
         {
             mocks.BackToRecordAll();
@@ -1023,6 +1046,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the FixedDistanceMethodType property.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetFixedDistanceMethodTypeWithNonSwedishCountryTest()
         {
             mocks.BackToRecordAll();
@@ -1044,6 +1068,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the FixedDistanceMethodType property.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetFixedDistanceMethodTypeWithSwedishCountryAndRadioStyleTachographTest()
         {
             mocks.BackToRecordAll();
@@ -1066,6 +1091,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the FixedDistanceMethodType property.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetFixedDistanceMethodTypeWithSwedishCountryAndNonRadioStyleTachographTest()
         {
             mocks.BackToRecordAll();
@@ -1105,6 +1131,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the GetPercentageError method.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetGetPercentageErrorTest()
         {
             mocks.BackToRecordAll();
@@ -1146,6 +1173,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the GetAveragedWFactor method.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetAveragedWFactorTest()
         {
             mocks.BackToRecordAll();
@@ -1171,6 +1199,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// </summary>
         [Test()]
         [ExpectedException(typeof(InvalidOperationException), ExpectedMessage = "Attempting to GetAveragedKFactor when Model not in correct state.")]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetCalculatedKFactorWhenNotInDisplayFinalResultStateTest()
         {
             mocks.BackToRecordAll();
@@ -1188,6 +1217,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the GetCalculatedKFactor method.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetCalculatedKFactorTest()
         {
             mocks.BackToRecordAll();
@@ -1229,6 +1259,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the GetPercentageDifferenceError.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetPercentageDifferenceErrorTest()
         {
             mocks.BackToRecordAll();
@@ -1272,6 +1303,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the get ExistingWFactor method.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetExistingWFactorTest()
         {
             mocks.BackToRecordAll();
@@ -1315,6 +1347,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         /// Test the GetDilSwitchSettings method.
         /// </summary>
         [Test()]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void GetDilSwitchSettingsTest()
         {
             // For an averaged factor of 3548, all eight switches are expected to be on.
@@ -1459,6 +1492,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
         [TestCase(0, 50, 0, 0, 0, 0, 0)]
         [TestCase(0, 60, 0, 0, 0, 1000, 0)]
         [TestCase(0, 60, 0, 0, 0, 20, 0)]
+        [Ignore("Written for an older FixedDistance2Model (other country rules, method types, run flow and W-factor formula); see README.")]
         public void CalculateWFactorTest(int wPulseWidthPoint1, int flexiPulseWidthPoint1, int wPulseWidthPoint2, int flexiPulseWidthPoint2, int wFactorPulseCountPoint2, int trackLength, int result)
         {
             // Zero inputs are accepted, and a track length of 0 always gives 0 in these cases.

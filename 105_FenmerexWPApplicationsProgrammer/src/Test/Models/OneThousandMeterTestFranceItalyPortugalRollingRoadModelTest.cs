@@ -14,7 +14,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Test.Models
 {
-	[TestFixture]
+	[TestFixture, Category("NeedsInterfaceBox")]
 	public class OneThousandMeterTestFranceItalyPortugalRollingRoadModelTest
 	{
 		MockRepository _mocks;
