@@ -178,14 +178,8 @@ namespace Caliburn.Micro
                 case RangeBase _:
                     SetBinding(element, RangeBase.ValueProperty, path, writable);
                     break;
-                case Image _:
-                    SetBinding(element, Image.SourceProperty, path, false);
-                    break;
                 case Calendar _:
                     SetBinding(element, Calendar.SelectedDateProperty, path, writable);
-                    break;
-                case DatePicker _:
-                    SetBinding(element, DatePicker.SelectedDateProperty, path, writable);
                     break;
                 default:
                     if (type == typeof(bool) || type == typeof(Visibility))
@@ -235,7 +229,7 @@ namespace Caliburn.Micro
         }
 
         /// <summary>
-        /// A named element whose name is a method of the model runs that method: buttons and menu items on
+        /// A named element whose name is a method of the model runs that method: buttons on
         /// Click, selectors on SelectionChanged, text boxes on TextChanged, other elements when clicked.
         /// A bool property "Can" + name enables and disables the element.
         /// </summary>
@@ -244,10 +238,8 @@ namespace Caliburn.Micro
             if (element.GetValue(ActionProperty) == null)
             {
                 var routedEvent = element is ButtonBase ? ButtonBase.ClickEvent
-                    : element is MenuItem ? MenuItem.ClickEvent
                     : element is Selector ? Selector.SelectionChangedEvent
                     : element is TextBoxBase ? TextBoxBase.TextChangedEvent
-                    : element is PasswordBox ? PasswordBox.PasswordChangedEvent
                     : UIElement.MouseLeftButtonUpEvent;
                 element.AddHandler(routedEvent, new RoutedEventHandler((sender, e) => Invoke(root, element, e)));
             }

@@ -15,8 +15,6 @@ namespace Caliburn.Micro
     {
         Task<bool?> ShowDialogAsync(object rootModel, object context = null, IDictionary<string, object> settings = null);
 
-        Task ShowWindowAsync(object rootModel, object context = null, IDictionary<string, object> settings = null);
-
         bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null);
 
         void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null);
@@ -39,13 +37,6 @@ namespace Caliburn.Micro
             var window = CreateWindow(rootModel, true, context, settings, out var activation);
             await activation;
             return window.ShowDialog();
-        }
-
-        public virtual async Task ShowWindowAsync(object rootModel, object context = null, IDictionary<string, object> settings = null)
-        {
-            var window = CreateWindow(rootModel, false, context, settings, out var activation);
-            await activation;
-            window.Show();
         }
 
         public virtual bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null)

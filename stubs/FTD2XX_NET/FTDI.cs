@@ -42,31 +42,20 @@ namespace FTD2XX_NET
 
         public class FT_DEVICE_INFO_NODE
         {
-            public uint Flags;
             public FT_DEVICE Type;
-            public uint ID;
             public uint LocId;
-            public string SerialNumber;
             public string Description;
-            public System.IntPtr ftHandle;
         }
 
         public class FT232R_EEPROM_STRUCTURE
         {
             public string Manufacturer = "";
-            public string ManufacturerID = "";
-            public string Description = "";
-            public string SerialNumber = "";
         }
 
         private bool _open;
 
-        public bool IsOpen => _open;
-
         /// <summary>No driver: the list stays empty (entries null).</summary>
         public FT_STATUS GetDeviceList(FT_DEVICE_INFO_NODE[] devicelist) => FT_STATUS.FT_OK;
-
-        public FT_STATUS GetNumberOfDevices(ref uint devcount) { devcount = 0; return FT_STATUS.FT_OK; }
 
         public FT_STATUS OpenByDescription(string description) => FT_STATUS.FT_DEVICE_NOT_FOUND;
 

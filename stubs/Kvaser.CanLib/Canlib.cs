@@ -8,17 +8,13 @@ namespace Kvaser.CanLib
         public enum canStatus
         {
             canOK = 0,
-            canERR_PARAM = -1,
             canERR_NOMSG = -2,
             canERR_NOTFOUND = -3,
-            canERR_NOCHANNELS = -5,
             canERR_INVHANDLE = -10,
         }
 
-        public const int canBITRATE_1M = -1;
         public const int canBITRATE_500K = -2;
         public const int canBITRATE_250K = -3;
-        public const int canBITRATE_125K = -4;
 
         public const int canMSG_EXT = 0x0004;
         public const int canFILTER_SET_CODE_EXT = 5;

@@ -49,6 +49,13 @@ namespace Microsoft.Reporting.WinForms
         public string Name { get; set; }
     }
 
+    public delegate Stream CreateStreamCallback(string name, string extension, System.Text.Encoding encoding, string mimeType, bool willSeek);
+
+    public sealed class Warning
+    {
+        public string Message { get; set; }
+    }
+
     public class LocalReport
     {
         private readonly Dictionary<string, ReportParameter> parameters = new Dictionary<string, ReportParameter>();
@@ -79,6 +86,12 @@ namespace Microsoft.Reporting.WinForms
 
         public void ReleaseSandboxAppDomain()
         {
+        }
+
+        /// <summary>No report renderer stands in here: rendering asks for no page stream.</summary>
+        public void Render(string format, string deviceInfo, CreateStreamCallback createStream, out Warning[] warnings)
+        {
+            warnings = new Warning[0];
         }
     }
 

@@ -19,7 +19,6 @@ namespace Microsoft.WindowsAPICodePack.Net
     public class Network
     {
         public string Description { get; internal set; }
-        public bool IsConnected { get; internal set; }
         public bool IsConnectedToInternet { get; internal set; }
     }
 
@@ -38,7 +37,6 @@ namespace Microsoft.WindowsAPICodePack.Net
                 networks.Add(new Network
                 {
                     Description = nic.Description,
-                    IsConnected = connected,
                     IsConnectedToInternet = connected && nic.GetIPProperties().GatewayAddresses.Any()
                 });
             }

@@ -12,7 +12,5 @@ namespace WebEye.Controls.Wpf
         public string Name { get; }
 
         public string DevicePath { get; }
-
-        public override string ToString() => Name;
     }
 }

@@ -3,8 +3,10 @@ using System.Data;
 using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProviders;
+using Microsoft.Win32;
 using NUnit.Framework;
 using Double = Fenmerex.WP.Tests.Shared.Double;
 
@@ -178,15 +180,18 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
             Assert.That(info.ProductRevision, Is.EqualTo("R7"));
         }
         [Test]
-        public void AcceptEula_IsStoredThroughTheRegistryProvider()
+        public void AcceptEula_IsStoredInTheUsersRegistry()
         {
-            var registry = Double.Of<IRegistryDataProvider>(out var d);
-            d.Returns["IsEulaSigned"] = a => false;
-            d.Returns["UpdateEulaApproved"] = a => true;
-            var model = new EulaModel(registry);
+            using (var key = Registry.CurrentUser.CreateSubKey(@"Software\Fenmerex\Optimo"))
+            {
+                key.DeleteValue("EULA", false);
+                var model = new EulaModel(new RegistryDataProvider());
 
-            Assert.That(model.IsEulaSigned(), Is.False);
-            Assert.That(model.UpdateEulaApproved(), Is.True);
+                Assert.That(model.IsEulaSigned(), Is.False);
+                Assert.That(model.UpdateEulaApproved(), Is.True);
+                Assert.That(model.IsEulaSigned(), Is.True);
+                key.DeleteValue("EULA", false);
+            }
         }
 
         [Test]

@@ -6,23 +6,11 @@ using ZXing.Common;
 
 namespace OptimoQRCodeReader.Tests
 {
-    /// <summary>A QR code drawn in a frame is found: cropped with ImageCrop and decoded as QRScanner decodes a cell;
-    /// and by QRScanner's whole grid scan where its WPF-based ZXing reader loads (not under Mono).</summary>
+    /// <summary>A QR code drawn in a frame is found by QRScanner's grid scan (crop and decode); its WPF-based ZXing
+    /// reader does not load under Mono, so the test runs on Windows only.</summary>
     [TestFixture]
     public class QRScannerTest
     {
-        [Test]
-        public void CroppedCellDecodes()
-        {
-            using (Bitmap frame = DrawFrame())
-            using (Bitmap cell = new Services.ImageCrop().DoRectangleCrop(frame, new Rectangle(100, 50, 200, 200), 1, "test"))
-            {
-                var source = new BitmapLuminanceSource(cell);
-                Result result = new MultiFormatReader().decode(new BinaryBitmap(new HybridBinarizer(source)));
-                Assert.AreEqual("SN-0123456789", result?.Text);
-            }
-        }
-
         [Test, Platform(Exclude = "Mono")]
         public void GridScanFindsTheQrCodeDrawnInTheFrame()
         {

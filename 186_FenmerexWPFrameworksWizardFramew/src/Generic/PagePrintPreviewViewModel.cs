@@ -211,7 +211,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.ViewModels.Pag
 
             //Create a new page model
             var largePrint = new LargePrintPreviewDialogViewModel(prev);
-            largePrint.Execute(new ActionExecutionContext());
+            largePrint.Execute(new CoroutineExecutionContext());
 
             //re-set
             prev.ShowToolBar = false;

@@ -1,7 +1,15 @@
+#if NET
+namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Dialogs {
+#else
 namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Dialogs {
+#endif
     using Caliburn.Micro;
     using Microsoft.Reporting.WinForms;
+#if NET
+    using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.UserControls.Utils;
+#else
     using Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.UserControls.Utils;
+#endif
     using Fenmerex.WP.Resources.Properties;
     using System;
     using System.Windows.Forms;

@@ -1,7 +1,15 @@
 using System.Collections.ObjectModel;
+#if NET
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
+#else
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Interfaces
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Interfaces
+#endif
 {
     public interface IKey
     {

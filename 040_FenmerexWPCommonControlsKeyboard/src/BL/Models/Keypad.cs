@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
+#endif
 {
     public enum KeyPadType
     {
@@ -55,7 +59,11 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
     }
 }
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
+#endif
 {
     public enum SelectableTextBox { Day, Month, Year, None }
 }

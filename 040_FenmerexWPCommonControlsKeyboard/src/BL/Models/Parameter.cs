@@ -1,7 +1,11 @@
 using System;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
+#endif
 {
     /// <summary>
     /// Describes one value entered on the keyboard: its type, default and current text, and the

@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using Fenmerex.WP.Common.Controls.ControlsXCut.CheckboxListControl;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
+#endif
 {
     /// <summary>
     /// Class that extends the Parameter class

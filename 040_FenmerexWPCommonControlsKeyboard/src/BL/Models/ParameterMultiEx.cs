@@ -1,6 +1,10 @@
 using System;
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
+#endif
 {
     /// <summary>
     /// Paramete multi ex

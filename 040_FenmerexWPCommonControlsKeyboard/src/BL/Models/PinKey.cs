@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
+#endif
 {
     /// <summary>
     /// Pin key

@@ -1,9 +1,17 @@
 using System;
 using System.Collections.ObjectModel;
 using Caliburn.Micro;
+#if NET
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
+#else
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.Interfaces
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.Interfaces
+#endif
 {
     /// <summary>
     /// Contract every keypad meets so the shell can host it, forward button actions and read the

@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
+#endif
 {
     /// <summary>
     /// Order matters: SRE must stay the last member.

@@ -1,11 +1,20 @@
 using System;
 using System.Linq;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
+#if NET
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
+using Fenmerex.WP.ThemesNet6;
+#else
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Themes;
+#endif
 using resources = Fenmerex.WP.Resources.Properties;
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
+#endif
 {
     /// <summary>
     /// Representation of the hex pad component

@@ -2,11 +2,22 @@ using System;
 using System.Diagnostics;
 using Caliburn.Micro;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
+#if NET
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Interfaces;
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.Interfaces;
+using Themes = Fenmerex.WP.ThemesNet6;
+#else
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Interfaces;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.Interfaces;
+#endif
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
+#endif
 {
     /// <summary>
     /// Conductor that hosts one keypad view model as its active item and relays the keypad's Enter,

@@ -1,11 +1,23 @@
+#if NET
 using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
+#else
+using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
+#endif
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Resources.Properties;
+#if NET
 using Fenmerex.WP.ThemesNet6;
+#else
+using Fenmerex.WP.Themes;
+#endif
 using System.Windows;
 using System;
 
+#if NET
 namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels;
+#else
+namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
+#endif
 
 /// <summary>
 /// Numeric keypad that checks the typed value against the parameter's limits on Enter before

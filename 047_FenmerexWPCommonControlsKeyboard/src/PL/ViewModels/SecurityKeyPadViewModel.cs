@@ -3,10 +3,19 @@ using System.Linq;
 using System.Windows;
 using Caliburn.Micro;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
+#if NET
 using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
 using Fenmerex.WP.ThemesNet6;
+#else
+using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
+using Fenmerex.WP.Themes;
+#endif
 
+#if NET
 namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
+#else
+namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
+#endif
 {
     /// <summary>
     /// Pad for a hexadecimal product key; shows a marker once the key reaches its full length.

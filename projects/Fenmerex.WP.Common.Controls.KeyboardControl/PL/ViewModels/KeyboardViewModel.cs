@@ -34,7 +34,6 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
     public class KeyboardViewModel : Screen, IKeypadViewModel
     {
         #region fields
-        private readonly KeyboardInputType _inputType;
         private Parameter _parameter;
         private ObservableCollection<KeypadBtnBase> _letterSet = new ObservableCollection<KeypadBtnBase>();
         private ObservableCollection<KeypadBtnBase> _visibleKeyList = new ObservableCollection<KeypadBtnBase>();
@@ -71,7 +70,6 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
         public KeyboardViewModel(Parameter param, string selectedLang, KeyboardInputType inputType)
         {
             _parameter = param ?? new Parameter();
-            _inputType = inputType;
             _selectedLanguage = selectedLang;
             _currentLanguage = selectedLang;
             _maxCharCount = _parameter.MaxParamLength;
@@ -84,9 +82,6 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
         }
 
         #region properties
-        /// <summary>The input type the keyboard was made for.</summary>
-        public KeyboardInputType InputType => _inputType;
-
         public ObservableCollection<KeypadBtnBase> LetterSet
         {
             get { return _letterSet; }

@@ -11,7 +11,7 @@ namespace Kline.Parameters.Additional.ValueLists
     /// callers need an instance to reach it, while GetOption itself is static and works on any
     /// table passed in.
     /// </summary>
-    public class ParameterValues
+    public partial class ParameterValues
     {
 
         /// <summary>
