@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Threading;
+using Fenmerex.WP.Resources.Properties;
 using Icons = Fenmerex.WP.Applications.PowerManagementIcon.Properties.Resources;
 
 namespace Fenmerex.WP.Applications.PowerManagementIcon
@@ -35,7 +36,7 @@ namespace Fenmerex.WP.Applications.PowerManagementIcon
             if ((status.BatteryChargeStatus & BatteryChargeStatus.NoSystemBattery) != 0)
             {
                 _batteryIcon.Icon = Icons.no_battery_plugged_in;
-                _batteryIcon.Text = "No battery";
+                _batteryIcon.Text = WPResources.WPNoBattery;
                 return;
             }
 
@@ -45,7 +46,7 @@ namespace Fenmerex.WP.Applications.PowerManagementIcon
                 ? new[] { Icons.battery_plugged_in_1, Icons.battery_plugged_in_2, Icons.battery_plugged_in_3, Icons.battery_plugged_in_4, Icons.battery_plugged_in_5, Icons.battery_plugged_in_6 }
                 : new[] { Icons.battery_1, Icons.battery_2, Icons.battery_3, Icons.battery_4, Icons.battery_5, Icons.battery_6 };
             _batteryIcon.Icon = levels[level - 1];
-            _batteryIcon.Text = percent + "%" + (pluggedIn ? " (plugged in)" : string.Empty);
+            _batteryIcon.Text = percent + "%" + (pluggedIn ? " (" + WPResources.WPPluggedIn + ")" : string.Empty);
         }
 
         public void Dispose()

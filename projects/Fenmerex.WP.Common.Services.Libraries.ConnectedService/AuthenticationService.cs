@@ -46,7 +46,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
             XmlDocument doc = new XmlDocument();
             doc.Load(api_manifest);
             XmlNode root = doc.SelectSingleNode("api_manifest") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
-            XmlNode setup = root.SelectSingleNode((Environment.MachineName.ToLower() == "devhost.example" || overrideDebug) ? "production" : "debug")
+            XmlNode setup = root.SelectSingleNode((Environment.MachineName.ToLower() == "optimo" || overrideDebug) ? "production" : "debug")
                 ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
             XmlNode endpoints = setup.SelectSingleNode("endpoints") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
             register_endpoint = (endpoints.SelectSingleNode("register") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError)).InnerText;

@@ -150,29 +150,53 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// </summary>
         [Description("hu-HU")]
         Hungarian_Hungary,
+        [Description("bg-BG")]
         BulgarianBulgaria = 24,
+        [Description("cs-CZ")]
         CzechCzech = 25,
+        [Description("da-DK")]
         DanishDenmark = 26,
+        [Description("nl-BE")]
         DutchBelgium = 27,
+        [Description("nl-NL")]
         DutchNetherlands = 28,
+        [Description("en-GB")]
         EnglishUnitedKingdom = 29,
+        [Description("fi-FI")]
         FinnishFinland = 30,
+        [Description("fr-BE")]
         FrenchBelgium = 31,
+        [Description("fr-FR")]
         FrenchFrance = 32,
+        [Description("fr-LU")]
         FrenchLuxembourg = 33,
+        [Description("de-DE")]
         GermanGermany = 34,
+        [Description("de-LU")]
         GermanLuxembourg = 35,
+        [Description("de-CH")]
         GermanSwitzerland = 36,
+        [Description("hu-HU")]
         HungarianHungary = 37,
+        [Description("it-IT")]
         ItalianItaly = 38,
+        [Description("pl-PL")]
         PolishPoland = 39,
+        [Description("pt-PT")]
         PortuguesePortugal = 40,
+        [Description("ro-RO")]
         RomanianRomania = 41,
+        [Description("ru-RU")]
         RussianRussia = 42,
+        [Description("sr-Latn-RS")]
         SerbianSerbia = 43,
+        [Description("es-ES")]
         SpanishSpain = 44,
+        [Description("sv-SE")]
         SwedishSweden = 45,
+        [Description("tr-TR")]
         TurkishTurkey = 46,
+        [Description("uk-UA")]
         UkrainianUkraine = 47,
     }
 }
