@@ -36,9 +36,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
             // SyleliaException, so the message never says which element was absent.
             XmlNode root = doc.SelectSingleNode("api_manifest") ?? throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
             // The "production" block is chosen when the lower-cased machine name equals
-            // "optimo" or overrideDebug is set. Every other machine reads the "debug"
+            // "devhost.example" or overrideDebug is set. Every other machine reads the "debug"
             // block.
-            XmlNode setup = root.SelectSingleNode((System.Environment.MachineName.ToLower() == "optimo" || overrideDebug) ? "production" : "debug");
+            XmlNode setup = root.SelectSingleNode((System.Environment.MachineName.ToLower() == "devhost.example" || overrideDebug) ? "production" : "debug");
             if (setup == null)
             {
                 throw new SyleliaException("Local API manifest in wrong format", EnumErrorCode.UncategorisedError);
