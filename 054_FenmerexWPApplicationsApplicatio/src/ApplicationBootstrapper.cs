@@ -169,12 +169,12 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Host
 
             #region Models
 
-            // Models are bound to the concrete provider types, not the interfaces, so Unity builds
-            // those classes directly with the server and database constructor registered above.
-            container.RegisterType<IApplicationSheetModel, ApplicationSheetModel>(new InjectionConstructor(typeof(ManufacturerDataProvider), typeof(VehicleDataProvider), typeof(ApplicationSheetTypeDataProvider), typeof(SettingsDataProvider)));
-            container.RegisterType<IManufacturerSelectionModel, ManufacturerSelectionModel>(new InjectionConstructor(typeof(ManufacturerDataProvider)));
-            container.RegisterType<IVehicleSelectionModel, VehicleSelectionModel>(new InjectionConstructor(typeof(VehicleDataProvider)));
-            container.RegisterType<IApplicationSheetTypeSelectionModel, ApplicationSheetTypeSelectionModel>(new InjectionConstructor(typeof(ApplicationSheetTypeDataProvider)));
+            // Models get the provider interfaces, which Unity builds with the server and database
+            // registered above.
+            container.RegisterType<IApplicationSheetModel, ApplicationSheetModel>(new InjectionConstructor(typeof(IManufacturerDataProvider), typeof(IVehicleDataProvider), typeof(IApplicationSheetTypeDataProvider), typeof(ISettingsDataProvider)));
+            container.RegisterType<IManufacturerSelectionModel, ManufacturerSelectionModel>(new InjectionConstructor(typeof(IManufacturerDataProvider)));
+            container.RegisterType<IVehicleSelectionModel, VehicleSelectionModel>(new InjectionConstructor(typeof(IVehicleDataProvider)));
+            container.RegisterType<IApplicationSheetTypeSelectionModel, ApplicationSheetTypeSelectionModel>(new InjectionConstructor(typeof(IApplicationSheetTypeDataProvider)));
             
             #endregion
 

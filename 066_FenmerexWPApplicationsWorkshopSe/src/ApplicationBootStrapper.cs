@@ -49,7 +49,6 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
     internal sealed class ApplicationBootstrapper : AppBootstrapper
     {
         private bool _initialisationInProgress;
-        private readonly IUnityContainer _unity;
 
         public ApplicationBootstrapper()
             : base(unity => BuildContainer(unity))
@@ -70,7 +69,6 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             // IoC would fail.
             if (!Execute.InDesignMode)
             {
-                _unity = base.Unity;
                 // Resolved here only for its side effect during start-up, and the result is
                 // discarded. A failure surfaces while the initialisation flag is still set.
                 IoC.Get<IEnumerable<IPartImportsSatisfiedNotification>>();
@@ -80,14 +78,6 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             // every view Caliburn.Micro resolves.
             ViewLocator.LocateForModelType = LocateForModelType;
             _initialisationInProgress = false;
-        }
-
-        public IUnityContainer Unity
-        {
-            get
-            {
-                return _unity;
-            }
         }
 
         protected override void OnStartup(object sender, StartupEventArgs e)
@@ -129,9 +119,6 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             // database provider registered below.
             string serverName = ConfigurationManager.AppSettings["ServerName"];
             string databaseName = ConfigurationManager.AppSettings["DatabaseName"];            
-                // The container registers itself, so resolved types can take IUnityContainer as a
-                // dependency.
-                unity.RegisterInstance<IUnityContainer>(unity);
             // These are single shared instances, so every resolve returns the same window manager
             // and the same event aggregator.
             unity.RegisterInstance<IWindowManager>(new WindowManager());

@@ -167,9 +167,6 @@ namespace Fenmerex.WP.Applications.TachographSwap.Host
 
         #region Common services
 
-            // Registers the container in itself so that components can resolve IUnityContainer.
-            result.RegisterInstance(result);
-
             // placed here as window manager is required by the AppBootStrapper to start.
             result.RegisterInstance<IWindowManager>(new WindowManager());
 

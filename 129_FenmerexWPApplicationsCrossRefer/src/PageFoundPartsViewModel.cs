@@ -54,8 +54,8 @@ namespace Fenmerex.WP.Applications.CrossReference.Libraries.PL.ViewModels.Pages
         {
             var numRows = (double)data.Count();
             // Rounds up so a partial last page is kept, e.g. 35 rows at 17 per page gives 3 pages
-            // of 17, 17 and 1. No rows gives zero pages.
-            var numPages = Convert.ToInt32(Math.Ceiling(numRows / pageSize));
+            // of 17, 17 and 1. No rows gives one empty page, which Items shows.
+            var numPages = Math.Max(1, Convert.ToInt32(Math.Ceiling(numRows / pageSize)));
             var pages = new List<IEnumerable<ICrossReferencedItem>>(numPages);
             for (int page0 = 0, skip = 0; page0 < numPages; page0++, skip += pageSize)
             {

@@ -33,6 +33,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.WizardDefinitio
         , IHandleSubWizard<CalibrationSettingsWizardMessage>
         , IDefaultWizardDefinition
         , IHandleSubWizard<RestartDialogWizardMessage>
+        , IHandle<ISubWizardDoneMessage>
         , IHandle<EulaWizardMessage>
         , IHandle<CustomBenchTestSettingsMessage>
         , IHandle<WirelessDetailsSettingsMessage>

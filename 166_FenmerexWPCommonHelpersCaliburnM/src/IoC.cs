@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -35,9 +36,22 @@ namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
             return container.Resolve(t, new ParameterOverride(paramName1, value1));
         }
 
+        /// <summary>
+        /// A sequence (IEnumerable of T) is built item by item at once, as the older Unity did; Unity 5
+        /// hands it out lazily, and callers resolve it for the side effects of building each item.
+        /// </summary>
         public static T Get<T>()
         {
-            return (T)GetInstance(typeof(T), null);
+            object instance = GetInstance(typeof(T), null);
+            if (instance is IEnumerable items && typeof(T).IsGenericType && typeof(T).GetGenericTypeDefinition() == typeof(IEnumerable<>))
+            {
+                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(typeof(T).GetGenericArguments()));
+                foreach (var item in items)
+                    list.Add(item);
+                return (T)list;
+            }
+
+            return (T)instance;
         }
 
         public static T Get<T>(string key)

@@ -18,13 +18,21 @@ namespace Caliburn.Micro
         private readonly bool useApplication;
         private bool isInitialized;
 
+        // Kept as object so that the bootstrapper type loads where WPF is absent (Mono); only the
+        // members that use the application touch its type.
+        private object application;
+
         protected BootstrapperBase(bool useApplication = true)
         {
             this.useApplication = useApplication;
         }
 
         /// <summary>The application whose events are hooked (null when useApplication is false).</summary>
-        protected Application Application { get; set; }
+        protected Application Application
+        {
+            get => (Application)application;
+            set => application = value;
+        }
 
         public void Initialize()
         {

@@ -236,7 +236,8 @@ namespace Caliburn.Micro
 
         /// <summary>
         /// A named element whose name is a method of the model runs that method: buttons and menu items on
-        /// Click, selectors on SelectionChanged, text boxes on TextChanged, other elements when clicked.
+        /// Click, selectors on SelectionChanged, other item lists on a Click of a button among their items,
+        /// text boxes on TextChanged, other elements when clicked.
         /// A bool property "Can" + name enables and disables the element.
         /// </summary>
         private static void AttachAction(FrameworkElement root, FrameworkElement element, Type modelType)
@@ -246,6 +247,7 @@ namespace Caliburn.Micro
                 var routedEvent = element is ButtonBase ? ButtonBase.ClickEvent
                     : element is MenuItem ? MenuItem.ClickEvent
                     : element is Selector ? Selector.SelectionChangedEvent
+                    : element is ItemsControl ? ButtonBase.ClickEvent
                     : element is TextBoxBase ? TextBoxBase.TextChangedEvent
                     : element is PasswordBox ? PasswordBox.PasswordChangedEvent
                     : UIElement.MouseLeftButtonUpEvent;
@@ -268,9 +270,13 @@ namespace Caliburn.Micro
             if (method == null)
                 return;
 
+            // The chosen item goes first: a selector's item and its index, or the button clicked among the items.
+            var chosen = source is Selector selector ? new object[] { selector.SelectedItem, selector.SelectedIndex }
+                : source is ItemsControl && e.OriginalSource is ButtonBase ? new[] { e.OriginalSource } : new object[0];
             var context = new ActionExecutionContext { EventArgs = e, Source = source, View = root, Target = target };
-            var arguments = method.GetParameters().Select(p =>
-                p.ParameterType.IsInstanceOfType(context) ? context
+            var arguments = method.GetParameters().Select((p, i) =>
+                i < chosen.Length && p.ParameterType.IsInstanceOfType(chosen[i]) ? chosen[i]
+                : p.ParameterType.IsInstanceOfType(context) ? context
                 : p.ParameterType.IsInstanceOfType(e) ? e
                 : p.HasDefaultValue ? p.DefaultValue
                 : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();

@@ -29,11 +29,6 @@ namespace Caliburn.Micro
     /// </summary>
     public class WindowManager : IWindowManager
     {
-        public WindowManager()
-        {
-            XamlPlatformProvider.Install();
-        }
-
         public virtual async Task<bool?> ShowDialogAsync(object rootModel, object context = null, IDictionary<string, object> settings = null)
         {
             var window = CreateWindow(rootModel, true, context, settings, out var activation);
@@ -69,6 +64,7 @@ namespace Caliburn.Micro
             if (rootModel == null)
                 throw new ArgumentNullException(nameof(rootModel));
 
+            XamlPlatformProvider.Install();
             var window = EnsureWindow(ViewLocator.LocateForModel(rootModel, null, context), isDialog);
             ViewModelBinder.Bind(rootModel, window, context);
 

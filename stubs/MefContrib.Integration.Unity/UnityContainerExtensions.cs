@@ -24,7 +24,8 @@ namespace MefContrib.Integration.Unity
         {
             var integration = CompositionIntegration.For(unityContainer);
             integration.Add(catalog);
-            if (register)
+            // Registered once: registering the same instance again would make Unity dispose it.
+            if (register && !unityContainer.IsRegistered(typeof(CompositionContainer)))
                 unityContainer.RegisterInstance(typeof(CompositionContainer), integration.Composition);
         }
     }

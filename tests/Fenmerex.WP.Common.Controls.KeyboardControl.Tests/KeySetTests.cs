@@ -5,30 +5,23 @@ using NUnit.Framework;
 
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.Tests
 {
-    /// <summary>Builds WPF buttons and reads the language file from a Windows path: runs on Windows only.</summary>
+    /// <summary>Builds WPF buttons and reads the key set from a Windows path: runs on Windows only.</summary>
     [Category("WindowsOnly"), Apartment(ApartmentState.STA)]
     public class KeySetTests
     {
         [Test]
-        public void BuildsOneLetterKeyPerLanguageFileEntry()
+        public void BuildsOneLetterKeyPerEntryOfTheShippedKeySet()
         {
-            string file = Path.Combine(Directory.GetCurrentDirectory(), "en-GB.xml");
-            File.WriteAllText(file, "<Letters><Letter><Name>KeyQ</Name><State1>q</State1><State2>Q</State2><State3>1</State3></Letter>"
-                                    + "<Letter><Name>KeyW</Name><State1>w</State1><State2>W</State2><State3>2</State3></Letter></Letters>");
-            try
-            {
-                // Plain loops: no lambda over WPF types, whose closure class Mono could not load while listing the tests.
-                var keys = new KeySet().GetCharacters("en-GB");
-                Assert.AreEqual(2, keys.Count);
-                Assert.AreEqual("KeyQ", ((Letter)keys[0]).Identifier);
-                Assert.AreEqual("W", keys[1].State2Content);
-                foreach (var key in keys)
-                    Assert.AreEqual(BtnAction.None, key.Action);
-            }
-            finally
-            {
-                File.Delete(file);
-            }
+            // The shipped en-GB.xml lies beside the test, in the working directory KeySet falls back to.
+            Directory.SetCurrentDirectory(TestContext.CurrentContext.TestDirectory);
+
+            // Plain loops: no lambda over WPF types, whose closure class Mono could not load while listing the tests.
+            var keys = new KeySet().GetCharacters("en-GB");
+            Assert.AreEqual(36, keys.Count);
+            Assert.AreEqual("Key11", ((Letter)keys[10]).Identifier);
+            Assert.AreEqual("Q", keys[10].State2Content);
+            foreach (var key in keys)
+                Assert.AreEqual(BtnAction.None, key.Action);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
 		/// ERSL
 		/// </summary>
 		ERSL = 16,
-		Analog = 17,
+		Analog = Analogue,
 		Unknown = 18,
 	}
 }

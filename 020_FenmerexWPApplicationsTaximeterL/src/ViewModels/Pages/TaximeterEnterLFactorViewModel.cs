@@ -89,7 +89,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.ViewModels.Pages
                 MinParamValue = 1000,
                 MaxParamValue = 5000,
                 ParameterType = KeyboardInputType.Numeric,
-                DataType = KeyboardDataType.Numeric
+                DataType = KeyboardDataType.Integer
             };
             Keyboard = CreateKeyboard(parameter);
         }
