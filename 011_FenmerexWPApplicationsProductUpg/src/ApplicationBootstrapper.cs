@@ -93,9 +93,10 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host
             e.Handled = true;
         }
 
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             HandleUnhandledException(message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         /// <summary>
@@ -120,7 +121,7 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host
 
         private void ShowWizard()
         {
-            ScreenLayout.SetScreenOrientation(ScreenLayout.LayoutMode.LandscapeFlipped);
+            ScreenLayout.SetScreenOrientation((int)ScreenLayout.ORIENTATION_PREFERENCE.ORIENTATION_PREFERENCE_LANDSCAPE_FLIPPED);
 
             IWizardShellViewModel wizardShellViewModel = IoC.Get<IWizardShellViewModel>("startupwizard");
 

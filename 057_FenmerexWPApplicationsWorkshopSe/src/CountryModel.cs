@@ -8,6 +8,7 @@ using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataMode
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Resources.Properties;
+using Fenmerex.WP.Common.Services.Libraries.UserImpersonation;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
 {

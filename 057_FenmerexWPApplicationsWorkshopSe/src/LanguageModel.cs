@@ -12,6 +12,7 @@ using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProv
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Resources.Properties;
+using Fenmerex.WP.Common.Services.Libraries.UserImpersonation;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
 {

@@ -7,6 +7,7 @@ using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Themes;
+using Fenmerex.WP.Common.Services.Libraries.UserImpersonation;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
 {

@@ -26,6 +26,11 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Libraries.BL.Models
         /// </summary>
         private readonly List<string> filteredDrives = new List<string>() {@"C:\"};
 
+        /// <summary>
+        /// The root folders of the drives that are ready; a test hands in folders of its own.
+        /// </summary>
+        internal Func<IEnumerable<string>> ReadyDrives = () => DriveInfo.GetDrives().Where(drive => drive.IsReady).Select(drive => drive.Name);
+
         #endregion
 
         #region Properties
@@ -47,7 +52,7 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Libraries.BL.Models
         public List<string> GetDeviceConnectedWithValidInstallers()
         {
             //Skip devices mounted to 'C:\' because we are not looking for hard drive installers.
-            List<DriveInfo> devicesconnected = DriveInfo.GetDrives().Where(drive => drive.IsReady && !filteredDrives.Contains(drive.Name))
+            List<string> devicesconnected = ReadyDrives().Where(drive => !filteredDrives.Contains(drive))
                                                 .ToList();
 
             List<string> installersFound = GetInstallersDetected(devicesconnected);
@@ -59,15 +64,15 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Libraries.BL.Models
 
         #endregion
 
-        private List<string> GetInstallersDetected(IEnumerable<DriveInfo> devicesconnected)
+        private List<string> GetInstallersDetected(IEnumerable<string> devicesconnected)
         {
             List<string> installers = new List<string>();
 
-            foreach (DriveInfo driveInfo in devicesconnected)
+            foreach (string drive in devicesconnected)
             {
                 // Only the root folder of each drive is searched, and file names must start with
                 // the fixed prefix and end in ".exe".
-                installers.AddRange(Directory.GetFiles(driveInfo.Name, "WPCoreApp_Setup*.exe", SearchOption.TopDirectoryOnly));
+                installers.AddRange(Directory.GetFiles(drive, "WPCoreApp_Setup*.exe", SearchOption.TopDirectoryOnly));
             }
 
             return installers;

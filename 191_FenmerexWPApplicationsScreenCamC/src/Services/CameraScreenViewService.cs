@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace Fenmerex.WP.Applications.ScreenCamCapture.Libraries.PL.Services
 {
-    public class CameraScreenViewService : ICameraScreenViewService
+    public partial class CameraScreenViewService : ICameraScreenViewService
     {
         private ICameraScreenItem currentCamera;
         private ICameraScreenView screenView;

@@ -13,10 +13,8 @@ using Fenmerex.WP.Common.XCut.Enum;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models
 {
-    public interface ICredentials
+    /// <summary>The account ImpersonationModel (UserImpersonation library) logs on.</summary>
+    public interface ICredentials : Fenmerex.WP.Common.Services.Contracts.UserImpersonation.ICredentials
     {
-        string UserName { get; }
-        string DomainName { get; }
-        string Password { get; }
     }
 }

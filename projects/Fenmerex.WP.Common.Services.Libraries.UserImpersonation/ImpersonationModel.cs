@@ -1,13 +1,13 @@
-// Declared in no part: written from its callers (LanguageModel, CountryModel, RollingRoadSelectModel, part 057),
-// which wrap desktop-shortcut work in "using (new ImpersonationModel(credentials))". It logs the given account on
-// (Win32 LogonUser) and impersonates it until disposed.
+// Declared in no part: written from its callers (LanguageModel, CountryModel, RollingRoadSelectModel, part 057;
+// DetectUsbViewModel, part 100), which wrap file work in "using (new ImpersonationModel(credentials))". It logs the
+// given account on (Win32 LogonUser) and impersonates it until disposed.
 using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
-using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
+using Fenmerex.WP.Common.Services.Contracts.UserImpersonation;
 
-namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
+namespace Fenmerex.WP.Common.Services.Libraries.UserImpersonation
 {
     public sealed class ImpersonationModel : IDisposable
     {

@@ -1,0 +1,9 @@
+namespace PL_ProductUpgrade_Interfaces.ViewModel
+{
+    /// <summary>
+    /// The USB upgrade page (DetectUsbViewModel).
+    /// </summary>
+    public interface IDetectUsbViewModel
+    {
+    }
+}
