@@ -53,7 +53,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             if (!debug)
             {
-                Services.Libraries.IFBoardComms.RenesasCommsProcessor.InitialiseRenesas();
+                Common.Services.Libraries.IFBoardComms.RenesasCommsProcessor.InitialiseRenesas();
                 // Gives the board time to come back up after the reset before the adjustment is
                 // sent.
                 Thread.Sleep(100);
@@ -75,7 +75,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 if (!suppressReset)
                 {
-                    Services.Libraries.IFBoardComms.RenesasCommsProcessor.InitialiseRenesas();
+                    Common.Services.Libraries.IFBoardComms.RenesasCommsProcessor.InitialiseRenesas();
                     Thread.Sleep(100);
                 }
 

@@ -2,6 +2,10 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Configuration;
 using Unity;
+using Unity.Injection;
+using Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.DataProviders;
+using Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.Interfaces;
+using Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 
 namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.DA
@@ -36,6 +40,9 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.DA
             string serverName = ConfigurationManager.AppSettings["ServerName"];
             // A missing key in AppSettings returns null rather than throwing.
             string databaseName = ConfigurationManager.AppSettings["DatabaseName"];
+
+            container.RegisterType<IWirelessBrakeDatabaseProvider, DatabaseProvider>(new InjectionConstructor(serverName, databaseName));
+            container.RegisterType<ISettingsDataProvider, SettingsDataProvider>(new InjectionConstructor(serverName, databaseName));
         }
     }
 }

@@ -98,7 +98,7 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages
             return true;
         }
 
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Both buttons start enabled only for a valid type, since the brake state is not yet
             // known. A cuckoo roller corrects them on the first poll.
@@ -110,7 +110,7 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages
                 cuckooPollingTimer.Start();
 
             ParentRefresh();
-            base.OnActivate();
+            return base.OnActivateAsync(cancellationToken);
         }
         
         public override void Populate()
@@ -189,7 +189,7 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages
             }
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             // The model is disposed here, so the page cannot issue brake commands after it is
             // deactivated.
@@ -199,7 +199,7 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages
             this.cuckooPollingTimer.Dispose();
             Trace.WriteLine("Disposing;");
 
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         private void ListenForCuckoos()
