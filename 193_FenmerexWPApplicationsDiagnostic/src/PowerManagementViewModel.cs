@@ -1,5 +1,5 @@
 using Caliburn.Micro;
-using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Interfaces.Enums;
+using Fenmerex.WP.Common.PowerManagement.Enum;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.PL.Interfaces;
