@@ -18,6 +18,12 @@ namespace Fenmerex.WP.Common.Utils
             ORIENTATION_PREFERENCE_PORTRAIT_FLIPPED = 0x8
         };
 
+        /// <summary>The orientation names the DSRCConfigStation host (part 168) passes.</summary>
+        public static class Orientation
+        {
+            public const int LandscapeFlipped = (int)ORIENTATION_PREFERENCE.ORIENTATION_PREFERENCE_LANDSCAPE_FLIPPED;
+        }
+
         public static void SetScreenOrientation(int orientation)
         {
             Trace.WriteLine("PLAT: " + Environment.OSVersion.Platform.ToString() + " ENV: " + Environment.OSVersion.Version.Major.ToString());

@@ -10,15 +10,12 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
     using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
     using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
     using Fenmerex.WP.Common.Services.Libraries.UDSOnCAN;
-    using Fenmerex.WP.Common.XCut.LogSource;
     using Fenmerex.WP.Common.XCut.SyleliaExceptions;
-    using Fenmerex.WP.Common.XCut.SyleliaExceptions.Enum;
     using System;
     using System.Linq;
     using System.Text;
     using static Fenmerex.WP.Common.Services.Libraries.Canbus.CANBusSetup;
     using static Fenmerex.WP.Common.Services.Libraries.ComAllocationManager.AllocationManager;
-    using static Fenmerex.WP.Common.Services.Libraries.UDS.UDSServiceBase;
     using static Fenmerex.WP.Common.Services.Libraries.UDSOnCAN.IUDSOnCAN;
     #endregion Using Directives
 
@@ -156,7 +153,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
                 }
                 catch { }
                 // Apply other settings
-                _ = new CANBusSetup().ApplySettings(interfaceComms, settings, temp);
+                new CANBusSetup().ApplySettings(interfaceComms, settings, temp);
 
                 // sends CAN message to device
                 byte[] txMessage = message.SendTxData(canMessage);
@@ -225,6 +222,26 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
             return int.Parse(hexVal);
         }
         #endregion Private Methods
+
+        /// <summary>
+        /// Reads the unit at the given address, first at the given bit rate, then at the other one; the bit rate that
+        /// answered is handed back for the later writes.
+        /// </summary>
+        public Interfaces.DataModels.IDSRCData ReadDSRCData(ref byte detectedAddress, ref BaudRateTypes detectedBaud)
+        {
+            BaudRateTypes other = detectedBaud == BaudRateTypes.EXTENDED ? BaudRateTypes.baud250000 : BaudRateTypes.EXTENDED;
+            try
+            {
+                ReadDSRCSerialNumber(detectedAddress, detectedBaud);
+            }
+            catch (SyleliaException)
+            {
+                ReadDSRCSerialNumber(detectedAddress, other);
+                detectedBaud = other;
+            }
+
+            return ReadDSRCParameters(detectedAddress, detectedBaud);
+        }
 
         public DSRCData ReadDSRCParameters(byte detectedAddress, BaudRateTypes detectedBaud)
         {

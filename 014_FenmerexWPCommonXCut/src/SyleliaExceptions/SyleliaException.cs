@@ -135,7 +135,7 @@ namespace Fenmerex.WP.Common.XCut.SyleliaExceptions
         /// <param name="message"></param>
         /// <param name="friendlyDescription"></param>
         /// <param name="suggestedResolution"></param>
-        public SyleliaException(string message, string friendlyDescription, string suggestedResolution, EnumErrorCode errorCode, SyleliaAppExtendedExceptionInfo extendedInfo = null) :
+        public SyleliaException(string message, string friendlyDescription, string suggestedResolution, EnumErrorCode errorCode = EnumErrorCode.UncategorisedError, SyleliaAppExtendedExceptionInfo extendedInfo = null) :
             base(message)
         {
             this.errorCode = errorCode;

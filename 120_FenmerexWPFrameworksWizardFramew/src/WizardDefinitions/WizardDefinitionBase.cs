@@ -37,6 +37,14 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
             HelpFileSection = EnumHelpFileSection.NoHelpYet;
         }
 
+        /// <summary>
+        /// A wizard with no previous definition (the form DSRCConfigStationWizardDefinition calls).
+        /// </summary>
+        protected WizardDefinitionBase()
+            : this((WizardDefinitionBase)null)
+        {
+        }
+
         protected WizardDefinitionBase(WizardDefinitionBase previousDefinition, IList<Lazy<IPageViewModel>> pages)
             : this(previousDefinition)
         {
