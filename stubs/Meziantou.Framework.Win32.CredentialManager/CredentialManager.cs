@@ -20,20 +20,7 @@ namespace Meziantou.Framework.Win32
         Hidden,
     }
 
-    public sealed class Credential
-    {
-        internal Credential(string userName, string password)
-        {
-            UserName = userName;
-            Password = password;
-        }
-
-        public string UserName { get; }
-
-        public string Password { get; }
-    }
-
-    public sealed class CredentialResult
+    public class CredentialResult
     {
         internal CredentialResult(string userName, string password)
         {
@@ -44,6 +31,14 @@ namespace Meziantou.Framework.Win32
         public string UserName { get; }
 
         public string Password { get; }
+    }
+
+    /// <summary>A stored credential; the members Diagnostics reads are those of a prompt's result.</summary>
+    public sealed class Credential : CredentialResult
+    {
+        internal Credential(string userName, string password) : base(userName, password)
+        {
+        }
     }
 
     public static class CredentialManager
