@@ -202,6 +202,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Host
 
             container.RegisterType<IValidateRtmData, ValidateRtmData>(new InjectionConstructor(typeof(IRSE622CardDataProvider)));
 
+            container.RegisterType<IDSRCTesterDatabaseProvider, DSRCTesterDatabaseProvider>(new InjectionConstructor(cs, database));
+
             container.RegisterType<IQMessageReceiver, QMessageReceiver>(new ContainerControlledLifetimeManager(),
                                                                             new InjectionConstructor(typeof(IQMessageBuilderPort),
                                                                                                      typeof(IQMessageDeserialize)));
@@ -225,7 +227,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Host
                                                                                                                  typeof(IRtmTransaction),
                                                                                                                  typeof(IRSE622CardDataProvider),
                                                                                                                  typeof(IValidateRtmData),
-                                                                                                                 typeof(IKeepAliveProcess)));
+                                                                                                                 typeof(IKeepAliveProcess),
+                                                                                                                 typeof(IDSRCTesterDatabaseProvider)));
 
             container.RegisterType<IDetectRSE622ViewModel, DetectRSE622ViewModel>(new ContainerControlledLifetimeManager(),
                                                                                new InjectionConstructor(typeof(IDsrcRSE622Model),

@@ -8,6 +8,7 @@ using Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser;
 namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
 {
     [TestFixture]
+    [Category("SampleDownloadData")] // reads the factory .hex files from R:\, not in the first commit
     internal class ConfigurationFileParserTestFixture
     {
         /// <summary>

@@ -8,6 +8,7 @@ using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
+using Fenmerex.WP.Common.XCut.Enum;
 
 namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
 {
@@ -36,10 +37,23 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
         {
         }
 
+        /// <summary>
+        /// Records the tachograph the model now reads: a non-ADR SE5000 before PCB revision 1 (software 7.5,
+        /// hardware issue R01), for which it asks for the format-0 list with the flag true.
+        /// </summary>
+        private void RecordNonAdrSE5000()
+        {
+            SetupResult.For(_mockTachographInfo.TachoId).Return(EnumSupportedTachographModel.Fenmerex);
+            SetupResult.For(_mockTachographInfo.NormalisedSwVersion).Return("7.5");
+            SetupResult.For(_mockTachographInfo.SystemSupplierEcuHardwareVersionNumber).Return("123R01");
+            SetupResult.For(_mockTachographInfo.IsAdr).Return(EnumTachoParameterValue.No);
+        }
+
         [Test]
         public void CanGetAllManufacturers()
         {
             _mocks.BackToRecordAll();
+            RecordNonAdrSE5000();
             var manufacturers = new List<IManufacturer>
                                     {
                                         new Manufacturer(1) {Name = "Manufacturer 1"},
@@ -106,6 +120,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
         public void CanHandleEmptyManufacturerList()
         {
             _mocks.BackToRecordAll();
+            RecordNonAdrSE5000();
             var manufacturers = new List<IManufacturer>();
 
             Expect.Call(_mockManufacturerDataProvider.GetAllManufacturersSE5000(true,0)).Return(manufacturers);

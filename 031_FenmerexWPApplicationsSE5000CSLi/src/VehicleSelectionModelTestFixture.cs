@@ -44,6 +44,18 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
         }
 
         /// <summary>
+        /// Records the tachograph the model now reads: an SE5000 before PCB revision 1 (software 7.5, hardware
+        /// issue R01) with the given ADR answer.
+        /// </summary>
+        private void RecordSE5000(EnumTachoParameterValue isAdr)
+        {
+            SetupResult.For(_mockTachographInfo.TachoId).Return(EnumSupportedTachographModel.SE4000);
+            SetupResult.For(_mockTachographInfo.NormalisedSwVersion).Return("7.5");
+            SetupResult.For(_mockTachographInfo.SystemSupplierEcuHardwareVersionNumber).Return("123R01");
+            SetupResult.For(_mockTachographInfo.IsAdr).Return(isAdr);
+        }
+
+        /// <summary>
         /// test case to get vehicles by manufacture.
         /// </summary>
         [Test]
@@ -52,6 +64,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
             // Returns all mocks to record mode so expectations left by a previous test in the
             // shared repository do not leak into this one.
             _mocks.BackToRecordAll();
+            RecordSE5000(EnumTachoParameterValue.AdrFalse);
             var manufacturer = new Manufacturer(1) {Name = "Manufacturer 1"};
             var resultVehicles = new List<IVehicle>
                 {
@@ -75,7 +88,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
             // IgnoreArguments makes this expectation match any arguments, so the -1 and the
             // default tachograph model are placeholders; this test checks only what is returned,
             // not what is passed to the provider.
-            Expect.Call(_mockVehicleDataProvider.GetVehiclesByManufacturerSE5000(new EnumSupportedTachographModel(),
+            Expect.Call(_mockVehicleDataProvider.GetVehiclesByManufacturerSE5000(EnumSupportedTachographModel.SE4000,
                                                                                  -1, true, 0))
                 .Return(resultVehicles)
                 .IgnoreArguments();
@@ -104,6 +117,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
         public void CanGetAdrVehicles()
         {
             _mocks.BackToRecordAll();
+            RecordSE5000(EnumTachoParameterValue.AdrFalse);
             var manufacturer = new Manufacturer(1) { Name = "Manufacturer 1" };
             var resultVehicles = new List<IVehicle>
                 {
@@ -130,7 +144,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
             // Without IgnoreArguments the call must match these exact arguments, so a model that
             // passes a different tachograph model, manufacturer number or flag leaves the
             // expectation unmet and VerifyAll fails.
-            Expect.Call(_mockVehicleDataProvider.GetVehiclesByManufacturerSE5000(new EnumSupportedTachographModel(),
+            Expect.Call(_mockVehicleDataProvider.GetVehiclesByManufacturerSE5000(EnumSupportedTachographModel.SE4000,
                                                                                  1, true, 0))
                 .Return(resultVehicles);
 
@@ -153,6 +167,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
         public void CanGetNonAdrVehicles()
         {
             _mocks.BackToRecordAll();
+            RecordSE5000(EnumTachoParameterValue.AdrTrue);
             var manufacturer = new Manufacturer(1) { Name = "Manufacturer 1" };
             var resultVehicles = new List<IVehicle>
                 {
@@ -178,7 +193,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
 
             // Records the same call as the ADR test but with false for the third argument, so both
             // flag values are covered against the same manufacturer number.
-            Expect.Call(_mockVehicleDataProvider.GetVehiclesByManufacturerSE5000(new EnumSupportedTachographModel(),
+            Expect.Call(_mockVehicleDataProvider.GetVehiclesByManufacturerSE5000(EnumSupportedTachographModel.SE4000,
                                                                                  1, false, 0))
                 .Return(resultVehicles);
 
@@ -201,10 +216,11 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libaries.TE
         public void CannotGetVehiclesUsingZeroManufacturerID()
         {
             _mocks.BackToRecordAll();
+            RecordSE5000(EnumTachoParameterValue.AdrTrue);
             // The recorded call is not verified here: the expected exception is thrown by
             // GetAllVehicles before VerifyAll could run, so the test passes on the exception
             // alone.
-            Expect.Call(_mockVehicleDataProvider.GetVehiclesByManufacturerSE5000(new EnumSupportedTachographModel(),
+            Expect.Call(_mockVehicleDataProvider.GetVehiclesByManufacturerSE5000(EnumSupportedTachographModel.SE4000,
                                                                                  0, false, 0))
             .Return(null);
             _mocks.ReplayAll();

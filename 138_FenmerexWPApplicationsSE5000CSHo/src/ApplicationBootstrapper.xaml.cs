@@ -371,7 +371,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Host
 
             Trace.TraceInformation("SE5000CS::ApplicationBootstrapper::Resolving : ViewModels");
             _unity.RegisterType<ISE5000MenuViewModel, SE5000MenuViewModel>();
-            _unity.RegisterType<ISE5000UserConfigsViewModel, SE5000UserConfigsViewModel>(new InjectionConstructor(typeof(ISE5000UserConfigsModel), typeof(ISE5000ActiveUserConfigModel)));
+            _unity.RegisterType<ISE5000UserConfigsViewModel, SE5000UserConfigsViewModel>(new InjectionConstructor(typeof(ISE5000UserConfigsModel), typeof(ISE5000ActiveUserConfigModel), typeof(ISE5000CSModel)));
             _unity.RegisterType<ISE5000ReadParametersViewModel, SE5000ReadParametersViewModel>(new InjectionConstructor(typeof(ISE5000CreateNewConfigurationModel)));
             _unity.RegisterType<ISE5000SaveUserConfigViewModel, SE5000SaveUserConfigViewModel>(new InjectionConstructor(typeof(ISE5000UserConfigsModel), typeof(ISE5000UserConfigsDataProvider), typeof(ISE5000FinalPageModel)));
             _unity.RegisterType<ISE5000FinalWizardPageViewModel, SE5000FinalWizardPageViewModel>(new InjectionConstructor(typeof(ISE5000FinalPageModel)));
@@ -380,9 +380,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Host
             _unity.RegisterType<IVehicleSelectionViewModel, VehicleSelectionViewModel>(new InjectionConstructor(typeof(ISE5000CSModel)));
             _unity.RegisterType<IConfigureTachoViewModel, ConfigureTachoViewModel>(new InjectionConstructor(typeof(ISE5000CSModel), typeof(IConfigureTachoModel)));
             _unity.RegisterType<IVerifyTachoViewModel, VerifyTachoViewModel>(new InjectionConstructor(typeof(IVerifyTachoModel)));
-            // The app code and resource string are fixed arguments, so this view model is always
-            // built for SE5000CS1381.
-            _unity.RegisterType<IProductKeyViewModel, ProductKeyViewModel>(new InjectionConstructor(typeof(IProductKeyModel), EnumAppCode.SE5000CS1381, WPResources.WP1318CS));
+            // The view model sets its own app code and description (part 145): its only constructor
+            // takes the model.
+            _unity.RegisterType<IProductKeyViewModel, ProductKeyViewModel>(new InjectionConstructor(typeof(IProductKeyModel)));
             _unity.RegisterType<IOEMPartNumberViewModel, OEMPartNumberViewModel>(new InjectionConstructor(typeof(IOEMPartNumberModel), typeof(IPageViewContext), typeof(ITachoDataProvider)));
             _unity.RegisterType<ISE5000WriteParametersViewModel, SE5000WriteParametersViewModel>(new InjectionConstructor(typeof(ISE5000WriteUserConfigurationModel), typeof(ISE5000FinalPageModel), typeof(ISE5000ActiveUserConfigModel)));
             _unity.RegisterType<ITachoConnectKLineProvider, TachoConnectKLineProvider>(new InjectionConstructor(typeof(IKLineFingerprint)));
@@ -411,7 +411,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Host
             _unity.RegisterType<IFormatSendCalibrationParameters, FormatSendCalibrationParameters>();
 
             _unity.RegisterType<ITachoConnectKLineProvider, TachoConnectKLineProvider>(new InjectionConstructor(typeof(IKLineFingerprint)));
-            _unity.RegisterType<ITachoParametersKLineProvider, TachoParametersKLineProvider>(new InjectionConstructor(typeof(IInterfaceComms), typeof(IKLineMessageRoutines), typeof(IFormatDisplayCalibrationParameters), typeof(IFormatSendCalibrationParameters)));
+            _unity.RegisterType<ITachoParametersKLineProvider, TachoParametersKLineProvider>(new InjectionConstructor(typeof(IInterfaceComms), typeof(IKLineMessageRoutines), typeof(IFormatDisplayAnnex1bParameters), typeof(IFormatSendAnnex1bParameters)));
             _unity.RegisterType<ITachoInformationKLineProvider, TachoInformationKLineProvider>(new InjectionConstructor(typeof(IInterfaceComms), typeof(ITachoDataProvider), typeof(ITachoConnectKLineProvider), typeof(IKLineMessageRoutines), typeof(IKLineFingerprint)));
             _unity.RegisterType<ITachoKLineProvider, TachoKLineProvider>(new InjectionConstructor(typeof(IInterfaceComms), typeof(ITachoDataProvider), typeof(IKLineMessageRoutines), typeof(ITachoParametersKLineProvider), typeof(ITachoInformationKLineProvider), typeof(IKLineFingerprint)));
 

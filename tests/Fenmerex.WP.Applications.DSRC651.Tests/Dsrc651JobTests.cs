@@ -29,6 +29,10 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
             {
                 var data = new byte[60];
                 Encoding.ASCII.GetBytes("AB12CDE").CopyTo(data, 0);
+                // The RTM record's timestamp: seconds since 1970 (UTC), big-endian, at byte 49.
+                var seconds = BitConverter.GetBytes((int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds);
+                Array.Reverse(seconds);
+                seconds.CopyTo(data, 49);
                 return data;
             }
         }
@@ -74,11 +78,23 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
         }
 
         [Test]
-        public void RtmTransactionIsDecryptedThroughTheWorkshopCard()
+        public void RtmTransactionIsDecryptedThroughTheWorkshopCardAndItsTimeAcceptedOutsideUtc()
         {
             var rtm = new RtmModel { StreamId = 1, EncryptedTachographPayload = "00", DsrcSecurityData = "00", DsrcTransactionTime = DateTime.Now };
-            var decrypted = new ValidateRtmData(new Card()).ProcessRtmTransaction(rtm);
-            Assert.AreEqual("AB12CDE", decrypted.Vrn);
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Berlin"); // the workshop's zone, seen failing
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var decrypted = new ValidateRtmData(new Card()).ProcessRtmTransaction(rtm);
+                Assert.AreEqual("AB12CDE", decrypted.Vrn);
+                Assert.IsTrue(decrypted.TimestampOk);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
     }
 }

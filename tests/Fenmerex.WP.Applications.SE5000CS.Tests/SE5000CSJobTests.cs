@@ -10,6 +10,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models;
@@ -44,17 +45,26 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
         }
 
         [Test]
-        public void ConfigureFromFactoryFiles_NonAdrSE5000BeforePcbRev1_ListsFormat0Manufacturers()
+        public void ConfigureAnSE5000_ManufacturerThenVehicle_BothQueriesTakeTheTachosAdrAnswer()
         {
-            var tacho = Double.Of<ITachographInformation>(out _, ("TachoId", EnumSupportedTachographModel.Fenmerex),
-                ("NormalisedSwVersion", "7.5"), ("SystemSupplierEcuHardwareVersionNumber", "123R01"), ("IsAdr", EnumTachoParameterValue.No));
-            var db = Double.Of<IManufacturerDataProvider>(out Double sql);
-            sql.Returns["GetAllManufacturersSE5000"] = a => new List<IManufacturer> { new Manufacturer(7) { Name = "M7" } };
+            var makers = Double.Of<IManufacturerDataProvider>(out Double makersDb);
+            makersDb.Returns["GetAllManufacturersSE5000"] = a => new List<IManufacturer> { new Manufacturer(7) };
+            makersDb.Returns["GetManufacturer"] = a => new Manufacturer((short)a[0]);
+            var vehicles = Double.Of<IVehicleDataProvider>(out Double vehiclesDb);
+            vehiclesDb.Returns["GetVehiclesByManufacturerSE5000"] = a => new List<IVehicle> { new Vehicle(3) };
+            var tacho = new TachographInformation
+            {
+                TachoId = EnumSupportedTachographModel.Fenmerex, NormalisedSwVersion = "7.5", SystemSupplierEcuHardwareVersionNumber = "123R01"
+            };
+            var model = new SE5000CSModel(makers, vehicles) { CurrentTacho = tacho };
 
-            var result = new ManufacturerSelectionModel(db).GetAllManufacturers(tacho);
+            model.Manufacturers.CurrentManufacturerObject = model.GetManufacturers()[0];
+            tacho.TachoId = EnumSupportedTachographModel.SE4000; // the vehicle model's name for the SE5000
+            Assert.AreEqual(3, model.GetVehicles()[0].VehicleID);
 
-            Assert.AreEqual("M7", result[0].Name);
-            CollectionAssert.AreEqual(new object[] { true, (byte)0 }, sql.Call("GetAllManufacturersSE5000"));
+            // An SE5000 reports no ADR answer (Unknown): both lists are asked for without the non-ADR filter.
+            CollectionAssert.AreEqual(new object[] { false, (byte)0 }, makersDb.Call("GetAllManufacturersSE5000"));
+            CollectionAssert.AreEqual(new object[] { tacho.TachoId, (short)7, false, (byte)0 }, vehiclesDb.Call("GetVehiclesByManufacturerSE5000"));
         }
 
         [Test]

@@ -56,6 +56,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
 
         private IKeepAliveProcess keepAliveProcess;
 
+        private readonly IDSRCTesterDatabaseProvider dsrcTesterDatabaseProvider;
+
         private string testResult = string.Empty;
 
         #endregion
@@ -200,6 +202,9 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
         /// <param name="keepAliveProcess">
         /// The keepAliveProcess value.
         /// </param>
+        /// <param name="dsrcTesterDatabaseProvider">
+        /// Logs the connected tester's serial number in the workshop database.
+        /// </param>
         public DsrcRSE622Model(
             IRSE622DataProvider rSE622DataProvider,
             IInitializeDevice initializeDevice,
@@ -208,7 +213,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             IRtmTransaction rtmTransaction,
             IRSE622CardDataProvider rSE622CardDataProvider,
             IValidateRtmData validateRtmData,
-            IKeepAliveProcess keepAliveProcess)
+            IKeepAliveProcess keepAliveProcess,
+            IDSRCTesterDatabaseProvider dsrcTesterDatabaseProvider)
         {
             this.rSE622DataProvider = rSE622DataProvider;
             this.initializeDevice = initializeDevice;
@@ -218,6 +224,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             this.rSE622CardDataProvider = rSE622CardDataProvider;
             this.validateRtmData = validateRtmData;
             this.keepAliveProcess = keepAliveProcess;
+            this.dsrcTesterDatabaseProvider = dsrcTesterDatabaseProvider;
 
             // DeviceProperties starts as an empty object and is replaced when ConnectDevice runs.
             this.DeviceProperties = new RSE622DeviceProperties();
@@ -393,6 +400,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             waitingForPortTransaction = false;
             // If Connected Set Device Connected Event       
             this.DeviceProperties = this.initializeDevice.Initialize().PingDevice().StopTransaction().SetDeviceTime().GetDeviceTime().GetDeviceStatus().GetDeviceProperties();
+            this.dsrcTesterDatabaseProvider.LogDSRCTester(this.DeviceProperties.DeviceStatus.SerialNumber.ToString());
 
             if (this.IsBluetooth)
             {

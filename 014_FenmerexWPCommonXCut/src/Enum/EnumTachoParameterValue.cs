@@ -19,11 +19,11 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// The unknown
         /// </summary>
         Unknown,
-        AdrBlank = 3,
-        AdrFalse = 4,
-        AdrTrue = 5,
-        Maybe = 6,
-        No = 7,
-        Yes = 8,
+        AdrBlank = Unknown,
+        AdrFalse = False,
+        AdrTrue = True,
+        Maybe = Unknown,
+        No = False,
+        Yes = True,
     }
 }

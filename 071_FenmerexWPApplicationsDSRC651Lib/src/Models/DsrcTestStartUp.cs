@@ -57,8 +57,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
         }
 
         /// <summary>
-        /// Builds start information for node running the beacon script at a fixed path, but the
-        /// process is never started, so this does not launch the server.
+        /// Starts node running the beacon script at a fixed path, when the script is there.
         /// </summary>
         public IDsrcTestStartUp StartNodeWebServer()
         {
@@ -78,8 +77,8 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                 startInfo.Arguments = settingFilePath;
                 startInfo.UseShellExecute = false;
                 p.StartInfo = startInfo;
+                p.Start();
 
-                // Logged whenever the script file exists, whether or not a server is running.
                 Trace.WriteLine("DSRC TEST START UP  - SERVER APPEARS TO BE RUNNING WITHOUT ERROR");
 
             }
@@ -130,14 +129,11 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
             return this;
         }
 
-        /// <summary>
-        /// Performs the same call as UpdateApplicationModel; no beacon id is changed here.
-        /// </summary>
         public IDsrcTestStartUp UpdateBeaconId()
         {
             Trace.WriteLine("DSRC TEST START UP  - UPDATE APPLICATION MODEL");
 
-            dsrcRSE651WebServiceProvider.SetRtmConfiguration();
+            dsrcRSE651WebServiceProvider.IncrementBeaconId();
             return this;
         }
 

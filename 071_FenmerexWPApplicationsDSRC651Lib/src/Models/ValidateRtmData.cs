@@ -69,11 +69,11 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
 
         private bool ValidateTimestamp(DateTime rtmDataTimestamp)
         {
-            DateTime actualtime = DateTime.Now;
+            DateTime actualtime = DateTime.UtcNow;
             bool validTimeStamp = false;
 
             // Positive when the record time is in the past; the window is plus or minus two
-            // minutes against local time.
+            // minutes against UTC, the time the card's seconds count from.
             double totalSeconds = (actualtime - rtmDataTimestamp).TotalSeconds;
 
             Trace.WriteLine("VALIDATE RTM DEBUG:  Time Difference in Seconds RSE650 : " + totalSeconds.ToString() + 
@@ -121,7 +121,6 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
             int timestampHex = Int32.Parse(byteString, NumberStyles.HexNumber);
             Trace.WriteLine("VALIDATE RTM DEBUG: INT TIME VALUE: " + timestampHex);
             TimeSpan buildInTime = new TimeSpan(0, 0, 0, timestampHex);
-            // DateTimeKind is Unspecified, yet the result is compared with local DateTime.Now.
             DateTime unixEpoc = new DateTime(1970, 1, 1);
             calculatedTime = unixEpoc.Add(buildInTime);
             Trace.WriteLine(": VALIDATE RTM DEBUGRSE650 Calculated Time : " + calculatedTime.ToString());
