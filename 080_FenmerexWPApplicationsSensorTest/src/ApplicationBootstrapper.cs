@@ -154,11 +154,14 @@ namespace Fenmerex.WP.Applications.SensorTest.Host
                 (new InjectionConstructor(typeof(IAllocationManager)));
             result.RegisterType<ISensorInformationDataProvider, SensorInformationDataProvider>
                  (new InjectionConstructor(typeof(IAllocationManager)));
+            result.RegisterType<ISensorDividerDataProvider, SensorDividerDataProvider>
+                 (new InjectionConstructor(typeof(IAllocationManager)));
 
             result.RegisterType<ISensorAndCableTestModel, SensorAndCableTestModel>();
             result.RegisterType<ISensorTestModel, SensorTestModel>(new InjectionConstructor(typeof(ISensorTestDataProvider)));
             result.RegisterType<ICableTestModel, CableTestModel>(new InjectionConstructor(typeof(ICableTestDataProvider)));
             result.RegisterType<ISensorInformationModel, SensorInformationModel>(new InjectionConstructor(typeof(ISensorInformationDataProvider)));
+            result.RegisterType<ISensorDividerModel, SensorDividerModel>(new InjectionConstructor(typeof(ISensorDividerDataProvider)));
 
             result.RegisterType<ISensorAndCableTestViewModel, SensorAndCableTestViewModel>();
              // Names both constructor parameters, so the page view context must also be resolvable

@@ -12,6 +12,13 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.BL.Models
         private ISensorDividerDataProvider _dataProvider;
         #endregion
 
+        #region Constructor
+        public SensorDividerModel(ISensorDividerDataProvider provider)
+        {
+            _dataProvider = provider;
+        }
+        #endregion
+
         #region Public Methods
         /// <summary>
         /// Passes the provider's result through unchanged, including null when it reports no value.

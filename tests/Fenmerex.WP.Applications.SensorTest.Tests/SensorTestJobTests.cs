@@ -1,5 +1,6 @@
 using Fenmerex.WP.Applications.SensorTest.Libraries.BL.Models;
 using Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders;
+using Fenmerex.WP.Applications.SensorTest.Libraries.DA.Interfaces.Enums;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using NUnit.Framework;
@@ -34,6 +35,21 @@ namespace Fenmerex.WP.Applications.SensorTest.Tests
             Assert.AreEqual(7, info.Manufacturer);
             Assert.AreEqual(MessageTypes.SensorInfo, comms.Call("SendMessage")[0]);
             Assert.IsNotNull(alloc.Call("ReleaseComPort"));
+        }
+
+        [Test]
+        public void ReadAndSetTheSensorDivider()
+        {
+            var manager = Box(new byte[] { 4 }, out var comms, out _);
+            var model = new SensorDividerModel(new SensorDividerDataProvider(manager));
+
+            Assert.AreEqual(4, model.GetDivider());
+            CollectionAssert.AreEqual(new byte[] { 0 }, (byte[])comms.Call("SendMessage")[2]);
+
+            comms.Returns["get_ReceivedData"] = a => new byte[] { 0 }; // the box acknowledges the new ratio
+            Assert.IsTrue(model.SetDivider(EnumSensorDividerRatio.DivideBy2));
+            Assert.AreEqual(MessageTypes.SetSensorDivider, comms.Call("SendMessage")[0]);
+            CollectionAssert.AreEqual(new byte[] { 2 }, (byte[])comms.Call("SendMessage")[2]);
         }
 
         [Test]

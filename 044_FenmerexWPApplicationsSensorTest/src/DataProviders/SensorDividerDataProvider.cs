@@ -36,7 +36,10 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
                     _interfaceComms.SendMessage(FBoardMessageTypes.SetSensorDivider, 1, new byte[1] { 0 });
                     _interfaceComms.WaitForResponse(FBoardMessageTypes.SetSensorDivider, 11000);
 
+                    // A zero ratio asks for the current one, which the board answers in the first byte.
                     data = _interfaceComms.ReceivedData;
+                    if (data.Length > 0)
+                        return data[0];
                 }
             }
             finally

@@ -1,5 +1,5 @@
 using Fenmerex.WP.Applications.SensorTest.Libraries.PL.Interfaces;
-using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Pages.Generic;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 
 namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages
 {

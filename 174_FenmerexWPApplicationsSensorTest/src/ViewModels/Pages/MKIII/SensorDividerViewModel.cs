@@ -16,6 +16,13 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages.MKII
         private PaginatedObservableCollection<ParameterInfo> _parameterOptions;
         #endregion
 
+        #region Constructor
+        public SensorDividerViewModel(ISensorDividerModel model)
+        {
+            _model = model;
+        }
+        #endregion
+
         #region Properties
         public void SetDividerRatio(EnumSensorDividerRatio divider)
         {
