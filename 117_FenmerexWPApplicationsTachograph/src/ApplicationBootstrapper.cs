@@ -209,11 +209,10 @@ namespace Fenmerex.WP.Applications.TachographSwap.Host
             // When non-singleton Views are resolved ViewModels will be resolved automatically via Unity (since we're using the Registered Naming Convention).
             // Singleton views must manually register their View models
             result.RegisterType<IDefaultWizardDefinition, TachoSwapRootWizardDefinition>();
-            // update the wizard definitions
-            result.RegisterType<ITachoSwapViewStoredDataWizardDefinition, TachoSwapViewStoredDataWizardDefinition>(new InjectionConstructor(typeof(WizardDefinitionBase)));
-            // Registered without an InjectionConstructor, so Unity picks the constructor itself,
-            // unlike the view-stored-data definition.
-            result.RegisterType<ITachoSwapWriteStoredDataToTachoWizardDefinition, TachoSwapWriteStoredDataToTachoWizardDefinition>();
+            // update the wizard definitions: InvokeChainedWizard resolves the concrete types and hands them the
+            // definition they were chained from, so both are built through the constructor that takes it.
+            result.RegisterType<TachoSwapViewStoredDataWizardDefinition>(new InjectionConstructor(typeof(WizardDefinitionBase)));
+            result.RegisterType<TachoSwapWriteStoredDataToTachoWizardDefinition>(new InjectionConstructor(typeof(WizardDefinitionBase)));
            
         #endregion
              

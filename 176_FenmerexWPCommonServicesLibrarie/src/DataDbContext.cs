@@ -1,6 +1,8 @@
 using System;
+using System.Data.Common;
 using System.IO;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Fenmerex.WP.Common.Services.Libraries.DataRepository.DataEntities.TachoSwap;
 #nullable disable
 
@@ -30,16 +32,27 @@ namespace Fenmerex.WP.Common.Services.Libraries.DataRepository
 
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
-            // SQLite creates the database file but not missing folders, so the folder must exist
-            // before the connection opens.
-            if (!Directory.Exists(dbPath))
-            {
-                Directory.CreateDirectory(dbPath);
-            }
-
             // Every new context resolves the same file in the shared application-data folder, so
-            // all users of the machine share one database.
-            optionsBuilder.UseSqlite("Data Source=" + Path.Join(dbPath, dbName));
+            // all users of the machine share one database. The migrations bundle may replace the
+            // connection (--connection) after this runs.
+            optionsBuilder.UseSqlite("Data Source=" + Path.Join(dbPath, dbName)).AddInterceptors(new DefaultFolderCreator());
+        }
+
+        /// <summary>
+        /// SQLite creates the database file but not missing folders, so the default folder must exist
+        /// before a connection to the default file opens; another connection leaves it alone.
+        /// </summary>
+        private sealed class DefaultFolderCreator : DbConnectionInterceptor
+        {
+            public override InterceptionResult ConnectionOpening(DbConnection connection, ConnectionEventData eventData, InterceptionResult result)
+            {
+                if (connection.DataSource == Path.Join(dbPath, dbName) && !Directory.Exists(dbPath))
+                {
+                    Directory.CreateDirectory(dbPath);
+                }
+
+                return result;
+            }
         }
     }
 }

@@ -1,3 +1,5 @@
+using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
+
 namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.Interfaces
 {
     /// <summary>
@@ -5,5 +7,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.Interfaces
     /// </summary>
     public interface ITachoSelectViewModel
     {
+        /// <summary>The tachograph picked from the menu (TachoSelectView hands on the pressed option).</summary>
+        void OptionSelected(CustomMenuButton selectedOption);
     }
 }

@@ -8,18 +8,22 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
 {
     /// <summary>
     /// ITachoParametersKLineProvider (part 206) returns the parameters not written with their reasons; part 051's
-    /// WriteParametersToTacho is the older void form that reports a failed write by throwing. This hands on to it:
-    /// a completed write leaves nothing unwritten; a failure propagates as the old method raises it.
+    /// WriteParametersToTacho is the older void form that reports a failed write by throwing and tolerates the
+    /// refusals of parameters the unit does not take (HandleParamWriteException). This hands on to it and returns
+    /// the tolerated refusals; a failure propagates as the old method raises it.
     /// </summary>
     public partial class TachoParametersKLineProvider
     {
+        private readonly List<(ITachoParameter parameter, Exception ex)> refusedParameters = new List<(ITachoParameter parameter, Exception ex)>();
+
         IList<(ITachoParameter parameter, Exception ex)> ITachoParametersKLineProvider.WriteParametersToTacho(
             LookUpTachoVersionId sourceTachoVersionId,
             IList<ITachoParameter> parameters,
             ITachographInformation connectedTacho)
         {
+            refusedParameters.Clear();
             WriteParametersToTacho(sourceTachoVersionId, parameters, connectedTacho);
-            return new List<(ITachoParameter parameter, Exception ex)>();
+            return new List<(ITachoParameter parameter, Exception ex)>(refusedParameters);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.DataRepository.Tests
             var folder = Path.Combine(Path.GetTempPath(), "optimo-store-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             var dbFile = Path.Combine(folder, "appdata.db");
-            // The bundle's context still creates its default folder; it is removed again if this test made it.
+            // Given --connection, the bundle leaves the default folder alone.
             var defaultFolder = DataDbContext.dbPath;
             var defaultFolderExisted = Directory.Exists(defaultFolder);
             try
@@ -37,6 +37,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.DataRepository.Tests
                     Assert.IsTrue(process.WaitForExit(120000), output);
                     Assert.AreEqual(0, process.ExitCode, output);
                 }
+
+                Assert.AreEqual(defaultFolderExisted, Directory.Exists(defaultFolder));
 
                 using (var connection = new SqliteConnection("Data Source=" + dbFile + ";Pooling=False"))
                 {
@@ -69,14 +71,6 @@ namespace Fenmerex.WP.Common.Services.Libraries.DataRepository.Tests
                 SqliteConnection.ClearAllPools();
                 Directory.Delete(folder, true);
                 DataDbContext.dbPath = defaultFolder;
-                for (var dir = defaultFolder; !defaultFolderExisted && Directory.Exists(dir) && !Directory.EnumerateFileSystemEntries(dir).Any(); dir = Path.GetDirectoryName(dir))
-                {
-                    Directory.Delete(dir);
-                    if (Path.GetFileName(dir) == "Fenmerex")
-                    {
-                        break;
-                    }
-                }
             }
         }
     }

@@ -86,8 +86,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
         /// <param name="tachographInformation">ITachograpfInformation</param>
         public void UpdateTachoInformation(string tachoName, ITachographInformation tachographInformation)
         {
-            // Only used for the tacho type attached to rethrown write exceptions, so this should
-            // be set before any write can fail.
+            // Kept for callers; rethrown write exceptions carry the type of the tacho being written.
             this.tachoName = tachoName;
             tachoInformation = tachographInformation;
         }
@@ -168,7 +167,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                                             break;
                                     }
                                     throw new SyleliaCommunicationException(WPResources.CommunicationErr, new SyleliaCommunicationException(writeData, ex, EnumErrorCode.WriteParameterValueFailure), 
-                                        syleliaErrorCode, new SyleliaAppExtendedExceptionInfo { TachoType = tachoInformation.TachoId });
+                                        syleliaErrorCode, new SyleliaAppExtendedExceptionInfo { TachoType = connectedTacho.TachoId });
                                 }
                                 HandleParamWriteException(ex, connectedTacho, param, ref partialParameterSetWritten);
                             }
@@ -241,7 +240,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                                             break;
                                     }
                                     throw new SyleliaCommunicationException(WPResources.CommunicationErr, new SyleliaCommunicationException(writeData, ex, EnumErrorCode.WriteParameterValueFailure),
-                                        syleliaErrorCode, new SyleliaAppExtendedExceptionInfo { TachoType = tachoInformation.TachoId });
+                                        syleliaErrorCode, new SyleliaAppExtendedExceptionInfo { TachoType = connectedTacho.TachoId });
                                 }
                                 HandleParamWriteException(ex, connectedTacho, param, ref partialParameterSetWritten);
                             }
@@ -442,11 +441,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                                 "\n----------------------------------------------------------------------------------";
                 Trace.WriteLine(paramWriteExtraInfo);
 
-                throw new SyleliaCommunicationException(WPResources.CommunicationErr, new SyleliaCommunicationException(paramWriteExtraInfo, ex, EnumErrorCode.WriteParameterValueFailure), EnumErrorCode.WriteParameterValueFailure, new SyleliaAppExtendedExceptionInfo { TachoType = tachoInformation.TachoId });
+                throw new SyleliaCommunicationException(WPResources.CommunicationErr, new SyleliaCommunicationException(paramWriteExtraInfo, ex, EnumErrorCode.WriteParameterValueFailure), EnumErrorCode.WriteParameterValueFailure, new SyleliaAppExtendedExceptionInfo { TachoType = connectedTacho.TachoId });
             }
 
-            // Reached only for tolerated codes, because every other code has thrown above.
+            // Reached only for tolerated codes, because every other code has thrown above. The
+            // refused parameter is kept with its reason for the caller's fault list.
             partialParameterSetWritten = true;
+            refusedParameters.Add((tachoParam, ex));
         }
 
         /// <summary>

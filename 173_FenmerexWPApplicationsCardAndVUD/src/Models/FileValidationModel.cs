@@ -20,7 +20,10 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Models
         public void Validate(string fileName)
         {
             DldValidator validator = new DldValidator(fileName);
-            validator.Validate();
+            if (!KeyFilesFound(validator))
+            {
+                return;
+            }
             InvalidFile = validator.Faulty;
             ExpiredCertificates = validator.ExpiredCertificates;
             Event15 = validator.Event15;
@@ -39,7 +42,10 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Models
         public void Validate(byte[] data)
         {
             DldValidator validator = new DldValidator(data);
-            validator.Validate();
+            if (!KeyFilesFound(validator))
+            {
+                return;
+            }
             InvalidFile = validator.Faulty;
             ExpiredCertificates = validator.ExpiredCertificates;
             Event15 = validator.Event15;
@@ -47,6 +53,25 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Models
             if ((InvalidFile || validator.ExpiredCertificates))
             {
                 ValidationErrors = validator.GetReport();
+            }
+        }
+
+        /// <summary>
+        /// Runs the validator; a missing root key file (ERCAGen1PublicKey.bin, ERCAGen2RootCertificate.bin in the
+        /// working directory) fails the validation with the missing file named in the report.
+        /// </summary>
+        private bool KeyFilesFound(DldValidator validator)
+        {
+            try
+            {
+                validator.Validate();
+                return true;
+            }
+            catch (FileNotFoundException e)
+            {
+                InvalidFile = true;
+                ValidationErrors = new List<string> { e.Message };
+                return false;
             }
         }
     }

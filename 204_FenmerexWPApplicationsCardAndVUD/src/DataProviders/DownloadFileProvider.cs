@@ -228,10 +228,10 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataProvider
             string fileName = EUROPE_CARD_DOWNLOAD_TYPE;
             fileName += $"{cardMetadata.DownloadDateTime.Year:D4}{cardMetadata.DownloadDateTime.Month:D2}{cardMetadata.DownloadDateTime.Day:D2}_{cardMetadata.DownloadDateTime.Hour:D2}{cardMetadata.DownloadDateTime.Minute:D2}_";
 
-            // These substrings assume fixed-width fields. A surname shorter than 35 characters, or
-            // a card number shorter than 14, throws ArgumentOutOfRangeException, and an empty
-            // holder name throws IndexOutOfRangeException.
-            fileName += $"{cardMetadata.HolderName[0]}_{cardMetadata.HolderSurname.Substring(0, 35)}_{cardMetadata.CardNumber.Substring(0, 14)}";
+            // These substrings assume fixed-width fields. The surname is padded to its 35 characters
+            // first (a company card has none); a card number shorter than 14 throws
+            // ArgumentOutOfRangeException, and an empty holder name throws IndexOutOfRangeException.
+            fileName += $"{cardMetadata.HolderName[0]}_{cardMetadata.HolderSurname.PadRight(35).Substring(0, 35)}_{cardMetadata.CardNumber.Substring(0, 14)}";
             fileName += EUROPE_DOWNLOAD_EXTENSION;
 
             return fileName;
