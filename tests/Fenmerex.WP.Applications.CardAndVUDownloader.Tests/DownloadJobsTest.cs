@@ -4,7 +4,6 @@ using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.Interfaces.DataP
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using NUnit.Framework;
-using CardMetadata = Fenmerex.WP.Common.Services.Libraries.CardDldAPI.DownloadMetadata;
 using VUMetadata = Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6.DownloadMetadata;
 
 namespace Fenmerex.WP.Applications.CardAndVUDownloader.Tests
@@ -34,21 +33,6 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Tests
 
         private static object Default(IInvocation i) =>
             i.Method.ReturnType.IsValueType && i.Method.ReturnType != typeof(void) ? Activator.CreateInstance(i.Method.ReturnType) : null;
-
-        [Test]
-        public void CardDownload_SavesTheCardDataThroughTheFileProvider()
-        {
-            var data = new byte[] { 1, 2, 3 };
-            var files = new Recorder(Default);
-            var card = new Recorder(i => i.Method.Name == "Download" ? (data, new CardMetadata()) : Default(i));
-            var model = new CardDownloadModel(Double<ISettingsDataProvider>(new Recorder(Default)), Double<ICardDownloadProvider>(card), Double<IDownloadFileProvider>(files));
-
-            model.PerformDownload();
-
-            Assert.That(model.Data, Is.SameAs(data));
-            Assert.That(files.Calls.Select(c => c.Method.Name), Is.EqualTo(new[] { "SetData", "SaveDownloadDataFile" }));
-            Assert.That(files.Calls[0].Arguments[0], Is.SameAs(data));
-        }
 
         [Test]
         public void VUDownload_SetsTheCableSpeedThenSavesTheVUData()

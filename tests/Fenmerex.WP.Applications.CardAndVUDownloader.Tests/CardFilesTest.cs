@@ -1,0 +1,75 @@
+using System.Data;
+using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Models;
+using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataModels;
+using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataProviders;
+using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+using Fenmerex.WP.Common.Services.Contracts.ComPort;
+using Fenmerex.WP.Common.Services.Libraries.CardDldAPI;
+using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Resources.Properties;
+using Fenmerex.WP.Tests.Shared;
+using NUnit.Framework;
+using Double = Fenmerex.WP.Tests.Shared.Double;
+
+namespace Fenmerex.WP.Applications.CardAndVUDownloader.Tests
+{
+    /// <summary>
+    /// Saving a card download by the country's rules, and validating a .ddd file, through the program's own
+    /// providers and models on files in a scratch working directory.
+    /// </summary>
+    [TestFixture]
+    public class CardFilesTest
+    {
+        private string folder, previous;
+
+        [SetUp]
+        public void InAScratchDirectory()
+        {
+            previous = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = folder = Directory.CreateTempSubdirectory().FullName;
+            var manager = Double.Of<IAllocationManager>(out _);
+            IoC.GetInstance = (type, key) => manager;
+        }
+
+        [TearDown]
+        public void Back()
+        {
+            Environment.CurrentDirectory = previous;
+            Directory.Delete(folder, true);
+        }
+
+        [Test]
+        public void CompanyCardDownloadIsSavedInTheCardFolderOfItsDay()
+        {
+            // The metadata CardDldAPI reads from a company card: the company name, no surname.
+            var card = new DownloadMetadata { DownloadDateTime = new DateTime(2024, 3, 5, 14, 7, 0), HolderName = "ACME", HolderSurname = "", CardNumber = "D1234567890123X" };
+            var countries = new DataTable();
+            foreach (var column in new[] { "CountryId", "AlphaRefTag", "CountryDesc", "IsSupported" }) countries.Columns.Add(column);
+            var files = new DownloadFileProvider();
+
+            files.SetData(new byte[] { 1, 2, 3 }, card, new CountryType(countries.Rows.Add((int)EnumSupportedCountry.Austria, "A", "Austria", true)));
+            files.SaveDownloadDataFile();
+
+            // As the provider names it: C:\Your Documents\<program>\<yyyyMMdd>\<card downloads>\C_<date>_<time>_<initial>_<surname, 35>_<number, 14>.DDD
+            var saved = $@"C:\Your Documents\{WPResources.CardAndVUDownloader}\20240305\{WPResources.CardDownload}\\C_20240305_1407_A_{new string('_', 35)}_D1234567890123.DDD";
+            Assert.That(File.ReadAllBytes(saved), Is.EqualTo(new byte[] { 1, 2, 3 }));
+            File.Delete(saved);
+        }
+
+        [Test]
+        public void DddFileIsValidatedOnlyWithTheRootKeyFile()
+        {
+            var download = new CraftedCardDownload();
+            File.WriteAllBytes("card.ddd", download.Data);
+            var model = new FileValidationModel();
+
+            model.Validate("card.ddd");
+            Assert.That(model.InvalidFile, Is.True);
+            Assert.That(model.ValidationErrors.Single(), Does.Contain("ERCAGen1PublicKey.bin"));
+
+            File.WriteAllBytes("ERCAGen1PublicKey.bin", download.RootKey);
+            model.Validate("card.ddd");
+            Assert.That(model.InvalidFile, Is.False);
+        }
+    }
+}
