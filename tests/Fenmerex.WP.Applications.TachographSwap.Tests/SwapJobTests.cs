@@ -9,6 +9,7 @@ using Fenmerex.WP.Applications.TachographSwap.Libraries.DA;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.PL.WizardDefinitions;
+using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
@@ -31,7 +32,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
     /// <summary>
     /// The swap jobs from the program's model down to a stand-in tachograph on the interface box: the K-line providers
     /// and routines are the tacho provider plug-in's own (051's PluginBootstrapper joins them); SQL Server is replaced
-    /// by doubles of the SQL data providers, which hand out the parameter set as the database would.
+    /// by doubles of the SQL data providers (the parameter set as the database hands it out, the fingerprint).
     /// </summary>
     [TestFixture]
     public class SwapJobTests
@@ -69,6 +70,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
             var parameters = Double.Of<ITachoParametersDataProvider>(out parametersDb);
             parametersDb.Returns["ReadParameterSetFromDb"] = a => ParameterSet();
             container.RegisterInstance(Double.Of<ITachoDataProvider>(out _, ("TachoParameters", parameters)));
+            container.RegisterInstance(Double.Of<IKLineFingerprint>(out _));
 
             var swapParameters = Double.Of<ITachoSwapParametersDataProvider>(out swapDb);
             model = new TachoSwapModel(new TachoSwapProvider(container.Resolve<ITachoProviderBase>(), new TachoSwapDataProvider(swapParameters, "server", "database")));
