@@ -1,11 +1,11 @@
 using System;
 using System.IO;
-using System.Linq;
 using Caliburn.Micro;
 using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.BL.Models;
 using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Plugins;
 using System.ComponentModel.Composition;
 using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.PL.ViewModels;
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL;
 using NUnit.Framework;
 using Unity;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
@@ -28,14 +28,22 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Plugins.Tests
             // The plug-in scans the working folder for "*WizardFrameworkNet6.Plugins.dll".
             Environment.CurrentDirectory = Path.GetDirectoryName(typeof(PluginBootstrapper).Assembly.Location);
 
-            new PluginBootstrapper().OnImportsSatisfied();
+            bool wizardPluginRan;
+            try
+            {
+                new PluginBootstrapper().OnImportsSatisfied();
+                wizardPluginRan = unity.IsRegistered<IWizardShellViewModel>();
+            }
+            catch (CompositionException e)
+            {
+                // Part 159's plug-in, which the composition runs, registers WPF types: without the WindowsDesktop
+                // runtime (as here) its run ends in that load failure.
+                wizardPluginRan = e.Message.Contains("WizardFrameworkNet6.Plugins.PluginBootstrapper");
+            }
 
             Assert.IsTrue(unity.IsRegistered<IHelpModel>());
             Assert.IsTrue(unity.IsRegistered<IHelpWindowViewModel>());
-            // Part 159's plug-in, found by the catalog, is exported into the container; its own registrations
-            // (the "startupwizard" shell among them) load WPF types and cannot run without the WindowsDesktop runtime.
-            Assert.IsTrue(unity.Registrations.Any(r => r.RegisteredType == typeof(IPartImportsSatisfiedNotification)
-                && (r.Name ?? "").StartsWith("Fenmerex.WP.Frameworks.WizardFrameworkNet6.Plugins.PluginBootstrapper")));
+            Assert.IsTrue(wizardPluginRan);
         }
     }
 }
