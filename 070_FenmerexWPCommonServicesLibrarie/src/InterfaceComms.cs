@@ -387,8 +387,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         private byte[] MakeData(int dataLength, byte[] txData)
         {
             // The buffer is sized by length, not by txData. txData longer than length makes
-            // Array.Copy throw, and shorter data leaves trailing zero bytes. Types with no case
-            // send an all-zero buffer of that length.
+            // Array.Copy throw, and shorter data leaves trailing zero bytes.
             var data = new byte[dataLength];
 
             switch (_selectedMessageType)
@@ -547,6 +546,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
 
                     break;
 
+                // Types without a case of their own (HighSpeedMode, Error, ...) carry their payload too.
+                default:
+                    Array.Copy(txData, data, txData.Length);
+                    break;
             }
             return data;
         }

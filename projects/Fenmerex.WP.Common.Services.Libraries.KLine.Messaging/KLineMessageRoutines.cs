@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
@@ -24,7 +27,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
     {
         /// <summary>
         /// Tester-present mode (TesterPresentModel sends frames for DigitalStart and AnalogStart only). The first three
-        /// members are the ones part 070 declared (MessageTypes.cs); the others are the names callers use, after them.
+        /// members are the ones part 070 declared (MessageTypes.cs); the others are the names callers use, after them:
+        /// the digital/analogue pairs their callers choose between (Kline/FBUS, NoReadJobs/ReadJobs, Session1/Session2)
+        /// and the SE5000/digital-only ones are aliases; the four whose callers serve every tacho alike keep a number.
         /// </summary>
         public enum Test : byte
         {
@@ -37,23 +42,23 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
             Anolog = AnalogStart,
             Analog = AnalogStart,
             IBTestingNonDigitalTacho = AnalogStart,
-            FBUS = 3,
-            First = 4,
+            FBUS = AnalogStart,
+            First = DigitalStart,
             IncludeResponse = 5,
-            Kline = 6,
-            NoReadJobs = 7,
-            ON = 8,
-            On = 9,
+            Kline = DigitalStart,
+            NoReadJobs = DigitalStart,
+            ON = DigitalStart,
+            On = DigitalStart,
             Period_500ms_Voltage = 10,
-            ReadJobs = 11,
+            ReadJobs = AnalogStart,
             ReadTest = 12,
-            SECURITY_ACCESS = 13,
-            Session1 = 14,
-            Session2 = 15,
+            SECURITY_ACCESS = DigitalStart,
+            Session1 = DigitalStart,
+            Session2 = AnalogStart,
             TachoBenchTest = 16,
-            TestKline = 17,
-            TestPresent = 18,
-            TestStart = 19,
+            TestKline = DigitalStart,
+            TestPresent = DigitalStart,
+            TestStart = DigitalStart,
         }
 
         private const int DefaultResponseTimeout = 3000;
@@ -483,36 +488,75 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
         }
 
         /// <summary>
-        /// The fingerprint checksum builder (RDIKlineCheckSum) and the fingerprint identifiers are not in the first
-        /// commit, so nothing is written: the reply says service not supported.
+        /// Writes the calibration fingerprint: repair shop code, programming date (ASCII YYMMDD, as 059 reads it back),
+        /// calibration repair shop code and calibration equipment software number, each to its identification record
+        /// (digital 0xF198/0xF199/0xF19A/0xF19C, analogue 0x98/0x99/0x9A/0x9C). IKLineFingerprint's calibration
+        /// identification and software number hold the same values as the repair shop code and the equipment software
+        /// number. Stops at the first record the unit refuses and returns that reply.
         /// </summary>
         public KlineHeader.responseMesssage WriteFingerPrint(IInterfaceComms theBoardComms, string tacho, IKLineFingerprint fingerprint)
         {
-            Trace.WriteLine("[KLineMessageRoutines] WriteFingerPrint: fingerprint record format not available");
+            var records = new[]
+            {
+                Tuple.Create(KlineMessage.KlineDigitalRDITypes.digital_RDI_RSCOTSN, KlineMessage.KlineRDITypes.analogue_RSCOTSN, fingerprint.RepairShopCode),
+                Tuple.Create(KlineMessage.KlineDigitalRDITypes.digital_RDI_PD, KlineMessage.KlineRDITypes.analogue_PD, DateTime.Now.ToString("yyMMdd", CultureInfo.InvariantCulture)),
+                Tuple.Create(KlineMessage.KlineDigitalRDITypes.digital_RDI_CRSCOCESN, KlineMessage.KlineRDITypes.analogue_CRSCOTSN, fingerprint.CalibrationRepairShopCode),
+                Tuple.Create(KlineMessage.KlineDigitalRDITypes.digital_RDI_CESW, KlineMessage.KlineRDITypes.analogue_CDESN, fingerprint.CalibrationEquipmentSWNumber),
+            };
             var response = new KlineHeader.responseMesssage(0);
-            response.nack = true;
-            response.errorCode = KlineMessage.kline_SNS;
+            foreach (var record in records)
+            {
+                var data = Encoding.ASCII.GetBytes(record.Item3 ?? string.Empty);
+                response = IsDigital(tacho)
+                    ? WriteData(theBoardComms, record.Item1, data)
+                    : WriteData(theBoardComms, tacho, record.Item2, data, false);
+                if (!response.status)
+                {
+                    break;
+                }
+            }
             return response;
         }
 
         /// <summary>
-        /// Reads the software version (digital: system supplier ECU software version number). Whether an RTC is
-        /// fitted, the customer type and the build version are not read by any code in the first commit; they are
-        /// returned as false / 0.
+        /// Reads the software version (digital 0xF195, analogue 0x95), whether the unit's clock answers its time/date
+        /// read (RTC fitted), and for the 2400/2200 the customer type (0xEA). The version comes back normalised as the
+        /// callers compare it: "major.minor" for digital units ("7.6"), the two digits run together for analogue ones
+        /// ("36" for 3.6.0); a trailing letter, or else the third number, is the build version.
         /// </summary>
         public Tuple<string, bool, byte, byte> ReadSwVersionRtcFittedAndCustomerType(IInterfaceComms boardComms, string tacho)
         {
-            var response = IsDigital(tacho)
+            var digital = IsDigital(tacho);
+            var response = digital
                 ? ReadData(boardComms, KlineMessage.KlineDigitalRDITypes.digital_SSECUSWVN)
                 : ReadData(boardComms, tacho, KlineMessage.KlineRDITypes.analogue_SSECUSWVN, false);
             CheckForException(response);
-            var version = ConvertToAscii(response.receivedData, IsDigital(tacho) ? 7 : 6);
-            return Tuple.Create(version, false, (byte)0, (byte)0);
+            var text = ConvertToAscii(response.receivedData, digital ? 7 : 6);
+            var numbers = Regex.Matches(text, "[0-9]+").Cast<Match>().Select(m => int.Parse(m.Value, CultureInfo.InvariantCulture)).ToList();
+            var version = numbers.Count < 2 ? text : string.Format(CultureInfo.InvariantCulture, digital ? "{0}.{1}" : "{0}{1}", numbers[0], numbers[1]);
+            var build = text.Length > 0 && char.IsLetter(text[text.Length - 1]) ? (byte)text[text.Length - 1] : numbers.Count > 2 ? (byte)numbers[2] : (byte)0;
+
+            var clock = digital
+                ? ReadData(boardComms, KlineMessage.KlineDigitalRDITypes.digital_RDI_TD)
+                : ReadData(boardComms, tacho, KlineMessage.KlineRDITypes.analogue_RDI_TD, false);
+
+            byte customerType = 0;
+            if (tacho == "2400" || tacho == "2200")
+            {
+                var customer = ReadData(boardComms, tacho, KlineMessage.KlineRDITypes.CUSTOMER_TYPE, false);
+                if (customer.status && customer.receivedData.Length > 8)
+                {
+                    customerType = customer.receivedData[7];
+                }
+            }
+            return Tuple.Create(version, clock.status, customerType, build);
         }
 
         /// <summary>
-        /// Tells a digital from an analogue unit after start communication: a digital unit answers the
-        /// ReadDataByIdentifier of its ECU serial number. The name is left as the caller set it.
+        /// Identifies the unit after start communication: a digital unit answers the ReadDataByIdentifier of its system
+        /// name (0xF197), an analogue unit the local identifier 0x97. The model is the one whose name the system name
+        /// holds; tacho is set to the name the callers compare against ("SE5000", "2400", ...), empty when the model is
+        /// not one they know. The software version, RTC and customer type of an identified unit go into tachoDetails.
         /// </summary>
         public KlineHeader.responseMesssage DetermineTachoType(IInterfaceComms theBoardComms, ref string tacho, KlineHeader.responseMesssage startResponse)
         {
@@ -520,11 +564,56 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
             {
                 return startResponse;
             }
-            var digital = ReadData(theBoardComms, KlineMessage.KlineDigitalRDITypes.digital_ECUSN);
-            startResponse.tachoDetails.Model = digital.status
-                ? KlineHeader.responseMesssage.EnumDetectedTachographModel.SE5000
-                : KlineHeader.responseMesssage.EnumDetectedTachographModel.SRE2400;
+            var digital = ReadData(theBoardComms, KlineMessage.KlineDigitalRDITypes.digital_SNOET);
+            var named = digital.status ? digital : ReadData(theBoardComms, tacho, KlineMessage.KlineRDITypes.analogue_SNOET, false);
+            var systemName = named.status ? Regex.Replace(ConvertToAscii(named.receivedData, 6).ToUpperInvariant(), "[^0-9A-Z]", string.Empty) : string.Empty;
+            var model = ModelOf(systemName, digital.status);
+
+            startResponse.tachoDetails.Model = model;
+            tacho = TachoNames.TryGetValue(model, out var name) ? name : string.Empty;
+            if (tacho.Length > 0)
+            {
+                var details = ReadSwVersionRtcFittedAndCustomerType(theBoardComms, tacho);
+                startResponse.tachoDetails.versionNumber = details.Item1;
+                startResponse.tachoDetails.rtcFitted = details.Item2;
+                startResponse.tachoDetails.customerType = details.Item3;
+                startResponse.tachoDetails.softwareBuldVersion = details.Item4;
+            }
             return startResponse;
+        }
+
+        private static readonly Dictionary<KlineHeader.responseMesssage.EnumDetectedTachographModel, string> TachoNames =
+            new Dictionary<KlineHeader.responseMesssage.EnumDetectedTachographModel, string>
+            {
+                { KlineHeader.responseMesssage.EnumDetectedTachographModel.SE5000, "SE5000" },
+                { KlineHeader.responseMesssage.EnumDetectedTachographModel.SE5000_Connekt, "SE5000_Connekt" },
+                { KlineHeader.responseMesssage.EnumDetectedTachographModel.MTCO1381, "1381" },
+                { KlineHeader.responseMesssage.EnumDetectedTachographModel.MTCO1381_1C, "1381_1C" },
+                { KlineHeader.responseMesssage.EnumDetectedTachographModel.SMARTACH, "Smartach" },
+                { KlineHeader.responseMesssage.EnumDetectedTachographModel.EFKON, "Efkon" },
+                { KlineHeader.responseMesssage.EnumDetectedTachographModel.SRE2400, "2400" },
+                { KlineHeader.responseMesssage.EnumDetectedTachographModel.SRE2200, "2200" },
+                { KlineHeader.responseMesssage.EnumDetectedTachographModel.MTCO1324, "1324" },
+            };
+
+        private static KlineHeader.responseMesssage.EnumDetectedTachographModel ModelOf(string systemName, bool digital)
+        {
+            if (digital)
+            {
+                if (systemName.Contains("CONNEKT")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.SE5000_Connekt;
+                if (systemName.Contains("5000")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.SE5000;
+                if (Regex.IsMatch(systemName, "1381.*1C")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.MTCO1381_1C;
+                if (systemName.Contains("1381")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.MTCO1381;
+                if (systemName.Contains("1391")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.MTCO1391;
+                if (systemName.Contains("SMARTACH")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.SMARTACH;
+                if (systemName.Contains("INTELLIC")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.INTELLIC_1C;
+                if (systemName.Contains("EFKON")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.EFKON;
+                return KlineHeader.responseMesssage.EnumDetectedTachographModel.NONE;
+            }
+            if (systemName.Contains("2400")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.SRE2400;
+            if (systemName.Contains("2200")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.SRE2200;
+            if (systemName.Contains("1324")) return KlineHeader.responseMesssage.EnumDetectedTachographModel.MTCO1324;
+            return KlineHeader.responseMesssage.EnumDetectedTachographModel.NONE;
         }
 
         public KlineHeader.responseMesssage DecodeResponseMessage(IInterfaceComms theBoardComms, KlineHeader.responseMesssage responseMessage)

@@ -1,15 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using System.Threading;
 using Caliburn.Micro;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
+using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels;
+using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models;
@@ -17,6 +22,7 @@ using NUnit.Framework;
 using Unity;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Double = Fenmerex.WP.Tests.Shared.Double;
+using TachoOnTheBox = Fenmerex.WP.Tests.Shared.TachoOnTheBox;
 
 namespace Fenmerex.WP.Applications.SE5000CS.Tests
 {
@@ -28,19 +34,31 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
     public class SE5000CSJobTests
     {
         [Test]
-        public void ConnectAndIdentify_AsksTheKLineProviderForTheConnectedTacho()
+        public void ConnectAndIdentify_ReadsTheConnectedSE5000OverTheKLine()
         {
+            var box = new TachoOnTheBox();
+            box.Records[0xF197] = "SE5000";
+            box.Records[0xF195] = "07.06.08";
+            box.Records[0xF18C] = "ECU-1";
+            foreach (var record in new[] { 0xF18A, 0xF192, 0xF193, 0xF194 }) box.Records[record] = "SRE";
+            box.Records[0xF18B] = "240315";
             IUnityContainer container = new UnityContainer();
-            container.RegisterInstance(Double.Of<IInterfaceComms>(out _));
+            container.RegisterInstance<IInterfaceComms>(box);
             container.RegisterInstance(Double.Of<IEventAggregator>(out _));
+            container.RegisterType<ITachographInformation, TachographInformation>();
             IoC.GetInstance = (type, key) => container.IsRegistered(type) ? container.Resolve(type, (string)null) : null;
-            var connect = Double.Of<ITachoConnectKLineProvider>(out Double kline);
-            kline.Returns["DetermineConnectedTachoType"] = a => "";
+            var db = Double.Of<ITachoDataProvider>(out Double sql);
+            sql.Returns["GetTachoTypeFromDB"] = a => Double.Of<ITachoType>(out _, ("TachoId", EnumSupportedTachographModel.SE5000));
+            var fingerprint = Double.Of<IKLineFingerprint>(out _);
+            var connect = new TachoConnectKLineProvider(fingerprint);
+            container.RegisterInstance<ITachoInformationKLineProvider>(new TachoInformationKLineProvider(box, db, connect, new KLineMessageRoutines(), fingerprint));
 
-            var model = new TachoConnectModel(connect, Double.Of<ITachoDataProvider>(out _));
+            var tacho = new TachoConnectModel(connect, db).DetermineTachoType(new CancellationTokenSource());
 
-            Assert.IsNull(model.DetermineTachoType(new CancellationTokenSource()));
-            Assert.IsNotNull(kline.Call("DetermineConnectedTachoType"));
+            Assert.AreEqual("SE5000", sql.Call("GetTachoTypeFromDB")[0]);
+            Assert.AreEqual(EnumSupportedTachographModel.SE5000, tacho.TachoId);
+            Assert.AreEqual("ECU-1", tacho.EcuSerialNumber);
+            Assert.AreEqual("7.6", tacho.NormalisedSwVersion);
         }
 
         [Test]
@@ -85,12 +103,15 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
         }
 
         [Test]
-        public void ProductKey_NoStoredKey_ProductStaysLocked()
+        public void ProductKey_AKeyThatDoesNotDecryptIsRefusedAndTheProductStaysLocked()
         {
             var keys = Double.Of<IProductKeyDataProvider>(out Double db);
+            var model = new ProductKeyModel(keys);
 
-            Assert.IsFalse(new ProductKeyModel(keys).IsProductRegistered((byte)EnumAppCode.SE5000CS1381));
-            Assert.IsNotNull(db.Call("GetProductKey"));
+            Assert.IsFalse(model.IsProductRegistered((byte)EnumAppCode.SE5000CS1381));
+            // ProductKeyViewModel shows WPProductKeyDecryptionFailed for this exception.
+            Assert.Throws<CryptographicException>(() => model.StoreProductKey((byte)EnumAppCode.SE5000CS1381, new string('0', 48)));
+            Assert.IsNull(db.Call("StoreProductKey"));
         }
     }
 }

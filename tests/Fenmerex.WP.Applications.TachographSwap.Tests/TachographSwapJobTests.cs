@@ -11,13 +11,16 @@ using Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.PL.Messages;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.PL.WizardDefinitions;
+using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels;
+using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
@@ -26,6 +29,7 @@ using Unity;
 using EA = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Double = Fenmerex.WP.Tests.Shared.Double;
+using TachoOnTheBox = Fenmerex.WP.Tests.Shared.TachoOnTheBox;
 
 namespace Fenmerex.WP.Applications.TachographSwap.Tests
 {
@@ -69,20 +73,36 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
             return Double.Of<ITachoParameter>(out _, ("TachoParameterTypeId", type), ("TreatValueAsNull", noValue), ("DisplayValue", ""));
         }
 
+        /// <summary>An SE5000 on the stand-in box, as the identify job reads it.</summary>
+        private static TachoOnTheBox SE5000()
+        {
+            var box = new TachoOnTheBox();
+            box.Records[0xF197] = "SE5000";
+            box.Records[0xF195] = "07.06.08";
+            box.Records[0xF18C] = "ECU-1";
+            return box;
+        }
+
         [Test]
-        public void IdentifiesTheConnectedTacho()
+        public void IdentifiesTheConnectedTachoOverTheKLine()
         {
             var tachoType = Double.Of<ITachoType>(out _, ("TachoNameId", "SE5000"));
-            var comms = Double.Of<IInterfaceComms>(out _);
-            var line = Double.Of<ITachoConnectKLineProvider>(out Double k);
-            k.Returns["DetermineConnectedTachoType"] = a => "SE5000";
             var tachoDb = Double.Of<ITachoDataProvider>(out Double d);
             d.Returns["GetTachoTypeFromDB"] = a => a.Length == 1 && (string)a[0] == "SE5000" ? tachoType : null;
 
-            ITachoConnectModel connect = new TachoConnectModel(comms, line, tachoDb);
+            ITachoConnectModel connect = new TachoConnectModel(SE5000(), new TachoConnectKLineProvider(Double.Of<IKLineFingerprint>(out _)), tachoDb);
 
             Assert.AreSame(tachoType, connect.GetTachoType(new CancellationTokenSource()));
-            Assert.AreSame(comms, k.Call("DetermineConnectedTachoType")[0]);
+        }
+
+        [Test]
+        public void TheConnectedTachoMatchesWhenNameAndSerialAgree()
+        {
+            container.RegisterType<ITachographInformation, TachographInformation>();
+            var line = new TachoKLineProvider(SE5000(), Double.Of<ITachoDataProvider>(out _), new KLineMessageRoutines(),
+                Double.Of<ITachoParametersKLineProvider>(out _), Double.Of<ITachoInformationKLineProvider>(out _), Double.Of<IKLineFingerprint>(out _));
+
+            Assert.IsTrue(line.IdentifyConnectedTacho("SE5000", "ECU-1"));
         }
 
         [Test]

@@ -1,6 +1,8 @@
 using System;
+using System.Reflection;
 using System.Threading;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
+using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using NUnit.Framework;
 
@@ -50,6 +52,27 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms.LinkTests
                 var ex = Assert.Throws<SyleliaCommunicationException>(() => comms.WaitForResponse(MessageTypes.IBStatus, 2000));
                 StringAssert.Contains("Invalid Packet Checksum", ex.Message);
             }
+        }
+
+        [Test]
+        public void SensorInformationAndIBStatusGoOutAsTheProtocolsFrames()
+        {
+            using (var comms = new InterfaceComms(string.Empty, false))
+            {
+                // As SensorInformationDataProvider (044) and FirmwareVerificationDataProvider (126) send them.
+                CollectionAssert.AreEqual(new byte[] { 0xF0, 0x00, 0x02, 0x82, 0x01, 0x75 }, Wire(comms, MessageTypes.SensorInfo, 0x01));
+                CollectionAssert.AreEqual(new byte[] { 0xF0, 0x00, 0x02, 0xA0, 0x01, 0x93 }, Wire(comms, MessageTypes.FirmwareVersion, (byte)EnumIBStatusMessageType.IBStatusTextMessageType));
+                // A type with no protocol case of its own still carries its payload.
+                CollectionAssert.AreEqual(new byte[] { 0xF0, 0x00, 0x02, 0x36, 0x01, 0x29 }, Wire(comms, MessageTypes.HighSpeedMode, 0x01));
+            }
+        }
+
+        /// <summary>The bytes InterfaceComms writes to the port for this send (its debug mode writes nothing).</summary>
+        private static byte[] Wire(InterfaceComms comms, MessageTypes type, params byte[] payload)
+        {
+            comms.SendMessage(type, payload.Length, payload);
+            var make = typeof(InterfaceComms).GetMethod("MakePacket", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(byte[]) }, null);
+            return ((Packet)make.Invoke(comms, new object[] { payload })).AsBytes;
         }
     }
 }

@@ -1,11 +1,10 @@
 using System;
+using System.Globalization;
 using System.Linq;
-using System.Threading;
-using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
-using Fenmerex.WP.Common.Services.Libraries.KLine;
+using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
-using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Tests
@@ -35,69 +34,93 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Tests
         [Test]
         public void RoutinesReadThroughTheBoxAndRejectBadFrames()
         {
-            var box = new StandInBox();
+            var box = new TachoOnTheBox();
+            box.Records[0xF190] = "AB";
             var kline = new KLineMessageRoutines();
 
-            box.Reply = Frame(0x80, 0xF0, 0xEE, 0x05, 0x62, 0xF1, 0x90, 0x41, 0x42);
             var ok = kline.ReadData(box, 0xF190);
             Assert.IsTrue(ok.status);
-            CollectionAssert.AreEqual(Frame(0x80, 0xEE, 0xF0, 0x03, 0x22, 0xF1, 0x90), box.Sent);
+            CollectionAssert.AreEqual(Frame(0x80, 0xEE, 0xF0, 0x03, 0x22, 0xF1, 0x90), box.Sent.Last());
             Assert.AreEqual("AB", kline.ConvertToAscii(ok.receivedData, 7));
 
-            box.Reply = Frame(0x80, 0xF0, 0xEE, 0x03, 0x7F, 0x22, 0x31);
-            Assert.AreEqual(EnumErrorCode.RequestOutOfRangeReturned, kline.DetermineKlineResponseError(kline.ReadData(box, 0xF190)));
+            Assert.AreEqual(EnumErrorCode.RequestOutOfRangeReturned, kline.DetermineKlineResponseError(kline.ReadData(box, 0xF191)));
 
-            var badChecksum = Frame(0x80, 0xF0, 0xEE, 0x05, 0x62, 0xF1, 0x90, 0x41, 0x42);
+            var badChecksum = TachoOnTheBox.Frame(0x62, 0xF1, 0x90, 0x41, 0x42);
             badChecksum[badChecksum.Length - 1]++;
-            box.Reply = badChecksum;
+            box.Next = badChecksum;
             Assert.AreEqual(EnumErrorCode.KLineCommsErrorInvalidResponse, kline.DetermineKlineResponseError(kline.ReadData(box, 0xF190)));
 
-            box.Reply = new byte[] { 0x80, 0xF0 };
+            box.Next = new byte[] { 0x80, 0xF0 };
             Assert.IsFalse(kline.ReadData(box, 0xF190).status);
 
-            box.Reply = null;
+            box.Next = new byte[0];
             Assert.AreEqual(EnumErrorCode.CommsTimeout, kline.DetermineKlineResponseError(kline.ReadData(box, 0xF190)));
         }
 
-        /// <summary>Stands in for the interface box: builds the K-line frame as InterfaceComms does and answers with Reply.</summary>
-        private sealed class StandInBox : IInterfaceComms
+        [Test]
+        public void UnitsAreNamedFromTheirSystemNameWithVersionClockAndCustomerType()
         {
-            public byte[] Reply;
-            public byte[] Sent;
+            var kline = new KLineMessageRoutines();
+            var digital = new TachoOnTheBox();
+            digital.Records[0xF197] = "SE5000 DTCO";
+            digital.Records[0xF195] = "07.06.08";
+            digital.Records[0xF90B] = "clock";
+            var name = string.Empty;
 
-            public void SendMessage(MessageTypes type, int length, byte parameter, byte[] txData, bool messageFormat)
-            {
-                Sent = new KlineMessage().CreateKlineWriteMessage(new byte[length], parameter, txData, messageFormat);
-            }
+            var details = kline.DetermineTachoType(digital, ref name, kline.StartKlineComms(digital)).tachoDetails;
 
-            public EnumWaitForResponseResult WaitForResponse(MessageTypes messageType, int timeOut, CancellationToken cancellationToken, string waitDesc = null, bool removeLock = false)
-            {
-                return Reply == null ? EnumWaitForResponseResult.TimedOut : EnumWaitForResponseResult.Success;
-            }
+            Assert.AreEqual("SE5000", name);
+            Assert.AreEqual(KlineHeader.responseMesssage.EnumDetectedTachographModel.SE5000, details.Model);
+            Assert.AreEqual("7.6", details.versionNumber);
+            Assert.AreEqual(8, details.softwareBuldVersion);
+            Assert.IsTrue(details.rtcFitted);
 
-            public byte[] ReceivedData => Reply;
+            // A 2400 refuses the digital read and names itself under the local identifier; its records carry a
+            // leading record byte before the value, as 051 reads them.
+            var analogue = new TachoOnTheBox();
+            analogue.Records[0x97] = "SE2400";
+            analogue.Records[0x95] = "4.1.0K";
+            analogue.Records[0xEA] = "\u0001G";
+            name = string.Empty;
 
-            public bool ReneasasRunningInHighSpeedMode => false;
-            public bool SerialPortIsNull => true;
-            public bool TimeoutState { get; set; }
-            public bool FastCAN { get; set; }
-            public EnumWaitForResponseResult WaitForResponseResult { get; set; }
-            public long TimeSinceLastKlineMessage => 0;
-            public ResponseMessageType ResponseMessage => default(ResponseMessageType);
-            public MessageTypes ReceivedMessageType { get; set; }
-            public bool SetRenesasHighSpeedMode(bool highSpeed) => false;
-            public void SendMessage(MessageTypes type, int length, PulseCaptureSetup.PulseCaptureMessage txData) { }
-            public void SendMessage(MessageTypes type, int length, byte[] txData) { }
-            public void SendMessage(MessageTypes type, int length, byte parameter, byte[] txData, bool messageFormat, Action<int, int> callback) { }
-            public void SendMessage(MessageTypes type, int length, byte parameter) { }
-            public void SendMessage(MessageTypes type, int length, bool flag) { }
-            public bool WaitForResponse(MessageTypes messageType, int timeOut, string waitDesc = null, bool removeLock = false) => Reply == null;
-            public void Wait(int timeout) { }
-            public void OnNext(Packet value) { }
-            public void OnError(Exception error) { }
-            public void OnCompleted() { }
-            public IPulseCaptureData GetPulseCaptureData() => null;
-            public void Dispose() { }
+            details = kline.DetermineTachoType(analogue, ref name, kline.StartKlineComms(analogue)).tachoDetails;
+
+            Assert.AreEqual("2400", name);
+            Assert.AreEqual("41", details.versionNumber);
+            Assert.AreEqual(0x4B, details.softwareBuldVersion);
+            Assert.AreEqual(0x47, details.customerType);
+            Assert.IsFalse(details.rtcFitted);
+        }
+
+        [Test]
+        public void FingerprintGoesToItsRecordsAndARefusedRecordStopsTheWrite()
+        {
+            var kline = new KLineMessageRoutines();
+            var fingerprint = new Fingerprint();
+            var digital = new TachoOnTheBox();
+
+            Assert.IsTrue(kline.WriteFingerPrint(digital, "SE5000", fingerprint).status);
+            Assert.AreEqual("WS000001", digital.Records[0xF198]);
+            Assert.AreEqual(DateTime.Now.ToString("yyMMdd", CultureInfo.InvariantCulture), digital.Records[0xF199]);
+            Assert.AreEqual("WS00000001", digital.Records[0xF19A]);
+            Assert.AreEqual("1234    ", digital.Records[0xF19C]);
+
+            var analogue = new TachoOnTheBox();
+            analogue.Refused.Add(0x9A);
+            var refused = kline.WriteFingerPrint(analogue, "2400", fingerprint);
+
+            Assert.IsTrue(refused.nack);
+            Assert.AreEqual(KlineMessage.kline_CNCORSE, refused.errorCode);
+            CollectionAssert.AreEquivalent(new[] { 0x98, 0x99 }, analogue.Records.Keys);
+        }
+
+        private sealed class Fingerprint : IKLineFingerprint
+        {
+            public string RepairShopCode => "WS000001";
+            public string CalibrationRepairShopCode => "WS00000001";
+            public string CalibrationIdentification => "WS000001";
+            public string CalibrationSoftwareNumber => "1234    ";
+            public string CalibrationEquipmentSWNumber => "1234    ";
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.PulseCapture.Tests
                 f8400Duration = 0x01020304,
             });
 
-            Assert.AreEqual(new byte[] { 0x03, 0xE8, 4, 4, 0, 8, 0x00, 0x01, 0x86, 0xA0 }, packet.Take(10));
+            Assert.AreEqual(new byte[] { 0x03, 0xE8, 1, 4, 0, 8, 0x00, 0x01, 0x86, 0xA0 }, packet.Take(10));
             Assert.AreEqual(new byte[] { 1, 2, 3, 4 }, packet.Skip(47));
         }
     }

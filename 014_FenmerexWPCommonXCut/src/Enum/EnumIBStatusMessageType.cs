@@ -19,8 +19,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
         ///     Temperature of C8051
         /// </summary>
         Temperature = 0x03,
-        IBStatusBatVoltageType = 4,
-        IBStatusHexMessageType = 5,
-        IBStatusTextMessageType = 6,
+        IBStatusBatVoltageType = Temperature,
+        IBStatusHexMessageType = Checksum,
+        IBStatusTextMessageType = SoftwareVersion,
     }
 }
