@@ -61,7 +61,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
         [Test]
         public void TheConnectedTachoMatchesWhenNameAndSerialAgree()
         {
-            var container = new UnityContainer();
+            IUnityContainer container = new UnityContainer();
             container.RegisterType<ITachographInformation, TachographInformation>();
             IoC.GetInstance = (type, key) => container.Resolve(type, key);
             var line = new TachoKLineProvider(SE5000(), Double.Of<ITachoDataProvider>(out _), new KLineMessageRoutines(),
