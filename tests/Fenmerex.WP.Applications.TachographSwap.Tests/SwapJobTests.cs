@@ -167,20 +167,12 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
             Assert.AreEqual(EnumSupportedTachographModel.FenmerexSE5000, e.ExtendedExceptionInfo.TachoType);
         }
 
-        [Test]
+        [Test, Category("WindowsOnly")]
         public void ChainedFlowsKeepTheMainFlowTheyCameFrom()
         {
-            // The host's own registrations (117); under Mono its bootstrapper type cannot load (a WPF base), so the
-            // test waits for that.
+            // The host's own registrations (117); under Mono its bootstrapper type cannot load (a WPF base).
             var host = Type.GetType("Fenmerex.WP.Applications.TachographSwap.Host.ApplicationBootstrapper, Fenmerex.WP.Applications.TachographSwap.Host", true);
-            try
-            {
-                host.GetMethod("DoAppContainerRegistrations").Invoke(null, new object[] { container });
-            }
-            catch (TypeLoadException e)
-            {
-                Assume.That(false, "the TachographSwap host's bootstrapper does not load here: " + e.Message);
-            }
+            host.GetMethod("DoAppContainerRegistrations").Invoke(null, new object[] { container });
 
             var main = new TachoSwapRootWizardDefinition();
             foreach (var flow in new[] { typeof(TachoSwapViewStoredDataWizardDefinition), typeof(TachoSwapWriteStoredDataToTachoWizardDefinition) })
