@@ -15,8 +15,6 @@ namespace Caliburn.Micro
     {
         Task<bool?> ShowDialogAsync(object rootModel, object context = null, IDictionary<string, object> settings = null);
 
-        Task ShowWindowAsync(object rootModel, object context = null, IDictionary<string, object> settings = null);
-
         bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null);
 
         void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null);
@@ -29,23 +27,11 @@ namespace Caliburn.Micro
     /// </summary>
     public class WindowManager : IWindowManager
     {
-        public WindowManager()
-        {
-            XamlPlatformProvider.Install();
-        }
-
         public virtual async Task<bool?> ShowDialogAsync(object rootModel, object context = null, IDictionary<string, object> settings = null)
         {
             var window = CreateWindow(rootModel, true, context, settings, out var activation);
             await activation;
             return window.ShowDialog();
-        }
-
-        public virtual async Task ShowWindowAsync(object rootModel, object context = null, IDictionary<string, object> settings = null)
-        {
-            var window = CreateWindow(rootModel, false, context, settings, out var activation);
-            await activation;
-            window.Show();
         }
 
         public virtual bool? ShowDialog(object rootModel, object context = null, IDictionary<string, object> settings = null)
@@ -69,6 +55,7 @@ namespace Caliburn.Micro
             if (rootModel == null)
                 throw new ArgumentNullException(nameof(rootModel));
 
+            XamlPlatformProvider.Install();
             var window = EnsureWindow(ViewLocator.LocateForModel(rootModel, null, context), isDialog);
             ViewModelBinder.Bind(rootModel, window, context);
 

@@ -1,15 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using System.Threading;
 using Caliburn.Micro;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
+using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels;
+using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models;
@@ -17,6 +22,7 @@ using NUnit.Framework;
 using Unity;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Double = Fenmerex.WP.Tests.Shared.Double;
+using TachoOnTheBox = Fenmerex.WP.Tests.Shared.TachoOnTheBox;
 
 namespace Fenmerex.WP.Applications.SE5000CS.Tests
 {
@@ -28,33 +34,54 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
     public class SE5000CSJobTests
     {
         [Test]
-        public void ConnectAndIdentify_AsksTheKLineProviderForTheConnectedTacho()
+        public void ConnectAndIdentify_ReadsTheConnectedSE5000OverTheKLine()
         {
+            var box = new TachoOnTheBox();
+            box.Records[0xF197] = "SE5000";
+            box.Records[0xF195] = "07.06.08";
+            box.Records[0xF18C] = "ECU-1";
+            foreach (var record in new[] { 0xF18A, 0xF192, 0xF193, 0xF194 }) box.Records[record] = "SRE";
+            box.Records[0xF18B] = "240315";
             IUnityContainer container = new UnityContainer();
-            container.RegisterInstance(Double.Of<IInterfaceComms>(out _));
+            container.RegisterInstance<IInterfaceComms>(box);
             container.RegisterInstance(Double.Of<IEventAggregator>(out _));
+            container.RegisterType<ITachographInformation, TachographInformation>();
             IoC.GetInstance = (type, key) => container.IsRegistered(type) ? container.Resolve(type, (string)null) : null;
-            var connect = Double.Of<ITachoConnectKLineProvider>(out Double kline);
-            kline.Returns["DetermineConnectedTachoType"] = a => "";
+            var db = Double.Of<ITachoDataProvider>(out Double sql);
+            sql.Returns["GetTachoTypeFromDB"] = a => Double.Of<ITachoType>(out _, ("TachoId", EnumSupportedTachographModel.SE5000));
+            var fingerprint = Double.Of<IKLineFingerprint>(out _);
+            var connect = new TachoConnectKLineProvider(fingerprint);
+            container.RegisterInstance<ITachoInformationKLineProvider>(new TachoInformationKLineProvider(box, db, connect, new KLineMessageRoutines(), fingerprint));
 
-            var model = new TachoConnectModel(connect, Double.Of<ITachoDataProvider>(out _));
+            var tacho = new TachoConnectModel(connect, db).DetermineTachoType(new CancellationTokenSource());
 
-            Assert.IsNull(model.DetermineTachoType(new CancellationTokenSource()));
-            Assert.IsNotNull(kline.Call("DetermineConnectedTachoType"));
+            Assert.AreEqual("SE5000", sql.Call("GetTachoTypeFromDB")[0]);
+            Assert.AreEqual(EnumSupportedTachographModel.SE5000, tacho.TachoId);
+            Assert.AreEqual("ECU-1", tacho.EcuSerialNumber);
+            Assert.AreEqual("7.6", tacho.NormalisedSwVersion);
         }
 
         [Test]
-        public void ConfigureFromFactoryFiles_NonAdrSE5000BeforePcbRev1_ListsFormat0Manufacturers()
+        public void ConfigureAnSE5000_ManufacturerThenVehicle_BothQueriesTakeTheTachosAdrAnswer()
         {
-            var tacho = Double.Of<ITachographInformation>(out _, ("TachoId", EnumSupportedTachographModel.Fenmerex),
-                ("NormalisedSwVersion", "7.5"), ("SystemSupplierEcuHardwareVersionNumber", "123R01"), ("IsAdr", EnumTachoParameterValue.No));
-            var db = Double.Of<IManufacturerDataProvider>(out Double sql);
-            sql.Returns["GetAllManufacturersSE5000"] = a => new List<IManufacturer> { new Manufacturer(7) { Name = "M7" } };
+            var makers = Double.Of<IManufacturerDataProvider>(out Double makersDb);
+            makersDb.Returns["GetAllManufacturersSE5000"] = a => new List<IManufacturer> { new Manufacturer(7) };
+            makersDb.Returns["GetManufacturer"] = a => new Manufacturer((short)a[0]);
+            var vehicles = Double.Of<IVehicleDataProvider>(out Double vehiclesDb);
+            vehiclesDb.Returns["GetVehiclesByManufacturerSE5000"] = a => new List<IVehicle> { new Vehicle(3) };
+            var tacho = new TachographInformation
+            {
+                TachoId = EnumSupportedTachographModel.Fenmerex, NormalisedSwVersion = "7.5", SystemSupplierEcuHardwareVersionNumber = "123R01"
+            };
+            var model = new SE5000CSModel(makers, vehicles) { CurrentTacho = tacho };
 
-            var result = new ManufacturerSelectionModel(db).GetAllManufacturers(tacho);
+            model.Manufacturers.CurrentManufacturerObject = model.GetManufacturers()[0];
+            tacho.TachoId = EnumSupportedTachographModel.SE4000; // the vehicle model's name for the SE5000
+            Assert.AreEqual(3, model.GetVehicles()[0].VehicleID);
 
-            Assert.AreEqual("M7", result[0].Name);
-            CollectionAssert.AreEqual(new object[] { true, (byte)0 }, sql.Call("GetAllManufacturersSE5000"));
+            // An SE5000 reports no ADR answer (Unknown): both lists are asked for without the non-ADR filter.
+            CollectionAssert.AreEqual(new object[] { false, (byte)0 }, makersDb.Call("GetAllManufacturersSE5000"));
+            CollectionAssert.AreEqual(new object[] { tacho.TachoId, (short)7, false, (byte)0 }, vehiclesDb.Call("GetVehiclesByManufacturerSE5000"));
         }
 
         [Test]
@@ -85,12 +112,15 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
         }
 
         [Test]
-        public void ProductKey_NoStoredKey_ProductStaysLocked()
+        public void ProductKey_AKeyThatDoesNotDecryptIsRefusedAndTheProductStaysLocked()
         {
             var keys = Double.Of<IProductKeyDataProvider>(out Double db);
+            var model = new ProductKeyModel(keys);
 
-            Assert.IsFalse(new ProductKeyModel(keys).IsProductRegistered((byte)EnumAppCode.SE5000CS1381));
-            Assert.IsNotNull(db.Call("GetProductKey"));
+            Assert.IsFalse(model.IsProductRegistered((byte)EnumAppCode.SE5000CS1381));
+            // ProductKeyViewModel shows WPProductKeyDecryptionFailed for this exception.
+            Assert.Throws<CryptographicException>(() => model.StoreProductKey((byte)EnumAppCode.SE5000CS1381, new string('0', 48)));
+            Assert.IsNull(db.Call("StoreProductKey"));
         }
     }
 }

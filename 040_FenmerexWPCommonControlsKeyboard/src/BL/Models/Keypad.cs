@@ -1,4 +1,8 @@
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
+#endif
 {
     public enum KeyPadType
     {
@@ -11,40 +15,42 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
     public enum BtnAction
     {
         /// <summary>
-        /// Only the actions from Escape to Shift reach a keypad method in the shell.
+        /// Only the actions from Escape to Shift reach a keypad method in the shell. The keypads send
+        /// Escape, Delete, Enter, Toggle, CapsLock, Shift, Tab and Space; the names pages test for
+        /// those keys are aliases of them. The numbered ones are page buttons of their own.
         /// </summary>
         Escape, Delete, Enter, Toggle, Shift, CapsLock, Tab, Space, None,
-        Abc = 9,
-        Accept = 10,
-        Action = 11,
+        Abc = Toggle,
+        Accept = Enter,
+        Action = Enter,
         Add = 12,
-        BACK = 13,
-        Back = 14,
-        BackSpace = 15,
-        Backspace = 16,
-        CANCEL = 17,
-        CLEAR_ONE_CHAR = 18,
+        BACK = Escape,
+        Back = Escape,
+        BackSpace = Delete,
+        Backspace = Delete,
+        CANCEL = Escape,
+        CLEAR_ONE_CHAR = Delete,
         Calculate = 19,
-        Cancel = 20,
-        Cancel_Delete = 21,
-        Cancelkbd = 22,
-        Caps = 23,
-        Clear = 24,
-        Del = 25,
-        Done = 26,
-        ENTER = 27,
-        EscapeClose = 28,
+        Cancel = Escape,
+        Cancel_Delete = Delete,
+        Cancelkbd = Escape,
+        Caps = CapsLock,
+        Clear = Delete,
+        Del = Delete,
+        Done = Escape,
+        ENTER = Enter,
+        EscapeClose = Escape,
         FocusOff = 29,
         Function = 30,
         KeyPadClosed = 31,
         Load = 32,
         LoadText = 33,
         Next = 34,
-        OK = 35,
-        Ok = 36,
+        OK = Enter,
+        Ok = Enter,
         One = 37,
-        Save = 38,
-        Switch = 39,
+        Save = Enter,
+        Switch = Toggle,
         Three = 40,
         Two = 41,
     }
@@ -55,7 +61,11 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
     }
 }
 
+#if NET
+namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
+#else
 namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
+#endif
 {
     public enum SelectableTextBox { Day, Month, Year, None }
 }
