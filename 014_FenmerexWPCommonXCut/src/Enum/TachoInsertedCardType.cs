@@ -34,11 +34,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// A Company Card has been inserted in the Tachograph
         /// </summary>
         CompanyCard = 5,
-        Incorrect = 6,
-        None = 7,
+        // The names part 134's PinFunctionDataProvider uses for the card it finds: aliases.
+        Incorrect = IncorrectCardType,
+        None = NoCardInserted,
         TCTNone = 8,
         TCTSpecificCardType = 9,
         TCTThirdPartyCard = 10,
-        Workshop = 11,
+        Workshop = WorkshopCard,
     }
 }
