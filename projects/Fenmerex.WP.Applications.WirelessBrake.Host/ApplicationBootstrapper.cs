@@ -17,7 +17,10 @@ using Fenmerex.WP.Applications.WirelessBrake.Libraries.BL.Models;
 using Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.Interfaces.ViewModel;
 using Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
+using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.ComAllocationManager;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Fingerprint;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host;
@@ -54,6 +57,11 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Host
             container.RegisterType<IAppEnvironmentDataProvider, AppEnvironmentDataProvider>(new InjectionConstructor(serverName, databaseName));
             container.RegisterInstance<IAllocationManager>(AllocationManager.Instance);
             container.RegisterType<ICalibrationDataProvider, CalibrationDataProvider>(new InjectionConstructor(serverName, databaseName));
+            container.RegisterType<IKLineMessageRoutines, KLineMessageRoutines>();
+            container.RegisterType<IKLineFingerprint, FingerprintDataProvider>(new InjectionConstructor(serverName, databaseName));
+            container.RegisterInstance<ITachoDataProvider>(new TachoDataProvider(serverName, databaseName));
+            container.RegisterType<ICalibrationModelCommsHelper, CalibrationModelCommsHelper>(
+                new InjectionConstructor(typeof(IKLineMessageRoutines), typeof(ITachoDataProvider), typeof(IKLineFingerprint)));
             container.RegisterType<ICalibrationModel, CalibrationModel>(
                 new InjectionConstructor(typeof(ICalibrationDataProvider), typeof(Lazy<ICalibrationModelCommsHelper>)));
             container.RegisterType<IWirelessBrakeItemsModel, WirelessBrakeItemsModel>();
