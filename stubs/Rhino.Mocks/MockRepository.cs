@@ -1,4 +1,4 @@
-// Stand-in for Rhino.Mocks (MockRepository, Expect, LastCall, IMethodOptions, Raise): record/replay
+// Stand-in for Rhino.Mocks (MockRepository, Expect, SetupResult, Raise): record/replay
 // mocks built on Castle DynamicProxy. Only the members the Programmer tests use.
 using System;
 using System.Collections.Generic;
@@ -17,32 +17,15 @@ namespace Rhino.Mocks
         private readonly List<MockState> _mocks = new List<MockState>();
 
         public T DynamicMock<T>(params object[] argumentsForConstructor) where T : class => Create<T>(MockKind.Dynamic, argumentsForConstructor);
-        public T StrictMock<T>(params object[] argumentsForConstructor) where T : class => Create<T>(MockKind.Strict, argumentsForConstructor);
         public T Stub<T>(params object[] argumentsForConstructor) where T : class => Create<T>(MockKind.Stub, argumentsForConstructor);
-
-        public static T GenerateMock<T>(params object[] argumentsForConstructor) where T : class
-        {
-            var repository = new MockRepository();
-            var mock = repository.DynamicMock<T>(argumentsForConstructor);
-            repository.Replay(mock);
-            return mock;
-        }
-
-        public static T GenerateStub<T>(params object[] argumentsForConstructor) where T : class
-        {
-            var repository = new MockRepository();
-            var stub = repository.Stub<T>(argumentsForConstructor);
-            repository.Replay(stub);
-            return stub;
-        }
 
         private T Create<T>(MockKind kind, object[] ctorArgs) where T : class
         {
             var state = new MockState(typeof(T), kind);
             var interceptor = new MockInterceptor(state);
             object proxy = typeof(T).IsInterface
-                ? Generator.CreateInterfaceProxyWithoutTarget(typeof(T), new[] { typeof(IMockedObject) }, interceptor)
-                : Generator.CreateClassProxy(typeof(T), new[] { typeof(IMockedObject) }, ProxyGenerationOptions.Default, ctorArgs, interceptor);
+                ? Generator.CreateInterfaceProxyWithoutTarget(typeof(T), interceptor)
+                : Generator.CreateClassProxy(typeof(T), ctorArgs, interceptor);
             state.Proxy = proxy;
             _mocks.Add(state);
             return (T)proxy;
@@ -52,10 +35,6 @@ namespace Rhino.Mocks
         public void VerifyAll() { foreach (var m in _mocks) m.Verify(); }
         public void BackToRecordAll() { foreach (var m in _mocks) m.BackToRecord(); }
         public void BackToRecordAll(BackToRecordOptions options) { foreach (var m in _mocks) m.BackToRecord(options); }
-        public void BackToRecord(object mock, BackToRecordOptions options) => MockState.Of(mock).BackToRecord(options);
-        public void Replay(object mock) => MockState.Of(mock).Replay();
-        public void Verify(object mock) => MockState.Of(mock).Verify();
-        public void BackToRecord(object mock) => MockState.Of(mock).BackToRecord();
     }
 
     /// <summary>Entry point for recording an expectation on the call just made to a mock.</summary>
@@ -68,25 +47,12 @@ namespace Rhino.Mocks
             actionToRecord();
             return new MethodOptions<object>(MockState.TakeLastRecorded());
         }
-
-        public static IMethodOptions<object> On(object mock) => new MethodOptions<object>(MockState.Of(mock).LastExpectation
-            ?? throw new InvalidOperationException("No call has been recorded on this mock."));
-    }
-
-    /// <summary>Options for the last call recorded, for void methods.</summary>
-    public static class LastCall
-    {
-        public static IMethodOptions<object> GetOptions() => new MethodOptions<object>(MockState.PeekLastRecorded());
-        public static IMethodOptions<object> Return(object value) => GetOptions().Return(value);
-        public static IMethodOptions<object> Throw(Exception ex) => GetOptions().Throw(ex);
-        public static IMethodOptions<object> IgnoreArguments() => GetOptions().IgnoreArguments();
-        public static IRepeat<object> Repeat => GetOptions().Repeat;
     }
 
     /// <summary>Records a call whose result is used whenever it is called, without verifying it.</summary>
     public static class SetupResult
     {
-        public static IMethodOptions<T> For<T>(T ignored) => new MethodOptions<T>(MockState.TakeLastRecorded()).Repeat.Any();
+        public static IMethodOptions<T> For<T>(T ignored) => new MethodOptions<T>(MockState.TakeLastRecorded()).Times(0, int.MaxValue);
     }
 
     public static class RhinoMocksExtensions
@@ -100,10 +66,6 @@ namespace Rhino.Mocks
             MockState.Of(mockObject).RaiseFromSubscription(() => eventSubscription(mockObject), sender, args);
         }
 
-        public static void Raise<TEventSource>(this TEventSource mockObject, Action<TEventSource> eventSubscription, params object[] args)
-        {
-            MockState.Of(mockObject).RaiseFromSubscription(() => eventSubscription(mockObject), args);
-        }
     }
 
     /// <summary>What BackToRecord clears.</summary>
@@ -113,37 +75,19 @@ namespace Rhino.Mocks
         None = 0,
         Expectations = 1,
         EventSubscribers = 2,
-        OriginalMethodsToCall = 4,
         PropertyBehavior = 8,
-        All = Expectations | EventSubscribers | OriginalMethodsToCall | PropertyBehavior,
+        All = Expectations | EventSubscribers | PropertyBehavior,
     }
 
-    /// <summary>Marks generated mocks; gives access to their state.</summary>
-    public interface IMockedObject { }
-
-    internal enum MockKind { Dynamic, Strict, Stub }
-
-    /// <summary>Details of a call made in replay, passed to WhenCalled.</summary>
-    public class MethodInvocation
-    {
-        internal MethodInvocation(IInvocation invocation) { Invocation = invocation; }
-        internal IInvocation Invocation { get; }
-        public object[] Arguments => Invocation.Arguments;
-        public MethodInfo Method => Invocation.Method;
-        public object ReturnValue { get => Invocation.ReturnValue; set => Invocation.ReturnValue = value; }
-    }
+    internal enum MockKind { Dynamic, Stub }
 
     internal class Expectation
     {
         public MethodInfo Method;
         public object[] Arguments;
         public bool IgnoreArguments;
-        public AbstractConstraintBase[] Constraints;
         public bool HasReturn;
         public object ReturnValue;
-        public Exception Exception;
-        public Delegate DoAction;
-        public Action<MethodInvocation> WhenCalled;
         public int Min = 1, Max = 1, Actual;
         public MockState Owner;
 
@@ -151,10 +95,6 @@ namespace Rhino.Mocks
         {
             if (!SameMethod(method, Method)) return false;
             if (IgnoreArguments) return true;
-            if (Constraints != null)
-            {
-                return Constraints.Length == args.Length && Constraints.Select((c, i) => c.Eval(args[i])).All(b => b);
-            }
             return Arguments.Length == args.Length && Arguments.Select((a, i) => ArgEquals(a, args[i])).All(b => b);
         }
 
@@ -192,7 +132,6 @@ namespace Rhino.Mocks
         public Type MockedType { get; }
         public MockKind Kind { get; }
         public bool Replaying { get; private set; }
-        public Expectation LastExpectation { get; private set; }
 
         public object Proxy
         {
@@ -213,9 +152,6 @@ namespace Rhino.Mocks
             return e;
         }
 
-        public static Expectation PeekLastRecorded() =>
-            _lastRecorded ?? throw new InvalidOperationException("No call was recorded on a mock in record mode.");
-
         public void Replay() { Replaying = true; }
 
         public void BackToRecord() => BackToRecord(BackToRecordOptions.All);
@@ -223,7 +159,7 @@ namespace Rhino.Mocks
         public void BackToRecord(BackToRecordOptions options)
         {
             Replaying = false;
-            if ((options & BackToRecordOptions.Expectations) != 0) { _expectations.Clear(); LastExpectation = null; }
+            if ((options & BackToRecordOptions.Expectations) != 0) _expectations.Clear();
             if ((options & BackToRecordOptions.PropertyBehavior) != 0) _properties.Clear();
             if ((options & BackToRecordOptions.EventSubscribers) != 0) _events.Clear();
         }
@@ -276,7 +212,6 @@ namespace Rhino.Mocks
                     _properties[method.Name.Substring(4)] = invocation.Arguments.Last();
                 }
                 _expectations.Add(e);
-                LastExpectation = e;
                 _lastRecorded = e;
                 invocation.ReturnValue = DefaultOf(method.ReturnType);
                 return;
@@ -287,32 +222,22 @@ namespace Rhino.Mocks
             if (match != null)
             {
                 match.Actual++;
-                if (match.WhenCalled != null || match.HasReturn) invocation.ReturnValue = match.ReturnValue;
-                else invocation.ReturnValue = DefaultOf(method.ReturnType);
-                if (match.DoAction != null) invocation.ReturnValue = match.DoAction.DynamicInvoke(invocation.Arguments);
-                match.WhenCalled?.Invoke(new MethodInvocation(invocation));
-                if (match.Exception != null) throw match.Exception;
+                invocation.ReturnValue = match.HasReturn ? match.ReturnValue : DefaultOf(method.ReturnType);
                 return;
             }
 
-            if (Kind == MockKind.Stub || Kind == MockKind.Dynamic)
+            if (IsPropertySetter(method)) { _properties[method.Name.Substring(4)] = invocation.Arguments.Last(); return; }
+            if (IsPropertyGetter(method) && _properties.TryGetValue(method.Name.Substring(4), out var stored))
             {
-                if (IsPropertySetter(method)) { _properties[method.Name.Substring(4)] = invocation.Arguments.Last(); return; }
-                if (IsPropertyGetter(method) && _properties.TryGetValue(method.Name.Substring(4), out var stored))
-                {
-                    invocation.ReturnValue = stored;
-                    return;
-                }
-                if (Kind == MockKind.Dynamic && !method.IsAbstract && invocation.InvocationTarget == null && !MockedType.IsInterface)
-                {
-                    invocation.Proceed();
-                    return;
-                }
-                invocation.ReturnValue = DefaultOf(method.ReturnType);
+                invocation.ReturnValue = stored;
                 return;
             }
-
-            throw new ExpectationViolationException($"{method.DeclaringType?.Name}.{method.Name}({string.Join(", ", invocation.Arguments.Select(a => a ?? "null"))}); Expected #0, Actual #1.");
+            if (Kind == MockKind.Dynamic && !method.IsAbstract && invocation.InvocationTarget == null && !MockedType.IsInterface)
+            {
+                invocation.Proceed();
+                return;
+            }
+            invocation.ReturnValue = DefaultOf(method.ReturnType);
         }
 
         private static bool IsPropertySetter(MethodInfo m) => m.IsSpecialName && m.Name.StartsWith("set_");

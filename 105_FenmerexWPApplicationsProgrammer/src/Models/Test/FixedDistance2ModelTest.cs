@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using NUnit.Framework;
 using Rhino.Mocks;
-using Rhino.Mocks.Constraints;
 using Rhino.Mocks.Interfaces;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.XCut.Enum;
