@@ -8,7 +8,7 @@ using Fenmerex.WP.Applications.WirelessPhotocellTest.BL.Interfaces;
 using Fenmerex.WP.Applications.WirelessPhotocellTest.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.WirelessPhotocellTest.BL.Interfaces.Models.Messages;
 using Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.Interfaces.ViewModel;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources;
@@ -124,7 +124,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
             return true;
         }
 
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Status messages only reach this page while it is subscribed. Unsubscribing in
             // OnDeactivate stops a closed page from reacting to a test still running.
@@ -137,7 +137,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
             CanPhotocellStatusTestText = Visibility.Hidden;
             ShowProgress = Visibility.Hidden;
             ParentRefresh();
-            base.OnActivate();
+            return base.OnActivateAsync(cancellationToken);
         }
 
         public void ApplyPhotocellWheelMode()
@@ -153,7 +153,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
             wirelessPhotocellTestModel.RunWirelessPhotocellTest();
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             CaliburnMicroExtensions.EA.Unsubscribe(this);
             // Comms are released before the model is disposed, and this happens on every
@@ -161,7 +161,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
             wirelessPhotocellTestModel.ReleaseComms();
             wirelessPhotocellTestModel.Dispose();
             Trace.WriteLine("Disposing;");
-            base.OnDeactivate(close);
+            return base.OnDeactivateAsync(close, cancellationToken);
         }
 
         private void OnPowerChange(object s, PowerModeChangedEventArgs e)
@@ -176,7 +176,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
             }
         }
 
-        public void Handle(IWirelessPhotocellTestStatusMessage message)
+        public System.Threading.Tasks.Task HandleAsync(IWirelessPhotocellTestStatusMessage message, System.Threading.CancellationToken cancellationToken)
         {
             // In-progress messages hide the result and show progress. Only the final message
             // restores the buttons and sets the text and colour.
@@ -204,6 +204,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
                     TestResultTextColour = Brushes.Red;
                 }
             }
+            return System.Threading.Tasks.Task.CompletedTask;
         }
     }
 }

@@ -10,7 +10,7 @@ using Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.DA.Interfaces.Dat
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
-using Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
+using static Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 

@@ -43,6 +43,7 @@ using Unity;
 using Unity.Injection;
 using MefContrib.Integration.Unity;
 using Action = System.Action;
+using SettingsDataProvider = Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.DA.DataProviders.SettingsDataProvider;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
 namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Host {
@@ -82,9 +83,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Host {
         }
 
         protected override void OnStartup(object sender, StartupEventArgs e) {
-            // Indexes 1 and 2 must exist in the application's merged dictionaries; App.xaml itself
-            // declares only indexes 0 and 1, so index 2 has to be added by other startup code or
-            // this throws.
+            // Indexes 1 and 2 are the empty dictionaries App.xaml declares after the bootstrapper's.
             SharedResources.AddResourceDictionary(Application.Current.Resources.MergedDictionaries[1], "Generic", "Fenmerex.WP.Themes");
             SharedResources.AddResourceDictionary(Application.Current.Resources.MergedDictionaries[2], "/Images/T10/T10", "Fenmerex.WP.Themes");
 
@@ -107,8 +106,9 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Host {
             e.Handled = true;
         }
 
-        public void Handle(ThreadingExceptionMessage message) {
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken) {
             HandleUnhandledException(message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private void HandleUnhandledException(Exception exp) {
@@ -133,7 +133,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Host {
         }
 
         private void ShowWizard() {
-            ScreenLayout.SetScreenOrientation();
+            ScreenLayout.SetScreenOrientation(5); // landscape or landscape flipped
 
             // Opens modally, so OnStartup does not return until the wizard closes.
             WM.ShowDialog(IoC.Get<IWizardShellViewModel>("startupwizard"));
