@@ -113,7 +113,6 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         Fenmerex = Egk100Data,
         FirmwareVersion = IBStatus,
         ForceReset_Cmd = ResetKline,
-        FromPC = PulseCapture,
         GetCorrectionTableDataDetails = IxladexReadCalibration,
         GetIBStatus = IBStatus,
         GetMaintenanceDetails = IxladexReadMaintenance,

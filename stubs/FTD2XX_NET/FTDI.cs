@@ -8,36 +8,13 @@ namespace FTD2XX_NET
         public enum FT_STATUS
         {
             FT_OK = 0,
-            FT_INVALID_HANDLE,
             FT_DEVICE_NOT_FOUND,
             FT_DEVICE_NOT_OPENED,
-            FT_IO_ERROR,
-            FT_INSUFFICIENT_RESOURCES,
-            FT_INVALID_PARAMETER,
-            FT_INVALID_BAUD_RATE,
-            FT_DEVICE_NOT_OPENED_FOR_ERASE,
-            FT_DEVICE_NOT_OPENED_FOR_WRITE,
-            FT_FAILED_TO_WRITE_DEVICE,
-            FT_EEPROM_READ_FAILED,
-            FT_EEPROM_WRITE_FAILED,
-            FT_EEPROM_ERASE_FAILED,
-            FT_EEPROM_NOT_PRESENT,
-            FT_EEPROM_NOT_PROGRAMMED,
-            FT_INVALID_ARGS,
-            FT_OTHER_ERROR
         }
 
         public enum FT_DEVICE
         {
-            FT_DEVICE_BM = 0,
-            FT_DEVICE_AM,
-            FT_DEVICE_100AX,
-            FT_DEVICE_UNKNOWN,
-            FT_DEVICE_2232,
             FT_DEVICE_232R,
-            FT_DEVICE_2232H,
-            FT_DEVICE_4232H,
-            FT_DEVICE_232H
         }
 
         public class FT_DEVICE_INFO_NODE

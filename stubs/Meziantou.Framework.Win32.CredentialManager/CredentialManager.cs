@@ -10,12 +10,10 @@ namespace Meziantou.Framework.Win32
     {
         Session = 1,
         LocalMachine = 2,
-        Enterprise = 3,
     }
 
     public enum CredentialSaveOption
     {
-        Unselected,
         Selected,
         Hidden,
     }

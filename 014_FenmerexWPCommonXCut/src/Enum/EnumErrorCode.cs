@@ -564,7 +564,6 @@ namespace Fenmerex.WP.Common.XCut.Enum
         KLineNullInstance = 487,
         KLineReponseTimeOut = 488,
         KLineSendCommandInvalidParameter = 489,
-        KLineTimeout = 490,
         KLineTransmitOrReceiveError = 491,
         KNone = 492,
         KUnacceptableFrameOffset = 493,

@@ -22,7 +22,6 @@ namespace Fenmerex.WP.Common.XCut.Enum
         Event = 5,
         Exception = 6,
         InternalDebug = 7,
-        InternalHouseKeeping = 8,
         InternalInformation = 9,
         Trace = 10,
     }

@@ -12,7 +12,6 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         TestRunning,
         DisplayFinalResult,
         NotStarted = IncreaseRpmState,
-        PressToInitiateSpeedIncrease = 4,
         Ready = 5,
         RotoiAvailable = 6,
         StepCompleted = TestRunning,
@@ -20,7 +19,5 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         TestCompleteWaitPulseCaptureData = 9,
         TestCompleted = DisplayFinalResult,
         WaitingForPulses = 11,
-        WelterexDisplayFinalResult = 12,
-        WelterexEditTestRpm = 13,
     }
 }
