@@ -132,9 +132,6 @@ namespace Fenmerex.WP.Applications.SensorTest.Host
 
          
 
-            // Registers the container in itself so that resolved types can take IUnityContainer as
-            // a dependency.
-            result.RegisterInstance(result);
 
             result.RegisterInstance<IWindowManager>(new WindowManager());
             result.RegisterInstance<IEventAggregator>(new EventAggregator());

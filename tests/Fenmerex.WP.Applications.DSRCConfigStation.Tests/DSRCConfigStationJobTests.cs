@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -14,9 +12,8 @@ using Fenmerex.WP.Applications.DSRCConfigStation.Libraries.PL.WizardDefinitions;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.ConnectedService;
 using Fenmerex.WP.Common.Services.Libraries.Tests;
-using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.WizardDefinitions;
 using NUnit.Framework;
-using Unity;
+using Fenmerex.WP.Tests.Shared;
 using Double = Fenmerex.WP.Tests.Shared.Double;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
@@ -100,16 +97,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Tests
         [Test]
         public void Start_PluginMakesTheConfigStationWizardTheDefault()
         {
-            IUnityContainer unity = new UnityContainer();
-            IoC.GetInstance = (type, key) => unity.Resolve(type, key);
-            unity.RegisterInstance(unity);
-            var catalog = new DirectoryCatalog(AppContext.BaseDirectory, "*DSRCConfigStation.Libraries.PL.dll");
-            foreach (var export in new CompositionContainer(catalog).GetExports<IPartImportsSatisfiedNotification>())
-            {
-                unity.RegisterInstance(export.Value);
-            }
-
-            Assert.IsTrue(unity.Registrations.Any(r => r.RegisteredType == typeof(IDefaultWizardDefinition) && r.MappedToType == typeof(DSRCConfigStationWizardDefinition)));
+            Assert.AreEqual(typeof(DSRCConfigStationWizardDefinition), HostStart.PluginDefaultWizard("*DSRCConfigStation.Libraries.PL.dll"));
         }
 
         [Test]

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Text;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Models;
@@ -11,9 +9,8 @@ using Fenmerex.WP.Common.PowerManagement.Enum;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.ProductValidationLibrary;
-using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
 using NUnit.Framework;
-using Unity;
+using Fenmerex.WP.Tests.Shared;
 using Double = Fenmerex.WP.Tests.Shared.Double;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
@@ -26,17 +23,7 @@ namespace Fenmerex.WP.Applications.Diagnostics.Tests
         [Test]
         public void Start_PluginMakesDiagnosticsWizardTheDefault()
         {
-            IUnityContainer unity = new UnityContainer();
-            IoC.GetInstance = (type, key) => unity.Resolve(type, key);
-            unity.RegisterInstance(unity);
-
-            var catalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "*Diagnostics.Libraries.PL.WizardDefinitions.dll");
-            foreach (var export in new CompositionContainer(catalog).GetExports<IPartImportsSatisfiedNotification>())
-            {
-                unity.RegisterInstance(export.Value);
-            }
-
-            Assert.IsTrue(unity.Registrations.Any(r => r.RegisteredType == typeof(IDefaultWizardDefinition) && r.MappedToType == typeof(DiagnosticsWizardDefinition)));
+            Assert.AreEqual(typeof(DiagnosticsWizardDefinition), HostStart.PluginDefaultWizard("*Diagnostics.Libraries.PL.WizardDefinitions.dll"));
         }
 
         private static SerialNumberModel SerialNumber(out Double sql, out Double box, byte[] boardReply)
