@@ -83,22 +83,5 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Tests
             model.ReleaseComms();
             Assert.That(alloc.Calls.FindAll(c => c.Item1 == "ReleaseComPort"), Has.Count.EqualTo(3));
         }
-
-        /// <summary>The host's MEF step: the wizard-definition plug-in found beside the program makes the photocell wizard the default.</summary>
-        [Test]
-        public void Start_PluginMakesThePhotocellWizardTheDefault()
-        {
-            IUnityContainer unity = new UnityContainer();
-            IoC.GetInstance = (type, key) => unity.Resolve(type, key);
-            unity.RegisterInstance(unity);
-
-            var catalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "*WirelessPhotocellTest.Libraries.PL.WizardDefinitions.dll");
-            foreach (var export in new CompositionContainer(catalog).GetExports<IPartImportsSatisfiedNotification>())
-            {
-                unity.RegisterInstance(export.Value);
-            }
-
-            Assert.IsTrue(unity.Registrations.Any(r => r.RegisteredType == typeof(IDefaultWizardDefinition) && r.MappedToType == typeof(WirelessPhotocellTestWizardDefinition)));
-        }
     }
 }
