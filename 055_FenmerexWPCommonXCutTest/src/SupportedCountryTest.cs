@@ -69,7 +69,7 @@ namespace Fenmerex.WP.Common.XCut.Test
 		{
 			// Keep 28 equal to the member count of EnumSupportedCountry; a new supported country
 			// fails here until it gets a case.
-			Assert.AreEqual(55, System.Enum.GetValues(typeof(EnumSupportedCountry)).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to EnumSupportedCountryIndexTest.");
+			Assert.AreEqual(85, System.Enum.GetValues(typeof(EnumSupportedCountry)).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to EnumSupportedCountryIndexTest.");
 
 			// The reduced enum must reuse the exact numeric values of the full EnumCountry, so a
 			// cast between the two keeps its meaning. Renumbering either enum, or inserting a
@@ -114,7 +114,7 @@ namespace Fenmerex.WP.Common.XCut.Test
 		{
 			// Same guard as the index test above: the count of 28 must be updated together with
 			// this list of cases.
-			Assert.AreEqual(55, System.Enum.GetValues(typeof(EnumSupportedCountry)).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetAnnex1BTagTest.");
+			Assert.AreEqual(85, System.Enum.GetValues(typeof(EnumSupportedCountry)).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetAnnex1BTagTest.");
 			
 			Assert.AreEqual(expectedResult, SupportedCountry.GetAnnex1BTag(supportedCountry));
 		}

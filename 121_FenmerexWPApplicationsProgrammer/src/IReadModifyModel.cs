@@ -125,5 +125,20 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models
         /// Resets the comms status.
         /// </summary>
         void ResetCommsStatus();
+
+        /// <summary>
+        /// Checks the PIN of the expert (open choice) read/modify.
+        /// </summary>
+        bool ValidatePIN(string pin);
+
+        /// <summary>
+        /// Reads one RDI from the tachograph.
+        /// </summary>
+        byte[] GetSingleRDI(ushort rdi);
+
+        /// <summary>
+        /// Writes one RDI to the tachograph; the old value goes into the write log.
+        /// </summary>
+        void SetSingleRDI(ushort rdi, byte[] value, byte[] oldValue);
     }
 }

@@ -83,7 +83,9 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// </summary>
         [Description("WPInvalid")]
         Invalid = 0xFF,
-        HeavyVehicles = 256,
-        LightVehicles = 257,
+        [Description("WPHeavyVehicle")]
+        HeavyVehicles = HeavyVehicle,
+        [Description("WPLightVehicle")]
+        LightVehicles = LightVehicle,
     }
 }

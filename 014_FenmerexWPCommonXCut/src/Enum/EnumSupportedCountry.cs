@@ -187,5 +187,41 @@ namespace Fenmerex.WP.Common.XCut.Enum
         SpainPortugal = 73,
         USA = 74,
         UnitedStates = 75,
+
+        // The two-letter names the bench-test chart pages (part 172) switch on. Each is the member that holds the
+        // country, or EnumCountry's value for it (the values of both enums are one numbering); GB (beside UK),
+        // ME and XK have no value in the code and take numbers of their own.
+        AT = Austria,
+        BE = Belguim,
+        BiH = 8,
+        CZ = Czech_Republic,
+        DE = Germany,
+        ES = Spain,
+        FI = Finland,
+        FR = France,
+        GR = Greece,
+        HR = Croatia,
+        HU = Hungary,
+        IE = Ireland,
+        IS = 28,
+        IT = Italy,
+        KZ = 29,
+        MT = 33,
+        NL = The_Netherlands,
+        NO = Norway,
+        PL = Poland,
+        PT = Portugal,
+        SE = Sweden,
+        SI = Slovenia,
+        SK = 45,
+        SM = 42,
+        TR = Turkey,
+        UK = United_Kingdom,
+        GB = 76,
+        ME = 77,
+        XK = 78,
+
+        // The Australian country setting the calibration warning page compares with.
+        AUS = Australia,
     }
 }

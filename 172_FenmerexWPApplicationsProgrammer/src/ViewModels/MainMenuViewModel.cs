@@ -7,7 +7,7 @@ using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL.ViewModels;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Enums;
 using Fenmerex.WP.Common.Attributes;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Resources.Properties;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels

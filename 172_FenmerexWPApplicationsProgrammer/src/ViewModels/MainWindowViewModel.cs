@@ -7,7 +7,7 @@ using System.Windows;
 using Caliburn.Micro;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL.ViewModels;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels

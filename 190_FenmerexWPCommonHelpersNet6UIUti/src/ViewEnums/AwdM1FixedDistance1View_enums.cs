@@ -1,4 +1,8 @@
+#if NET
 namespace Fenmerex.WP.Common.HelpersNet6.UI_Utils.ViewEnums
+#else
+namespace Fenmerex.WP.Common.Helpers.UI_Utils.ViewEnums
+#endif
 {
     public enum EnumFixedDistance1Step
     {

@@ -142,6 +142,11 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
         }
 
         /// <summary>
+        /// Warnings shown when the ticked bit-field values match their trigger (read/modify parameters).
+        /// </summary>
+        public List<CheckboxWarning> BitFieldParameterWarnings { get; set; }
+
+        /// <summary>
         /// A Language translated warning message is displayed on the keyboard as a warning for the user. E.g. key in integer parameter "wrong value entered but will be capped"
         /// </summary>
         public string WarningMessage

@@ -36,7 +36,7 @@ public partial class FixedDistance1ModelTest
 public void GetSwapPointsForCountryOnEvenRunTest(EnumSupportedCountry country, bool setWFactor, bool result)
 {
 // Throw error if unexpected countries are added (Update one TestCase array above to add new countries and their expected return values)
-Assert.AreEqual(55, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnEvenRunTest.");
+Assert.AreEqual(85, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnEvenRunTest.");
 
 // This discards expectations recorded earlier so that this test's own expectations are the only
 // ones checked by VerifyAll.
@@ -100,7 +100,7 @@ mocks.VerifyAll();
 public void GetSwapPointsForCountryOnOddRunTest(EnumSupportedCountry country, bool setWFactor, bool result)
 {
 // Throw error if unexpected countries are added (Update one TestCase array above to add new countries and their expected return values)
-Assert.AreEqual(55, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnOddRunTest.");
+Assert.AreEqual(85, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnOddRunTest.");
 
 mocks.BackToRecordAll();
 Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(country);
@@ -229,7 +229,7 @@ mocks.VerifyAll();
 public void GetCurrentStatePreRunTest(EnumSupportedCountry country, EnumFixedDistance1State result)
 {
 // At least one instance of all possible values from the enum being called upon to ensure completeness
-Assert.AreEqual(55, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetCurrentStatePreRunTest.");
+Assert.AreEqual(85, typeof(EnumSupportedCountry).GetEnumValues().Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetCurrentStatePreRunTest.");
 
 // Only the country is recorded. The starting state is expected to come from the country alone,
 // before any step runs.

@@ -149,7 +149,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
             // must stay in step with the enum. With 28 values and 28 TestCase rows, every
             // supported country is checked for SwapPoints; adding a country means adding a row and
             // raising this count.
-            Assert.AreEqual( 55, Enum.GetValues( typeof( Fenmerex.WP.Common.XCut.Enum.EnumSupportedCountry ) ).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryDefaultTest." );
+            Assert.AreEqual( 85, Enum.GetValues( typeof( Fenmerex.WP.Common.XCut.Enum.EnumSupportedCountry ) ).Length, "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryDefaultTest." );
 
             this.mocks.BackToRecordAll();
 

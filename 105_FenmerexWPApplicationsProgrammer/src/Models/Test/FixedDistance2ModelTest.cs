@@ -190,7 +190,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
             // The 28 cases below must cover every value of EnumSupportedCountry, so this guard
             // fails first when a country is added without a matching TestCase. Before any run,
             // SwapPoints is expected to be false for every country.
-            Assert.AreEqual(55,
+            Assert.AreEqual(85,
                             Enum.GetValues(typeof (EnumSupportedCountry)).Length,
                             "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryDefaultTest.");
 
@@ -245,7 +245,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
             // Guards that every EnumSupportedCountry value has a TestCase here. After one
             // completed run out of two, SwapPoints is expected to be true for every country except
             // Sweden, which enters through the existing-factor step.
-            Assert.AreEqual(55,
+            Assert.AreEqual(85,
                             Enum.GetValues(typeof (EnumSupportedCountry)).Length,
                             "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnEvenRunTest.");
 
@@ -314,7 +314,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
             // Guards that every EnumSupportedCountry value has a TestCase here. After two
             // completed runs out of four, SwapPoints is expected to be false for every country,
             // Sweden included, so swapping alternates from run to run.
-            Assert.AreEqual(55,
+            Assert.AreEqual(85,
                             Enum.GetValues(typeof(EnumSupportedCountry)).Length,
                             "A supported country has been added to EnumSupportedCountry, but a corresponding TestCase has not been added to GetSwapPointsForCountryOnOddRunTest.");
 

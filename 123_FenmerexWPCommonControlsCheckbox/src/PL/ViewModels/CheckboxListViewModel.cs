@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
+using System.Linq;
 using Caliburn.Micro;
 using Fenmerex.WP.Common.Controls.ControlsXCut.CheckboxListControl;
 using Fenmerex.WP.Common.Utils;
@@ -29,8 +30,11 @@ namespace Fenmerex.WP.Common.Controls.CheckboxListControl.PL.ViewModels
         }
         private ObservableCollection<CheckboxData> options = new ObservableCollection<CheckboxData>();
 
-        public CheckboxListViewModel(List<CheckboxData> inputOptions, ushort currentValue)
+        private readonly List<CheckboxWarning> warnings;
+
+        public CheckboxListViewModel(List<CheckboxData> inputOptions, ushort currentValue, List<CheckboxWarning> warnings = null)
         {
+            this.warnings = warnings;
             ushort valueToCheck = 1;// Default to initial value of 0x01
 
             numberOfBytes = 2;
@@ -59,8 +63,9 @@ namespace Fenmerex.WP.Common.Controls.CheckboxListControl.PL.ViewModels
             }
         }
 
-        public CheckboxListViewModel(List<CheckboxData> inputOptions, byte currentValue)
+        public CheckboxListViewModel(List<CheckboxData> inputOptions, byte currentValue, List<CheckboxWarning> warnings = null)
         {
+            this.warnings = warnings;
             byte valueToCheck = 1;// Default to initial value of 0x01
 
             numberOfBytes = 1;
@@ -87,6 +92,26 @@ namespace Fenmerex.WP.Common.Controls.CheckboxListControl.PL.ViewModels
         }
 
         public Action<string> SavePressed;
+
+        /// <summary>
+        /// Raised with the warning's text instead of saving when the ticked value matches a warning not shown yet.
+        /// </summary>
+        public Action<string> WarningIssued;
+
+        /// <summary>
+        /// Shows the first matching warning that has not been shown; pressing save again then saves.
+        /// </summary>
+        private bool IssueWarning(ushort value)
+        {
+            var warning = warnings?.FirstOrDefault(w => !w.Displayed && w.Trigger(value));
+            if (warning == null)
+                return false;
+
+            warning.Displayed = true;
+            WarningIssued?.Invoke(warning.WarningText);
+            return true;
+        }
+
         /// <summary>
         /// Adds up the ticked flags. With 0x01 and 0x04 ticked, one byte gives "05" and two bytes
         /// give "0005".
@@ -102,6 +127,9 @@ namespace Fenmerex.WP.Common.Controls.CheckboxListControl.PL.ViewModels
                         retval += (byte)option.NumericValue;
                 }
 
+                if (IssueWarning(retval))
+                    return;
+
                 SavePressed(retval.ToString("X2"));
             }
             else
@@ -112,6 +140,9 @@ namespace Fenmerex.WP.Common.Controls.CheckboxListControl.PL.ViewModels
                     if (option.OptionSelected)
                         retval += option.NumericValue;
                 }
+
+                if (IssueWarning(retval))
+                    return;
 
                 SavePressed(retval.ToString("X4"));
             }

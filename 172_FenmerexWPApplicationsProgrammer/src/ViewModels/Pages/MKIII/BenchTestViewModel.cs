@@ -469,7 +469,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 {EnumBenchTestCommand.SET_DRIVER_DUTY, step => SetDriverDutyStep(step)},
                 {EnumBenchTestCommand.GET_TACHO_SPEED, step => GetTachoSpeedStep(step)},
                 {EnumBenchTestCommand.GET_TACHO_SPEED_RECORDER, step => GetTachoSpeedRecorderStep(step)},
-                {EnumBenchTestCommand.SET_TACHO_SPEED, step => SetAndVerifyTachoSpeedStep(step)},
+                {EnumBenchTestCommand.SET_TACHO_SPEED, step => SetTachoSpeedStep(step)},
                 {EnumBenchTestCommand.START_DISTANCE, (step) => StartDistanceStep()},
                 {EnumBenchTestCommand.STOP_DISTANCE, (step) => StopDistanceStep()},
                 {EnumBenchTestCommand.DISPLAY_DISTANCE, (step) => DisplayDistanceStep()},

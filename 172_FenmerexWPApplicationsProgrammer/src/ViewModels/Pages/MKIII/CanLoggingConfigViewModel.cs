@@ -11,7 +11,7 @@ using System.Threading;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Resources.Properties;
 

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
-using Fenmerex.WP.Common.Helpers;
+using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;

@@ -7,7 +7,6 @@ using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
-using Fenmerex.WP.Common.Controls.KeyboardControl.PL.Views;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -295,7 +294,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
             CanNext = false;
 
-            EventAggregationHelper.EA.Subscribe(this);
+            EA.Subscribe(this);
 
             RollingRoadModel.LFactorCorrectionFactor = 0;
             // The model returns an integer string. A nonzero value selects automatic correction
@@ -666,7 +665,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // Next is enabled before the auto-advance message, so the wizard can move on.
             // OnDeactivateAsync then skips disposing the model.
             CanNext = true;
-            EventAggregationHelper.EA.Publish(new AutoAdvanceWizardMessage());
+            EA.Publish(new AutoAdvanceWizardMessage());
             return Task.CompletedTask;
         }
         #endregion
@@ -685,7 +684,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
-            EventAggregationHelper.EA.Unsubscribe(this);
+            EA.Unsubscribe(this);
             // The model is disposed only when the page is left without completing. After a
             // successful WFactor write it is left running.
             if (!CanNext)

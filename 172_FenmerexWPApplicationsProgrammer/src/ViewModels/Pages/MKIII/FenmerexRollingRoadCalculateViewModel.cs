@@ -9,7 +9,6 @@ using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces.ViewContexts;
-using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Wizards.MKIII;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;

@@ -319,7 +319,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             Trace.WriteLine($"{GetType().Name}.OnActivate() : Entered.");
 
             // Called to set busy indicator to false after loading.
-            EA.Publish(new WizardContentBusyIndicatorMessage(isbusy: false));
+            EA.Publish(new WizardContentBusyIndicatorMessage(false));
 
             // If opening a sub-wizard, don't need to reset.
             if ( _keyboardInvokedFlag == true )

@@ -226,7 +226,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // bound view to update.
             myModel.StartFixedDistance2Test();
             // Called to set busy indicator to false after loading.
-            EA.Publish<WizardContentBusyIndicatorMessage>(new WizardContentBusyIndicatorMessage(isbusy: false, busyMessage: null, renderingCommand: false));
+            EA.Publish<WizardContentBusyIndicatorMessage>(new WizardContentBusyIndicatorMessage(false, null, false));
         }
 
         /// <summary>

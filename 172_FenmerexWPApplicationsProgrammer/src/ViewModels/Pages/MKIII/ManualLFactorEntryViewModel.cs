@@ -7,7 +7,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
     using System.Threading;
     using System.Threading.Tasks;
     using Caliburn.Micro;
-    using BL.Interfaces.Models;
+    using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
     using Frameworks.ApplicationFramework.Contracts.PL;
     using Frameworks.ApplicationFramework.Libraries.PL.ViewModels.Dialogs;
     using Frameworks.WizardFramework.Contracts.PL;

@@ -8,15 +8,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
     using System.Threading.Tasks;
     using System.Windows;
     using Caliburn.Micro;
-    using BL.Interfaces.Models;
-    using BL.Interfaces.Models.Messages;
+    using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
+    using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages;
     using Frameworks.ApplicationFramework.Contracts.PL;
     using Frameworks.WizardFramework.Contracts.PL;
     using Frameworks.WizardFramework.Contracts.UI;
     using Frameworks.WizardFramework.Contracts.Messages;
     using Common.Helpers.CaliburnMicroExtensions;
     using Frameworks.WizardFramework.Libraries.Messages;
-    using Frameworks.WizardFramework.Libraries.PL.Base;
+    using Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
     using Common.Utils;
     using DataCaptureForThirdParty;
 

@@ -6,7 +6,6 @@ using System.Windows;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.ViewModels.Pages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Caliburn.Micro;
@@ -19,7 +18,6 @@ using Fenmerex.WP.Common.Helpers.UI_Utils;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages.Arguments;
 using DataCaptureForThirdParty;
 
 

@@ -9,7 +9,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
     using Common.Controls.KeyboardControl.BL.Models;
     using Common.Controls.ControlsXCut.KeyBoardControl.Enums;
     using Interfaces;
-    using BL.Interfaces.Models;
+    using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
     using Common.Controls.KeyboardControl.PL.ViewModels;
     using Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
     using Resources.Properties;
@@ -169,7 +169,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     if (result.Exception.InnerException != null && e != null)
                     {
                         var ex = e;
-                        ErrorMessage = new Frameworks.WizardFramework.Libraries.Messages.DisplayExceptionToUserMessage(ex).UserFriendlyErrorMessage;
+                        ErrorMessage = new Frameworks.WizardFramework.Libraries.Messages.DisplayExceptionToUserMessage(ex, Common.XCut.Enum.EnumAppCode.MK3Programmer).UserFriendlyErrorMessage;
                     }
                     else
                     {
@@ -228,7 +228,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     if (result.Exception.InnerException != null && e != null)
                     {
                         var ex = e;
-                        ErrorMessage = new Frameworks.WizardFramework.Libraries.Messages.DisplayExceptionToUserMessage(ex).UserFriendlyErrorMessage;
+                        ErrorMessage = new Frameworks.WizardFramework.Libraries.Messages.DisplayExceptionToUserMessage(ex, Common.XCut.Enum.EnumAppCode.MK3Programmer).UserFriendlyErrorMessage;
                     }
                     else
                     {

@@ -35,7 +35,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         {
             // This clears the wizard busy indicator before the model call below starts the
             // rolling-road wizard.
-            EventAggregationHelper.EA.Publish(new WizardContentBusyIndicatorMessage(false));
+            EA.Publish(new WizardContentBusyIndicatorMessage(false));
             // Next is enabled up front, so this page never holds the wizard back itself.
             this.CanNext = true;
             myModel.DetermineRollingRoadTypeAndLaunchWizard();

@@ -144,7 +144,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         {
             // Eject is sent only when the rollers are not turning; otherwise the stop-before-eject
             // message is shown instead.
-            if (!model.FastCheckForRollersTurning())
+            if (!model.FastCheckForRollersTurning(false))
             {
                 model.SendEjectVehicleMessage(true);
 

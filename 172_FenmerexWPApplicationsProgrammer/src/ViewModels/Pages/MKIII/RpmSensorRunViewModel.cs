@@ -10,13 +10,11 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Helpers.UI_Utils;
 using Fenmerex.WP.Common.Helpers.UI_Utils.ViewEnums;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL.ViewModels;
-using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.ViewModels.Pages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages.Arguments;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Resources.Properties;
 

@@ -11,7 +11,6 @@ using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Common.Utils.Exceptions;
 using Fenmerex.WP.Common.XCut.ThreadingTpl;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;

@@ -261,13 +261,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             ProgressMessage = Fenmerex.WP.Resources.Utils.Translate("PleaseWait", null);
             ProgressMessage = retrieving ? Fenmerex.WP.Resources.Utils.Translate("RetrieveSensorSetting", null) :
                 Fenmerex.WP.Resources.Utils.Translate("UpdateSensorSetting", null);
-            EA.Publish(new WizardContentBusyIndicatorMessage(isBusy: true, busyMessage: ProgressMessage));
+            EA.Publish(new WizardContentBusyIndicatorMessage(isBusy: true, message: ProgressMessage));
         }
 
         // This is called by both background processes so the flag is in, thread must be enabled
         private void ConfigureWindowForEndBackgroundThread()
         {
-            EA.Publish(new WizardContentBusyIndicatorMessage(isBusy: false, busyMessage: null));
+            EA.Publish(new WizardContentBusyIndicatorMessage(isBusy: false, message: null));
             ShowGrid = ShowElement;
             ProgressMessage = string.Empty;
         }
@@ -513,7 +513,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             sensorSetting.SettingName = EnumSettingsUpdateTypes.SensorType.ToString();
             sensorSetting.SettingValue = (byte)KLineSensorTypes.KLineSensor4Wire;
             UpdateSensor();
-            XmlBuilder.UpdateParameter(processName: XmlBuilder.ProcessName.MK3Setting, parameterName: "SensorType", value: ReturnTranslatedSensorTypeString(value: KLineSensorTypes.KLineSensor4Wire, bIsForXmlOutput: true));
+            XmlBuilder.UpdateParameter(XmlBuilder.ProcessName.MK3Setting, "SensorType", ReturnTranslatedSensorTypeString(value: KLineSensorTypes.KLineSensor4Wire, bIsForXmlOutput: true));
         }
 
         public void Set3Wire()
@@ -522,7 +522,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             sensorSetting.SettingName = EnumSettingsUpdateTypes.SensorType.ToString();
             sensorSetting.SettingValue = (byte)KLineSensorTypes.KLineSensor3Wire;
             UpdateSensor();
-            XmlBuilder.UpdateParameter(processName: XmlBuilder.ProcessName.MK3Setting, parameterName: "SensorType", value: ReturnTranslatedSensorTypeString(value: KLineSensorTypes.KLineSensor3Wire, bIsForXmlOutput: true));
+            XmlBuilder.UpdateParameter(XmlBuilder.ProcessName.MK3Setting, "SensorType", ReturnTranslatedSensorTypeString(value: KLineSensorTypes.KLineSensor3Wire, bIsForXmlOutput: true));
         }
 
         public void SetProximity()
@@ -531,7 +531,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             sensorSetting.SettingName = EnumSettingsUpdateTypes.SensorType.ToString();
             sensorSetting.SettingValue = (byte)KLineSensorTypes.KLineSensorProximity;
             UpdateSensor();
-            XmlBuilder.UpdateParameter(processName: XmlBuilder.ProcessName.MK3Setting, parameterName: "SensorType", value: ReturnTranslatedSensorTypeString(value: KLineSensorTypes.KLineSensorProximity, bIsForXmlOutput: true));
+            XmlBuilder.UpdateParameter(XmlBuilder.ProcessName.MK3Setting, "SensorType", ReturnTranslatedSensorTypeString(value: KLineSensorTypes.KLineSensorProximity, bIsForXmlOutput: true));
         }
 
         public void SetEncrypted()
@@ -540,7 +540,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             sensorSetting.SettingName = EnumSettingsUpdateTypes.SensorType.ToString();
             sensorSetting.SettingValue = (byte)KLineSensorTypes.KLineSensorEncrypted;
             UpdateSensor();
-            XmlBuilder.UpdateParameter(processName: XmlBuilder.ProcessName.MK3Setting, parameterName: "SensorType", value: ReturnTranslatedSensorTypeString(value: KLineSensorTypes.KLineSensorEncrypted, bIsForXmlOutput: true));
+            XmlBuilder.UpdateParameter(XmlBuilder.ProcessName.MK3Setting, "SensorType", ReturnTranslatedSensorTypeString(value: KLineSensorTypes.KLineSensorEncrypted, bIsForXmlOutput: true));
         }
 
 

@@ -111,7 +111,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         protected override void OnViewLoaded(object view)
         {
             // make sure busy indicaor set to false
-            EA.Publish(new WizardContentBusyIndicatorMessage(isBusy: false, busyMessage: null));
+            EA.Publish(new WizardContentBusyIndicatorMessage(isBusy: false, message: null));
             SetActualPulsarValue();
         }
         #endregion
@@ -187,7 +187,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 throw new SyleliaException("Error setting 8300 pulsar value", EnumErrorCode.DefaultError, new SyleliaAppExtendedExceptionInfo());
             }
             SetActualPulsarValue();
-            XmlBuilder.UpdateParameter(processName: XmlBuilder.ProcessName.MK3Setting, parameterName: "SensorType", value: ReturnTranslatedSensorTypeString(value: 2, bIsForXmlOutput: true));
+            XmlBuilder.UpdateParameter(XmlBuilder.ProcessName.MK3Setting, "SensorType", ReturnTranslatedSensorTypeString(value: 2, bIsForXmlOutput: true));
         }
         public void SetSensorType8()
         {
@@ -196,7 +196,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 throw new SyleliaException("Error setting 8300 pulsar value", EnumErrorCode.DefaultError, new SyleliaAppExtendedExceptionInfo());
             }
             SetActualPulsarValue();
-            XmlBuilder.UpdateParameter(processName: XmlBuilder.ProcessName.MK3Setting, parameterName: "SensorType", value: ReturnTranslatedSensorTypeString(value: 8, bIsForXmlOutput: true));
+            XmlBuilder.UpdateParameter(XmlBuilder.ProcessName.MK3Setting, "SensorType", ReturnTranslatedSensorTypeString(value: 8, bIsForXmlOutput: true));
         }
     }
 }

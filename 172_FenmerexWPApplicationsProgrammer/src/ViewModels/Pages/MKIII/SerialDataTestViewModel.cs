@@ -272,7 +272,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 // Asks the tachograph to begin sending serial data once before polling starts; the
                 // busy indicator is cleared as soon as the request returns.
                 _model.RequestSerialData(_cancellationToken);
-                EA.Publish(new WizardContentBusyIndicatorMessage());
+                EA.Publish(new WizardContentBusyIndicatorMessage(false));
                 while (_doWork)
                 {
                     // Poll roughly every 250 ms; cancellation is checked only after each sleep, so
@@ -310,7 +310,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         private void GetSerialDataRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            EA.Publish(new WizardContentBusyIndicatorMessage());
+            EA.Publish(new WizardContentBusyIndicatorMessage(false));
             if (e.Error != null)
             {
                 if (ContextRecieved != null)

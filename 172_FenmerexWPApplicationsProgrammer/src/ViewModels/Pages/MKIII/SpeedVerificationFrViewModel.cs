@@ -16,7 +16,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
     {
         public SpeedVerificationFrViewModel(IRollingRoadFrenchModel model, ISpeedVerificationModel speedVerificationModel)
         {
-            EventAggregationHelper.EA.Subscribe(this);
+            EA.Subscribe(this);
 
             // The LFactor must be read before the French model is stopped and disposed on the next
             // lines. Otherwise the value would come from a disposed model.
@@ -39,7 +39,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             // Only the subscription is removed here. The base override disposes the speed model.
-            EventAggregationHelper.EA.Unsubscribe(this);
+            EA.Unsubscribe(this);
             return base.OnDeactivateAsync(close, cancellationToken);
         }
         #endregion

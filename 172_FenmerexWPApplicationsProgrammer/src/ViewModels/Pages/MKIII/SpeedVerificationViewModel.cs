@@ -43,7 +43,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         public SpeedVerificationViewModel(ISpeedVerificationModel model)
         {
-            EventAggregationHelper.EA.Subscribe(this);
+            EA.Subscribe(this);
 
             Init(model);
         }
@@ -64,7 +64,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
-            EventAggregationHelper.EA.Unsubscribe(this);
+            EA.Unsubscribe(this);
             // myModel is set only by Init. A page deactivated without Init having run would reach
             // this with null.
             myModel.Dispose();

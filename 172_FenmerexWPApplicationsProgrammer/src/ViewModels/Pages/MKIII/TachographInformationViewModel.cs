@@ -184,7 +184,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         private void WorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            EA.Publish(new WizardContentBusyIndicatorMessage());
+            EA.Publish(new WizardContentBusyIndicatorMessage(false));
             // Rethrown before disposal, so a failed worker is never disposed here.
             if (e.Error != null)
                 throw e.Error;

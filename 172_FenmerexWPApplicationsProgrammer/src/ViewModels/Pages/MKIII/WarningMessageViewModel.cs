@@ -32,7 +32,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             this.CanNext = true;
 
             /// Without sending this message, the busy indicator shows on top of textbox.
-            EA.Publish<WizardContentBusyIndicatorMessage>(new WizardContentBusyIndicatorMessage(isbusy: false, busyMessage: null, renderingCommand: false));
+            EA.Publish<WizardContentBusyIndicatorMessage>(new WizardContentBusyIndicatorMessage(false, null, false));
         }
     }
 }

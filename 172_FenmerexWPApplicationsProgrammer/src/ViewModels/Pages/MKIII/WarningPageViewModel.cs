@@ -45,7 +45,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         public override void Populate()
         {
-            EA.Publish<WizardContentBusyIndicatorMessage>(new WizardContentBusyIndicatorMessage(isbusy: false, busyMessage: null, renderingCommand: false));
+            EA.Publish<WizardContentBusyIndicatorMessage>(new WizardContentBusyIndicatorMessage(false, null, false));
         }
 
         public WarningControlViewModel Warning { get; set; }
