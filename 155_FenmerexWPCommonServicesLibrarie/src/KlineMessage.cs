@@ -1631,6 +1631,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine
             T1PairTheSender = START,
             T1RequestControlComplete = REQUEST_RESULTS,
             T1StopRoutine = STOP,
+            Initialise = START,
         }
 
         // Input Output Control DID Values

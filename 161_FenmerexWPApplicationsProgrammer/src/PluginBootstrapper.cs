@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL;
+using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs
 {
@@ -43,7 +44,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs
             // match a constructor of the stub in count and order, or resolution fails when the
             // type is first requested.
             result.RegisterType<IReadModifyModel, ReadModifyModelStub>(new InjectionConstructor(
-                    typeof(Common.Services.Contracts.Config.ISettingsDataProvider), typeof(ITachoDataProvider), typeof(IKLineFingerprint)));
+                    typeof(ISettingsDataProvider), typeof(ITachoDataProvider), typeof(IKLineFingerprint)));
 
             return result;
         }
@@ -70,14 +71,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs
             // "2400" get these stubs, while an unnamed IBenchTestModel request is not covered
             // here.
             result.RegisterType<IBenchTestModel, BenchTestModelStub>("Default",
-                new InjectionConstructor(typeof(IBenchTestTachoCommands), typeof(Common.Services.Contracts.Config.ISettingsDataProvider),
+                new InjectionConstructor(typeof(IBenchTestTachoCommands), typeof(ISettingsDataProvider),
                 typeof(ICustomBenchTestDataProvider), typeof(IProgrammerDataProvider), typeof(IBenchTestFactory)));
 
             // The concrete BenchTest2400TachoCommandsStub is asked for instead of
             // IBenchTestTachoCommands, so this model always gets the stub commands whatever the
             // interface maps to.
             result.RegisterType<IBenchTestModel, BenchTest2400ModelStub>("2400",
-                new InjectionConstructor(typeof(BenchTest2400TachoCommandsStub), typeof(Common.Services.Contracts.Config.ISettingsDataProvider),
+                new InjectionConstructor(typeof(BenchTest2400TachoCommandsStub), typeof(ISettingsDataProvider),
                 typeof(ICustomBenchTestDataProvider), typeof(IProgrammerDataProvider), typeof(IBenchTestFactory)));
 
             // The view model asks for IBenchTestModel with no name, so it resolves the unnamed
@@ -97,7 +98,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs
             // The comms helper is given as its concrete stub type, so this model ignores the
             // IFixedDistance1ModelCommsHelper mapping just above.
             result.RegisterType<IFixedDistance1Model, FixedDistance1ModelStub>("Default", new InjectionConstructor(
-                typeof(Common.Services.Contracts.Config.ISettingsDataProvider), typeof(FixedDistance1ModelCommsHelperStub), typeof(IDILHandlerModel)));
+                typeof(ISettingsDataProvider), typeof(FixedDistance1ModelCommsHelperStub), typeof(IDILHandlerModel)));
 
             result.RegisterType<IFixedDistance1RunViewModel, FixedDistance1RunViewModelStub>(
                 new InjectionConstructor(typeof(IFixedDistance1Model)));
@@ -115,7 +116,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs
             // As with fixed distance 1, the concrete stub helper is injected directly, so the
             // interface mapping above does not decide what this model gets.
             result.RegisterType<IFixedDistance2Model, FixedDistance2ModelStub>("Default", new InjectionConstructor(
-                typeof(Common.Services.Contracts.Config.ISettingsDataProvider), typeof(FixedDistance2ModelCommsHelperStub), typeof(IDILHandlerModel)));
+                typeof(ISettingsDataProvider), typeof(FixedDistance2ModelCommsHelperStub), typeof(IDILHandlerModel)));
 
             result.RegisterType<IFixedDistance2RunViewModel, FixedDistance2RunViewModelStub>(
                 new InjectionConstructor(typeof(IFixedDistance2Model)));
@@ -140,7 +141,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs
             result.RegisterType<IRpmSensorModelCommsHelper, RpmSensorModelCommsHelperStub>(new InjectionConstructor(typeof(IKLineMessageRoutines), typeof(ITachoDataProvider), typeof(IKLineFingerprint)));
 
             result.RegisterType<IRpmSensorModel, RpmSensorModelStub>(
-                new InjectionConstructor(typeof(Common.Services.Contracts.Config.ISettingsDataProvider), typeof(IRpmSensorModelCommsHelper)));
+                new InjectionConstructor(typeof(ISettingsDataProvider), typeof(IRpmSensorModelCommsHelper)));
 
             result.RegisterType<IRpmSensorRunViewModel, RpmSensorRunViewModelStub>(
                 new InjectionConstructor(typeof(IRpmSensorModel)));
@@ -156,7 +157,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs
             // default the one with the most parameters.
             result.RegisterType<IDTCDataProvider, DTCDataProviderStub>();
 
-            result.RegisterType<IDTCInformationModel, DTCInformationModelStub>(new InjectionConstructor(typeof(Common.Services.Contracts.Config.ISettingsDataProvider),
+            result.RegisterType<IDTCInformationModel, DTCInformationModelStub>(new InjectionConstructor(typeof(ISettingsDataProvider),
                 typeof(IDTCDataProvider)));
 
             result.RegisterType<IDTCInformationViewModel, DTCInformationViewModelStub>(

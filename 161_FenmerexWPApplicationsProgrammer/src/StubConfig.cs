@@ -1,13 +1,10 @@
 using System;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces;
 using System.Runtime.CompilerServices;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders.TachoInformation;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders.Generic;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.Entities.Generic;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Business;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders.TachoParameterData;
 using System.Data.SqlClient;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs

@@ -562,5 +562,12 @@ namespace Fenmerex.WP.Common.XCut.Enum
         TTBLUEV3M = 478,
         ORAMOUTM = 479,
         TTFEPTO = 480,
+        // Used by the Programmer's uidebug stubs (part 161): DTCO is Quarirex, as DTCO1381 is; for the SE5000
+        // revisions and the two 1381 C3 variants no part tells which unit they are, so they get new numbers.
+        SE5000Rev7 = 481,
+        SE5000Rev8 = 482,
+        DTCO1386 = QUARIREX_1386,
+        DTCO1381TrueC3 = 483,
+        DTCO1381PulsedSensorC3 = 484,
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Fenmerex.WP.Applications.Programmer.Libraries.BL.Interfaces;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
@@ -24,6 +23,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
         // declares & constants
         #region declarations & constructors
         const int RETRY_LIMIT = 3;
+        const int FIFTYMILLISECONDS = 50;
         /// <summary>
         /// Shared by GetDriverDuty and SetDriverDuty and reset to 0 at the start of each.
         /// ResetComms also zeroes it before rethrowing, so a failed call never leaves a stale

@@ -239,6 +239,26 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             _tachoCommands.CloseInterfaceComms();
         }
 
+        public void StartClockTest()
+        {
+            _tachoCommands.StartClockTest();
+        }
+
+        public void CancelClockTest()
+        {
+            _tachoCommands.CancelClockTest();
+        }
+
+        public void SoundBuzzer()
+        {
+            _tachoCommands.SoundBuzzer();
+        }
+
+        public Programmer.Libraries.DA.DataModels.Annex1bTachoParameterBlock GetAnnex1bTachoParams(bool getK, bool getW, bool getL, bool getTyre, bool getVin, bool getVrn, bool getOdo, bool getSpAuth)
+        {
+            return _tachoCommands.GetAnnex1bTachoParams(getK, getW, getL, getTyre, getVin, getVrn, getOdo, getSpAuth);
+        }
+
         public void SetWaitTime(int time, Action action)
         {
             _tachoCommands.SetWaitTime(time, action);

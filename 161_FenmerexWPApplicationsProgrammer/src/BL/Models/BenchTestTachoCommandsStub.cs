@@ -13,25 +13,15 @@ using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
-using Fenmerex.WP.Applications.ProgrammerTest.Common.Models.Shared;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders.Legal;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.Factories;
-using Fenmerex.WP.Applications.Programmer.Libraries.BL.Factories;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
-using Fenmerex.WP.Common.Services.Libraries.IFBoardComms.Enum;
-using Fenmerex.WP.Common.Services.Libraries.IFBoardComms.Factories;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels.CiUtility.ReadDefaultParameters;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels.CiUtility;
 using Fenmerex.WP.Common.XCut.DTO;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Factories;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Enum;
 
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
@@ -346,7 +336,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             // Comms keeps the status from InitiateComms.
             if (TachoType.IsAnalogue)
             {
-                Comms = _kLine.StartKlineSession(_interfaceComms, KlineMessage.SPECIAL_MODE, true);
+                Comms = _kLine.StartKlineSession(_interfaceComms, 2, true);
                 #region Check For Exceptions
                 _kLine.CheckForException(Comms);
                 #endregion
@@ -686,12 +676,12 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 // Both branches publish a BenchTestNextStepMessage when the provider invokes the
                 // callback, which moves the bench test on to its next step.
                 _speedDataProvider.StopSpeed(period,
-                               () => EA.Publish(new BenchTestNextStepMessage(LegalTestType.None, LegalTestStatus.Succeeded)));
+                               () => EA.Publish(new BenchTestNextStepMessage()));
             }
             else
             {
                 _speedDataProvider.StartSpeed((byte)speed, (ushort)Kfactor, period, () =>
-                                         EA.Publish(new BenchTestNextStepMessage(LegalTestType.None, LegalTestStatus.Succeeded)), isFinalSpeed);
+                                         EA.Publish(new BenchTestNextStepMessage()), isFinalSpeed);
             }
         }
 
@@ -922,7 +912,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     Trace.WriteLine(FormatTimeDateForSending(date2.ToString()) + " " + offset);
 
                     success = fsa1b.FormatTimeDate(_interfaceComms, date2 + " " + offset, TachoType.TachoNameId,
-                                                   (byte)EnumSetTimeType.LocalTime);
+                                                   ANOGLUE_RDI_RESPONSE);
                 }
                 else
                 {

@@ -3,7 +3,6 @@ using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
-using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces.MessageEnums;
 using Fenmerex.WP.Common.Services.Libraries.DateTimeConversion;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.Enum;

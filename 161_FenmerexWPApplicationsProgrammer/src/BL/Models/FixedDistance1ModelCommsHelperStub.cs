@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Threading;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
-using Fenmerex.WP.Applications.Programmer.BL.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
@@ -92,7 +91,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 message.wSource = MyPulseCaptureSource;
 
                 // Send message     
-                MyInterfaceComms.SendMessage(MessageTypes.DLC_PULSE_CAPTURE, Convert.ToInt32(PulseCaptureSetup.CaptureSubFnTypes.SUBFN_SET_PULSE_CAPTURE_PARAMETERS), message);
+                MyInterfaceComms.SendMessage(MessageTypes.DLC_PULSE_CAPTURE, PulseCaptureMessageLength, message);
 
                 // A cancelled wait returns quietly, and any other failure to get the
                 // acknowledgement within 3 seconds is raised as a communication error.
@@ -169,7 +168,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
 
 
                 // Send message     
-                MyInterfaceComms.SendMessage(MessageTypes.DLC_PULSE_CAPTURE, Convert.ToInt32(PulseCaptureSetup.CaptureSubFnTypes.SUBFN_SET_PULSE_CAPTURE_PARAMETERS), message);
+                MyInterfaceComms.SendMessage(MessageTypes.DLC_PULSE_CAPTURE, PulseCaptureMessageLength, message);
 
                 // Wait for the message.
                 bool wait = true;

@@ -17,7 +17,7 @@ using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
-using Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
+using static Fenmerex.WP.Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
 using Fenmerex.WP.Common.Services.Libraries.ResourceDisposal;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
@@ -235,13 +235,19 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             return successful;
         }
 
+        /// <summary>Opens comms as InitiateComms does, on a worker thread.</summary>
+        public bool InitiateCommsThreaded(bool openForWriting = false) => System.Threading.Tasks.Task.Run(() => InitiateComms(openForWriting)).Result;
+
+        /// <summary>Stops comms as StopCommsResources does, on a worker thread.</summary>
+        public bool StopCommsResourcesThreaded() => System.Threading.Tasks.Task.Run(() => StopCommsResources()).Result;
+
         public EnumErrorCode StartKlineProgrammingSession()
         {
             EnumErrorCode requestStatusResponse = EnumErrorCode.SRE_NO_ERROR;
             // The session is opened in forced 2400 mode. myCommsOpenForWriting is set only on
             // success, and that makes StopCommsResources use the write-state stop.
             var responseMessage = myKlineMessageRoutines.StartKlineSession(myInterfaceComms, 2,
-                force2400Mode: true);
+                true);
             // The 20 ms pause after each K-line request gives the line time to settle before the
             // next frame is sent. The same pause follows each step of the write sequence below.
             myInterfaceComms.Wait(20);
@@ -604,6 +610,28 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             return status;
         }
 
+        /// <summary>
+        /// Sends the time and date as SendNextCalibDateToTachograph sends its date.
+        /// </summary>
+        public bool SendTimeDateToTachograph(ITachoType tachoType, string timeDate)
+        {
+            byte responseToChecksum = 0x00;
+            if (tachoType.IsDigital)
+            {
+                responseToChecksum = Digital_RDI_Response;
+            }
+            else if (tachoType.IsRadioStyle && tachoType.IsDigital == false)
+            {
+                responseToChecksum = Analogue_RDI_Response;
+            }
+            else
+            {
+                throw new InvalidOperationException("Attempting to write to a tachograph which cannot be written to.");
+            }
+
+            return new FormatSendAnnex1bParameters().FormatTimeDate(myInterfaceComms, timeDate, tachoType.TachoNameId, responseToChecksum);
+        }
+
         public bool SendServiceDelayToTachograph(ITachoType tachoType, byte serviceDelay)
         {
             bool status = false;
@@ -636,13 +664,13 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             byte[] data = new byte[] { frequencyAdjustment, 0 };
 
             //WriteKlineFactor command
-            EnumIFdataType dataToSend = EnumIFdataType.RenesasProgramPlusParmeters;
+            MessageTypes dataToSend = MessageTypes.SetClockFreqRequestMessage;
 
             //WriteData
-            myInterfaceComms.SendMessage((MessageTypes)dataToSend, data.Length, data);
+            myInterfaceComms.SendMessage(dataToSend, data.Length, data);
 
             //Wait Success
-            bool error = myInterfaceComms.WaitForResponse((MessageTypes)EnumIFdataType.Success,
+            bool error = myInterfaceComms.WaitForResponse(MessageTypes.AckMessage,
                                                               3000, null);
 
             return !error;
@@ -669,7 +697,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     // After cancellation the result is a one-byte placeholder, not received data.
                     data = new byte[1];
                 }
-            } while (myInterfaceComms.ReceivedMessageType != (MessageTypes)EnumIFdataType.PulseCaptureResults
+            } while (myInterfaceComms.ReceivedMessageType != MessageTypes.PulseCaptureMessage
                     && stopwatch.ElapsedMilliseconds < timeout && !token.IsCancellationRequested);
             stopwatch.Stop();
 
@@ -716,7 +744,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 {
                     data = new byte[1];
                 }
-            } while (myInterfaceComms.ReceivedMessageType != (MessageTypes)EnumIFdataType.PulseCaptureResults && !
+            } while (myInterfaceComms.ReceivedMessageType != MessageTypes.PulseCaptureMessage && !
                      token.IsCancellationRequested);
 
             if (!token.IsCancellationRequested)
@@ -749,7 +777,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     // There are up to three attempts, waiting 1000, 2000 and then 4000 ms for
                     // Success. If all three fail, a timeout exception is thrown.
                     clearingCaptureResult = !myInterfaceComms.WaitForResponse(
-                        (MessageTypes)EnumIFdataType.Success, 1000, "Clean Up Pulse Capture");
+                        MessageTypes.AckMessage, 1000, "Clean Up Pulse Capture");
                     if (clearingCaptureResult)
                     {
                         Debug.WriteLine("Successfully Stopped Pulse Capture");
@@ -759,7 +787,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                         Debug.WriteLine("Did not respond to pulse capture stop order 1");
                         myInterfaceComms.SendMessage(MessageTypes.StartPulseCapture, PulseCaptureMessageLength, captureMessage);
                         clearingCaptureResult = !myInterfaceComms.WaitForResponse(
-                            (MessageTypes)EnumIFdataType.Success, 2000, "Clean Up Pulse Capture");
+                            MessageTypes.AckMessage, 2000, "Clean Up Pulse Capture");
                         if (clearingCaptureResult)
                         {
                             Debug.WriteLine("Successfully Stopped Pulse Capture");
@@ -769,7 +797,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                             Debug.WriteLine("Did not respond to pulse capture stop order 2");
                             myInterfaceComms.SendMessage(MessageTypes.StartPulseCapture, PulseCaptureMessageLength, captureMessage);
                             clearingCaptureResult = !myInterfaceComms.WaitForResponse(
-                                (MessageTypes)EnumIFdataType.Success, 4000, "Clean Up Pulse Capture");
+                                MessageTypes.AckMessage, 4000, "Clean Up Pulse Capture");
                             if (clearingCaptureResult)
                             {
                                 Debug.WriteLine("Successfully Stopped Pulse Capture");
@@ -813,19 +841,19 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     myInterfaceComms.SendMessage(MessageTypes.StartPulseGenerationWFactor, 4, pulseGenerationData);
                     // Generation is stopped before capture. If all three generation attempts fail,
                     // the throw goes straight to the catch and capture is never stopped.
-                    bool success = !myInterfaceComms.WaitForResponse((MessageTypes)EnumIFdataType.Success, 1000,
+                    bool success = !myInterfaceComms.WaitForResponse(MessageTypes.AckMessage, 1000,
                         "Clean Up Pulse Generation");
                     if (success == false)
                     {
                         Debug.WriteLine("Did not respond to pulse generation stop order 1");
                         myInterfaceComms.SendMessage(MessageTypes.StartPulseGenerationWFactor, 4, pulseGenerationData);
-                        success = !myInterfaceComms.WaitForResponse((MessageTypes)EnumIFdataType.Success, 2000,
+                        success = !myInterfaceComms.WaitForResponse(MessageTypes.AckMessage, 2000,
                             "Clean Up Pulse Generation");
                         if (success == false)
                         {
                             Debug.WriteLine("Did not respond to pulse generation stop order 2");
                             myInterfaceComms.SendMessage(MessageTypes.StartPulseGenerationWFactor, 4, pulseGenerationData);
-                            success = !myInterfaceComms.WaitForResponse((MessageTypes)EnumIFdataType.Success, 4000,
+                            success = !myInterfaceComms.WaitForResponse(MessageTypes.AckMessage, 4000,
                                 "Clean Up Pulse Generation");
                             if (success == false)
                             {
@@ -840,19 +868,19 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     myInterfaceComms.SendMessage(MessageTypes.StartPulseCapture, PulseCaptureMessageLength, captureMessage);
                     // The capture stop uses the same 1000/2000/4000 ms retry pattern as the
                     // generation stop.
-                    success = !myInterfaceComms.WaitForResponse((MessageTypes)EnumIFdataType.Success, 1000,
+                    success = !myInterfaceComms.WaitForResponse(MessageTypes.AckMessage, 1000,
                         "Clean Up Pulse Capture");
                     if (success == false)
                     {
                         Debug.WriteLine("Did not respond to pulse capture stop order 1");
                         myInterfaceComms.SendMessage(MessageTypes.StartPulseCapture, PulseCaptureMessageLength, captureMessage);
-                        success = !myInterfaceComms.WaitForResponse((MessageTypes)EnumIFdataType.Success, 2000,
+                        success = !myInterfaceComms.WaitForResponse(MessageTypes.AckMessage, 2000,
                             "Clean Up Pulse Capture");
                         if (success == false)
                         {
                             Debug.WriteLine("Did not respond to pulse capture stop order 2");
                         myInterfaceComms.SendMessage(MessageTypes.StartPulseCapture, PulseCaptureMessageLength, captureMessage);
-                            success = !myInterfaceComms.WaitForResponse((MessageTypes)EnumIFdataType.Success, 4000,
+                            success = !myInterfaceComms.WaitForResponse(MessageTypes.AckMessage, 4000,
                                 "Clean Up Pulse Capture");
                             if (success == false)
                             {
@@ -923,7 +951,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             if (tachoType.TachoNameId == "2400")
             {
                 responseMessage = myKlineMessageRoutines.ReadData(myInterfaceComms,
-                    tachoType.TachoNameId, KlineRDITypes.CompanyCodes);
+                    tachoType.TachoNameId, KlineRDITypes.CompanyCodes, false);
                 if (responseMessage.status)
                 {
                     ecuSerialNumber = myKlineMessageRoutines.ConvertToAscii(responseMessage.receivedData, 7);
@@ -937,7 +965,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             else
             {
                 responseMessage = myKlineMessageRoutines.ReadData(myInterfaceComms,
-                    tachoType.TachoNameId, KlineRDITypes.CompanyCodes);
+                    tachoType.TachoNameId, KlineRDITypes.CompanyCodes, false);
                 if (responseMessage.status)
                 {
                     ecuSerialNumber = myKlineMessageRoutines.ConvertToAscii(responseMessage.receivedData, 6);

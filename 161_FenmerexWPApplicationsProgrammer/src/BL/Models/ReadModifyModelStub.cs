@@ -15,6 +15,7 @@ using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Diagnostics;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
@@ -88,6 +89,16 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             }
         }
         public string Parameter { get; set; }
+
+        public int CurrentGroupIndex { get { return _currentGroupIndex; } set { _currentGroupIndex = value; } }
+
+        public List<ReadModifyParameterGroup> Groups { get { return _groups; } set { _groups = value; } }
+
+        public List<ReadModify> CalibrationParams
+        {
+            get { return _groups[_currentGroupIndex].Parameters; }
+            set { _groups[_currentGroupIndex].Parameters = value; }
+        }
 
         /// <summary>
         /// Current data provider group data provider
@@ -279,14 +290,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     break;
 
                 case EnumSupportedTachographModel.Sylelia8400:
-                    _groups.Add(new ReadModifyParameterGroup(ReadModifyParameterGroupType.WpTachographSpecificParameters, WPResources.WPTachographSpecificParameters, new ReadModifySylelia8400DataProviderStub(_tachoType, _interfaceComms)));
+                    _groups.Add(new ReadModifyParameterGroup(ReadModifyParameterGroupType.WpTachographSpecificParameters, WPResources.WPTachographSpecificParameters, new ReadModifySre8400DataProviderStub(_tachoType, _interfaceComms)));
 
                     break;
 
                 case EnumSupportedTachographModel.EuropeanLegacyForBackwardsCompatabilityUseG_DF1: // K1319
                     // No communication setting required for K1319 changed to G_DF1 added to enum should look at restricting comms settings in case ACTIA for comms config setting = SEK_1319_NORWAY_OR_EU - we cant modify SKE
                    
-                    _groups.Add(new ReadModifyParameterGroup(ReadModifyParameterGroupType.WpTachographSpecificParameters, WPResources.WPTachographSpecificParameters, new ReadModifyK1319DataProviderStub(_tachoType, _interfaceComms)));
+                    _groups.Add(new ReadModifyParameterGroup(ReadModifyParameterGroupType.WpTachographSpecificParameters, WPResources.WPTachographSpecificParameters, new ReadModifyK1319DataProvider(_tachoType, _interfaceComms)));
                     
                     break;
 
@@ -381,6 +392,28 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             if (_tachoType.TachoId == EnumSupportedTachographModel.Actia)
                 _actiaParameters.SaveAllActiaParams();
         }
+
+        #region Expert read/modify
+
+        /// <summary>
+        /// The expert PIN is the database's, as in the real model; RDIs go through the current group's provider.
+        /// </summary>
+        public bool ValidatePIN(string pin)
+        {
+            return pin == new RDIWriteDataProvider(ConfigurationManager.AppSettings["ServerName"], ConfigurationManager.AppSettings["DatabaseName"]).ReturnExpertParametersPinNumber();
+        }
+
+        public byte[] GetSingleRDI(ushort rdi)
+        {
+            return _groups[_currentGroupIndex].DataProvider.GetSingleRDI(_commsState, rdi);
+        }
+
+        public void SetSingleRDI(ushort rdi, byte[] value, byte[] oldValue)
+        {
+            _groups[_currentGroupIndex].DataProvider.SetSingleRDI(_commsState, rdi, value);
+        }
+
+        #endregion
 
         #region MISC METHODS
 

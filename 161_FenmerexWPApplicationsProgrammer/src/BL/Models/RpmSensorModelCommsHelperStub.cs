@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Helpers;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
@@ -12,8 +11,6 @@ using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.XCut.EventArgs;
-using Fenmerex.WP.Common.XCut.Exceptions;
-using Fenmerex.WP.Common.XCut.Helpers;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.XCut.ThreadManager;
 using Fenmerex.WP.Common.XCut.ThreadingExtensions;
@@ -105,7 +102,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 pulseCaptureMessage.wFactorStart = PulseCaptureSetup.PulseCaptureStartTypes.NumberOfPulses;
 
                 //XCPCOM-916 Actions on Pulse Capture Swicth "S" from status "E2" to status "E0"
-                pulseCaptureMessage.wFactorOnPulse = (UInt16)PulseCaptureSetup.PulseCaptureOnPulseTypes.None;
+                pulseCaptureMessage.wFactorOnPulse = (byte)PulseCaptureSetup.PulseCaptureOnPulseTypes.None;
 
                 pulseCaptureMessage.wFactorNumber = 0;
 
@@ -113,15 +110,13 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                 pulseCaptureMessage.wFactorDuration = 3000;
 
                 //XCPCOM-916 Actions on Pulse Capture Swicth "Z":OFF, set off buzzer and buzzer duration to zero
-                pulseCaptureMessage.wFactorBuzzer = (UInt16)PulseCaptureSetup.PulseCaptureBuzzerTypes.None;
+                pulseCaptureMessage.wFactorBuzzer = (byte)Programmer.Libraries.BL.Models.PulseCaptureWFactorBuzzerTypes.PULSE_CAPTURE_BUZZER_NONE;
                 pulseCaptureMessage.wFactorBuzzerDuration = 0;
 
                 pulseCaptureMessage.wSource = MyPulseCaptureSource;
 
-                // The message is inserted at the head of the queue, so it is sent ahead of any
-                // UART traffic that is already queued.
                 MyInterfaceComms.SendMessage(MessageTypes.UartData,
-                                             InterfaceCommsMessageTypes.InsertMessageAtHeadOfQueue,
+                                             PulseCaptureMessageLength,
                                              pulseCaptureMessage);
 
                 // #595372 3rd parameter must be greater than 1000 (Pulse CAP delay value).

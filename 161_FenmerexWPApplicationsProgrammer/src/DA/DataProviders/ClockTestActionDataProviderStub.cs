@@ -7,8 +7,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
     using Common.Services.Libraries.IFBoardComms;
     using Common.Services.Libraries.KLine;
     using Common.Services.Libraries.PulseCapture;
-    using Common.Services.Libraries.PulseCapture.PulseCaptureData;
-    using Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
+    using static Common.Services.Libraries.PulseCapture.PulseCaptureData;
+    using static Common.Services.Libraries.PulseCapture.PulseCaptureSetup;
     using global::Fenmerex.WP.Common.XCut.Enum;
     using global::Fenmerex.WP.Common.XCut.EventArgs;
 
@@ -65,7 +65,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
             if (this.CheckCancellationConditions(token)) return;
 
-            this._interfaceComms.SendMessage(MessageTypes.PulseCaptureCommand, (byte)Common.Services.Libraries.PulseCapture.PulseCaptureCommands.PulseCaptureSetup, message);
+            this._interfaceComms.SendMessage(MessageTypes.PulseCaptureCommand, 0x33, message);
             this._interfaceComms.WaitForResponse(MessageTypes.MessageResult, DEFAULT_RESPONSE_DURATION);
 
             // Busy-polls until StopClockTest clears _doWork or cancellation is requested. Each
@@ -168,7 +168,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             messageContent.f8400Number = 0;
             messageContent.f8400Duration = 0;
 
-            interfaceComms.SendMessage(MessageTypes.PulseCaptureCommand, (byte)Common.Services.Libraries.PulseCapture.PulseCaptureCommands.PulseCaptureSetup, messageContent);
+            interfaceComms.SendMessage(MessageTypes.PulseCaptureCommand, 0x33, messageContent);
             interfaceComms.WaitForResponse(MessageTypes.MessageResult, DEFAULT_RESPONSE_DURATION);
         }
 

@@ -16,8 +16,9 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
     using Programmer.Libraries.DA.Interfaces.DataModels;
     using Programmer.Libraries.DA.Interfaces.DataProviders;
+    using Programmer.Libraries.DA.DataProviders;
 
-    public class ClockTestDataProviderStub : TachoConnectDataProviderStub, IClockTestDataProvider
+    public class ClockTestDataProviderStub : TachoConnectDataProvider, IClockTestDataProvider
     {
         private const byte DIGITAL_RDI_RESPONSE = 0x6E;
 
@@ -167,7 +168,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             return tachoId == EnumSupportedTachographModel.Tacho8300 ? KlineMessage.KlineMessageTypes.Connection : KlineMessage.KlineMessageTypes.Set32;
         }
 
-        public ClockTestSendCurrentTimeEventArgs SendTimeToTacho(string timedate, ITachoType tachoType, CancellationTokenSource token)
+        public ClockTestSendCurrentTimeEventArgs SendTimeToTacho(string timedate, ITachoType tachoType, CancellationTokenSource token, byte seconds = 0)
         {
             var sendTime = string.Empty;
             string offsetData = string.Empty;
@@ -515,7 +516,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             }
             catch (Exception ex)
             {
-                throw new SyleliaException("Cannot convert DateTime", ex);
+                throw new SyleliaException("Cannot convert DateTime", ex, EnumErrorCode.ERROR_VALUE_IS_INVALID_AN_UNDEFINED_REASON);
             }
         }
 
@@ -571,7 +572,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             }
             catch (Exception ex)
             {
-                throw new SyleliaException("Cannot convert DateTime", ex);
+                throw new SyleliaException("Cannot convert DateTime", ex, EnumErrorCode.ERROR_VALUE_IS_INVALID_AN_UNDEFINED_REASON);
             }
         }
 

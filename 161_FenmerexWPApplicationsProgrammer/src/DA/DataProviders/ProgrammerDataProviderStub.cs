@@ -153,6 +153,19 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         }
 
         /// <summary>
+        /// The Ixladex factor in the named column of the tyre-size row; a stored negative reads back as its ushort
+        /// pattern, a NULL or no row as null.
+        /// </summary>
+        public ushort? GetIxladexSpecificFactor(string columnName, byte rowIndex)
+        {
+            DataTable dt = GetData("usp_IxladexSpecificFactor_Select", new List<SyleliaSqlParameter> {
+                new SyleliaSqlParameter("@columnName", SqlDbType.NVarChar, columnName, ParameterDirection.Input),
+                new SyleliaSqlParameter("@tyreSize", SqlDbType.TinyInt, rowIndex, ParameterDirection.Input) });
+
+            return dt.Rows.Count > 0 ? (ushort?)new DBNullConverter().DBToNullable<short>(dt.Rows[0][0]) : null;
+        }
+
+        /// <summary>
         /// Get the current Ixladex axle configuration
         /// </summary>
         /// <returns></returns>

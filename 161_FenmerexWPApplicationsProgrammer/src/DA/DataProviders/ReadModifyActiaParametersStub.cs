@@ -13,7 +13,6 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders.ReadModifyImplementations.Helpers;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 {

@@ -247,19 +247,19 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 switch (digitalParam)
                 {
                     case KlineDigitalRDITypes.D1D2Registration:
-                        result = sendAdditionalRecordParameters.FormatD1D2Registration(InterfaceComms, TachoType.TachoNameId, ValueToByte(value));
+                        result = sendAdditionalRecordParameters.FormatD1D2Registration(InterfaceComms, TachoType.TachoNameId, ValueToByte(value), Digital_RDI_Response);
                         break;
                     case KlineDigitalRDITypes.EngineSpeedRegistration:
-                        result = sendAdditionalRecordParameters.FormatEngineSpeedRegistration(InterfaceComms, TachoType.TachoNameId, ValueToByte(value));
+                        result = sendAdditionalRecordParameters.FormatEngineSpeedRegistration(InterfaceComms, TachoType.TachoNameId, ValueToByte(value), Digital_RDI_Response);
                         break;
                     case KlineDigitalRDITypes.VUEngSpeedRangesParams:
-                        result = sendAdditionalRecordParameters.FormatVURangesEngineSpeedData(InterfaceComms, TachoType.TachoNameId, ValueToVuEngineRanges(value));
+                        result = sendAdditionalRecordParameters.FormatVURangesEngineSpeedData(InterfaceComms, TachoType.TachoNameId, ValueToVuEngineRanges(value), Digital_RDI_Response);
                         break;
                     case KlineDigitalRDITypes.VUVehSpeedRangesParams:
-                        result = sendAdditionalRecordParameters.FormatVURangesVehicleSpeedData(InterfaceComms, TachoType.TachoNameId, ValueToVuVehicleRanges(value));
+                        result = sendAdditionalRecordParameters.FormatVURangesVehicleSpeedData(InterfaceComms, TachoType.TachoNameId, ValueToVuVehicleRanges(value), Digital_RDI_Response);
                         break;
                     case KlineDigitalRDITypes.VehicleSpeedRegistration:
-                        result = sendAdditionalRecordParameters.FormatVehicleSpeedRegistration(InterfaceComms, TachoType.TachoNameId, ValueToByte(value));
+                        result = sendAdditionalRecordParameters.FormatVehicleSpeedRegistration(InterfaceComms, TachoType.TachoNameId, ValueToByte(value), Digital_RDI_Response);
                         break;
                 }
 
@@ -283,16 +283,16 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 switch (analogueParam)
                 {
                     case KlineRDITypes.AnalogueRevs:
-                        result = sendAdditionalRecordParameters.FormatAnalogueRevs(InterfaceComms, TachoType.TachoNameId, ValueToByte(value));
+                        result = sendAdditionalRecordParameters.FormatAnalogueRevs(InterfaceComms, TachoType.TachoNameId, ValueToByte(value), Analogue_RDI_Response);
                         break;
                     case KlineRDITypes.DTCsEnabled:
-                        result = sendAdditionalRecordParameters.FormatDTCsEnabled(InterfaceComms, TachoType.TachoNameId, ValueToByte(value));
+                        result = sendAdditionalRecordParameters.FormatDTCsEnabled(InterfaceComms, TachoType.TachoNameId, ValueToByte(value), Analogue_RDI_Response);
                         break;
                     case KlineRDITypes.FourthChartTrace:
-                        result = sendAdditionalRecordParameters.FormatFourthChartTrace(InterfaceComms, TachoType.TachoNameId, ValueToByte(value));
+                        result = sendAdditionalRecordParameters.FormatFourthChartTrace(InterfaceComms, TachoType.TachoNameId, ValueToByte(value), Analogue_RDI_Response);
                         break;
                     case KlineRDITypes.IgnitionOnRecording:
-                        result = sendAdditionalRecordParameters.FormatIgnitionOnRecording(InterfaceComms, TachoType.TachoNameId, ValueToByte(value));
+                        result = sendAdditionalRecordParameters.FormatIgnitionOnRecording(InterfaceComms, TachoType.TachoNameId, ValueToByte(value), Analogue_RDI_Response);
                         break;
                 }
 
@@ -481,7 +481,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                             InterfaceComms,
                             TachoType.TachoNameId,
                             ((ITachoTypeExt)TachoType).Version,
-                            ValueToRevBandLimitParams(valLow, valPoorEcon, valEcon));
+                            ValueToRevBandLimitParams(valLow, valPoorEcon, valEcon), Analogue_RDI_Response);
                         break;
                 }
 
@@ -509,7 +509,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                             vresdParams.VRESD[i] = VRESDToDoubleToUShort(compoundParams[i].Value.ToString());
                         }
 
-                        result = sendAdditionalRecordParameters.FormatVURangesEngineSpeedData(InterfaceComms, TachoType.TachoNameId, vresdParams);
+                        result = sendAdditionalRecordParameters.FormatVURangesEngineSpeedData(InterfaceComms, TachoType.TachoNameId, vresdParams, Digital_RDI_Response);
                         break;
                 }
 
@@ -538,7 +538,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                             vrvsdParams.VRVSD[i] = ValueToByte(compoundParams[i].Value.ToString());
                         }
 
-                        result = sendAdditionalRecordParameters.FormatVURangesVehicleSpeedData(InterfaceComms, TachoType.TachoNameId, vrvsdParams);
+                        result = sendAdditionalRecordParameters.FormatVURangesVehicleSpeedData(InterfaceComms, TachoType.TachoNameId, vrvsdParams, Digital_RDI_Response);
                         break;
                 }
 

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
@@ -9,7 +12,6 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders.ReadModifyImplementations.Helpers;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 {
@@ -150,6 +152,37 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             InterfaceComms.Wait(20);
 
             commsState.SaveInitialised = true;
+        }
+
+        // The group providers override what their group reads and saves; like the DA's base, this one answers none.
+        public virtual List<ReadModify> GetAllReadModifyParameters() { throw new NotImplementedException(); }
+
+        public virtual ReadModify GetSingleReadModifyParameter(ReadModifyParameterType parameterType) { throw new NotImplementedException(); }
+
+        public virtual EnumReadModifyDataProviderSaveSingleParameterResult SaveSingleReadModifyParameter(List<ReadModify> readModifyParams, ReadModifyParameterType type) { throw new NotImplementedException(); }
+
+        public virtual bool SaveAllReadModifyParameters(List<ReadModify> readModifyParams) { throw new NotImplementedException(); }
+
+        public virtual bool SaveReadModifyParams(List<ReadModify> readModifyParams) { throw new NotImplementedException(); }
+
+        public virtual IReadModifyComms StopTesterPresent(IReadModifyComms commsState)
+        {
+            KLine.StopTesterPresent();
+            InterfaceComms.Wait(20);
+            return commsState;
+        }
+
+        /// <summary>
+        /// Single RDIs are read and written as the DA's base provider does, over this provider's interface.
+        /// </summary>
+        public virtual byte[] GetSingleRDI(IReadModifyComms commsState, ushort rdi, bool secure = false)
+        {
+            return new ReadModifyBaseDataProvider(InterfaceComms, TachoType).GetSingleRDI(commsState, rdi, secure);
+        }
+
+        public virtual void SetSingleRDI(IReadModifyComms commsState, ushort rdi, byte[] value)
+        {
+            new ReadModifyBaseDataProvider(InterfaceComms, TachoType).SetSingleRDI(commsState, rdi, value);
         }
 
         #endregion

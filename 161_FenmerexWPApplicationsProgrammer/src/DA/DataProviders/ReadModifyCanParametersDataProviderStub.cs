@@ -10,11 +10,9 @@ using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using KlineInterface = Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.KLineMessageRoutines;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
-using Fenmerex.WP.Applications.ProgrammerTest.Stubs.RdiTestingObjects;
 using Kline.Parameters.Additional.ValueLists;
 using SREParamStringFormatter = Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.FormatDisplayCANParameters;
 using SREParamStringSend = Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.FormatSendCANParameters;
-using Kline.Parameters.Base.ValueLists;
 using KlineIntegration = Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
@@ -549,7 +547,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
             private ReadModify[] GetQUARIREXRemoteDownloadCAN2Parameters(QUARIREXRemoteDownloadCAN2Parameters value)
             {
-                var valListDat = (ushort)KlineIntegration.KlineMessage.KlineDigitalRDITypes.QUARIREXRemoteDownloadCAN2Parameters;
+                var valListDat = unchecked((ushort)KlineIntegration.KlineMessage.KlineDigitalRDITypes.QUARIREXRemoteDownloadCAN2Parameters);
                 ReadModify[] readModifyParams = new ReadModify[1];
                 
                 readModifyParams[0] =  new ReadModify(ReadModifyParameterType.QUARIREXRemoteDownloadCAN2Parameters,
@@ -697,7 +695,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
             private ReadModify GetOutOfScopeWarning(string value)
             {
-                const ushort valListDat = (ushort)KlineIntegration.KlineMessage.KlineDigitalRDITypes.OutOfScopeWarning;
+                const ushort valListDat = unchecked((ushort)KlineIntegration.KlineMessage.KlineDigitalRDITypes.OutOfScopeWarning);
                 return new ReadModify(ReadModifyParameterType.OutOfScopeWarning,
                                       WPResources.OutOfScopeWarning,
                                       _ValListHelper.GetCurrentOption(valListDat, value),

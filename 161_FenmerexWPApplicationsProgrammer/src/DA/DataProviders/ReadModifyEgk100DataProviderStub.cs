@@ -7,7 +7,6 @@ using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
-using Fenmerex.WP.Common.XCut.Diagnostics;
 using Fenmerex.WP.Resources.Properties;
 using ReadModify = Fenmerex.WP.Common.XCut.DTO.ReadModify;
 

@@ -99,7 +99,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             }
             // The installation date comes from the stub's stored settings, not from the line. It
             // is parsed back in SaveSingleReadModifyParameter.
-            _readModifyParams.Add(GetEcuInstallationDate(this.TachoParamDataStub.SettingsService.InstallationDate.ToString(CultureInfo.InvariantCulture)));
+            _readModifyParams.Add(GetEcuInstallationDate(TachoParamDataStub.SettingsService.InstallationDate.ToString(CultureInfo.InvariantCulture)));
             switch (TachoType.TachoNameId)
             {
                 case "1324":
@@ -201,13 +201,13 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 case "SE5000":
                     {
                         var tmp = new ReadModify[5];
-                        tmp = GetActivityAtIgnitionOnOffParameters(this.TachoParamDataStub.SettingsService.ActivityAtIgnitionOnOffParameters);
+                        tmp = GetActivityAtIgnitionOnOffParameters(TachoParamDataStub.SettingsService.ActivityAtIgnitionOnOffParameters);
                         foreach (var readModify in tmp)
                             _readModifyParams.Add(readModify);
-                        _readModifyParams.Add(GetDefaultLanguage(this.TachoParamDataStub.SettingsService.DefaultLanguage));
-                        _readModifyParams.Add(GetPreNextCalibDateWarning(this.TachoParamDataStub.SettingsService.PreNextCalibDateWarning.ToString(CultureInfo.InvariantCulture)));
-                        _readModifyParams.Add(GetPreOverspeedWarning(this.TachoParamDataStub.SettingsService.PreOverspeedWarning.ToString(CultureInfo.InvariantCulture)));
-                        _readModifyParams.Add(GetServiceDelay(this.TachoParamDataStub.SettingsService.ServiceDelay.ToString(CultureInfo.InvariantCulture)));
+                        _readModifyParams.Add(GetDefaultLanguage(TachoParamDataStub.SettingsService.DefaultLanguage));
+                        _readModifyParams.Add(GetPreNextCalibDateWarning(TachoParamDataStub.SettingsService.PreNextCalibDateWarning.ToString(CultureInfo.InvariantCulture)));
+                        _readModifyParams.Add(GetPreOverspeedWarning(TachoParamDataStub.SettingsService.PreOverspeedWarning.ToString(CultureInfo.InvariantCulture)));
+                        _readModifyParams.Add(GetServiceDelay(TachoParamDataStub.SettingsService.ServiceDelay.ToString(CultureInfo.InvariantCulture)));
                     }
                     break;
             }

@@ -25,7 +25,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
         public void SetToSystemLevelSecurity()
         {
-            responseMessage = kLineMessageRoutines.StartKlineSession(InterfaceComms, (byte)KlineMessage.Sessions.ExtendedDiagnostic, true);
+            responseMessage = kLineMessageRoutines.StartKlineSession(InterfaceComms, (byte)KlineSessions.extendedDiagnosticSession, true);
             // Short pauses after each request give the unit time before the next message is sent.
             InterfaceComms.Wait(20);
             if (responseMessage.status)
@@ -45,7 +45,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         /// </summary>
         public void ResetToStandardLevelSecurity(string tachoType)
         {
-            responseMessage = kLineMessageRoutines.StartKlineSession(InterfaceComms, (byte)KlineMessage.Sessions.ExtendedDiagnostic, true);
+            responseMessage = kLineMessageRoutines.StartKlineSession(InterfaceComms, (byte)KlineSessions.extendedDiagnosticSession, true);
             InterfaceComms.Wait(20);
             // An empty level string is passed here, where the sensor session passes "ADVANCED" for
             // 2400.

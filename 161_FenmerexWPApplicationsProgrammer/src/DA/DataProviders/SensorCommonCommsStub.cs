@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Busyness;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
@@ -87,7 +86,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 testerPresentId = 2;
             }
 
-            KlineHeader.responseMesssage responseMessage = kLineMessageRoutines.StartKlineSession(interfaceComms, (byte)KlineMessage.Sessions.ExtendedDiagnostic, true);
+            KlineHeader.responseMesssage responseMessage = kLineMessageRoutines.StartKlineSession(interfaceComms, (byte)KlineSessions.extendedDiagnosticSession, true);
             interfaceComms.Wait(20);
             if (responseMessage.status)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels.Base;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
@@ -9,7 +8,6 @@ using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.MessageRoutines;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base;
@@ -229,7 +227,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         {
             byte[] writeBuffer;
 
-            KlineMessage.KlineDigitalRDITypes enumUpdateType = digitalSensorSetting.EnumSecondSourceOfMotionUpdate;
+            KlineMessage.KlineDigitalRDITypes enumUpdateType = (KlineMessage.KlineDigitalRDITypes)digitalSensorSetting.EnumSecondSourceOfMotionUpdate;
             // The adaption factor is written as two bytes, high byte first. Every other type is
             // written as a single byte from SettingValue.
             if (enumUpdateType == KlineMessage.KlineDigitalRDITypes.IMSAdaptionFactor)

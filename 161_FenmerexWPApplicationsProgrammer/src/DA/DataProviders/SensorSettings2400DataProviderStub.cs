@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels.Base;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
@@ -9,7 +8,6 @@ using Fenmerex.WP.Common.Services.Contracts.ResourceDisposal;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
-using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging.MessageRoutines;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base;

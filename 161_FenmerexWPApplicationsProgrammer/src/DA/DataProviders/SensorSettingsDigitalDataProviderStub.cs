@@ -10,7 +10,6 @@ using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineHeader;
 using static Fenmerex.WP.Common.Services.Libraries.KLine.KlineMessage;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Resources.Strings.Resources;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 {
@@ -255,7 +254,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             var data = new byte[1];
             // The identifier to write comes from the setting itself, and exactly one value byte is
             // sent.
-            var supportedTachoGlobalDataIdentifier = digitalSensorSetting.EnumSecondSourceOfMotionUpdate;
+            var supportedTachoGlobalDataIdentifier = (ushort)digitalSensorSetting.EnumSecondSourceOfMotionUpdate;
 
             data[0] = digitalSensorSetting.SettingValue;
             var success = kLineMessageRoutines.WriteData(_interfaceComms, supportedTachoGlobalDataIdentifier, data);

@@ -270,7 +270,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                             // The ITachoTypeExt cast throws if the selected type does not
                             // implement that interface. Continental and ATG_GS units send the date
                             // as BCD bytes, e.g. 0x12 gives "12".
-                            if (((ITachoTypeExt)_tachoType).CustomerType == (int) Common.Services.Contracts.KLine.CustomerType.Continental || ((ITachoTypeExt)_tachoType).CustomerType == (int)Common.Services.Contracts.KLine.CustomerType.ATG_GS )
+                            if (((ITachoTypeExt)_tachoType).CustomerType == (int) Common.Services.Contracts.KLine.Parameters.Enums.ParameterValueEnums.CustomerType.Continental || ((ITachoTypeExt)_tachoType).CustomerType == (int)Common.Services.Contracts.KLine.Parameters.Enums.ParameterValueEnums.CustomerType.ATG_GS )
                             {
                                 tachographInformation.EcuManufacturingDate = (Convert.ToString((response.receivedData[9] & 0xF0) >> 4)) + (Convert.ToString(response.receivedData[9] & 0x0F)) + ".";
                                 tachographInformation.EcuManufacturingDate = tachographInformation.EcuManufacturingDate + (Convert.ToString((response.receivedData[8] & 0xF0) >> 4)) + (Convert.ToString(response.receivedData[8] & 0x0F)) + ".";

@@ -20,7 +20,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
     using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
     using Fenmerex.WP.Common.Controls.Mk3GridLib;
     using Fenmerex.WP.Common.Controls.Mk3GridLib.Interfaces;
-    using Fenmerex.WP.Common.Controls.Mk3GridLib.PL;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
     using Fenmerex.WP.Common.Utils;
     using Fenmerex.WP.Common.XCut.Enum;
@@ -155,7 +154,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// <summary>
         /// Handle Message that a Tacho Speed Remote is to be performed
         /// </summary>
-        public void Handle(TachoSpeedMessage message) {
+        public async Task HandleAsync(TachoSpeedMessage message, CancellationToken cancellationToken) {
             _benchTestSpeed = 0.0d;
             _benchTestSpeed = message.RecordedSpeed;
         }
@@ -198,12 +197,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// <summary>
         /// Handle Message that Vehicle is test bench drum has stopped and the distance travelled can be collected
         /// </summary>
-        public void Handle(IDistanceTravelledMessage message) {
+        public async Task HandleAsync(IDistanceTravelledMessage message, CancellationToken cancellationToken) {
             DistanceTravelled = message.Distance;
             Trace.WriteLine(DistanceTravelled);
         }
 
-        protected override void OnDeactivate(bool close) {
+        protected override async Task OnDeactivateAsync(bool close, CancellationToken cancellationToken) {
             EA.Publish(new ShrinkDescriptionMessage((int)ScreenSize.ScaleFontSize(17)));
             if (_uiTimer != null) {
                 _uiTimer.Dispose();
@@ -213,7 +212,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
             CancelAllActions();
             EA.Unsubscribe(this);
-            base.OnDeactivate(close);
+            await base.OnDeactivateAsync(close, cancellationToken);
         }
 
         private void CancelAllActions() {
@@ -262,7 +261,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// It will also clean up after the last step has been performed.
         /// </summary>
         /// <param name="message"></param>
-        public void Handle(BenchTestNextStepMessage message) {
+        public async Task HandleAsync(BenchTestNextStepMessage message, CancellationToken cancellationToken) {
             // Once _currentStep reaches or passes TestSteps.Count the message is ignored, which is
             // how the sequence ends after the last step.
             if (_currentStep < TestSteps.Count) {
@@ -361,7 +360,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             _currentStep++;
         }
 
-        public void Handle(IMk3CellEventMessage message) {
+        public async Task HandleAsync(IMk3CellEventMessage message, CancellationToken cancellationToken) {
             // The column of the pressed cell is sent as the button code: 1 up, 2 down, 3 jump.
             var btn = BenchTestContext.Cells[message.CellId].Content as Button;
             if (btn != null) {
@@ -988,7 +987,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         }
         #endregion
 
-        public void Handle(UpdateTimeMessage message) {
+        public async Task HandleAsync(UpdateTimeMessage message, CancellationToken cancellationToken) {
             TimerText = Utils.Translate("STestTimeRemaining").Replace("{0}", message.SecondsPassed.ToString(CultureInfo.InvariantCulture));
         }
 

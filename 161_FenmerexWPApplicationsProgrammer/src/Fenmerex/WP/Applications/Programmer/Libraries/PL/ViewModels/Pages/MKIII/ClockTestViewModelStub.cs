@@ -318,7 +318,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// <summary>
         /// Handle PageViewModel (Screen) Activation event.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // While this page is shown, the home button cancels wizard navigation.
             HomeButtonAction = EnumHomeButtonAction.CancelWizardNavigation;

@@ -242,7 +242,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             return myModel.GetFixedDistanceMethodType();
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override async System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             Trace.WriteLine(this.GetType().Name + ".Deactivate() entered.");
 
@@ -256,7 +256,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 myModel.Dispose();
             }
 
-            base.OnDeactivate(close);
+            await base.OnDeactivateAsync(close, cancellationToken);
         }
 
         public override bool CanWizardMoveForward()
@@ -268,7 +268,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             return base.CanWizardMoveForward();
         }
 
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             Trace.WriteLine(this.GetType().Name + ".OnActivate() : Entered.");
 

@@ -166,7 +166,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             return base.CanWizardMoveForward();
         }
 
-        protected override void OnDeactivate(bool close)
+        protected override async System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             // Comms stop on every deactivation, but the model is disposed only when the wizard is
             // not moving forward.
@@ -177,7 +177,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 myModel.Dispose();
             }
 
-            base.OnDeactivate(close);
+            await base.OnDeactivateAsync(close, cancellationToken);
         }
 
         protected override void OnViewLoaded(object view)
@@ -191,7 +191,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// <summary>
         /// Intentionally empty, because all start-up work happens when the view is loaded.
         /// </summary>
-        protected override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
         }
     }
