@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
+using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Themes;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views.Pages.MKIII
@@ -71,6 +72,23 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views.Pages.MKIII
         private void UserControlBase_Unloaded(object sender, RoutedEventArgs e)
         {
             (this.DataContext as ReadModifyViewModel).bgThreadLoad.RunWorkerCompleted -= BgThreadLoad_RunWorkerCompleted;
+        }
+
+        /// <summary>
+        /// A press on a row's value opens its entry (keyboard or check list) through the view model.
+        /// </summary>
+        private void Parameter_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ReadModifyViewModel).OptionSelected((ReadModify)((Button)sender).DataContext);
+        }
+
+        /// <summary>
+        /// A press on one of a row's list values hands the row and the value's label to the view model.
+        /// </summary>
+        private void ValueListItem_Click(object sender, RoutedEventArgs e)
+        {
+            var button = (Button)sender;
+            (DataContext as ReadModifyViewModel).ValueListSelected((ReadModify)button.Tag, ((ReadModify.ValueListItem)button.DataContext).LabelText);
         }
 
         private void UserControlBase_ManipulationBoundaryFeedback(object sender, ManipulationBoundaryFeedbackEventArgs e)

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Fenmerex.WP.Resources;
 using Fenmerex.WP.Themes;
-using Fenmerex.WP.Applications.Programmer.Libraries.PL.Utilities.ResourceFiles;
-using Fenmerex.WP.Applications.Programmer.Libraries.UI.Extensions;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views.Pages.MKIII
 {

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Fenmerex.WP.Themes;
-using Fenmerex.WP.Applications.Programmer.Libraries.PL.Utilities.ResourceFiles;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views.Pages.MKIII
 {

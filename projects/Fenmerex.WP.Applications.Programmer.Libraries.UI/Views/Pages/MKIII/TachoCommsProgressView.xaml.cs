@@ -1,0 +1,13 @@
+namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views.Pages.MKIII
+{
+    /// <summary>
+    /// Interaction logic for TachoCommsProgressView.xaml (missing from part 075; written in the form of its views).
+    /// </summary>
+    public partial class TachoCommsProgressView
+    {
+        public TachoCommsProgressView()
+        {
+            InitializeComponent();
+        }
+    }
+}
