@@ -70,7 +70,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider
         /// <param name="storedProcedureName">The name of the stored procedure – must have already been constructed by the caller.</param>
         /// <param name="parameterList">The parameters to pass – If the caller does not need any parameters, a null reference is acceptable.</param>
         /// <returns>A DataTable value containing the results of executing the specified stored procedure</returns>
-        protected DataTable GetData(string storedProcedureName, List<SyleliaSqlParameter> parameterList = null)
+        // GetData and Execute are virtual so that a test can stand in for SQL Server under a data provider.
+        protected virtual DataTable GetData(string storedProcedureName, List<SyleliaSqlParameter> parameterList = null)
         {
             // The table is created outside the try so an empty result set still returns an empty
             // DataTable rather than null.
@@ -108,7 +109,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SQLDataProvider
         /// <param name="storedProcedureName">The stored procedure name</param>
         /// <param name="parameterList">The parameters to use (if needed).  If not needed, a null reference is acceptable.</param>
         /// <returns>The number of rows affected by executing the command.  Most callers can safely ignore this value.</returns>
-        protected int Execute(string storedProcedureName, List<SyleliaSqlParameter> parameterList)
+        protected virtual int Execute(string storedProcedureName, List<SyleliaSqlParameter> parameterList)
         {
             // Execute is simply ExecuteWithTimeout at the fixed 30-second default.
             return this.ExecuteWithTimeout(storedProcedureName, parameterList, TimeOutInSeconds);

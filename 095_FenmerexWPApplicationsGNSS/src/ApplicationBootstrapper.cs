@@ -3,7 +3,6 @@
 using Caliburn.Micro;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.GNSS.DA;
-using Fenmerex.WP.Applications.GNSS.PL.ViewModels.Pages;
 using Fenmerex.WP.Applications.GNSS.PL.WizardDefinitions;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
@@ -12,8 +11,8 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
-using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders;
-using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProviders;
+using CompanyDetailsDataProvider = Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders.CompanyDetailsDataProvider;
+using ICompanyDetailsDataProvider = Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProviders.ICompanyDetailsDataProvider;
 using Fenmerex.WP.Common.Controls.KeyboardControl;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.Interfaces;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
@@ -33,7 +32,6 @@ using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base;
-using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.MVVM;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
@@ -104,11 +102,12 @@ namespace Fenmerex.WP.Applications.GNSS
             e.Handled = true;
         }
 
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, CancellationToken cancellationToken)
         {
             Trace.WriteLine("--> Gnss.ApplicationBootstrapper : handling ThreadingExceptionMessage for " +
                             message.ThreadException.Source);
             HandleUnhandledException(message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private void HandleUnhandledException(Exception exp)

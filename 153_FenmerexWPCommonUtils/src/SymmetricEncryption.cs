@@ -33,6 +33,8 @@ namespace Fenmerex.WP.Common.Utils
 
 		public static string Decrypt(string encryptedText, string aesKey)
 		{
+			// No encrypted text stored (the setting ships empty): nothing to decode.
+			if (string.IsNullOrEmpty(encryptedText)) return string.Empty;
 			RijndaelManaged rijndaelCipher = CreateCipher(aesKey);
 			rijndaelCipher.IV = Convert.FromBase64String(ConfigurationManager.AppSettings["aesIV"]);
 			ICryptoTransform transform = rijndaelCipher.CreateDecryptor();

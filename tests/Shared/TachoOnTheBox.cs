@@ -12,7 +12,8 @@ namespace Fenmerex.WP.Tests.Shared
     /// <summary>
     /// Test stand-in for the interface box with a tachograph on its K-line: each K-line request is built into the
     /// frame InterfaceComms sends (KlineMessage) and answered as a unit holding Records would answer it (start and
-    /// stop communication, sessions, reads and writes by identifier; an unknown identifier is out of range).
+    /// stop communication, sessions, reads and writes by identifier, record bytes as Latin-1 characters; an unknown
+    /// identifier is out of range).
     /// Next, when set, is the answer to the next request instead (empty: no answer).
     /// </summary>
     public sealed class TachoOnTheBox : IInterfaceComms
@@ -71,13 +72,13 @@ namespace Fenmerex.WP.Tests.Shared
                 case 0x22:
                 case 0x21:
                     ReceivedData = Records.TryGetValue(id, out var value)
-                        ? Frame(header.Concat(Encoding.ASCII.GetBytes(value)).ToArray())
+                        ? Frame(header.Concat(Encoding.GetEncoding(28591).GetBytes(value)).ToArray())
                         : Frame(0x7F, service, 0x31);
                     break;
                 case 0x2E:
                 case 0x3B:
                     ReceivedData = Refused.Contains(id) ? Frame(0x7F, service, 0x22) : Frame(header);
-                    if (!Refused.Contains(id)) Records[id] = Encoding.ASCII.GetString(request.Skip(4 + header.Length).Take(request[3] - header.Length).ToArray());
+                    if (!Refused.Contains(id)) Records[id] = Encoding.GetEncoding(28591).GetString(request.Skip(4 + header.Length).Take(request[3] - header.Length).ToArray());
                     break;
                 default:
                     ReceivedData = Frame(0x7F, service, 0x11);

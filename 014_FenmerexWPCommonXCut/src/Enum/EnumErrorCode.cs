@@ -427,7 +427,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         EC_08 = 350,
         EC_Common_HWO_Exception = 351,
         EC_INVALID_SW_FOUND = 352,
-        EC_None = 353,
+        EC_None = NoError,
         EC_OK = 354,
         EF1324 = 355,
         ERRMDLWSUPDATECOUNTRY = 356,

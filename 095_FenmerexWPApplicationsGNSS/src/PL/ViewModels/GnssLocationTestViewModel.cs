@@ -19,14 +19,11 @@ using System.Configuration;
 using Fenmerex.WP.Common.Utils;
 using Fenmerex.WP.Applications.GNSS.UI.Converters;
 using Fenmerex.WP.Applications.GNSS.Services.GoogleMaps.Data.GeolocationAPIData;
-using Fenmerex.WP.Applications.GNSS.UI.ViewModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
-using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Constants.CaliburnMicro.WizardContentContainer;
-using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewContexts.Impl;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
@@ -242,10 +239,10 @@ namespace Fenmerex.WP.Applications.GNSS.PL.ViewModels
         /// <summary>
         /// The wizard busy indicator is cleared when this page becomes active.
         /// </summary>
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(CancellationToken cancellationToken)
         {
             EA.Publish(new WizardContentBusyIndicatorMessage(false));
-            base.OnActivate();
+            return base.OnActivateAsync(cancellationToken);
         }
 
         protected override void OnViewLoaded(object view)

@@ -13,6 +13,8 @@ using Fenmerex.WP.Applications.GNSS.UI.Views;
 using Fenmerex.WP.Applications.GNSS;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using System.Diagnostics;
+using System.Threading;
+using System.Threading.Tasks;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Resources.Properties;
 
@@ -52,19 +54,20 @@ namespace Fenmerex.WP.Applications.GNSS.PL.WizardDefinitions
             return result;
         }
 
-        public void Handle(WizardSimulatedHomePressedMessage message)
+        public Task HandleAsync(WizardSimulatedHomePressedMessage message, CancellationToken cancellationToken)
         {
             // A simulated press counts as a plain home: not the last page of a previous wizard,
             // and no chain action. The resulting wizard and page are published so that listeners
             // can show them.
             Tuple<IWizardDefinition, IPageViewModel> tupleResult = Home(false, EnumWizardHomeChainAction.NoAction);
             EA.Publish(new WizardInvokedMessage(tupleResult));
+            return Task.CompletedTask;
         }
         /// <summary>
         /// Writes to debug output only, so release builds drop these lines. The error is not
         /// rethrown and not shown to the user.
         /// </summary>
-        public void Handle(ErrorDescriptionMessage message)
+        public Task HandleAsync(ErrorDescriptionMessage message, CancellationToken cancellationToken)
         {
             Debug.WriteLine("==================================");
             Debug.WriteLine("Error Description Message Caught: ");
@@ -72,6 +75,7 @@ namespace Fenmerex.WP.Applications.GNSS.PL.WizardDefinitions
             Debug.WriteLine(message.ExceptionInnerMessage);
             Debug.WriteLine(message.ExceptionStackTrace);
             Debug.WriteLine("==================================");
+            return Task.CompletedTask;
         }
     }
 }

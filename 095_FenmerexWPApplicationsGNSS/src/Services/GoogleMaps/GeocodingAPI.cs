@@ -47,7 +47,7 @@ namespace Fenmerex.WP.Applications.GNSS.Services.GoogleMaps
 
             // The address is appended as given, so it must already be URL-encoded. An unencoded &
             // or # would split or cut the query.
-            string geocodingAPIURL = @"https://maps.googleapis.com/maps/api/geocode/json?address=" + address + "&sensor=false&key=" + decryptKey;
+            string geocodingAPIURL = ConfigurationManager.AppSettings["GeocodingApiUrl"] + "?address=" + address + "&sensor=false&key=" + decryptKey;
 
             // set the http web request for http method type
             WebResponse response = null;

@@ -63,7 +63,7 @@ namespace Fenmerex.WP.Applications.GNSS.Services.GoogleMaps
             // registered MessageTimings' SendMessageTime.
             string decryptKey = SymmetricEncryption.Decrypt(ConfigurationManager.AppSettings["EncryptedGoogleApiKey"], messageTimings.SendMessageTime);
 
-            string apiURL = @"https://www.googleapis.com/geolocation/v1/geolocate?key=" + decryptKey;
+            string apiURL = ConfigurationManager.AppSettings["GeolocationApiUrl"] + "?key=" + decryptKey;
 
             // considerIp is sent as the string false, so the service locates from the listed
             // access points rather than from the caller's IP address.

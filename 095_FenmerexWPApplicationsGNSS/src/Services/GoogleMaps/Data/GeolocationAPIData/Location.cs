@@ -48,6 +48,17 @@ namespace Fenmerex.WP.Applications.GNSS.Services.GoogleMaps.Data.GeolocationAPID
                 _lng = value;
             }
         }
+
+        /// <summary>
+        /// Great-circle distance in metres (haversine, mean earth radius 6371 km).
+        /// </summary>
+        public double DistanceTo(Location other)
+        {
+            double rad = Math.PI / 180;
+            double dLat = (double)(other.Lat - Lat) * rad, dLng = (double)(other.Lng - Lng) * rad;
+            double h = Math.Pow(Math.Sin(dLat / 2), 2) + Math.Cos((double)Lat * rad) * Math.Cos((double)other.Lat * rad) * Math.Pow(Math.Sin(dLng / 2), 2);
+            return 2 * 6371000 * Math.Asin(Math.Sqrt(h));
+        }
         #endregion
     }
 }
