@@ -48,7 +48,7 @@ namespace Fenmerex.WP.Common.XCut.Test {
             // Guard on the member count of EnumSupportedTachographModel, repeated in every test of
             // this fixture, so that adding a model fails the test until the expected values for
             // that model are decided and added as TestCases.
-            Assert.AreEqual( 482, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsDigitalTest." );
+            Assert.AreEqual( 488, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsDigitalTest." );
 
             // Checks the classification alone; the count guard above has already run for every
             // case.
@@ -77,7 +77,7 @@ namespace Fenmerex.WP.Common.XCut.Test {
         public void IsRadioStyleTest( EnumSupportedTachographModel model, bool expectedResult ) {
             // Same member-count guard as in IsDigitalTest. It has to be kept in step when the enum
             // changes.
-            Assert.AreEqual( 482, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsRadioStyleTest." );
+            Assert.AreEqual( 488, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsRadioStyleTest." );
 
             Assert.AreEqual( expectedResult, SupportedTachographModel.IsRadioStyle( model ) );
         }
@@ -103,7 +103,7 @@ namespace Fenmerex.WP.Common.XCut.Test {
         [ TestCase( EnumSupportedTachographModel.Efkon,               false  )]
         public void IsAnalogueTest( EnumSupportedTachographModel model, bool expectedResult ) {
             // Same member-count guard as the other classification tests.
-            Assert.AreEqual( 482, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsAnalogueTest." );
+            Assert.AreEqual( 488, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to IsAnalogueTest." );
 
             Assert.AreEqual( expectedResult, SupportedTachographModel.IsAnalogue( model ) );
         }
@@ -130,7 +130,7 @@ namespace Fenmerex.WP.Common.XCut.Test {
         public void HasDilSwitches( EnumSupportedTachographModel model, bool expectedResult ) {
             // Same member-count guard. The message names this test so a failure points at the
             // table that needs a new row.
-            Assert.AreEqual( 482, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to HasDilSwitches." );
+            Assert.AreEqual( 488, System.Enum.GetValues( typeof( EnumSupportedTachographModel ) ).Length, "A supported Tachograph Model has been added to EnumSupportedTachographModel, but a corresponding TestCase has not been added to HasDilSwitches." );
 
             Assert.AreEqual( expectedResult, SupportedTachographModel.HasDilSwitches( model ) );
         }

@@ -2,7 +2,6 @@ using Caliburn.Micro;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
-using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII;
 using Fenmerex.WP.Common.Attributes;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;

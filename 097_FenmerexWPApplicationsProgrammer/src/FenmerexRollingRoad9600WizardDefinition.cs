@@ -47,7 +47,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         {
             _tachoDataProvider = tachoDataProvider;
             EA.Subscribe(this);
-            HelpFileSection = XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
+            HelpFileSection = Common.XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
 using System;
@@ -35,7 +36,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         /// <param name="previousDefinition">The previous definition.</param>
         public FenmerexRollingRoadPtWizardDefinition(WizardDefinitionBase previousDefinition) : base(previousDefinition)
         {
-            HelpFileSection = XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
+            HelpFileSection = Common.XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
 using System;
 using System.Collections.Generic;
@@ -53,7 +54,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         {
             // The injection constructor chains through here, so the help section is set on both
             // paths.
-            HelpFileSection = XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
+            HelpFileSection = Common.XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
         }
         
         /// <summary>
@@ -162,7 +163,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         /// <returns>A task object.</returns>
         public Task HandleAsync(InvokeKeyboardSubWizardMessage message, CancellationToken cancellationToken)
         {
-            ((ParameterEx)message.Model).IntEnumHelpFileSection = Convert.ToInt32(XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex);
+            ((ParameterEx)message.Model).IntEnumHelpFileSection = Convert.ToInt32(Common.XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex);
             InvokeSubWizard<KeypadSubWizardDefintion>(message);
             return Task.CompletedTask;
         }

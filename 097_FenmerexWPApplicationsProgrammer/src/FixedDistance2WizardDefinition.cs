@@ -13,6 +13,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
 	using Fenmerex.WP.Applications.Programmer.Libraries.PL.Messages;
 	using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
 	using Fenmerex.WP.Common.Attributes;
+	using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 	using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 	using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 	using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;
@@ -222,7 +223,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         {
             // The keypad sub-wizard is given this wizard's help section, so help stays on the
             // fixed-distance topic during keypad entry.
-            message.Model.IntEnumHelpFileSection = Convert.ToInt32(CommonHelpFile.FIXED_DIST2_1);
+            ((ParameterEx)message.Model).IntEnumHelpFileSection = Convert.ToInt32(CommonHelpFile.FIXED_DIST2_1);
             this.InvokeSubWizard<KeypadSubWizardDefintion>(message);
             return Task.CompletedTask;
         }

@@ -37,7 +37,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         public HartridgeRollingRoadWizardDefinition(WizardDefinitionBase previousDefinition, ITachoDataProvider tachoDataProvider) : base(previousDefinition)
         {
             _tachoDataProvider = tachoDataProvider;
-            HelpFileSection = XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
+            HelpFileSection = Common.XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
         }
 
         /// <summary>

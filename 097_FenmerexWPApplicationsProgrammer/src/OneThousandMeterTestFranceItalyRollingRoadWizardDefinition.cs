@@ -83,7 +83,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         public Task HandleAsync(ISubWizardDoneMessage message, CancellationToken cancellationToken)
         {
             // Goes back to the page that was showing before the L-factor sub-wizard opened.
-            this.ResumeMainWizard();
+            ResumeMainWizard();
             return Task.CompletedTask;
         }
     }

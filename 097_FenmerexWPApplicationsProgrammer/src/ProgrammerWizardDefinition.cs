@@ -1,11 +1,7 @@
 using Caliburn.Micro;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Messages;
+using Fenmerex.WP.Applications.Programmer.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages;
-using Fenmerex.WP.Applications.Programmer.Libraries.PL.CaliburnExtensions.Overrides;
-using Fenmerex.WP.Applications.Programmer.Libraries.PL.CaliburnExtensions.PlugIn.Helpers;
-using Fenmerex.WP.Applications.Programmer.Libraries.PL.Extensions;
-using Fenmerex.WP.Applications.Programmer.Libraries.PL.Integration;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;

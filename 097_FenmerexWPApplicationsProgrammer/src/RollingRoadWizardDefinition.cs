@@ -45,7 +45,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             // The tacho type is read once here, so pages built later use the recorder stored at
             // construction.
             tachoModel = tachoDataProvider.GetTachoTypeFromDB().TachoId;
-            HelpFileSection = XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
+            HelpFileSection = Common.XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
             ((IWarningMessagesModel)IoC.GetInstance(typeof(IWarningMessagesModel), null)).Message = WPResources.DonglePulsesDisclaimer + ".\n" + WPResources.GNSSFixDisclaimer + ".";           
         }
 

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Contracts;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;

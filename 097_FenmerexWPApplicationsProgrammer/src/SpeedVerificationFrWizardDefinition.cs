@@ -37,7 +37,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             // Dispose removes the subscription, so this instance stays on the aggregator until it
             // is disposed.
             EA.Subscribe(this);
-            HelpFileSection = XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
+            HelpFileSection = Common.XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
             // The shared French model is flagged as being inside a sub wizard so its pages can
             // tell they run nested; nothing in this class clears the flag again.
             model.InSubWizard = true;
@@ -86,7 +86,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         /// <returns>A task object.</returns>
         public Task HandleAsync(InvokeSpeedVerificationFrKeyboardSubWizardMessage message, CancellationToken cancellationToken)
         {
-            ((ParameterEx)message.Model).IntEnumHelpFileSection = Convert.ToInt32(XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex);
+            ((ParameterEx)message.Model).IntEnumHelpFileSection = Convert.ToInt32(Common.XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex);
             // The help section is stamped on the keypad parameter before the sub wizard opens, so
             // the keypad shows rolling road help; this needs message.Model to be a ParameterEx or
             // the cast throws.

@@ -25,7 +25,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             // The same half-back, half-home action as the French sub wizard, so Home from the
             // speed check lands partly back in its caller.
             WizardHomeChainAction = EnumWizardHomeChainAction.HalfBackAndHalfHome;
-            HelpFileSection = XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
+            HelpFileSection = Common.XCut.Enum.EnumHelpFileSection.RollingRoadFenmerex;
         }
 
 

@@ -1301,6 +1301,9 @@ namespace Fenmerex.WP.Applications.Programmer.Host
             result.RegisterType<ICanBusDataTestModel, CanBusDataTestModel>(
                 new InjectionConstructor(typeof(ITachoDataProvider), typeof(ICanBusTestDataProvider)));
 
+            // The CAN logging wizard chained from this test builds its CanLoggingModel by type.
+            result.RegisterType<ICanLoggingProvider, CanLoggingProvider>();
+
             return result;
         }
 

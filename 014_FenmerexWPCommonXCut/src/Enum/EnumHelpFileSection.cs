@@ -189,5 +189,11 @@ namespace Fenmerex.WP.Common.XCut.Enum
         ES_HELP_SUBJECT_CARD_VU_DOWNLOADER = 90,
         KalCheck = 91,
         KeyBoard = 92,
+
+        // Names the Programmer's wizard definitions (part 097) use for sections the help request handles.
+        K_FACTOR = KFactorTest,
+        FIXED_DIST2_1 = FixedDistance2,
+        ODO_RR = OneThouMtrTestRollingRoadMenu,
+        ODO_TRACK_RR = OneThouMtrTestTrackMenu,
     }
 }

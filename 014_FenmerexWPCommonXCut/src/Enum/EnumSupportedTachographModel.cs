@@ -562,5 +562,14 @@ namespace Fenmerex.WP.Common.XCut.Enum
         TTBLUEV3M = 478,
         ORAMOUTM = 479,
         TTFEPTO = 480,
+
+        // Used by the Programmer's wizard definitions (part 097) to pick their model or warning page; no part
+        // tells which unit they are, so they get new numbers.
+        DSCT2000V2 = 481,
+        MkIIIModelSpanish = 482,
+        MkISS3 = 483,
+        UK_AL994XX = 484,
+        SE5000v2_SingleAppSim_Connekt_ServiceDevice = 485,
+        SE5000v2_DualAppSim_Connekt_ServiceDevice = 486,
     }
 }
