@@ -106,7 +106,7 @@ namespace Fenmerex.WP.Applications.Programmer.Host
             Trace.TraceInformation("[ApplicationBootstrapper][OnStartup]({0}, {1}) - finished", sender, e);
         }
 
-        public void Handle(ThreadingExceptionMessage message)
+        public System.Threading.Tasks.Task HandleAsync(ThreadingExceptionMessage message, System.Threading.CancellationToken cancellationToken)
         {
             Trace.WriteLine("--> Programmer.ApplicationBootstrapper : handling ThreadingExceptionMessage for " + message.ThreadException.Source);
 
@@ -114,10 +114,11 @@ namespace Fenmerex.WP.Applications.Programmer.Host
             // we want to log an error or display an error, but not exit, eg. when the TextboxLogging Input, got an
             // incomplete / incorrect string to push via the [ForegroundWriteLine(...)] method
             if (((SyleliaException)message.ThreadException).ErrorCode == EnumErrorCode.NoError)
-                return;
+                return System.Threading.Tasks.Task.CompletedTask;
 
             // unhandled exception occurred - we are not worried about the sender
             ExceptionHandler.HandleUnhandledException(null, message.ThreadException);
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         /// <summary>
