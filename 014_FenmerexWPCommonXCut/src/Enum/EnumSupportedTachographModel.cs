@@ -562,12 +562,21 @@ namespace Fenmerex.WP.Common.XCut.Enum
         TTBLUEV3M = 478,
         ORAMOUTM = 479,
         TTFEPTO = 480,
+
+        // Used by the Programmer's wizard definitions (part 097) to pick their model or warning page; no part
+        // tells which unit they are, so they get new numbers.
+        DSCT2000V2 = 481,
+        MkIIIModelSpanish = 482,
+        MkISS3 = 483,
+        UK_AL994XX = 484,
+        SE5000v2_SingleAppSim_Connekt_ServiceDevice = 485,
+        SE5000v2_DualAppSim_Connekt_ServiceDevice = 486,
         // Used by the Programmer's uidebug stubs (part 161): DTCO is Quarirex, as DTCO1381 is; for the SE5000
         // revisions and the two 1381 C3 variants no part tells which unit they are, so they get new numbers.
-        SE5000Rev7 = 481,
-        SE5000Rev8 = 482,
+        SE5000Rev7 = 487,
+        SE5000Rev8 = 488,
         DTCO1386 = QUARIREX_1386,
-        DTCO1381TrueC3 = 483,
-        DTCO1381PulsedSensorC3 = 484,
+        DTCO1381TrueC3 = 489,
+        DTCO1381PulsedSensorC3 = 490,
     }
 }
