@@ -2,6 +2,7 @@ using System.Data;
 using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Models;
 using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataProviders;
+using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.CardDldAPI;
@@ -10,6 +11,7 @@ using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 using Double = Fenmerex.WP.Tests.Shared.Double;
+using VUMetadata = Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6.DownloadMetadata;
 
 namespace Fenmerex.WP.Applications.CardAndVUDownloader.Tests
 {
@@ -54,6 +56,28 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Tests
             var saved = $@"C:\Your Documents\{WPResources.CardAndVUDownloader}\20240305\{WPResources.CardDownload}\\C_20240305_1407_A_{new string('_', 35)}_D1234567890123.DDD";
             Assert.That(File.ReadAllBytes(saved), Is.EqualTo(new byte[] { 1, 2, 3 }));
             File.Delete(saved);
+        }
+
+        [Test]
+        public void VUDownloadIsSavedByTheCountrysRule()
+        {
+            // The VU provider only wraps TachoDldAPI's download over the FTDI cable (not here): it stands in for the cable.
+            var vu = Double.Of<IVUDownloadProvider>(out Double cable);
+            var data = new byte[] { 7, 8 };
+            var metadata = new VUMetadata { DownloadDateTime = new DateTime(2024, 3, 5, 14, 7, 0), VRN = "AB123", VIN = "VIN1" };
+            cable.Returns["Download"] = a => (data, metadata);
+            var countries = new DataTable();
+            foreach (var column in new[] { "CountryId", "AlphaRefTag", "CountryDesc", "IsSupported" }) countries.Columns.Add(column);
+            var austria = new CountryType(countries.Rows.Add((int)EnumSupportedCountry.Austria, "A", "Austria", true));
+            var files = new DownloadFileProvider();
+            var model = new VUDownloadModel(Double.Of<ISettingsDataProvider>(out _, ("CurrentCountry", austria)), vu, files);
+
+            model.PerformDownload();
+
+            Assert.That(cable.Call("SetSpeed"), Is.Not.Null);
+            var saved = Directory.GetFiles(folder, "*" + files.GetVUDownloadFileName(), SearchOption.AllDirectories);
+            Assert.That(saved, Has.Length.EqualTo(1));
+            Assert.That(File.ReadAllBytes(saved[0]), Is.EqualTo(data));
         }
 
         [Test]
