@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -17,24 +19,45 @@ using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Drawing;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interfaces.Camera;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interfaces.Images;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interfaces.Video;
+using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using NUnit.Framework;
 using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.ScreenCamCapture.Tests
 {
+    /// <summary>SQL Server under the program's own ScreenCamSettingsDataProvider: one stored save directory, which an update replaces.</summary>
+    internal sealed class SettingsOnSql : ScreenCamSettingsDataProvider
+    {
+        public string Stored;
+
+        public SettingsOnSql(string stored) : base("server", "db") { Stored = stored; }
+
+        protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null)
+        {
+            var table = new DataTable();
+            table.Columns.Add("SaveDirectory");
+            if (procedure == "usp_ScreenCamSaveDirectory_Select") table.Rows.Add(Stored);
+            return table;
+        }
+
+        protected override int Execute(string procedure, List<SyleliaSqlParameter> parameters)
+        {
+            Assert.AreEqual("usp_ScreenCamSaveDirectory_Update", procedure);
+            Stored = (string)parameters[0].SqlParameter.Value;
+            return 1;
+        }
+    }
+
     [TestFixture]
     public class ScreenCamCaptureJobTests
     {
         private string dir;
-        private Double store;
+        private SettingsOnSql store;
 
-        /// <summary>The settings model on a stand-in store that holds a save directory the test made.</summary>
+        /// <summary>The settings model on the stored save directory, one the test made.</summary>
         private ScreenCamSettingsModel Settings()
         {
-            var provider = Double.Of<IScreenCamSettingsDataProvider>(out store);
-            store.Returns["GetSaveDirectory"] = a => store.Call("SetSaveDirectory")?[0] ?? dir;
-            store.Returns["SetSaveDirectory"] = a => 1;
-            return new ScreenCamSettingsModel(provider);
+            return new ScreenCamSettingsModel(store = new SettingsOnSql(dir));
         }
 
         [SetUp]
@@ -51,7 +74,7 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Tests
 
             settings.CurrentDirectory = dir + "Media" + Path.DirectorySeparatorChar;
 
-            Assert.That(store.Call("SetSaveDirectory")[0], Is.EqualTo(dir + "Media" + Path.DirectorySeparatorChar));
+            Assert.That(store.Stored, Is.EqualTo(dir + "Media" + Path.DirectorySeparatorChar));
             Assert.That(settings.CurrentDirectory, Is.EqualTo(dir + "Media" + Path.DirectorySeparatorChar));
         }
 

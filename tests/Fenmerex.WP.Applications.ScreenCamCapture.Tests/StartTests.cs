@@ -1,3 +1,4 @@
+using System.IO;
 using System.Threading;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.PL.Interfaces.ViewModels.Windows;
@@ -5,7 +6,6 @@ using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.PL.ViewModels.Windows;
 using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 using Unity;
-using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.ScreenCamCapture.Tests
 {
@@ -17,7 +17,7 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Tests
         public void StartsWithItsMainWindow()
         {
             var unity = HostStart.Run("Fenmerex.WP.Applications.ScreenCamCapture.Host", "BuildContainer");
-            unity.RegisterInstance(Double.Of<IScreenCamSettingsDataProvider>(out _));
+            unity.RegisterInstance<IScreenCamSettingsDataProvider>(new SettingsOnSql(Path.GetTempPath()));
             Assert.IsInstanceOf<ScreenCamCaptureViewModel>(unity.Resolve<IScreenCamCaptureViewModel>());
         }
     }

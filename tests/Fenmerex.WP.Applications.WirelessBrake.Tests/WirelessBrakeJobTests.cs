@@ -1,7 +1,8 @@
 using System;
+using System.Data;
 using Fenmerex.WP.Applications.WirelessBrake.Libraries.BL.Models;
+using Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.Interfaces;
-using Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
@@ -13,7 +14,7 @@ using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
 namespace Fenmerex.WP.Applications.WirelessBrake.Tests
 {
-    /// <summary>The brake jobs on a stand-in interface box, with the rolling road and country as the SQL store would give them.</summary>
+    /// <summary>The brake jobs on a stand-in interface box, with the rolling road (the program's own RollingRoadDetails on the stored row) and country as the SQL store would give them.</summary>
     [TestFixture]
     public class WirelessBrakeJobTests
     {
@@ -25,8 +26,12 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Tests
             var manager = Double.Of<IAllocationManager>(out alloc);
             alloc.Returns["RequestComPort"] = a => box;
             IoC.GetInstance = (type, key) => manager; // CommsDisposableObject takes the manager from IoC
-            var settings = Double.Of<ISettingsDataProvider>(out _, ("CurrentCountryId", country),
-                ("CurrentRollingRoadDetails", Double.Of<IRollingRoadDetails>(out _, ("RollingRoadName", rollingRoad))));
+            var road = new DataTable();
+            foreach (var column in new[] { "ID", "RollingRoadEnum", "RollingRoadType", "ResourceID", "AutoCorrFact" }) road.Columns.Add(column);
+            road.Columns.Add("RoadTestSpeed", typeof(short));
+            foreach (var column in new[] { "KFactor", "MultiFactor", "MaxLError", "NumLMeasures", "MaxDiscard", "LFactAutoCorrThresh" }) road.Columns.Add(column, typeof(int));
+            road.Rows.Add("1", "", rollingRoad, "", "0", 0, 0, 0, 0, 0, 0, 0); // the row usp_CurrentRollingRoadDetails_Select gives
+            var settings = Double.Of<ISettingsDataProvider>(out _, ("CurrentCountryId", country), ("CurrentRollingRoadDetails", new RollingRoadDetails(road.Rows[0])));
             return new WirelessBrakeModel(Double.Of<IWirelessBrakeDatabaseProvider>(out db), settings);
         }
 

@@ -8,8 +8,8 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Fenmerex.WP.Applications.WirelessPhotocellTest.BL.Interfaces.Models.Messages;
 using Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.Models;
-using Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.DA.Interfaces;
-using Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.DA;
+using Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.WizardDefinitions;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
@@ -44,7 +44,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Tests
             var ea = new EventAggregator();
             ea.SubscribeOnPublishedThread(this);
             IoC.GetInstance = (type, key) => type == typeof(IEventAggregator) ? ea : (object)manager;
-            return new WirelessPhotocellTestModel(Double.Of<IWirelessPhotocellTestDatabaseProvider>(out _), Double.Of<ISettingsDataProvider>(out _));
+            return new WirelessPhotocellTestModel(new DatabaseProvider("server", "db"), new SettingsDataProvider("server", "db"));
         }
 
         [Test]
