@@ -7,43 +7,34 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services
     /// <summary>A picture held as a System.Drawing bitmap (screenshots, camera pictures).</summary>
     public class DrawingImage : IBitmapImage
     {
+        private readonly Bitmap bitmap;
+
         public DrawingImage(Bitmap bitmap)
         {
-            Bitmap = bitmap;
+            this.bitmap = bitmap;
         }
-
-        public Bitmap Bitmap { get; }
 
         public void Save(string fileName, ImageFormatEnum format)
         {
-            Bitmap.Save(fileName, ImageFormat.Jpeg);
+            bitmap.Save(fileName, ImageFormat.Jpeg);
         }
 
         public void Dispose()
         {
-            Bitmap.Dispose();
+            bitmap.Dispose();
         }
     }
 }
 
 namespace Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Drawing
 {
-    /// <summary>Makes System.Drawing pictures from a camera's frames.</summary>
+    /// <summary>The loader the view models hand to the camera for its pictures (System.Drawing ones).</summary>
     public sealed class GraphicsBitmapLoader : IBitmapLoader
     {
         public static GraphicsBitmapLoader Instance { get; } = new GraphicsBitmapLoader();
 
         private GraphicsBitmapLoader()
         {
-        }
-
-        /// <summary>The frame is copied, so the camera may reuse its buffer at once.</summary>
-        public IBitmapImage CreateBitmapBgr32(Size size, System.IntPtr memory, int stride)
-        {
-            using (var frame = new Bitmap(size.Width, size.Height, stride, PixelFormat.Format32bppRgb, memory))
-            {
-                return new DrawingImage(new Bitmap(frame));
-            }
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.BL.Interfaces.Models;
@@ -15,6 +14,7 @@ using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.DA.Interfaces.DataMode
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.PL.Services;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.PL.ViewModels.Windows;
+using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Drawing;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interfaces.Camera;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interfaces.Images;
@@ -81,9 +81,8 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Tests
         [Test]
         public async Task CameraPictureAndVideo_FramesGoFromTheCameraToTheFile()
         {
-            var pixels = GCHandle.Alloc(new int[16], GCHandleType.Pinned);
             var camera = Double.Of<ICameraCaptureService>(out var cam);
-            cam.Returns["Capture"] = a => ((IBitmapLoader)a[0]).CreateBitmapBgr32(new Size(4, 4), pixels.AddrOfPinnedObject(), 16);
+            cam.Returns["Capture"] = a => new DrawingImage(new Bitmap(4, 4));
             var writer = Double.Of<IVideoFileWriter>(out var file);
             var frames = 0;
             file.Returns["WriteFrame"] = a => Interlocked.Increment(ref frames);
@@ -114,7 +113,6 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Tests
             Assert.That(file.Call("Dispose"), Is.Not.Null);
             Assert.That(cam.Call("Dispose"), Is.Not.Null);
             Assert.That(webcam.CaptureService, Is.Null);
-            pixels.Free();
         }
 
         [Test, Category("WindowsOnly")]

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 
 namespace Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interfaces.Images
 {
@@ -9,10 +8,9 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interface
         void Save(string fileName, ImageFormatEnum format);
     }
 
-    /// <summary>Turns a camera's raw 32-bit frame into a picture (GraphicsBitmapLoader).</summary>
+    /// <summary>What the camera makes its pictures with (GraphicsBitmapLoader); no caller asks it for anything.</summary>
     public interface IBitmapLoader
     {
-        IBitmapImage CreateBitmapBgr32(Size size, IntPtr memory, int stride);
     }
 
     /// <summary>The file formats pictures are saved in.</summary>
