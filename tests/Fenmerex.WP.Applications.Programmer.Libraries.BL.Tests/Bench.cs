@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Fingerprint;
 using Fenmerex.WP.Common.Services.Libraries.PulseCapture;
+using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Unity;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Double = Fenmerex.WP.Tests.Shared.Double;
@@ -19,8 +24,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
     /// <see cref="IfType"/>/<see cref="IfData"/>, and a tachograph on its K-line answers every request positively
     /// (service id + 0x40, the request's own parameters echoed, then <see cref="Payload"/>), so the program's
     /// KLineMessageRoutines run unchanged (TachoOnTheBox answers from records instead and refuses what it does not
-    /// hold; these jobs also need the IF side, routines and security). The container stands in for the
-    /// bootstrapper's registrations.
+    /// hold; these jobs also need the IF side, routines and security). SQL Server under the program's own data
+    /// providers is <see cref="Sql"/>. The container stands in for the bootstrapper's registrations.
     /// </summary>
     internal sealed class Bench
     {
@@ -35,10 +40,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         public bool TachoAnswers = true;
         /// <summary>Bytes the tachograph adds after the echoed parameters, from the request (service id first).</summary>
         public Func<byte[], byte[]> Payload = request => new byte[0];
+        /// <summary>The workshop database: the rows each stored procedure returns (none where none is set).</summary>
+        public readonly Dictionary<string, DataTable> Sql = new Dictionary<string, DataTable>();
+        private static Bench current;
         private byte[] reply;
 
         public Bench()
         {
+            current = this;
             Box = Double.Of<IInterfaceComms>(out Comms, ("TimeoutState", false));
             var manager = Double.Of<IAllocationManager>(out Alloc);
             Alloc.Returns["RequestComPort"] = a => Box;
@@ -107,6 +116,48 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             var body = new[] { (byte)(request[0] + 0x40) }.Concat(request.Skip(1)).Concat(keyBytes).Concat(Payload(request)).ToArray();
             reply = Fenmerex.WP.Tests.Shared.TachoOnTheBox.Frame(body);
             return null;
+        }
+
+        /// <summary>A one-row result whose columns take the types of the values given.</summary>
+        public static DataTable Row(params (string column, object value)[] values)
+        {
+            var table = new DataTable();
+            foreach (var (column, value) in values) table.Columns.Add(column, value.GetType());
+            table.Rows.Add(values.Select(v => v.value).ToArray());
+            return table;
+        }
+
+        private static DataTable Query(string procedure) => current.Sql.TryGetValue(procedure, out var rows) ? rows : new DataTable();
+
+        // The program's own SQL providers, over Sql instead of SQL Server.
+        public sealed class TachoOnSql : TachoDataProvider
+        {
+            public TachoOnSql() : base("server", "db") { }
+            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null) => Query(procedure);
+        }
+
+        public sealed class SettingsOnSql : SettingsDataProvider
+        {
+            public SettingsOnSql(ITachoDataProvider tachos) : base("server", "db", tachos) { }
+            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null) => Query(procedure);
+        }
+
+        public sealed class ProgrammerOnSql : ProgrammerDataProvider
+        {
+            public ProgrammerOnSql() : base("server", "db") { }
+            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null) => Query(procedure);
+        }
+
+        public sealed class CustomBenchTestOnSql : CustomBenchTestDataProvider
+        {
+            public CustomBenchTestOnSql() : base("server", "db") { }
+            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null) => Query(procedure);
+        }
+
+        public sealed class FingerprintOnSql : FingerprintDataProvider
+        {
+            public FingerprintOnSql() : base("server", "db") { }
+            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null) => Query(procedure);
         }
 
         /// <summary>A pulse-capture reply of the box (26 big-endian words, PulseCaptureData's layout).</summary>

@@ -21,14 +21,12 @@ using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.ThreadingTpl;
 using NUnit.Framework;
-using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 {
     /// <summary>
     /// One test per Programmer job, through the model and the data providers the bootstrapper joins to it, down to
-    /// the replaced interface box and the tachograph on its K-line (<see cref="Bench"/>). The SQL data providers
-    /// (tacho type, settings) are doubles of their interfaces.
+    /// the replaced interface box, the tachograph on its K-line and the workshop database (<see cref="Bench"/>).
     /// </summary>
     [TestFixture]
     public class ProgrammerJobTests
@@ -49,18 +47,23 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             new KLineMessageRoutines().StopTesterPresent();
         }
 
-        private static ITachoDataProvider Tacho(string name, EnumSupportedTachographModel id = default(EnumSupportedTachographModel))
+        /// <summary>The tachograph selected from the database's tacho types: a digital K-line unit, version 7.5.</summary>
+        private ITachoDataProvider Tacho(string name, EnumSupportedTachographModel id = default(EnumSupportedTachographModel))
         {
-            var type = Double.Of<ITachoType>(out _, ("TachoNameId", name), ("TachoId", id), ("KLine", true), ("IsDigital", true),
-                ("KFactorMin", 2400), ("KFactorMax", 25000), ("Version", "7.5"));
-            var db = Double.Of<ITachoDataProvider>(out Double d);
-            d.Returns["GetTachoTypeFromDB"] = a => type;
+            bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", name), ("TachoId", (int)id), ("EnumName", id.ToString()),
+                ("TachoTypeImageFilePath", ""), ("IsDigital", "True"), ("IsAnalogue", "False"), ("IsRadioStyle", "True"), ("HasDilSwitches", "False"),
+                ("KFactorMin", 2400), ("KFactorMax", 25000), ("LFactorMin", 2400), ("LFactorMax", 25000), ("WFactorMin", 2400), ("WFactorMax", 25000));
+            var db = new Bench.TachoOnSql();
+            ((TachoType)db.GetTachoTypeFromDB(name)).Version = "7.5";
             return db;
         }
 
-        private static ISettingsDataProvider Settings(params (string, object)[] values) => Double.Of<ISettingsDataProvider>(out _, values);
+        private static ISettingsDataProvider Settings(ITachoDataProvider tachos) => new Bench.SettingsOnSql(tachos);
 
-        private static IKLineFingerprint Fingerprint => Double.Of<IKLineFingerprint>(out _);
+        private void Country(EnumSupportedCountry country, string tag)
+            => bench.Sql["usp_CurrentCountry_Select"] = Bench.Row(("CountryId", (int)country), ("AlphaRefTag", tag), ("CountryDesc", tag), ("IsSupported", "True"));
+
+        private static IKLineFingerprint Fingerprint => new Bench.FingerprintOnSql();
 
         [Test]
         public void KFactor_PulsesSentAgainstPulsesReceived()
@@ -73,8 +76,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
                 ReceivedMessageType = MessageTypes.PULSE_DATA_CAPTURE,
                 ReceivedData = frames.Count > 0 ? frames.Dequeue() : last
             };
-            var helper = new KFactorModelCommsHelper(new KLineMessageRoutines(), Tacho("8400"), Fingerprint);
-            var model = new KFactorModel(Settings(("CurrentTachographHasDilSwitches", false)), helper, new DilHandlerModel());
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            var tacho = Tacho("8400");
+            var helper = new KFactorModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint);
+            var model = new KFactorModel(Settings(tacho), helper, new DilHandlerModel());
             var done = new ManualResetEventSlim();
             model.StateChanged += (s, e) => done.Set();
 
@@ -91,8 +96,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         {
             bench.IfType = MessageTypes.PulseCaptureMessage;
             bench.IfData = Bench.Capture((0, 150000), (6, 10));
-            var helper = new SpeedVerificationModelCommsHelper(new KLineMessageRoutines(), Tacho("SE5000"), Fingerprint,
-                Settings(("CurrentRollingRoadKFactor", 1000)));
+            bench.Sql["usp_CurrentRollingRoadDetails_Select"] = Bench.Row(("ID", 1), ("RollingRoadEnum", ""), ("RollingRoadType", ""), ("ResourceID", ""),
+                ("RoadTestSpeed", (short)50), ("KFactor", 1000), ("MultiFactor", 1), ("MaxLError", 0), ("NumLMeasures", 1), ("MaxDiscard", 0),
+                ("LFactAutoCorrThresh", 0), ("AutoCorrFact", "0"), ("GlobalFact", 0), ("LinearFact", "0"), ("RegisterSpeed", "False"), ("EnableCorrectionFactor", false));
+            var tacho = Tacho("SE5000");
+            var helper = new SpeedVerificationModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint, Settings(tacho));
 
             new SpeedVerificationModel(helper).StartRollerPulseCapture();
 
@@ -102,9 +110,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void OneThousandMetres_OpensPulseInputAndReadsTheKFactor()
         {
-            bench.Register(Settings(("CurrentCountryId", EnumSupportedCountry.United_Kingdom)));
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            var tacho = Tacho("SE5000");
+            bench.Register(Settings(tacho));
             bench.Payload = request => request[0] == 0x22 ? new byte[] { 0x1F, 0x40, 0, 0 } : new byte[0];
-            var model = new OneThousandMeterTestModel(new KLineMessageRoutines(), Tacho("SE5000"), new FormatDisplayAnnex1bParameters());
+            var model = new OneThousandMeterTestModel(new KLineMessageRoutines(), tacho, new FormatDisplayAnnex1bParameters());
 
             model.InitialiseCommsForPulseInput();
             model.GatherInitalValuesAsync();
@@ -135,11 +145,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void BenchTest_UkDigitalStepsAndTheFirstSpeedGoToTheBox()
         {
-            var country = Double.Of<ICountryType>(out _, ("AlphaRefTag", "UK"), ("CountryId", EnumSupportedCountry.United_Kingdom));
-            var custom = Double.Of<ICustomBenchTestDataProvider>(out _);
-            var commands = new BenchTestTachoCommands(new KLineMessageRoutines(), Tacho("SE5000"), Fingerprint, Double.Of<IClockTestActionModel>(out _));
-            var model = new BenchTestModel(commands, Settings(("CurrentCountry", country)), custom,
-                Double.Of<IProgrammerDataProvider>(out _), new BenchTestFactory());
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            bench.Sql["usp_BenchTestType_Select"] = Bench.Row(("AnalogueBenchTestType_ID", (short)0));
+            bench.Sql["usp_WorkshopCalibrationSettings_Select"] = Bench.Row(("RoadTestSpeed", 50), ("TyreCorrectionFactor", 0), ("FixedDistanceTrackLength", 20),
+                ("FixedDistanceRunTolerance", 2), ("FixedDistance1NumberOfRuns", 2), ("FixedDistance2NumberOfRuns", 2), ("RpmSensorTestRpm", 1000), ("DigitalBenchTestType", 0));
+            var tacho = Tacho("SE5000");
+            var clock = new ClockTestActionModel(new ClockTestActionDataProvider(Fingerprint), tacho);
+            var commands = new BenchTestTachoCommands(new KLineMessageRoutines(), tacho, Fingerprint, clock);
+            var model = new BenchTestModel(commands, Settings(tacho), new Bench.CustomBenchTestOnSql(), new Bench.ProgrammerOnSql(), new BenchTestFactory());
 
             var steps = model.GetSteps();
             model.SetTachoSpeed(60, 600, false);
@@ -152,7 +165,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void SpeedSimulator_StartSendsKFactorAndSpeedToTheBox()
         {
-            bench.Register(Double.Of<IProgrammerDataProvider>(out _));
+            bench.Register<IProgrammerDataProvider>(new Bench.ProgrammerOnSql());
             var model = new SpeedSimulatorModel(new KLineMessageRoutines(), Tacho("SE5000"), new FormatDisplayAnnex1bParameters());
 
             model.StartSpeed(60, 8000);
@@ -164,7 +177,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         public void ReadModify_ReadsTheFirstParameterGroupFromTheTacho()
         {
             bench.Payload = request => Enumerable.Repeat((byte)1, 16).ToArray();
-            var model = new ReadModifyModel(Settings(("CurrentLanguageCultureCode", (object)"en-GB")), Tacho("SE5000", EnumSupportedTachographModel.MkIIIb), Fingerprint);
+            bench.Sql["usp_CurrentLangage_Select"] = Bench.Row(("LanguageId", 1), ("LanguageDesc", "English"), ("CultureCode", "en-GB"), ("ResourceId", ""), ("IsSupported", "True"));
+            var tacho = Tacho("SE5000", EnumSupportedTachographModel.MkIIIb);
+            var model = new ReadModifyModel(Settings(tacho), tacho, Fingerprint);
 
             var parameters = model.GetReadModifyParams();
 
@@ -176,7 +191,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         public void TachographInformation_ReadsTheIdentificationFromTheTacho()
         {
             bench.Payload = request => request[0] == 0x22 ? System.Text.Encoding.ASCII.GetBytes("FENMEREX") : new byte[0];
-            var model = new TachographInformationModel(new TachographInformationDataProvider(Tacho("Efkon")), Double.Of<IProgrammerDataProvider>(out _));
+            var model = new TachographInformationModel(new TachographInformationDataProvider(Tacho("Efkon")), new Bench.ProgrammerOnSql());
 
             var info = model.ReturnTachographInformation();
 
@@ -188,12 +203,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void PinFunction_WorkshopCardFoundAndPinAccepted()
         {
-            bench.Payload = request => request[0] == 0x22 ? new byte[] { 2 } : new byte[0];
+            // Byte 0 is the inserted card's type (2, workshop); the rest is what the information read takes.
+            bench.Payload = request => request[0] == 0x22 ? new byte[] { 2, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11 } : new byte[0];
             bench.Register(ThreadTaskFactory.Instance);
             bench.Register<IPinFunctionDataProvider>(new PinFunctionDataProvider());
-            var information = Double.Of<ITachographInformationModel>(out Double d);
-            d.Returns["ReturnTachographInformation"] = a => new TachographInformation();
-            var model = new PinFunctionModel(Tacho("SE5000_Connekt"), information);
+            var tacho = Tacho("SE5000_Connekt");
+            var information = new TachographInformationModel(new TachographInformationDataProvider(tacho), new Bench.ProgrammerOnSql());
+            var model = new PinFunctionModel(tacho, information);
 
             Assert.IsTrue(model.WorkshopCardDetected);
             Assert.IsTrue(model.VerifyPin("1234"));
@@ -203,7 +219,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void Dtc_ClearAllAsksTheTachoToClearEveryGroup()
         {
-            var model = new DTCInformationModel(Settings(("CurrentTacographTachoNameId", "SE5000")), new DTCDataProvider());
+            var model = new DTCInformationModel(Settings(Tacho("SE5000")), new DTCDataProvider());
 
             model.ClearAllDTCs(new CancellationTokenSource());
 
@@ -269,8 +285,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void Dil_WFactor8000On8400GivesKFactor8000()
         {
-            var tacho = Double.Of<ITachoType>(out _, ("TachoNameId", "8400"), ("WFactorMin", 2400), ("WFactorMax", 25000));
-            var model = new DILCalculateModel(Settings(("CurrentTacograph", tacho), ("CurrentTacographTachoNameId", "8400")), new DilHandlerModel());
+            var model = new DILCalculateModel(Settings(Tacho("8400")), new DilHandlerModel());
 
             Assert.IsTrue(model.WFactorInRange(8000));
             model.GetDilSettings(8000);
