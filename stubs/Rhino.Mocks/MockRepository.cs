@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Castle.DynamicProxy;
 using Rhino.Mocks.Exceptions;
 using Rhino.Mocks.Interfaces;
@@ -202,6 +203,14 @@ namespace Rhino.Mocks
                 return;
             }
 
+            if (!Replaying && Thread.CurrentThread.ManagedThreadId == FinalizerThread)
+            {
+                // A model an earlier test dropped disposes its mocks from the finalizer thread: that is no call
+                // the recording test makes, so it is not recorded.
+                invocation.ReturnValue = DefaultOf(method.ReturnType);
+                return;
+            }
+
             if (!Replaying)
             {
                 var e = new Expectation { Method = method, Arguments = (object[])invocation.Arguments.Clone(), Owner = this };
@@ -238,6 +247,25 @@ namespace Rhino.Mocks
                 return;
             }
             invocation.ReturnValue = DefaultOf(method.ReturnType);
+        }
+
+        private static readonly int FinalizerThread = FindFinalizerThread();
+
+        private sealed class FinalizerProbe
+        {
+            public static int ThreadId = -1;
+            ~FinalizerProbe() { ThreadId = Thread.CurrentThread.ManagedThreadId; }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void DropProbe() => new FinalizerProbe();
+
+        private static int FindFinalizerThread()
+        {
+            DropProbe();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            return FinalizerProbe.ThreadId;
         }
 
         private static bool IsPropertySetter(MethodInfo m) => m.IsSpecialName && m.Name.StartsWith("set_");
