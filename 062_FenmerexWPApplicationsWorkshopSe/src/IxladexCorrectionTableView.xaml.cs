@@ -10,7 +10,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.UI.Views.Pages
     {
         public IxladexCorrectionTableView()
         {
-            // Loads the markup for this page, which declares only an empty grid.
+            // Loads the markup for this page.
             InitializeComponent();
         }
     }

@@ -1,5 +1,3 @@
-using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
-
 namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.Interfaces
 {
     /// <summary>
@@ -7,7 +5,5 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.Interfaces
     /// </summary>
     public interface ITachoSelectViewModel
     {
-        /// <summary>The tachograph picked from the menu (TachoSelectView hands on the pressed option).</summary>
-        void OptionSelected(CustomMenuButton selectedOption);
     }
 }

@@ -1,7 +1,5 @@
 using System.Windows;
-using Fenmerex.WP.Applications.TachographSwap.Libraries.PL.Interfaces;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.UI.Properties;
-using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider;
 using Fenmerex.WP.Themes;
 
@@ -24,13 +22,5 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.UI.Views.Pages
         }
 
         #endregion
-
-        /// <summary>
-        /// A tachograph picked from the menu (each option is its own button) goes to the view model.
-        /// </summary>
-        private void OptionClicked(object sender, RoutedEventArgs e)
-        {
-            ((ITachoSelectViewModel)DataContext).OptionSelected((CustomMenuButton)e.OriginalSource);
-        }
     }
 }
