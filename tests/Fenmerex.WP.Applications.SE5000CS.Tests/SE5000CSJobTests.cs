@@ -5,6 +5,7 @@ using System.Threading;
 using Caliburn.Micro;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataModels;
+using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.SE5000CS.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
@@ -14,6 +15,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels;
+using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
@@ -22,17 +24,21 @@ using NUnit.Framework;
 using Unity;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Double = Fenmerex.WP.Tests.Shared.Double;
+using SqlStandIn = Fenmerex.WP.Tests.Shared.SqlStandIn;
 using TachoOnTheBox = Fenmerex.WP.Tests.Shared.TachoOnTheBox;
 
 namespace Fenmerex.WP.Applications.SE5000CS.Tests
 {
     /// <summary>
-    /// The SE5000CS jobs through the program's own models, with the interface box, the K-line tacho provider and the
-    /// SQL data providers replaced by test doubles of their interfaces.
+    /// The SE5000CS jobs through the program's own models and data providers, with the interface box (a stand-in with an
+    /// SE5000 behind it) and SQL Server (SqlStandIn) replaced.
     /// </summary>
     [TestFixture]
     public class SE5000CSJobTests
     {
+        private static readonly string[] ManufacturerColumns = { "ID", "VehicleManufacturer", "VehicleManufacturerImagePath", "ResourceID" };
+        private static readonly string[] VehicleColumns = { "ID", "VehicleManufacturer", "VehicleModel", "ConfigFilePath" };
+
         [Test]
         public void ConnectAndIdentify_ReadsTheConnectedSE5000OverTheKLine()
         {
@@ -47,15 +53,17 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
             container.RegisterInstance(Double.Of<IEventAggregator>(out _));
             container.RegisterType<ITachographInformation, TachographInformation>();
             IoC.GetInstance = (type, key) => container.IsRegistered(type) ? container.Resolve(type, (string)null) : null;
-            var db = Double.Of<ITachoDataProvider>(out Double sql);
-            sql.Returns["GetTachoTypeFromDB"] = a => Double.Of<ITachoType>(out _, ("TachoId", EnumSupportedTachographModel.SE5000));
+            var db = SqlStandIn.Of<TachoDataProvider>(out var sql, null, "server", "database");
+            sql.Tables["usp_TachoTypeByTachoNameId_Select"] = a => SqlStandIn.Table(new[] { "TachoNameId", "TachoId", "EnumName", "TachoTypeImageFilePath",
+                "IsDigital", "IsAnalogue", "IsRadioStyle", "HasDilSwitches", "KFactorMin", "KFactorMax", "LFactorMin", "LFactorMax", "WFactorMin", "WFactorMax" },
+                new object[] { a["@TachoNameId"], (int)EnumSupportedTachographModel.SE5000, "SE5000", "", "True", "False", "False", "False", 0, 0, 0, 0, 0, 0 });
             var fingerprint = Double.Of<IKLineFingerprint>(out _);
             var connect = new TachoConnectKLineProvider(fingerprint);
             container.RegisterInstance<ITachoInformationKLineProvider>(new TachoInformationKLineProvider(box, db, connect, new KLineMessageRoutines(), fingerprint));
 
             var tacho = new TachoConnectModel(connect, db).DetermineTachoType(new CancellationTokenSource());
 
-            Assert.AreEqual("SE5000", sql.Call("GetTachoTypeFromDB")[0]);
+            Assert.AreEqual("SE5000", sql.Call("usp_TachoTypeByTachoNameId_Select")["@TachoNameId"]);
             Assert.AreEqual(EnumSupportedTachographModel.SE5000, tacho.TachoId);
             Assert.AreEqual("ECU-1", tacho.EcuSerialNumber);
             Assert.AreEqual("7.6", tacho.NormalisedSwVersion);
@@ -64,11 +72,11 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
         [Test]
         public void ConfigureAnSE5000_ManufacturerThenVehicle_BothQueriesTakeTheTachosAdrAnswer()
         {
-            var makers = Double.Of<IManufacturerDataProvider>(out Double makersDb);
-            makersDb.Returns["GetAllManufacturersSE5000"] = a => new List<IManufacturer> { new Manufacturer(7) };
-            makersDb.Returns["GetManufacturer"] = a => new Manufacturer((short)a[0]);
-            var vehicles = Double.Of<IVehicleDataProvider>(out Double vehiclesDb);
-            vehiclesDb.Returns["GetVehiclesByManufacturerSE5000"] = a => new List<IVehicle> { new Vehicle(3) };
+            var makers = SqlStandIn.Of<ManufacturerDataProvider>(out var makersDb);
+            makersDb.Tables["usp_SE5000VehicleManufacturersByTachoProperties_Select"] = a => SqlStandIn.Table(ManufacturerColumns, new object[] { 7, "MAN", "man.png", "R7" });
+            makersDb.Tables["usp_VehicleManufacturersById_Select"] = a => SqlStandIn.Table(ManufacturerColumns, new object[] { a["@manufacturerID"], "MAN", "man.png", "R7" });
+            var vehicles = SqlStandIn.Of<VehicleDataProvider>(out var vehiclesDb);
+            vehiclesDb.Tables["usp_SE5000VehicleModelsByManufacturerAndTachoProperties_Select"] = a => SqlStandIn.Table(VehicleColumns, new object[] { 3, "MAN", "TGX", "tgx.cfg" });
             var tacho = new TachographInformation
             {
                 TachoId = EnumSupportedTachographModel.Fenmerex, NormalisedSwVersion = "7.5", SystemSupplierEcuHardwareVersionNumber = "123R01"
@@ -80,22 +88,22 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
             Assert.AreEqual(3, model.GetVehicles()[0].VehicleID);
 
             // An SE5000 reports no ADR answer (Unknown): both lists are asked for without the non-ADR filter.
-            CollectionAssert.AreEqual(new object[] { false, (byte)0 }, makersDb.Call("GetAllManufacturersSE5000"));
-            CollectionAssert.AreEqual(new object[] { tacho.TachoId, (short)7, false, (byte)0 }, vehiclesDb.Call("GetVehiclesByManufacturerSE5000"));
+            CollectionAssert.AreEqual(new object[] { false, (byte)0 }, makersDb.Call("usp_SE5000VehicleManufacturersByTachoProperties_Select").Values);
+            CollectionAssert.AreEqual(new object[] { (short)7, false, (byte)0 }, vehiclesDb.Call("usp_SE5000VehicleModelsByManufacturerAndTachoProperties_Select").Values);
         }
 
         [Test]
         public void VerifyTacho_QUARIREX1381_LooksUpTheSerialNumberIn1381Configurations()
         {
-            var db = Double.Of<IVerifyTachoDataProvider>(out Double sql);
-            sql.Returns["VerifyQUARIREX1381SerialData"] = a => new Vehicle(42);
-            var model = new VerifyTachoModel(db, Double.Of<IManufacturerDataProvider>(out _), Double.Of<IVehicleDataProvider>(out _))
+            var db = SqlStandIn.Of<VerifyTachoDataProvider>(out var sql);
+            sql.Tables["usp_VehicleModelsByQUARIREX1381SerialNumber_Select"] = a => SqlStandIn.Table(VehicleColumns, new object[] { 42, "MAN", "TGX", "tgx.cfg" });
+            var model = new VerifyTachoModel(db, SqlStandIn.Of<ManufacturerDataProvider>(out _), SqlStandIn.Of<VehicleDataProvider>(out _))
             {
                 CurrentTacho = Double.Of<ITachographInformation>(out _, ("TachoId", EnumSupportedTachographModel.QUARIREX1381))
             };
 
             Assert.AreEqual(42, model.VerifyTachograph(1234).VehicleID);
-            Assert.AreEqual(1234, sql.Call("VerifyQUARIREX1381SerialData")[0]);
+            Assert.AreEqual(1234, sql.Call("usp_VehicleModelsByQUARIREX1381SerialNumber_Select")["@serialNumber"]);
         }
 
         [Test]
@@ -114,13 +122,13 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
         [Test]
         public void ProductKey_AKeyThatDoesNotDecryptIsRefusedAndTheProductStaysLocked()
         {
-            var keys = Double.Of<IProductKeyDataProvider>(out Double db);
+            var keys = SqlStandIn.Of<ProductKeyDataProvider>(out var db);
             var model = new ProductKeyModel(keys);
 
             Assert.IsFalse(model.IsProductRegistered((byte)EnumAppCode.SE5000CS1381));
             // ProductKeyViewModel shows WPProductKeyDecryptionFailed for this exception.
             Assert.Throws<CryptographicException>(() => model.StoreProductKey((byte)EnumAppCode.SE5000CS1381, new string('0', 48)));
-            Assert.IsNull(db.Call("StoreProductKey"));
+            Assert.IsNull(db.Call("usp_ProductKey_Update"));
         }
     }
 }

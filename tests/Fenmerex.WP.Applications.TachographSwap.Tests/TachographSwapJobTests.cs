@@ -20,16 +20,19 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels;
+using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
+using Fenmerex.WP.Common.XCut.Enum;
 using NUnit.Framework;
 using Unity;
 using EA = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using Double = Fenmerex.WP.Tests.Shared.Double;
 using TachoOnTheBox = Fenmerex.WP.Tests.Shared.TachoOnTheBox;
+using SqlStandIn = Fenmerex.WP.Tests.Shared.SqlStandIn;
 
 namespace Fenmerex.WP.Applications.TachographSwap.Tests
 {
@@ -49,13 +52,15 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
         [Test]
         public void IdentifiesTheConnectedTachoOverTheKLine()
         {
-            var tachoType = Double.Of<ITachoType>(out _, ("TachoNameId", "SE5000"));
-            var tachoDb = Double.Of<ITachoDataProvider>(out Double d);
-            d.Returns["GetTachoTypeFromDB"] = a => a.Length == 1 && (string)a[0] == "SE5000" ? tachoType : null;
+            var tachoDb = SqlStandIn.Of<TachoDataProvider>(out var sql, null, "server", "database");
+            sql.Tables["usp_TachoTypeByTachoNameId_Select"] = a => SqlStandIn.Table(new[] { "TachoNameId", "TachoId", "EnumName", "TachoTypeImageFilePath",
+                "IsDigital", "IsAnalogue", "IsRadioStyle", "HasDilSwitches", "KFactorMin", "KFactorMax", "LFactorMin", "LFactorMax", "WFactorMin", "WFactorMax" },
+                new object[] { a["@TachoNameId"], (int)EnumSupportedTachographModel.SE5000, "SE5000", "", "True", "False", "False", "False", 0, 0, 0, 0, 0, 0 });
 
             ITachoConnectModel connect = new TachoConnectModel(SE5000(), new TachoConnectKLineProvider(Double.Of<IKLineFingerprint>(out _)), tachoDb);
 
-            Assert.AreSame(tachoType, connect.GetTachoType(new CancellationTokenSource()));
+            Assert.AreEqual(EnumSupportedTachographModel.SE5000, connect.GetTachoType(new CancellationTokenSource()).TachoId);
+            Assert.AreEqual("SE5000", sql.Call("usp_TachoTypeByTachoNameId_Select")["@TachoNameId"]);
         }
 
         [Test]

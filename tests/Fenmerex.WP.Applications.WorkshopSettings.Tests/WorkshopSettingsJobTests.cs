@@ -1,49 +1,65 @@
-using System.Collections.Generic;
-using System.Data;
+using System;
 using Fenmerex.WP.Applications.WorkshopSettings.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Common.Services.Contracts.ComPort;
+using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Tests.Shared;
 using Microsoft.Win32;
 using NUnit.Framework;
 using Double = Fenmerex.WP.Tests.Shared.Double;
+using IoC = Caliburn.Micro.IoC;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
 {
-    /// <summary>One test per WorkshopSettings job, through the models the pages use (no database, no interface box).</summary>
+    /// <summary>
+    /// One test per WorkshopSettings job, through the models the pages use and the program's own data providers, with
+    /// SQL Server (SqlStandIn) and the interface box (a double of IInterfaceComms) replaced.
+    /// </summary>
     [TestFixture]
     public class WorkshopSettingsJobTests
     {
-        private static CompanyDetailsUpdateModel UpdateModel(out Double company, out Double settings, out Double calibration, out Double dsrc)
+        private static CompanyDetailsUpdateModel UpdateModel(out SqlStandIn company, out SqlStandIn settings, out SqlStandIn calibration, out SqlStandIn dsrc)
         {
-            return new CompanyDetailsUpdateModel(Double.Of<ICompanyDetailsDataProvider>(out company), Double.Of<ISettingsDataProvider>(out settings),
-                Double.Of<ICalibrationSettingsDataProvider>(out calibration), Double.Of<IDsrcSettingsDataProvider>(out dsrc));
+            return new CompanyDetailsUpdateModel(SqlStandIn.Of<CompanyDetailsDataProvider>(out company), SqlStandIn.Of<SettingsDataProvider>(out settings),
+                SqlStandIn.Of<CalibrationSettingsDataProvider>(out calibration), SqlStandIn.Of<DsrcSettingsDataProvider>(out dsrc));
+        }
+
+        /// <summary>The interface box answering each request with what reply gives for the bytes sent.</summary>
+        private static Double Box(Func<byte[], byte[]> reply)
+        {
+            var comms = Double.Of<IInterfaceComms>(out var box, ("TimeoutState", false));
+            box.Returns["get_ReceivedData"] = a => reply((byte[])box.Call("SendMessage")[2]);
+            var manager = Double.Of<IAllocationManager>(out var allocation);
+            allocation.Returns["RequestComPort"] = a => comms;
+            IoC.GetInstance = (type, key) => manager;
+            return box;
         }
 
         [Test]
         public void ChooseLanguage_FindsTheSupportedLanguageAndStoresIt()
         {
-            var provider = Double.Of<ILanguageDataProvider>(out var d);
-            var german = new Language { LanguageDescription = "Deutsch", LanguageRef = 2, Culture = "de-DE" };
-            d.Returns["ReturnSupportedLanguages"] = a => new List<ILanguage> { new Language { LanguageDescription = "English", LanguageRef = 1 }, german };
-            d.Returns["UpdateLanguage"] = a => true;
+            var provider = SqlStandIn.Of<LanguageDataProvider>(out var sql);
+            sql.Tables["usp_SupportedLanguageAll_Select"] = a => SqlStandIn.Table(new[] { "LanguageDesc", "LanguageId", "CultureCode", "Keyboard" },
+                new object[] { "English", 1, "en-GB", "" }, new object[] { "Deutsch", 2, "de-DE", "" });
             var model = new LanguageModel(provider, null, null, null);
 
             var found = model.ReturnLanguageDetails("Deutsch");
 
             Assert.That(found.LanguageRef, Is.EqualTo(2));
             Assert.That(model.UpdateLanguage(found), Is.True);
-            Assert.That(d.Call("UpdateLanguage")[0], Is.SameAs(german));
+            Assert.That(sql.Call("usp_CurrentLanguage_Update")["LanguageRef"], Is.EqualTo(2));
         }
 
         [Test]
         public void ChooseCountry_ReturnsTheStoredCountry()
         {
-            var provider = Double.Of<ICountryDataProvider>(out var d);
-            d.Returns["ReturnSelectedCountry"] = a => new Country { CountryDescription = "Portugal", CountryRef = 39 };
-            var model = new CountryModel(provider, Double.Of<ILanguageDataProvider>(out _), null);
+            var provider = SqlStandIn.Of<CountryDataProvider>(out var sql);
+            sql.Tables["usp_CurrentCountry_Select"] = a => SqlStandIn.Table(new[] { "CountryDesc", "CountryId" }, new object[] { "Portugal", 39 });
+            var model = new CountryModel(provider, SqlStandIn.Of<LanguageDataProvider>(out _), null);
 
             Assert.That(model.ReturnSelectedCountry().CountryDescription, Is.EqualTo("Portugal"));
         }
@@ -52,13 +68,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         public void EditCompanyDetails_CompanyNameGoesToTheCompanyDetailsProcedure()
         {
             var model = UpdateModel(out var company, out var settings, out _, out _);
-            company.Returns["UpdateCompanyDetails"] = a => true;
             model.WorkshopSettingsProperty = new CompanyName { FieldValue = "Fenmere" };
             model.ProcessNewCharacter("x");
 
             Assert.That(model.ValidatePropertyForSave(), Is.True);
             Assert.That(model.UpdateCompanyDetails(), Is.True);
-            Assert.That(((IIndividualSetting)company.Call("UpdateCompanyDetails")[0]).FieldValue, Is.EqualTo("Fenmerex"));
+            Assert.That(company.Call("usp_WorkshopCompanyAddressDetails_Update")["companyName"], Is.EqualTo("Fenmerex"));
             Assert.That(settings.Calls, Is.Empty);
         }
 
@@ -66,12 +81,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         public void EditWorkshopSettings_StationNumberGoesToTheWorkshopSettingsProcedure()
         {
             var model = UpdateModel(out var company, out var settings, out _, out _);
-            settings.Returns["UpdateWorkshopSettings"] = a => true;
             model.WorkshopSettingsProperty = new StationNumber { FieldValue = "0123" };
 
             Assert.That(model.UpdateCompanyDetails(), Is.True);
-            var parameter = ((IIndividualSetting)settings.Call("UpdateWorkshopSettings")[0]).ReturnDatabaseParameter();
-            Assert.That(parameter.SqlParameter.Value, Is.EqualTo("0123"));
+            Assert.That(settings.Call("usp_WorkshopSettings_Update")["stationNumber"], Is.EqualTo("0123"));
             Assert.That(company.Calls, Is.Empty);
         }
 
@@ -79,28 +92,27 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         public void EditDsrcSettings_ServerUrlGoesToTheDsrcProcedure()
         {
             var model = UpdateModel(out _, out _, out var calibration, out var dsrc);
-            dsrc.Returns["UpdateDsrcSetting"] = a => true;
             model.WorkshopSettingsProperty = new DsrcServerUrl { FieldValue = "dsrc.example" };
 
             Assert.That(model.UpdateCompanyDetails(), Is.True);
+            Assert.That(dsrc.Call("usp_DsrcSettings_Update")["dsrcServerUrl"], Is.EqualTo("dsrc.example"));
             Assert.That(calibration.Calls, Is.Empty);
         }
 
         [Test]
         public void SelectRollingRoadType_StoresTheChosenId()
         {
-            var provider = Double.Of<IRollingRoadDataProvider>(out var d);
-            d.Returns["UpdateRollingRoad"] = a => (int)a[0] == 4;
-            var model = new RollingRoadSelectModel(provider, null, null);
+            var model = new RollingRoadSelectModel(SqlStandIn.Of<RollingRoadDataProvider>(out var sql), null, null);
 
             Assert.That(model.UpdateRollingRoadType(4), Is.True);
+            Assert.That(sql.Call("usp_RollingRoadSelected_Update")["rollingRoadType"], Is.EqualTo(4));
         }
 
         [Test]
         public void CalibrationSettingsPin_AcceptsOnlyTheStoredWorkshopPin()
         {
-            var provider = Double.Of<IPinNumberDataProvider>(out var d);
-            d.Returns["ReturnWorkshopPinNumber"] = a => (byte)a[0] == 0 ? "1234" : "9999";
+            var provider = SqlStandIn.Of<PinNumberDataProvider>(out var sql);
+            sql.Tables["usp_PinNumber_Select"] = a => SqlStandIn.Table(new[] { "PinNumber" }, new object[] { "1234" }, new object[] { "5555" }, new object[] { "9999" });
             var model = new PinNumberModel(provider);
 
             Assert.That(model.ValidateWorkshopPinNumber("1234"), Is.True);
@@ -112,21 +124,18 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         public void CalibrationSetting_KFactorGoesToTheRollingRoadProcedure()
         {
             var model = UpdateModel(out var company, out var settings, out var calibration, out _);
-            calibration.Returns["UpateRollingRoadCalibrationSettings"] = a => true;
             model.WorkshopSettingsProperty = new KFactor { FieldValue = "8000" };
 
             Assert.That(model.UpdateCompanyDetails(), Is.True);
+            Assert.That(calibration.Call("usp_RollingRoad_Update")["kFactor"], Is.EqualTo(8000));
             Assert.That(settings.Calls, Is.Empty);
         }
 
         [Test]
         public void IxladexCorrectionTable_IsReadFromTheDatabase()
         {
-            var provider = Double.Of<IIxladexCorrectionTableDataProvider>(out var d);
-            var table = new DataTable();
-            table.Columns.Add("10");
-            table.Rows.Add("1000");
-            d.Returns["GetIxladexCorrectionTable"] = a => table;
+            var provider = SqlStandIn.Of<IxladexCorrectionTableDataProvider>(out var sql);
+            sql.Tables["usp_IxladexCorrectionValues_Select"] = a => SqlStandIn.Table(new[] { "10" }, new object[] { "1000" });
 
             Assert.That(new IxladexCorrectionTableModel(provider).PopulateCorrectionTableFromDatabase().Rows[0][0], Is.EqualTo("1000"));
         }
@@ -134,12 +143,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         [Test]
         public void TechnicianPinStorage_ListsTheStoredCardHolders()
         {
-            var provider = Double.Of<IPinNumberStorageDataProvider>(out var d);
-            var table = new DataTable();
-            table.Columns.Add("CardHolderName");
-            table.Columns.Add("CardPinCode");
-            table.Rows.Add("A. Smith", "4321");
-            d.Returns["GetAllCardDetails"] = a => table;
+            var provider = SqlStandIn.Of<PinNumberStorageDataProvider>(out var sql);
+            sql.Tables["usp_AllCardDetails_Select"] = a => SqlStandIn.Table(new[] { "CardHolderName", "CardPinCode" }, new object[] { "A. Smith", "4321" });
 
             var cards = new PinNumberStorageModel(provider).GetAllCardDetails();
 
@@ -150,31 +155,34 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         [Test]
         public void WirelessPanAndChannel_AreSentToTheInterfaceBox()
         {
-            var provider = Double.Of<IWirelessDetailsDataProvider>(out var d);
-            d.Returns["SetWirelessPanChanID"] = a => new WirelessDetails { WirelessPanID = (string)a[0] };
+            var box = Box(sent => new byte[] { 0x13, 0x84, 0, 0, sent[4], sent[5], sent[6], 0, 0, 0, 0 });
 
-            Assert.That(new WirelessDetailsModel(provider).SetWirelessPanChan("1A2B", "11").WirelessPanID, Is.EqualTo("1A2B"));
+            Assert.That(new WirelessDetailsModel(new WirelessDetailsDataProvider()).SetWirelessPanChan("1A2B", "11").WirelessChanID, Is.EqualTo("11"));
+            Assert.That(box.Call("SendMessage")[0], Is.EqualTo(MessageTypes.MSGID_GET_PAN_CHAN));
+            Assert.That(box.Call("SendMessage")[2], Is.EqualTo(new byte[] { (byte)'1', (byte)'H', 0, 3, 0x1A, 0x2B, 0x11, 0xD2 }));
         }
 
         [Test]
         public void IxladexRollerMaintenance_DistancesAreSentToTheInterfaceBox()
         {
-            var provider = Double.Of<IIxladexRollerMaintenanceDetailsDataProvider>(out var d);
-            d.Returns["SetMaintenanceDetails"] = a => new IxladexRollerMaintenanceDetails();
+            var box = Box(sent => new byte[] { 0xB3, 0xC3, 0, 8, sent[4], sent[5], sent[6], sent[7], sent[8], sent[9], sent[10], sent[11], 0 });
 
-            Assert.That(new IxladexRollerMaintenanceDetailsModel(provider).SetMaintenanceDetails(5000, 1200), Is.Not.Null);
-            Assert.That(d.Call("SetMaintenanceDetails"), Is.EqualTo(new object[] { 5000u, 1200u }));
+            var details = new IxladexRollerMaintenanceDetailsModel(new IxladexRollerMaintenanceDetailsDataProvider()).SetMaintenanceDetails(5000, 1200);
+
+            Assert.That(details.TotalMaintenanceDistance, Is.EqualTo(5000u));
+            Assert.That(details.CurrentMaintenance, Is.EqualTo(1200u));
+            Assert.That(box.Call("SendMessage")[0], Is.EqualTo(MessageTypes.SetMaintenanceDetails));
         }
 
         [Test]
         public void DeviceInformation_JoinsDatabaseAndInterfaceBoxValues()
         {
-            var database = Double.Of<IDeviceInformationDatabaseDataProvider>(out var db);
-            var comms = Double.Of<IDeviceInformationCommsDataProvider>(out var c);
-            db.Returns["ReturnDeviceInformation"] = a => new DeviceInformationDatabase { Country = "Portugal", Language = "Deutsch" };
-            c.Returns["ReturnDeviceInformationComms"] = a => new DeviceInformationComms { ProductRevision = "R7", SwChecksum = "ABCD" };
+            var database = SqlStandIn.Of<DeviceInformationDatabaseDataProvider>(out var sql);
+            sql.Tables["usp_DeviceInformation_Select"] = a => SqlStandIn.Table(new[] { "SelectedLanguage", "SelectedCountry", "RollingRoadSpeed", "FixedDistance1", "FixedDistance2" },
+                new object[] { "Deutsch", "Portugal", "40", "1", "2" });
+            Box(sent => sent[0] == 1 ? new byte[] { 1, (byte)'R', (byte)'7' } : new byte[] { 2, 0xAB, 0xCD });
 
-            var info = new DeviceInformationModel(database, comms, new DeviceInformation()).UpdateDeviceInformation(false);
+            var info = new DeviceInformationModel(database, new DeviceInformationCommsDataProvider(), new DeviceInformation()).UpdateDeviceInformation(false);
 
             Assert.That(info.Country, Is.EqualTo("Portugal"));
             Assert.That(info.ProductRevision, Is.EqualTo("R7"));
@@ -197,13 +205,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         [Test]
         public void CustomBenchTest_SavesTheChosenBenchTestType()
         {
-            var steps = Double.Of<IBenchTestSettingsDataProvider>(out var d);
-            var model = new CustomBenchTestModel(Double.Of<IPinNumberDataProvider>(out _), steps);
+            var model = new CustomBenchTestModel(SqlStandIn.Of<PinNumberDataProvider>(out _), SqlStandIn.Of<BenchTestSettingsDataProvider>(out var sql));
 
             model.SetBenchTestType(new BenchTestType("Custom", "Custom", true));
             model.SaveSelectedBenchTestType();
 
-            Assert.That(d.Call("SaveSelectedBenchTestType"), Is.EqualTo(new object[] { (short)1 }));
+            Assert.That(sql.Call("usp_AnalogueBenchTestType_Update")["@benchTestTypeID"], Is.EqualTo((short)1));
         }
     }
 }
