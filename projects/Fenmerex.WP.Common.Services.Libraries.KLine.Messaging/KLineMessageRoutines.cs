@@ -520,9 +520,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
 
         /// <summary>
         /// Reads the software version (digital 0xF195, analogue 0x95), whether the unit's clock answers its time/date
-        /// read (RTC fitted), and for the 2400/2200 the customer type (0xEA). The version comes back normalised as the
-        /// callers compare it: "major.minor" for digital units ("7.6"), the two digits run together for analogue ones
-        /// ("36" for 3.6.0); a trailing letter, or else the third number, is the build version.
+        /// read (RTC fitted), and for the 2400/2200 the customer type (0xEA, its first data byte, as 023's
+        /// FormatCustomerType reads it). The version comes back normalised as the callers compare it: "major.minor" for
+        /// digital units ("7.6"), the two digits run together for analogue ones ("36" for 3.6.0); a trailing letter, or
+        /// else the third number, is the build version.
         /// </summary>
         public Tuple<string, bool, byte, byte> ReadSwVersionRtcFittedAndCustomerType(IInterfaceComms boardComms, string tacho)
         {
@@ -544,9 +545,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
             if (tacho == "2400" || tacho == "2200")
             {
                 var customer = ReadData(boardComms, tacho, KlineMessage.KlineRDITypes.CUSTOMER_TYPE, false);
-                if (customer.status && customer.receivedData.Length > 8)
+                if (customer.status && customer.receivedData.Length > 7)
                 {
-                    customerType = customer.receivedData[7];
+                    customerType = customer.receivedData[6];
                 }
             }
             return Tuple.Create(version, clock.status, customerType, build);

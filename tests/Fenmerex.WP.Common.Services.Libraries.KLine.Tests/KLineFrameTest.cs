@@ -75,12 +75,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Tests
             Assert.AreEqual(8, details.softwareBuldVersion);
             Assert.IsTrue(details.rtcFitted);
 
-            // A 2400 refuses the digital read and names itself under the local identifier; its records carry a
-            // leading record byte before the value, as 051 reads them.
+            // A 2400 refuses the digital read and names itself under the local identifier.
             var analogue = new TachoOnTheBox();
             analogue.Records[0x97] = "SE2400";
             analogue.Records[0x95] = "4.1.0K";
-            analogue.Records[0xEA] = "\u0001G";
+            analogue.Records[0xEA] = "G";
             name = string.Empty;
 
             details = kline.DetermineTachoType(analogue, ref name, kline.StartKlineComms(analogue)).tachoDetails;
