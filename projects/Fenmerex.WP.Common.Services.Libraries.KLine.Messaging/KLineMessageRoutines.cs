@@ -95,11 +95,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
             {
                 // KlineMessage has no builder for this type: nothing is sent.
                 Trace.WriteLine("[KLineMessageRoutines] no K-line frame for message type " + type);
-                var unsupported = new KlineHeader.responseMesssage(0);
-                unsupported.requestMessage = responseId;
-                unsupported.nack = true;
-                unsupported.errorCode = KlineMessage.kline_SNS;
-                return unsupported;
+                return NotSent(responseId, KlineMessage.kline_SNS);
             }
 
             if (txData == null)
@@ -112,6 +108,31 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
             }
 
             return Receive(comms, responseId, token, timeout);
+        }
+
+        /// <summary>The refusal given for a request that is not sent.</summary>
+        private static KlineHeader.responseMesssage NotSent(byte responseId, byte errorCode)
+        {
+            var reply = new KlineHeader.responseMesssage(0);
+            reply.requestMessage = responseId;
+            reply.nack = true;
+            reply.errorCode = errorCode;
+            return reply;
+        }
+
+        /// <summary>
+        /// An identifier wider than its request holds (a record number of the project's own, README) is not sent: cut
+        /// to the request's width it would name another record. The caller refuses it as out of range, as a unit
+        /// refuses an identifier it does not hold.
+        /// </summary>
+        private static bool Fits(int rdi, int width)
+        {
+            if (rdi <= width)
+            {
+                return true;
+            }
+            Trace.WriteLine("[KLineMessageRoutines] record identifier " + rdi + " does not fit the request: not sent");
+            return false;
         }
 
         /// <summary>
@@ -449,13 +470,17 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
 
         public KlineHeader.responseMesssage ReadData(IInterfaceComms theBoardComms, KlineMessage.KlineDigitalRDITypes rdiType)
         {
-            return ReadData(theBoardComms, (ushort)rdiType);
+            return Fits((int)rdiType, 0xFFFF)
+                ? ReadData(theBoardComms, (ushort)rdiType)
+                : NotSent(Positive(KlineMessage.kline_RDBCI), KlineMessage.kline_ROOR);
         }
 
         public KlineHeader.responseMesssage ReadData(IInterfaceComms theBoardComms, string tacho, KlineMessage.KlineRDITypes rdiType, bool flag)
         {
-            return Transact(theBoardComms, KlineMessage.KlineMessageTypes.READ_DATA_PARAMETER,
-                new[] { KlineMessage.kline_RDBLI, (byte)rdiType }, Positive(KlineMessage.kline_RDBLI));
+            return Fits((int)rdiType, 0xFF)
+                ? Transact(theBoardComms, KlineMessage.KlineMessageTypes.READ_DATA_PARAMETER,
+                    new[] { KlineMessage.kline_RDBLI, (byte)rdiType }, Positive(KlineMessage.kline_RDBLI))
+                : NotSent(Positive(KlineMessage.kline_RDBLI), KlineMessage.kline_ROOR);
         }
 
         public KlineHeader.responseMesssage ReadData1324(IInterfaceComms theBoardComms, string tacho, KlineMessage.KlineRDITypes rdiType, bool flag)
@@ -466,8 +491,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
         public KlineHeader.responseMesssage ReadScalingData(IInterfaceComms theBoardComms, KlineMessage.KlineDigitalRDITypes rdiType)
         {
             var rdi = (ushort)rdiType;
-            return Transact(theBoardComms, KlineMessage.KlineMessageTypes.READ_PARAMETER_SCALING_DATA,
-                new[] { KlineMessage.kline_RSDBI, (byte)(rdi >> 8), (byte)(rdi & 0xFF) }, Positive(KlineMessage.kline_RSDBI));
+            return Fits((int)rdiType, 0xFFFF)
+                ? Transact(theBoardComms, KlineMessage.KlineMessageTypes.READ_PARAMETER_SCALING_DATA,
+                    new[] { KlineMessage.kline_RSDBI, (byte)(rdi >> 8), (byte)(rdi & 0xFF) }, Positive(KlineMessage.kline_RSDBI))
+                : NotSent(Positive(KlineMessage.kline_RSDBI), KlineMessage.kline_ROOR);
         }
 
         public KlineHeader.responseMesssage WriteData(IInterfaceComms theBoardComms, ushort rdiType, byte[] txdata)
@@ -478,11 +505,17 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
 
         public KlineHeader.responseMesssage WriteData(IInterfaceComms theBoardComms, KlineMessage.KlineDigitalRDITypes rdiType, byte[] txdata)
         {
-            return WriteData(theBoardComms, (ushort)rdiType, txdata);
+            return Fits((int)rdiType, 0xFFFF)
+                ? WriteData(theBoardComms, (ushort)rdiType, txdata)
+                : NotSent(Positive(KlineMessage.kline_WDBCI), KlineMessage.kline_ROOR);
         }
 
         public KlineHeader.responseMesssage WriteData(IInterfaceComms theBoardComms, string tacho, KlineMessage.KlineRDITypes rdiType, byte[] txdata, bool flag)
         {
+            if (!Fits((int)rdiType, 0xFF))
+            {
+                return NotSent(Positive(KlineMessage.kline_WDBLI), KlineMessage.kline_ROOR);
+            }
             var request = new[] { KlineMessage.kline_WDBLI, (byte)rdiType }.Concat(txdata).ToArray();
             return Transact(theBoardComms, KlineMessage.KlineMessageTypes.WRITE_DATA_PARAMETER, request, Positive(KlineMessage.kline_WDBLI));
         }

@@ -55,6 +55,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Tests
 
             box.Next = new byte[0];
             Assert.AreEqual(EnumErrorCode.CommsTimeout, kline.DetermineKlineResponseError(kline.ReadData(box, 0xF190)));
+
+            // A record number wider than the request's identifier is not sent: cut down it would name another record.
+            var sent = box.Sent.Count;
+            Assert.AreEqual(EnumErrorCode.RequestOutOfRangeReturned, kline.DetermineKlineResponseError(kline.WriteData(box, "2400", KlineMessage.KlineRDITypes.CANType, new byte[] { 1 }, false)));
+            Assert.AreEqual(sent, box.Sent.Count);
         }
 
         [Test]
