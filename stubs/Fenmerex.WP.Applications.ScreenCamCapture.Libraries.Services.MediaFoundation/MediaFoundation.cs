@@ -1,5 +1,5 @@
 // Stand-in for the Media Foundation layer of ScreenCamCapture: there is no Media Foundation encoder and no camera
-// driver here. MfManager keeps only whether it was started; no camera is found; asking for a video writer fails.
+// driver here. MfManager has nothing to start; no camera is found; asking for a video writer fails.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,11 +13,9 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.MediaFoun
 {
     public static class MfManager
     {
-        public static bool IsStarted { get; private set; }
+        public static void Startup() { }
 
-        public static void Startup() { IsStarted = true; }
-
-        public static void Shutdown() { IsStarted = false; }
+        public static void Shutdown() { }
     }
 
     /// <summary>The video capture devices.</summary>

@@ -34,7 +34,7 @@ namespace Rhino.Mocks
         public void ReplayAll() { foreach (var m in _mocks) m.Replay(); }
         public void VerifyAll() { foreach (var m in _mocks) m.Verify(); }
         public void BackToRecordAll() { foreach (var m in _mocks) m.BackToRecord(); }
-        public void BackToRecordAll(BackToRecordOptions options) { foreach (var m in _mocks) m.BackToRecord(options); }
+        public void BackToRecordAll(BackToRecordOptions options) => BackToRecordAll();
     }
 
     /// <summary>Entry point for recording an expectation on the call just made to a mock.</summary>
@@ -68,15 +68,10 @@ namespace Rhino.Mocks
 
     }
 
-    /// <summary>What BackToRecord clears.</summary>
-    [Flags]
+    /// <summary>What BackToRecord clears: the tests clear all (expectations, event subscribers, stored properties).</summary>
     public enum BackToRecordOptions
     {
-        None = 0,
-        Expectations = 1,
-        EventSubscribers = 2,
-        PropertyBehavior = 8,
-        All = Expectations | EventSubscribers | PropertyBehavior,
+        All = 15,
     }
 
     internal enum MockKind { Dynamic, Stub }
@@ -154,14 +149,12 @@ namespace Rhino.Mocks
 
         public void Replay() { Replaying = true; }
 
-        public void BackToRecord() => BackToRecord(BackToRecordOptions.All);
-
-        public void BackToRecord(BackToRecordOptions options)
+        public void BackToRecord()
         {
             Replaying = false;
-            if ((options & BackToRecordOptions.Expectations) != 0) _expectations.Clear();
-            if ((options & BackToRecordOptions.PropertyBehavior) != 0) _properties.Clear();
-            if ((options & BackToRecordOptions.EventSubscribers) != 0) _events.Clear();
+            _expectations.Clear();
+            _properties.Clear();
+            _events.Clear();
         }
 
         public void Verify()
