@@ -10,6 +10,15 @@ using Unity;
 using Unity.Injection;
 using MefContrib.Integration.Unity;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+#if NET
+using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.BL.Models;
+using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.DA.DataProviders;
+using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Contracts.PL.ViewModels;
+using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.BL.Models;
+using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.DA.DataProviders;
+using Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.PL.ViewModels.Dialogs;
+using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages;
+#else
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.BL.Models;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.PL.ViewModels;
@@ -17,9 +26,14 @@ using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.PL.ViewModels.Dialogs;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
+#endif
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
+#if NET
+namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Plugins
+#else
 namespace Fenmerex.WP.Frameworks.ApplicationFramework.Plugins
+#endif
 {
     /// <summary>
     /// Exported as IPartImportsSatisfiedNotification so composition creates this part and calls
@@ -45,7 +59,11 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Plugins
             var unityContainer = IoC.Get<IUnityContainer>();
             // Only libraries in the working folder whose names end in WizardFramework.Plugins.dll
             // are scanned, so plugins must be copied there under that suffix.
+#if NET
+            var catalog = new DirectoryCatalog(Environment.CurrentDirectory, "*WizardFrameworkNet6.Plugins.dll");
+#else
             var catalog = new DirectoryCatalog(Environment.CurrentDirectory, "*WizardFramework.Plugins.dll");
+#endif
             var aggregateCatalog = new AggregateCatalog(catalog);
 
             unityContainer.RegisterType<IHelpDocumentationDataProvider, HelpDocumentationDataProvider>();
