@@ -20,9 +20,9 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.DA.Enums
             RestartDevice = 8,
             FailedTransaction = 9,
             TransactionCancelled,
-            echoTransaction,
-            rtmTransaction,
-            rtmTransactionStarted
+            rtmTransactionStarted,
+            echoTransaction = EchoTransaction,
+            rtmTransaction = RTMTransaction
         }
 
         /// <summary>
@@ -35,16 +35,18 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.DA.Enums
             RtmTransactionExtended = 2,
             EchoAndRtmTransaction = 3,
             EchoAndRtmTransactionExtended = 4,
-            CardInstallation,
-            Echo,
-            EchoExtended,
-            EchoStandard,
-            Extended,
-            RtmEchoTransaction,
-            RtmEchoTransaction1000,
-            RtmTransaction1000,
-            RtmTransfer,
-            Standard
+            // The names the pages and the model use for the kinds above (1000: the extended RTM; RtmTransfer: the
+            // detect page's standard transaction; CardInstallation: its installation run, echo then RTM).
+            CardInstallation = EchoAndRtmTransaction,
+            Echo = EchoTransaction,
+            EchoExtended = EchoAndRtmTransactionExtended,
+            EchoStandard = EchoAndRtmTransaction,
+            Extended = RtmTransactionExtended,
+            RtmEchoTransaction = EchoAndRtmTransaction,
+            RtmEchoTransaction1000 = EchoAndRtmTransactionExtended,
+            RtmTransaction1000 = RtmTransactionExtended,
+            RtmTransfer = RtmTransaction,
+            Standard = RtmTransaction
         }
         
     }
