@@ -1,75 +1,122 @@
 using System;
-using Castle.DynamicProxy;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models;
-using Fenmerex.WP.Applications.DSRC622.Libraries.DA.Interfaces;
+using Fenmerex.WP.Applications.DSRC622.Libraries.DA.DataProviders;
+using Fenmerex.WP.Applications.DSRC622.Libraries.DA.Enums;
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Interfaces;
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.JsonModels;
+using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Messages;
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Models;
+using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Repositories;
+using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
+using Newtonsoft.Json;
 using NUnit.Framework;
-using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.DSRC622.Tests
 {
+    /// <summary>The DSRC622 jobs through the model and RSE622DataProvider with its queue and receiver, down to the port.</summary>
     [TestFixture]
     public class Dsrc622JobTests
     {
-        // Stands for the RSE622 on its serial port: answers each request after a short delay, counts the BST requests
-        // and keeps the message handler.
-        private sealed class Device : IInterceptor
+        // Stands for the RSE622 on its serial port: answers each JSON request the queue writes, after a short delay,
+        // through the receiver; counts the BST requests.
+        private sealed class Rse622 : IQSerialComms
         {
+            public readonly QMessageReceiver Receiver = new QMessageReceiver(new QMessageBuilderPort(), new QMessageDeserialize());
             public int BstRequests;
-            public EventHandler<QMessageEventArgs> Handler;
+            public event EventHandler<QNotifyEventArgs> DataReceived, StatusChanged;
+            public bool IsPortOpen => true;
+            public IQSerialComms SetPortConfiguration(IPortConfiguration portConfiguration) => this;
+            public void OpenPort() { }
+            public void ClosePort() { }
+            public void Dispose() { }
 
-            private static IQMessage Reply(string request)
+            public void Send(string request)
             {
-                switch (request)
+                string name = request.Substring(2, request.IndexOf('"', 2) - 2);
+                object reply = null;
+                switch (name)
                 {
-                    case "PingCommand": return new PingRsRoot();
-                    case "StopTransaction": return new TransStopRsRoot();
-                    case "SetTime": return new TimeSetRsRoot();
-                    case "GetDateTime": return new TimeGetRsRoot { TimeGet_Rs = new TimeGetRs { TimeGetRsDataElement = new TimeGetRsData { Time = "20250101120000" } } };
-                    case "GetDeviceStatus": return new StatusListRsRoot { StatusList_Rs = new StatusListRs { StatusListRsDataElement = new StatusListRsData { DevSerial = 622017 } } };
-                    default: return null;
+                    case "TimeGet-Rq": reply = new TimeGetRsRoot { TimeGet_Rs = new TimeGetRs { TimeGetRsDataElement = new TimeGetRsData { Time = "20250101120000" } } }; break;
+                    case "StatusList-Rq": reply = new StatusListRsRoot { StatusList_Rs = new StatusListRs { StatusListRsDataElement = new StatusListRsData { DevSerial = 622017 } } }; break;
+                    case "ParamList-Rq": reply = new ParamListRsRoot { ParamList_Rs = new ParamListRs { ParamListRsDataElement = new ParamListRsData { DSRCBeaconId = 5 } } }; break;
+                    case "BstTest-Rq": BstRequests++; reply = new BstRunRoot { BstRun = new BstRun { BstRunDataElement = new BstRunData { SessionId = 1, Bsts = 20 } } }; break;
+                    case "TransStart": reply = new ObuTransEchoRoot { ObuTransEcho = new ObuTransEcho { ObuTransDataElement = new ObuTransEchoData { TransactionModel = "ECHO_REPEAT_f013", ObuTransEchoReportElement = new ObuTransEchoReport { FramesSent = 25, FramesReceived = 25 } } } }; break;
                 }
+                string json = reply != null ? JsonConvert.SerializeObject(reply) : "{\"" + name.Replace("-Rq", "-Rs") + "\":{}}";
+                Task.Delay(200).ContinueWith(t => Receiver.OnDataReceived(this, new QNotifyEventArgs(json + "\r")));
             }
+        }
 
-            public void Intercept(IInvocation invocation)
+        // SQL Server under the tester log.
+        private sealed class TesterLogOnSql : DSRCTesterDatabaseProvider
+        {
+            public readonly List<SyleliaSqlParameter> Logged = new List<SyleliaSqlParameter>();
+
+            public TesterLogOnSql() : base("server", "db") { }
+
+            protected override int Execute(string procedure, List<SyleliaSqlParameter> parameters)
             {
-                if (invocation.Method.Name == "StartBstTest") BstRequests++;
-                var reply = Reply(invocation.Method.Name);
-                if (reply != null)
-                    System.Threading.Tasks.Task.Delay(200).ContinueWith(t => Handler(this, new QMessageEventArgs(reply)));
-                if (invocation.Method.Name == "add_MessageReceivedHandler") Handler += (EventHandler<QMessageEventArgs>)invocation.Arguments[0];
+                Assert.AreEqual("usp_DSRCTester_Insert", procedure);
+                Logged.AddRange(parameters);
+                return 1;
             }
+        }
+
+        // The provider as the host builds it, its queue writing to the device's port.
+        private static RSE622DataProvider Provider(Rse622 device)
+        {
+            var queue = new QMessageQueue();
+            queue.SetComPort(device).StartMessageProcessor();
+            return new RSE622DataProvider(queue, new IdRepository(), device.Receiver, new QMessageBuilderUser());
+        }
+
+        private static DsrcRSE622Model Model(RSE622DataProvider provider, TesterLogOnSql testers)
+        {
+            return new DsrcRSE622Model(provider, new InitializeDevice(provider), new BstTransaction(provider), new EchoTransaction(provider),
+                new RtmTransaction(provider), null, null, new KeepAliveProcess(provider), testers);
         }
 
         [Test, Timeout(20000)]
         public void ConnectingInitialisesTheDeviceAndLogsTheTesterUse()
         {
-            var provider = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IRSE622DataProvider>(new Device());
-            var testers = Double.Of<IDSRCTesterDatabaseProvider>(out Double sql);
-            var model = new DsrcRSE622Model(provider, new InitializeDevice(provider), null, null, null, null, null, null, testers);
+            var testers = new TesterLogOnSql();
+            var model = Model(Provider(new Rse622()), testers);
 
             model.ConnectDevice();
 
             Assert.AreEqual(622017, model.DeviceProperties.DeviceStatus.SerialNumber);
-            Assert.AreEqual("622017", sql.Call("LogDSRCTester")[0]);
+            Assert.AreEqual("622017", testers.Logged.Single().SqlParameter.Value);
         }
 
-        [Test]
+        [Test, Timeout(10000)]
         public void SignalTestReportsTheBstStrength()
         {
-            var device = new Device();
-            var provider = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IRSE622DataProvider>(device);
-            var bst = new BstTransaction(provider);
-            var strength = -1;
-            bst.DsrcSignalStrengthHandler += (s, e) => strength = e.DsrcStrength;
+            var device = new Rse622();
+            var bst = new BstTransaction(Provider(device));
+            var strength = new TaskCompletionSource<int>();
+            bst.DsrcSignalStrengthHandler += (s, e) => strength.TrySetResult(e.DsrcStrength);
 
             bst.StartBstTransaction();
-            device.Handler(provider, new QMessageEventArgs(new BstRunRoot { BstRun = new BstRun { BstRunDataElement = new BstRunData { SessionId = 1, Bsts = 20 } } }));
 
+            Assert.AreEqual(20, strength.Task.Result);
             Assert.AreEqual(1, device.BstRequests);
-            Assert.AreEqual(20, strength);
+        }
+
+        /// <summary>The detect page's echo test: the kind it sets is the one the model runs.</summary>
+        [Test, Timeout(20000)]
+        public void EchoTransactionReportsItsResult()
+        {
+            var model = Model(Provider(new Rse622()), new TesterLogOnSql());
+            bool? passed = null;
+            model.EchoTestCompleteHandler += (s, e) => passed = e.TransactionOk;
+
+            model.TransactionType = DsrcEnumerations.TransactionType.Echo;
+            model.StartDsrcTransaction();
+
+            Assert.AreEqual(true, passed);
         }
     }
 }
