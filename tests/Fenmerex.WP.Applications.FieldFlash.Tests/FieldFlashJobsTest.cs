@@ -1,3 +1,4 @@
+using System.Data;
 using System.Reflection;
 using System.Text;
 using Castle.DynamicProxy;
@@ -11,7 +12,9 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.ConnectedService;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders;
+using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 using Double = Fenmerex.WP.Tests.Shared.Double;
@@ -45,15 +48,30 @@ namespace Fenmerex.WP.Applications.FieldFlash.Tests
             IoC.GetInstance = (type, key) => manager;
         }
 
+        /// <summary>SQL Server under the tacho provider: the tacho types table holds the Smart 2 row only.</summary>
+        private sealed class TachoTypesOnSql : TachoDataProvider
+        {
+            public TachoTypesOnSql() : base(null, "server", "db") { }
+
+            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null)
+            {
+                Assert.That(procedure, Is.EqualTo("usp_TachoTypeByTachoNameId_Select"));
+                var table = new DataTable();
+                var row = new (string Column, object Value)[] { ("TachoNameId", "Smart_2"), ("TachoId", 367), ("EnumName", "Smart2"), ("TachoTypeImageFilePath", ""),
+                    ("IsDigital", "True"), ("IsAnalogue", "False"), ("IsRadioStyle", "False"), ("HasDilSwitches", "False"), ("KFactorMin", 0), ("KFactorMax", 0),
+                    ("LFactorMin", 0), ("LFactorMax", 0), ("WFactorMin", 0), ("WFactorMax", 0) };
+                foreach (var cell in row) table.Columns.Add(cell.Column);
+                if ((string)parameters!.Single().SqlParameter.Value == "Smart_2") table.Rows.Add(row.Select(c => c.Value).ToArray());
+                return table;
+            }
+        }
+
         [Test]
         public void IdentifiesTheVU()
         {
-            var smart2 = Double.Of<ITachoType>(out _);
-            var db = Double.Of<ITachoDataProvider>(out var tachoTypes);
-            tachoTypes.Returns["GetTachoTypeFromDB"] = a => (string)a[0] == "Smart_2" ? smart2 : null;
-            var model = new TachoConnectModel(new VUDataProvider(new TachoConnectKLineProvider(Double.Of<IKLineFingerprint>(out _))), db);
+            var model = new TachoConnectModel(new VUDataProvider(new TachoConnectKLineProvider(Double.Of<IKLineFingerprint>(out _))), new TachoTypesOnSql());
 
-            Assert.That(model.GetTachoType(new CancellationTokenSource()), Is.SameAs(smart2));
+            Assert.That(model.GetTachoType(new CancellationTokenSource())!.TachoNameId, Is.EqualTo("Smart_2"));
             var vu = model.GetUpdateInfo()!;
             Assert.That(new[] { vu.ECUSerialNumber, vu.SoftwareId, vu.MapId, vu.TypeApprovalRevision, vu.HardwareNumber, vu.HardwareId },
                 Is.EqualTo(new[] { "0000012345", "SW1", "MAP1", "TA1", "0A005-RB-773", "HW0" }));
