@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -7,6 +9,7 @@ using Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.Interfaces;
+using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using NUnit.Framework;
 
 namespace Fenmerex.WP.Applications.DSRC651.Tests
@@ -14,10 +17,21 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
     [TestFixture]
     public class Dsrc651JobTests
     {
-        private sealed class Settings : IDsrcRSE651DataProvider
+        // SQL Server under the settings provider: the DSRC settings row points the web service at this machine.
+        private sealed class SettingsOnSql : DsrcRSE651DataProvider
         {
             public int Port;
-            public IDsrcRSE651Settings GetDsrcSettings() => new DsrcRSE651Settings { WebServiceUrl = "127.0.0.1", WebServicePort = Port };
+
+            public SettingsOnSql() : base("server", "db") { }
+
+            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null)
+            {
+                Assert.AreEqual("usp_DsrcSettings_Select", procedure);
+                var table = new DataTable();
+                foreach (var column in new[] { "DsrcServerUrl", "DsrcServerPort", "WebServiceUrl", "WebServicePort" }) table.Columns.Add(column);
+                table.Rows.Add("127.0.0.1", 0, "127.0.0.1", Port);
+                return table;
+            }
         }
 
         private sealed class Card : IRSE651CardDataProvider
@@ -56,7 +70,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
                 context.Response.Close();
                 listener.Close();
             });
-            return new DsrcRSE651WebServiceProvider(new Settings { Port = port });
+            return new DsrcRSE651WebServiceProvider(new SettingsOnSql { Port = port });
         }
 
         [Test]
