@@ -17,17 +17,17 @@ namespace Fenmerex.WP.Themes
 
         public static double CurrentScreenWidth()
         {
-            return SystemParameters.PrimaryScreenWidth;
+            return OrReference(() => SystemParameters.PrimaryScreenWidth, ReferenceWidth);
         }
 
         public static double CurrentScreenHeight()
         {
-            return SystemParameters.PrimaryScreenHeight;
+            return OrReference(() => SystemParameters.PrimaryScreenHeight, ReferenceHeight);
         }
 
         public static double GetScreenWorkingAreaHeight()
         {
-            return SystemParameters.WorkArea.Height;
+            return OrReference(() => SystemParameters.WorkArea.Height, ReferenceHeight);
         }
 
         public static double ScaleWidth(double width)
@@ -48,6 +48,19 @@ namespace Fenmerex.WP.Themes
         public static Thickness ScaleMargin(Thickness margin)
         {
             return new Thickness(ScaleWidth(margin.Left), ScaleHeight(margin.Top), ScaleWidth(margin.Right), ScaleHeight(margin.Bottom));
+        }
+
+        /// <summary>Where WPF's screen cannot be had (no PresentationFramework, as under Mono) the reference screen stands in.</summary>
+        private static double OrReference(System.Func<double> screen, double reference)
+        {
+            try
+            {
+                return screen();
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                return reference;
+            }
         }
 
         private static bool IsPortrait()
