@@ -24,7 +24,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.WizardDefinitions.MK
     /// itself and resume when that finishes.
     /// </summary>
     [SE5000CS("OEMPartNumber")]
-    public class OEMPartNumberWizardDefinition : SubWizardDefinitionBase<IOEMPartNumberModel>, IHandleSubWizard<InvokeKeyboardSubWizardMessage>, IHandle<IUnregisterWizardFromEA>
+    public class OEMPartNumberWizardDefinition : SubWizardDefinitionBase<IOEMPartNumberModel>, IHandleSubWizard<InvokeKeyboardSubWizardMessage>, IHandle<ISubWizardDoneMessage>, IHandle<IUnregisterWizardFromEA>
     {
     public OEMPartNumberWizardDefinition(IOEMPartNumberModel model)
         : base(model)

@@ -23,7 +23,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.WizardDefinitions.MK
     /// Reads parameters, saves them as a user configuration, then shows the final page.
     /// </summary>
     [SE5000CS("CreateNewConfiguration")]
-    public class SE5000CreateNewConfigurationWizardDefinition : SubWizardDefinitionBase<ISE5000CreateNewConfigurationModel>, IDefaultWizardDefinition, IHandleSubWizard<InvokeKeyboardSubWizardMessage>
+    public class SE5000CreateNewConfigurationWizardDefinition : SubWizardDefinitionBase<ISE5000CreateNewConfigurationModel>, IDefaultWizardDefinition, IHandleSubWizard<InvokeKeyboardSubWizardMessage>, IHandle<ISubWizardDoneMessage>
     {
     public SE5000CreateNewConfigurationWizardDefinition(ISE5000CreateNewConfigurationModel model)
         : base(model)

@@ -9,6 +9,7 @@ using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
 using Fenmerex.WP.Resources.Properties;
+using System.Threading.Tasks;
 
 namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.WizardDefinitions.MK
 {
@@ -16,7 +17,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.WizardDefinitions.MK
     /// Writes parameters to the device, then shows the final page.
     /// </summary>
     [SE5000CS("SendUserConfiguration")]
-    public class SE5000SendUserConfigurationWizardDefinition : SubWizardDefinitionBase<ISE5000WriteUserConfigurationModel>
+    public class SE5000SendUserConfigurationWizardDefinition : SubWizardDefinitionBase<ISE5000WriteUserConfigurationModel>, IHandle<ISubWizardDoneMessage>
     {
         public SE5000SendUserConfigurationWizardDefinition(ISE5000WriteUserConfigurationModel model)
             : base(model)
@@ -35,12 +36,12 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.WizardDefinitions.MK
         }
 
         /// <summary>
-        /// A plain Handle method rather than HandleAsync, and the class declares no handler
-        /// interface, so the aggregator may never call it.
+        /// Resumes the invoking wizard once a sub-wizard is done.
         /// </summary>
-        public  void Handle(ISubWizardDoneMessage message)
+        public Task HandleAsync(ISubWizardDoneMessage message, System.Threading.CancellationToken cancellationToken)
         {
             ResumeMainWizard();           
+            return Task.CompletedTask;
         }
     }
 }
