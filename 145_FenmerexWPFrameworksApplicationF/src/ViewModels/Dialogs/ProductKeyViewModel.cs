@@ -89,6 +89,19 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.PL.ViewModels.Di
 
         protected override void OnViewLoaded(object view)
         {
+            // The keyboard is made before the stored key is read, so a key that does not decrypt
+            // is reported on it.
+            var parameter = new Parameter
+                                {
+                                    ParamIdentifier = WPResources.WPProductKey + ": ",
+                                    ParamContent = string.Empty,
+                                    MinParamLength = 48,
+                                    MaxParamLength = 48,
+                                    DataType = KeyboardDataType.String
+                                };
+
+            SreKeyboard = CreateKeyboard(parameter);
+
             try
             {
                 // An already registered product skips this page: Next is enabled and the wizard is
@@ -102,17 +115,6 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.PL.ViewModels.Di
                 {
                     SerialNumber = WPResources.WPOptimoSerialNumber + ": " + _keyModel.GetSerialNumber();
 
-                    var parameter = new Parameter
-                                        {
-                                            ParamIdentifier = WPResources.WPProductKey + ": ",
-                                            ParamContent = string.Empty,
-                                            MinParamLength = 48,
-                                            MaxParamLength = 48,
-                                            DataType = KeyboardDataType.String
-                                        };
-
-                    SreKeyboard = CreateKeyboard(parameter);
-
                     // Only called on the unregistered path; the registered path advances without
                     // the base view-load handling.
                     base.OnViewLoaded(view);
@@ -122,8 +124,6 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.PL.ViewModels.Di
             {
                 Trace.WriteLine(exception.Message);
                 Trace.WriteLine(exception.StackTrace);
-                // If the exception comes before CreateKeyboard has run, SreKeyboard is still null
-                // and this line throws NullReferenceException.
                 SreKeyboard.ErrorMessage = WPResources.WPProductKeyDecryptionFailed;
                 base.OnViewLoaded(view);
             }
