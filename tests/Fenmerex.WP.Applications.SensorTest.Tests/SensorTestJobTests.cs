@@ -11,7 +11,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Tests
 {
     /// <summary>The SensorTest jobs, as ApplicationBootstrapper joins model and data provider, on a stand-in interface box.</summary>
     [TestFixture]
-    public class SensorTestJobTests
+    public partial class SensorTestJobTests
     {
         private static IAllocationManager Box(byte[] reply, out Double comms, out Double alloc)
         {

@@ -5,6 +5,7 @@ using Fenmerex.WP.Applications.SensorTest.Libraries.DA.Interfaces.Enums;
 using Fenmerex.WP.Applications.SensorTest.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
+using Fenmerex.WP.Resources.Properties;
 
 namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages.MKIII
 {
@@ -27,16 +28,27 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.ViewModels.Pages.MKII
         public void SetDividerRatio(EnumSensorDividerRatio divider)
         {
             Debug.WriteLine("SetDividerRatio to " + divider.ToString());
-            // The value SetDivider returns is not checked here; this method only writes the
-            // requested ratio to the debug output.
+            // The ratio is shown once the board accepts it.
             var result = _model.SetDivider(divider);
+            ShowDivider(result ? ((byte)divider).ToString() : WPResources.Failed);
         }
         public void GetDivider()
         {
-            // GetDivider reads the divider back only for diagnostics; the result goes to the debug
-            // output and is not stored.
+            // A null result means the board gave no answer.
             var result=_model.GetDivider();
             Debug.WriteLine("GetDivider " + result.ToString());
+            ShowDivider(result?.ToString() ?? WPResources.Failed);
+        }
+
+        /// <summary>
+        /// Shows the ratio as one name/value row, as the sensor information page shows its results.
+        /// </summary>
+        private void ShowDivider(string value)
+        {
+            var options = new PaginatedObservableCollection<ParameterInfo>();
+            options.Add(new ParameterInfo { Name = WPResources.DivisionRatio, Value = value });
+            options.PageSize = options.CountOriginal;
+            Options = options;
         }
     
         /// <summary>
