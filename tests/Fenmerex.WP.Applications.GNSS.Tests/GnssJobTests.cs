@@ -27,7 +27,7 @@ namespace Fenmerex.WP.Applications.GNSS.Tests
 {
     /// <summary>The GNSS jobs through GnssModel and the providers the host gives it, down to SQL, the box and the services.</summary>
     [TestFixture]
-    public class GnssJobTests
+    public partial class GnssJobTests
     {
         private static DataTable Row(params (string Column, object Value)[] cells)
         {

@@ -278,6 +278,7 @@ namespace Fenmerex.WP.Applications.GNSS.PL.ViewModels
         /// </summary>
         private void LocationsCompared(object sender, LocationsComparedArgs e)
         {
+            LocationMatchAccuracyRating = e.Rating;
             Refresh();
             SetAccuracyRatingColour(e.Rating);
         }
