@@ -26,8 +26,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
 {
     /// <summary>
     /// The create-user-configuration sub-wizard in the host's own container, with an SE5000 on the stand-in box; the
-    /// test plays the wizard shell (pages shown, activated, advanced). WindowsOnly: every page view model scales its
-    /// fonts by the screen (WPF's SystemParameters) and the keyboard page holds a WPF keypad.
+    /// test plays the wizard shell (pages shown, activated, advanced). WindowsOnly: the keyboard page holds a WPF
+    /// keypad.
     /// </summary>
     [TestFixture, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
     public class CreateUserConfigurationTests : IHandle<WizardInvokedMessage>, IHandle<AutoAdvanceWizardMessage>

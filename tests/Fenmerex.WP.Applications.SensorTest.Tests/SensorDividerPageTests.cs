@@ -8,8 +8,8 @@ namespace Fenmerex.WP.Applications.SensorTest.Tests
 {
     public partial class SensorTestJobTests
     {
-        /// <summary>The divider page over its model and data provider. WindowsOnly: every page view model scales its fonts by the screen (WPF's SystemParameters).</summary>
-        [Test, Category("WindowsOnly")]
+        /// <summary>The divider page over its model and data provider.</summary>
+        [Test]
         public void TheDividerPageShowsTheRatioReadAndTheRatioSet()
         {
             var manager = Box(new byte[] { 4 }, out var comms, out _);
