@@ -1739,12 +1739,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine
             READ_PARAMETER_SCALING_DATA,
             QUARIREX_READ_DTC_MEMORY,
             DIGITAL_ROUTINE_CONTROL,
-            Kline_AdministrativeMessage_KWP8 = 60,
-            Kline_DiagnosticMessage_EXCEPTDIS = 61,
+            // The clock test's read and write sessions (134 ClockTestDataProvider): opened with security access and the
+            // fingerprint, the session the comms helpers read in and unlock (InitiateComms, SecurityProcess): adjustment.
+            Kline_AdministrativeMessage_KWP8 = KLINE_ADJUST_MESSAGE,
+            Kline_DiagnosticMessage_EXCEPTDIS = KLINE_ADJUST_MESSAGE,
             Kline_ProgrammingMessage_EXCEPTDIS_EXC8 = KLINE_PROG_MESSAGE,
             CLEAR_NO_MEMORY_DTC = DIGITAL_CLEAR_DTC,
             CLEAR_OIL_NO_MEMORY_ERRORS = ANALOGUE_CLEAR_DTC,
-            Connection = 65,
+            Connection = Kline_DiagnosticMessage_EXCEPTDIS, // 161's copy of the clock test provider: its write session
             DTCClear = ANALOGUE_CLEAR_DTC,
             DTCClearNB = DIGITAL_CLEAR_DTC,
             DTCReadCodeNumber = DIGITAL_READ_STATUS_OF_DTC,
@@ -1762,7 +1764,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine
             READ_OIL_NO_MEMORY_ERRORS_BY_STATUS = DIGITAL_READ_NO_CONFIRMED_DTCS,
             REPORT_DTC_SNAPSHOT_BY_DTC_NUMBER = DIGITAL_READ_STATUS_OF_DTC,
             REPORT_NO_MEMORY_DTC_BY_STATUS = DIGITAL_READ_DTC_STATUS_MASK,
-            Set32 = 83,
+            Set32 = Kline_ProgrammingMessage_EXCEPTDIS_EXC8, // and the session its DetermineMessageType gives the other units
         }
 
         /// <summary>

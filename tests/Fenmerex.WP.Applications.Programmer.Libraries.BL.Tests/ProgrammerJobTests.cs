@@ -29,7 +29,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
     /// the replaced interface box, the tachograph on its K-line and the workshop database (<see cref="Bench"/>).
     /// </summary>
     [TestFixture]
-    public class ProgrammerJobTests
+    public partial class ProgrammerJobTests
     {
         private Bench bench;
 
