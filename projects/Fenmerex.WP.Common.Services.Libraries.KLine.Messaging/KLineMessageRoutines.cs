@@ -21,7 +21,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
     /// whole reply frame: header, service id, identifier, data, checksum).
     /// The seed-to-key algorithms of the security routines lived in a library that is not in the first commit
     /// (TachoSecurity1381): those routines request the seed and succeed only when the unit reports it is already
-    /// unlocked (zero seed); otherwise they report security access denied. No key, no bypass.
+    /// unlocked (zero seed); otherwise they report security access denied. No key, no bypass. With the workshop
+    /// PIN given, the key sent after the seed is the PIN itself, which the tachograph checks.
     /// </summary>
     public class KLineMessageRoutines : IKLineMessageRoutines
     {
@@ -303,7 +304,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
 
         public KlineHeader.responseMesssage TachoDigitalSecurityAccess(IInterfaceComms theBoardComms, string pincode, string tachoType)
         {
-            return SecurityAccess(theBoardComms, KlineMessage.KlineMessageTypes.SECURITY_ACCESS_REQUEST_SEED);
+            return SecurityAccess(theBoardComms, KlineMessage.KlineMessageTypes.SECURITY_ACCESS_REQUEST_SEED, pincode);
         }
 
         public KlineHeader.responseMesssage TachoDigitalSE5000CSSecurityAccess(IInterfaceComms theBoardComms)
@@ -324,10 +325,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
         }
 
         /// <summary>
-        /// Requests the seed. A zero seed means the unit is already unlocked; any other seed needs the key algorithm,
-        /// which is not in the first commit, so access is reported denied (kline_SAD_SAR).
+        /// Requests the seed. A zero seed means the unit is already unlocked. With a workshop PIN the key sent is the
+        /// PIN's characters, and the unit's answer to it is returned; any other seed needs the key algorithm, which is
+        /// not in the first commit, so access is reported denied (kline_SAD_SAR).
         /// </summary>
-        private KlineHeader.responseMesssage SecurityAccess(IInterfaceComms comms, KlineMessage.KlineMessageTypes seedRequest)
+        private KlineHeader.responseMesssage SecurityAccess(IInterfaceComms comms, KlineMessage.KlineMessageTypes seedRequest, string pin = null)
         {
             var response = Transact(comms, seedRequest, null, KlineMessage.kline_SAPR);
             if (!response.status)
@@ -340,6 +342,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
             if (seed.All(b => b == 0))
             {
                 return response;
+            }
+
+            if (!string.IsNullOrEmpty(pin))
+            {
+                return Transact(comms, KlineMessage.KlineMessageTypes.SECURITY_ACCESS_SEND_KEY, Encoding.ASCII.GetBytes(pin), KlineMessage.kline_SAPR);
             }
 
             Trace.WriteLine("[KLineMessageRoutines] security seed received; the key algorithm is not available");

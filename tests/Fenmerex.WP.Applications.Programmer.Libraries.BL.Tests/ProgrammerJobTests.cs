@@ -203,8 +203,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void PinFunction_WorkshopCardFoundAndPinAccepted()
         {
-            // Byte 0 is the inserted card's type (2, workshop); the rest is what the information read takes.
-            bench.Payload = request => request[0] == 0x22 ? new byte[] { 2, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11 } : new byte[0];
+            // Byte 0 is the inserted card's type (2, workshop); the rest is what the information read takes. The unit
+            // sends a seed that is not zero: the key it checks is the PIN.
+            bench.Payload = request => request[0] == 0x22 ? new byte[] { 2, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11 }
+                : request[0] == 0x27 && request[1] == 0x7D ? new byte[] { 0x12, 0x34 } : new byte[0];
             bench.Register(ThreadTaskFactory.Instance);
             bench.Register<IPinFunctionDataProvider>(new PinFunctionDataProvider());
             var tacho = Tacho("SE5000_Connekt");
@@ -213,7 +215,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
             Assert.IsTrue(model.WorkshopCardDetected);
             Assert.IsTrue(model.VerifyPin("1234"));
-            Assert.Contains((byte)0x27, bench.Services);
+            CollectionAssert.AreEqual(new byte[] { 0x27, 0x7E, (byte)'1', (byte)'2', (byte)'3', (byte)'4' }, bench.KLineRequests.Single(r => r[0] == 0x27 && r[1] == 0x7E));
         }
 
         [Test]
