@@ -143,7 +143,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         }
 
         [Test]
-        public void BenchTest_UkDigitalStepsAndTheFirstSpeedGoToTheBox()
+        public void BenchTest_UkDigitalStepsAreKindsThePageRunsAndTheFirstSpeedGoesToTheBox()
         {
             Country(EnumSupportedCountry.United_Kingdom, "UK");
             bench.Sql["usp_BenchTestType_Select"] = Bench.Row(("AnalogueBenchTestType_ID", (short)0));
@@ -155,11 +155,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             var model = new BenchTestModel(commands, Settings(tacho), new Bench.CustomBenchTestOnSql(), new Bench.ProgrammerOnSql(), new BenchTestFactory());
 
             var steps = model.GetSteps();
-            model.SetTachoSpeed(60, 600, false);
+            model.SetTachoSpeed(int.Parse(steps[0].CommandParams[0]), steps[0].Time, steps[0].StopPulses);
 
-            Assert.IsNotEmpty(steps);
+            // The kinds the page's command table (BenchTestViewModel.GetCommands) runs these rows by.
+            CollectionAssert.IsSubsetOf(steps.Select(s => s.Command).Distinct(), new[] { EnumBenchTestCommand.None,
+                EnumBenchTestCommand.SET_TACHO_SPEED, EnumBenchTestCommand.POLL_DRIVER_DUTY, EnumBenchTestCommand.WAIT });
             var sent = (byte[])bench.Comms.Call("SendMessage")[2];
-            Assert.AreEqual(60, sent[3]);
+            Assert.AreEqual(40, sent[3]);
         }
 
         [Test]
