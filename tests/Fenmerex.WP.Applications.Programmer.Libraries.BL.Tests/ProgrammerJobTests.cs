@@ -250,17 +250,21 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.IsTrue(model.CloseComms());
         }
 
-        [Test]
-        public void SerialData_TwelveBytesAreGpsData()
+        [TestCase(16, EnumSerialDataType.RslAnalog)]
+        [TestCase(12, EnumSerialDataType.ExtAnalog)]
+        public void SerialData_FramesAreTheRowKindsThePageShowsAndAreDecoded(int length, EnumSerialDataType rows)
         {
             bench.IfType = MessageTypes.SERIAL_ACK_MESSAGE;
-            bench.IfData = new byte[12];
+            bench.IfData = new byte[length];
+            bench.IfData[1] = 80;
             var model = new SerialDataTestModel(Tacho("SE5000"), new SerialTestDataProvider());
             var token = new CancellationTokenSource();
 
             model.RequestSerialData(token);
 
-            Assert.AreEqual(EnumSerialDataType.Gps, model.GenerateContext(token).SerialDataType);
+            var context = model.GenerateContext(token);
+            Assert.AreEqual(rows, context.SerialDataType);
+            Assert.AreEqual("80.0", context.Speed);
             Assert.AreEqual(MessageTypes.SERIAL_START_MESSAGE, bench.Comms.Calls.First(c => c.Item1 == "SendMessage").Item2[0]);
         }
 
