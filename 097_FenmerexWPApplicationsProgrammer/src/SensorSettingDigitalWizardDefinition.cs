@@ -17,10 +17,10 @@ using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions
 namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
 {
     /// <summary>
-    /// Marked ALL, so this digital variant applies to any tachograph model that has no more
-    /// specific match.
+    /// Marked ALL and digital, so this digital variant applies to any digital tachograph model that
+    /// has no more specific match.
     /// </summary>
-    [TachographWizardInfo(Tacho = EnumSupportedTachographModel.ALL)]
+    [TachographWizardInfo(Tacho = EnumSupportedTachographModel.ALL, IsDigital = true)]
     public class SensorSettingDigitalWizardDefinition : SensorSettingWizardDefinition,
         IHandle<SensorPairDigitalWizardRequestMessage>, IHandle<ISubWizardDoneMessage>
     {
