@@ -16,6 +16,7 @@ using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 
 using System.ComponentModel.Composition;
+using System.Configuration;
 
 namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 {
@@ -61,6 +62,15 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             if (tachoDataProvider == null) { throw new ArgumentNullException("tachoDataProvider"); }
 
             myTachoDataProvider= tachoDataProvider;
+        }
+
+        /// <summary>
+        /// The constructor MEF composes the export with: the host's server settings and its tacho data provider.
+        /// </summary>
+        [ImportingConstructor]
+        public SettingsDataProviderStub(ITachoDataProvider tachoDataProvider)
+            : this(ConfigurationManager.AppSettings["ServerName"], ConfigurationManager.AppSettings["DatabaseName"], tachoDataProvider)
+        {
         }
 
         #endregion
