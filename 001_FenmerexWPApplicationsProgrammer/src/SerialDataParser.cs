@@ -92,7 +92,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 // NDS has its additional data for Time Date Speed and Odo Data
                 if (recData.DataType == EnumSerialDataType.RslAnalog || recData.DataType == EnumSerialDataType.RslBasic)
                 {
-                    // Every Gmt180TimeDateSpeedOdoData packet goes through both this block and the
+                    // Every RslBasic (GMT180 time, date, speed and odo) packet goes through both this block and the
                     // Gmt180 block further down; those two blocks read different byte offsets.
                     completedParsedData = Convert.ToUInt16(rawData[0][1]);
                     tachoSerialData.SetSpeed(Convert.ToDouble(completedParsedData));
