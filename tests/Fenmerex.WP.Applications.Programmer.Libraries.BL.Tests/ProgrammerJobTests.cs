@@ -29,7 +29,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
     /// the replaced interface box, the tachograph on its K-line and the workshop database (<see cref="Bench"/>).
     /// </summary>
     [TestFixture]
-    public class ProgrammerJobTests
+    public partial class ProgrammerJobTests
     {
         private Bench bench;
 
@@ -143,7 +143,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         }
 
         [Test]
-        public void BenchTest_UkDigitalStepsAndTheFirstSpeedGoToTheBox()
+        public void BenchTest_UkDigitalStepsAreKindsThePageRunsAndTheFirstSpeedGoesToTheBox()
         {
             Country(EnumSupportedCountry.United_Kingdom, "UK");
             bench.Sql["usp_BenchTestType_Select"] = Bench.Row(("AnalogueBenchTestType_ID", (short)0));
@@ -155,11 +155,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             var model = new BenchTestModel(commands, Settings(tacho), new Bench.CustomBenchTestOnSql(), new Bench.ProgrammerOnSql(), new BenchTestFactory());
 
             var steps = model.GetSteps();
-            model.SetTachoSpeed(60, 600, false);
+            model.SetTachoSpeed(int.Parse(steps[0].CommandParams[0]), steps[0].Time, steps[0].StopPulses);
 
-            Assert.IsNotEmpty(steps);
+            // The kinds the page's command table (BenchTestViewModel.GetCommands) runs these rows by.
+            CollectionAssert.IsSubsetOf(steps.Select(s => s.Command).Distinct(), new[] { EnumBenchTestCommand.None,
+                EnumBenchTestCommand.SET_TACHO_SPEED, EnumBenchTestCommand.POLL_DRIVER_DUTY, EnumBenchTestCommand.WAIT });
             var sent = (byte[])bench.Comms.Call("SendMessage")[2];
-            Assert.AreEqual(60, sent[3]);
+            Assert.AreEqual(40, sent[3]);
         }
 
         [Test]
@@ -203,8 +205,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void PinFunction_WorkshopCardFoundAndPinAccepted()
         {
-            // Byte 0 is the inserted card's type (2, workshop); the rest is what the information read takes.
-            bench.Payload = request => request[0] == 0x22 ? new byte[] { 2, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11 } : new byte[0];
+            // Byte 0 is the inserted card's type (2, workshop); the rest is what the information read takes. The unit
+            // sends a seed that is not zero: the key it checks is the PIN.
+            bench.Payload = request => request[0] == 0x22 ? new byte[] { 2, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11, 0x11 }
+                : request[0] == 0x27 && request[1] == 0x7D ? new byte[] { 0x12, 0x34 } : new byte[0];
             bench.Register(ThreadTaskFactory.Instance);
             bench.Register<IPinFunctionDataProvider>(new PinFunctionDataProvider());
             var tacho = Tacho("SE5000_Connekt");
@@ -213,7 +217,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
             Assert.IsTrue(model.WorkshopCardDetected);
             Assert.IsTrue(model.VerifyPin("1234"));
-            Assert.Contains((byte)0x27, bench.Services);
+            CollectionAssert.AreEqual(new byte[] { 0x27, 0x7E, (byte)'1', (byte)'2', (byte)'3', (byte)'4' }, bench.KLineRequests.Single(r => r[0] == 0x27 && r[1] == 0x7E));
         }
 
         [Test]
@@ -246,17 +250,21 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.IsTrue(model.CloseComms());
         }
 
-        [Test]
-        public void SerialData_TwelveBytesAreGpsData()
+        [TestCase(16, EnumSerialDataType.RslAnalog)]
+        [TestCase(12, EnumSerialDataType.ExtAnalog)]
+        public void SerialData_FramesAreTheRowKindsThePageShowsAndAreDecoded(int length, EnumSerialDataType rows)
         {
             bench.IfType = MessageTypes.SERIAL_ACK_MESSAGE;
-            bench.IfData = new byte[12];
+            bench.IfData = new byte[length];
+            bench.IfData[1] = 80;
             var model = new SerialDataTestModel(Tacho("SE5000"), new SerialTestDataProvider());
             var token = new CancellationTokenSource();
 
             model.RequestSerialData(token);
 
-            Assert.AreEqual(EnumSerialDataType.Gps, model.GenerateContext(token).SerialDataType);
+            var context = model.GenerateContext(token);
+            Assert.AreEqual(rows, context.SerialDataType);
+            Assert.AreEqual("80.0", context.Speed);
             Assert.AreEqual(MessageTypes.SERIAL_START_MESSAGE, bench.Comms.Calls.First(c => c.Item1 == "SendMessage").Item2[0]);
         }
 
