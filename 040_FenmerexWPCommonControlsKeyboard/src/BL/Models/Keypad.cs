@@ -45,7 +45,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
         KeyPadClosed = 31,
         Load = 32,
         LoadText = 33,
-        Next = 34,
+        Next = Enter,
         OK = Enter,
         Ok = Enter,
         One = 37,

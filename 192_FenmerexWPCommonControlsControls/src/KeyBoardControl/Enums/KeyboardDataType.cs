@@ -40,7 +40,7 @@ namespace Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums
     Numeric = 31,
     NumericData = 32,
     NumericDataInRange = 33,
-    NumericType = 34,
+    NumericType = Double,
     Numpad = 35,
     STRING = 36,
     StringData = 37,
