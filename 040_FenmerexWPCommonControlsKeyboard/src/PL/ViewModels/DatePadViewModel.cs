@@ -289,6 +289,9 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
                 this.Day = "";
                 this.Month = "";
                 this.Year = "";
+                // Typing starts again where a fresh pad starts: the day field, no cursor set.
+                this._selectedTextBox = SelectableTextBox.Day;
+                this._currentIndex = -1;
             }
             else
             {

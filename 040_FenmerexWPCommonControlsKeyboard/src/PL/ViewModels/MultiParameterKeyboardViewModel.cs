@@ -59,6 +59,9 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             // Action keys from the base keyboard come back through this handler, so Tab, Enter and
             // Escape get the multi-field behaviour here and not the single-field behaviour.
             baseKeyboardViewModel.ButtonPressed += MultiParameterKeyboardViewModel_ButtonPressed;
+            // The keys press through the base keyboard, so what a character key types is copied to the
+            // selected field as ButtonLetterClicked does.
+            baseKeyboardViewModel.KeyPressed += (sender, e) => DirectOutputToSelectedParameter(baseKeyboardViewModel.OutputContent);
             baseKeyboardViewModel.InitKeys();
         }
 
@@ -832,10 +835,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             // The sender is cast directly, so only an ActionButton may raise ButtonPressed on the
             // base keyboard. Any other sender throws an invalid-cast exception here.
             ActionButton currentButton = ((ActionButton) sender);
-            if (currentButton.Action == BtnAction.Space)
-            {
-                Space();
-            }
+            // Space is typed by the base keyboard itself before it reports the key here.
             if (currentButton.Action == BtnAction.CapsLock)
             {
                 CapsLock();
@@ -864,6 +864,8 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             {
                 Toggle();
             }
+            // As ButtonActionClicked does: the selected field shows the editor's text after the action.
+            DirectOutputToSelectedParameter(baseKeyboardViewModel.OutputContent);
         }
 
     }

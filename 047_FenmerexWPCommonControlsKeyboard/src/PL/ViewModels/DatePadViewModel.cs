@@ -217,6 +217,9 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
                 Day = "";
                 Month = "";
                 Year = "";
+                // Typing starts again where a fresh pad starts: the day field, no cursor set.
+                _selectedTextBox = SelectableTextBox.Day;
+                _currentIndex = -1;
             }
             else
             {

@@ -60,10 +60,7 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
     {
         var btn = (ActionButton)sender;
 
-        if (btn.Action == BtnAction.Space)
-        {
-            Space();
-        }
+        // Space is typed by the base keyboard itself before it reports the key here.
         if (btn.Action == BtnAction.CapsLock)
         {
             CapsLock();
@@ -92,6 +89,8 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
         {
             Toggle();
         }
+        // As ButtonActionClicked does: the selected field shows the editor's text after the action.
+        DirectOutputToSelectedParameter(baseKeyboardViewModel.OutputContent);
     }
 
     public event EventHandler? KeyPressed;
@@ -651,6 +650,9 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
         selectedParameter = EnumSelectedParameter.Parameter1;
         baseKeyboardViewModel = new KeyboardViewModel(param, CultureInfo.CurrentCulture.Name, KeyboardInputType.Onscreen);
         baseKeyboardViewModel.ButtonPressed += MultiParameterKeyboardViewModel_ButtonPressed;
+        // The keys press through the base keyboard, so what a character key types is copied to the
+        // selected field as ButtonLetterClicked does.
+        baseKeyboardViewModel.KeyPressed += (sender, e) => DirectOutputToSelectedParameter(baseKeyboardViewModel.OutputContent);
         baseKeyboardViewModel.InitKeys();
     }
 

@@ -350,13 +350,16 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
 
         /// <summary>
         /// An action key: Space is typed here; every action then goes to the ButtonPressed listeners, which do
-        /// the rest (the shell: Enter, Escape, Delete, Shift, CapsLock, Toggle, Tab).
+        /// the rest (the shell: Enter, Escape, Delete, Shift, CapsLock, Toggle, Tab). Enter goes on only with an
+        /// entry the parameter's limits accept (EntryAccepted).
         /// </summary>
         public virtual void BtnIsPressed(object sender, EventArgs e)
         {
             var btn = (ActionButton)sender;
             if (btn.Action == BtnAction.Space)
                 Space();
+            if (btn.Action == BtnAction.Enter && !EntryAccepted())
+                return;
             OnBtnIsPressed(sender, new ButtonEventArgs(btn.CurrentContent, btn.Action));
         }
 
@@ -454,6 +457,47 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
         public bool CheckMinMaxLength()
         {
             return Report(ParameterRules.CheckLength(Parameter, OutputContent));
+        }
+
+        /// <summary>
+        /// The keyboard's check of its entry on Enter, made as the number pad makes it: by the parameter's data
+        /// type a whole number (even where IsEven asks it) or a decimal number within MinParamValue..MaxParamValue,
+        /// a text within MinParamLength..MaxParamLength; other data types pass, and so does a parameter that needs
+        /// no validation (ValidationRequired). A refusal shows its message. The keypads derived from the keyboard
+        /// check their own entry before they hand Enter to this class, so this runs for the keyboard itself only.
+        /// Its keys can type a sign, so the numbers may carry one.
+        /// </summary>
+        private bool EntryAccepted()
+        {
+            if (GetType() != typeof(KeyboardViewModel) || !Parameter.ValidationRequired)
+                return true;
+            int whole;
+            double number;
+            switch (Parameter.DataType)
+            {
+                case KeyboardDataType.String:
+                    return CheckMinMaxLength();
+                case KeyboardDataType.Integer:
+                    if (!int.TryParse(OutputContent, out whole) || (Parameter.IsEven && whole % 2 == 1))
+                        return Report(NotANumber());
+                    return Parameter.IsMinMaxShareResource
+                        ? CheckResourceSharedMinMaxValue(whole, Parameter.DataType)
+                        : CheckMinMaxValue(whole, Parameter.DataType);
+                case KeyboardDataType.Double:
+                    if (!double.TryParse(OutputContent, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out number))
+                        return Report(NotANumber());
+                    return CheckMinMaxValue(number, Parameter.DataType);
+                default:
+                    return true;
+            }
+        }
+
+        /// <summary>The number pad's refusal of a number it cannot read: too short when nothing is typed, else invalid.</summary>
+        private string NotANumber()
+        {
+            return OutputContent.Length == 0
+                ? ParameterRules.Message("WPInputCannotBeLessThanParam", Parameter.MinParamLength)
+                : ParameterRules.Message("WPInvalid");
         }
 
         /// <summary>Shows a message to the user (the time pads report an invalid time with it; pages call it too).</summary>
