@@ -1330,7 +1330,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         /// </summary>
         protected override void DisposeOfManagedObjects()
         {
-            // Nothing to do here dispose of managed members
+            // The comms helper holds the interface box's port from its construction: it is handed back here.
+            (this.myCommsHelper as IDisposable)?.Dispose();
             base.DisposeOfManagedObjects();
         }
 

@@ -388,9 +388,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
       private decimal PublishOdometerReading()
       {
          var odoBeforeTest = this.annexParameters.RetryingFormatOdometerToKm( this.comms, this.tachoType.TachoNameId );
-         // Same tenths-to-reading step as the end reading below, which divides by 100; both sides
-         // must share the unit before subtracting.
-         var odoKmBeforeTest = odoBeforeTest / 10;
+         // The read gives km, as the end reading below; both sides must share the unit before subtracting.
+         var odoKmBeforeTest = odoBeforeTest;
 
          EA.Publish( new OneThousandMeterTestInitialValuesMessage( 0, odoKmBeforeTest ) );
 
@@ -405,7 +404,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
          var odoAfterTest = this.annexParameters.RetryingFormatOdometerToKm( this.comms, this.tachoType.TachoNameId );
          var vin = annexParameters.FormatVin( comms, this.tachoType.TachoNameId );
 
-         var odoKmAfterTest = odoAfterTest / 100; // Divide by 10 to get actual odo, divide another 10 to get km part, 100 = 10 * 10
+         var odoKmAfterTest = odoAfterTest;
          var mDist = odoKmAfterTest - odoBeforeTest; // Distance as per Tacho
          var expectedDistance = mDist * 1000; // Convert km to m
 

@@ -133,10 +133,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             if (!WaitForFlexiSwitch())
                 return 0;
 
-            // The first reading is divided by 10 before it is published and used as the baseline;
-            // the second reading is not.
+            // The first reading (km, as the second) is published and used as the baseline.
             var odo = annexParameters.FormatOdometerToKm(comms, tachoNameId);
-            odo = odo / 10M;
 
             Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA.Publish(new OneThousandMeterTestInitialValuesMessage(odo));
 

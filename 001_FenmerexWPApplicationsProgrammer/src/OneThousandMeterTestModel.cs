@@ -128,9 +128,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
          //Get odometer
          var odo = annexParameters.WirelessSafeReadOdometer( comms, tachoNameId );
-         // The tachograph odometer arrives in tenths, so dividing by 10 gives the reading the
-         // end-of-test value is compared against.
-         var odoBeforeTest = odo / 10;
+         // The read gives km, the unit the end-of-test value is compared in.
+         var odoBeforeTest = odo;
 
          EA.Publish( new OneThousandMeterTestInitialValuesMessage( kFactor, odoBeforeTest ) );
 
@@ -196,9 +195,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
       internal static void PublishTestResults( decimal odoBeforeTest, decimal odo )
       {
-         // Both odometer readings must be in the same unit for the subtraction, so the end reading
-         // is divided by 100 while the start reading was divided by 10 in GatherInitialValues.
-         var odoAfterTest = odo / 100; //Divide by 10 to get actual odo, divide another 10 to get km part, 100 = 10 * 10
+         // Both odometer readings must be in the same unit for the subtraction: both reads give km.
+         var odoAfterTest = odo;
          var actualDistanceInKms = odoAfterTest - odoBeforeTest;
          var actualDistanceInMetres = actualDistanceInKms * 1000;
 

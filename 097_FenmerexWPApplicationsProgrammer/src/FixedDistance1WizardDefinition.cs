@@ -37,8 +37,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         private IIxladexFixedDistanceModel _ixladexModel;
         private EnumSupportedTachographModel tachoModel;
         /// <summary>
-        /// Resolved once in the constructor; the method type it reports selects both the page
-        /// sequence and the cleanup path.
+        /// Made over the fixed-distance model with each build of the pages; the method type it
+        /// reports selects both the page sequence and the cleanup path.
         /// </summary>
         IFixedDistanceControllerViewModel viewModel = null;
 
@@ -47,7 +47,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             _tachoDataProvider = tachoDataProvider;
 
             Trace.WriteLine($"{GetType().Name} Constructor : Entered.");
-            viewModel = IoC.Get<FixedDistanceControllerViewModel>();
             // The tachograph type is read once at construction, so every page sequence built later
             // uses this value even if the database changes meanwhile.
             tachoModel = _tachoDataProvider.GetTachoTypeFromDB().TachoId;
@@ -61,6 +60,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             EA.Subscribe(this);
             ((IWarningMessagesModel)IoC.GetInstance(typeof(IWarningMessagesModel), null)).Message = WPResources.GNSSFixDisclaimer + ".";
 
+            // The fixed-distance model gives the method: its states wait for that method's pages.
+            _model = DetermineModelFromTachoType(tachoModel);
+            viewModel = new FixedDistanceControllerViewModel(_model);
             // Staged and StagedCurrent share one page sequence. Any method type not listed throws,
             // so a new enum value needs its own case.
             switch (viewModel.GetFixedDistance1MethodType())
@@ -111,10 +113,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
 
         private IList<Lazy<IPageViewModel>> CreateFixedDistance1StagedWizard()
         {
-            // Stored in the field so DoHomeActionCleanup can dispose it on the Swedish non-radio
-            // path.
-            _model = DetermineModelFromTachoType(tachoModel);
-
             var wizard = MakeWizard()
                 .WithModelOfType<IFixedDistance1Model>(_model);
 
@@ -137,6 +135,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
 
         private IList<Lazy<IPageViewModel>> CreateFixedDistanceDutchWizard()
         {
+            _model.Dispose(); // frees the port its comms helper holds
             _dutchModel = DetermineDutchModelFromTachoType(tachoModel);
 
             var wizard = MakeWizard()
@@ -163,8 +162,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         /// </summary>
         private IList<Lazy<IPageViewModel>> CreateSwedishNonRadioStyleFixedDistance1StagedWizard()
         {
-            _model = DetermineModelFromTachoType(tachoModel);
-
             var wizard = MakeWizard()
                 .WithModelOfType<IFixedDistance1Model>(_model);
 
@@ -190,6 +187,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             // Printing is enabled before the pages are built. DoHomeActionCleanup disables it
             // again only when the method type is still IxladexFixedDistance.
             EA.Publish(new DigiPrintEnableMessage(true));
+            _model.Dispose();
             _ixladexModel = DetermineIxladexModelFromTachoType(tachoModel);
 
             var wizard = MakeWizard()

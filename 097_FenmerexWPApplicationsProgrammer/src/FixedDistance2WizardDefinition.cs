@@ -49,10 +49,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             : base(previousDefinition)
         {
             _tachoDataProvider = tachoDataProvider;
-            // The controller view model is resolved once here. Its method type picks the page
-            // sequence in InitialisePages and the cleanup branch in DoHomeActionCleanup, so both
-            // follow the same selection.
-            viewModel = IoC.Get<FixedDistanceControllerViewModel>();
             // The tachograph type is read from the database once, at construction. Every model key
             // and the warning-page check use this stored value.
             tachoModel = _tachoDataProvider.GetTachoTypeFromDB().TachoId;
@@ -70,6 +66,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             // set if a WarningMessageViewModel page is added.
             var warningmodel = (IWarningMessagesModel)IoC.GetInstance(typeof(IWarningMessagesModel), null);
             warningmodel.Message = WPResources.DonglePulsesDisclaimer + ".\n" + WPResources.GNSSFixDisclaimer + ".";
+            // The controller view model is made here over the fixed-distance model, whose states
+            // wait for the pages of its method. Its method type picks the page sequence here and
+            // the cleanup branch in DoHomeActionCleanup, so both follow the same selection.
+            _model = this.DetermineModelFromTachoType(this.tachoModel);
+            viewModel = new FixedDistanceControllerViewModel(_model);
             // Any method type not listed below throws, so a new method type needs its own case
             // here before this wizard can start.
             switch (viewModel.GetFixedDistance1MethodType())
@@ -139,7 +140,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         /// </summary>
         private IList<Lazy<IPageViewModel>> CreateFixedDistance2StagedWizard()
 		{
-			_model = this.DetermineModelFromTachoType(this.tachoModel);
 			var wizard = MakeWizard().WithModelOfType<IFixedDistance2Model>(this._model);
 
 			// Only UK_AL994XX tachographs get the warning page, and it comes before the run page.
@@ -157,7 +157,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
 
 		private IList<Lazy<IPageViewModel>> CreateSwedishRadioStyleFixedDistance2StagedWizard()
 		{
-			_model = this.DetermineModelFromTachoType(this.tachoModel);
 			var wizard = MakeWizard().WithModelOfType<IFixedDistance2Model>(this._model);
 
 			wizard = this.tachoModel == Common.XCut.Enum.EnumSupportedTachographModel.UK_AL994XX ? wizard
@@ -177,7 +176,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
 		/// </summary>
 		private IList<Lazy<IPageViewModel>> CreateSwedishNonRadioStyleFixedDistance2StagedWizard()
 		{
-			_model = this.DetermineModelFromTachoType(this.tachoModel);
 			var wizard = MakeWizard().WithModelOfType<IFixedDistance2Model>(this._model);
 
 			wizard = this.tachoModel == Common.XCut.Enum.EnumSupportedTachographModel.UK_AL994XX ? wizard
@@ -203,6 +201,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
 		private IList<Lazy<IPageViewModel>> CreateIxladexAutomaticFixedDistanceWizard()
 		{
 			EA.Publish(new DigiPrintEnableMessage(true));
+			this._model.Dispose();
 
 			this._ixladexModel = this.DetermineIxladexModelFromTachoType(this.tachoModel);
             

@@ -692,6 +692,9 @@ namespace Fenmerex.WP.Applications.Programmer.Host
             result.RegisterInstance<ITachoModel>(
                new TachoModel(result.Resolve<ISettingsDataProvider>()));
 
+            // One warning model: the wizard definitions set its Message for the warning page that shows it.
+            result.RegisterInstance<IWarningMessagesModel>(new WarningMessagesModel());
+
             result.RegisterType<IProgrammerDataProvider, ProgrammerDataProvider>(
                 new InjectionConstructor(server, db));
 

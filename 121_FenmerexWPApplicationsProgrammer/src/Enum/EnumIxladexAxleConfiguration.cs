@@ -10,9 +10,10 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         FourByFour,
         SixByFour,
         SixBySix,
-        FourBy2 = 5,
-        FourBy4 = 6,
-        SixBy4 = 7,
-        SixBy6 = 8,
+        // The page's names for the four layouts above (the model stores the value in the database).
+        FourBy2 = FourByTwo,
+        FourBy4 = FourByFour,
+        SixBy4 = SixByFour,
+        SixBy6 = SixBySix,
     }
 }

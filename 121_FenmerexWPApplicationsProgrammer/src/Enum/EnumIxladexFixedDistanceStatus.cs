@@ -13,16 +13,19 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
        Finish,
        Auto,
        FinishAuto,
-       Complete = 5,
-       EnmPulseCalculationComplete = 6,
-       EnmWaitingForCommand = 7,
-       Fail = 8,
-       Finished = 9,
-       FinishedAuto = 10,
-       NotStarted = 11,
-       ON = 12,
-       Pass = 13,
-       Start = 14,
-       Stop = 15,
+       // The names the models, the comms helper and the pages give the statuses above. Manual test: not started
+       // (Off), started (On), stopped (Finish, which lets the page move on). Automatic test: waiting (Auto), the
+       // first roller edge (On), the measurement done (FinishAuto, which lets the page move on).
+       Complete = Finish,
+       EnmPulseCalculationComplete = FinishAuto,
+       EnmWaitingForCommand = Auto,
+       Fail = FinishAuto,
+       Finished = Finish,
+       FinishedAuto = FinishAuto,
+       NotStarted = Off,
+       ON = On,
+       Pass = On,
+       Start = On,
+       Stop = Finish,
     }
 }

@@ -11,11 +11,13 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         TestNotRunning,
         TestRunning,
         DisplayFinalResult,
-        KFactorAvailable = 3,
-        NotSet = 4,
-        NotStarted = 5,
-        TestCompletedPass = 6,
-        Testing = 7,
-        WaitingForPulses = 8,
+        // The model's names (NotSet, Testing, TestCompletedPass) and the page's (NotStarted, WaitingForPulses,
+        // KFactorAvailable) for the three states above.
+        KFactorAvailable = DisplayFinalResult,
+        NotSet = TestNotRunning,
+        NotStarted = TestNotRunning,
+        TestCompletedPass = DisplayFinalResult,
+        Testing = TestRunning,
+        WaitingForPulses = TestRunning,
     }
 }

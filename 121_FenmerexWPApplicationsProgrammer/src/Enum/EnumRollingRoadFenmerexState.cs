@@ -17,15 +17,18 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         WaitingForSpeed,
         CalculatingLFactorWithoutNext,
         Nothing,
+        // The model's names for the states above, in their order (its getters compare with < and the page counts
+        // from Idle): L factor to measure, L known and W measured next, W known and the roller to stop, results
+        // written, sent. The Portuguese rolling road's own names keep numbers of their own.
         BaseSpeedCalibration = 9,
-        FenmerexRollingRodParametersSent = 10,
-        Idle = 11,
+        FenmerexRollingRodParametersSent = DisplayingResults,
+        Idle = WaitingForAxleChoice,
         LFactor = 12,
-        LFactorCalc = 13,
-        LFactorCalculationAborted = 14,
-        RunSucceeded = 15,
+        LFactorCalc = CalculatingLFactor,
+        LFactorCalculationAborted = CalculatingWFactor,
+        RunSucceeded = WriteResultsToTacho,
         WFactor = 16,
-        WFactorCalc = 17,
+        WFactorCalc = WaitingForSpeedStop,
         Running = 18,
         TestFinished = 19,
     }

@@ -20,15 +20,17 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         WFactorTestStarted,
         CalculatingWFactor,
         DisplayingResults,
-        AutomaticLFactorCalculation = 11,
-        CalculatingIfWFactor = 12,
-        ChooseTyreFrench = 13,
-        ConfirmVehicleOnRoadFrench = 14,
-        LFactorRollingRoadTestFrench = 15,
-        ManualLFactorEntryStart = 16,
-        RequestCalculateIfWFactor = 17,
-        RequestIfVehicleIsOnRoadIfWFactor = 18,
-        RollingRoadFinished = 19,
+        // The pages' names for the model's states above: the L-factor page's (after the automatic or manual
+        // choice, correction factor, vehicle on the road, L measured) and the calculation page's, the same for W.
+        AutomaticLFactorCalculation = WaitingForLFactorVehicle,
+        CalculatingIfWFactor = CalculatingWFactor,
+        ChooseTyreFrench = WaitingForCorrectionFactor,
+        ConfirmVehicleOnRoadFrench = LFactorTestStarted,
+        LFactorRollingRoadTestFrench = CalculatingLFactor,
+        ManualLFactorEntryStart = WaitingForLFactor,
+        RequestCalculateIfWFactor = WFactorTestStarted,
+        RequestIfVehicleIsOnRoadIfWFactor = WaitingForWFactorVehicle,
+        RollingRoadFinished = DisplayingResults,
         LFactorCalculationFailed = 20,
     }
 }

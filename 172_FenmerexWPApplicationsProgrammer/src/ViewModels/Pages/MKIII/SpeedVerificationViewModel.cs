@@ -105,8 +105,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         public System.Threading.Tasks.Task HandleAsync(IRollingRoadSpeedMessage message, System.Threading.CancellationToken cancellationToken)
         {
-            // One decimal in the current culture, for example 49.96 shows as "50.0".
-            Speed = message.Speed.ToString("0.0");
+            // The speed comes in tenths of km/h (the comms helper's x10), as the Ixladex page reads it:
+            // 396 shows as "39.6", one decimal in the current culture.
+            Speed = (message.Speed / 10d).ToString("0.0");
             return System.Threading.Tasks.Task.CompletedTask;
         }
 
