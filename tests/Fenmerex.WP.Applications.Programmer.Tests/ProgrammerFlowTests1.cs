@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Threading;
+using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
+using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages;
+using Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
+using Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK;
+using Fenmerex.WP.Common.Services.Contracts.ComPort;
+using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
+using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
+using Fenmerex.WP.Resources.Properties;
+using Fenmerex.WP.Tests.Shared;
+using NUnit.Framework;
+using Unity;
+using Double = Fenmerex.WP.Tests.Shared.Double;
+using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
+
+namespace Fenmerex.WP.Applications.Programmer.Tests
+{
+    /// <summary>
+    /// Jobs from the wizard definition the menu chains to, resolved from the host's own registrations (HostStart),
+    /// with the outside things replaced: the workshop database under the program's own providers and the interface
+    /// box (Bench, of the BL tests). Windows only: the host bootstrapper and the pages need WPF (the models' side of
+    /// these jobs runs under Mono in the BL tests' ProgrammerFlowTests1).
+    /// </summary>
+    [TestFixture, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
+    public class ProgrammerFlowTests1
+    {
+        private IUnityContainer Start(EnumSupportedCountry country)
+        {
+            var bench = new Bench();
+            var unity = HostStart.Run("Fenmerex.WP.Applications.Programmer.Host", "DoAppContainerRegistrations");
+            bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", "SE5000"), ("TachoId", 0), ("EnumName", default(EnumSupportedTachographModel).ToString()),
+                ("TachoTypeImageFilePath", ""), ("IsDigital", "True"), ("IsAnalogue", "False"), ("IsRadioStyle", "False"), ("HasDilSwitches", "False"),
+                ("KFactorMin", 2400), ("KFactorMax", 25000), ("LFactorMin", 2400), ("LFactorMax", 25000), ("WFactorMin", 2400), ("WFactorMax", 25000));
+            bench.Sql["usp_CurrentCountry_Select"] = Bench.Row(("CountryId", (int)country), ("AlphaRefTag", "XX"), ("CountryDesc", country.ToString()), ("IsSupported", "True"));
+            bench.Sql["usp_CurrentLangage_Select"] = Bench.Row(("LanguageId", 1), ("LanguageDesc", "English"), ("CultureCode", "en-GB"), ("ResourceId", ""), ("IsSupported", "True"));
+            bench.Sql["usp_WorkshopCalibrationSettings_Select"] = Bench.Row(("RoadTestSpeed", 50), ("TyreCorrectionFactor", 0), ("FixedDistanceTrackLength", 20),
+                ("FixedDistanceRunTolerance", 2), ("FixedDistance1NumberOfRuns", 2), ("FixedDistance2NumberOfRuns", 2), ("RpmSensorTestRpm", 1000), ("DigitalBenchTestType", 0));
+            var tachos = new Bench.TachoOnSql();
+            tachos.GetTachoTypeFromDB("SE5000");
+            unity.RegisterInstance<ITachoDataProvider>(tachos);
+            unity.RegisterInstance<ISettingsDataProvider>(new Bench.SettingsOnSql(tachos));
+            unity.RegisterInstance<IKLineFingerprint>(new Bench.FingerprintOnSql());
+            unity.RegisterInstance(bench.Container.Resolve<IAllocationManager>());
+            IoC.GetInstance = (type, key) => unity.Resolve(type, key);
+            return unity;
+        }
+
+        /// <summary>The pages the menu's chained wizard builds for the country (the first page is shown first).</summary>
+        private static IList<Lazy<IPageViewModel>> Pages(Type wizard)
+        {
+            var definition = IoC.GetWizard(wizard, "previousDefinition", new ProgrammerWizardDefinition());
+            return (IList<Lazy<IPageViewModel>>)typeof(WizardDefinitionBase).GetProperty("Pages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(definition);
+        }
+
+        [Test]
+        public void FixedDistance1_NonRadioTachoOfTheSplittingCountryIsAskedTheWFactor()
+        {
+            var unity = Start(EnumSupportedCountry.Switzerland);
+
+            var pages = Pages(typeof(FixedDistance1WizardDefinition));
+
+            Assert.IsInstanceOf<FixedDistance1GetWFactorViewModel>(pages[1].Value);
+            StringAssert.Contains(WPResources.GNSSFixDisclaimer, unity.Resolve<IWarningMessagesModel>().Message);
+        }
+
+        [Test]
+        public void FixedDistance2_NonRadioTachoOfTheSplittingCountryIsAskedTheWFactor()
+        {
+            Start(EnumSupportedCountry.Poland);
+
+            var pages = Pages(typeof(FixedDistance2WizardDefinition));
+
+            Assert.IsInstanceOf<FixedDistance2GetWFactorViewModel>(pages[0].Value);
+        }
+
+        [Test]
+        public void SpeedVerification_PageShowsTheTenthsItIsSentAsKmPerHour()
+        {
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            var page = new SpeedVerificationViewModel();
+
+            page.HandleAsync(Double.Of<IRollingRoadSpeedMessage>(out _, ("Speed", 396f)), CancellationToken.None);
+
+            Assert.AreEqual("39.6", page.Speed);
+        }
+    }
+}
