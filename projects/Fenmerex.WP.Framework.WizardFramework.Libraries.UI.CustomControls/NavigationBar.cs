@@ -8,9 +8,10 @@ namespace Fenmerex.WP.Framework.WizardFramework.Libraries.UI.CustomControls
 {
     /// <summary>
     /// The wizard shell's navigation bar (the shell view's "NavigationBar" element); the shell view
-    /// model keeps a reference to it.
+    /// model keeps a reference to it. A panel, not a user control, so that the shell view's name
+    /// conventions reach the buttons it holds (named after the shell's actions).
     /// </summary>
-    public class NavigationBar : UserControl
+    public class NavigationBar : StackPanel
     {
     }
 }

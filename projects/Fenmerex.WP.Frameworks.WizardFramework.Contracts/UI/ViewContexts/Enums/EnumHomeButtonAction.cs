@@ -32,7 +32,8 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums
         CloseApplicationAtFirst = 22,
         CloseWizard = 23,
         DeferRoot = 24,
-        DiagnosticsChain = 25,
+        // Home goes back along the diagnostics chain to its menu: what DeferRoot does.
+        DiagnosticsChain = DeferRoot,
         Enabled = 26,
         ExitApp = 27,
         First = 28,
