@@ -42,7 +42,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.E
         FirstInCurrent = 34,
         FromHomeOnWizard = 35,
         GoBack = 36,
-        GotoMainScreen = 37,
+        // Home goes back to the main screen: the root's last page, as FromHomeOnWizard does.
+        GotoMainScreen = FromHomeOnWizard,
         HOME = 38,
         HOME_ACTION_BACK = 39,
         HOME_ACTION_VEHICLE_PROFILE = 40,
