@@ -27,10 +27,10 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
     /// <summary>
     /// Jobs from the wizard definition the menu chains to, resolved from the host's own registrations (HostStart),
     /// with the outside things replaced: the workshop database under the program's own providers and the interface
-    /// box (Bench, of the BL tests). Windows only: the host bootstrapper and the pages need WPF (the models' side of
+    /// box (Bench, of the BL tests). The host's start is Windows only: its bootstrapper needs WPF (the models' side of
     /// these jobs runs under Mono in the BL tests' ProgrammerFlowTests1).
     /// </summary>
-    [TestFixture, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
+    [TestFixture, Apartment(ApartmentState.STA)]
     public class ProgrammerFlowTests1
     {
         private IUnityContainer Start(EnumSupportedCountry country)
@@ -61,7 +61,7 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
             return (IList<Lazy<IPageViewModel>>)typeof(WizardDefinitionBase).GetProperty("Pages", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(definition);
         }
 
-        [Test]
+        [Test, Category("WindowsOnly")]
         public void FixedDistance1_NonRadioTachoOfTheSplittingCountryIsAskedTheWFactor()
         {
             var unity = Start(EnumSupportedCountry.Switzerland);
@@ -72,7 +72,7 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
             StringAssert.Contains(WPResources.GNSSFixDisclaimer, unity.Resolve<IWarningMessagesModel>().Message);
         }
 
-        [Test]
+        [Test, Category("WindowsOnly")]
         public void FixedDistance2_NonRadioTachoOfTheSplittingCountryIsAskedTheWFactor()
         {
             Start(EnumSupportedCountry.Poland);
