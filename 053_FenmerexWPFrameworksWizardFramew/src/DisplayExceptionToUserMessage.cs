@@ -24,7 +24,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
         /// <summary>
         /// A Dictionary of User friendly Error Display Messages.
         /// </summary>
-        private Dictionary<byte, string> UserFriendlyErrors = new Dictionary<byte, string>
+        private Dictionary<int, string> UserFriendlyErrors = new Dictionary<int, string>
                                                                   {
                                                                       { 0x00, WPResources.WPFriendlyError0x00 },
                                                                       { 0x01, WPResources.WPFriendlyError0x01 },
@@ -94,7 +94,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
         /// <summary>
         /// A Dictionary of Suggested Resolution to Error Code Messages, based on Error Code.
         /// </summary>
-        private Dictionary<byte, string> HelpMessages = new Dictionary<byte, string>
+        private Dictionary<int, string> HelpMessages = new Dictionary<int, string>
                                                             {
                                                                 { 0x00, WPResources.WPErrorSolution0x00 },
                                                                 { 0x01, WPResources.WPErrorSolution0x01 },
@@ -357,8 +357,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
         /// </summary>
         private void ParseDetailsFromSreExceptionAndDerivatives(SyleliaException sreEx)
         {
-            // The enum is cast to byte, so only its low eight bits reach the code and the table
-            // lookups.
+            // The enum is cast to byte, so only its low eight bits reach the code.
             ErrorCode = string.Format("{0} : {1}", WPResources.WPErrorCode, FormatErrorCode(_appCode, (byte)sreEx.ErrorCode));
 
             if (sreEx.ErrorStringsAvailable)
@@ -368,11 +367,10 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
             }
             else
             {
-                // The error code's byte value must be a key in both UserFriendlyErrors and
-                // HelpMessages. Dictionary lookup throws KeyNotFoundException for any other value,
-                // so a new EnumErrorCode needs an entry in each table.
-                UserFriendlyErrorMessage = UserFriendlyErrors[(byte)sreEx.ErrorCode];
-                SuggestedHelpMessage = HelpMessages[(byte)sreEx.ErrorCode];
+                // The texts are looked up by the whole code; a code without an entry (as those past
+                // a byte) gets the tables' texts for an unknown error (0xFF).
+                UserFriendlyErrorMessage = UserFriendlyErrors.TryGetValue((int)sreEx.ErrorCode, out var text) ? text : UserFriendlyErrors[0xFF];
+                SuggestedHelpMessage = HelpMessages.TryGetValue((int)sreEx.ErrorCode, out text) ? text : HelpMessages[0xFF];
             }
         }
  

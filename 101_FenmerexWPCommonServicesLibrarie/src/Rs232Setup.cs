@@ -71,7 +71,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.RS232
 			/// 750000 baud
 			/// </summary>
 			baud750000 = 0x0B,
-			_250000_ = 12,
+			_250000_ = baud250000,
 		};
 
 		public enum Rs232DataBitTypes : byte

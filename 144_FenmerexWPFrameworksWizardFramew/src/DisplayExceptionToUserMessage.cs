@@ -21,8 +21,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
         /// Fallback texts keyed by the low byte of the error code, used when an SRE exception
         /// carries no strings of its own.
         /// </summary>
-        private Dictionary<byte, string> UserFriendlyErrors =
-        new Dictionary<byte, string>
+        private Dictionary<int, string> UserFriendlyErrors =
+        new Dictionary<int, string>
         {
             {0x00, WPResources.WPFriendlyError0x00},
             {0x01, WPResources.WPFriendlyError0x01},
@@ -99,8 +99,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
         /// Must hold the same keys as UserFriendlyErrors, because both are looked up with the same
         /// byte.
         /// </summary>
-        private Dictionary<byte, string> HelpMessages =
-        new Dictionary<byte, string>
+        private Dictionary<int, string> HelpMessages =
+        new Dictionary<int, string>
         {
             {0x00, WPResources.WPErrorSolution0x00},
             {0x01, WPResources.WPErrorSolution0x01},
@@ -338,10 +338,10 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
             }
             else
             {
-                // A code missing from the tables throws KeyNotFoundException here, inside the
-                // constructor.
-                UserFriendlyErrorMessage = UserFriendlyErrors[(byte)sreEx.ErrorCode];
-                SuggestedHelpMessage = HelpMessages[(byte)sreEx.ErrorCode];
+                // Looked up by the whole code; a code missing from the tables (as those past a byte)
+                // gets their texts for an unknown error (0xFF).
+                UserFriendlyErrorMessage = UserFriendlyErrors.TryGetValue((int)sreEx.ErrorCode, out var text) ? text : UserFriendlyErrors[0xFF];
+                SuggestedHelpMessage = HelpMessages.TryGetValue((int)sreEx.ErrorCode, out text) ? text : HelpMessages[0xFF];
             }
         }
 

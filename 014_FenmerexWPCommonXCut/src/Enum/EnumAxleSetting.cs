@@ -13,9 +13,11 @@ namespace Fenmerex.WP.Common.XCut.Enum
 		/// Rear axle
 		/// </summary>
 		RearAxle,
-		Dual = 2,
-		Front = 3,
-		Rear = 4,
-		Single = 5,
+		// The names the Ixladex pages set (Front, Rear) and the comms helper tests (Single sends the front-axle request,
+		// Dual the rear-axle one).
+		Dual = RearAxle,
+		Front = FrontAxle,
+		Rear = RearAxle,
+		Single = FrontAxle,
 	}
 }

@@ -13,9 +13,11 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// Extended message with bout standard message details
         /// </summary>
         ExtendedMessageType = 0x01,
-        Base = 2,
-        Extended = 3,
-        None = 4,
-        Normal = 5,
+        // The names the CAN providers set (Base, Normal: 11-bit identifiers; Extended) and the parsers test (None: an
+        // 11-bit identifier, read from the top two identifier bytes).
+        Base = StandardMessageType,
+        Extended = ExtendedMessageType,
+        None = StandardMessageType,
+        Normal = StandardMessageType,
     }
 }

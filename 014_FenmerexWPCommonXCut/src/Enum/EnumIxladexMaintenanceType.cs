@@ -14,9 +14,9 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// A total maintenance donwload
         /// </summary>
         TotalMaintenance,
-        ChanOffset = 2,
-        Current = 3,
-        PanDistance = 4,
-        Total = 5,
+        ChanOffset = CurrentMaintenance,
+        Current = CurrentMaintenance,
+        PanDistance = TotalMaintenance,
+        Total = TotalMaintenance,
     }
 }

@@ -20,9 +20,9 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// Selecting this removes the passing on a 1000m message to the C8051
         /// </summary>
         NoRollingRoad,
-        FenmerexRR = 4,
-        HartridgeRR = 5,
-        NullRollingRoad = 6,
+        FenmerexRR = FenmerexRoller,
+        HartridgeRR = HartridgeRoller,
+        NullRollingRoad = NoRollingRoad,
         RBTError = 7,
         ROLLING_ROAD_GENERIC = 8,
         Spidex = 9,

@@ -49,14 +49,17 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// Used when an Ack is passed back from a 1C card
         /// </summary>
         AcknowledgeSubmessage,
-        AcknowledgeSubMessage = 9,
-        CommsBaudNegotiation = 10,
-        CommsBaudNegotiationConfirm = 11,
-        CommsReset = 12,
-        CommsSetHigherSpeed = 13,
-        CommsStart = 14,
-        CommsStop = 15,
-        CommsTransferExit = 16,
-        DiagnosticSession = 17,
+        // The names the download (016) sends and the message routines (101) build, in the download's order: start,
+        // diagnostic session, baud verify and transition, upload request (sent as the "reset" before the transfers),
+        // transfer exit, stop.
+        AcknowledgeSubMessage = AcknowledgeSubmessage,
+        CommsBaudNegotiation = VerifyBaudRate,
+        CommsBaudNegotiationConfirm = TransitionBaudRate,
+        CommsReset = RequestUpload,
+        CommsSetHigherSpeed = StartDiagnosticSession,
+        CommsStart = StartComms,
+        CommsStop = StopComms,
+        CommsTransferExit = RequestTransferExit,
+        DiagnosticSession = StartDiagnosticSession,
     }
 }

@@ -57,13 +57,14 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// IMS enabled by CAN2 Geolocation (Version 3)
         /// </summary>
         CAN2GeolocV3 = 0x26,
-        SecondSourceOfMotionIMSOptionDSI = 39,
-        SecondSourceOfMotionIMSOptionDSIOutputXmlLabel = 40,
-        SecondSourceOfMotionIMSOptionExtendedDSI = 41,
-        SecondSourceOfMotionIMSOptionExtendedDSIOutputXmlLabel = 42,
-        SecondSourceOfMotionIMSOptionGeoDSI = 43,
-        SecondSourceOfMotionIMSOptionGeoDSIOutputXmlLabel = 44,
-        SecondSourceOfMotionIMSOptionGeoExtendedDSI = 45,
-        SecondSourceOfMotionIMSOptionGeoExtendedDSIOutputXmlLabel = 46,
+        // The names the 1381 sensor settings page sends (the OutputXmlLabel codes to version 3 tachographs) and shows.
+        SecondSourceOfMotionIMSOptionDSI = CAN1AxleSpeed,
+        SecondSourceOfMotionIMSOptionDSIOutputXmlLabel = CAN1AxleSpeedV3,
+        SecondSourceOfMotionIMSOptionExtendedDSI = CAN2AxleSpeed,
+        SecondSourceOfMotionIMSOptionExtendedDSIOutputXmlLabel = CAN2AxleSpeedV3,
+        SecondSourceOfMotionIMSOptionGeoDSI = CAN1Geoloc,
+        SecondSourceOfMotionIMSOptionGeoDSIOutputXmlLabel = CAN1GeolocV3,
+        SecondSourceOfMotionIMSOptionGeoExtendedDSI = CAN2Geoloc,
+        SecondSourceOfMotionIMSOptionGeoExtendedDSIOutputXmlLabel = CAN2GeolocV3,
     }
 }

@@ -40,11 +40,13 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// </summary>
         [System.ComponentModel.Description("C3ENABLED")]
         SupportedC3 = 0x04,
-        ACANAndCCAN = 5,
-        ACANOnly = 6,
-        C3Mode = 7,
-        CCANOnly = 8,
-        Disabled = 9,
+        // The names the sensor settings page writes and reads (their texts: ACANAndCCAN, ACANONLY, C3ENABLED, CCANONLY,
+        // Disabled).
+        ACANAndCCAN = SupportedACANandCCAN,
+        ACANOnly = SupportedACAN,
+        C3Mode = SupportedC3,
+        CCANOnly = SupportedCCAN,
+        Disabled = Unsupported,
         NOT_SUPPORTED = 10,
     }
 }

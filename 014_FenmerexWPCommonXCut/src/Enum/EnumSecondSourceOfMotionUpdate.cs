@@ -45,12 +45,14 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// IMS Adaption Factor
         /// </summary>
         IMSAdaptionFactor  = 0xFD95,
-        C3SpeedFactorUpdate = 64933,
-        CANBusMessageUpdate = 64934,
-        R39CANMessageUpdate = 64935,
-        SecondSourceOfMotionAdaptionFactorParameter = 64936,
-        SecondSourceOfMotionIMSEnableParameter = 64937,
-        SecondSourceOfMotionIMSUpdate = 64938,
+        // The names the sensor settings pages write under; each writes the record the page reads its value back from
+        // (CANBusMessageUpdate the second source choice, R39CANMessageUpdate the CAN message's vehicle type).
+        C3SpeedFactorUpdate = C3Speed,
+        CANBusMessageUpdate = SecondSourceOfMotion,
+        R39CANMessageUpdate = CANMessage,
+        SecondSourceOfMotionAdaptionFactorParameter = IMSAdaptionFactor,
+        SecondSourceOfMotionIMSEnableParameter = IMSEnable,
+        SecondSourceOfMotionIMSUpdate = IMSSource,
 
     }
 }

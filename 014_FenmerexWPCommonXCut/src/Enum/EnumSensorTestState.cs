@@ -19,11 +19,13 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// Test is active and is receiving sensor pulses
         /// </summary>
         Sensing = 2,
-        END = 3,
-        StartPulseCapture = 4,
-        Test1 = 5,
-        Test2 = 6,
-        TestSensor = 7,
-        TestSensor1PulsePerKm = 8,
+        // The names the sensor test uses: its thread's steps (ThreadStates 0, 1, 2: TestSensor, StartPulseCapture,
+        // TestSensor1PulsePerKm) and the model's states (Test1 until the first pulse, then Test2, the END its page waits for).
+        END = Sensing,
+        StartPulseCapture = WaitingForSensor,
+        Test1 = WaitingForSensor,
+        Test2 = Sensing,
+        TestSensor = Inactive,
+        TestSensor1PulsePerKm = Sensing,
     }
 }

@@ -44,8 +44,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
         Short = 17,
         TachoStatusLegLengthLegacyMode = 18,
         TimeDateSpeedOdoData = 19,
-        Unknown = 20,
-        UnknownData = 21,
+        Unknown = Unrecognized,
+        UnknownData = Unrecognized,
         Unsupported = 22,
     }
 }

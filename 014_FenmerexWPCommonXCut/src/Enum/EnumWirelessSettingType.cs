@@ -19,8 +19,8 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// The revision
         /// </summary>
         Revision,
-        ChanId = 3,
-        WirelessChanID = 4,
-        WirelessPanID = 5,
+        ChanId = Channel,
+        WirelessChanID = Channel,
+        WirelessPanID = PanId,
     }
 }

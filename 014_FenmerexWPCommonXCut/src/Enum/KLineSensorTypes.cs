@@ -38,9 +38,9 @@ namespace Fenmerex.WP.Common.XCut.Enum
         None,
         ASC_250 = 5,
         Digital = 6,
-        KLineSensor3Wire = 7,
-        KLineSensor4Wire = 8,
-        KLineSensorEncrypted = 9,
-        KLineSensorProximity = 10,
+        KLineSensor3Wire = Wire3,
+        KLineSensor4Wire = Wire4,
+        KLineSensorEncrypted = Encrypted,
+        KLineSensorProximity = Proximity,
     }
 }

@@ -37,9 +37,11 @@ namespace Fenmerex.WP.Common.XCut.Enum
         // The names part 134's PinFunctionDataProvider uses for the card it finds: aliases.
         Incorrect = IncorrectCardType,
         None = NoCardInserted,
-        TCTNone = 8,
-        TCTSpecificCardType = 9,
-        TCTThirdPartyCard = 10,
+        // The names part 161's stand-in of that provider uses (slot byte 0: none; 2: the workshop card asked for; else
+        // incorrect).
+        TCTNone = NoCardInserted,
+        TCTSpecificCardType = WorkshopCard,
+        TCTThirdPartyCard = IncorrectCardType,
         Workshop = WorkshopCard,
     }
 }

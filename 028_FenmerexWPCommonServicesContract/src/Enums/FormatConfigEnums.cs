@@ -19,11 +19,13 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums
 
             [Description("DATE_ONLY")]
             DateOnly,
-            Complete = 4,
-            Date = 5,
-            LocalDateTime = 6,
-            Time = 7,
-            UTCDateTime = 8,
+            // The names the display provider tests (Complete: time, date and offset; Time: time and date; Date) and the
+            // read provider asks for (UTCDateTime for the UTC offset time, LocalDateTime for the others).
+            Complete = TimeDateOffset,
+            Date = DateOnly,
+            LocalDateTime = TimeDateOnly,
+            Time = TimeDateOnly,
+            UTCDateTime = TimeDateOffset,
         }
 
         /// <summary>

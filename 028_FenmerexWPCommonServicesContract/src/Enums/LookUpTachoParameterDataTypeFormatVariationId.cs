@@ -34,7 +34,7 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums
         #endregion,
         BCD = 5,
         HighLow = 6,
-        None = 7,
+        None = NoFormatVariation,
 
     }
 }

@@ -46,14 +46,16 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.DA.Enums
             None,
             Cpm,
             Airborne,
-            Rtm,
-            RtmExtended,
-            Echo,
-            InstallAndRemove,
-            Installation,
-            InstallationList,
-            PeriodicInspection,
-            PeriodicInspectionList,
+            // The names the pages and the model use for the kinds above (Installation: the standard RTM; PeriodicInspection:
+            // the extended one; the lists run the echo first; InstallAndRemove: the detect page's installation).
+            Rtm = RtmTransaction,
+            RtmExtended = RtmTransactionExtended,
+            Echo = EchoTransaction,
+            InstallAndRemove = RtmTransaction,
+            Installation = RtmTransaction,
+            InstallationList = EchoAndRtmTransaction,
+            PeriodicInspection = RtmTransactionExtended,
+            PeriodicInspectionList = EchoAndRtmTransactionExtended,
         }
     }
 }

@@ -9,6 +9,6 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
         Active,
         Disabled,
         Stored,
-        Idle = 4,
+        Idle = Active,
     }
 }

@@ -15,7 +15,7 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         /// Simulates a rolling road measurement from the rim diameter.
         /// </summary>
         WheelRim,
-        FromCenter = 2,
-        FromCircumference = 3,
+        FromCenter = HubCentre,
+        FromCircumference = WheelRim,
     }
 }

@@ -15,10 +15,12 @@ namespace Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.Enums
             /// Limits results to the tacho types offered for swap operations.
             /// </summary>
             AllTachoTypesForSwap,
-            ALL = 2,
-            FilterRequired = 3,
-            NoFilter = 4,
-            Fenmerex,
+            // The names the callers use: the provider's FilterRequired (the swap procedure) is what TachographSwap's
+            // tacho select asks for (Fenmerex); ALL and NoFilter list every type.
+            ALL = AllTachoTypes,
+            FilterRequired = AllTachoTypesForSwap,
+            NoFilter = AllTachoTypes,
+            Fenmerex = AllTachoTypesForSwap,
         }
     }
 }

@@ -12,10 +12,12 @@ namespace Fenmerex.WP.Applications.FieldFlash.Libraries.DA.Interfaces.DataTypes
         UploadingRup,
         Verifying,
         Deploying,
-        GettingUpdate,
-        GettingChallenge,
-        UploadingUpdate,
-        VerifyingAndProgamming,
-        Finished
+        // The names VUUpdateProvider reports for the stages the page shows (their texts: GettingUpgrade,
+        // GettingChallenge, UploadingFile, VerifyingAndProgramming).
+        GettingUpdate = DownloadingUpgrade,
+        GettingChallenge = Challenging,
+        UploadingUpdate = UploadingRup,
+        VerifyingAndProgamming = Verifying,
+        Finished = 6
     }
 }

@@ -9,6 +9,6 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models
         Active,
         Disabled,
         Stored,
-        Idle = 4,
+        Idle = Active,
     }
 }

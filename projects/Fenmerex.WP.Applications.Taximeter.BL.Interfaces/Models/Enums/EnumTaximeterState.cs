@@ -1,20 +1,21 @@
 namespace Fenmerex.WP.Applications.Taximeter.BL.Interfaces.Models.Enums
 {
     /// <summary>
-    /// The taximeter test states (the members TaximeterModel and TaximeterMeasurementsViewModel use; values as in the
-    /// Programmer's EnumTaximeterState, part 121).
+    /// The taximeter test states (the members TaximeterModel and TaximeterMeasurementsViewModel use). Startup and Service
+    /// are the speed thread's states (TaximeterModel's ThreadStates 1, 2); the measurements page counts Reference1 up to
+    /// NumberOfTariffs + 2, one reference run per tariff, and then sets Done.
     /// </summary>
     public enum EnumTaximeterState
     {
-        Done = 3,
-        Reference1 = 4,
-        Reference2 = 5,
-        Reference3 = 6,
-        Reference4 = 7,
-        Reference5 = 8,
-        Reference6 = 9,
-        Service = 10,
-        Startup = 11,
-        Unknown = 12,
+        Unknown = 0,
+        Startup = 1,
+        Service = 2,
+        Reference1 = 3,
+        Reference2 = 4,
+        Reference3 = 5,
+        Reference4 = 6,
+        Reference5 = 7,
+        Reference6 = 8,
+        Done = 9,
     }
 }
