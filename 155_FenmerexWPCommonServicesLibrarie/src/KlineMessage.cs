@@ -1254,7 +1254,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine
             VmSparePartNumberFd21 = 0xFD21,
             Vrn = 0xF97E,
             VrnDate = 0xF97F,
-            VuEsvActivated = 65736,
+            VuEsvActivated = digital_RDI_ACT,
             VuPowerSupplyLastDateTime = 65737,
             WFactor = 0xF91D,
             W_Factor_PRTC_MEM_Addr_2 = 65739,

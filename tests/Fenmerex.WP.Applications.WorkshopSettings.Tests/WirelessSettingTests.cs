@@ -1,0 +1,46 @@
+using System;
+using System.Threading;
+using Caliburn.Micro;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Pages;
+using Fenmerex.WP.Common.Services.Contracts.ComPort;
+using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Common.XCut.Enum;
+using NUnit.Framework;
+using Double = Fenmerex.WP.Tests.Shared.Double;
+
+namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
+{
+    /// <summary>
+    /// The wireless channel as the settings page asks for it (Settings2ViewModel.SetWirelessChanId) and the update page
+    /// takes it, down to the interface box. Windows only: the keypad is WPF.
+    /// </summary>
+    [TestFixture, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
+    public class WirelessSettingTests
+    {
+        [Test]
+        public void ChannelEnteredOnTheUpdatePageReachesTheBox()
+        {
+            var comms = Double.Of<IInterfaceComms>(out var box, ("TimeoutState", false));
+            box.Returns["get_ReceivedData"] = a =>
+            {
+                var sent = (byte[])box.Call("SendMessage")[2];
+                return new byte[] { 0x13, 0x84, 0, 0, sent[4], sent[5], sent[6], 0, 0, 0, 0 };
+            };
+            var manager = Double.Of<IAllocationManager>(out var allocation);
+            allocation.Returns["RequestComPort"] = a => comms;
+            var ea = new EventAggregator();
+            IoC.GetInstance = (type, key) => manager;
+            Common.Helpers.CaliburnMicroExtensions.IoC.GetInstance = (type, key) => type == typeof(IEventAggregator) ? ea : (object)manager;
+            var model = new WirelessDetailsModel(new WirelessDetailsDataProvider()) { FieldToEdit = EnumWirelessSettingType.WirelessChanID };
+
+            var page = new WirelessDetailsUpdateViewModel(model);
+            page.Keyboard.OutputContent = "11";
+            page.Keyboard.Enter();
+
+            Assert.That(box.Call("SendMessage")[0], Is.EqualTo(MessageTypes.MSGID_GET_PAN_CHAN));
+            Assert.That(box.Call("SendMessage")[2], Is.EqualTo(new byte[] { (byte)'1', (byte)'H', 0, 3, 0, 0, 0x11, 0x8D }));
+        }
+    }
+}
