@@ -18,7 +18,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
     public class Dsrc651JobTests
     {
         // SQL Server under the settings provider: the DSRC settings row points the web service at this machine.
-        private sealed class SettingsOnSql : DsrcRSE651DataProvider
+        internal sealed class SettingsOnSql : DsrcRSE651DataProvider
         {
             public int Port;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -8,7 +7,6 @@ using System.Threading.Tasks;
 using Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.Enums;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using NUnit.Framework;
 
 namespace Fenmerex.WP.Applications.DSRC651.Tests
@@ -21,20 +19,6 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
     [TestFixture]
     public class TransactionKindTests
     {
-        private sealed class SettingsOnSql : DsrcRSE651DataProvider
-        {
-            public int Port;
-            public SettingsOnSql() : base("server", "db") { }
-
-            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null)
-            {
-                var table = new DataTable();
-                foreach (var column in new[] { "DsrcServerUrl", "DsrcServerPort", "WebServiceUrl", "WebServicePort" }) table.Columns.Add(column);
-                table.Rows.Add("127.0.0.1", 0, "127.0.0.1", Port);
-                return table;
-            }
-        }
-
         [TestCase(DsrcEnumerations.TransactionType.Installation, "/dsrcTransaction/")]
         [TestCase(DsrcEnumerations.TransactionType.PeriodicInspection, "/dsrcExtendedTransaction/")]
         public void RtmStartedFromThePageSetsUpAndPollsItsTransaction(DsrcEnumerations.TransactionType kind, string route)
@@ -42,7 +26,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
             // A plain HTTP server: the service's routes take POSTs with no body (HttpListener refuses those under Mono).
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            var web = new DsrcRSE651WebServiceProvider(new SettingsOnSql { Port = ((IPEndPoint)listener.LocalEndpoint).Port });
+            var web = new DsrcRSE651WebServiceProvider(new Dsrc651JobTests.SettingsOnSql { Port = ((IPEndPoint)listener.LocalEndpoint).Port });
             var rtm = new DsrcRtmTransaction(web);
             var model = new DsrcRSE651Model(null, web, null, null, rtm, null, null) { TransactionSelected = kind };
             var requests = new List<string>();
