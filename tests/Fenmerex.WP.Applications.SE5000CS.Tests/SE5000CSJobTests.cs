@@ -76,7 +76,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
             makersDb.Tables["usp_SE5000VehicleManufacturersByTachoProperties_Select"] = a => SqlStandIn.Table(ManufacturerColumns, new object[] { 7, "MAN", "man.png", "R7" });
             makersDb.Tables["usp_VehicleManufacturersById_Select"] = a => SqlStandIn.Table(ManufacturerColumns, new object[] { a["@manufacturerID"], "MAN", "man.png", "R7" });
             var vehicles = SqlStandIn.Of<VehicleDataProvider>(out var vehiclesDb);
-            vehiclesDb.Tables["usp_SE5000VehicleModelsByManufacturerAndTachoProperties_Select"] = a => SqlStandIn.Table(VehicleColumns, new object[] { 3, "MAN", "TGX", "tgx.cfg" });
+            vehiclesDb.Tables["usp_SE5000VehicleModelsByManufacturerAndTachoProperties_Select"] = a => SqlStandIn.Table(
+                new[] { "ID", "VehicleManufacturer", "VehicleModel", "VehicleModelYear", "ConfigFilePath", "ADRVehicle", "CANType" }, new object[] { 3, "MAN", "TGX", "2013 ON", "tgx.cfg", "False", "" });
             var tacho = new TachographInformation
             {
                 TachoId = EnumSupportedTachographModel.Fenmerex, NormalisedSwVersion = "7.5", SystemSupplierEcuHardwareVersionNumber = "123R01"

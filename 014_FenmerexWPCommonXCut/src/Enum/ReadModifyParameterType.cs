@@ -94,7 +94,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         PREPROG_CALIB = 23,
         RemoteDownloadParameters = 24,
         SettingsandServicesParameters = 25,
-        TachoSealParameters = 26,
+        TachoSealParameters = TachoSeal,
         TachoSpecificParameter = 27,
         WarrantyParamters = 28,
         WpAdditionalRecordParameters = 29,

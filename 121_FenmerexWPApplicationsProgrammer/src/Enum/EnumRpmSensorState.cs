@@ -13,11 +13,11 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum
         DisplayFinalResult,
         NotStarted = IncreaseRpmState,
         Ready = 5,
-        RotoiAvailable = 6,
+        RotoiAvailable = DisplayFinalResult,
         StepCompleted = TestRunning,
         TestComplete = 8,
         TestCompleteWaitPulseCaptureData = 9,
         TestCompleted = DisplayFinalResult,
-        WaitingForPulses = 11,
+        WaitingForPulses = TestRunning,
     }
 }
