@@ -28,10 +28,9 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
     /// <summary>
     /// The swap's read and write with the parameter definitions as the database hands them out (data-type ids 1-10),
     /// built by the tacho provider plug-in's TachoParameterHelpers, SQL Server standing under the parameter providers
-    /// and a stand-in tachograph on the interface box. Windows only: the parameter classes size their texts to the
-    /// screen (ScreenSize, a PresentationFramework type), which does not load under Mono.
+    /// and a stand-in tachograph on the interface box.
     /// </summary>
-    [TestFixture, Category("WindowsOnly")]
+    [TestFixture]
     public class ParameterDataTypeTests
     {
         // Per data-type id 1-10 (byte, short, int, byte array, ASCII, date(3), time-date-offset(8), date ASCII(6),
