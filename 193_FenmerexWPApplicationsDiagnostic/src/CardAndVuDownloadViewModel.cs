@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.PL.Interfaces;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 
 namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
@@ -16,6 +17,7 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
         {
             _model = model;
             base.Description = "Card and VU download tool";
+            HomeButtonAction = EnumHomeButtonAction.DiagnosticsChain;
         }
 
         public override void Populate()

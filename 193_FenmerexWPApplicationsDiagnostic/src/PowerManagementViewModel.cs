@@ -5,6 +5,7 @@ using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
 using System.Collections.Generic;
@@ -47,6 +48,7 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
         {
             _model = model;
             base.Description = WPResources.WPPowerManagement;
+            HomeButtonAction = EnumHomeButtonAction.DiagnosticsChain;
         }
 
         #region class properties

@@ -7,6 +7,7 @@ using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
 using Fenmerex.WP.Resources.Properties;
 using System.Globalization;
@@ -30,6 +31,7 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
             CanNext = false;
             _model = model;
             base.Description = WPResources.WPOptimoSerialNumber;
+            HomeButtonAction = EnumHomeButtonAction.DiagnosticsChain;
             Keyboard = CreateKeyboard();
         }
         #endregion
