@@ -8,11 +8,12 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.E
         DoNothing,
         DisposePredecessor,
         ClearWizardHistory = 2,
-        CloseAllSubWizards = 3,
+        // HomeCore (part 120) disposes the predecessor for this one.
+        CloseAllSubWizards = DisposePredecessor,
         DisposeChain = 4,
         GoToHomeOfThisWizard = 5,
         HalfBackAndHalfHome = 6,
-        NoAction = 7,
+        NoAction = DoNothing,
         NoChain = 8,
         None = 9,
     }

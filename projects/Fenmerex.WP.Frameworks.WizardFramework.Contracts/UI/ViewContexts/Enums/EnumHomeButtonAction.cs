@@ -1,7 +1,8 @@
 namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums
 {
     // Written for the .NET Framework line from the Net6 declaration (part 128); members the
-    // .NET Framework code uses are added after the original ones.
+    // .NET Framework code uses are added after the original ones. The original seven are the seven
+    // cases of WizardDefinitionBase.HomeCore (part 012); a name that a page sets for one of them is its alias.
     /// <summary>
     /// What the home button does when pressed.
     /// </summary>
@@ -17,9 +18,9 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums
         Active = 7,
         AlwaysHidden = 8,
         AttemptCancelWizard = 9,
-        BACK = 10,
-        Back = 11,
-        BackButton = 12,
+        BACK = Previous,
+        Back = Previous,
+        BackButton = Previous,
         BackToSubtask = 13,
         Back_Cancel = 14,
         Cancel = 15,
@@ -27,44 +28,44 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums
         CancelDsrc = 17,
         CancelForCalibration = 18,
         CancelWizardNavigation = 19,
-        Close = 20,
-        CloseApplication = 21,
-        CloseApplicationAtFirst = 22,
+        Close = CloseApplication,
+        CloseApplication = NavigateToCloseWizardFromAnyPage,
+        CloseApplicationAtFirst = NavigateToCloseWizard,
         CloseWizard = 23,
-        DeferRoot = 24,
+        DeferRoot = NavigateToLastPageOfPreviousWizard,
         // Home goes back along the diagnostics chain to its menu: what DeferRoot does.
         DiagnosticsChain = DeferRoot,
         Enabled = 26,
-        ExitApp = 27,
-        First = 28,
-        FirstInCurrent = 29,
-        GoBack = 30,
+        ExitApp = CloseApplication,
+        First = RestartCurrentWizard,
+        FirstInCurrent = NavigateToFirstPageOfCurrentWizard,
+        GoBack = Previous,
         Hidden = 31,
         HiddenButton = 32,
         Hide = 33,
-        Home = 34,
+        Home = First,
         HomeAndRemove = 35,
         HomeButtonCancelWizardAction = 36,
         HomeButtonClearWizardAction = 37,
         HomeButtonObeyPerUpgradeProcessOrder = 38,
         InvokeUnspecifiedNextPage = 39,
-        InvokeUnspecifiedPreviousPage = 40,
+        InvokeUnspecifiedPreviousPage = Previous,
         NeverShow = 41,
         NoAction = 42,
         None = 43,
         Normal = 44,
-        Previous = 45,
-        PreviousInCurrent = 46,
+        Previous = NavigateToPreviousPage,
+        PreviousInCurrent = NavigateToFirstPageOfPreviousWizard,
         ProceedOnlyCancel = 47,
-        Reset = 48,
-        Restart = 49,
+        Reset = First,
+        Restart = First,
         ShowButton = 50,
         SimulatedHome = 51,
-        StartAgain = 52,
+        StartAgain = First,
         Suppress = 53,
-        Validate = 54,
-        ViewSetupMenu = 55,
-        WizardHome = 56,
-        WizardHomeButton = 57
+        Validate = CloseApplication,
+        ViewSetupMenu = DeferRoot,
+        WizardHome = First,
+        WizardHomeButton = First
     }
 }

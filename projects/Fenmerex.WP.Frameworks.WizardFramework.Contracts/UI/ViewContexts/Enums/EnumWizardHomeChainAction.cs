@@ -10,11 +10,12 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums
         DoNothing,
         DisposePredecessor,
         ClearWizardHistory = 2,
-        DisposeChain = 3,
+        // HomeCore (part 012) disposes the predecessor for this one; NoAction, NoChain and None ask for nothing.
+        DisposeChain = DisposePredecessor,
         GoToHomeOfThisWizard = 4,
         HalfBackAndHalfHome = 5,
-        NoAction = 6,
-        NoChain = 7,
-        None = 8
+        NoAction = DoNothing,
+        NoChain = DoNothing,
+        None = DoNothing
     }
 }

@@ -1,0 +1,60 @@
+using Caliburn.Micro;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
+using NUnit.Framework;
+using Unity;
+using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
+
+namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
+{
+    /// <summary>The names pages set for Home reach the HomeCore case that does what they ask.</summary>
+    [TestFixture]
+    public class HomeActionTests
+    {
+        [SetUp]
+        public void SetUp()
+        {
+            IUnityContainer container = new UnityContainer();
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            container.RegisterType<IPageViewContext, TestContext>();
+            IoC.GetInstance = (type, key) => container.Resolve(type, key);
+        }
+
+        /// <summary>SE5000CS's menu page (Back), ApplicationSheet's PDF page (BACK): one page back.</summary>
+        [Test]
+        public void Back_GoesToThePreviousPage()
+        {
+            var wizard = new ThreePageWizard();
+            wizard.Next();
+            wizard.Next();
+            wizard.Next().Item2.HomeButtonAction = EnumHomeButtonAction.Back;
+
+            Assert.AreEqual("second", wizard.Home(false, EnumWizardHomeChainAction.None).Item2.Description);
+        }
+
+        /// <summary>The Programmer's menu (ExitApp), GNSS after its result (Validate): the program closes (no page).</summary>
+        [Test]
+        public void ExitApp_ClosesFromAnyPageOfTheRootWizard()
+        {
+            var wizard = new ThreePageWizard();
+            wizard.Next();
+            wizard.Next().Item2.HomeButtonAction = EnumHomeButtonAction.ExitApp;
+
+            Assert.IsNull(wizard.Home(false, EnumWizardHomeChainAction.None));
+        }
+
+        /// <summary>ApplicationSheet's vehicle page (Restart), the Taximeter's pages (Home): the wizard starts again on fresh pages.</summary>
+        [Test]
+        public void Restart_StartsTheWizardAgainOnFreshPages()
+        {
+            var wizard = new ThreePageWizard();
+            var first = wizard.Next().Item2;
+            wizard.Next().Item2.HomeButtonAction = EnumHomeButtonAction.Restart;
+
+            var home = wizard.Home(false, EnumWizardHomeChainAction.None);
+
+            Assert.AreEqual("first", home.Item2.Description);
+            Assert.AreNotSame(first, home.Item2);
+        }
+    }
+}
