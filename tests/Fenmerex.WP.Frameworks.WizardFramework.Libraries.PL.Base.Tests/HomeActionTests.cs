@@ -1,9 +1,5 @@
-using Caliburn.Micro;
-using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using NUnit.Framework;
-using Unity;
-using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
 namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
 {
@@ -11,14 +7,9 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
     [TestFixture]
     public class HomeActionTests
     {
+        /// <summary>The container of the wizard tests: event aggregator and page context.</summary>
         [SetUp]
-        public void SetUp()
-        {
-            IUnityContainer container = new UnityContainer();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterType<IPageViewContext, TestContext>();
-            IoC.GetInstance = (type, key) => container.Resolve(type, key);
-        }
+        public void SetUp() => new WizardDefinitionTests().SetUp();
 
         /// <summary>SE5000CS's menu page (Back), ApplicationSheet's PDF page (BACK): one page back.</summary>
         [Test]

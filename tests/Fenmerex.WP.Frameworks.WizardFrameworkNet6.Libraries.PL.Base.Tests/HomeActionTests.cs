@@ -1,10 +1,5 @@
-using Caliburn.Micro;
-using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.Enums;
 using NUnit.Framework;
-using Unity;
-using Unity.Injection;
-using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
 namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.Tests
 {
@@ -15,10 +10,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.Tests
         [Test]
         public void HomeActionBack_GoesToThePreviousPage()
         {
-            IUnityContainer unity = new UnityContainer();
-            unity.RegisterInstance<IEventAggregator>(new EventAggregator());
-            unity.RegisterType<IPageViewContext, TestContext>(new InjectionConstructor(typeof(string)));
-            IoC.GetInstance = (type, key) => unity.Resolve(type, key);
+            new WizardWalkTests().SetUp();
             var wizard = new WalkWizard();
             _ = wizard.First;
             wizard.Next();
