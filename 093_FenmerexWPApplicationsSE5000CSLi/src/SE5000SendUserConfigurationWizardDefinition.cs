@@ -7,6 +7,8 @@ using Fenmerex.WP.Common.Attributes;
 using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
 using Fenmerex.WP.Resources.Properties;
 using System.Threading.Tasks;
@@ -22,7 +24,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.WizardDefinitions.MK
         public SE5000SendUserConfigurationWizardDefinition(ISE5000WriteUserConfigurationModel model)
             : base(model)
         {
-            // Subscribes in the constructor and never unsubscribes in this class.
+            // Subscribes in the constructor; leaving through Home unsubscribes.
             CaliburnMicroExtensions.EA.Subscribe(this);
         }
 
@@ -33,6 +35,16 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.WizardDefinitions.MK
                        .WithDescription(WPResources.NoResource)
                        .EndsWithPageOfType<SE5000FinalWizardPageViewModel>()
                        .WithDescription(WPResources.NoResource);
+        }
+
+        /// <summary>
+        /// Leaving through Home unsubscribes first, so a later sub-wizard's end does not resume
+        /// through this finished flow as well.
+        /// </summary>
+        public override Tuple<IWizardDefinition, IPageViewModel> Home(bool homeButtonActionIsLastPageOfPreviousWizard, EnumWizardHomeChainAction enumWizardHomeChnAct)
+        {
+            CaliburnMicroExtensions.EA.Unsubscribe(this);
+            return base.Home(homeButtonActionIsLastPageOfPreviousWizard, enumWizardHomeChnAct);
         }
 
         /// <summary>
