@@ -37,8 +37,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.WizardDefinitio
             // Sets the help section before subscribing, so the wizard opens on the digital bench
             // test help until a page sends a different one.
             HelpFileSection = Common.XCut.Enum.EnumHelpFileSection.DigitalBenchTestSettings;
-            // Subscribes here; this subscription is removed only when a SubCbtWizardDoneMessage
-            // arrives.
+            // Subscribes here; this subscription is removed when a SubCbtWizardDoneMessage
+            // arrives or the wizard is left through Home.
             EA.Subscribe(this);
         }
 
@@ -55,6 +55,16 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.WizardDefinitio
                         .WithDescription(WPResources.wspAnalogueBenchTestSettings, EnumHomeButtonAction.ViewSetupMenu)
                     .EndsWithPageOfType<DutyTestViewModel>()
                         .WithDescription(WPResources.wspAnalogueBenchTestSettings);
+        }
+
+        /// <summary>
+        /// Unsubscribes before the base cleanup so that, once left through Home (cancel, or the
+        /// standard test's finish), this instance opens no further sub-wizard.
+        /// </summary>
+        public override void DoHomeActionCleanup()
+        {
+            EA.Unsubscribe(this);
+            base.DoHomeActionCleanup();
         }
 
         /// <summary>
