@@ -1,0 +1,124 @@
+using System.Linq;
+using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.BenchTestDataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Common.Services.Libraries.KLine;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
+using Fenmerex.WP.Common.XCut.Enum;
+using NUnit.Framework;
+
+namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
+{
+    /// <summary>
+    /// The bench-test scripts as the model hands them to the page: each row's step kind is the command the page's
+    /// table (BenchTestViewModel.GetCommands) runs, and the model call that command makes with the row's arguments
+    /// reaches the stand-in box.
+    /// </summary>
+    public partial class ProgrammerJobTests
+    {
+        /// <summary>An analogue unit of the database's tacho types, radio style or not.</summary>
+        private ITachoDataProvider Analogue(string name, bool radio, EnumSupportedTachographModel id = default(EnumSupportedTachographModel))
+        {
+            bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", name), ("TachoId", (int)id), ("EnumName", id.ToString()),
+                ("TachoTypeImageFilePath", ""), ("IsDigital", "False"), ("IsAnalogue", "True"), ("IsRadioStyle", radio.ToString()), ("HasDilSwitches", "False"),
+                ("KFactorMin", 2400), ("KFactorMax", 25000), ("LFactorMin", 2400), ("LFactorMax", 25000), ("WFactorMin", 2400), ("WFactorMax", 25000));
+            var db = new Bench.TachoOnSql();
+            db.GetTachoTypeFromDB(name);
+            return db;
+        }
+
+        private BenchTestModel BenchModel(ITachoDataProvider tacho, short analogueBenchTestType = 0)
+        {
+            bench.Sql["usp_BenchTestType_Select"] = Bench.Row(("AnalogueBenchTestType_ID", analogueBenchTestType));
+            bench.Sql["usp_WorkshopCalibrationSettings_Select"] = Bench.Row(("RoadTestSpeed", 50), ("TyreCorrectionFactor", 0), ("FixedDistanceTrackLength", 20),
+                ("FixedDistanceRunTolerance", 2), ("FixedDistance1NumberOfRuns", 2), ("FixedDistance2NumberOfRuns", 2), ("RpmSensorTestRpm", 1000), ("DigitalBenchTestType", 0));
+            var commands = new BenchTestTachoCommands(new KLineMessageRoutines(), tacho, Fingerprint, new ClockTestActionModel(new ClockTestActionDataProvider(Fingerprint), tacho));
+            return new BenchTestModel(commands, Settings(tacho), new Bench.CustomBenchTestOnSql(), new Bench.ProgrammerOnSql(), new BenchTestFactory());
+        }
+
+        [Test]
+        public void BenchTest_SwedishRadio2400IsLetGoForTheSpeedRunAndTakenBackForTheDuties()
+        {
+            Country(EnumSupportedCountry.Sweden, "S");
+            var model = BenchModel(Analogue("2400", radio: true));
+            model.Kfactor = 8000;
+            var steps = model.GetSteps().ToList();
+
+            // The rows the page runs by the unit's name (ConditionalCloseCommsStep, ConditionalOpenCommsStep).
+            var close = steps.FindIndex(s => s.Command == EnumBenchTestCommand.CONDITIONAL_CLOSE_COMMS && s.CommandParams[0] == "2400");
+            var open = steps.FindIndex(s => s.Command == EnumBenchTestCommand.CONDITIONAL_OPEN_COMMS && s.CommandParams[0] == "2400");
+            var speeds = steps.FindAll(s => s.Command == EnumBenchTestCommand.SET_TACHO_SPEED && s.SpeedScaleFilter == 0).Select(s => steps.IndexOf(s)).ToList();
+            Assert.That(close, Is.LessThan(speeds.Min()));
+            Assert.That(open, Is.GreaterThan(speeds.Max()).And.LessThan(steps.FindLastIndex(s => s.Command == EnumBenchTestCommand.SET_DRIVER_DUTY)));
+
+            // What those rows do for this unit: the session is stopped, then started again.
+            Assert.IsTrue(model.OpenComms());
+            bench.KLineRequests.Clear();
+            model.CloseComms(false);
+            CollectionAssert.Contains(bench.Services, KlineMessage.kline_SPR);
+            bench.KLineRequests.Clear();
+            Assert.IsTrue(model.OpenComms());
+            Assert.AreEqual(KlineMessage.kline_SCR, bench.Services[0]);
+        }
+
+        [Test]
+        public void BenchTest_BelgianRadioSpeedSearchSendsTheRowsSpeedAndItsStepsToTheBox()
+        {
+            Country(EnumSupportedCountry.Poland, "PL");
+            var model = BenchModel(Analogue("1324", radio: true));
+            model.Kfactor = 8000;
+            var steps = model.GetSteps();
+
+            // The row the search starts from (IncrementTachoSpeedStep), its display row with up/down/done buttons
+            // (GetTachoSpeedKnownStep) and the rows those buttons reach, which change the start row by a tenth
+            // (ChangeExpectedValueForStepIncrementStep); done holds the found speed (SetTachoSpeedFromPreviousStepStep).
+            var start = steps.First(s => s.Command == EnumBenchTestCommand.SET_SPEED_INCREMENT_BELGIUM_TEST);
+            var at = steps.IndexOf(start);
+            var known = steps[at + 1];
+            Assert.AreEqual(EnumBenchTestCommand.GET_TACHO_SPEED_KNOWN, known.Command);
+            Assert.AreEqual(EnumBenchTestCommand.CHANGE_EXPECTED_VALUE_FOR_STEP_INCREMENT, steps[at + 1 + known.UpButton].Command);
+            Assert.AreEqual(at, at + 1 + known.UpButton + int.Parse(steps[at + 1 + known.UpButton].CommandParams[0]));
+            Assert.AreEqual(EnumBenchTestCommand.SET_TACHO_SPEED_FROM_PREVIOUS_STEP, steps[at + 1 + known.JumpButton].Command);
+            model.SetTachoSpeedIncrement((int)(start.ExpectedValue * 10));
+
+            // Speed sensor configuration: 1, K-factor, then 39.0 km/h in tenths (390 = 0x0186).
+            var sent = (byte[])bench.Comms.Call("SendMessage")[2];
+            CollectionAssert.AreEqual(new byte[] { 1, 0x1F, 0x40, 0x01, 0x86 }, sent);
+        }
+
+        [Test]
+        public void BenchTest_CustomTestStopsThePulsesAfterTheLastDatabaseSpeed()
+        {
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            bench.Sql["usp_BenchTestSteps_Select"] = Bench.Row(("Speed", 60), ("StepTime", 30), ("DriverActivity_ID", (byte)2),
+                ("DriverActivityTypeDescription", "Work"), ("DriverResourceID", "Work"));
+            var model = BenchModel(Analogue("1324", radio: false), analogueBenchTestType: 1);
+
+            var steps = model.GetSteps();
+
+            // The rows the database gives: the speed (run as SetTachoSpeedStep), then the duty sent, awaited and held.
+            var speeds = steps.Where(s => s.Command == EnumBenchTestCommand.SET_TACHO_SPEED).ToList();
+            Assert.AreEqual("60", speeds.Last().CommandParams[0]);
+            Assert.IsTrue(speeds.Last().StopPulses);
+            Assert.IsFalse(speeds.First().StopPulses);
+            var duty = steps.First(s => s.Command == EnumBenchTestCommand.SET_DRIVER_DUTY && s.CommandParams[1] == "Work" && s.TextPositionIndex == 1);
+            Assert.AreEqual(EnumBenchTestCommand.POLL_DRIVER_DUTY, steps[steps.IndexOf(duty) + 1].Command);
+            Assert.AreEqual(30, steps[steps.IndexOf(duty) + 2].Time);
+            Assert.AreEqual(EnumBenchTestCommand.WAIT, steps[steps.IndexOf(duty) + 2].Command);
+        }
+
+        [Test]
+        public void BenchTest_KFactorRowIsLeftOutOnlyForTheVisionDesktopInGermany()
+        {
+            Country(EnumSupportedCountry.Germany, "D");
+            var model = BenchModel(Analogue("VDO", radio: false, EnumSupportedTachographModel.ContinentalVisionDESTOP));
+            var kFactor = model.GetSteps().Single(s => s.Command == EnumBenchTestCommand.GET_K_FACTOR);
+
+            Assert.IsFalse(model.CheckStepIsValid(kFactor));
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            Assert.IsTrue(BenchModel(Analogue("VDO", radio: false, EnumSupportedTachographModel.ContinentalVisionDESTOP)).CheckStepIsValid(kFactor));
+        }
+    }
+}
