@@ -19,7 +19,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.Tests
     /// the page; a good one reaches the page's EnterPressed. Windows only: the keys are WPF buttons.
     /// </summary>
     [TestFixture, Category("WindowsOnly"), Apartment(ApartmentState.STA), SetCulture("en-GB")]
-    public class PadEntryTests
+    public partial class PadEntryTests
     {
         private string handedOn;
 
