@@ -26,7 +26,7 @@ namespace Fenmerex.WP.Applications.FieldFlash.Tests
     /// interface box, and a local Upgrade Central; SQL (the tacho types, the API token) is replaced.
     /// </summary>
     [TestFixture]
-    public class FieldFlashJobsTest
+    public partial class FieldFlashJobsTest
     {
         [SetUp]
         public void GiveTheProvidersTheBox()
