@@ -353,7 +353,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages
 
         /// <summary>
         /// The code shown to the user always comes from the exception. The texts come from the
-        /// exception when it supplies them, otherwise from the two tables keyed by the same byte.
+        /// exception when it supplies them, otherwise from the two tables keyed by the same code.
         /// </summary>
         private void ParseDetailsFromSreExceptionAndDerivatives(SyleliaException sreEx)
         {

@@ -18,7 +18,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
     {
 
         /// <summary>
-        /// Fallback texts keyed by the low byte of the error code, used when an SRE exception
+        /// Fallback texts keyed by the error code, used when an SRE exception
         /// carries no strings of its own.
         /// </summary>
         private Dictionary<int, string> UserFriendlyErrors =
@@ -97,7 +97,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.Messages
 
         /// <summary>
         /// Must hold the same keys as UserFriendlyErrors, because both are looked up with the same
-        /// byte.
+        /// code.
         /// </summary>
         private Dictionary<int, string> HelpMessages =
         new Dictionary<int, string>
