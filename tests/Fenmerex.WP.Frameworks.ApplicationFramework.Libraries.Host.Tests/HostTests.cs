@@ -32,7 +32,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.Tests
     }
 
     [TestFixture]
-    public class HostTests
+    public partial class HostTests
     {
         [SetUp]
         public void SetUp()
@@ -62,21 +62,27 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.Tests
         [Test]
         public void UnhandledExceptionReachesShellAsDisplayExceptionToUserMessage()
         {
+            var shell = Handled(new SyleliaException("no reply", EnumErrorCode.CommsTimeout));
+
+            Assert.IsNotNull(shell.Received);
+            // app code Undefined (0x21) and error code CommsTimeout (0x01)
+            StringAssert.EndsWith("0x2101", shell.Received.ErrorCode);
+        }
+
+        /// <summary>The host's unhandled-exception handler run on an exception; the shell holds the message it was handed.</summary>
+        private ShellSpy Handled(SyleliaException ex)
+        {
             var shell = new ShellSpy();
             IUnityContainer unity = new UnityContainer();
             unity.RegisterInstance<IWizardShellViewModel>("startupwizard", shell);
             IoC.GetInstance = (type, key) => unity.Resolve(type, key);
-            var ex = new SyleliaException("no reply", EnumErrorCode.CommsTimeout);
 
             ExceptionHandler.HandleUnhandledException(this, new TargetInvocationException(ex));
             // run the dispatcher until the message queued at Render priority has been handled
             var frame = new DispatcherFrame();
             Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
             Dispatcher.PushFrame(frame);
-
-            Assert.IsNotNull(shell.Received);
-            // app code Undefined (0x21) and error code CommsTimeout (0x01)
-            StringAssert.EndsWith("0x2101", shell.Received.ErrorCode);
+            return shell;
         }
     }
 }

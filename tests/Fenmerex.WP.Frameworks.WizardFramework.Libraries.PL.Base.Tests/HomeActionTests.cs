@@ -4,13 +4,8 @@ using NUnit.Framework;
 namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
 {
     /// <summary>The names pages set for Home reach the HomeCore case that does what they ask.</summary>
-    [TestFixture]
-    public class HomeActionTests
+    public partial class WizardDefinitionTests
     {
-        /// <summary>The container of the wizard tests: event aggregator and page context.</summary>
-        [SetUp]
-        public void SetUp() => new WizardDefinitionTests().SetUp();
-
         /// <summary>SE5000CS's menu page (Back), ApplicationSheet's PDF page (BACK): one page back.</summary>
         [Test]
         public void Back_GoesToThePreviousPage()

@@ -1,14 +1,10 @@
 using System.Collections.Generic;
-using Caliburn.Micro;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
-using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
 using NUnit.Framework;
-using Unity;
 using EA = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA;
-using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
 namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
 {
@@ -23,16 +19,11 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
         }
     }
 
-    [TestFixture]
-    public class HomeTests
+    public partial class WizardDefinitionTests
     {
         [Test]
         public void HomeFromAChainedToolPageMarkedDiagnosticsChainGoesBackToTheMenu()
         {
-            IUnityContainer container = new UnityContainer();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterType<IPageViewContext, TestContext>();
-            IoC.GetInstance = (type, key) => container.Resolve(type, key);
             var menu = new ChainingWizard();
             var menuPage = menu.Next().Item2;
             EA.Publish(new ChainNextWizardMessage(typeof(ChainedTool)));

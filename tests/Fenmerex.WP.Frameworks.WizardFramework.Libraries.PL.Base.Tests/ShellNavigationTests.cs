@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using Caliburn.Micro;
 using NUnit.Framework;
-using Unity;
-using Unity.Injection;
-using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 #if NET
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts;
@@ -53,21 +50,20 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
         }
     }
 
-    /// <summary>
-    /// The wizard shell, whose Previous and Next the navigation bar's buttons run, enabled by CanPrevious and
-    /// CanNext. The shell holds WPF fields (Window, Visibility), so it loads on Windows only.
-    /// </summary>
-    [TestFixture, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
-    public class ShellNavigationTests
+    // The wizard tests of each line, whose set-up (container, event aggregator, page context) this test takes.
+#if NET
+    public partial class WizardWalkTests
+#else
+    public partial class WizardDefinitionTests
+#endif
     {
-        [Test]
+        /// <summary>
+        /// The wizard shell, whose Previous and Next the navigation bar's buttons run, enabled by CanPrevious and
+        /// CanNext. The shell holds WPF fields (Window, Visibility), so it loads on Windows only.
+        /// </summary>
+        [Test, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
         public void NextAndPreviousMoveBetweenPagesAndTheGuardsFollowThePage()
         {
-            IUnityContainer container = new UnityContainer();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterType<IPageViewContext, TestContext>(new InjectionConstructor(typeof(string)));
-            IoC.GetInstance = (type, key) => container.Resolve(type, key);
-
             var shell = new WizardShellViewModel(new GuardedWizard());
             ((IActivate)shell).ActivateAsync().Wait();
             var first = (GuardedPage)shell.ActiveItem;

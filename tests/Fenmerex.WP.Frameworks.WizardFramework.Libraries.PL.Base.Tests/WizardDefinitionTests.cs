@@ -106,7 +106,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
     }
 
     [TestFixture]
-    public class WizardDefinitionTests
+    public partial class WizardDefinitionTests
     {
         [SetUp]
         public void SetUp()

@@ -3,14 +3,12 @@ using NUnit.Framework;
 
 namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.Tests
 {
-    [TestFixture]
-    public class HomeActionTests
+    public partial class WizardWalkTests
     {
         /// <summary>CardAndVUDownloader's card result page asks HOME_ACTION_BACK: the HomeCore case for one page back.</summary>
         [Test]
         public void HomeActionBack_GoesToThePreviousPage()
         {
-            new WizardWalkTests().SetUp();
             var wizard = new WalkWizard();
             _ = wizard.First;
             wizard.Next();

@@ -90,7 +90,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.Tests
     }
 
     [TestFixture]
-    public class WizardWalkTests
+    public partial class WizardWalkTests
     {
         [SetUp]
         public void SetUp()
