@@ -1,14 +1,10 @@
 using System;
 using System.Data;
-using System.IO;
 using System.Linq;
 using System.Text;
-using Caliburn.Micro;
-using Fenmerex.WP.Applications.TachographSwap.Libraries.BL.Interfaces;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.BL.Models;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.DA;
 using Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
@@ -16,22 +12,18 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders.He
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataProviders;
-using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 using Unity;
-using Double = Fenmerex.WP.Tests.Shared.Double;
-using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
 namespace Fenmerex.WP.Applications.TachographSwap.Tests
 {
     /// <summary>
     /// The swap's read and write with the parameter definitions as the database hands them out (data-type ids 1-10),
     /// built by the tacho provider plug-in's TachoParameterHelpers, SQL Server standing under the parameter providers
-    /// and a stand-in tachograph on the interface box.
+    /// (in place of SetUp's doubles) and the stand-in tachograph on the interface box.
     /// </summary>
-    [TestFixture]
-    public class ParameterDataTypeTests
+    public partial class SwapJobTests
     {
         // Per data-type id 1-10 (byte, short, int, byte array, ASCII, date(3), time-date-offset(8), date ASCII(6),
         // time-date, time offset): the record identifier and the bytes the unit holds.
@@ -43,32 +35,14 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
             (0xF9A9, new byte[] { 0x20, 0, 0, 0 }), (0xF9AA, new byte[] { 0, 0, 0x0E, 0x10 }),
         };
 
-        private IUnityContainer container;
-        private StandInTacho unit;
         private SqlStandIn parametersSql, swapSql;
-        private ITachoSwapModel model;
-        private string folder, previousDirectory;
 
-        [SetUp]
-        public void SetUp()
+        private void OnTheDatabasesParameterSet()
         {
-            previousDirectory = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
-            container = new UnityContainer();
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            container.RegisterInstance(container);
-            IoC.GetInstance = (type, key) => container.Resolve(type, key);
-            new PluginBootstrapper().OnImportsSatisfied();
-
-            unit = new StandInTacho();
-            unit.Data[0xF18C] = new byte[16];
             foreach (var (rdi, bytes) in Records) unit.Data[rdi] = bytes;
-            container.RegisterInstance(unit.Box);
-            container.RegisterInstance<ITachographInformation>(new TachographInformation
-            {
-                TachoId = EnumSupportedTachographModel.FenmerexSE5000, TachoName = "SE5000", TachoNameId = "SE5000",
-                IsDigital = true, TachoVersionId = 20, EcuSerialNumber = string.Empty, ParamDataStartByte = 7, NormalisedSwVersion = "7.6",
-            });
+            var tacho = (TachographInformation)container.Resolve<ITachographInformation>();
+            tacho.ParamDataStartByte = 7;
+            tacho.NormalisedSwVersion = "7.6";
 
             // As the tacho select page does once the tacho is known.
             var helpers = container.Resolve<ITachoParameterHelpers>();
@@ -77,18 +51,10 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
             parametersSql.Tables["usp_TachoParameterSetByTachoVersion_Select"] = p => Definitions();
             parametersSql.Tables["usp_TachoSwapDownloadParameterSetDataByTachoVersion_Select"] = p => DownloadRecord();
             container.RegisterInstance<ITachoDataProvider>(SqlStandIn.Of<TachoDataProvider>(out _, parameters, "server", "database"));
-            container.RegisterInstance(Double.Of<IKLineFingerprint>(out _));
 
             var swapParameters = SqlStandIn.Of<TachoSwapParametersDataProvider>(out swapSql, helpers, "server", "database");
             swapSql.Tables["usp_TachoSwapTargetParameterSetBySwapMap_Select"] = p => Definitions();
             model = new TachoSwapModel(new TachoSwapProvider(container.Resolve<ITachoProviderBase>(), new TachoSwapDataProvider(swapParameters, "server", "database")));
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            Environment.CurrentDirectory = previousDirectory;
-            Directory.Delete(folder, true);
         }
 
         /// <summary>The parameter set's rows: parameter id n has data-type id n.</summary>
@@ -117,6 +83,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
         [Test]
         public void ReadsEachDataTypeIntoTheDownloadRecord()
         {
+            OnTheDatabasesParameterSet();
             Assert.IsTrue(model.ReadTachoParameters());
 
             var stored = (DataTable)parametersSql.Call("usp_TachoSwapParameterDownloadDataSet_Update")["@TachoParamSetDataDownload"];
@@ -126,6 +93,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
         [Test]
         public void WritesEachDataTypeFromTheStoredSet()
         {
+            OnTheDatabasesParameterSet();
             // The swap map's value record: (source id, source data-type id, target id) triples in columns 0-50, the
             // values from column 51; each value as the download record holds it.
             var values = new object[] { (byte)7, (ushort)0x0304, (uint)0x200, new byte[] { 4, 5, 6 }, "WXYZ", new byte[] { 6, 44, 31 },

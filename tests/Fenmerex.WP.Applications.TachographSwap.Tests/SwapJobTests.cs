@@ -35,7 +35,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
     /// by doubles of the SQL data providers (the parameter set as the database hands it out, the fingerprint).
     /// </summary>
     [TestFixture]
-    public class SwapJobTests
+    public partial class SwapJobTests
     {
         private const ushort Speed = 0xF990, Lights = 0xF991, Absent = 0xF992;
         private IUnityContainer container;
