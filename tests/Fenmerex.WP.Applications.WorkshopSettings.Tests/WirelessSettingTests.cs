@@ -1,38 +1,27 @@
-using System;
 using System.Threading;
 using Caliburn.Micro;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Pages;
-using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut.Enum;
 using NUnit.Framework;
-using Double = Fenmerex.WP.Tests.Shared.Double;
+using IoC = Caliburn.Micro.IoC;
 
 namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
 {
-    /// <summary>
-    /// The wireless channel as the settings page asks for it (Settings2ViewModel.SetWirelessChanId) and the update page
-    /// takes it, down to the interface box. Windows only: the keypad is WPF.
-    /// </summary>
-    [TestFixture, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
-    public class WirelessSettingTests
+    public partial class WorkshopSettingsJobTests
     {
-        [Test]
+        /// <summary>
+        /// The wireless channel as the settings page asks for it (Settings2ViewModel.SetWirelessChanId) and the update page
+        /// takes it, down to the interface box. Windows only: the keypad is WPF.
+        /// </summary>
+        [Test, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
         public void ChannelEnteredOnTheUpdatePageReachesTheBox()
         {
-            var comms = Double.Of<IInterfaceComms>(out var box, ("TimeoutState", false));
-            box.Returns["get_ReceivedData"] = a =>
-            {
-                var sent = (byte[])box.Call("SendMessage")[2];
-                return new byte[] { 0x13, 0x84, 0, 0, sent[4], sent[5], sent[6], 0, 0, 0, 0 };
-            };
-            var manager = Double.Of<IAllocationManager>(out var allocation);
-            allocation.Returns["RequestComPort"] = a => comms;
+            var box = Box(sent => new byte[] { 0x13, 0x84, 0, 0, sent[4], sent[5], sent[6], 0, 0, 0, 0 });
             var ea = new EventAggregator();
-            IoC.GetInstance = (type, key) => manager;
-            Common.Helpers.CaliburnMicroExtensions.IoC.GetInstance = (type, key) => type == typeof(IEventAggregator) ? ea : (object)manager;
+            Common.Helpers.CaliburnMicroExtensions.IoC.GetInstance = (type, key) => type == typeof(IEventAggregator) ? ea : IoC.GetInstance(type, key);
             var model = new WirelessDetailsModel(new WirelessDetailsDataProvider()) { FieldToEdit = EnumWirelessSettingType.WirelessChanID };
 
             var page = new WirelessDetailsUpdateViewModel(model);

@@ -20,7 +20,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
     /// SQL Server (SqlStandIn) and the interface box (a double of IInterfaceComms) replaced.
     /// </summary>
     [TestFixture]
-    public class WorkshopSettingsJobTests
+    public partial class WorkshopSettingsJobTests
     {
         private static CompanyDetailsUpdateModel UpdateModel(out SqlStandIn company, out SqlStandIn settings, out SqlStandIn calibration, out SqlStandIn dsrc)
         {
