@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using System.Data;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -12,7 +11,6 @@ using Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.Interfaces.DataPro
 using Fenmerex.WP.Applications.DSRCConfigStation.Libraries.PL.WizardDefinitions;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.ConnectedService;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Fenmerex.WP.Common.Services.Libraries.Tests;
 using NUnit.Framework;
 using Fenmerex.WP.Tests.Shared;
@@ -69,34 +67,14 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Tests
         [TearDown]
         public void Stop() => listener.Close();
 
-        /// <summary>SQL Server under DSRCDatabaseProvider: no variants of the PC's own, B01 standing for A03; each insert's parameters kept.</summary>
-        private sealed class VariantsOnSql : DSRCDatabaseProvider
-        {
-            public readonly Dictionary<string, Dictionary<string, object>> Inserts = new();
-
-            public VariantsOnSql() : base("server", "db") { }
-
-            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null)
-            {
-                var table = new DataTable();
-                foreach (var column in new[] { "Variant", "OldVariant" }) table.Columns.Add(column);
-                if (procedure == "usp_DSRCVariantsEquivalence_Select") table.Rows.Add("B01", "A03");
-                return table;
-            }
-
-            protected override int Execute(string procedure, List<SyleliaSqlParameter> parameters)
-            {
-                Inserts[procedure] = parameters.ToDictionary(p => p.SqlParameter.ParameterName, p => p.SqlParameter.Value);
-                return 1;
-            }
-        }
-
-        private static DSRCConfigStationModel Model(out VariantsOnSql sql)
+        private static DSRCConfigStationModel Model(out SqlStandIn sql)
         {
             var unit = Double.Of<IDSRCDataProvider>(out Double bus);
             bus.Returns["ReadDSRCData"] = a => new DSRCData(DevicePart.DSRC) { SerialNumber = "0000012345" };
             bus.Returns["ReadDSRCSerialNumber"] = a => "0000012345";
-            var db = sql = new VariantsOnSql();
+            // SQL Server under DSRCDatabaseProvider: no variants of the PC's own, B01 standing for A03
+            var db = SqlStandIn.Of<DSRCDatabaseProvider>(out sql);
+            sql.Tables["usp_DSRCVariantsEquivalence_Select"] = a => SqlStandIn.Table(new[] { "Variant", "OldVariant" }, new object[] { "B01", "A03" });
 
             // the interface box refuses every diagnostic session (negative response 7F 10 22)
             var manager = Double.Of<IAllocationManager>(out Double alloc);
@@ -138,7 +116,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Tests
         [Test]
         public void FirmwareUpdate_FailureOnTheUnitIsLogged()
         {
-            var model = Model(out VariantsOnSql sql);
+            var model = Model(out SqlStandIn sql);
             Identify(model);
             replies["/api/dsrcUpgrade"] = "{\"NextHardwareNumber\":\"HW1\",\"NextHardwareVersion\":\"A03R1\",\"NextSoftwareNumber\":\"SW2\",\"NextSoftwareVersion\":\"01\",\"SoftwareFile\":\""
                 + Base64("binary") + "\",\"ConfigurationFile\":\"" + Base64("[HEAD]\r\n[EOL_DATA]\r\nF193 HWV=A03R1\r\nF1F0 ADDR=1A\r\n") + "\"}";
@@ -151,7 +129,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Tests
 
             StringAssert.Contains("\"UpdateCheck\": false", requests.Last().Body);
             CollectionAssert.AreEqual(new object[] { UpgradeState.STARTING }, states);
-            var logged = sql.Inserts["usp_DSRCUpdates_Insert"];
+            var logged = sql.Call("usp_DSRCUpdates_Insert");
             Assert.AreEqual((model.DSRCData.SerialNumber, model.DSRCData.HWVersion), (logged["serialNumber"], logged["hardwareVersion"]));
             StringAssert.Contains("negative response 0x22 to service 0x10", (string)logged["failedMessage"]);
         }
@@ -160,7 +138,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Tests
         [Test]
         public void VariantConfiguration_ListedLoadedAndLogged()
         {
-            var model = Model(out VariantsOnSql sql);
+            var model = Model(out SqlStandIn sql);
             Identify(model);
             replies["/api/dsrcConfigs"] = "{\"HardwareVersions\":[\"A03X\",\"B01Y\",\"C07Z\"]}";
             replies["/api/dsrcUpgrade"] = "{\"ConfigurationFile\":\"" + Base64("[EOL_DATA]\nF1F0 ADDR=1A\nF193 HWV=A03X\n") + "\"}";
@@ -172,7 +150,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Tests
             StringAssert.Contains("\"ConfigurationFileOnly\": true", requests.Last().Body);
             // a configuration alone keeps the unit's own hardware version (0xF193)
             CollectionAssert.AreEqual(new ushort[] { 0xF1F0 }, model.SelectedConfig.Parameters.Select(p => p.RDI));
-            var logged = sql.Inserts["usp_DSRCConfigs_Insert"];
+            var logged = sql.Call("usp_DSRCConfigs_Insert");
             Assert.AreEqual("A03X", logged["hardwareVersion"]);
             StringAssert.Contains("negative response 0x22 to service 0x10", (string)logged["failedMessage"]);
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 using System.Text;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Models;
@@ -11,7 +10,6 @@ using Fenmerex.WP.Common.PowerManagement.Enum;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.ProductValidationLibrary;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using NUnit.Framework;
 using Fenmerex.WP.Tests.Shared;
 using Double = Fenmerex.WP.Tests.Shared.Double;
@@ -29,48 +27,27 @@ namespace Fenmerex.WP.Applications.Diagnostics.Tests
             Assert.AreEqual(typeof(DiagnosticsWizardDefinition), HostStart.PluginDefaultWizard("*Diagnostics.Libraries.PL.WizardDefinitions.dll"));
         }
 
-        /// <summary>SQL Server under SerialNumberDataProvider: the device row's stored serial number; Rows is what an update reports.</summary>
-        private sealed class DeviceRowOnSql : SerialNumberDataProvider
-        {
-            public string Stored;
-            public int Rows = 1;
-
-            public DeviceRowOnSql() : base("server", "db") { }
-
-            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null)
-            {
-                Assert.AreEqual("usp_Device_Select", procedure);
-                var table = new DataTable();
-                table.Columns.Add("DeviceSerialNumber");
-                table.Rows.Add(Stored);
-                return table;
-            }
-
-            protected override int Execute(string procedure, List<SyleliaSqlParameter> parameters)
-            {
-                Assert.AreEqual("usp_Device_Update", procedure);
-                Stored = (string)parameters.Single().SqlParameter.Value;
-                return Rows;
-            }
-        }
-
-        private static SerialNumberModel SerialNumber(out DeviceRowOnSql sql, out Double box, byte[] boardReply)
+        /// <summary>The model on SerialNumberDataProvider, SQL Server under it holding in the device row the serial number last written.</summary>
+        private static SerialNumberModel SerialNumber(out SqlStandIn sql, out Double box, byte[] boardReply)
         {
             var comms = Double.Of<IInterfaceComms>(out box, ("ReceivedData", boardReply), ("TimeoutState", false));
             var manager = Double.Of<IAllocationManager>(out Double alloc);
             alloc.Returns["RequestComPort"] = a => comms;
             IoC.GetInstance = (type, key) => manager;
-            return new SerialNumberModel(sql = new DeviceRowOnSql());
+            var provider = SqlStandIn.Of<SerialNumberDataProvider>(out sql);
+            var db = sql;
+            sql.Tables["usp_Device_Select"] = a => SqlStandIn.Table(new[] { "DeviceSerialNumber" }, new[] { db.Call("usp_Device_Update")?["@serialNumber"] ?? "" });
+            return new SerialNumberModel(provider);
         }
 
         [Test]
         public void SerialNumber_IsReadFromTheBoardAndWrittenEncryptedToTheDatabaseAndTheBoard()
         {
-            var model = SerialNumber(out DeviceRowOnSql sql, out Double box, new byte[] { 0x02 }.Concat(Encoding.ASCII.GetBytes("0123456789")).ToArray());
+            var model = SerialNumber(out SqlStandIn sql, out Double box, new byte[] { 0x02 }.Concat(Encoding.ASCII.GetBytes("0123456789")).ToArray());
             Assert.AreEqual("0123456789", model.GetSerialNumberFromIfBoard());
 
             model.UpdateSerialNumberInDb("9876543210").Wait();
-            var stored = sql.Stored;
+            var stored = (string)sql.Call("usp_Device_Update")["@serialNumber"];
             Assert.AreNotEqual("9876543210", stored);
             Assert.AreEqual("9876543210", new SerialNumberDecryption().SerialDecrypt(stored));
             Assert.AreEqual("9876543210", model.GetSerialNumberFromDb());
@@ -86,10 +63,10 @@ namespace Fenmerex.WP.Applications.Diagnostics.Tests
         [Test]
         public void SerialNumber_UnanswereredOrUnstoredWriteFails()
         {
-            var model = SerialNumber(out DeviceRowOnSql sql, out _, new byte[] { 0x7F });
+            var model = SerialNumber(out SqlStandIn sql, out _, new byte[] { 0x7F });
             Assert.AreEqual("N/A", model.GetSerialNumberFromIfBoard());
             Assert.Throws<AggregateException>(() => model.UpdateSerialNumberInIfBoard("0123456789").Wait());
-            sql.Rows = 0;
+            sql.RowsAffected = 0;
             Assert.Throws<AggregateException>(() => model.UpdateSerialNumberInDb("0123456789").Wait()); // no row updated
         }
 

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Threading;
@@ -19,45 +17,32 @@ using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Drawing;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interfaces.Camera;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interfaces.Images;
 using Fenmerex.WP.Applications.ScreenCamCapture.Libraries.Services.Interfaces.Video;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
+using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.ScreenCamCapture.Tests
 {
-    /// <summary>SQL Server under the program's own ScreenCamSettingsDataProvider: one stored save directory, which an update replaces.</summary>
-    internal sealed class SettingsOnSql : ScreenCamSettingsDataProvider
-    {
-        public string Stored;
-
-        public SettingsOnSql(string stored) : base("server", "db") { Stored = stored; }
-
-        protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null)
-        {
-            var table = new DataTable();
-            table.Columns.Add("SaveDirectory");
-            if (procedure == "usp_ScreenCamSaveDirectory_Select") table.Rows.Add(Stored);
-            return table;
-        }
-
-        protected override int Execute(string procedure, List<SyleliaSqlParameter> parameters)
-        {
-            Assert.AreEqual("usp_ScreenCamSaveDirectory_Update", procedure);
-            Stored = (string)parameters[0].SqlParameter.Value;
-            return 1;
-        }
-    }
-
     [TestFixture]
     public class ScreenCamCaptureJobTests
     {
         private string dir;
-        private SettingsOnSql store;
+        private SqlStandIn store;
 
         /// <summary>The settings model on the stored save directory, one the test made.</summary>
         private ScreenCamSettingsModel Settings()
         {
-            return new ScreenCamSettingsModel(store = new SettingsOnSql(dir));
+            return new ScreenCamSettingsModel(SettingsOnSql(dir, out store));
+        }
+
+        /// <summary>The program's own ScreenCamSettingsDataProvider, SQL Server under it holding the save directory last stored (at first the given one).</summary>
+        internal static ScreenCamSettingsDataProvider SettingsOnSql(string stored, out SqlStandIn sql)
+        {
+            var provider = SqlStandIn.Of<ScreenCamSettingsDataProvider>(out sql);
+            var db = sql;
+            sql.Tables["usp_ScreenCamSaveDirectory_Select"] = a => SqlStandIn.Table(new[] { "SaveDirectory" },
+                new[] { db.Call("usp_ScreenCamSaveDirectory_Update")?["@SaveDirectory"] ?? stored });
+            return provider;
         }
 
         [SetUp]
@@ -74,7 +59,7 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Tests
 
             settings.CurrentDirectory = dir + "Media" + Path.DirectorySeparatorChar;
 
-            Assert.That(store.Stored, Is.EqualTo(dir + "Media" + Path.DirectorySeparatorChar));
+            Assert.That(store.Call("usp_ScreenCamSaveDirectory_Update")["@SaveDirectory"], Is.EqualTo(dir + "Media" + Path.DirectorySeparatorChar));
             Assert.That(settings.CurrentDirectory, Is.EqualTo(dir + "Media" + Path.DirectorySeparatorChar));
         }
 

@@ -17,7 +17,7 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Tests
         public void StartsWithItsMainWindow()
         {
             var unity = HostStart.Run("Fenmerex.WP.Applications.ScreenCamCapture.Host", "BuildContainer");
-            unity.RegisterInstance<IScreenCamSettingsDataProvider>(new SettingsOnSql(Path.GetTempPath()));
+            unity.RegisterInstance<IScreenCamSettingsDataProvider>(ScreenCamCaptureJobTests.SettingsOnSql(Path.GetTempPath(), out _));
             Assert.IsInstanceOf<ScreenCamCaptureViewModel>(unity.Resolve<IScreenCamCaptureViewModel>());
         }
     }
