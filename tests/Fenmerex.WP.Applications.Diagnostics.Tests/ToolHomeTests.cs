@@ -6,8 +6,10 @@ using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.PL.WizardDefinitions;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.ViewContexts;
 using NUnit.Framework;
 using Unity;
+using Unity.Injection;
 using EA = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA;
 using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
@@ -16,13 +18,6 @@ namespace Fenmerex.WP.Applications.Diagnostics.Tests
     [TestFixture]
     public class ToolHomeTests
     {
-        /// <summary>The page context the wizard framework's plug-in registers: the page's description.</summary>
-        private sealed class Context : IPageViewContext
-        {
-            public Context(string description) { Description = description; }
-            public string Description { get; private set; }
-        }
-
         /// <summary>Each tool the menu chains to goes back to the menu on Home, as the shell's home (Cancel) asks it (the serial
         /// number page holds a WPF keypad and is left out under Mono).</summary>
         [Test]
@@ -30,7 +25,7 @@ namespace Fenmerex.WP.Applications.Diagnostics.Tests
         {
             IUnityContainer unity = new UnityContainer();
             unity.RegisterInstance<IEventAggregator>(new EventAggregator());
-            unity.RegisterType<IPageViewContext, Context>();
+            unity.RegisterType<IPageViewContext, PageViewContext>(new InjectionConstructor(typeof(string))); // as the wizard framework's plug-in does
             unity.RegisterType<IDiagnosticsModel, DiagnosticsModel>();
             unity.RegisterType<IFirmwareReFlashModel, FirmwareReFlashModel>();
             unity.RegisterType<ICardAndVuDownloadModel, CardAndVuDownloadModel>();
