@@ -1330,8 +1330,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         /// </summary>
         protected override void DisposeOfManagedObjects()
         {
-            // The comms helper holds the interface box's port from its construction: it is handed back here.
-            (this.myCommsHelper as IDisposable)?.Dispose();
+            // Nothing to do here dispose of managed members
             base.DisposeOfManagedObjects();
         }
 

@@ -1083,9 +1083,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 		/// </summary>
 		protected override void DisposeOfManagedObjects()
 		{
-			// Free other managed objects that implement IDisposable only: the comms helper, which holds the
-			// interface box's port from its construction.
-			(myCommsHelper as IDisposable)?.Dispose();
+			// Free other managed objects that implement IDisposable only
 			base.DisposeOfManagedObjects();
 		}
 
