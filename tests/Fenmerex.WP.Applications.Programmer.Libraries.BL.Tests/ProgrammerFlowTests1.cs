@@ -1,12 +1,8 @@
 using System.Collections.Concurrent;
-using System.Globalization;
-using System.Linq;
-using System.Threading;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
@@ -23,53 +19,25 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
     /// waits for (the pages themselves need WPF; their wizard definitions are followed on Windows in
     /// Fenmerex.WP.Applications.Programmer.Tests).
     /// </summary>
-    [TestFixture]
-    public class ProgrammerFlowTests1
+    public partial class ProgrammerJobTests
     {
-        private Bench bench;
-
-        [SetUp]
-        public void SetUp()
-        {
-            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            bench = new Bench();
-        }
-
-        [TearDown]
-        public void TearDown()
-        {
-            Common.XCut.ThreadManager.ThreadManager.Instance.CancelAllThreads();
-            new KLineMessageRoutines().StopTesterPresent();
-        }
-
-        private ITachoDataProvider Tacho(bool radioStyle = true, string name = "SE5000")
-        {
-            bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", name), ("TachoId", 0), ("EnumName", default(EnumSupportedTachographModel).ToString()),
-                ("TachoTypeImageFilePath", ""), ("IsDigital", "True"), ("IsAnalogue", "False"), ("IsRadioStyle", radioStyle.ToString()), ("HasDilSwitches", "False"),
-                ("KFactorMin", 2400), ("KFactorMax", 25000), ("LFactorMin", 2400), ("LFactorMax", 25000), ("WFactorMin", 2400), ("WFactorMax", 25000));
-            var db = new Bench.TachoOnSql();
-            ((TachoType)db.GetTachoTypeFromDB(name)).Version = "7.5";
-            return db;
-        }
-
+        /// <summary>The settings of the country, with the language, calibration and rolling road the pages read.</summary>
         private ISettingsDataProvider Settings(ITachoDataProvider tacho, EnumSupportedCountry country)
         {
-            bench.Sql["usp_CurrentCountry_Select"] = Bench.Row(("CountryId", (int)country), ("AlphaRefTag", "XX"), ("CountryDesc", country.ToString()), ("IsSupported", "True"));
+            Country(country, "XX");
             bench.Sql["usp_CurrentLangage_Select"] = Bench.Row(("LanguageId", 1), ("LanguageDesc", "English"), ("CultureCode", "en-GB"), ("ResourceId", ""), ("IsSupported", "True"));
             bench.Sql["usp_WorkshopCalibrationSettings_Select"] = Bench.Row(("RoadTestSpeed", 50), ("TyreCorrectionFactor", 1), ("FixedDistanceTrackLength", 20),
                 ("FixedDistanceRunTolerance", 2), ("FixedDistance1NumberOfRuns", 2), ("FixedDistance2NumberOfRuns", 2), ("RpmSensorTestRpm", 1000), ("DigitalBenchTestType", 0));
             bench.Sql["usp_CurrentRollingRoadDetails_Select"] = Bench.Row(("ID", 1), ("RollingRoadEnum", ""), ("RollingRoadType", ""), ("ResourceID", ""),
                 ("RoadTestSpeed", (short)50), ("KFactor", 1000), ("MultiFactor", 1), ("MaxLError", 0), ("NumLMeasures", 1), ("MaxDiscard", 0),
                 ("LFactAutoCorrThresh", 0), ("AutoCorrFact", "0"), ("GlobalFact", 0), ("LinearFact", "0"), ("RegisterSpeed", "False"), ("EnableCorrectionFactor", true));
-            return new Bench.SettingsOnSql(tacho);
+            return Settings(tacho);
         }
-
-        private static Common.Services.Contracts.KLine.Messaging.IKLineFingerprint Fingerprint => new Bench.FingerprintOnSql();
 
         [Test]
         public void FixedDistance1_NonRadioTachoOfTheSplittingCountryGetsTheWFactorPages()
         {
-            var tacho = Tacho(radioStyle: false);
+            var tacho = Tacho("SE5000", radioStyle: false);
             var model = new FixedDistance1Model(Settings(tacho, EnumSupportedCountry.Switzerland),
                 new FixedDistance1ModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel());
 
@@ -85,7 +53,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void FixedDistance2_NonRadioTachoOfTheSplittingCountryGetsTheWFactorPages()
         {
-            var tacho = Tacho(radioStyle: false);
+            var tacho = Tacho("SE5000", radioStyle: false);
             var model = new FixedDistance2Model(Settings(tacho, EnumSupportedCountry.Poland),
                 new FixedDistance2ModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel());
 
@@ -95,36 +63,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         }
 
         [Test]
-        public void KFactor_PageSeesNotStartedThenTheKFactorAvailable()
-        {
-            var frames = new ConcurrentQueue<byte[]>(Enumerable.Repeat(Bench.Capture((22, 1)), 13));
-            frames.Enqueue(Bench.Capture((1, 100), (4, 100), (5, 99), (22, 1), (24, 100), (25, 99)));
-            var last = Bench.Capture((1, 100), (3, 8000), (4, 100), (5, 99), (22, 1), (23, 1000), (24, 100), (25, 99));
-            bench.Comms.Returns["get_ResponseMessage"] = a => new ResponseMessageType
-            {
-                ReceivedMessageType = MessageTypes.PULSE_DATA_CAPTURE,
-                ReceivedData = frames.TryDequeue(out var frame) ? frame : last
-            };
-            var tacho = Tacho(name: "8400");
-            var model = new KFactorModel(Settings(tacho, EnumSupportedCountry.United_Kingdom),
-                new KFactorModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel());
-            var done = new ManualResetEventSlim();
-            model.StateChanged += (s, e) => done.Set();
-            Assert.AreEqual(EnumKFactorState.NotStarted, model.CurrentState);
-
-            model.StartKFactorTest();
-
-            Assert.IsTrue(done.Wait(10000));
-            // KFactorViewModel stores the K-factor and offers Repeat on this state only.
-            Assert.AreEqual(EnumKFactorState.KFactorAvailable, model.CurrentState);
-        }
-
-        [Test]
         public void Hartridge_StopThenTheTestCompleteThePageAdvancesOn()
         {
             bench.IfType = MessageTypes.TargetInitialStatusMessage;
             bench.IfData = Bench.Capture((2, 1000));
-            var tacho = Tacho();
+            var tacho = Tacho("SE5000");
             var model = new RollingRoadHartridgeModel(Settings(tacho, EnumSupportedCountry.United_Kingdom),
                 new RollingRoadHartridgeModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel());
             var states = new BlockingCollection<EnumRollingRoadHartridgeState>();
@@ -144,7 +87,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void FenmerexRollingRoad_CalculationPageStartsFromIdleAndReadsBothFactors()
         {
-            var tacho = Tacho();
+            var tacho = Tacho("SE5000");
             var model = new FenmerexRollingRoadModel(Settings(tacho, EnumSupportedCountry.United_Kingdom),
                 new FenmerexRollingRoadModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel(), 1.0);
 
@@ -163,7 +106,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         [Test]
         public void FrenchRollingRoad_AutomaticLFactorThenTheCorrectionFactorPanel()
         {
-            var tacho = Tacho();
+            var tacho = Tacho("SE5000");
             var settings = Settings(tacho, EnumSupportedCountry.France);
             var model = new RollingRoadFrenchModel(settings, new RollingRoadFrenchModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint, settings),
                 new DilHandlerModel(), new Bench.ProgrammerOnSql());
@@ -181,7 +124,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         public void IxladexRollingRoad_StoredWeightHasItsTextAndThePagesWeightItsCorrection()
         {
             bench.Sql["usp_CurrentIxladexVehicleWeightRange_Select"] = Bench.Row(("VehicleWeight", (byte)1));
-            var tacho = Tacho(radioStyle: false);
+            var tacho = Tacho("SE5000", radioStyle: false);
             var settings = Settings(tacho, EnumSupportedCountry.France);
             var model = new RollingRoadIxladexModel(settings, new RollingRoadIxladexModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint, settings),
                 new DilHandlerModel(), new Bench.ProgrammerOnSql());
@@ -200,7 +143,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             bench.Payload = r => r[0] != 0x22 ? new byte[0]
                 : r[2] == 0x12 ? new[] { (byte)(raw >> 24), (byte)(raw >> 16), (byte)(raw >> 8), (byte)raw }
                 : new byte[] { 0x1F, 0x40, 0, 0 };
-            var tacho = Tacho();
+            var tacho = Tacho("SE5000");
             bench.Register(Settings(tacho, EnumSupportedCountry.United_Kingdom));
             var annex = new FormatDisplayAnnex1bParameters();
             var model = new OneThousandMeterTestModel(new KLineMessageRoutines(), tacho, annex);

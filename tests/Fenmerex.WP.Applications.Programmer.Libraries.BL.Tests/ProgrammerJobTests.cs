@@ -6,7 +6,6 @@ using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Enum;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.BenchTestDataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
@@ -47,11 +46,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             new KLineMessageRoutines().StopTesterPresent();
         }
 
-        /// <summary>The tachograph selected from the database's tacho types: a digital K-line unit, version 7.5.</summary>
-        private ITachoDataProvider Tacho(string name, EnumSupportedTachographModel id = default(EnumSupportedTachographModel))
+        /// <summary>The tachograph selected from the database's tacho types: a digital unit, version 7.5, radio style (K-line) or not.</summary>
+        private ITachoDataProvider Tacho(string name, EnumSupportedTachographModel id = default(EnumSupportedTachographModel), bool radioStyle = true)
         {
             bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", name), ("TachoId", (int)id), ("EnumName", id.ToString()),
-                ("TachoTypeImageFilePath", ""), ("IsDigital", "True"), ("IsAnalogue", "False"), ("IsRadioStyle", "True"), ("HasDilSwitches", "False"),
+                ("TachoTypeImageFilePath", ""), ("IsDigital", "True"), ("IsAnalogue", "False"), ("IsRadioStyle", radioStyle.ToString()), ("HasDilSwitches", "False"),
                 ("KFactorMin", 2400), ("KFactorMax", 25000), ("LFactorMin", 2400), ("LFactorMax", 25000), ("WFactorMin", 2400), ("WFactorMax", 25000));
             var db = new Bench.TachoOnSql();
             ((TachoType)db.GetTachoTypeFromDB(name)).Version = "7.5";
@@ -82,11 +81,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             var model = new KFactorModel(Settings(tacho), helper, new DilHandlerModel());
             var done = new ManualResetEventSlim();
             model.StateChanged += (s, e) => done.Set();
+            Assert.AreEqual(EnumKFactorState.NotStarted, model.CurrentState);
 
             model.StartKFactorTest();
 
             Assert.IsTrue(done.Wait(10000));
             Assert.AreEqual(EnumKFactorState.TestCompletedPass, model.CurrentState);
+            // KFactorViewModel stores the K-factor and offers Repeat on this state only.
+            Assert.AreEqual(EnumKFactorState.KFactorAvailable, model.CurrentState);
             Assert.AreEqual(8000, model.KFactor);
             Assert.IsNotNull(bench.Comms.Calls.Find(c => c.Item1 == "SendMessage" && (MessageTypes)c.Item2[0] == MessageTypes.IF_PULSE_GENERATION));
         }
@@ -146,13 +148,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         public void BenchTest_UkDigitalStepsAreKindsThePageRunsAndTheFirstSpeedGoesToTheBox()
         {
             Country(EnumSupportedCountry.United_Kingdom, "UK");
-            bench.Sql["usp_BenchTestType_Select"] = Bench.Row(("AnalogueBenchTestType_ID", (short)0));
-            bench.Sql["usp_WorkshopCalibrationSettings_Select"] = Bench.Row(("RoadTestSpeed", 50), ("TyreCorrectionFactor", 0), ("FixedDistanceTrackLength", 20),
-                ("FixedDistanceRunTolerance", 2), ("FixedDistance1NumberOfRuns", 2), ("FixedDistance2NumberOfRuns", 2), ("RpmSensorTestRpm", 1000), ("DigitalBenchTestType", 0));
-            var tacho = Tacho("SE5000");
-            var clock = new ClockTestActionModel(new ClockTestActionDataProvider(Fingerprint), tacho);
-            var commands = new BenchTestTachoCommands(new KLineMessageRoutines(), tacho, Fingerprint, clock);
-            var model = new BenchTestModel(commands, Settings(tacho), new Bench.CustomBenchTestOnSql(), new Bench.ProgrammerOnSql(), new BenchTestFactory());
+            var model = BenchModel(Tacho("SE5000"));
 
             var steps = model.GetSteps();
             model.SetTachoSpeed(int.Parse(steps[0].CommandParams[0]), steps[0].Time, steps[0].StopPulses);
