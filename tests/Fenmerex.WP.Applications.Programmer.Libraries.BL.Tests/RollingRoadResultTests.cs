@@ -1,33 +1,26 @@
-using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
+using System.Reflection;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
-using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Common.XCut.EventArgs;
 using NUnit.Framework;
-using Double = Fenmerex.WP.Tests.Shared.Double;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 {
-    [TestFixture]
-    public class RollingRoadResultTests
+    public partial class ProgrammerJobTests
     {
-        [TearDown]
-        public void TearDown() => new KLineMessageRoutines().StopTesterPresent();
-
         [Test]
         public void FrenchRollingRoad_OpensTheProgrammingSessionAndWritesTheFingerprint()
         {
-            var bench = new Bench();
-            // A K-line unit that takes none of the three factors: the result is the session and the fingerprint.
-            var type = Double.Of<ITachoType>(out _, ("TachoNameId", "Intellic_1C"), ("TachoId", EnumSupportedTachographModel.INTELLIC1B), ("KLine", true));
-            var tacho = Double.Of<ITachoDataProvider>(out Double t);
-            t.Returns["GetTachoTypeFromDB"] = a => type;
-            var settings = Double.Of<ISettingsDataProvider>(out _, ("CurrentTacograph", type), ("CurrentTacographTachoId", EnumSupportedTachographModel.INTELLIC1B),
-                ("WorkshopCalibrationSettings", Double.Of<IWorkshopCalibrationSettings>(out _)));
-            var helper = new RollingRoadFrenchModelCommsHelper(new KLineMessageRoutines(), tacho, Double.Of<IKLineFingerprint>(out _), settings);
-            var model = new RollingRoadFrenchModel(settings, helper, new DilHandlerModel(), Double.Of<IProgrammerDataProvider>(out _));
+            // A radio-style (K-line) unit that takes the W and L factors but not the K factor: the result is the
+            // session, the fingerprint and the two writes.
+            var tacho = Tacho("Intellic_1C", EnumSupportedTachographModel.INTELLIC1B);
+            var settings = Settings(tacho, EnumSupportedCountry.France);
+            var helper = new RollingRoadFrenchModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint, settings);
+            var model = new RollingRoadFrenchModel(settings, helper, new DilHandlerModel(), new Bench.ProgrammerOnSql()) { LFactor = 3000 };
+            // The W factor the helper reports at the end of its runs.
+            typeof(RollingRoadFrenchModelCommsHelper).GetMethod("OnAverageWFactorCalculated", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(helper, new object[] { new PulseCountEventArgs(8000, true) });
 
             model.SendResultsToTachograph();
 
