@@ -40,12 +40,17 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// </summary>
         [System.ComponentModel.Description("C3ENABLED")]
         SupportedC3 = 0x04,
-        // The names the sensor settings page writes and reads (their texts: ACANAndCCAN, ACANONLY, C3ENABLED, CCANONLY,
-        // Disabled).
+        // The names the sensor settings page writes and reads, with their members' texts (the page's text lookup goes
+        // by the value's name, which may be either).
+        [System.ComponentModel.Description("ACANAndCCAN")]
         ACANAndCCAN = SupportedACANandCCAN,
+        [System.ComponentModel.Description("ACANONLY")]
         ACANOnly = SupportedACAN,
+        [System.ComponentModel.Description("C3ENABLED")]
         C3Mode = SupportedC3,
+        [System.ComponentModel.Description("CCANONLY")]
         CCANOnly = SupportedCCAN,
+        [System.ComponentModel.Description("Disabled")]
         Disabled = Unsupported,
         NOT_SUPPORTED = 10,
     }

@@ -38,9 +38,14 @@ namespace Fenmerex.WP.Common.XCut.Enum
         None,
         ASC_250 = 5,
         Digital = 6,
+        // The 2400 sensor page's names, with their members' texts (the pages' text lookup goes by the value's name).
+        [Description("Str3Wire")]
         KLineSensor3Wire = Wire3,
+        [Description("Str4Wire")]
         KLineSensor4Wire = Wire4,
+        [Description("Encrypted")]
         KLineSensorEncrypted = Encrypted,
+        [Description("Proximity")]
         KLineSensorProximity = Proximity,
     }
 }
