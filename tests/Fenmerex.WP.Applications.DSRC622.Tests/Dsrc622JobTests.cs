@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models;
 using Fenmerex.WP.Applications.DSRC622.Libraries.DA.DataProviders;
@@ -10,7 +8,7 @@ using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.JsonModels;
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Messages;
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Models;
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Repositories;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
+using Fenmerex.WP.Tests.Shared;
 using Newtonsoft.Json;
 using NUnit.Framework;
 
@@ -50,21 +48,6 @@ namespace Fenmerex.WP.Applications.DSRC622.Tests
             }
         }
 
-        // SQL Server under the tester log.
-        private sealed class TesterLogOnSql : DSRCTesterDatabaseProvider
-        {
-            public readonly List<SyleliaSqlParameter> Logged = new List<SyleliaSqlParameter>();
-
-            public TesterLogOnSql() : base("server", "db") { }
-
-            protected override int Execute(string procedure, List<SyleliaSqlParameter> parameters)
-            {
-                Assert.AreEqual("usp_DSRCTester_Insert", procedure);
-                Logged.AddRange(parameters);
-                return 1;
-            }
-        }
-
         // The provider as the host builds it, its queue writing to the device's port.
         private static RSE622DataProvider Provider(Rse622 device)
         {
@@ -73,22 +56,22 @@ namespace Fenmerex.WP.Applications.DSRC622.Tests
             return new RSE622DataProvider(queue, new IdRepository(), device.Receiver, new QMessageBuilderUser());
         }
 
-        private static DsrcRSE622Model Model(RSE622DataProvider provider, TesterLogOnSql testers)
+        // The model with SQL Server under its tester log.
+        private static DsrcRSE622Model Model(RSE622DataProvider provider, out SqlStandIn testers)
         {
             return new DsrcRSE622Model(provider, new InitializeDevice(provider), new BstTransaction(provider), new EchoTransaction(provider),
-                new RtmTransaction(provider), null, null, new KeepAliveProcess(provider), testers);
+                new RtmTransaction(provider), null, null, new KeepAliveProcess(provider), SqlStandIn.Of<DSRCTesterDatabaseProvider>(out testers));
         }
 
         [Test, Timeout(20000)]
         public void ConnectingInitialisesTheDeviceAndLogsTheTesterUse()
         {
-            var testers = new TesterLogOnSql();
-            var model = Model(Provider(new Rse622()), testers);
+            var model = Model(Provider(new Rse622()), out var testers);
 
             model.ConnectDevice();
 
             Assert.AreEqual(622017, model.DeviceProperties.DeviceStatus.SerialNumber);
-            Assert.AreEqual("622017", testers.Logged.Single().SqlParameter.Value);
+            Assert.AreEqual("622017", testers.Call("usp_DSRCTester_Insert")["serialNumber"]);
         }
 
         [Test, Timeout(10000)]
@@ -109,7 +92,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Tests
         [Test, Timeout(20000)]
         public void EchoTransactionReportsItsResult()
         {
-            var model = Model(Provider(new Rse622()), new TesterLogOnSql());
+            var model = Model(Provider(new Rse622()), out _);
             bool? passed = null;
             model.EchoTestCompleteHandler += (s, e) => passed = e.TransactionOk;
 

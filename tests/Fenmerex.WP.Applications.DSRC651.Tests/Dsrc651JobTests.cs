@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Data;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -9,7 +7,7 @@ using Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.DSRC651.Libraries.DA.Interfaces;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
+using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 
 namespace Fenmerex.WP.Applications.DSRC651.Tests
@@ -18,20 +16,12 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
     public class Dsrc651JobTests
     {
         // SQL Server under the settings provider: the DSRC settings row points the web service at this machine.
-        internal sealed class SettingsOnSql : DsrcRSE651DataProvider
+        internal static DsrcRSE651DataProvider SettingsOnSql(int port)
         {
-            public int Port;
-
-            public SettingsOnSql() : base("server", "db") { }
-
-            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null)
-            {
-                Assert.AreEqual("usp_DsrcSettings_Select", procedure);
-                var table = new DataTable();
-                foreach (var column in new[] { "DsrcServerUrl", "DsrcServerPort", "WebServiceUrl", "WebServicePort" }) table.Columns.Add(column);
-                table.Rows.Add("127.0.0.1", 0, "127.0.0.1", Port);
-                return table;
-            }
+            var settings = SqlStandIn.Of<DsrcRSE651DataProvider>(out var sql);
+            sql.Tables["usp_DsrcSettings_Select"] = p => SqlStandIn.Table(new[] { "DsrcServerUrl", "DsrcServerPort", "WebServiceUrl", "WebServicePort" },
+                new object[] { "127.0.0.1", 0, "127.0.0.1", port });
+            return settings;
         }
 
         private sealed class Card : IRSE651CardDataProvider
@@ -70,7 +60,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
                 context.Response.Close();
                 listener.Close();
             });
-            return new DsrcRSE651WebServiceProvider(new SettingsOnSql { Port = port });
+            return new DsrcRSE651WebServiceProvider(SettingsOnSql(port));
         }
 
         [Test]

@@ -26,7 +26,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Tests
             // A plain HTTP server: the service's routes take POSTs with no body (HttpListener refuses those under Mono).
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            var web = new DsrcRSE651WebServiceProvider(new Dsrc651JobTests.SettingsOnSql { Port = ((IPEndPoint)listener.LocalEndpoint).Port });
+            var web = new DsrcRSE651WebServiceProvider(Dsrc651JobTests.SettingsOnSql(((IPEndPoint)listener.LocalEndpoint).Port));
             var rtm = new DsrcRtmTransaction(web);
             var model = new DsrcRSE651Model(null, web, null, null, rtm, null, null) { TransactionSelected = kind };
             var requests = new List<string>();

@@ -1,4 +1,3 @@
-using System.Data;
 using System.Reflection;
 using System.Text;
 using Castle.DynamicProxy;
@@ -14,7 +13,6 @@ using Fenmerex.WP.Common.Services.Libraries.ConnectedService;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders;
-using Fenmerex.WP.Common.Services.Libraries.SQLDataProvider;
 using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 using Double = Fenmerex.WP.Tests.Shared.Double;
@@ -48,28 +46,17 @@ namespace Fenmerex.WP.Applications.FieldFlash.Tests
             IoC.GetInstance = (type, key) => manager;
         }
 
-        /// <summary>SQL Server under the tacho provider: the tacho types table holds the Smart 2 row only.</summary>
-        private sealed class TachoTypesOnSql : TachoDataProvider
-        {
-            public TachoTypesOnSql() : base(null, "server", "db") { }
-
-            protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null)
-            {
-                Assert.That(procedure, Is.EqualTo("usp_TachoTypeByTachoNameId_Select"));
-                var table = new DataTable();
-                var row = new (string Column, object Value)[] { ("TachoNameId", "Smart_2"), ("TachoId", 367), ("EnumName", "Smart2"), ("TachoTypeImageFilePath", ""),
-                    ("IsDigital", "True"), ("IsAnalogue", "False"), ("IsRadioStyle", "False"), ("HasDilSwitches", "False"), ("KFactorMin", 0), ("KFactorMax", 0),
-                    ("LFactorMin", 0), ("LFactorMax", 0), ("WFactorMin", 0), ("WFactorMax", 0) };
-                foreach (var cell in row) table.Columns.Add(cell.Column);
-                if ((string)parameters!.Single().SqlParameter.Value == "Smart_2") table.Rows.Add(row.Select(c => c.Value).ToArray());
-                return table;
-            }
-        }
-
         [Test]
         public void IdentifiesTheVU()
         {
-            var model = new TachoConnectModel(new VUDataProvider(new TachoConnectKLineProvider(Double.Of<IKLineFingerprint>(out _))), new TachoTypesOnSql());
+            // SQL Server under the tacho provider: the tacho types table holds the Smart 2 row only.
+            var tachoTypes = SqlStandIn.Of<TachoDataProvider>(out var sql, null!, "server", "db");
+            var columns = new[] { "TachoNameId", "TachoId", "EnumName", "TachoTypeImageFilePath", "IsDigital", "IsAnalogue", "IsRadioStyle", "HasDilSwitches",
+                "KFactorMin", "KFactorMax", "LFactorMin", "LFactorMax", "WFactorMin", "WFactorMax" };
+            sql.Tables["usp_TachoTypeByTachoNameId_Select"] = p => (string)p["@TachoNameId"] == "Smart_2"
+                ? SqlStandIn.Table(columns, new object[] { "Smart_2", 367, "Smart2", "", "True", "False", "False", "False", 0, 0, 0, 0, 0, 0 })
+                : SqlStandIn.Table(columns);
+            var model = new TachoConnectModel(new VUDataProvider(new TachoConnectKLineProvider(Double.Of<IKLineFingerprint>(out _))), tachoTypes);
 
             Assert.That(model.GetTachoType(new CancellationTokenSource())!.TachoNameId, Is.EqualTo("Smart_2"));
             var vu = model.GetUpdateInfo()!;
