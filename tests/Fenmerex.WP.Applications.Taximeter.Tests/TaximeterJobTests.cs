@@ -16,9 +16,10 @@ namespace Fenmerex.WP.Applications.Taximeter.Tests
 {
     /// <summary>The Taximeter jobs through TaximeterModel, with the workshop database and the interface box replaced.</summary>
     [TestFixture]
-    public class TaximeterJobTests
+    public partial class TaximeterJobTests
     {
         private Double box;
+        private EventAggregator ea;
         private TaximeterModel model;
 
         private static RollingRoadDetails RollingRoad()
@@ -46,7 +47,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Tests
             box.Returns["get_ReceivedMessageType"] = a => MessageTypes.PulseCaptureReadDataMessageType;
             var allocation = Double.Of<IAllocationManager>(out var d);
             d.Returns["RequestComPort"] = a => comms;
-            var ea = new EventAggregator();
+            ea = new EventAggregator();
             IoC.GetInstance = (type, key) => type == typeof(IAllocationManager) ? allocation : type == typeof(IEventAggregator) ? (object)ea : null;
             model = new TaximeterModel(Double.Of<ITaximeterDataProvider>(out _, ("CurrentRollingRoadDetails", RollingRoad())));
         }
