@@ -70,16 +70,22 @@ namespace Fenmerex.WP.Applications.FieldFlash.Tests
             protected override Task<string> GetToken() => Task.FromResult("test-token");
         }
 
+        /// <summary>The update model with the identified unit, its Upgrade Central service local.</summary>
+        private static VUUpdateModel UpdateModel()
+        {
+            var upgrade = new UpgradeDataProvider();
+            typeof(UpgradeDataProvider).GetField("ucService", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(upgrade, new LocalUpgradeCentralService());
+            return new VUUpdateModel(new VUUpdateProvider("fingerprint"), upgrade)
+            {
+                CurrentUpdate = new UpdateInfo { ECUSerialNumber = "0000012345", SoftwareId = "SW1", HardwareId = "HW\0" },
+            };
+        }
+
         [Test]
         public void AsksUpgradeCentralForTheNextFirmware()
         {
             using var upgradeCentral = new LocalService();
-            var upgrade = new UpgradeDataProvider();
-            typeof(UpgradeDataProvider).GetField("ucService", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(upgrade, new LocalUpgradeCentralService());
-            var model = new VUUpdateModel(new VUUpdateProvider("fingerprint"), upgrade)
-            {
-                CurrentUpdate = new UpdateInfo { ECUSerialNumber = "0000012345", SoftwareId = "SW1", HardwareId = "HW\0" },
-            };
+            var model = UpdateModel();
 
             var asked = upgradeCentral.Answer(200, "{\"RUPId\":\"RUP-1\",\"NextSoftwareId\":\"SW2\",\"NextMapId\":\"MAP2\"}");
             var (next, rupId) = model.GetNewUpdateInfo();

@@ -1,7 +1,3 @@
-using System.Reflection;
-using Fenmerex.WP.Applications.FieldFlash.Libraries.BL.Models;
-using Fenmerex.WP.Applications.FieldFlash.Libraries.DA;
-using Fenmerex.WP.Applications.FieldFlash.Libraries.DA.DataTypes;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.SyleliaExceptions;
 using Fenmerex.WP.Resources.Properties;
@@ -20,12 +16,7 @@ namespace Fenmerex.WP.Applications.FieldFlash.Tests
         public void AnUnknownUnitIsTheSoftErrorThePageShowsInPlace()
         {
             using var upgradeCentral = new LocalService();
-            var upgrade = new UpgradeDataProvider();
-            typeof(UpgradeDataProvider).GetField("ucService", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(upgrade, new LocalUpgradeCentralService());
-            var model = new VUUpdateModel(new VUUpdateProvider("fingerprint"), upgrade)
-            {
-                CurrentUpdate = new UpdateInfo { ECUSerialNumber = "0000012345", SoftwareId = "SW1", HardwareId = "HW\0" },
-            };
+            var model = UpdateModel();
             upgradeCentral.Answer(400, "{\"Errors\":{\"Messages\":[\"VU not found.\"]}}");
 
             Exception? thrown = Assert.Catch(() => model.GetNewUpdateInfo());
