@@ -36,7 +36,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
                 // there are more than one pieces of datatypes to parse from the datapacket
                 long completedParsedData;
-                if (recData.DataType == EnumSerialDataType.Digital)
+                if (recData.DataType == EnumSerialDataType.TimeDateSpeedOdoData)
                 {
                     // Bytes 2..5 form a big-endian 32-bit value, most significant byte first. If
                     // byte 2 is 0x80 or above the int shift gives a negative number, which is then
@@ -90,9 +90,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 }
 
                 // NDS has its additional data for Time Date Speed and Odo Data
-                if (recData.DataType == EnumSerialDataType.RslAnalog || recData.DataType == EnumSerialDataType.RslBasic)
+                if (recData.DataType == EnumSerialDataType.NdsTimeDateSpeedData || recData.DataType == EnumSerialDataType.Gmt180TimeDateSpeedOdoData)
                 {
-                    // Every RslBasic (GMT180 time, date, speed and odo) packet goes through both this block and the
+                    // Every Gmt180TimeDateSpeedOdoData packet goes through both this block and the
                     // Gmt180 block further down; those two blocks read different byte offsets.
                     completedParsedData = Convert.ToUInt16(rawData[0][1]);
                     tachoSerialData.SetSpeed(Convert.ToDouble(completedParsedData));
@@ -117,7 +117,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 }
 
                 // GMT180 has its additional data for Stopped or Moving Data Rate Serial Message
-                if (recData.DataType == EnumSerialDataType.ExtAnalog)
+                if (recData.DataType == EnumSerialDataType.Gmt180DataRateData)
                 {
                     completedParsedData = Convert.ToUInt16(rawData[0][1]);
                     tachoSerialData.SetSpeed(Convert.ToDouble(completedParsedData));
@@ -135,7 +135,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 }
 
                 // GMT180 has its additional data for Time Date Speed and Odo Data
-                if (recData.DataType == EnumSerialDataType.RslBasic)
+                if (recData.DataType == EnumSerialDataType.Gmt180TimeDateSpeedOdoData)
                 {
                     // Bytes 15..18 are combined big-endian into one 32-bit value before the BCD
                     // conversion.

@@ -131,21 +131,21 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
         switch (data.Length) {
           // Radio
           case 16:
-            this._data.DataType = EnumSerialDataType.RslAnalog;
+            this._data.DataType = EnumSerialDataType.Radio;
             results.Add(data);
             this._data.ReceivedData = results;
             break;
 
           // GPS
           case 12:
-            this._data.DataType = EnumSerialDataType.ExtAnalog;
+            this._data.DataType = EnumSerialDataType.Gps;
             results.Add(data);
             this._data.ReceivedData = results;
             break;
 
           // FMS
           case 25:
-            this._data.DataType = EnumSerialDataType.RslBasic;
+            this._data.DataType = EnumSerialDataType.FMS;
             results.Add(data);
             this._data.ReceivedData = results;
             break;
@@ -156,14 +156,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
           case 46:
           case 47:
           case 48:
-            this._data.DataType = EnumSerialDataType.Digital;
+            this._data.DataType = EnumSerialDataType.MsgBoard;
             results.Add(data);
             this._data.ReceivedData = results;
             break;
           default:
             // ReceivedData is left as it was, so an Unknown result may still carry the bytes from
             // a previous message.
-            this._data.DataType = EnumSerialDataType.UnknownData;
+            this._data.DataType = EnumSerialDataType.Unknown;
             break;
         }
 
