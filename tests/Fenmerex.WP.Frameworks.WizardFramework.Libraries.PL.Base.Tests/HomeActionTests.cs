@@ -29,13 +29,17 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
             Assert.IsNull(wizard.Home(false, EnumWizardHomeChainAction.None));
         }
 
-        /// <summary>ApplicationSheet's vehicle page (Restart), the Taximeter's pages (Home): the wizard starts again on fresh pages.</summary>
-        [Test]
-        public void Restart_StartsTheWizardAgainOnFreshPages()
+        /// <summary>
+        /// ApplicationSheet's vehicle page (Restart), the Taximeter's pages (Home) and its measurements page (Back_Cancel,
+        /// the shell's Cancel on a root): the wizard starts again on fresh pages.
+        /// </summary>
+        [TestCase(EnumHomeButtonAction.Restart, TestName = "{m}(Restart)")]
+        [TestCase(EnumHomeButtonAction.Back_Cancel, TestName = "{m}(Back_Cancel)")]
+        public void Restart_StartsTheWizardAgainOnFreshPages(EnumHomeButtonAction action)
         {
             var wizard = new ThreePageWizard();
             var first = wizard.Next().Item2;
-            wizard.Next().Item2.HomeButtonAction = EnumHomeButtonAction.Restart;
+            wizard.Next().Item2.HomeButtonAction = action;
 
             var home = wizard.Home(false, EnumWizardHomeChainAction.None);
 

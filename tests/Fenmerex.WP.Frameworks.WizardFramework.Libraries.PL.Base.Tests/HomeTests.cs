@@ -21,15 +21,17 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
 
     public partial class WizardDefinitionTests
     {
-        [Test]
-        public void HomeFromAChainedToolPageMarkedDiagnosticsChainGoesBackToTheMenu()
+        /// <summary>Diagnostics' tool pages (DiagnosticsChain); every page's default (Cancel), as Calibration's and SensorTest's tools keep it.</summary>
+        [TestCase(EnumHomeButtonAction.DiagnosticsChain, TestName = "{m}(DiagnosticsChain)")]
+        [TestCase(EnumHomeButtonAction.Cancel, TestName = "{m}(Cancel)")]
+        public void HomeFromAChainedToolPageGoesBackToTheMenu(EnumHomeButtonAction action)
         {
             var menu = new ChainingWizard();
             var menuPage = menu.Next().Item2;
             EA.Publish(new ChainNextWizardMessage(typeof(ChainedTool)));
             var tool = menu.Next();
 
-            tool.Item2.HomeButtonAction = EnumHomeButtonAction.DiagnosticsChain;
+            tool.Item2.HomeButtonAction = action;
             var home = tool.Item1.Home(false, EnumWizardHomeChainAction.DoNothing);
 
             Assert.AreSame(menu, home.Item1);

@@ -77,7 +77,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
             this.dsrcRSE651Model = dsrcRSE651Model;
             this.dsrcRSE651Model.HeartbeatResponseHandler += OnHeartbeatResponse;
             this.Description = Fenmerex.WP.Resources.Utils.Translate("DetectDSRCDevice");
-            // Unlike the echo page, the home button only cancels here and does not close.
+            // Cancel, the shell's Finish case: on this first page of the root wizard the program closes.
             this.HomeButtonAction = EnumHomeButtonAction.Cancel;
         }
 

@@ -22,8 +22,9 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.E
         Back = 12,
         BackButton = 13,
         BackToSubtask = 14,
-        Back_Cancel = 15,
-        Cancel = 16,
+        // The shell's Cancel does what its Finish does (Home(true)): back to the root's last page.
+        Back_Cancel = FromHomeOnWizard,
+        Cancel = FromHomeOnWizard,
         CancelAndClose = 17,
         CancelDsrc = 18,
         CancelForCalibration = 19,

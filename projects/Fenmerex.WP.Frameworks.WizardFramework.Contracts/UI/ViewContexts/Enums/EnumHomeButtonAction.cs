@@ -22,8 +22,10 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums
         Back = Previous,
         BackButton = Previous,
         BackToSubtask = 13,
-        Back_Cancel = 14,
-        Cancel = 15,
+        // The shell's Cancel (the pages' default; the taximeter's measurements page's Back_Cancel) does what its
+        // Finish does: back along the chain to the root's last page (a root starts afresh, or closes from page 0).
+        Back_Cancel = DeferRoot,
+        Cancel = DeferRoot,
         CancelAndClose = 16,
         CancelDsrc = 17,
         CancelForCalibration = 18,
