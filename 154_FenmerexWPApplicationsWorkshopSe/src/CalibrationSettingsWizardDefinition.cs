@@ -26,7 +26,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.WizardDefinitio
                 : base(model)
         {
             // Subscribes to receive update, correction factor and done messages; the subscription
-            // is removed in the home action cleanup.
+            // is removed in the home action cleanup, or by the base when Next leaves the last page.
             EA.Subscribe(this);
         }
 

@@ -48,7 +48,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.WizardDefinitio
                 : base(model)
         {
             // Subscribes here so that the done and update messages are handled; the subscription
-            // lasts until the home action cleanup.
+            // lasts until the home action cleanup, or until Next leaves the last page (the base).
             EA.Subscribe(this);
         }
 

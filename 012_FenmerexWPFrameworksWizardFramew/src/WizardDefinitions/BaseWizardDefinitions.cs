@@ -33,7 +33,10 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
         public override Tuple<IWizardDefinition, IPageViewModel> Next()
         {
             // On the last page, Next pops the parent instead of advancing, e.g. with 3 pages and
-            // index 2, 2+1 is not below 3.
+            // index 2, 2+1 is not below 3. Leaving so, the wizard unsubscribes, as its Home cleanup does:
+            // a left wizard still hearing a nested sub-wizard's end would pop the stack a second time.
+            if (OnLastStageOfWizard)
+                Common.Helpers.CaliburnMicroExtensions.EA.Unsubscribe(this);
             return CurrentPageIndex + 1 < Pages.Count ? base.Next() : WizardStack.Pop();
         }
 
