@@ -42,8 +42,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
 
            
 
-            // Exactly four digits are required. The pad limits run from 1111 to 9999, but
-            // KeyPressed builds its own string, so those limits do not apply to the digits typed.
+            // Exactly four digits are required. KeyPressed builds its own string and shows it on
+            // the pad, which checks it against 1111 to 9999 on Enter.
             var parameter = new Parameter
                                 {
                                     ParamContent = string.Empty,
@@ -143,8 +143,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
 
             if (button.Action == BtnAction.Enter)
             {
-                // Any PIN of one to four digits reaches the model; an empty entry skips validation
-                // and counts as wrong.
+                // Only a PIN the pad let through (1111 to 9999) reaches the model.
                 if (this.pinEntered == null || (this.pinEntered.Length <= 4 && this.pinEntered.Length >= 1))
                 {
                     if (this.pinNumberModel.ValidateWorkshopPinNumber(this.pinEntered))

@@ -5,6 +5,8 @@ using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Pages;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Resources.Properties;
+using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 using IoC = Caliburn.Micro.IoC;
 
@@ -30,6 +32,33 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
 
             Assert.That(box.Call("SendMessage")[0], Is.EqualTo(MessageTypes.MSGID_GET_PAN_CHAN));
             Assert.That(box.Call("SendMessage")[2], Is.EqualTo(new byte[] { (byte)'1', (byte)'H', 0, 3, 0, 0, 0x11, 0x8D }));
+        }
+
+        /// <summary>
+        /// An Ixladex correction value as its update page takes it (IxladexCorrectionUpdateViewModel), down to the
+        /// database: the pad refuses one under the page's minimum or past what the value's ushort holds, and writes
+        /// the largest. Windows only: the keypad is WPF.
+        /// </summary>
+        [Test, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
+        public void IxladexCorrectionOutsideThePagesLimitsIsRefused()
+        {
+            var ea = new EventAggregator();
+            Common.Helpers.CaliburnMicroExtensions.IoC.GetInstance = (type, key) => ea;
+            // the cell the table page opened it on
+            var model = new IxladexCorrectionTableModel(SqlStandIn.Of<IxladexCorrectionTableDataProvider>(out var sql)) { ClickedColumnHeader = "10", ClickedRowIndex = 2 };
+            var page = new IxladexCorrectionUpdateViewModel(model, new LanguageModel(SqlStandIn.Of<LanguageDataProvider>(out _), null, null, null));
+
+            page.Keyboard.OutputContent = "999";
+            page.Keyboard.Enter();
+            Assert.AreEqual(string.Format(WPResources.WPInputCannotBeLessThanParam, 1000), page.Keyboard.ErrorMessage);
+            page.Keyboard.OutputContent = "65536";
+            page.Keyboard.Enter();
+            Assert.AreEqual(string.Format(WPResources.WPInputCannotBeMoreThanParam, 65535), page.Keyboard.ErrorMessage);
+            Assert.That(sql.Calls, Is.Empty);
+
+            page.Keyboard.OutputContent = "65535";
+            page.Keyboard.Enter();
+            Assert.That(sql.Call("usp_IxladexCorrectionValues_Update")["@correctionValue"], Is.EqualTo(65535));
         }
     }
 }

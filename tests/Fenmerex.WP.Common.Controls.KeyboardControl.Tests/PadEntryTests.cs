@@ -22,6 +22,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.Tests
     public partial class PadEntryTests
     {
         private string handedOn;
+        private string heard;
 
         [OneTimeSetUp]
         public void KeyImagesAndSets()
@@ -103,7 +104,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.Tests
         }
 
         [Test]
-        public void MultiParameterKeysReachTheSelectedField()
+        public void MultiParameterKeysReachTheSelectedFieldAndEnterChecksEachField()
         {
             // WorkshopSettings' card holder: name, then PIN (CardHolderDetailsViewModel).
             var pad = new MultiParameterKeyboardViewModel(new ParameterMultiEx
@@ -115,6 +116,8 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.Tests
             Type(pad, "jo");
             Press(pad, BtnAction.Space);
             Type(pad, "s");
+            Press(pad, BtnAction.Enter); // the PIN still empty: refused, and the message stays
+            Assert.AreEqual(string.Format(WPResources.WPInputCannotBeLessThanParam, 4), pad.ErrorMessage);
             Press(pad, BtnAction.Tab);
             Type(pad, "1234");
 
@@ -122,17 +125,51 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.Tests
             Assert.AreEqual("1234", pad.Parameter2Text);
         }
 
+        [Test]
+        public void KeyboardRefusesACorrectionFactorPastItsLimit()
+        {
+            // The taximeter's manual L-factor correction (TaximeterCorrectingLFactorViewModel), a Decimal on the keyboard.
+            var pad = Open(new ParameterEx { DataType = KeyboardDataType.Decimal, MinParamValue = -5, MaxParamValue = 5,
+                MinParamLength = 3, MaxParamLength = 4, KeyboardType = KeyboardInputType.FullKeyboard });
+
+            Press(pad, BtnAction.Toggle);
+            Type(pad, "9.5");
+            Press(pad, BtnAction.Enter);
+            Assert.AreEqual(string.Format(WPResources.WPInputCannotBeMoreThanParam, 5), pad.ErrorMessage);
+            Assert.IsNull(handedOn);
+        }
+
+        [Test]
+        public void DeleteTellsThePageAsAKeyDoes()
+        {
+            // CrossReference's part search re-checks Next on each key the keyboard tells of (PageSearchForPartsViewModel).
+            var pad = Open(new ParameterEx { MinParamLength = 2, MaxParamLength = 40, KeyboardType = KeyboardInputType.FreeInput });
+
+            Type(pad, "a2");
+            Assert.AreEqual("a2", heard);
+            Press(pad, BtnAction.Delete);
+
+            Assert.AreEqual("a", heard);
+        }
+
         private IKeypadViewModel Open(ParameterEx parameter)
         {
             handedOn = null;
             var shell = new KeyboardShellViewModel(parameter.KeyboardType, parameter, parameter.CultureCode);
             shell.EnterPressed += HandOn;
+            shell.KeyPressed += Heard;
             return (IKeypadViewModel)shell.ActiveItem;
         }
 
         private void HandOn(string content)
         {
             handedOn = content;
+        }
+
+        // What the page reads from the keypad when the shell tells it of a key (PageSearchForPartsViewModel.KeyboardKeyPressed).
+        private void Heard(object sender, EventArgs e)
+        {
+            heard = ((IKeypadViewModel)sender).OutputContent;
         }
 
         // Plain loops, and no WPF type in a signature or lambda: Mono lists the tests without WPF.

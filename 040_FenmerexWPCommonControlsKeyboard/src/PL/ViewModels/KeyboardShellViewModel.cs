@@ -210,8 +210,8 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
         }
 
         /// <summary>
-        /// Enter and Escape go out to the host; the other actions stay inside the keypad. Space and
-        /// None fall through and do nothing here.
+        /// Enter and Escape go out to the host, and Delete tells it as a key press does; the other
+        /// actions stay inside the keypad. Space and None fall through and do nothing here.
         /// </summary>
         void _KVMButtonPressed(object sender, ButtonEventArgs action)
         {
@@ -229,6 +229,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
                     break;
                 case BtnAction.Delete:
                     _kVM.Delete();
+                    _KVMKeyPressed(sender, action);
                     break;
                 case BtnAction.CapsLock:
                     _kVM.CapsLock();

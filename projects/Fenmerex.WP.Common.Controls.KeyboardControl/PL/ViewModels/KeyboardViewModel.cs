@@ -429,12 +429,11 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             RefreshDisplay(LetterSet);
         }
 
-        /// <summary>Clears the typed text, the parameter's content and the message.</summary>
+        /// <summary>Clears the typed text and the parameter's content; a refusal's message stays.</summary>
         public virtual void ResetFields()
         {
             Parameter.ParamContent = string.Empty;
             OutputContent = string.Empty;
-            ErrorMessage = string.Empty;
         }
         #endregion
 
@@ -484,6 +483,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
                         ? CheckResourceSharedMinMaxValue(whole, Parameter.DataType)
                         : CheckMinMaxValue(whole, Parameter.DataType);
                 case KeyboardDataType.Double:
+                case KeyboardDataType.Decimal:
                     if (!double.TryParse(OutputContent, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out number))
                         return Report(NotANumber());
                     return CheckMinMaxValue(number, Parameter.DataType);
