@@ -29,7 +29,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
     /// </summary>
     [TachoMenu(DescriptionKey = "FIXEDDIST1", ButtonGroup = ButtonGroup.Button2, ImagePath = "/Images/T5/T5", IconActive = "svg_dist1_btn_up", IconClicked = "svg_dist1_btn_down", IconDisabled = "svg_dist1_btn_disabled", Priority = 4)]
     public class FixedDistance1WizardDefinition : WizardDefinitionBase,
-        IHandleSubWizard<InvokeKeyboardSubWizardMessage>
+        IHandleSubWizard<InvokeKeyboardSubWizardMessage>, Caliburn.Micro.IHandle<ISubWizardDoneMessage>
     {
         private readonly ITachoDataProvider _tachoDataProvider;
         private IFixedDistance1Model _model;

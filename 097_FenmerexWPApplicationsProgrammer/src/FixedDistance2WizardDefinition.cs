@@ -34,6 +34,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
     public class FixedDistance2WizardDefinition
         : WizardDefinitionBase
         , IHandleSubWizard<InvokeKeyboardSubWizardMessage>
+        , Caliburn.Micro.IHandle<ISubWizardDoneMessage>
     {
 		private readonly ITachoDataProvider _tachoDataProvider;
 

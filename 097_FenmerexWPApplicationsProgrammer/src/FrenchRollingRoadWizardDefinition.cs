@@ -26,7 +26,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
     /// keypad and speed-check requests to sub-wizards.
     /// </summary>
     [RollingRoad("FrenchRR")]
-	public class FrenchRollingRoadWizardDefinition : WizardDefinitionBase, IHandleSubWizard<InvokeKeyboardSubWizardMessage>, IHandleSubWizard<SpeedVerificationFrWizardMessage>, IHandleSubWizard<SpeedVerificationWizardMessage>
+	public class FrenchRollingRoadWizardDefinition : WizardDefinitionBase, IHandleSubWizard<InvokeKeyboardSubWizardMessage>, IHandleSubWizard<SpeedVerificationFrWizardMessage>, IHandleSubWizard<SpeedVerificationWizardMessage>, IHandle<ISubWizardDoneMessage>
     {
 		private readonly ITachoDataProvider _tachoDataProvider;
 		private IRollingRoadFrenchModel _model;

@@ -26,6 +26,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
     public sealed class OneThousandMeterTestFranceItalyRollingRoadWizardDefinition 
         : WizardDefinitionBase
           , IHandleSubWizard<LFactorSubWizardRequestedMessage>
+          , Caliburn.Micro.IHandle<ISubWizardDoneMessage>
     {
 		#region Constructors
 		/// <summary>
