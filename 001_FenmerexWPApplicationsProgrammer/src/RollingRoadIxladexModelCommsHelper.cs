@@ -669,7 +669,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             // Decimal arithmetic keeps the 3.6e9 scaling exact. A zero updateTime would make the
             // later division throw.
-            speed = rollerPulsesInPacket * 1000000 * 3600;
+            speed = rollerPulsesInPacket * 1000000UL * 3600UL;
 
             speed *= 10;
 
@@ -1052,7 +1052,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                             // rollerPulses / rollerK is km, and × 1e6 gives millimetres per wheel
                             // pulse. Example: 10000 roller pulses, rollerK 100000 and 20 L pulses
                             // gives 0.1 km × 1e6 / 20 = 5000 mm.
-                            newPeriod = rollerPulsesForLeftLFactorCalc * 1000000;
+                            newPeriod = rollerPulsesForLeftLFactorCalc * 1000000UL;
                             newPeriod /= rollerK;
                             newPeriod /= (double)lFactor2Pulses + lFactor2Fraction;
 
@@ -1095,7 +1095,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                             lFactor1Fraction = lFactor1CorrectionFactor + lFactor1NewCorrectionFactor;
                             lFactor1CorrectionFactor = lFactor1NewCorrectionFactor * -1;
 
-                            newPeriod = rollerPulsesForRightLFactorCalc * 1000000;
+                            newPeriod = rollerPulsesForRightLFactorCalc * 1000000UL;
                             newPeriod /= rollerK;
                             newPeriod /= (double)lFactor1Pulses + lFactor1Fraction;
 

@@ -57,7 +57,7 @@ namespace DataCaptureForThirdParty
             RollingRoadVerify = 37,
             Str1000MTest = 38,
             Tachograph_1000mTest = 39,
-            WFactor = 40,
+            WFactor = LFactorCalibration,
         }
 
         public static void CreateNew(ProcessName ProcessName)
