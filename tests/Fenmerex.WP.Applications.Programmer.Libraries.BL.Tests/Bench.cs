@@ -146,6 +146,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         {
             public ProgrammerOnSql() : base("server", "db") { }
             protected override DataTable GetData(string procedure, List<SyleliaSqlParameter> parameters = null) => Query(procedure);
+            protected override int Execute(string procedure, List<SyleliaSqlParameter> parameters) => 1;
         }
 
         public sealed class CustomBenchTestOnSql : CustomBenchTestDataProvider
