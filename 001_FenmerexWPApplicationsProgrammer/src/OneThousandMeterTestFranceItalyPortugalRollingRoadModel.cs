@@ -388,8 +388,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
       private decimal PublishOdometerReading()
       {
          var odoBeforeTest = this.annexParameters.RetryingFormatOdometerToKm( this.comms, this.tachoType.TachoNameId );
-         // The read gives km, as the end reading below; both sides must share the unit before subtracting.
-         var odoKmBeforeTest = odoBeforeTest;
+         // The read gives tenths of a km, as the end reading below; both are taken to km before subtracting.
+         var odoKmBeforeTest = odoBeforeTest / 10;
 
          EA.Publish( new OneThousandMeterTestInitialValuesMessage( 0, odoKmBeforeTest ) );
 
@@ -404,7 +404,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
          var odoAfterTest = this.annexParameters.RetryingFormatOdometerToKm( this.comms, this.tachoType.TachoNameId );
          var vin = annexParameters.FormatVin( comms, this.tachoType.TachoNameId );
 
-         var odoKmAfterTest = odoAfterTest;
+         var odoKmAfterTest = odoAfterTest / 10;
          var mDist = odoKmAfterTest - odoBeforeTest; // Distance as per Tacho
          var expectedDistance = mDist * 1000; // Convert km to m
 

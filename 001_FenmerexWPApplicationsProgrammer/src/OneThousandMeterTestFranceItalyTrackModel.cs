@@ -133,8 +133,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             if (!WaitForFlexiSwitch())
                 return 0;
 
-            // The first reading (km, as the second) is published and used as the baseline.
+            // The first reading (tenths of a km) in km is published and used as the baseline;
+            // PublishTestResults takes the second to km likewise.
             var odo = annexParameters.FormatOdometerToKm(comms, tachoNameId);
+            odo = odo / 10M;
 
             Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.EA.Publish(new OneThousandMeterTestInitialValuesMessage(odo));
 

@@ -128,8 +128,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
          //Get odometer
          var odo = annexParameters.WirelessSafeReadOdometer( comms, tachoNameId );
-         // The read gives km, the unit the end-of-test value is compared in.
-         var odoBeforeTest = odo;
+         // The tachograph odometer arrives in tenths, so dividing by 10 gives the reading the
+         // end-of-test value is compared against.
+         var odoBeforeTest = odo / 10;
 
          EA.Publish( new OneThousandMeterTestInitialValuesMessage( kFactor, odoBeforeTest ) );
 
@@ -195,8 +196,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
       internal static void PublishTestResults( decimal odoBeforeTest, decimal odo )
       {
-         // Both odometer readings must be in the same unit for the subtraction: both reads give km.
-         var odoAfterTest = odo;
+         // Both odometer readings must be in the same unit for the subtraction: the read's tenths of a km to km.
+         var odoAfterTest = odo / 10;
          var actualDistanceInKms = odoAfterTest - odoBeforeTest;
          var actualDistanceInMetres = actualDistanceInKms * 1000;
 

@@ -701,7 +701,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
         /// <returns>Odometer Reading in Km</returns>
         public decimal FormatOdometerToKm(IInterfaceComms boardComms, string tacho)
         {
-            // The raw count is in 1/20 km steps, so 123457 becomes 6172.850 km.
+            // The raw count is 200 per km, so this gives tenths of a km: 123457 becomes 6172.850 (617.285 km).
             decimal odoKmReading = FormatOdometer(boardComms, tacho);
 
             try

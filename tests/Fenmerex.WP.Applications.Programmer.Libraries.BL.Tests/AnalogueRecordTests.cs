@@ -10,7 +10,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
     {
         /// <summary>
         /// The 1000 m test's odometer read on an analogue unit goes to the record its error data names
-        /// (analogue_RDI_HRTVD, 0x12), in twentieths of a kilometre.
+        /// (analogue_RDI_HRTVD, 0x12), given in tenths of a kilometre (200 counts per km, read / 20).
         /// </summary>
         [Test]
         public void OneThousandMetres_AnAnalogueUnitsOdometerIsReadFromItsRecord()

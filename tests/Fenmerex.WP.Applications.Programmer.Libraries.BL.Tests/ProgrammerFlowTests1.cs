@@ -136,8 +136,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.AreEqual(2510, model.CorrectLFactorForSpecifiedAxle(true, 2500));
         }
 
-        [Test]
-        public void OneThousandMetres_AKilometreOnTheOdometerIsAThousandMetresPassed()
+        // The odometer record counts 200 per km: an exact kilometre, and 1010 m recorded (1 % fast, still within 1 %).
+        [TestCase(200u, 1000, 0)]
+        [TestCase(202u, 1010, -0.99)]
+        public void OneThousandMetres_TheOdometersCountsAreTheMetresPassed(uint counts, int metres, decimal accuracy)
         {
             var raw = 200000u;
             bench.Payload = r => r[0] != 0x22 ? new byte[0]
@@ -151,12 +153,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             model.GatherInitalValuesAsync();
             var before = bench.WaitFor<IOneThousandMeterTestInitialValuesMessage>().OdometerBeforeTest;
 
-            raw += 20; // the kilometre the pulses drove, in the read's own counts
+            raw += counts;
             OneThousandMeterTestModel.PublishTestResults(before, annex.WirelessSafeReadOdometer(bench.Box, "SE5000"));
 
             var result = bench.WaitFor<IOneThousandMeterTestResultsMessage>();
-            Assert.AreEqual(1000m, result.DistanceTravelled);
-            Assert.AreEqual(0m, result.Accuracy);
+            Assert.AreEqual(metres, result.DistanceTravelled);
+            Assert.AreEqual(accuracy, result.Accuracy);
             Assert.IsTrue(result.PassedTest);
         }
     }
