@@ -512,7 +512,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         ValidateObject = GET_VALUES_FROM_PREVIOUS_STEP,
         VerifyCardConnected = WAIT,
         VerifyValueWithinTolerance = GET_VALUE_DIFF_DISTANCE_METERS,
-        WAIT = 342,
+        WAIT = Wait,
         WHEEL_SPEED = SET_TACHO_SPEED,
         WPLockFrontDongle = CLOSE_COMMS,
         WPUnlockFrontDongle = OPEN_COMMS,
