@@ -1,8 +1,20 @@
 using System;
 using System.Linq;
 using System.Threading;
+using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
+using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
+using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Common.XCut.Messages;
 using NUnit.Framework;
+using Unity;
+using Unity.Injection;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 {
@@ -56,6 +68,33 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             model.SetWaitTime(hold.Time, done.Set);
             Assert.IsTrue(done.Wait((hold.Time + 5) * 1000));
             Assert.That(DateTime.Now - started, Is.GreaterThanOrEqualTo(TimeSpan.FromSeconds(hold.Time - 0.1)));
+        }
+
+        /// <summary>
+        /// The digital sensor settings page's read (SensorSettingsDigitalViewModel: StartComms and ReturnSensorSettings,
+        /// then ConnectedTachographSupportsSecondSourceOfMotion and the sensor type's text), over the providers the host
+        /// registers and the TachoHardwareType.xml it ships.
+        /// </summary>
+        [Test]
+        public void SensorSettingsDigital_SettingsAreReadAgainstTheShippedHardwareListAndTheSensorHasItsText()
+        {
+            bench.Payload = r => r[0] == 0x22 ? new byte[] { 1 } : new byte[0];
+            bench.Register(Fingerprint);
+            bench.Container.RegisterType<ISensorSettingsDigitalDataProvider, SensorSettingsDigitalDataProvider>(new InjectionConstructor(typeof(IKLineFingerprint)));
+            bench.Container.RegisterType<ISensorPairDigitalDataProvider, SensorPairDigitalDataProvider>(new InjectionConstructor(typeof(IKLineFingerprint), typeof(IInterfaceComms)));
+            bench.Container.RegisterType<ISensorPairDigitalModel, SensorPairDigitalModel>(new InjectionConstructor(typeof(ISensorPairDigitalDataProvider), typeof(ITachoDataProvider)));
+            bench.Container.RegisterType<ISensorSettings, SensorSettings>();
+            bench.Container.RegisterType<ISecondSourceOfMotion, SecondSourceOfMotion>();
+            var model = new SensorSettingsDigitalModel(Tacho("SE5000", EnumSupportedTachographModel.TYPE_DTCO_SE5000));
+
+            Assert.IsTrue(model.StartComms());
+            var settings = model.ReturnSensorSettings();
+
+            Assert.AreEqual((EnumSecondSourceOfMotionSupported)1, settings.SecondSourceOfMotion.SecondSourceOfMotionEnabled);
+            // The source lists no hardware part numbers: the second source row stays hidden, and nothing is thrown.
+            Assert.IsFalse(model.ConnectedTachographSupportsSecondSourceOfMotion());
+            CollectionAssert.IsEmpty(bench.Published.OfType<ThreadingExceptionMessage>());
+            Assert.AreEqual("Encrypted", KLineSensorTypesResource.ReturnKLineSensorTypesResource(settings.SensorType));
         }
     }
 }

@@ -36,8 +36,11 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// </summary>
         [Description(" ")]
         None,
-        ASC_250 = 5,
-        Digital = 6,
+        // The digital units' sensor (the digital page offers only the encrypted type), with its member's text.
+        [Description("Encrypted")]
+        ASC_250 = Encrypted,
+        [Description("Encrypted")]
+        Digital = Encrypted,
         // The 2400 sensor page's names, with their members' texts (the pages' text lookup goes by the value's name).
         [Description("Str3Wire")]
         KLineSensor3Wire = Wire3,
