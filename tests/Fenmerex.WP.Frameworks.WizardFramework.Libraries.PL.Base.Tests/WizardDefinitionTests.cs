@@ -62,7 +62,9 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
                 .EndsWithPageOfType<PageC>().WithDescription("last");
         }
 
-        public void StartSubWizard() { InvokeSubWizard<OnePageWizard>(this, new InvokeSubWizardMessage(null)); }
+        public void StartSubWizard() { StartSubWizard<OnePageWizard>(); }
+
+        public void StartSubWizard<TWizard>() where TWizard : Contracts.PL.WizardDefinitions.IWizardDefinition { InvokeSubWizard<TWizard>(this, new InvokeSubWizardMessage(null)); }
 
         public Task HandleAsync(ISubWizardDoneMessage message, CancellationToken cancellationToken)
         {
@@ -80,6 +82,27 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
         protected override IList<Lazy<IPageViewModel>> InitialisePages()
         {
             return MakeWizard().WithModelOfType(new object()).EndsWithPageOfType<PageC>().WithDescription("only");
+        }
+    }
+
+    /// <summary>A sub-wizard listening from its constructor on, as WorkshopSettings' settings wizards do.</summary>
+    public class ListeningSubWizard : SubWizardDefinitionBase<object>, IHandle<InvokeSubWizardMessage>
+    {
+        public int Heard;
+
+        public ListeningSubWizard() : base(new object()) { EA.Subscribe(this); }
+
+        protected override IList<Lazy<IPageViewModel>> InitialisePages()
+        {
+            return MakeWizard()
+                .AddPageOfType<PageA>().WithDescription("sub first")
+                .EndsWithPageOfType<PageC>().WithDescription("sub last");
+        }
+
+        public Task HandleAsync(InvokeSubWizardMessage message, CancellationToken cancellationToken)
+        {
+            Heard++;
+            return Task.CompletedTask;
         }
     }
 
@@ -146,6 +169,25 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
             Assert.IsInstanceOf<OnePageWizard>(recorder.Invoked[0].Item1);
             Assert.AreSame(parent, recorder.Invoked[1].Item1);
             Assert.AreEqual("first", recorder.Invoked[1].Item2.Description);
+        }
+
+        /// <summary>A sub-wizard left for its parent, with Next from its last page or Previous from its first, hears no more.</summary>
+        [TestCase(true, TestName = "{m}(Next)")]
+        [TestCase(false, TestName = "{m}(Previous)")]
+        public void SubWizardLeftForItsParentStopsListening(bool byNext)
+        {
+            var recorder = new InvokedRecorder();
+            EA.Subscribe(recorder);
+            var parent = new ThreePageWizard();
+            parent.Next();
+            parent.StartSubWizard<ListeningSubWizard>();
+            var sub = (ListeningSubWizard)recorder.Invoked[0].Item1;
+
+            var back = byNext ? sub.Next().Item1.Next() : sub.Previous();
+            EA.Publish(new InvokeSubWizardMessage(null));
+
+            Assert.AreSame(parent, back.Item1);
+            Assert.AreEqual(0, sub.Heard);
         }
 
         [Test]

@@ -26,8 +26,12 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
         public override Tuple<IWizardDefinition, IPageViewModel> Previous()
         {
             // PreviousCore returning null means there is no earlier page here, so control goes
-            // back to the parent's current page; null again if the stack is empty.
-            return PreviousCore() ?? WizardStack.Pop();
+            // back to the parent's current page; null again if the stack is empty. Leaving so, the
+            // wizard unsubscribes, as Next does from its last page.
+            var previous = PreviousCore();
+            if (previous == null)
+                Common.Helpers.CaliburnMicroExtensions.EA.Unsubscribe(this);
+            return previous ?? WizardStack.Pop();
         }
 
         public override Tuple<IWizardDefinition, IPageViewModel> Next()

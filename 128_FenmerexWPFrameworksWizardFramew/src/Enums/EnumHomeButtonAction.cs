@@ -64,7 +64,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts.E
         NoAction = 52,
         None = 53,
         Normal = 54,
-        OnWizardFinishReturnToHomePage = 55,
+        // Every page's default (PageViewModel): the shell's Cancel and Home do what its Finish does.
+        OnWizardFinishReturnToHomePage = FromHomeOnWizard,
         Previous = 56,
         PreviousInCurrent = 57,
         ProceedOnlyCancel = 58,
