@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Threading;
 using Caliburn.Micro;
@@ -17,6 +18,7 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProviders;
+using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Contracts.DA.DataProviders;
 using Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models;
@@ -67,6 +69,33 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
             Assert.AreEqual(EnumSupportedTachographModel.SE5000, tacho.TachoId);
             Assert.AreEqual("ECU-1", tacho.EcuSerialNumber);
             Assert.AreEqual("7.6", tacho.NormalisedSwVersion);
+        }
+
+        [Test]
+        public void OemPartNumbers_OfAMANUnit_TheThreeNumbersAreReadAndAnEditedOneIsWritten()
+        {
+            var box = new TachoOnTheBox();
+            box.Records[0xF187] = "81.27101-6001";
+            box.Records[0xF188] = "81.27101-6002";
+            box.Records[0xF191] = "81.27101-6003";
+            var container = IoC.GetInstance;
+            IoC.GetInstance = (type, key) => type == typeof(IInterfaceComms) ? box : container?.Invoke(type, key);
+            var vehicles = SqlStandIn.Of<VerifyTachoDataProvider>(out var sql);
+            sql.Tables["usp_VehicleModelsBySerialNumber_Select"] = a => SqlStandIn.Table(
+                new[] { "ID", "VehicleManufacturer", "VehicleModel", "VehicleModelYear", "ConfigFilePath", "ADRVehicle", "CANType" }, new object[] { 3, "MAN", "TGX", "2013 ON", "tgx.cfg", "False", "" });
+            var model = new OEMPartNumberModel(Double.Of<ISettingsDataProvider>(out _), Double.Of<IKLineFingerprint>(out _), vehicles)
+            {
+                // As SE5000CS's detection gave it (see ConnectAndIdentify).
+                CurrentTacho = new TachographInformation { TachoId = EnumSupportedTachographModel.SE5000, TachoNameId = "SE5000", EcuSerialNumber = "1234", NormalisedSwVersion = "7.6", IsDigital = true }
+            };
+
+            model.PopulateParameterGroups();
+            var rows = model.GetReadModifyParams();
+            CollectionAssert.IsSubsetOf(new[] { "81.27101-6001", "81.27101-6002", "81.27101-6003" }, rows.Select(r => r.Value));
+            rows.Single(r => r.Type == ReadModifyParameterType.VehicleManufacturerSparePartNumber).Value = "81.27101-6099";
+            model.SaveChangedData(rows);
+
+            Assert.AreEqual("81.27101-6099", box.Records[0xF187]);
         }
 
         [Test]

@@ -12,8 +12,8 @@ namespace Fenmerex.WP.Tests.Shared
     /// <summary>
     /// Test stand-in for the interface box with a tachograph on its K-line: each K-line request is built into the
     /// frame InterfaceComms sends (KlineMessage) and answered as a unit holding Records would answer it (start and
-    /// stop communication, sessions, reads and writes by identifier, record bytes as Latin-1 characters; an unknown
-    /// identifier is out of range).
+    /// stop communication, sessions, security access as an unlocked unit (zero seed), reads and writes by
+    /// identifier, record bytes as Latin-1 characters; an unknown identifier is out of range).
     /// Next, when set, is the answer to the next request instead (empty: no answer).
     /// </summary>
     public sealed class TachoOnTheBox : IInterfaceComms
@@ -68,6 +68,9 @@ namespace Fenmerex.WP.Tests.Shared
                     break;
                 case 0x82:
                     ReceivedData = Frame(0xC2);
+                    break;
+                case 0x27:
+                    ReceivedData = Frame(0x67, request[5], 0, 0);
                     break;
                 case 0x22:
                 case 0x21:
