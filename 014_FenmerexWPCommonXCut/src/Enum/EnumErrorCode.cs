@@ -524,7 +524,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         GeneralMessageError = 447,
         Generic = 448,
         GenericCommunicationError = 449,
-        GenericCommunicationsNoResponse = 450,
+        GenericCommunicationsNoResponse = CommsTimeoutIFBoard,
         GenericNetworkError = 451,
         GenericNullError = 452,
         GenericUnknownError = 453,
