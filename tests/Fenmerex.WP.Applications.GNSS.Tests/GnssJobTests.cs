@@ -136,6 +136,8 @@ namespace Fenmerex.WP.Applications.GNSS.Tests
             StringAssert.StartsWith("/geolocation/v1/geolocate?key= {\"considerIp\":\"false\",\"wifiAccessPoints\":[", requests[1]);
             Assert.AreEqual(new[] { 51.5M, -0.12M }, new[] { model.WorkshopGeoCodingApiResult.Lat, model.WorkshopGeoCodingApiResult.Lng });
             Assert.AreEqual(new[] { 51.51M, -0.13M, 40M }, new[] { model.OptimoGeoLocationApiResult.Lat, model.OptimoGeoLocationApiResult.Lng, model.OptimoGeoLocationApiResult.Accuracy });
+            // as the GNSS data file writes it: a west longitude keeps its sign
+            Assert.AreEqual("-0\u00B07.800", model.OptimoGeoLocationApiResult.LngDegMinTenthMin);
             Assert.AreEqual(OptimoLocationSources.Optimo, model.OptimoLocationSource);
         }
 

@@ -322,7 +322,7 @@ namespace Fenmerex.WP.Applications.GNSS.Services.GoogleMaps.Data.GeocodingAPIDat
 
             // Decimal ToString uses the current culture, so the separator in 30.750 may come out
             // as a comma.
-            result = deg + char.ConvertFromUtf32(0xB0) + ((Decimal)min + decimalSevenTenthsMinutes).ToString();
+            result = (decimalDegrees < 0 && deg == 0 ? "-" : "") + deg + char.ConvertFromUtf32(0xB0) + ((Decimal)min + decimalSevenTenthsMinutes).ToString();
 
             return result;
         }
