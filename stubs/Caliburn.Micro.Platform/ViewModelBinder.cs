@@ -110,7 +110,7 @@ namespace Caliburn.Micro
                 }
 
                 var property = modelType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                    .FirstOrDefault(p => p.Name == element.Name && p.GetIndexParameters().Length == 0);
+                    .FirstOrDefault(p => string.Equals(p.Name, element.Name, StringComparison.OrdinalIgnoreCase) && p.GetIndexParameters().Length == 0);
                 if (property != null)
                     BindProperty(element, property, modelType);
             }
