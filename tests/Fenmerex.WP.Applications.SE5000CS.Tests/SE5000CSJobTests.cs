@@ -75,9 +75,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
         public void OemPartNumbers_OfAMANUnit_TheThreeNumbersAreReadAndAnEditedOneIsWritten()
         {
             var box = new TachoOnTheBox();
-            box.Records[0xF187] = "81.27101-6001";
-            box.Records[0xF188] = "81.27101-6002";
-            box.Records[0xF191] = "81.27101-6003";
+            box.Records[0xF187] = "81271016001";
+            box.Records[0xF188] = "81271016002";
+            box.Records[0xF191] = "81271016003";
             var container = IoC.GetInstance;
             IoC.GetInstance = (type, key) => type == typeof(IInterfaceComms) ? box : container?.Invoke(type, key);
             var vehicles = SqlStandIn.Of<VerifyTachoDataProvider>(out var sql);
@@ -91,11 +91,11 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
 
             model.PopulateParameterGroups();
             var rows = model.GetReadModifyParams();
-            CollectionAssert.IsSubsetOf(new[] { "81.27101-6001", "81.27101-6002", "81.27101-6003" }, rows.Select(r => r.Value));
-            rows.Single(r => r.Type == ReadModifyParameterType.VehicleManufacturerSparePartNumber).Value = "81.27101-6099";
+            CollectionAssert.IsSubsetOf(new[] { "81271016001", "81271016002", "81271016003" }, rows.Select(r => r.Value));
+            rows.Single(r => r.Type == ReadModifyParameterType.VehicleManufacturerSparePartNumber).Value = "81271016099";
             model.SaveChangedData(rows);
 
-            Assert.AreEqual("81.27101-6099", box.Records[0xF187]);
+            Assert.AreEqual("81271016099", box.Records[0xF187]);
         }
 
         [Test]
