@@ -165,7 +165,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
         public bool OpenComms()
         {
-            return _tachoCommands.OpenComms();
+            var open = _tachoCommands.OpenComms();
+            // The unit's scale, worked out when comms open, picks the script's speed rows unless a
+            // script row has set one.
+            if (SpeedScale == 0)
+                SpeedScale = _tachoCommands.CurrentSpeedScale;
+            return open;
         }
 
         public virtual bool CloseComms(bool closeFlag)

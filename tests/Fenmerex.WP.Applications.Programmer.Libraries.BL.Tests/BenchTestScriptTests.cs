@@ -88,6 +88,28 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             CollectionAssert.AreEqual(new byte[] { 1, 0x1F, 0x40, 0x01, 0x86 }, sent);
         }
 
+        /// <summary>
+        /// A radio script's drive rows run only in the group of the unit's speed scale (the page runs a row whose
+        /// SpeedScaleFilter is 0 or the model's SpeedScale). The French script sets no scale: opening comms gives the
+        /// model the 1324's (125 km/h), whose first row drives 125 km/h.
+        /// </summary>
+        [Test]
+        public void BenchTest_RadioScriptDrivesTheSpeedGroupOfTheUnitsScale()
+        {
+            Country(EnumSupportedCountry.France, "F");
+            var model = BenchModel(Analogue("1324", radio: true));
+            model.Kfactor = 8000;
+            var steps = model.GetSteps();
+            Assert.IsFalse(steps.Any(s => s.Command == EnumBenchTestCommand.GET_SPEED_SCALE || s.Command == EnumBenchTestCommand.SET_SPEED_SCALE));
+
+            Assert.IsTrue(model.OpenComms());
+            var drive = steps.First(s => s.Command == EnumBenchTestCommand.SET_TACHO_SPEED && (s.SpeedScaleFilter == 0 || s.SpeedScaleFilter == model.SpeedScale));
+            Assert.AreEqual(125, drive.SpeedScaleFilter);
+            model.SetTachoSpeed(int.Parse(drive.CommandParams[0]), drive.Time, drive.StopPulses);
+
+            CollectionAssert.AreEqual(new byte[] { 1, 0x1F, 0x40, 125 }, (byte[])bench.Comms.Call("SendMessage")[2]);
+        }
+
         [Test]
         public void BenchTest_CustomTestStopsThePulsesAfterTheLastDatabaseSpeed()
         {

@@ -17,6 +17,8 @@ using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
+using Fenmerex.WP.Resources.Properties;
 using NUnit.Framework;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
@@ -41,23 +43,61 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
                 new FixedDistance1ModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel());
             model.InitiateComms();
 
-            for (var run = 0; run < 2; run++)
-            {
-                bench.IfType = MessageTypes.PulseCounterInfo;
-                model.StopStepCompleted();
-                Assert.IsTrue(Reaches(() => model.CurrentState, EnumFixedDistance1State.TransmittingPoint1FinalMessage));
-                model.StopStepCompleted();
-                bench.IfType = null;
-                model.SetDistanceMeasured(120);
-                model.StopStepCompleted();
-                bench.IfType = MessageTypes.PulseCounterInfo;
-                Assert.IsTrue(Reaches(() => model.CurrentState, EnumFixedDistance1State.TransmittingPointTwoFinalMessage));
-                model.StopStepCompleted();
-                model.SetDistanceMeasured(120);
-            }
+            DriveFixedDistance1(model, model.StopStepCompleted, distance => model.SetDistanceMeasured(int.Parse(distance)));
 
             Assert.AreEqual(EnumFixedDistance1State.Complete, model.CurrentState);
             Assert.AreEqual(8000, model.GetAveragedWFactor());
+        }
+
+        /// <summary>Two runs over the 20 m track, each point stopped at and 120 mm keyed in past it.</summary>
+        private void DriveFixedDistance1(FixedDistance1Model model, Action stop, Action<string> distance)
+        {
+            for (var run = 0; run < 2; run++)
+            {
+                bench.IfType = MessageTypes.PulseCounterInfo;
+                stop();
+                Assert.IsTrue(Reaches(() => model.CurrentState, EnumFixedDistance1State.TransmittingPoint1FinalMessage));
+                stop();
+                bench.IfType = null;
+                distance("120");
+                stop();
+                bench.IfType = MessageTypes.PulseCounterInfo;
+                Assert.IsTrue(Reaches(() => model.CurrentState, EnumFixedDistance1State.TransmittingPointTwoFinalMessage));
+                stop();
+                distance("120");
+            }
+        }
+
+        /// <summary>
+        /// Fixed distance 1's run page: each distance is keyed in on the keypad page, which reactivates the run page
+        /// before it hands the value back (KeyboardPageViewModel), so the distance that completes the runs enables Next
+        /// and advances to the results, whose Send writes the W factor. WindowsOnly: the pages hold WPF Visibility values.
+        /// </summary>
+        [Test, Category("WindowsOnly")]
+        public void FixedDistance1_RunPageAdvancesToTheResultsOnTheLastDistance()
+        {
+            bench.IfData = Bench.Capture((2, 40), (3, 199));
+            var tacho = Tacho("SE5000");
+            var model = new FixedDistance1Model(Settings(tacho, EnumSupportedCountry.United_Kingdom),
+                new FixedDistance1ModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel());
+            var page = new FixedDistance1RunViewModel(model);
+            ((IActivate)page).ActivateAsync().Wait();
+
+            DriveFixedDistance1(model, page.StopStepCompleted, distance =>
+            {
+                page.DistanceTextBoxSelected();
+                ((IDeactivate)page).DeactivateAsync(false).Wait();
+                ((IActivate)page).ActivateAsync().Wait();
+                ((ParameterEx)bench.Published.OfType<InvokeKeyboardSubWizardMessage>().Last().Model).EnterPressed(distance);
+            });
+
+            Assert.IsTrue(page.CanNext);
+            Assert.AreEqual(1, bench.Published.OfType<AutoAdvanceWizardMessage>().Count());
+            // The results page as shown: its average text, then Send.
+            var results = new FixedDistance1ResultsViewModel(model);
+            StringAssert.Contains("8000", results.AverageValueText);
+            results.SendResultsToTachograph();
+            Assert.IsTrue(bench.KLineRequests.Any(r => BitConverter.ToString(r).StartsWith("2E-F9-1D-1F-40")));
         }
 
         /// <summary>
@@ -85,6 +125,26 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
             Assert.AreEqual(EnumFixedDistance2State.WaitDrive2Complete, model.CurrentState);
             Assert.AreEqual(8000, model.GetAveragedWFactor());
+        }
+
+        /// <summary>
+        /// Fixed distance 2 with the unit's W factor keyed in (FixedDistance2GetWFactorViewModel): the pad the keypad page
+        /// opens (KeyboardPageViewModel) refuses a W under the model's minimum. WindowsOnly: the pad is WPF.
+        /// </summary>
+        [Test, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
+        public void FixedDistance2_ExistingWFactorUnderTheMinimumIsRefusedByThePad()
+        {
+            var tacho = Tacho("SE5000", radioStyle: false);
+            var model = new FixedDistance2Model(Settings(tacho, EnumSupportedCountry.Poland),
+                new FixedDistance2ModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel());
+            new FixedDistance2GetWFactorViewModel(model).wFactorTextBoxSelected();
+            var keyboard = new KeyboardPageViewModel((ParameterEx)bench.Published.OfType<InvokeKeyboardSubWizardMessage>().Last().Model).Keyboard;
+            var pad = (Common.Controls.KeyboardControl.PL.ViewModels.KeyboardViewModel)keyboard.ActiveItem;
+
+            pad.OutputContent = "1000";
+            pad.Enter();
+
+            Assert.AreEqual(string.Format(WPResources.WPInputCannotBeLessThanParam, model.MinWFactor), pad.ErrorMessage);
         }
 
         /// <summary>

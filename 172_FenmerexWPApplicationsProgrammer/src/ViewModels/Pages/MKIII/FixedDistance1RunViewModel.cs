@@ -66,10 +66,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// <param name="e"></param>
         private void MyModel_StateChanged(object sender, EventArgs e)
         {
-            // Complete is handled in OnActivateAsync once the keyboard returns, so no step change
-            // is pushed to the view here.
+            // The distance that completes the runs is handed back after the keyboard has closed and
+            // this page is active again, so Complete enables Next and advances here, as in fixed
+            // distance 2.
             if (myModel.CurrentState == EnumFixedDistance1State.Complete)
             {
+                CanNext = true;
+                EA.Publish(new AutoAdvanceWizardMessage());
                 return;
             }            
 

@@ -61,7 +61,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             {
                 ParamIdentifier = WPResources.EnterWFactor,
                 ParamContent = string.Empty,
-                DataType = KeyboardDataType.Numeric,
+                DataType = KeyboardDataType.UnsignedInteger,
                 MinParamValue = myModel.MinWFactor,
                 MaxParamValue = myModel.MaxWFactor,
                 MinParamLength = myModel.MinWFactor.ToString().Length,
@@ -76,8 +76,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         void EnterPressed(string outputContent)
         {
-            // The keypad is numeric and limited by length, so the text is expected to parse as an
-            // int.
+            // The keypad takes unsigned integers within the model's limits, so the text parses as
+            // an int.
             int wFactor = int.Parse(outputContent);
             myModel.SetExistingWFactor(wFactor);
         }
