@@ -104,7 +104,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
 
             if (button.Action == BtnAction.Enter)
             {
-                // The pad lets through only whole numbers from 1000 to 65535, which ushort holds.
+                // The pad lets through only whole numbers from 1000 to 32767, which ushort holds.
                 this.model.ValueToEdit = ushort.Parse(this.keyboard.OutputContent);
 
                 // UpdateStatus is set only after the database write succeeds; a failed write
@@ -137,8 +137,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         }
 
         /// <summary>
-        /// Allows four or five digits between 1000 and 65535 (the most a ushort holds), so for
-        /// example 1234 and 12345 are accepted and 999 is not.
+        /// Allows four or five digits between 1000 and 32767 (the most the table's short cells
+        /// hold), so for example 1234 and 12345 are accepted and 999 is not.
         /// </summary>
         private Parameter DetermineParameterSettings()
         {
@@ -148,7 +148,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                                                   ParamIdentifier = WPRes.Properties.WPResources.WPIxladexSpecificFactor,
                                                   MinParamLength = 4,
                                                   MaxParamLength = 5,
-                                                  MaxParamValue = ushort.MaxValue,
+                                                  MaxParamValue = short.MaxValue,
                                                   MinParamValue = 1000,
                                                   DataType = KeyboardDataType.Int32,
                                               };

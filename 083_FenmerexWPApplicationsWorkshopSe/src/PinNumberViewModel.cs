@@ -180,8 +180,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
         }
 
         /// <summary>
-        /// A correct PIN enables Next and advances automatically; anything else ends the
-        /// sub-wizard.
+        /// A correct PIN enables Next and advances automatically; anything else leaves the
+        /// sub-wizard as Previous from its first page does, so that it unsubscribes.
         /// </summary>
         private void NextPage(bool pinOk)
         {
@@ -192,7 +192,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             }
             else
             {
-                EA.Publish(new SubWizardDoneMessage());
+                EA.Publish(new AutoPreviousWizardMessage { AllowForcedNavigationFromType = GetType() });
             }
         }
     }

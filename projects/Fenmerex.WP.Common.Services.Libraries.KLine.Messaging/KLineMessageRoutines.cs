@@ -724,13 +724,15 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
 
         /// <summary>
         /// False when the reply said the unit does not hold the parameter (request out of range, service or
-        /// sub-function not supported); any other outcome counts as supported.
+        /// sub-function not supported), or when the formatter sent no request because the unit type has no such
+        /// record (KLineSendCommandInvalidParameter); any other outcome counts as supported.
         /// </summary>
         public static bool CheckForParameterSupported(EnumErrorCode errorCode)
         {
             return errorCode != EnumErrorCode.RequestOutOfRangeReturned
                 && errorCode != EnumErrorCode.FunctionNotSupported
-                && errorCode != EnumErrorCode.SubNotSupportedInvalidFormat;
+                && errorCode != EnumErrorCode.SubNotSupportedInvalidFormat
+                && errorCode != EnumErrorCode.KLineSendCommandInvalidParameter;
         }
 
         #endregion

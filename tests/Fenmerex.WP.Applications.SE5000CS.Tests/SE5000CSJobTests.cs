@@ -92,6 +92,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
             model.PopulateParameterGroups();
             var rows = model.GetReadModifyParams();
             CollectionAssert.IsSubsetOf(new[] { "81271016001", "81271016002", "81271016003" }, rows.Select(r => r.Value));
+            // A plain SE5000 has no application data identification (its formatter sends no request for the type).
+            Assert.IsFalse(rows.Any(r => r.Type == ReadModifyParameterType.ApplicationDataIdentification));
             rows.Single(r => r.Type == ReadModifyParameterType.VehicleManufacturerSparePartNumber).Value = "81271016099";
             model.SaveChangedData(rows);
 

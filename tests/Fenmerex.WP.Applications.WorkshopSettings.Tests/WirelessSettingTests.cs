@@ -36,8 +36,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
 
         /// <summary>
         /// An Ixladex correction value as its update page takes it (IxladexCorrectionUpdateViewModel), down to the
-        /// database: the pad refuses one under the page's minimum or past what the value's ushort holds, and writes
-        /// the largest. Windows only: the keypad is WPF.
+        /// database: the pad refuses one under the page's minimum or past what the table's short cells hold, and
+        /// writes the largest. Windows only: the keypad is WPF.
         /// </summary>
         [Test, Category("WindowsOnly"), Apartment(ApartmentState.STA)]
         public void IxladexCorrectionOutsideThePagesLimitsIsRefused()
@@ -51,14 +51,14 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
             page.Keyboard.OutputContent = "999";
             page.Keyboard.Enter();
             Assert.AreEqual(string.Format(WPResources.WPInputCannotBeLessThanParam, 1000), page.Keyboard.ErrorMessage);
-            page.Keyboard.OutputContent = "65536";
+            page.Keyboard.OutputContent = "32768";
             page.Keyboard.Enter();
-            Assert.AreEqual(string.Format(WPResources.WPInputCannotBeMoreThanParam, 65535), page.Keyboard.ErrorMessage);
+            Assert.AreEqual(string.Format(WPResources.WPInputCannotBeMoreThanParam, 32767), page.Keyboard.ErrorMessage);
             Assert.That(sql.Calls, Is.Empty);
 
-            page.Keyboard.OutputContent = "65535";
+            page.Keyboard.OutputContent = "32767";
             page.Keyboard.Enter();
-            Assert.That(sql.Call("usp_IxladexCorrectionValues_Update")["@correctionValue"], Is.EqualTo(65535));
+            Assert.That(sql.Call("usp_IxladexCorrectionValues_Update")["@correctionValue"], Is.EqualTo(32767));
         }
     }
 }
