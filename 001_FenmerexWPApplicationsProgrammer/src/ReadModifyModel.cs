@@ -30,9 +30,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
         /// <summary>
         /// Points at the provider of the group last loaded or paged to, not always the current
-        /// group. Save, SaveChangedData, IndexOfLastEditedSubParameter and CloseComms all go
-        /// through it, so each needs GetReadModifyParams or InitActiaParams to have run first or it
-        /// is still null.
+        /// group. Save, SaveChangedData and IndexOfLastEditedSubParameter go through it, so each
+        /// needs GetReadModifyParams or InitActiaParams to have run first or it is still null.
+        /// CloseComms skips it while it is null.
         /// </summary>
         private IReadModifyDataProvider _readModifyDataProvider;
         private int _currentPage;
@@ -529,13 +529,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         /// <summary>
         /// Only K-line models get a stop sequence, and M1N1 is always left out. The provider may
         /// return a new state object, which replaces the shared one here. The reset afterwards
-        /// marks both states closed whatever the stop did. Throws if no provider has been loaded
-        /// yet.
+        /// marks both states closed whatever the stop did. Before any provider has been loaded
+        /// only the reset is done.
         /// </summary>
         private void CloseComms()
         {
             Trace.WriteLine("[ReadModifyModel][CloseComms]");
-            if (_readModifyDataProvider.TachoType.KLine && _tachoType.TachoId != EnumSupportedTachographModel.M1N1)
+            if (_readModifyDataProvider != null && _readModifyDataProvider.TachoType.KLine && _tachoType.TachoId != EnumSupportedTachographModel.M1N1)
                 _commsState = _readModifyDataProvider.StopCommsResources(_commsState);
 
             ResetCommsStatus();

@@ -1,5 +1,8 @@
 using System;
 using System.Globalization;
+using System.IO;
+using System.Reflection;
+using DataCaptureForThirdParty;
 using System.Linq;
 using System.Threading;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
@@ -12,6 +15,9 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
+using WorkshopCountry = Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels.Country;
+using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
@@ -19,6 +25,8 @@ using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Common.XCut.ThreadingTpl;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
+using Fenmerex.WP.Resources.Properties;
 using NUnit.Framework;
 
 namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
@@ -171,18 +179,80 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             CollectionAssert.AreEqual(new byte[] { 1, 0x1F, 0x40, 60 }, (byte[])bench.Comms.Call("SendMessage")[2]);
         }
 
-        [Test]
-        public void ReadModify_ReadsTheFirstParameterGroupFromTheTacho()
+        /// <summary>
+        /// The group page lists the unit's groups (the TachoId its database row gives), and the shell's Next on each
+        /// group's last page (ReadModifyViewModel.CanWizardMoveForward) reads the next group from the tacho.
+        /// </summary>
+        [TestCase("SE5000", EnumSupportedTachographModel.SyleliaSE5000, 8)]
+        [TestCase("SE5000_Connekt", EnumSupportedTachographModel.SyleliaSE5000_Connekt, 10)]
+        public void ReadModify_EachGroupOfTheUnitIsReadFromTheTacho(string name, EnumSupportedTachographModel id, int groups)
         {
             bench.Payload = request => Enumerable.Repeat((byte)1, 16).ToArray();
-            bench.Sql["usp_CurrentLangage_Select"] = Bench.Row(("LanguageId", 1), ("LanguageDesc", "English"), ("CultureCode", "en-GB"), ("ResourceId", ""), ("IsSupported", "True"));
-            var tacho = Tacho("SE5000", EnumSupportedTachographModel.MkIIIb);
-            var model = new ReadModifyModel(Settings(tacho), tacho, Fingerprint);
+            var model = ReadModify(Tacho(name, id));
 
-            var parameters = model.GetReadModifyParams();
-
-            Assert.IsNotEmpty(parameters);
+            Assert.AreEqual(groups, model.Groups.Count);
+            do Assert.IsNotNull(model.GetReadModifyParams()); while (model.GetNextGroup());
             Assert.Contains((byte)0x22, bench.Services);
+        }
+
+        /// <summary>
+        /// A value picked from a row's list (ReadModifyViewModel.ValueListSelected) is written under the record the
+        /// row was read from, and the row reads it back: the CAN group's ACAN type and the output group's D4 pin.
+        /// </summary>
+        [Test]
+        public void ReadModify_APickedValueIsWrittenToItsRecordAndReadBack()
+        {
+            var records = new System.Collections.Generic.Dictionary<int, byte>();
+            bench.Payload = request =>
+            {
+                var id = request.Length > 2 ? request[1] << 8 | request[2] : 0;
+                if (request[0] == 0x2E) records[id] = request[3];
+                return request[0] == 0x22 ? Enumerable.Repeat(records.TryGetValue(id, out var value) ? value : (byte)0, 16).ToArray() : new byte[0];
+            };
+            var model = ReadModify(Tacho("SE5000"));
+
+            Pick(model, ReadModifyParameterType.ACANType, WPResources.WPCANFAST, "2E-FD-4F-01");
+            Pick(model, ReadModifyParameterType.D4PinFunction, WPResources.LowSpeed, "2E-FD-08-02");
+        }
+
+        /// <summary>
+        /// Cancel on the group page before any group was opened writes the page's capture files, stops the comms and
+        /// goes back to the menu (AutoPrevious).
+        /// </summary>
+        [Test]
+        public void ReadModify_CancelBeforeAnyGroupWasOpenedGoesBackToTheMenu()
+        {
+            // The workshop's country normally comes from SQL Server.
+            typeof(XmlBuilder).GetField("GetCurrentCountry", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, (Func<ICountry>)(() => new WorkshopCountry { CountryDescription = "France", CountryRef = 2 }));
+            var tacho = Tacho("SE5000");
+            var page = new ReadModifyGroupSelectionViewModel(ReadModify(tacho), Settings(tacho));
+            try
+            {
+                Assert.IsFalse(page.Cancel());
+                Assert.IsNotNull(bench.WaitFor<AutoPreviousWizardMessage>());
+            }
+            finally
+            {
+                File.Delete(Path.GetFullPath("OptimoData_France_" + XmlBuilder.ProcessName.WP190 + ".xml"));
+            }
+        }
+
+        private ReadModifyModel ReadModify(ITachoDataProvider tacho)
+        {
+            bench.Sql["usp_CurrentLangage_Select"] = Bench.Row(("LanguageId", 1), ("LanguageDesc", "English"), ("CultureCode", "en-GB"), ("ResourceId", ""), ("IsSupported", "True"));
+            return new ReadModifyModel(Settings(tacho), tacho, Fingerprint);
+        }
+
+        private void Pick(ReadModifyModel model, ReadModifyParameterType type, string option, string written)
+        {
+            model.CurrentGroupIndex = model.Groups.FindIndex(g => g.DataProvider.GetAllReadModifyParameters().Exists(p => p.Type == type));
+            var rows = model.GetReadModifyParams();
+            rows.Find(p => p.Type == type).Value = option;
+
+            Assert.IsTrue(model.SaveReadModifyParams(rows));
+            Assert.IsTrue(bench.KLineRequests.Exists(r => BitConverter.ToString(r) == written));
+            Assert.AreEqual(option, model.GetReadModifyParams().Find(p => p.Type == type).Value);
         }
 
         [Test]
