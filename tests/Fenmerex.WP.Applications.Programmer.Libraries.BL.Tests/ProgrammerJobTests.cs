@@ -211,13 +211,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             };
             var model = ReadModify(Tacho("SE5000"));
 
-            Pick(model, ReadModifyParameterType.ACANType, WPResources.WPCANFAST, "2E-FD-4F-01");
-            Pick(model, ReadModifyParameterType.D4PinFunction, WPResources.LowSpeed, "2E-FD-08-02");
+            Pick(model, ReadModifyParameterGroupType.CanBusParameters, ReadModifyParameterType.ACANType, WPResources.WPCANFAST, "2E-FD-4F-01");
+            Pick(model, ReadModifyParameterGroupType.OutputParameters, ReadModifyParameterType.D4PinFunction, WPResources.LowSpeed, "2E-FD-08-02");
         }
 
         /// <summary>
-        /// Cancel on the group page before any group was opened writes the page's capture files, stops the comms and
-        /// goes back to the menu (AutoPrevious).
+        /// Cancel on the group page before any group was opened writes the page's capture files, marks the comms
+        /// closed and goes back to the menu (AutoPrevious).
         /// </summary>
         [Test]
         public void ReadModify_CancelBeforeAnyGroupWasOpenedGoesBackToTheMenu()
@@ -244,9 +244,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             return new ReadModifyModel(Settings(tacho), tacho, Fingerprint);
         }
 
-        private void Pick(ReadModifyModel model, ReadModifyParameterType type, string option, string written)
+        /// <summary>The group's button on the group page, then the row's value list.</summary>
+        private void Pick(ReadModifyModel model, ReadModifyParameterGroupType group, ReadModifyParameterType type, string option, string written)
         {
-            model.CurrentGroupIndex = model.Groups.FindIndex(g => g.DataProvider.GetAllReadModifyParameters().Exists(p => p.Type == type));
+            model.CurrentGroupIndex = model.Groups.FindIndex(g => g.Type == group);
             var rows = model.GetReadModifyParams();
             rows.Find(p => p.Type == type).Value = option;
 
