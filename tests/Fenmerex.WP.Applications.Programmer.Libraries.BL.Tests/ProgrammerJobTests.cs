@@ -180,6 +180,25 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         }
 
         /// <summary>
+        /// The speed simulator starts from the K factor the workshop stored (a K-line 2400) or the one the unit's own
+        /// provider reads through the box (an EGK100), with no Annex 1B read over the K-line.
+        /// </summary>
+        [TestCase("2400", EnumSupportedTachographModel.Sylelia2400, true, 9000)]
+        [TestCase("EGK100", EnumSupportedTachographModel.EGK100, false, 12000)]
+        public void SpeedSimulator_InitialKFactorIsTheStoredOneOrTheOneTheUnitsProviderReads(string name, EnumSupportedTachographModel id, bool radioStyle, int kFactor)
+        {
+            bench.Register<IProgrammerDataProvider>(new Bench.ProgrammerOnSql());
+            bench.Sql["usp_CurrentKFactor_Select"] = Bench.Row(("KFactor", (short)9000));
+            bench.IfData = new byte[] { 0xE0, 0x2E, 0, 0, 0, 0, 0, 0 };
+            var model = new SpeedSimulatorModel(new KLineMessageRoutines(), Tacho(name, id, radioStyle), new FormatDisplayAnnex1bParameters());
+
+            model.GetInitialValues();
+
+            Assert.AreEqual(kFactor, bench.WaitFor<IKFactorMessage>().KFactor);
+            CollectionAssert.DoesNotContain(bench.Services, (byte)0x22);
+        }
+
+        /// <summary>
         /// The group page lists the unit's groups (the TachoId its database row gives), and the shell's Next on each
         /// group's last page (ReadModifyViewModel.CanWizardMoveForward) reads the next group from the tacho.
         /// </summary>
@@ -193,6 +212,29 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.AreEqual(groups, model.Groups.Count);
             do Assert.IsNotNull(model.GetReadModifyParams()); while (model.GetNextGroup());
             Assert.Contains((byte)0x22, bench.Services);
+        }
+
+        /// <summary>
+        /// Read/modify builds the groups written for each unit the database names: one tachograph-specific group on an
+        /// 8400, M1N1, 1319 or EGK100, and the Actia's three. The group is read where the box answers its provider
+        /// (all but the M1N1, whose reply carries a checksum).
+        /// </summary>
+        [TestCase("8400", EnumSupportedTachographModel.Sylelia8400, ReadModifyParameterGroupType.TachoSpecificParameter)]
+        [TestCase("M1N1", EnumSupportedTachographModel.SyleliaM1N1, ReadModifyParameterGroupType.TachoSpecificParameter)]
+        [TestCase("1319", EnumSupportedTachographModel.Quarirex1319, ReadModifyParameterGroupType.TachoSpecificParameter)]
+        [TestCase("EGK100", EnumSupportedTachographModel.EGK100, ReadModifyParameterGroupType.TachoSpecificParameter)]
+        [TestCase("Smartach", EnumSupportedTachographModel.Actia, ReadModifyParameterGroupType.Annex1B,
+            ReadModifyParameterGroupType.CanBusParameters, ReadModifyParameterGroupType.SettingsandServicesParameters)]
+        public void ReadModify_EachUnitGetsTheGroupsWrittenForIt(string name, EnumSupportedTachographModel id, params ReadModifyParameterGroupType[] groups)
+        {
+            bench.Payload = request => Enumerable.Repeat((byte)1, 16).ToArray();
+            bench.IfData = Enumerable.Repeat((byte)'1', 128).ToArray();
+            var tacho = Tacho(name, id);
+            bench.Register(Settings(tacho));
+            var model = ReadModify(tacho);
+
+            CollectionAssert.AreEqual(groups, model.Groups.Select(g => g.Type));
+            if (id != EnumSupportedTachographModel.SyleliaM1N1) CollectionAssert.IsNotEmpty(model.GetReadModifyParams());
         }
 
         /// <summary>
