@@ -189,6 +189,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         {
             bench.Register<IProgrammerDataProvider>(new Bench.ProgrammerOnSql());
             bench.Sql["usp_CurrentKFactor_Select"] = Bench.Row(("KFactor", (short)9000));
+            // The EGK100's parameter reply: K 12000 (0x2EE0), low byte first.
             bench.IfData = new byte[] { 0xE0, 0x2E, 0, 0, 0, 0, 0, 0 };
             var model = new SpeedSimulatorModel(new KLineMessageRoutines(), Tacho(name, id, radioStyle), new FormatDisplayAnnex1bParameters());
 
