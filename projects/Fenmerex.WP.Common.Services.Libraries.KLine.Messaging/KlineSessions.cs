@@ -1,19 +1,20 @@
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
 {
     // The diagnostic session types that StartKlineSession sends, under the names the Programmer's data
-    // providers (part 134) use. Declared in no part; the values are those of part 023's
-    // ParameterValues.ActiveDiagnosticSession (0x01 default, 0x02 programming, 0x03 extended), and the
-    // session the BL comms helpers open before security access and writes is 2.
+    // providers (part 134) use. Declared in no part; StartKlineSession sends each value as a
+    // KlineMessage.KlineMessageTypes: 0x02 the programming session, 0x03 the adjustment (extended)
+    // session, 0x04 the standard (default) session. 0x01 is the stop message, which is not a session:
+    // the link itself is stopped by StopKlineComms.
 
     public enum KlineSessionTypes : byte
     {
-        SessionTypeDefault = 0x01,
+        SessionTypeDefault = 0x04,
         SessionTypeManufacturerExtended = 0x03,
     }
 
     public enum KlineSession : byte
     {
-        NormalSession = 0x01,
+        NormalSession = 0x04,
         RoutineControlSessionOpen = 0x02,
     }
 
@@ -26,7 +27,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
     public static class KlineDiagnosticSessionTypes
     {
         public const byte initSession2 = 0x02;
-        public const byte StopSession = 0x01;
+        public const byte StopSession = 0x04;
     }
 
     /// <summary>

@@ -55,10 +55,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         }
 
         /// <summary>The tachograph selected from the database's tacho types: a digital unit, version 7.5, radio style (K-line) or not.</summary>
-        private ITachoDataProvider Tacho(string name, EnumSupportedTachographModel id = default(EnumSupportedTachographModel), bool radioStyle = true)
+        private ITachoDataProvider Tacho(string name, EnumSupportedTachographModel id = default(EnumSupportedTachographModel), bool radioStyle = true, bool analogue = false)
         {
             bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", name), ("TachoId", (int)id), ("EnumName", id.ToString()),
-                ("TachoTypeImageFilePath", ""), ("IsDigital", "True"), ("IsAnalogue", "False"), ("IsRadioStyle", radioStyle.ToString()), ("HasDilSwitches", "False"),
+                ("TachoTypeImageFilePath", ""), ("IsDigital", (!analogue).ToString()), ("IsAnalogue", analogue.ToString()), ("IsRadioStyle", radioStyle.ToString()), ("HasDilSwitches", "False"),
                 ("KFactorMin", 2400), ("KFactorMax", 25000), ("LFactorMin", 2400), ("LFactorMax", 25000), ("WFactorMin", 2400), ("WFactorMax", 25000));
             var db = new Bench.TachoOnSql();
             ((TachoType)db.GetTachoTypeFromDB(name)).Version = "7.5";
@@ -256,6 +256,53 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
             Pick(model, ReadModifyParameterGroupType.CanBusParameters, ReadModifyParameterType.ACANType, WPResources.WPCANFAST, "2E-FD-4F-01");
             Pick(model, ReadModifyParameterGroupType.OutputParameters, ReadModifyParameterType.D4PinFunction, WPResources.LowSpeed, "2E-FD-08-02");
+        }
+
+        /// <summary>
+        /// A pad edit on an analogue 1319 is written to the IF block (the check read [2], then [3] with the block)
+        /// and read back; its odometer row keeps the tenth the unit holds.
+        /// </summary>
+        [Test]
+        public void ReadModify_A1319KEditIsWrittenToTheBlockAndReadBack()
+        {
+            var block = Enumerable.Repeat((byte)'0', 256).ToArray();
+            System.Text.Encoding.ASCII.GetBytes("78563412").CopyTo(block, 0);
+            var send = bench.Comms.Returns["SendMessage"];
+            bench.Comms.Returns["SendMessage"] = a =>
+            {
+                if (a[2] is byte[] data && data[0] == 3) Array.Copy(data, 1, block, 0, data.Length - 1);
+                bench.IfData = a[2] is byte[] request && request[0] == 2 ? block.Skip(240).ToArray() : block;
+                return send(a);
+            };
+            var model = ReadModify(Tacho("1319", EnumSupportedTachographModel.Quarirex1319, false, true));
+            var rows = model.GetReadModifyParams();
+            Assert.AreEqual("1234567.8", rows.Find(p => p.Type == ReadModifyParameterType.Odometer).Value);
+
+            rows.Find(p => p.Type == ReadModifyParameterType.WPKFactor).Value = "9200";
+
+            Assert.IsTrue(model.SaveReadModifyParams(rows));
+            Assert.AreEqual("9200", model.GetReadModifyParams().Find(p => p.Type == ReadModifyParameterType.WPKFactor).Value);
+        }
+
+        /// <summary>
+        /// An Actia Annex 1B edit opens the write session and is written; leaving the group (ReadModifyViewModel.Cancel)
+        /// returns the unit to the default session before the link is stopped.
+        /// </summary>
+        [Test]
+        public void ReadModify_AnActiaKEditIsWrittenAndLeavingTheGroupEndsInTheDefaultSession()
+        {
+            bench.Payload = request => Enumerable.Repeat((byte)1, request[0] == 0x22 ? 16 : 0).ToArray();
+            var model = ReadModify(Tacho("Smartach", EnumSupportedTachographModel.Actia));
+            var rows = model.GetReadModifyParams();
+            rows.Find(p => p.Type == ReadModifyParameterType.kFactor).Value = "8100";
+
+            Assert.IsTrue(model.SaveReadModifyParams(rows));
+            Assert.IsTrue(bench.KLineRequests.Exists(r => BitConverter.ToString(r) == "2E-F9-18-1F-A4"));
+            bench.KLineRequests.Clear();
+            model.SaveChangedData(rows);
+            var sent = bench.KLineRequests.Select(r => BitConverter.ToString(r)).ToList();
+            Assert.Less(sent.IndexOf("10-81"), sent.LastIndexOf("82"));
+            CollectionAssert.Contains(sent, "10-81");
         }
 
         /// <summary>

@@ -1584,7 +1584,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             
             if (tachoType == "SE5000" || tachoType == "SE5000_Connekt" ||
                 tachoType == "1381" || tachoType == "1381_1C" ||
-                tachoType == "Efkon" || tachoType == "Intellic_1C")
+                tachoType == "Efkon" || tachoType == "Intellic_1C" || tachoType == "Smartach")
             {
                
                 if (!CommsState.CommsOpen)

@@ -47,7 +47,7 @@ namespace Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums
     TYPE_DECIMAL = 38,
     Text = 39,
     TypeDouble = 40,
-    TypeFloat = 41,
+    TypeFloat = Decimal,
     TypeInt = 42,
     TypeShort = 43,
     TypeString = 44,
