@@ -54,7 +54,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             new KLineMessageRoutines().StopTesterPresent();
         }
 
-        /// <summary>The tachograph selected from the database's tacho types: a digital unit, version 7.5, radio style (K-line) or not.</summary>
+        /// <summary>The tachograph selected from the database's tacho types: a digital unit (or an analogue one), version 7.5, radio style (K-line) or not.</summary>
         private ITachoDataProvider Tacho(string name, EnumSupportedTachographModel id = default(EnumSupportedTachographModel), bool radioStyle = true, bool analogue = false)
         {
             bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", name), ("TachoId", (int)id), ("EnumName", id.ToString()),
@@ -270,8 +270,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             var send = bench.Comms.Returns["SendMessage"];
             bench.Comms.Returns["SendMessage"] = a =>
             {
-                if (a[2] is byte[] data && data[0] == 3) Array.Copy(data, 1, block, 0, data.Length - 1);
-                bench.IfData = a[2] is byte[] request && request[0] == 2 ? block.Skip(240).ToArray() : block;
+                if (a[2] is byte[] data)
+                {
+                    if (data[0] == 3) Array.Copy(data, 1, block, 0, data.Length - 1);
+                    bench.IfData = data[0] == 2 ? block.Skip(240).ToArray() : block;
+                }
                 return send(a);
             };
             var model = ReadModify(Tacho("1319", EnumSupportedTachographModel.Quarirex1319, false, true));
@@ -300,9 +303,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.IsTrue(bench.KLineRequests.Exists(r => BitConverter.ToString(r) == "2E-F9-18-1F-A4"));
             bench.KLineRequests.Clear();
             model.SaveChangedData(rows);
-            var sent = bench.KLineRequests.Select(r => BitConverter.ToString(r)).ToList();
-            Assert.Less(sent.IndexOf("10-81"), sent.LastIndexOf("82"));
-            CollectionAssert.Contains(sent, "10-81");
+            CollectionAssert.AreEqual(new[] { "10-81", "82" }, bench.KLineRequests.Select(r => BitConverter.ToString(r)));
         }
 
         /// <summary>
