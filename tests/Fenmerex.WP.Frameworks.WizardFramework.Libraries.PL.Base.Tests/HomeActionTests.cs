@@ -46,5 +46,19 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.Tests
             Assert.AreEqual("first", home.Item2.Description);
             Assert.AreNotSame(first, home.Item2);
         }
+
+        /// <summary>
+        /// The Programmer's read/modify parameters page (Reset): back to the same group page, whose model still holds the
+        /// session an edit opened.
+        /// </summary>
+        [Test]
+        public void Reset_GoesBackToTheSameFirstPage()
+        {
+            var wizard = new ThreePageWizard();
+            var first = wizard.Next().Item2;
+            wizard.Next().Item2.HomeButtonAction = EnumHomeButtonAction.Reset;
+
+            Assert.AreSame(first, wizard.Home(false, EnumWizardHomeChainAction.None).Item2);
+        }
     }
 }

@@ -59,7 +59,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums
         Previous = NavigateToPreviousPage,
         PreviousInCurrent = NavigateToFirstPageOfPreviousWizard,
         ProceedOnlyCancel = 47,
-        Reset = First,
+        Reset = FirstInCurrent,
         Restart = First,
         ShowButton = 50,
         SimulatedHome = 51,
