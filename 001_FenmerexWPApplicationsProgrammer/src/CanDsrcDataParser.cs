@@ -124,7 +124,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         else if (tmp == 0x20)
                         {
                             //data
-                            var lastIndex = DataLength > 13 ? mesgPtr + DataLength + 5 : mesgPtr + DataLength - 1;
+                            var lastIndex = DataLength > 13 ? mesgPtr + DataLength + 5 + 6 * ((DataLength - 14) / 7) : mesgPtr + DataLength - 1;
                             if (MultiData == null || MultiData.Length != DataLength - 3 ||
                                 lastIndex >= receivedData[0].Length)
                             {
@@ -140,7 +140,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                                 }
                                 for (byte byteCntr = 10; byteCntr < (DataLength - 3); byteCntr++)
                                 {
-                                    MultiData[byteCntr] = receivedData[0][3 + mesgPtr + 6 + byteCntr];
+                                    MultiData[byteCntr] = receivedData[0][3 + mesgPtr + byteCntr + 6 * ((byteCntr - 3) / 7)];
                                 }
                             }
                             else
