@@ -41,11 +41,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             Directory.CreateDirectory(MAINFOLDER);
             Directory.CreateDirectory(Path.Combine(MAINFOLDER, SUBFOLDER));
 
-            // Apply assigns to the lambda parameter only, so the array entries keep their original
-            // characters.
-            metadata.Apply(x => x = x.Replace(".", "?"));
-            metadata.Apply(x => x = x.Replace("\\", "?"));
-            metadata.Apply(x => x = x.Replace(":", "?"));
+            // Dots, backslashes and colons in the array entries are replaced so they cannot shape
+            // the file path.
+            for (int i = 0; i < metadata.Length; i++)
+                metadata[i] = metadata[i].Replace(".", "_").Replace("\\", "_").Replace(":", "_");
 
             // Name is the current time to the minute plus four metadata fields, e.g.
             // "202401011230_a_b_c_d.log".
