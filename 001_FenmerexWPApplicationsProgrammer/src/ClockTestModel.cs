@@ -417,16 +417,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 if (_tachoTimes != null)
                 {
-                    // With a non-empty list the first entry is taken as UTC and the second as
-                    // local; a list with only one entry would throw on the second index.
-                    if (_tachoTimes.Count > 0)
+                    // With at least two entries the first entry is taken as UTC and the second as
+                    // local; a shorter list keeps the earlier values.
+                    if (_tachoTimes.Count > 1)
                     {
                         _tachoUTC = _tachoTimes[0];
                         _tachoLocal = _tachoTimes[1];
                     }
                 }
-                // The shared token source is released only after a run that was not cancelled, so
-                // a cancelled run keeps its cancelled source.
+                // The shared token source is released after a run that was not cancelled;
+                // CancelThreadWork releases a cancelled one.
                 _cancellationToken = null;
 
                 // Values from the last successful read are reported, so if the list was null or
@@ -585,8 +585,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // Cancels any tachograph call still running; after a completed run the field is null,
             // so there is nothing to cancel.
             if (_cancellationToken != null)
+            {
                 if (!_cancellationToken.Token.IsCancellationRequested)
                     _cancellationToken.Cancel();
+                _cancellationToken = null;
+            }
         }
         /// <summary>
         /// Sends the time to tacho worker.
