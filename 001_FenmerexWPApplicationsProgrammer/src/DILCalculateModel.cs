@@ -38,9 +38,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
 		public bool WFactorInRange(int wFactor)
 		{
-			// Uses the tacho captured at construction, so this throws if none was current then,
-			// even if GetCurrentTacho now finds one.
-			return ((wFactor >= _currentTacho.WFactorMin) && (wFactor <= _currentTacho.WFactorMax));
+			// Uses the tacho from GetCurrentTacho, so the provider is consulted when none was
+			// current at construction.
+			var tacho = GetCurrentTacho();
+			return ((wFactor >= tacho.WFactorMin) && (wFactor <= tacho.WFactorMax));
 		}
 
 		public void GetDilSettings(int wFactor)
