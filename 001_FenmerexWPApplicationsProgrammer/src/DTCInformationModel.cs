@@ -113,7 +113,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         
 		/// <summary>
 		/// Returns null on cancel, on zero faults or on an empty status list; otherwise returns the
-		/// shared list, which is appended to and never cleared between calls.
+		/// shared list, which is cleared and refilled on each call that reaches the fault loop.
 		/// </summary>
 		public ObservableCollection<IDTCInformation> BuildDTCList(CancellationTokenSource token)
 		{
@@ -168,6 +168,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
 					if (token.IsCancellationRequested)
 						return null;
+
+					_dtcList.Clear();
 
 					// Iterates to the summary total, not to the status array length, so the array
 					// must hold at least total entries.
