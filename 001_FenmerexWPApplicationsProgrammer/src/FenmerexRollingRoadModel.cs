@@ -338,6 +338,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             myLFactor = 0;
             myWFactor = 0;
             myKFactor = 0;
+            mySwitchSettings = null;
         }
 
         public void UpdateDelagates()
@@ -572,6 +573,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             myState = EnumRollingRoadFenmerexState.WFactorCalc;
             myWFactor = e.PulseCount;
+            myKFactor = 0;
+            mySwitchSettings = null;
             EA.Publish(new RollingRoadWFactorCalculatedMessage(myWFactor));
         }
 
