@@ -246,9 +246,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         case EnumRollingRoadFenmerexState.BaseSpeedCalibration:
                             {
                                 // Blocks until something outside moves the state off
-                                // BaseSpeedCalibration, and runs the clean-up action itself before
-                                // it returns.
-                                StartFenmerexRollingRoadTestSpeedWait(cancellationToken, cleanUpWorkAndThread);
+                                // BaseSpeedCalibration; the main loop's clean-up runs once at the
+                                // end.
+                                StartFenmerexRollingRoadTestSpeedWait(cancellationToken, () => { });
                                 if (cancellationToken.IsCancellationRequested)
                                 {
                                     return;
@@ -312,11 +312,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             catch (Exception ex)
             {
                 exceptionDuringBCalibration = ex;
+                throw;
             }
             finally
             {
-                // Runs the clean-up as well, so when the main loop later exits, the same clean-up
-                // action has run twice.
+                // Runs the clean-up action passed in by the caller.
                 cleanUpInfo = new Tuple<CancellationToken, Exception>(cancellationToken, exceptionDuringBCalibration);
                 cleanUpWorkAndThread();
             }
@@ -390,7 +390,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     // Keeps the uncorrected value for the auto-correction branch below.
                     ulong rlineInitialTachkpp = tempValue;
 
-                    if (_settingsDataProvider.CurrentCountryId == EnumSupportedCountry.Brazil)
+                    if (_settingsDataProvider != null && _settingsDataProvider.CurrentCountryId == EnumSupportedCountry.Brazil)
                     {
                         // Correction factor in tenths of a unit per thousand: 1.5 becomes 15, so
                         // the multiplier is 985/1000. The double is truncated by the cast, and a
@@ -621,7 +621,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     Trace.WriteLine("Portuguese CalculatedSpeed afer DetermineSpeed :" + currentSpeed);
                 }
             }
-            while (theStates.CurrentState == (int)EnumRollingRoadFenmerexState.BaseSpeedCalibration);
+            while (theStates.CurrentState == (int)EnumRollingRoadFenmerexState.BaseSpeedCalibration && !token.IsCancellationRequested);
         }
 
         /// <summary>
