@@ -29,7 +29,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             // The return value is ignored here. Failures are left to the retry helper, which is
             // given cleanup and restart delegates.
-            myCommsHelper.InitiateComms(true);
+            try
+            {
+                myCommsHelper.InitiateComms(true);
+            }
+            catch (Exception)
+            {
+                myCommsHelper.StopCommsResources();
+            }
             Func<bool> cleanUp = () => myCommsHelper.StopCommsResources();
             Func<bool> startComms = () => myCommsHelper.InitiateComms(true);
 
@@ -42,13 +49,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         private void SendWFactor(ITachoType theTacho, Func<bool> cleanUp, Func<bool> startComms)
         {
             if (CurrentTachographCanBeUpdatedWithWFactor)
-                RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendWFactorToTachograph(theTacho, myAverageWFactor), cleanUp, startComms);
+                RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendWFactorToTachograph(theTacho, GetAveragedWFactor()), cleanUp, startComms);
         }
 
         private void SendKFactor(ITachoType theTacho, Func<bool> cleanUp, Func<bool> startComms)
         {
             if (CurrentTachographCanBeUpdatedWithKFactor)
-                RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendKFactorToTachograph(theTacho, myCalculatedKFactor), cleanUp, startComms);
+                RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendKFactorToTachograph(theTacho, GetCalculatedKFactor()), cleanUp, startComms);
         }
 
     }
