@@ -788,9 +788,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 try
                 {
-                    // This writes the cached average, so it holds int.MinValue unless
-                    // GetAveragedWFactor ran after the last reset.
-                    result = this.myCommsHelper.SendWFactorToTachograph(currentTachograph, this.myAverageWFactor);
+                    // This writes the average, which GetAveragedWFactor computes if it is not yet
+                    // cached.
+                    result = this.myCommsHelper.SendWFactorToTachograph(currentTachograph, this.GetAveragedWFactor());
                 }
                 catch (Exception ex)
                 {
@@ -821,9 +821,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 try
                 {
-                    // This writes the cached K factor. It holds int.MinValue unless
-                    // GetCalculatedKFactor or GetDilSwitchSettings ran first.
-                    result = this.myCommsHelper.SendKFactorToTachograph(currentTachograph, this.myCalculatedKFactor);
+                    // This writes the K factor, which GetCalculatedKFactor computes if it is not
+                    // yet cached.
+                    result = this.myCommsHelper.SendKFactorToTachograph(currentTachograph, this.GetCalculatedKFactor());
                 }
                 catch (Exception ex)
                 {
