@@ -588,9 +588,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 			{
 				try
 				{
-					// This sends the fields directly, not through the getters. If the averaged
-					// values were never requested, the fields still hold the int.MinValue marker.
-					result = myCommsHelper.SendWFactorToTachograph(tacho, myAverageWFactor);
+					// This sends the value through the getter, so the average is calculated here
+					// if it was never requested.
+					result = myCommsHelper.SendWFactorToTachograph(tacho, GetAveragedWFactor());
 				}
 				catch (Exception exc)
 				{
@@ -615,9 +615,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 			{
 				try
 				{
-					// myCalculatedKFactor holds a value only after GetCalculatedKFactor or
-					// GetDilSwitchSettings has run on the DIL path.
-					result = myCommsHelper.SendKFactorToTachograph(tacho, myCalculatedKFactor);
+					// The KFactor is taken through its getter, which calculates it if it has not
+					// been calculated yet.
+					result = myCommsHelper.SendKFactorToTachograph(tacho, GetCalculatedKFactor());
 				}
 				catch (Exception exc)
 				{
