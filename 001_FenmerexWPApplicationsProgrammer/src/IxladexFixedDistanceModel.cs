@@ -397,10 +397,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 if (!_settingsProvider.CurrentTachographHasDilSwitches)
                 {
                     // Without DIL switches, K is the same value as W. With DIL switches
-                    // calculatedKFactor stays 0 here, so CalculatedKFactor from
-                    // GetDilSwitchSettings is overwritten with 0.
+                    // K comes from GetDilSwitchSettings.
                     calculatedKFactor = calculatedWFactor;
                     switchSettings = new bool[0];
+                }
+                else
+                {
+                    GetDilSwitchSettings();
+                    calculatedKFactor = CalculatedKFactor;
                 }
 
                 CalculatedKFactor = calculatedKFactor;
@@ -482,9 +486,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
                 
 
-                // LFactors[0] is read even when no L factors were entered, so an empty list throws
-                // ArgumentOutOfRangeException here for radio-style units.
-                if (CurrentTachographCanBeUpdatedWithLFactor && LFactors[0] != 0)
+                // LFactors[0] is read only when at least one L factor was entered.
+                if (CurrentTachographCanBeUpdatedWithLFactor && LFactors.Count > 0 && LFactors[0] != 0)
                 {
                     // Update the tachograph with new L
                     Trace.WriteLine(this.GetType().Name + " > SendResultsToTachograph > Writing L Factor...");
