@@ -82,7 +82,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         }
 
         /// <summary>
-        /// Worked example: 300 pulses at 100 rpm gives 300 / (100 * 3.0) = 1.0 pulses per
+        /// Worked example: 300 pulses at 100 rpm gives 300 / (100 * 3.0 / 60) = 60.0 pulses per
         /// revolution.
         /// </summary>
         internal static double CalculatePulsesPerRev(int pulseCount, int testRpm)
@@ -101,7 +101,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // thrown above.
             if (testRpm == 0) { return 0.0; } // Can't divide by zero
 
-            double revPerMinute = testRpm * TestDuration;
+            double revPerMinute = testRpm * TestDuration / 60.0;
             double pulsesPerRev = pulseCount / revPerMinute;
             return pulsesPerRev;
         }
