@@ -26,8 +26,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         /// </summary>
         private const int pulse_capture_intervals_timeout = 14; // 14 * 250 = 3.5 seconds
 		/// <summary>
-		/// Instance field, raised to 300/400/600 by a test and never reset, so a later test on the
-		/// same helper starts from the raised value.
+		/// Instance field, raised to 300/400/600 by a test and reset to 200 at the start of each
+		/// test.
 		/// </summary>
 		private int _requiredPulseCount = 200;
 
@@ -81,6 +81,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 			double theFeedbackFraction = 0.0;
 			double thewFactorFraction = 0.0;
 			double thewFactor = 0.0;
+			_requiredPulseCount = 200;
 
 
 			if (cancellationToken.IsCancellationRequested)
@@ -209,7 +210,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 						flexiFinalCount = (int) theCapturedPulseData.flexiTotalCount;
 						wFactorTotalCount = (int) theCapturedPulseData.wFactorTotalCount;
 						//Test for termination of loop
-						if (flexiFinalCount >= (_requiredPulseCount + wFactorErrorStartCount))
+						if (kFactorErrorStartCount >= pulse_capture_intervals_timeout && flexiFinalCount >= (_requiredPulseCount + wFactorErrorStartCount))
 						{
 							loopFirstTimeResult = false;
 							// have done enough pulses so stop now
@@ -244,8 +245,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 					}
 
 					cleanUpWorkAndThread();
-					// If the loop stopped on the no-pulse timeout, no event is raised and no error
-					// is reported.
+					// If the loop stopped on the no-pulse timeout, a no-pulses error is reported.
 					if (flexiFinalCount >= (_requiredPulseCount + wFactorErrorStartCount))
 					{ 
                         double sentPulseCount = wFactorTotalCount - flexiTotalCount + thewFactorFraction;
@@ -266,6 +266,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 						System.Diagnostics.Trace.WriteLine("wFactor    : " + thewFactor);
 
 						OnTestCompleted(new PulseCountEventArgs((int)thewFactor, true));
+					}
+					else
+					{
+						var info = new SyleliaAppExtendedExceptionInfo();
+						throw new SyleliaCommunicationException("Timed out waiting for pulses", EnumErrorCode.SYLELIA_ERROR_NO_PULSES_GENERATED, info);
 					}
 				}
 				else
