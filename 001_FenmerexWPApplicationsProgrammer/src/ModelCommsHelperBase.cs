@@ -374,8 +374,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         myInterfaceComms.Wait(20);
 
                         /* if all this manages to succeed start the TesterPresent keepalive */
-                        myKlineMessageRoutines.StartTesterPresent(myInterfaceComms, KLineMessageRoutines.Test.ReadTest);
-                        myInterfaceComms.Wait(50);
+                        if (commsSuccess.status == true)
+                        {
+                            myKlineMessageRoutines.StartTesterPresent(myInterfaceComms, KLineMessageRoutines.Test.ReadTest);
+                            myInterfaceComms.Wait(50);
+                        }
                     }
                 }
             }
