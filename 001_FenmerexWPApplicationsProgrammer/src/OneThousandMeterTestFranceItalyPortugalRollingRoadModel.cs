@@ -226,7 +226,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
          tokenSource.Cancel();
          // Blocks until CleanUpTachoComms has run and set the event; StopTest called before
          // StartTestAsync has no cleanup to wait for.
-         resetEvent.Wait();
+         if( token.CanBeCanceled )
+            resetEvent.Wait();
       }
 
       #endregion
@@ -371,18 +372,24 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
       {
          // After a timeout error the board is not sent further commands, but resetEvent is still
          // set so StopTest cannot hang.
-         if( sreEx == null || sreEx.ErrorCode != EnumErrorCode.sreTimeoutError )
+         try
          {
-            this.klineRoutine.StopCommsResources( this.comms, this.tachoType.TachoNameId );
-            SetPhotocellToIdleMode();
-            this.comms.SendMessage( MessageTypes.CMD_CLEAR_PULSES, 1, new byte[] { 0 } );
-            this.comms.Wait( 50 ); //added 50 to catch 20ms delay set by the if board.
+            if( sreEx == null || sreEx.ErrorCode != EnumErrorCode.sreTimeoutError )
+            {
+               this.klineRoutine.StopCommsResources( this.comms, this.tachoType.TachoNameId );
+               SetPhotocellToIdleMode();
+               this.comms.SendMessage( MessageTypes.CMD_CLEAR_PULSES, 1, new byte[] { 0 } );
+               this.comms.Wait( 50 ); //added 50 to catch 20ms delay set by the if board.
+            }
+            else
+            {
+               Trace.WriteLine( "Timeout detected - clean up tacho comms aborted" );
+            }
          }
-         else
+         finally
          {
-            Trace.WriteLine( "Timeout detected - clean up tacho comms aborted" );
+            resetEvent.Set();
          }
-         resetEvent.Set();
       }
 
       private decimal PublishOdometerReading()
