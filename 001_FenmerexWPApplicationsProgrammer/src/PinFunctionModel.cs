@@ -149,11 +149,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 	            _cardCheckTask = _tplThreadTaskFactory.StartNew(
 	                () =>
 	                    {
-	                        // AfterCardCheck is skipped when DoCardCheck throws on cancellation,
-	                        // so a queued check only starts after a loop that ran to the end or
-	                        // stopped because the provider was disposing.
-	                        DoCardCheck(durationInSeconds, _cardCheckCToken);
-	                        AfterCardCheck();
+	                        // AfterCardCheck also runs when DoCardCheck throws on cancellation,
+	                        // so a queued check can start after any loop ends.
+	                        try
+	                        {
+	                            DoCardCheck(durationInSeconds, _cardCheckCToken);
+	                        }
+	                        finally
+	                        {
+	                            AfterCardCheck();
+	                        }
 	                    }, _cardCheckCToken,
 	                () =>
 	                    {
