@@ -754,8 +754,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 }
             }
 
-            //Return the average W Factor of the three calculations.
-            return (int)(wFactor / 3);
+            //Return the average W Factor of the runs.
+            return myNumberOfRuns > 0 ? (int)(wFactor / (ulong)myNumberOfRuns) : 0;
         }
 
         public void StartSpeedPulseCapture()
