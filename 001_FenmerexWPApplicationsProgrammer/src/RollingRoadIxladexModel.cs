@@ -305,7 +305,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         public bool[] GetDilSwitchSettings()
         {
             // The DIL result is cached after the first call. Later changes to the W factors do not
-            // recompute it until SendResultsToTachograph or a new instance resets switchSettings.
+            // recompute it until SendResultsToTachograph, ClearCalculatedValues or a new instance
+            // resets switchSettings.
             if (switchSettings == null)
             {
                 if (_settingsProvider.CurrentTachographHasDilSwitches)
@@ -369,12 +370,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             }
 
             // Without DIL switches, the K factor equals the W factor being sent. With switches,
-            // CalculatedKFactor stays at the value from GetDilSwitchSettings. kFactorToSend is
-            // still 0 at that point, though, and line 369 overwrites CalculatedKFactor with it.
+            // it is the K from GetDilSwitchSettings, so the reference update below keeps it.
             if (!_settingsProvider.CurrentTachographHasDilSwitches)
             {
                 kFactorToSend = wFactorToSend; // Else empty switch settings returned in DILCalculations method
                 switchSettings = new bool[0];
+            }
+            else
+            {
+                GetDilSwitchSettings();
+                kFactorToSend = CalculatedKFactor;
             }
 
             CalculatedKFactor = kFactorToSend; // Update reference
@@ -404,7 +409,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                      */
 
                     if (currentTacho.TachoId == EnumSupportedTachographModel.Unknown &&
-                        Double.Parse(currentTacho.Version, System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture) < 7.0)
+                        Double.Parse(currentTacho.Version.Split('.')[0], System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture) < 7.0)
                     {
                         System.Diagnostics.Trace.WriteLine("OPT-229 : RR > SE5000 v 6.x detected - starting new comms...");
                         _commsHelper.StartNewDigitalComms();
@@ -742,6 +747,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             CalculatedWPlus1Percent = 0;
             CalculatedKFactor = 0;
             CalculatedLFactor = 0;
+            switchSettings = null;
             RearAxleMeasured = false;
             WPlus1Percent = false;
             
