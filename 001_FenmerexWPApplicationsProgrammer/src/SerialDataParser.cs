@@ -131,7 +131,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     tachoSerialData.SetRevsCalibration(rawData[0][7]);
                     tachoSerialData.SetRevsEvents(rawData[0][8]);
                     tachoSerialData.SetRslDilSwitch(rawData[0][9]);
-                    tachoSerialData.SetRslSpeed(rawData[0][10]);
+                    completedParsedData = rawData[0][10] | ((rawData[0][11] << 8) & 0x700);
+                    tachoSerialData.SetRslSpeed(completedParsedData);
                 }
 
                 // GMT180 has its additional data for Time Date Speed and Odo Data
