@@ -34,7 +34,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         private readonly IFormatDisplayAnnex1bParameters annexParameters;
 
         /// <summary>
-        /// Volatile because GetInitialKFactor writes it on a worker thread while the UI thread
+        /// Volatile because GetInitialKFactor may write it on a worker thread while the UI thread
         /// reads it.
         /// </summary>
         private volatile int minimumSpeed;
@@ -123,7 +123,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             //----------------------
             // Obtain the initial K factor.
             //----------------------
-            Task<ushort>.Factory.StartNew(GetInitialKFactor);
+            GetInitialKFactor();
         }
 
         private ushort GetInitialKFactor()
@@ -159,7 +159,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         if (param.Type == ReadModifyParameterType.K_FACTOR)
                         {
                             // UInt16.Parse throws on a non-numeric or out-of-range value, which
-                            // faults the background task.
+                            // propagates to the caller of GetInitialValues.
                             kfactor = UInt16.Parse(param.Value);
                         }
                     }
@@ -215,7 +215,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
         public bool SpeedInRange(int speed)
         {
-            // MinimumSpeed is 0 until the background k-factor read finishes, so early calls accept
+            // MinimumSpeed is 0 until GetInitialValues has read the k-factor, so early calls accept
             // any speed from 0 to 250.
             return (speed >= MinimumSpeed && speed <= MaximumSpeed);
         }
