@@ -30,8 +30,8 @@ namespace Fenmerex.WP.Applications.PowerManagementIcon
             set
             {
                  // A value not in the list snaps to the first entry at or above it, for example 90
-                 // in {60, 120, 300} gives position 1 (120); a value above every entry leaves
-                 // position at -1, and the getter then throws.
+                 // in {60, 120, 300} gives position 1 (120); a value above every entry snaps to
+                 // the last entry.
                  _position = Array.IndexOf(_scale, value);
                     if (_position == -1)
                     {
@@ -42,6 +42,10 @@ namespace Fenmerex.WP.Applications.PowerManagementIcon
                                 _position = i;
                                 break;
                             }
+                        }
+                        if (_position == -1)
+                        {
+                            _position = _scale.Length - 1;
                         }
                     }
             }
