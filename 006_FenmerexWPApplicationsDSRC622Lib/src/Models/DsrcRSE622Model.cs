@@ -1091,7 +1091,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             }
             else
             {
-                return true;
+                return false;
             }
         }
 
