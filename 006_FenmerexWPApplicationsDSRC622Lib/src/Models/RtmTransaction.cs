@@ -91,6 +91,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
         public IRtmTransaction InitializeTransaction()
         {
             Console.WriteLine("RTM - TRANSMODEL:  INITIALIZE START");
+            this.qMessageEventArgs = null;
             if (!IsCancelled)
             {
                 // Removing before adding keeps exactly one subscription across repeated runs.
@@ -121,10 +122,9 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             {
                 // The reply is ParamSetRsRoot, the same type as the beacon update reply. The
                 // handler routes it to whichever wait is pending, timeout first.
-                rSE622DataProvider.SetTransactionTimeout(transactionTimeout);
-                // The flag is raised after sending, so a reply that arrives before this line is
-                // lost.
+                // The flag is raised before sending, so an early reply still clears it.
                 this.waitForTransactionTimeout = true;
+                rSE622DataProvider.SetTransactionTimeout(transactionTimeout);
                 while (this.waitForTransactionTimeout && !IsCancelled)
                 {
                     Console.WriteLine("RTM - TRANSMODEL:  WAITING FOR SET TRANSACTIO TIMEOUT " + this.waitForParamGet);
@@ -144,8 +144,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("RTM - TRANSMODEL:  GET BEACON ID START");
             if (!IsCancelled)
             {
-                this.rSE622DataProvider.GetDeviceParameters();
                 this.waitForParamGet = true;
+                this.rSE622DataProvider.GetDeviceParameters();
                 while (this.waitForParamGet && !IsCancelled)
                 {
                     Console.WriteLine("RTM - TRANSMODEL:  WAITING FOR UPDATING BEACON ID " + this.waitForParamGet);
@@ -167,8 +167,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             {
                 // Sends the beaconId stored by GetBeaconId, which is the device value plus 10.
                 // Without GetBeaconId first, the field is 0.
-                rSE622DataProvider.IncrementBeaconId(this.beaconId);
                 this.waitForParamSet = true;
+                rSE622DataProvider.IncrementBeaconId(this.beaconId);
                 while (this.waitForParamSet && !IsCancelled)
                 {
                     Console.WriteLine("RTM - TRANSMODEL: WAITING FOR UPDATING BEACON ID " + this.waitForParamSet);
@@ -187,9 +187,9 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("RTM - TRANSMODEL:  START RTM TRANSACTION START");
             if (!IsCancelled)
             {
-                rSE622DataProvider.StartRTMTransaction();
                 // Cleared by ObuTransRoot, which also stores the result.
                 this.waitForTransactionStart = true;
+                rSE622DataProvider.StartRTMTransaction();
                 while (this.waitForTransactionStart && !IsCancelled)
                 {
                     Console.WriteLine("RTM - TRANSMODEL:  WAITING FOR TRANSACTION START " + this.waitForTransactionStart);
@@ -208,8 +208,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("RTM - TRANSMODEL:  START RTM TRANSACTION EXTENDED START");
             if (!IsCancelled)
             {
-                rSE622DataProvider.StartRTMTransactionExtended();
                 this.waitForTransactionExtendedStart = true;
+                rSE622DataProvider.StartRTMTransactionExtended();
                 // This wait polls every 2000 ms instead of 200, so cancellation can take up to 2 s
                 // to be noticed.
                 while (this.waitForTransactionExtendedStart && !IsCancelled)
@@ -230,8 +230,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("RTM - TRANSMODEL:  STOP RTM TRANSACTION START");
             if (!IsCancelled)
             {
-                rSE622DataProvider.StopTransaction();
                 this.waitForTransactionStop = true;
+                rSE622DataProvider.StopTransaction();
                 while (this.waitForTransactionStop && !IsCancelled)
                 {
                     Console.WriteLine("RTM - TRANSMODEL:  WAITING FOR TRANSACTION STOP " + this.waitForTransactionStop);
@@ -250,8 +250,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("RTM - TRANSMODEL:  CLEAR TRANSACTION START");
             if (!IsCancelled)
             {
-                rSE622DataProvider.ClearBuffer();
                 this.waitForBufferClear = true;
+                rSE622DataProvider.ClearBuffer();
                 while (this.waitForBufferClear && !IsCancelled)
                 {
                     Thread.Sleep(200);
