@@ -188,19 +188,17 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
                 codepage = "iso-8859-1";
             }
 
-            vrnArray = Encoding.Convert(Encoding.GetEncoding(codepage), Encoding.UTF8, vrnArray);
-            // Copies bytes 0–16 over the array, so the encoding conversion done above has no
-            // effect on the result; the characters come from bytes 3–16, which is 14 bytes.
+            // Copies bytes 0–16 into the array; the characters come from bytes 3–16, which is
+            // 14 bytes, decoded with the codepage.
             Array.Copy(cardResponse, vrnArray, 17);
+            string vrnText = Encoding.GetEncoding(codepage).GetString(vrnArray, 3, 14);
 
-            for (int i = 3; i < vrnArray.Length; i++)
+            for (int i = 0; i < vrnText.Length; i++)
             {
-                int testAscii = vrnArray[i];
-                // Each byte is taken as a Latin-1 code point, and control bytes below 32 are
-                // dropped rather than replaced.
-                if (ValidCharacter(testAscii))
+                char x = vrnText[i];
+                // Control characters below 32 are dropped rather than replaced.
+                if (x >= 32)
                 {
-                    char x = (char)testAscii;
                     VRN += x.ToString();
                 }
             }
