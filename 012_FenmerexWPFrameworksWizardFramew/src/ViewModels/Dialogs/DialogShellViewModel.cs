@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Dialogs;
 
@@ -8,6 +10,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
     public sealed class DialogShellViewModel : Conductor<IScreen>, IResult, IDialog
     {
         private readonly IDialogPageViewModel innerContent;
+        private bool completionRaised;
 
         public event EventHandler<ResultCompletionEventArgs> Completed;
 
@@ -56,13 +59,13 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
         public void OK()
         {
             innerContent.OK();
-            ReturnResult();
+            ReturnResult(false);
         }
 
         public void Cancel()
         {
             innerContent.Cancel();
-            ReturnResult();
+            ReturnResult(true);
         }
 
         public void Execute(CoroutineExecutionContext context)
@@ -70,27 +73,42 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
             // Runs Init again, after the constructor call; the coroutine context carries no
             // action context, so null is passed as there.
             innerContent.Init(null);
+            completionRaised = false;
             Caliburn.Micro.IWindowManager wmgr = IoC.Get<Caliburn.Micro.IWindowManager>();
             // Shows the shell modally; the call returns once the window is closed.
             wmgr.ShowDialog(this);
         }
 
-        private void ReturnResult()
+        private void ReturnResult(bool cancelRequested)
         {
             // Result and Cancelled are copied from the content before Completed fires, so handlers
             // see the final values.
             Result = innerContent.Result;
-            Cancelled = innerContent.Cancelled;
+            Cancelled = cancelRequested || innerContent.Cancelled;
 
+            completionRaised = true;
             var tmp = Completed;
             if (tmp != null)
             {
                 var args = new ResultCompletionEventArgs { WasCancelled = Cancelled };
                 tmp(this, args);
             }
-            // Closes with dialog result true on OK and false on cancel, based on the content's
-            // Cancelled flag.
+            // Closes with dialog result true on OK and false on cancel, based on the Cancelled
+            // flag.
             TryCloseAsync(!Cancelled);
+        }
+
+        protected override async Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
+        {
+            await base.OnDeactivateAsync(close, cancellationToken);
+
+            // Closing the window without OK or Cancel completes the result as cancelled.
+            if (close && !completionRaised)
+            {
+                completionRaised = true;
+                Cancelled = true;
+                Completed?.Invoke(this, new ResultCompletionEventArgs { WasCancelled = true });
+            }
         }
 
         public void Populate()

@@ -51,7 +51,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
         {
             innerContent.Cancel();
 
-            await ReturnResultAsync();
+            await ReturnResultAsync(true);
         }
 
         public async Task ExecuteAsync(ActionExecutionContext context)
@@ -71,10 +71,10 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
         /// <summary>
         /// Result must be copied before Completed fires, since listeners read it from this shell.
         /// </summary>
-        private async Task ReturnResultAsync()
+        private async Task ReturnResultAsync(bool cancelRequested = false)
         {
             Result = innerContent.Result;
-            Cancelled = innerContent.Cancelled;
+            Cancelled = cancelRequested || innerContent.Cancelled;
 
             var listeners = Completed;
             listeners?.Invoke(this, new ResultCompletionEventArgs
