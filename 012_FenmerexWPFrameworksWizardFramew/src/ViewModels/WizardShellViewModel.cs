@@ -350,6 +350,8 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels
             OnFinish = null;
 
             TaskbarProgressState = TaskbarItemProgressState.None;
+            SystemEvents.DisplaySettingsChanged -= displaySettingsChanged;
+            SystemEvents.PowerModeChanged -= PowerModeChanged;
             EA.Unsubscribe(this);
             EA.Publish(new WizardStatusMessage(false));
         }
