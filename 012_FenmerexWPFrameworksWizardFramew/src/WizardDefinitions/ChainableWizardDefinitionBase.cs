@@ -46,8 +46,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
         protected ChainableWizardDefinitionBase(WizardDefinitionBase previousDefinition)
             : base(previousDefinition)
         {
-            // Subscribing lets this definition receive its chain message; the overload taking
-            // pages does not subscribe, so those instances never receive one.
+            // Subscribing lets this definition receive its chain message.
             EA.Subscribe(this);
         }
 
@@ -63,6 +62,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
         protected ChainableWizardDefinitionBase(WizardDefinitionBase previousDefinition, IList<Lazy<IPageViewModel>> pages)
             : base(previousDefinition, pages)
         {
+            EA.Subscribe(this);
         }
 
         #endregion
