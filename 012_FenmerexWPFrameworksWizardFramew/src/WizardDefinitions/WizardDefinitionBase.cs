@@ -131,7 +131,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
     /// </returns>
     protected internal Tuple<IWizardDefinition, IPageViewModel> GotoPage(int pageIndex)
     {
-      if (pageIndex > 0 && pageIndex < Pages.Count)
+      if (pageIndex >= 0 && pageIndex < Pages.Count)
       {
         CurrentPageIndex = pageIndex;
 
@@ -942,7 +942,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
           IoC.Get<IPageEmbeddedDialogViewModel>(
             PageVm,
             (TPageViewModel)
-            IoC.Get<TPageViewModel>(Model, owner.LazyModel.Value)));
+            IoC.Get<TPageViewModel>(Model, owner.LazyModel.Value, PageViewContext, IoC.Get<TDialogViewContext>())));
 
         return owner.Pages;
       }
