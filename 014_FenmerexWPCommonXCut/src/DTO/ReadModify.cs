@@ -334,10 +334,10 @@ namespace Fenmerex.WP.Common.XCut.DTO
         private string validateAgainstMaxValue(string value, double maxValue)
         {
             double doubleValue;
-            // AllowDecimalPoint does not accept signs or group separators, so "-1" or "1,000" fail
-            // to parse and pass through without clamping. When parsing succeeds, the output is
+            // AllowDecimalPoint with AllowLeadingSign does not accept group separators, so "1,000"
+            // fails to parse and passes through without clamping. When parsing succeeds, the output is
             // reformatted to Precision places even if the value was inside the limit.
-            if (double.TryParse(value, NumberStyles.AllowDecimalPoint, Thread.CurrentThread.CurrentCulture, out doubleValue))
+            if (double.TryParse(value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, Thread.CurrentThread.CurrentCulture, out doubleValue))
             {
                 if (doubleValue > maxValue)
                     doubleValue = maxValue;
@@ -349,7 +349,7 @@ namespace Fenmerex.WP.Common.XCut.DTO
         private string validateAgainstMinValue(string value, double minValue)
         {
             double doubleValue;
-            if (double.TryParse(value, NumberStyles.AllowDecimalPoint, Thread.CurrentThread.CurrentCulture, out doubleValue))
+            if (double.TryParse(value, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, Thread.CurrentThread.CurrentCulture, out doubleValue))
             {
                 if (doubleValue < minValue)
                     doubleValue = minValue;
@@ -411,16 +411,15 @@ namespace Fenmerex.WP.Common.XCut.DTO
         private string validateAgainstHexSteps(string value, int steps)
         {
             int intValue;
-            // The value is parsed here as decimal, not hex. The snapped result is written in
-            // decimal and then parsed as hex again by the min and max checks, so it is only
-            // snapped correctly when the hex text happens to read the same way.
-            if (steps > 0 && int.TryParse(value, out intValue))
+            // The value is parsed here as hex. The snapped result is written in hex and then
+            // parsed as hex again by the min and max checks.
+            if (steps > 0 && int.TryParse(value, NumberStyles.AllowHexSpecifier, Thread.CurrentThread.CurrentCulture, out intValue))
             {
                 var test = intValue % steps;
                 if (test != 0)
                 {
                     intValue -= test;
-                    value = intValue.ToString(CultureInfo.InvariantCulture);
+                    value = toHexString(intValue, Metadata.MaxParameterLength);
                     value = validateAgainstHexMinValue(value, (int)Metadata.MinValue);
                     value = validateAgainstHexMaxValue(value, (int)Metadata.MaxValue);
                 }
@@ -449,12 +448,18 @@ namespace Fenmerex.WP.Common.XCut.DTO
 
         void Metadata_MaxValueValidationChanged(object sender, ReadModifyMetadataValidationValueChangedEventArgs e)
         {
-            Value = validateAgainstMaxValue(_value, e.ValidationValue);
+            if (Metadata.DataType == KeyboardDataType.Alfanumeric) return;
+            Value = Metadata.KeyboardKeyboardInputType == KeyboardInputType.HexKeyboard
+                ? validateAgainstHexMaxValue(_value, (int)e.ValidationValue)
+                : validateAgainstMaxValue(_value, e.ValidationValue);
         }
 
         void Metadata_MinValueValidationChanged(object sender, ReadModifyMetadataValidationValueChangedEventArgs e)
         {
-            Value = validateAgainstMinValue(_value, e.ValidationValue);
+            if (Metadata.DataType == KeyboardDataType.Alfanumeric) return;
+            Value = Metadata.KeyboardKeyboardInputType == KeyboardInputType.HexKeyboard
+                ? validateAgainstHexMinValue(_value, (int)e.ValidationValue)
+                : validateAgainstMinValue(_value, e.ValidationValue);
         }
 
         void Metadata_PrecisionChanged(object sender, ReadModifyMetadataPrecisionChangedEventArgs e)
