@@ -31,7 +31,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// IMS enabled by CAN1 Axle Speed (Version 3)
         /// </summary>
-        CAN1AxleSpeedV3 = 0x04,
+        CAN1AxleSpeedV3 = 0x05,
 
         /// <summary>
         /// IMS enabled by CAN2 Axle Speed (Version 3)
@@ -51,7 +51,7 @@ namespace Fenmerex.WP.Common.XCut.Enum
         /// <summary>
         /// IMS enabled by CAN1 Geolocation (Version 3)
         /// </summary>
-        CAN1GeolocV3 = 0x24,
+        CAN1GeolocV3 = 0x25,
 
         /// <summary>
         /// IMS enabled by CAN2 Geolocation (Version 3)
