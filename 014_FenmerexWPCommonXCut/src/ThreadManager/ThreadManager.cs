@@ -78,7 +78,10 @@ namespace Fenmerex.WP.Common.XCut.ThreadManager
         {
             // Returns null when the source is not registered, for example after the thread
             // completed or was cancelled and removed itself.
-            return _cancellationTokenSourcesByThreads.FirstOrDefault(x => x.Value == tokenSource).Key;
+            lock (this)
+            {
+                return _cancellationTokenSourcesByThreads.FirstOrDefault(x => x.Value == tokenSource).Key;
+            }
         }
 
         #endregion
@@ -141,7 +144,11 @@ namespace Fenmerex.WP.Common.XCut.ThreadManager
             Trace.WriteLine("------------------------------------------------------------------");
             #endregion
             
-            Thread thread = _cancellationTokenSourcesByThreads.FirstOrDefault(x => x.Value == tokenSource).Key;
+            Thread thread;
+            lock (this)
+            {
+                thread = _cancellationTokenSourcesByThreads.FirstOrDefault(x => x.Value == tokenSource).Key;
+            }
 
             // A missing thread means the entry was already removed, so the failure cannot be tied
             // to a live thread and is rethrown wrapped instead of raised as an event.
@@ -255,9 +262,9 @@ namespace Fenmerex.WP.Common.XCut.ThreadManager
                 // theThread is captured by reference, so the lambdas see the assigned thread
                 // rather than the initial null.
                 theThread = new Thread(() => work(token, () => this.RemoveThread(theThread, cleanUpWork), threadStates));
-                // Cleanup can run twice: once from this cancel callback and once when the work
-                // calls its completion action; removing an absent key is harmless but cleanup work
-                // is not guarded.
+                // RemoveThread can be reached twice: once from this cancel callback and once when
+                // the work calls its completion action; cleanup runs only while the thread is
+                // still registered.
                 token.Register(() => this.RemoveThread(theThread, cleanUpWork));
                 theThread.Name = threadName;
                 theThread.IsBackground = true;
@@ -275,7 +282,7 @@ namespace Fenmerex.WP.Common.XCut.ThreadManager
             lock (this)
             {
                 Trace.WriteLine(GetType().Name + ".RemoveThread() : removing thread id=" + threadToRemove.ManagedThreadId);
-                if (cancellationWork != null)
+                if (cancellationWork != null && _cancellationTokenSourcesByThreads.ContainsKey(threadToRemove))
                 {
                     Trace.WriteLine(GetType().Name + ".RemoveThread() : executing thread cleanup [cancellationWork()] Action=" + cancellationWork.Method.Name);
                     // Runs under the manager's lock, so slow cleanup blocks creating, cancelling
