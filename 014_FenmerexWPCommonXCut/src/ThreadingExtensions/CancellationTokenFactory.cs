@@ -7,8 +7,8 @@ namespace Fenmerex.WP.Common.XCut.ThreadingExtensions
     public class CancellationTokenFactory
     {
         /// <summary>
-        /// A shared static list with no locking, so concurrent CreateToken calls can corrupt it;
-        /// entries are never removed, so it grows with every token.
+        /// A shared static list; every access takes a lock on it.
+        /// Entries are never removed, so it grows with every token.
         /// </summary>
         private static readonly IList<ExCancellationToken> _exCancellationTokens = new List<ExCancellationToken>();
 
@@ -41,7 +41,10 @@ namespace Fenmerex.WP.Common.XCut.ThreadingExtensions
 
             // The registration must happen before the token is returned, so GetTokenSource can
             // find it as soon as the caller has it.
-            _exCancellationTokens.Add(new ExCancellationToken(tokenSource));
+            lock (_exCancellationTokens)
+            {
+                _exCancellationTokens.Add(new ExCancellationToken(tokenSource));
+            }
 
             return tokenSource.Token;
         }
@@ -58,7 +61,11 @@ namespace Fenmerex.WP.Common.XCut.ThreadingExtensions
             CancellationTokenSource tokenSource;
 
             //we search the list of instanced tokens for the token
-            var etoken = _exCancellationTokens.FirstOrDefault(x => x.Token == token);
+            ExCancellationToken etoken;
+            lock (_exCancellationTokens)
+            {
+                etoken = _exCancellationTokens.FirstOrDefault(x => x.Token == token);
+            }
 
             //if we found it we just need to return the source.
             if (etoken != null)
