@@ -68,12 +68,6 @@ namespace Fenmerex.WP.Common.XCut.ThreadingTpl
                 };
         }
 
-        private TaskContinuationOptions GetContinuationOptions()
-        {
-            return TaskContinuationOptions.NotOnRanToCompletion | TaskContinuationOptions.NotOnCanceled |
-                   TaskContinuationOptions.ExecuteSynchronously;
-        }
-
         public event TaskException TplTaskException;
 
         public void InvokeTaskException(Task task, IDisposable sender, Exception ex)
@@ -104,20 +98,22 @@ namespace Fenmerex.WP.Common.XCut.ThreadingTpl
 
         public Task StartNew(Action action, Action faultCleanupAction)
         {
-            // The returned Task is the continuation, not the action, so when the action succeeds
-            // it comes back cancelled rather than finished.
+            // The returned Task is the continuation, not the action; it finishes once any fault
+            // handling has run.
+            var continuationAction = GetContinationAction(faultCleanupAction);
             return base.StartNew(action).ContinueWith(
-                GetContinationAction(faultCleanupAction),
-                GetContinuationOptions());
+                t => { if (t.IsFaulted) continuationAction(t); },
+                TaskContinuationOptions.ExecuteSynchronously);
         }
 
         public Task StartNew(Action action, CancellationToken cancellationToken, Action faultCleanupAction)
         {
             // A cancelled action skips the continuation, so faultCleanupAction does not run on
-            // cancellation.
+            // cancellation; a finished action gives a finished task.
+            var continuationAction = GetContinationAction(faultCleanupAction);
             return base.StartNew(action, cancellationToken).ContinueWith(
-                GetContinationAction(faultCleanupAction),
-                GetContinuationOptions());
+                t => { if (t.IsFaulted) continuationAction(t); },
+                TaskContinuationOptions.NotOnCanceled | TaskContinuationOptions.ExecuteSynchronously);
         }
     }
 }
