@@ -245,6 +245,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
                 iComms = allocMan.RequestComPort(this);
             }
 
+            listDownloadData.Clear();
+            status.AllDownloadsComplete = false;
+            status.NoOfCurrentDownload = 0;
+
             try
             {
                 response = this.PrepareCommsForDownload(iComms, iRs232Msg, token);
@@ -382,8 +386,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
             if (endDate < startDate)
             {
                 exceptionForTest = new InvalidEndDateException("End Date is before start date");
+                allocMan.ReleaseComPort(this);
                 throw exceptionForTest;
             }
+
+            listDownloadData.Clear();
+            status.AllDownloadsComplete = false;
+            status.NoOfCurrentDownload = 0;
 
             Rs232Message.responseMesssage response = new Rs232Message.responseMesssage();
 
@@ -488,10 +497,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
 
                         this.ReturnCommsToDefaultState(iComms, iRs232Msg);
 
-                        // This is set after a cancel too, because the loop only breaks. The
+                        // This is not set after a cancel, because the loop only breaks. The
                         // exception thrown after the finally block is what tells the caller the
                         // data is incomplete.
-                        status.AllDownloadsComplete = true;
+                        if (!token.IsCancellationRequested)
+                        {
+                            status.AllDownloadsComplete = true;
+                        }
                     }
                 }
             }
