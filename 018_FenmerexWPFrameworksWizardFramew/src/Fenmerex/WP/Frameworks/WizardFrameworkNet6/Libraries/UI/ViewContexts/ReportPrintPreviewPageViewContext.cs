@@ -22,7 +22,7 @@ public static class ReportPrintPreviewPageViewContext
         // Finds which prefix the layout uses for the designer namespace, since the LocID attribute
         // lives there.
         string prefix = doc.Root.GetPrefixOfNamespace("http://schemas.microsoft.com/SQLServer/reporting/reportdesigner");
-        XNamespace loc = doc.Root.GetNamespaceOfPrefix(prefix);
+        XNamespace loc = prefix == null ? XNamespace.None : doc.Root.GetNamespaceOfPrefix(prefix);
 
         foreach (XElement localisableNode in doc.Descendants(ns + "Value"))
         {
