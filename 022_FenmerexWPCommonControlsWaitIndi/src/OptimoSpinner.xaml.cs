@@ -43,7 +43,7 @@ namespace Fenmerex.WP.Common.Controls.WaitIndicators
             if ( sb != null )
             {
                 // Begin restarts the storyboard from its start rather than resuming it.
-                if (this.Visibility == Visibility.Visible)
+                if (this.IsVisible)
                     sb.Begin(this, true);
                 else
                     sb.Stop(this);
