@@ -62,7 +62,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Comp
                 // 2 and 3 stay set. If no entry exists, the first free slot is used. Disabling
                 // drops the entry and appends a free slot, keeping the count the same. The method
                 // returns straight after changing the list, so the loop is never resumed. Throws
-                // when there is no matching entry and no free slot to use.
+                // when enabling and there is no matching entry and no free slot to use.
                 foreach (var _value in RDIdef)
                 {
                     if (_value[0] == CHID_ENABLED[0] && _value[1] == CHID_ENABLED[1])
@@ -89,6 +89,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Comp
                         return;
                     }
                 }
+                if (!value)
+                    return;
                 throw new ArgumentOutOfRangeException("Index out of array bounds!");
             }
         }
