@@ -278,14 +278,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (this.theResponse.status)
             {
-                // The byte's decimal text is re-read as hexadecimal, so 0x12 (18) becomes "18",
-                // read as 0x18 and shown as "24". A byte whose decimal text is not a valid hex
-                // byte, such as 0x99 ("153" → 0x153), throws an OverflowException that is not
-                // caught here.
-                var mainVersion = byte.Parse(theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE].ToString(), NumberStyles.HexNumber).ToString("00");
-                // The second byte goes through the same decimal-to-hex re-read; the two two-digit
-                // parts are concatenated, so bytes 0x01 and 0x02 give "0102".
-                var subVersion = byte.Parse(theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE + 1].ToString(), NumberStyles.HexNumber).ToString("00");
+                // The byte is shown as two hex digits, as the send side writes it, so 0x12 becomes
+                // "12".
+                var mainVersion = theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE].ToString("X2");
+                // The second byte is shown the same way; the two parts are concatenated, so bytes
+                // 0x01 and 0x02 give "0102".
+                var subVersion = theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE + 1].ToString("X2");
                 partNumberString = mainVersion + subVersion;
             }
             else
@@ -306,13 +304,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (this.theResponse.status)
             {
-                // Same decimal-as-hex re-read as the hardware version: 0x09 stays "09", 0x0A (10)
-                // becomes "16", and any byte whose decimal text exceeds FF as hex throws an
-                // OverflowException.
-                var mainVersion = byte.Parse(theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE].ToString(), NumberStyles.HexNumber).ToString("00");
+                // Same hex display as the hardware version: 0x09 gives "09" and 0x10 gives "10".
+                var mainVersion = theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE].ToString("X2");
                 // The sub-version uses the same conversion and is appended without a separator, so
-                // the result is always four characters when parsing succeeds.
-                var subVersion = byte.Parse(theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE + 1].ToString(), NumberStyles.HexNumber).ToString("00");
+                // the result is always four characters.
+                var subVersion = theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE + 1].ToString("X2");
                 partNumberString = mainVersion + subVersion;
             }
             else
