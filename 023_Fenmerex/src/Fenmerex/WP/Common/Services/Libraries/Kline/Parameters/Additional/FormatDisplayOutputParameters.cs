@@ -443,12 +443,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             {
                 case "2200":
                 case "2400":
-                    // The version is compared as a string, not as a number. A version that sorts
-                    // after "23" selects the newer request, while "23" itself or anything that
-                    // sorts before it selects the older one. For example, "24" selects the newer
+                    // The version is compared as a string, not as a number. A version that is "23"
+                    // or sorts after it selects the newer request, while anything that sorts
+                    // before it selects the older one. For example, "24" selects the newer
                     // request and "22" the older one. A null version throws for these two models
                     // only.
-                    if (tachoVersion.CompareTo("23") == 1)
+                    if (tachoVersion.CompareTo("23") >= 0)
                     {
                         theResponse = _klineRoutine.ReadData(boardComms, tacho, KlineMessage.KlineRDITypes.RPMFactor2_3, true);
                     }
