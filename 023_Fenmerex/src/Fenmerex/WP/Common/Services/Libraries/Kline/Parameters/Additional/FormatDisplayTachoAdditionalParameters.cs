@@ -466,14 +466,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             theResponse = _klineRoutine.ReadData(boardComms, (KlineMessage.KlineDigitalRDITypes)0xF150);
             if (theResponse.status)
             {
-                // The byte's decimal text is re-read as hex. For example, 0x12 (18) gives "18",
-                // which parses to 0x18 (24) and shows as "24". A byte whose decimal text is above
-                // "FF" as hex, such as 0x9A (154), which parses to 0x154, throws
-                // OverflowException.
-                var hardwareMajorVersion = Byte.Parse(theResponse.receivedData[7].ToString(), System.Globalization.NumberStyles.HexNumber).ToString("00");
-                // Same decimal-text-as-hex conversion as the major byte. The two two-digit parts
+                // The byte is shown as two hex digits, as the send side writes it. For example,
+                // 0x12 gives "12".
+                var hardwareMajorVersion = theResponse.receivedData[7].ToString("X2");
+                // Same conversion as the major byte. The two two-digit parts
                 // are then joined, for example "24" + "05" gives "2405".
-                var hardwareMinorVersion = Byte.Parse(theResponse.receivedData[8].ToString(), System.Globalization.NumberStyles.HexNumber).ToString("00");
+                var hardwareMinorVersion = theResponse.receivedData[8].ToString("X2");
                 hwVersionInformation = hardwareMajorVersion + hardwareMinorVersion;
             }
             else
@@ -540,10 +538,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             theResponse = _klineRoutine.ReadData(boardComms, (KlineMessage.KlineDigitalRDITypes)0xF151);
             if (theResponse.status)
             {
-                // Same conversion as the hardware version: 0x12 gives "24", and a byte such as
-                // 0x9A throws OverflowException.
-                var softwareMajorVersion = Byte.Parse(theResponse.receivedData[7].ToString(), System.Globalization.NumberStyles.HexNumber).ToString("00");
-                var softwareMinorVersion = Byte.Parse(theResponse.receivedData[8].ToString(), System.Globalization.NumberStyles.HexNumber).ToString("00");
+                // Same conversion as the hardware version: 0x12 gives "12".
+                var softwareMajorVersion = theResponse.receivedData[7].ToString("X2");
+                var softwareMinorVersion = theResponse.receivedData[8].ToString("X2");
                 swVersionInformation = softwareMajorVersion + softwareMinorVersion;
             }
             else
@@ -799,7 +796,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                 eRetVal = _klineRoutine.DetermineKlineResponseError(theResponse, true);
             }
             // A failed read leaves the state at 0 and so returns 0x00 together with the error
-            // code. Values 0x80 to 0xBF match no range and are returned as read.
+            // code.
             if ((bPrinterState >= 0x00) && (bPrinterState <= 0x3f)) // Drawer Open, printer ready
             {
                 // Only the top two bits decide the result. The lower six bits are cleared.
@@ -808,6 +805,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             else if ((bPrinterState >= 0x40) && (bPrinterState <= 0x7f)) // Drawer Open, printer not ready
             {
                 bPrinterState = 0x40;
+            }
+            else if ((bPrinterState >= 0x80) && (bPrinterState <= 0xbf)) // Drawer closed, printer ready
+            {
+                bPrinterState = 0x80;
             }
             else if ((bPrinterState >= 0xc0) && (bPrinterState <= 0xff)) // Drawer closed, printer not ready
             {
