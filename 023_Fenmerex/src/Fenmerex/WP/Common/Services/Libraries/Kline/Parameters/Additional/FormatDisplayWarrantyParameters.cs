@@ -254,10 +254,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                 if (theResponse.status)
                 {
                     // Combine the seconds from the bytes
-                    timeOfActivationSeconds = (ulong)(theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE] << 24);
-                    // The shifts are done as int before the cast. A first byte of 0x80 or more
-                    // gives a negative int at the << 24 step, which would sign-extend into the
-                    // ulong.
+                    timeOfActivationSeconds = ((ulong)theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE] << 24);
+                    // The first byte is widened to ulong before its shift; the others are shifted
+                    // as int before the cast. A first byte of 0x80 or more therefore does not
+                    // sign-extend into the ulong.
                     timeOfActivationSeconds = timeOfActivationSeconds + (ulong)(theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE + 1] << 16);
                     timeOfActivationSeconds = timeOfActivationSeconds + (ulong)(theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE + 2] <<  8);
                     // For example, bytes 00 00 01 2C give 300 seconds.
