@@ -89,10 +89,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             // A fixed-size buffer means the bytes sent always equal parameterLenght; a shorter
             // decoded value leaves zero bytes at the end.
             var paddedArray = new byte[parameterLenght];
-            // The hex string is padded to parameterLenght characters, which decode to half as many
-            // bytes. Padding spaces do not parse as hex, so a short string throws unless its
-            // length is already odd-free and filled, and an odd length throws in Substring.
-            var hexToByteArray = HexStringToByteArray(value.PadRight(parameterLenght));
+            // The hex string is padded with '0' to two characters per byte, so it decodes to
+            // parameterLenght bytes and a short value is followed by zero bytes.
+            var hexToByteArray = HexStringToByteArray(value.PadRight(parameterLenght * 2, '0'));
             hexToByteArray.CopyTo(paddedArray, 0);
 
             var response = _klineRoutine.WriteData(interfaceComms, digitalRDI, paddedArray);
