@@ -937,6 +937,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             {
                 theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.Stop_Delay, theData);
             }
+            else
+            {
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SyleliaErrorBadDataSent, new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
+            }
             if (theResponse.status)
             {
                 if (theResponse.receivedData[4] == serviceIdentifier)
@@ -1073,6 +1077,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             else if(tacho == "Efkon" || tacho == "Intellic_1C")
             {
                 theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.AutoDaylight, theData);
+            }
+            else
+            {
+                throw new SyleliaCommunicationException("Tacho type incorrect", EnumErrorCode.SyleliaErrorBadDataSent, new SyleliaAppExtendedExceptionInfo { SupportingData = "TachoType = " + tacho });
             }
 
             if (theResponse.status)
