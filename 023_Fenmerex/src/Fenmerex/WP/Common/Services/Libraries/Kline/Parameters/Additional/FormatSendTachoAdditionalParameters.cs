@@ -225,7 +225,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         }
 
         /// <summary>
-        /// Fortmat Kl15 Iginition Levels for SE5000 and SE5000 Connekt Tachos
+        /// Fortmat Kl15 Iginition Levels for SE5000 Connekt and Smart 2 Tachos
         /// </summary>
         /// <param name="boardComms"></param>
         /// <param name="tacho">Tacho Type</param>
@@ -238,12 +238,23 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             Array.Copy(value.IgnitionVoltage, bytes, 2);
 
 
-            // SE5000 and the other models are not rejected here, unlike in the sibling methods.
-            // The reply checked below is then whatever an earlier call left in theResponse.
+            // Only the SE5000 Connekt and Smart 2 are accepted here. Other models, including the
+            // SE5000, are rejected, as in the sibling methods.
             if (tacho == TACHO_SE5000_Connekt || tacho == TACHO_Smart_2)
             {
                 theResponse =
                     _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.KLINE_RDI_KL15_LEVELS, bytes);
+            }
+            else
+            {
+                throw new SyleliaCommunicationException("Tacho type incorrect",
+                                                    errorCode: EnumErrorCode.TachoTypeConfigurationError,
+                                                    extendedInfo:
+                                                        new SyleliaAppExtendedExceptionInfo
+                                                        {
+                                                            SupportingData =
+                                                                "TachoType = " + tacho
+                                                        });
             }
 
             if (theResponse.status == true)
