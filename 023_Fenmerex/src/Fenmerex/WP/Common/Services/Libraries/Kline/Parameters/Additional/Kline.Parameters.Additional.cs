@@ -486,11 +486,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             bool result = false;
             byte[] setValue = new byte[3];
 
-            // PadRight(3) makes the string at least 3 characters long, and StringToByteArray turns
-            // each pair of hex digits into one byte. "0102" gives { 0x01, 0x02 } and "1" becomes
-            // "1 ", which fails to parse. Input longer than 6 characters gives more than 3 bytes,
+            // PadRight(4, '0') makes the string at least 4 characters long, and StringToByteArray turns
+            // each pair of hex digits into one byte. "0102" gives { 0x01, 0x02 } and "01" becomes
+            // "0100". Input longer than 6 characters gives more than 3 bytes,
             // and CopyTo then throws.
-            StringToByteArray(value.PadRight(3)).CopyTo(setValue, 0);
+            StringToByteArray(value.PadRight(4, '0')).CopyTo(setValue, 0);
             // The third byte is always sent as zero, so only two bytes come from the input.
             setValue[2] = 0;
 
@@ -519,7 +519,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             bool result = false;
             byte[] setValue = new byte[3];
             // Same layout as the software version: two hex-parsed bytes, then a zero byte.
-            StringToByteArray(value.PadRight(3)).CopyTo(setValue, 0);
+            StringToByteArray(value.PadRight(4, '0')).CopyTo(setValue, 0);
             setValue[2] = 0;
             theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.RDI_SET_HARDWARE_VER_NUM, setValue);
             if (theResponse.status == true)
@@ -653,7 +653,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                 errCode = EnumErrorCode.ErrorNotExpected;
 
             // For an unsupported model, theResponse still holds the previous reply or the initial
-            // empty one, and that is what is passed to the error mapping in the else branch.
+            // empty one, so it is not passed to the error mapping.
             if (errCode != EnumErrorCode.ErrorNotExpected && theResponse.status == true)
             {
                 // Only go through 55 bytes of seal data
@@ -664,10 +664,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                     i++;
                 }
             }
-            else
+            else if (errCode != EnumErrorCode.ErrorNotExpected)
             {
                 // Turns a failed or missing reply into an error code. For an unsupported model,
-                // this replaces the ErrorNotExpected set above.
+                // the ErrorNotExpected set above is kept.
                 errCode = _klineRoutine.DetermineKlineResponseError(theResponse, true);
             }
 
