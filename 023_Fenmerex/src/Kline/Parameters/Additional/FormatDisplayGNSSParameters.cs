@@ -39,8 +39,8 @@ namespace Kline.Parameters.Additional
         /// </summary>
         public Tuple<GNSSInfoParameter, EnumErrorCode> FormatGNSSInfo(IInterfaceComms boardComms, string tacho)
         {
-            // Zero means no error; any tacho string other than the two handled here leaves it zero
-            // with lat and lon at 0.
+            // Zero means no error; any tacho string other than the two handled here gets
+            // CLASS_DATA_NOT_AVAILABLE with lat and lon at 0.
             EnumErrorCode error = 0;
             var param = new GNSSInfoParameter();
             uint lat = 0;
@@ -130,6 +130,10 @@ namespace Kline.Parameters.Additional
                 {
                     error = _klineRoutine.DetermineKlineResponseError(initResponse, true);
                 }
+            }
+            else
+            {
+                error = EnumErrorCode.CLASS_DATA_NOT_AVAILABLE; //class B RDI not available
             }
 
             #region Manage Response data
