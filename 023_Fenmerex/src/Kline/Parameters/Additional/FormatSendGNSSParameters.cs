@@ -37,6 +37,7 @@ namespace Kline.Parameters.Additional
             if (paramType == ReadModifyParameterType.GNSS_SEC_CONST)
                 pos = 1;
             newParam[pos++] = value;
+            theResponse = new responseMesssage();
             //SE5000 - RDI 0xFDB0
             if (tacho == "SE5000_Connekt")
             {
@@ -44,8 +45,7 @@ namespace Kline.Parameters.Additional
                     KlineDigitalRDITypes.FORMAT_GNSS_SETUP, newParam);
             }
 
-            // For a non-SE5000 tacho no write is sent and this checks the response left by an
-            // earlier call on this instance, which starts out new.
+            // For a non-SE5000 tacho no write is sent and this checks a new, empty response.
             if (theResponse.status)
             {
                 // A positive write reply carries its service identifier at byte 4; a match is the
