@@ -82,9 +82,9 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
             // The direct cast throws InvalidCastException if a message carries any model other
             // than ParameterEx.
             var model = (ParameterEx)message.Model;
-            // Resets the help section to the enum's default before the keypad step reads it in its
-            // constructor, so a value left from an earlier use is not carried over.
-            model.IntEnumHelpFileSection = Convert.ToInt32(default(EnumHelpFileSection));
+            // The help section set by the sender is kept, so the keypad step reads it in its
+            // constructor as the page intended.
+            Trace.WriteLine("Keypad help section: " + model.IntEnumHelpFileSection);
 
             // The message is passed on so the keypad step works on the same model the page sent.
             InvokeSubWizard<KeypadSubWizardDefintion>(this, message);
