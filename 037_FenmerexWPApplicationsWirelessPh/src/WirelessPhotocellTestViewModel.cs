@@ -108,8 +108,8 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
 
         public WirelessPhotocellTestViewModel(IWirelessPhotocellTestModel wirelessPhotocellTestModel)
         {
-            // This static system event is subscribed here and never removed in the shown code, so
-            // the handler keeps this instance reachable after the page closes.
+            // This static system event is subscribed here and removed on deactivation, so the
+            // handler does not keep this instance reachable after the page closes.
             SystemEvents.PowerModeChanged += OnPowerChange;
             this.wirelessPhotocellTestModel = wirelessPhotocellTestModel;
             Description = Utils.Translate("WPPhotocellTest");
@@ -129,6 +129,8 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
             // Status messages only reach this page while it is subscribed. Unsubscribing in
             // OnDeactivate stops a closed page from reacting to a test still running.
             CaliburnMicroExtensions.EA.Subscribe(this);
+            SystemEvents.PowerModeChanged -= OnPowerChange;
+            SystemEvents.PowerModeChanged += OnPowerChange;
             EnabledWirelessPhotocellTestButtons = true;
             PhotocellStatusText = Utils.Translate("WPDetected");
             TestResultTextColour = Brushes.Green;
@@ -156,6 +158,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
         protected override System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
             CaliburnMicroExtensions.EA.Unsubscribe(this);
+            SystemEvents.PowerModeChanged -= OnPowerChange;
             // Comms are released before the model is disposed, and this happens on every
             // deactivation, not only when close is true.
             wirelessPhotocellTestModel.ReleaseComms();
