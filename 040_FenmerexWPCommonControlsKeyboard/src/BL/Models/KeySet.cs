@@ -51,7 +51,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
             _lcid = lcid;
             // Exact, case-sensitive match. Only these culture names read a State4 value; for every
             // other language any State4 element is ignored.
-            bool IncludeState4 = _lcid.Equals("pl-PL") || _lcid.Equals("cz-CZ") || _lcid.Equals("ru-RU") || _lcid.Equals("uk-UA") || _lcid.Equals("bg-BG") || _lcid.Equals("sr-Latn-RS");
+            bool IncludeState4 = _lcid.Equals("pl-PL") || _lcid.Equals("cs-CZ") || _lcid.Equals("cz-CZ") || _lcid.Equals("ru-RU") || _lcid.Equals("uk-UA") || _lcid.Equals("bg-BG") || _lcid.Equals("sr-Latn-RS");
 
             ObservableCollection<KeypadBtnBase> letters = new ObservableCollection<KeypadBtnBase>();
 
