@@ -85,7 +85,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
                 case 0:
                     if (Hours.Length < 2)
                     {
-                        Hours = "0" + Hours;
+                        Hours = Hours.PadLeft(2, '0');
                     }
                     _tabIndex = ++_tabIndex;
                     break;
@@ -225,9 +225,9 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             if (enteredTime.Contains(":") == false) return;
             var arrTime = enteredTime.Split(new[] { ':' });
 
-            // Takes the first two hour characters, so a one-digit hour such as "7:30" makes
-            // Substring throw.
-            Hours = arrTime[0].Substring(0,2);
+            // Takes the first two hour characters; a one-digit hour such as "7:30" is first
+            // padded with a leading zero.
+            Hours = arrTime[0].PadLeft(2, '0').Substring(0,2);
             Minutes = arrTime[1];
             
         }

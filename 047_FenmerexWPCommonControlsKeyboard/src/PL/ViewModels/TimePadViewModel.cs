@@ -72,7 +72,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
                 case 0:
                     if (Hours.Length < 2)
                     {
-                        Hours = "0" + Hours;
+                        Hours = Hours.PadLeft(2, '0');
                     }
                     _tabIndex++;
                     break;
