@@ -74,11 +74,19 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.ViewModels.Pages.G
           () =>
           {
             // AfterAction runs only after DoAction returns on the same task; an exception in
-            // DoAction skips it and only writes a trace line, so Next stays disabled.
+            // DoAction skips it, writes a trace line and stops the marquee, so Next stays disabled
+            // while Previous and Cancel become available.
             this.DoAction();
             this.AfterAction();
           },
-          () => Trace.WriteLine(GetType() + "::OnViewLoaded() : An exception during the IPerformAction model.DoAction() task or its model.AfterAction() completion cleanup. "));
+          () =>
+          {
+            Trace.WriteLine(GetType() + "::OnViewLoaded() : An exception during the IPerformAction model.DoAction() task or its model.AfterAction() completion cleanup. ");
+            this.StartMarquee = false;
+            this.CanPrevious = true;
+            this.CanCancel = true;
+            ParentRefresh();
+          });
     }
 
     public virtual void BeforeAction()
