@@ -29,7 +29,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.ViewContexts
             // If the report designer namespace has no prefix declared, prefix is null and the
             // lookup below then yields no namespace for LocID.
             string prefix = doc.Root.GetPrefixOfNamespace("http://schemas.microsoft.com/SQLServer/reporting/reportdesigner");
-            XNamespace rdfNameSpace = doc.Root.GetNamespaceOfPrefix(prefix);
+            XNamespace rdfNameSpace = prefix == null ? XNamespace.None : doc.Root.GetNamespaceOfPrefix(prefix);
             // Only Value elements in the root's namespace are visited; values in other namespaces
             // stay untranslated.
             foreach (XElement valueNode in doc.Descendants(rNameSpace + "Value"))
