@@ -38,7 +38,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
 
                     // A zero ratio asks for the current one, which the board answers in the first byte.
                     data = _interfaceComms.ReceivedData;
-                    if (data.Length > 0)
+                    if (data != null && data.Length > 0)
                         return data[0];
                 }
             }
@@ -69,7 +69,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
                     byte[] data = _interfaceComms.ReceivedData;
                     // The board acknowledges with exactly one zero byte; any other length or value
                     // counts as not accepted.
-                    if (data.Length == 1 && data[0] == 0)
+                    if (data != null && data.Length == 1 && data[0] == 0)
                         return true;
                     else
                         return false;
