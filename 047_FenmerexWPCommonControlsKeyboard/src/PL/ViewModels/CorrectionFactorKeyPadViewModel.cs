@@ -155,10 +155,10 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
 
                         if (strNum.Contains(separator))
                         {
-                            // The separator must sit exactly precision characters from the end.
-                            // With precision 2, "1.25" passes, while "1.5" fails because the
-                            // string has fewer decimals than the precision asks for.
-                            if (strNum.Substring(strNum.Length - (1 + precision), 1) != separator)
+                            // At most precision characters may follow the separator.
+                            // With precision 2, "1.25" and "1.5" pass, while "1.255" fails
+                            // because the string has more decimals than the precision allows.
+                            if (strNum.Length - strNum.IndexOf(separator) - separator.Length > precision)
                             {
                                 ErrorMessage = string.Format(WPResources.WPValidationCorrectionFactorRangeWarning, MinNumericValue.ToSignedString(1), MaxNumericValue.ToSignedString(1));
                             }
