@@ -242,6 +242,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
                         if (Month.Length == 0)
                         {
                             _selectedTextBox = SelectableTextBox.Day;
+                            _currentIndex = Day.Length;
                             // If the field is already empty, focus steps back to the previous
                             // field and the delete repeats there. From Month it goes to Day, and
                             // from Year to Month.
@@ -262,6 +263,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
                         if (Year.Length == 0)
                         {
                             _selectedTextBox = SelectableTextBox.Month;
+                            _currentIndex = Month.Length;
                             Delete();
                         }
                         else
