@@ -683,7 +683,7 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
         if (ValidateAllFields())
         {
             // Raised only after every enabled field passes its length check.
-            EnterPressed.Invoke(this, new EventArgs());
+            EnterPressed?.Invoke(this, new EventArgs());
         }
     }
 
@@ -694,7 +694,7 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
 
     public void Escape()
     {
-        EscapePressed.Invoke(this, new EventArgs());
+        EscapePressed?.Invoke(this, new EventArgs());
     }
 
     /// <summary>
