@@ -123,7 +123,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
                 case 0:
                     if (Hours.Length < 2)
                     {
-                        Hours = "0" + Hours;
+                        Hours = Hours.PadLeft(2, '0');
                     }
                     _tabIndex++;
                     break;
@@ -228,7 +228,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
                 NumberState = "+";
             }
 
-            if (defaultContent.Length < 5)
+            if (defaultContent.Length < 5 && defaultContent.Contains(":"))
                 defaultContent = PadTime(defaultContent);
 
             try
