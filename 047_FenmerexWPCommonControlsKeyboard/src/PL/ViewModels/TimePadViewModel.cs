@@ -212,7 +212,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
                 return;
 
             var splittedTime = enteredTime.Split(':');
-            Hours = splittedTime[0].Substring(0, 2);
+            Hours = splittedTime[0].Substring(0, Math.Min(2, splittedTime[0].Length));
             Minutes = splittedTime[1];
         }
 
