@@ -217,18 +217,18 @@ namespace OptimoQRCodeReader
                         switch (row)
                         {
                             case 1:
-                                // shiftAdjust is not cleared between square sizes, so row 1 of the
-                                // next size starts from the previous size's row 5 offset.
-                                shiftAdjust -= (cropSquareSize / searchDepth) * 2;
+                                // shiftAdjust is set from the row alone, so each square size
+                                // starts from the same row offsets.
+                                shiftAdjust = -(cropSquareSize / searchDepth) * 2;
                                 break;
                             case 2:
-                                shiftAdjust -= (cropSquareSize / searchDepth);
+                                shiftAdjust = -(cropSquareSize / searchDepth);
                                 break;
                             case 4:
-                                shiftAdjust += (cropSquareSize / searchDepth);
+                                shiftAdjust = (cropSquareSize / searchDepth);
                                 break;
                             case 5:
-                                shiftAdjust += (cropSquareSize / searchDepth) * 2;
+                                shiftAdjust = (cropSquareSize / searchDepth) * 2;
                                 break;
                         }
                     }
@@ -529,9 +529,16 @@ namespace OptimoQRCodeReader
                 CancelAllScans();
                 CleanupCompletedWorkers();
             }
+            else if (e.Error != null)
+            {
+                Trace.WriteLine("ERROR: [scan worker failed] " + e.Error.Message);
+                Status.Foreground = new SolidColorBrush(Colors.Red);
+                Status.Content = Utils.Translate("WPNoQRCode");
+                Scan.IsEnabled = true;
+            }
             else
             {
-                // Reading e.Result throws if DoWork threw, because e.Error is not checked first.
+                // e.Error is checked first, so reading e.Result here does not throw.
                 result = e.Result.ToString();
 
                 int tCatLength = 0;
