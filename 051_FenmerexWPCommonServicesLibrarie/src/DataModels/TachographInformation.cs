@@ -234,7 +234,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels
                     // returns -1 otherwise, and Substring then throws ArgumentOutOfRangeException.
                     if (SystemSupplierEcuHardwareNumber != string.Empty)
                     {
-                        string revVersion = SystemSupplierEcuHardwareNumber.Substring(SystemSupplierEcuHardwareNumber.IndexOf('R'), 2);
+                        string revVersion = SystemSupplierEcuHardwareNumber.Substring(SystemSupplierEcuHardwareNumber.IndexOf('R') + 1, 1);
                         return Convert.ToDouble(revVersion);
                     }
                 }
