@@ -173,6 +173,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
                 }
             }
 
+            if (_startResponse.status && !response.status)
+            {
+                CloseComms(ref interfaceComms, ref kLineMessageRoutines);
+            }
+
             return response.status;
         }
 
