@@ -113,6 +113,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider
                         new SyleliaAppExtendedExceptionInfo { TachoType = tachoType.TachoId });
                 }
 
+                this.ConnectedTacho = newTachograpInfo;
+
                 // Listeners receive the ConnectedTacho reference held by this provider.
                 EA.Publish(new ConnectedTachoChangedMessage(this.ConnectedTacho));
             }
