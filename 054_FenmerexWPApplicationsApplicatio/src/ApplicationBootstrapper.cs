@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Configuration;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -209,9 +210,9 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Host
 
             #region Load assemblies via metadata
             Trace.WriteLine(String.Format("ApplicationBootstrapper.BuildContainer() - BEFORE MEF: {0} assemblies loaded", AppDomain.CurrentDomain.GetAssemblies().Length));
-            // Plugins are looked up in the current working directory, so starting the app from
-            // another folder finds no wizard definitions.
-            String sAssemblyPath = Environment.CurrentDirectory;
+            // Plugins are looked up in the application's base directory, whatever the working
+            // directory is.
+            String sAssemblyPath = AppDomain.CurrentDomain.BaseDirectory;
             var catalog = new System.ComponentModel.Composition.Hosting.AggregateCatalog(
                 new System.ComponentModel.Composition.Hosting.DirectoryCatalog(sAssemblyPath, "*ApplicationSheet.Libraries.PL.WizardDefinitions.dll"),
                 new System.ComponentModel.Composition.Hosting.DirectoryCatalog(sAssemblyPath, "*Attributes.dll"),
@@ -235,22 +236,22 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Host
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
             Debug.WriteLine("In SelectAssemblies");
-            // Relative LoadFrom paths also resolve against the current working directory.
+            // LoadFrom paths are resolved against the application's base directory.
             var list = new List<Assembly> { Assembly.GetEntryAssembly() };
-            list.Add(Assembly.LoadFrom("Fenmerex.WP.Applications.ApplicationSheet.Libraries.UI.dll"));
+            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.ApplicationSheet.Libraries.UI.dll")));
 
             #region Load to Fulfill MEF requirements
             AssemblyName[] array = list[0].GetReferencedAssemblies();
             // Referenced assemblies are loaded eagerly so their exported types are visible to view
             // lookup and MEF.
             list.AddRange(array.Select(Assembly.Load));
-            list.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            list.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            list.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
             #endregion
 
             #region Common Controls
-            list.Add(Assembly.LoadFrom("FenmeRex.WP.Common.Controls.KeyboardControl.dll"));
+            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenmeRex.WP.Common.Controls.KeyboardControl.dll")));
             #endregion
 
             // Assemblies are added to AssemblySource here, so LocateForModelType searches them as
