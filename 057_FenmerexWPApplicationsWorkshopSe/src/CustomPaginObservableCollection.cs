@@ -116,7 +116,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
             // otherwise the item is dropped and the page is not refreshed.
             if (backup.Count <= TotalMaxItems)
             {
-                backup.Insert(index, item);
+                backup.Insert(index == Count ? backup.Count : index, item);
                 UpdateBase(backup);
             }
             
@@ -271,9 +271,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
 
         public bool CanPageForwards()
         {
-            // With 20 items and page size 7: true at position 7 (14 < 19), false at position 14
-            // (21 is not below 19).
-            if (CurrentItem + PageSize < (SourceData.Count - 1))
+            // With 20 items and page size 7: true at position 7 (14 < 20), false at position 14
+            // (21 is not below 20).
+            if (CurrentItem + PageSize < SourceData.Count)
             {
                 return true;
             }
