@@ -128,15 +128,15 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
         }
 
         /// <summary>
-        /// This reverses the big-endian packing: bytes 0x01, 0x23 become 0x0123. Values are cast to
-        /// short and then stored in ushort columns.
+        /// This reverses the big-endian packing: bytes 0x01, 0x23 become 0x0123. Values are read as
+        /// ushort and then stored in ushort columns.
         /// </summary>
         private DataTable ConstructDataTable(byte[] storedData)
         {
             var correctionTable = new DataTable();
 
 
-            short[] arr = new short[ArrayLength];
+            ushort[] arr = new ushort[ArrayLength];
 
             // The first column holds the tyre-size label, so that each row carries its own text.
             correctionTable.Columns.Add(WPResources.WPTyreSize, typeof(string)).SetOrdinal(0);
@@ -159,7 +159,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
             int numshorts = storedData.Length / 2 ;
             for (int i = 0; i < numshorts; i++)
             {
-                arr[i] = (short)((storedData[i * 2] << 8) + storedData[i * 2 + 1]);
+                arr[i] = (ushort)((storedData[i * 2] << 8) + storedData[i * 2 + 1]);
             }
 
             correctionTable.Rows.Add(WPResources.WPIxladexTyreSize1, arr[0], arr[1], arr[2], arr[3], arr[4], arr[5], arr[6], arr[7]);
