@@ -61,9 +61,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
             update = settingsDataProvider.UpdateWorkshopSettings(totalValue);
 
             currentValue.FieldValue = workshopSettings.CurrentMaintenance;
-            // The result of the first write is overwritten here, so the returned flag reflects
-            // only the current maintenance write.
-            update = settingsDataProvider.UpdateWorkshopSettings(currentValue);
+            // The result of the first write is combined here, so the returned flag is true
+            // only when both writes succeed.
+            update = settingsDataProvider.UpdateWorkshopSettings(currentValue) && update;
 
             return update;
         }
