@@ -1243,6 +1243,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                 ResponseMessage = KlineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.VU_DSRC_SERIAL_NUM, txdata);
                 result = ResponseMessage.receivedData;
             }
+            else
+            {
+                //Incorrect tacho type sent
+                state = false;
+                return state;
+            }
 
             state = false;
             //Check the result
@@ -1283,6 +1289,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
             {
                 ResponseMessage = KlineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.PULSES_P_REV, txdata);
                 result = ResponseMessage.receivedData;
+            }
+            else
+            {
+                //Incorrect tacho type sent
+                state = false;
+                return state;
             }
 
             state = false;
