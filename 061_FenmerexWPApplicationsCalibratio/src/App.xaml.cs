@@ -152,10 +152,17 @@ namespace Fenmerex.WP.Applications.Calibration.Host
             // Log the exception to the Application Event Log.
             Trace.TraceInformation("Calibration::ApplicationBootstrapper::HandleUnhandledException : {0} : {1}", exp.GetType(), exp.Message);
             
-            // If the EventSourceName setting is missing, source is null and WriteEntry throws
-            // inside the exception handler itself.
+            // If the EventSourceName setting is missing or the source cannot be used, WriteEntry
+            // throws; that failure is traced so the dialog below is still shown.
             var source = ConfigurationManager.AppSettings["EventSourceName"];
-            System.Diagnostics.EventLog.WriteEntry(source, exp.ToString(), System.Diagnostics.EventLogEntryType.Error);
+            try
+            {
+                System.Diagnostics.EventLog.WriteEntry(source, exp.ToString(), System.Diagnostics.EventLogEntryType.Error);
+            }
+            catch (Exception logExp)
+            {
+                Trace.TraceError("Calibration::ApplicationBootstrapper::HandleUnhandledException : event log write failed : {0}", logExp.Message);
+            }
 
             // Show the exception dialog box to the user.
             EA.Publish(new DisplayExceptionToUserMessage(exp, EnumAppCode.Calibration));
@@ -235,9 +242,9 @@ namespace Fenmerex.WP.Applications.Calibration.Host
             
             Trace.WriteLine(string.Format("ApplicationBootstrapper.BuildContainer() - BEFORE MEF: {0} assemblies loaded", AppDomain.CurrentDomain.GetAssemblies().Length));
 
-            // The plugin folder is the current working directory, not necessarily the executable's
-            // folder.
-            string exePath = Environment.CurrentDirectory;
+            // The plugin folder is the application's base directory, independent of the working
+            // directory.
+            string exePath = AppDomain.CurrentDomain.BaseDirectory;
             // First create the catalog and then register it.
             ComposablePartCatalog[] catalogs =
                 {
@@ -268,20 +275,20 @@ namespace Fenmerex.WP.Applications.Calibration.Host
             // Includes the entry assembly and every assembly it references.
             List<Assembly> assemblies = new List<Assembly>() { Assembly.GetEntryAssembly() };
 
-            // LoadFrom resolves this relative path against the current directory, so startup fails
-            // if the DLL is not there.
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Applications.Calibration.Libraries.UI.dll"));
+            // The UI assemblies are loaded from the application's base directory.
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.Calibration.Libraries.UI.dll")));
 
             var assemblyNames = assemblies[0].GetReferencedAssemblies();
             assemblies.AddRange(assemblyNames.Select(Assembly.Load));
 
             //Load the Framework assemblies
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
 
             // keyboard control libraries are added here
-            assemblies.Add(Assembly.LoadFrom("FenmeRex.WP.Common.Controls.KeyboardControl.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "FenmeRex.WP.Common.Controls.KeyboardControl.dll")));
 
 
             // Assemblies are added to AssemblySource directly; the base call then returns its
