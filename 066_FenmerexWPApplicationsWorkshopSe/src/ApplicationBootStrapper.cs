@@ -97,8 +97,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             SharedResources.AddResourceDictionary(Application.Current.Resources.MergedDictionaries[4], "/Images/T10/T10", "Fenmerex.WP.Themes");
             SharedResources.AddResourceDictionary(Application.Current.Resources.MergedDictionaries[5], "/Images/T10/Keypad_Landscape/T10_Keypad_Landscape", "Fenmerex.WP.Themes");
 
-            // ShowDialog blocks until the wizard closes, so the flag is cleared only after the
-            // wizard has been dismissed.
+            // ShowWizard clears the flag once the wizard shell is resolved, before ShowDialog
+            // blocks until the wizard closes.
             ShowWizard();
             _initialisationInProgress = false;
         }
@@ -109,7 +109,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             ScreenLayout.SetScreenOrientation(ScreenOrientation.Landscape);
             // A registration under the name "startupwizard" must exist. GetInstance throws
             // otherwise.
-            WM.ShowDialog(IoC.Get<IWizardShellViewModel>("startupwizard"));
+            var wizardShell = IoC.Get<IWizardShellViewModel>("startupwizard");
+            _initialisationInProgress = false;
+            WM.ShowDialog(wizardShell);
         }
 
         private static IUnityContainer BuildContainer(IUnityContainer unity)
