@@ -129,13 +129,13 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
         private ImageSource LoadImageRes(ImageSource targetImgSrc, string resKey)
         {
             // With dynamic loading off, the stored image is returned as is, even when null. With
-            // it on, a null or empty key yields null even if an image was set directly. Otherwise
+            // it on, a null or empty key yields the image set directly, if any. Otherwise
             // the resource is looked up while the stored image is null, and the result is not
             // written back, so each state change repeats the lookup.
             if(DynamicImageLoadingEnabled)
             {
                 if (string.IsNullOrEmpty(resKey))
-                    return null;
+                    return targetImgSrc;
                 return targetImgSrc == null ? SharedResources.TryFindSvgImgSrcResource(resKey, ImageResDict, "Fenmerex.WP.ThemesNet6") : targetImgSrc;
             }
             else
@@ -218,6 +218,7 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
         public override void OnApplyTemplate()
         {
             // makes sure the background switches to the disabled state, not the default active state
+            CopyStartingBackground();
             if (!((bool)GetValue(IsEnabledProperty)))
                 CurrentBackground = DisabledBackground;
             base.OnApplyTemplate();
@@ -264,7 +265,10 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
         protected override void OnTouchUp(TouchEventArgs e)
         {
             base.OnTouchUp(e);
+            bool wasPressed = this.IsPressed;
             this.IsPressed = false;
+            if (wasPressed)
+                OnClick();
         }
 
         protected override void OnTouchLeave(TouchEventArgs e)
