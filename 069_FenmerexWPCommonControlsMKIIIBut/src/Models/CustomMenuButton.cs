@@ -282,6 +282,7 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
         {
             // Reads the enabled flag directly so a button created disabled shows its disabled
             // image before any change event.
+            CopyStartingBackground();
             if (!(bool)GetValue(UIElement.IsEnabledProperty))
                 CurrentBackground = DisabledBackground;
 
@@ -326,10 +327,9 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
         {
             if (DynamicImageLoadingEnabled)
             {
-                // A missing key yields null even if an image was assigned directly, so under
-                // dynamic loading every state needs a key.
+                // A missing key yields the directly assigned image, if any.
                 if (string.IsNullOrEmpty(resKey))
-                    return null;
+                    return targetImgSrc;
                 // An already assigned image is reused; the resource lookup only runs when none is
                 // set, and its result is not stored back, so it repeats on every change.
                 return targetImgSrc ?? SharedResources.TryFindSvgImgSrcResource(resKey, ImageResDict, "Fenmerex.WP.ThemesNet6");
@@ -413,7 +413,10 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
         protected override void OnTouchUp(System.Windows.Input.TouchEventArgs e)
         {
             base.OnTouchUp(e);
+            bool wasPressed = base.IsPressed;
             base.IsPressed = false;
+            if (wasPressed)
+                OnClick();
         }
 
         protected override void OnTouchLeave(System.Windows.Input.TouchEventArgs e)
