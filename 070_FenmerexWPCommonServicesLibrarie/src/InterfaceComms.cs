@@ -53,9 +53,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
 
         public InterfaceComms(string comPort = "", bool useRTS = false)
         {
-            comPort = !string.IsNullOrEmpty(ConfigurationManager.AppSettings["SerialPort"])
-                ? ConfigurationManager.AppSettings["SerialPort"]
-                : "COM3";
+            if (string.IsNullOrEmpty(comPort))
+                comPort = !string.IsNullOrEmpty(ConfigurationManager.AppSettings["SerialPort"])
+                    ? ConfigurationManager.AppSettings["SerialPort"]
+                    : "COM3";
 
             bool.TryParse(ConfigurationManager.AppSettings["uidebug"], out _debug);
             _packetQueue = new RawDataToPacketQueue();
