@@ -44,10 +44,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
 			foreach (var b in data)
 				queue.Enqueue(b);
 
-			// Only starts a task when there is none, or the last one ran to completion. A faulted
-			// or cancelled task leaves the consumer in that state and no new one is started.
-			if ((consumer == null) || (consumer.Status == TaskStatus.RanToCompletion))
+			// Starts a task when there is none, otherwise chains a run after the last one, whatever
+			// state it ends in, so newly queued bytes are always processed.
+			if (consumer == null)
 				consumer = Task.Factory.StartNew(ProcessQueue);
+			else
+				consumer = consumer.ContinueWith(t => { var ignored = t.Exception; ProcessQueue(); });
 		}
 
 		public IDisposable Subscribe(IObserver<Packet> observer)
