@@ -84,16 +84,16 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
             {
                 // Force the 8051 into Serial Enabled Mode
                 // Port 3 Pin 5 Select the mode SELECT_MODE (0) = 8051 Code Download, (1) = Serial Enabled
-                CommPortIO(ftHandle, 0xF2, 0x20);
+                result &= CommPortIO(ftHandle, 0xF2, 0x20);
                 Thread.Sleep(40);
 
                 // Port 3 Pin 5 Reset the 8051 - RST_MODE (0) = 8051 Watchdog timer, (1) = 8051 Reset Enabled
                 // Port 3 Pin 5 Select the boot mode BOOT_MODE (0) = 8051 normal code, (1) = 8051 code download
-                CommPortIO(ftHandle, 0xF2, 0x20);
+                result &= CommPortIO(ftHandle, 0xF2, 0x20);
                 Thread.Sleep(40);
                 // The mask and mode follow the order and delays set out in the pin comments above.
                 // Changing the order or the sleeps changes the mode the controller comes up in.
-                CommPortIO(ftHandle, 0xF0, 0x20);
+                result &= CommPortIO(ftHandle, 0xF0, 0x20);
                 // Allow time for renesas to be Serial Enabled
                 Thread.Sleep(300);
             }
