@@ -169,10 +169,13 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                     {
                     }
 
-                    // These lines read echoModel before the null check below, so a null result
-                    // from the provider throws here and ends the test.
-                    Console.WriteLine("ECHO STREAM ID :  " + echoModel.StreamId);
-                    Console.WriteLine("ECHO RECEIVED :  " + echoModel.EchoReceived);
+                    // These lines are written only when the provider returned a model; a null
+                    // result is reported as no signal below.
+                    if (echoModel != null)
+                    {
+                        Console.WriteLine("ECHO STREAM ID :  " + echoModel.StreamId);
+                        Console.WriteLine("ECHO RECEIVED :  " + echoModel.EchoReceived);
+                    }
 
                     // Stream Id and Previous Stream Id Compare if different, model equated with model retireved.
                     if (echoModel != null && echoModel.StreamId != 0)
