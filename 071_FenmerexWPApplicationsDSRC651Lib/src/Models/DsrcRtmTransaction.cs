@@ -143,8 +143,8 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
             try
             {
                 continueTransaction = true;
-                // Never reassigned, so each non-null result is compared with a freshly built
-                // model's StreamId, not with the previous transaction.
+                // Holds the last transaction raised, so each non-null result is compared with
+                // the previous transaction's StreamId.
                 IRtmModel emptyDsrcModel = new RtmModel();
 
                 while (continueTransaction)
@@ -153,10 +153,11 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
 
                     if (latestDsrcModel != null)
                     {
-                        // With the comparison fixed, the same transaction is raised again on every
-                        // poll while the service keeps returning it.
+                        // A transaction is raised once, even while the service keeps returning it
+                        // on later polls.
                         if (emptyDsrcModel.StreamId != latestDsrcModel.StreamId)
                         {
+                            emptyDsrcModel = latestDsrcModel;
                             OnRtmTransactionResponse(new RtmModelEventArgs(latestDsrcModel));
                         }
                     }
@@ -193,6 +194,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.BL.Models
                     {
                         if (emptyDsrcModel.StreamId != latestDsrcModel.StreamId)
                         {
+                            emptyDsrcModel = latestDsrcModel;
                             OnRtmExtendedTransactionResponse(new RtmExtendedModelEventArgs(latestDsrcModel));
                         }
                     }
