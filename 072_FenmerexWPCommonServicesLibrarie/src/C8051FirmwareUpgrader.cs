@@ -126,6 +126,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
                         C8051Comms.SendMessage(MessageTypes.SetC8051FirmwareData, 260, data);
                         C8051Comms.ReceivedMessageType = MessageTypes.Unknown;
                         C8051Comms.WaitForResponse(MessageTypes.AckNackResponse, 5000);
+                        if (C8051Comms.TimeoutState || C8051Comms.ReceivedMessageType == MessageTypes.NackResponse)
+                        {
+                            returnCode = 1;
+                            break;
+                        }
                         progressBar.PerformStep();
                     }
                 }
@@ -156,6 +161,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
                 {
                     returnCode = 0;
                     Trace.WriteLine("C8051 Upgrade::C8051FirmwareUpgrade() - Firmware Upgrade Successful.");
+                }
+                else
+                {
+                    returnCode = 1;
                 }
 
                 progressBar.PerformStep();
@@ -319,6 +328,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
                 {
                     returnCode = 0;
                     Trace.WriteLine("C8051 Upgrade::C8051Reset() - C8051 Device Reset.");
+                }
+                else
+                {
+                    returnCode = 1;
                 }
             }
 
