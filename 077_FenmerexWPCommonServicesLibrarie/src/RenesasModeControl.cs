@@ -78,19 +78,19 @@ namespace Fenmerex.WP.Common.Services.Libraries.RenesasUpgrader
                 // Mode 0x20 is CBUS bit-bang. The high nibble of the mask sets which CBUS pins are
                 // outputs (0xF_ means all four) and the low nibble sets their levels. 0xF2 drives
                 // bit 1 high and bit 0 low.
-                CommPortIO(dwHandle, 0xF2, 0x20);
+                success &= CommPortIO(dwHandle, 0xF2, 0x20);
 
                 Thread.Sleep(50);
 
                 // The run sequence keeps bit 0 low throughout, whereas the boot sequence raises it
                 // here (0xF3). That bit is the only difference between the two resets.
-                CommPortIO(dwHandle, 0xF2, 0x20);
+                success &= CommPortIO(dwHandle, 0xF2, 0x20);
 
                 Thread.Sleep(50);
 
                 // 0xF0 drops bit 1 with bit 0 still low, which is the reset edge for normal run
                 // mode.
-                CommPortIO(dwHandle, 0xF0, 0x20); //IC Reset
+                success &= CommPortIO(dwHandle, 0xF0, 0x20); //IC Reset
 
                 // Gives the device time to come out of reset before the handle is closed.
                 Thread.Sleep(300);
@@ -149,19 +149,19 @@ namespace Fenmerex.WP.Common.Services.Libraries.RenesasUpgrader
             {
                 // Same start state as the run sequence: all CBUS pins are outputs, bit 1 is high
                 // and bit 0 is low.
-                CommPortIO(dwHandle, 0xF2, 0x20);
+                success &= CommPortIO(dwHandle, 0xF2, 0x20);
 
                 Thread.Sleep(50);
 
                 // 0xF3 raises bit 0 while bit 1 stays high, so bit 0 is already set when the reset
                 // edge comes.
-                CommPortIO(dwHandle, 0xF3, 0x20);
+                success &= CommPortIO(dwHandle, 0xF3, 0x20);
 
                 Thread.Sleep(50);
 
                 // 0xF1 drops bit 1 while keeping bit 0 high, which resets the device into boot
                 // mode.
-                CommPortIO(dwHandle, 0xF1, 0x20); //IC Reset
+                success &= CommPortIO(dwHandle, 0xF1, 0x20); //IC Reset
 
                 Thread.Sleep(300);
             }
@@ -236,9 +236,16 @@ namespace Fenmerex.WP.Common.Services.Libraries.RenesasUpgrader
             {
                 // Strips the three-letter prefix from the port name, for example "COM7" becomes
                 // "7" and then 7.
-                comport = comport.Substring(3, (comport.Length - 3));
-                PortNumber = Convert.ToInt32(comport);
-                Trace.WriteLine($"{PortNumber}");
+                try
+                {
+                    comport = comport.Substring(3, (comport.Length - 3));
+                    PortNumber = Convert.ToInt32(comport);
+                    Trace.WriteLine($"{PortNumber}");
+                }
+                catch (Exception ex)
+                {
+                    Trace.WriteLine($"SetRenesasBootMode::Invalid port name : {ex.Message}");
+                }
             }
             // Closes the wrapper's handle so that the following FT_OpenEx can open the device.
             ftdiStatus = ftdi.Close();
