@@ -463,7 +463,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders.Hel
                 if (value > 2147483647)
                 {
                     isNegTimeDiff = true;
-                    value = value - 2147483647 + 1;
+                    value = ~value + 1;
                 }
                 
                 //Value should now contain unsigned minute value for convert into minutes|hours byte format.
