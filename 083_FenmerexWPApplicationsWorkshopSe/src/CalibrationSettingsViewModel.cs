@@ -802,9 +802,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             IxladexLinearFactorText = calibrationSetting.IxladexLinearFactor.ToString(CultureInfo.GetCultureInfo(this.language.Culture));
 
             // Gives one decimal place with rounding, e.g. 2.47 shows as "2.5". The pattern is
-            // applied by string.Format with the current thread culture, and the ToString call
+            // applied by string.Format with the selected language culture, and the ToString call
             // after it leaves the string as it is.
-            string autoCorrectionFactor = string.Format("{0:0.0}", calibrationSetting.AutoCorrFact);
+            string autoCorrectionFactor = string.Format(CultureInfo.GetCultureInfo(this.language.Culture), "{0:0.0}", calibrationSetting.AutoCorrFact);
             AutoCorrectionFactorText = autoCorrectionFactor.ToString(CultureInfo.GetCultureInfo(this.language.Culture));
 
             IxladexSpeedRecordingYesText = WPResources.WPYes;
