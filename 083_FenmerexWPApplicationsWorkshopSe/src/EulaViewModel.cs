@@ -43,7 +43,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             {
                 pdfPath = value;
                 // The notice passes the field, not the property, so the name raised is "pdfPath";
-                // the same holds for the properties below.
+                // the same holds for the properties below except EnabledAccept.
                 NotifyOfPropertyChange(() => pdfPath);
 
             }
@@ -98,7 +98,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             set
             {
                 enabledAccept = value;
-                NotifyOfPropertyChange(() => enabledAccept);
+                NotifyOfPropertyChange(() => EnabledAccept);
             }
         }
 
