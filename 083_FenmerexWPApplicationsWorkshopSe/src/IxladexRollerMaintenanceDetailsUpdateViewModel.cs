@@ -154,8 +154,14 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                 //Get the panning distance in meters, not kilometres
                 if (_model.FieldToEdit == EnumIxladexMaintenanceType.PanDistance)
                 {
-                    // Parsing throws on empty or non-numeric input, before the length check runs.
-                    var panCalculationMeters = uint.Parse(numPadViewModel.OutputContent) * 1000;
+                    // Empty or non-numeric input is reported before the length check runs.
+                    uint panInput;
+                    if (!uint.TryParse(numPadViewModel.OutputContent, out panInput))
+                    {
+                        numPadViewModel.ErrorMessage = string.Format(WPResources.WPInputCannotBeLessThanParam, TOTAL_LENGTH);
+                        return;
+                    }
+                    var panCalculationMeters = panInput * 1000;
                     uint panCalculationDistance = panCalculationMeters / 5;
 
                     if (ValidateTotalMaintenance(numPadViewModel.OutputContent))
@@ -176,7 +182,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                     {
                         // The digit is read as hexadecimal to compare it with the range, but the
                         // stored value is parsed as decimal.
-                        if (ValidateCurrentmaintenanceValue(Convert.ToByte(numPadViewModel.OutputContent, 16)))
+                        byte chanValue;
+                        if (!byte.TryParse(numPadViewModel.OutputContent, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out chanValue))
+                        {
+                            numPadViewModel.ErrorMessage = string.Format(WPResources.WPInputCannotBeMoreThanParam, MAX_CURRENT_VALUE.ToString("X2"));
+                        }
+                        else if (ValidateCurrentmaintenanceValue(chanValue))
                         {
                             _model.SetMaintenanceDetails(_model.IxladexRollerMaintenanceDetails.TotalMaintenanceDistance, uint.Parse(numPadViewModel.OutputContent));
                             //Inform the wizard
@@ -184,7 +195,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                         }                           
                         else
                         {
-                            DisplayChanValueError(Convert.ToByte(numPadViewModel.OutputContent, 16));
+                            DisplayChanValueError(chanValue);
                         }
                     }
                     else
