@@ -64,6 +64,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             this.restartDialogModel = restartDialogModel;
             this.languageModel = languageModel;
             this.dutyTestModel = dutyTestModel;
+            this.pinNumberStorageModel = IoC.Get<IPinNumberStorageModel>();
             Description = WPResources.WorkshopSettings;
         }
 
