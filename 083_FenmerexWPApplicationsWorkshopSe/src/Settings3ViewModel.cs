@@ -84,20 +84,20 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             var dsrcSettings = this.dsrcSettingsModel.GetDsrcSettings();
             this.DsrcServerUrlText = dsrcSettings.DsrcServerUrl;
             this.DsrcServerPortText = dsrcSettings.DsrcServerPort.ToString();
-            this.webServiceUrlText = dsrcSettings.WebServiceUrl;
-            this.webServicePortText = dsrcSettings.WebServicePort.ToString();
+            this.WebServiceUrlText = dsrcSettings.WebServiceUrl;
+            this.WebServicePortText = dsrcSettings.WebServicePort.ToString();
             // A missing web service address falls back to the machine's own address, so the field
-            // is never shown blank. That fallback is written to the backing field only, with no
-            // change notification, and it is not saved here.
+            // is never shown blank. That fallback is shown through the property, and it is not
+            // saved here.
             if (string.IsNullOrEmpty(webServiceUrlText))
             {
-                webServiceUrlText = this.dsrcSettingsModel.GetMyIpAddress();
+                WebServiceUrlText = this.dsrcSettingsModel.GetMyIpAddress();
             }
             // A stored port of 0 is shown as 8131. Like the address fallback above, this affects
             // the display only, and the stored port stays 0 until it is edited.
             if (this.webServicePortText.Equals("0"))
             {
-                this.webServicePortText = "8131";
+                this.WebServicePortText = "8131";
             }
         }
 
