@@ -283,6 +283,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.DownloadValidator
                                     }
                                 }
                             }
+                            else
+                            {
+                                InvalidCertificatesG2 = true;
+                            }
                         }
                         else
                         {
