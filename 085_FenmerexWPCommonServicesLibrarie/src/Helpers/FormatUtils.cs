@@ -30,7 +30,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Helpers
 		public ushort[] ParseByteArrayToUInt16Values(byte[] array)
 		{
 			var retVal = new ushort[array.Length / 2];
-			for (byte k = 0; k < retVal.Length; k++)
+			for (int k = 0; k < retVal.Length; k++)
 			{
 				retVal[k] = (ushort)(array[k * 2] << 8);
 				retVal[k] += (ushort)(array[k * 2 + 1] & 0xff);
