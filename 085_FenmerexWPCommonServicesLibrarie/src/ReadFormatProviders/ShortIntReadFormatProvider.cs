@@ -67,8 +67,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.ReadFormatProvi
       switch (Config.ParameterId)
       {
         case 112: //TCO1 param   -  byte1 =0 ,  first bit mask is 1         Earlier V1400-V2400
-          // Shifting the byte left by 8 always clears bit 0, so this test always yields "0".
-          formattedDisplay = Convert.ToBoolean((UInt16) (bigEndian[0] << 8) & 0x01) ? "1" : "0";
+          // Tests bit 0 of the high byte.
+          formattedDisplay = Convert.ToBoolean((UInt16)(bigEndian[0] & 0x01)) ? "1" : "0";
           break;
         case 113: //TCO1 param   -   if byte 2=0, >=V 4.0  , if byte 2 =3 : >= V 5.2 supports D3. else <=V 3.1 represention of TCO1[2:1] &&  byte2= 64 check
           // Tests bit 6 (0x40) of the low byte, so a low byte of 0x40 gives "1" and 0x00 gives
