@@ -475,6 +475,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL.Models
         {
             updateTimeCTSource.Cancel();
             calculateDistanceCTSource.Cancel();
+            realTimeUpdateLock.Set();
         }
         /// <summary>
         /// Pauses the real time updates.
@@ -533,6 +534,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL.Models
             {
                 bool done = false;
                 UInt16 speed = 0;
+                UInt16 measuredLFactor = 0;
 
                 // If thread cancelled exit
                 if (cancellationToken.IsCancellationRequested)
@@ -567,7 +569,11 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL.Models
                             break;
 
                         case EnumTaximeterState.Service:
-                            LFactorRoller = CalculateLFactorWithSpeedMessages(GetRollingRoadKFactor, cancellationToken);
+                            measuredLFactor = CalculateLFactorWithSpeedMessages(GetRollingRoadKFactor, cancellationToken);
+                            if (measuredLFactor != 0)
+                            {
+                                LFactorRoller = measuredLFactor;
+                            }
                             done = true;
                             break;
 
@@ -581,8 +587,8 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL.Models
                 // L factor is announced.
                 cleanUpWorkAndThread();
 
-                // A cancelled measurement is not reported as a calculated L factor.
-                if (!cancellationToken.IsCancellationRequested)
+                // A cancelled or timed out measurement is not reported as a calculated L factor.
+                if (!cancellationToken.IsCancellationRequested && measuredLFactor != 0)
                 {
                     EA.Publish(new RollingRoadLFactorCalculatedMessage(LFactorRoller, true));
                 }
