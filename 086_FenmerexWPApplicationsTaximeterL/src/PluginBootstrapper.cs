@@ -34,8 +34,8 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.BL
         private static void BuildContainer()
         {
             var container = IoC.Get<IUnityContainer>();
-            // The data-access assembly is looked up only in the current working directory.
-            var c = new DirectoryCatalog(Environment.CurrentDirectory, "Fenmerex.WP.Applications.Taximeter.Libraries.DA.dll");
+            // The data-access assembly is looked up in the application's base directory.
+            var c = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.Taximeter.Libraries.DA.dll");
 
             container.RegisterCatalog(c);
         }
