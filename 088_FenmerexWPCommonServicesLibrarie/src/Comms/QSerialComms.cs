@@ -153,7 +153,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Comms
 
         private void ReadPort()
         {
-            while (continueRead)
+            while (continueRead && Thread.CurrentThread == readThread)
             {
                 if (IsPortOpen)
                 {
@@ -204,7 +204,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Comms
 
         public void Dispose()
         {
-            // The read thread is not stopped here.
+            // The read thread is stopped before the port is released.
+            StopPortRead();
             if (serialPort != null)
             {
                 serialPort.Dispose();
