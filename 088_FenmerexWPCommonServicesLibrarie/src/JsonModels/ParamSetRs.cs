@@ -7,9 +7,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.JsonModels
         [JsonProperty("id")]
         public int Id { get; set; }
         /// <summary>
-        /// Has no JsonProperty, so Json.NET binds it to a JSON key matching the property name
-        /// itself.
+        /// Bound to the "error" key of the response.
         /// </summary>
+        [JsonProperty("error")]
         public ParamSetRsError ParamSetRsErrorElement { get; set; }
     }
 
