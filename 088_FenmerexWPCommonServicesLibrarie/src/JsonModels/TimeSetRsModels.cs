@@ -43,6 +43,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.JsonModels
         /// </summary>
         [JsonIgnore]
         public int ErrorCode { get; set; }
+        /// <summary>
+        /// Returns the TimeSet response element
+        /// </summary>
+        [JsonProperty("TimeSet-Rs")]
+        public TimeSetRs TimeSet_Rs { get; set; }
         #endregion
     }
     /// <summary>
