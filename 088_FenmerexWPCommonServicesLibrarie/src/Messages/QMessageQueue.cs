@@ -45,12 +45,15 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Messages
         public void StartMessageProcessor()
         {
             alive = true;
-            ProcessMessages();
+            if (task == null || task.IsCompleted)
+            {
+                ProcessMessages();
+            }
         }
 
         /// <summary>
         /// Only clears the flag. The consumer task keeps waiting and discards items as they arrive,
-        /// and a later StartMessageProcessor starts a second consumer on the same collection.
+        /// and a later StartMessageProcessor resumes that consumer rather than starting another.
         /// </summary>
         public void StopMessageProcessor()
         {
