@@ -150,7 +150,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Messages
         }
 
         /// <summary>
-        /// Disposes the shared serial instance, which affects every other user of
+        /// Unsubscribes from the shared serial instance, which stays open for every other user of
         /// QSerialComms.Instance.
         /// </summary>
         protected virtual void Dispose(bool disposing)
@@ -159,7 +159,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Messages
             {
                 if (qSerialComms != null)
                 {
-                    qSerialComms.Dispose();
+                    qSerialComms.DataReceived -= OnDataReceived;
+                    qSerialComms.StatusChanged -= OnStatusChanged;
                 }
             }
         }
