@@ -431,11 +431,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser
                                 }
                                 else if (rdiLength > 2 && rdiLength <= 4)
                                 {
-                                    // Sizes 3 and 4 both give four bytes, so size 3 yields a
-                                    // four-byte array.
+                                    // Sizes 3 and 4 are both read as four bytes; leading bytes
+                                    // beyond the size are then dropped.
                                     var value = reader.ReadElementContentAs(typeof(UInt32), null);
                                     dataBytes = BitConverter.GetBytes((UInt32)value);
                                     Array.Reverse(dataBytes);
+                                    dataBytes = dataBytes.Skip(dataBytes.Length - rdiLength).ToArray();
                                 }
                                 else if (rdiLength > 4 && rdiLength <= 8)
                                 {
@@ -535,8 +536,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser
                 {
                     correctedRDIlist.Remove(block);
 
-                    // Reading index 0 throws if this block was the only one left in the list.
-                    if (correctedRDIlist[0].RDI.SequenceEqual(diagVariantRdi))
+                    // With no other block left in the list, this block goes to index 0.
+                    if (correctedRDIlist.Count > 0 && correctedRDIlist[0].RDI.SequenceEqual(diagVariantRdi))
                     {
                         correctedRDIlist.Insert(1, block);
                     }
@@ -702,6 +703,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser
                     // exception is then rethrown unchanged.
                     Trace.WriteLine(exception.InnerException);
                     throw;
+                }
+                finally
+                {
+                    expEcuConfigReader.Dispose();
                 }
             }
 
