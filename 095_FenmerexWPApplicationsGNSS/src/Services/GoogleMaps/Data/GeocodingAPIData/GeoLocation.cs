@@ -255,7 +255,7 @@ namespace Fenmerex.WP.Applications.GNSS.Services.GoogleMaps.Data.GeocodingAPIDat
         #region Coordinate system conversion (from degrees,minutes,seconds to decimal, and vice versa)
 
         /// <summary>
-        /// The sign goes on degrees only. Minutes and seconds stay non-negative, and minutes are
+        /// The sign goes on degrees, or on minutes and seconds when whole degrees are zero, and minutes are
         /// truncated. Example: -51.5125 gives degrees -51, minutes 30 (0.5125 × 60 = 30.75) and
         /// seconds (0.5125 - 0.5) × 3600 = 45.
         /// </summary>
@@ -275,8 +275,13 @@ namespace Fenmerex.WP.Applications.GNSS.Services.GoogleMaps.Data.GeocodingAPIDat
             // (total value) - (current whole part) - (decimal part in minutes / 60.0)
             decimal seconds = ((decimalDegrees - degrees - (decimal)minutes / 60) * 60 * 60);
 
-            if (isNegative)
+            if (isNegative && degrees != 0)
                 degrees *= -1;
+            else if (isNegative)
+            {
+                minutes *= -1;
+                seconds *= -1;
+            }
 
             result = new Tuple<Int32, Int32, Decimal>(degrees, minutes, seconds);
 
@@ -322,7 +327,7 @@ namespace Fenmerex.WP.Applications.GNSS.Services.GoogleMaps.Data.GeocodingAPIDat
 
             // Decimal ToString uses the current culture, so the separator in 30.750 may come out
             // as a comma.
-            result = (decimalDegrees < 0 && deg == 0 ? "-" : "") + deg + char.ConvertFromUtf32(0xB0) + ((Decimal)min + decimalSevenTenthsMinutes).ToString();
+            result = (decimalDegrees < 0 && deg == 0 ? "-" : "") + deg + char.ConvertFromUtf32(0xB0) + Math.Abs((Decimal)min + decimalSevenTenthsMinutes).ToString();
 
             return result;
         }
