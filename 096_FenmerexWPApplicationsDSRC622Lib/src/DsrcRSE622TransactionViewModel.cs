@@ -194,6 +194,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
             backgroundTimer.Stop();
             startTimer.Stop();
 
+            if (checkCardBackgroundWorker != null && checkCardBackgroundWorker.IsBusy)
+            {
+                checkCardBackgroundWorker.CancelAsync();
+            }
+
             int maxCancelRetries = 0;
 
             // The model is told to stop before the wait loop, so the running transaction has a
@@ -454,11 +459,12 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
             }
 
             checkCardBackgroundWorker = new BackgroundWorker();
+            checkCardBackgroundWorker.WorkerSupportsCancellation = true;
             checkCardBackgroundWorker.DoWork += CheckCardBackgroundWorkerDoWork;
             checkCardBackgroundWorker.RunWorkerCompleted += CheckCardRunWorkerCompleted;
 
             dsrcTransactionBackgroundWorker = new BackgroundWorker();
-            // Only the transaction worker accepts CancelAsync, which BackgroundTimerTick calls on
+            // The transaction worker accepts CancelAsync, which BackgroundTimerTick calls on
             // timeout.
             dsrcTransactionBackgroundWorker.WorkerSupportsCancellation = true;
             dsrcTransactionBackgroundWorker.DoWork += DsrcTransactionBackgroundWorkerDoWork;
@@ -1009,6 +1015,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
                 {
                     throw;
                 }
+            }
+
+            if (checkCardBackgroundWorker != null && checkCardBackgroundWorker.CancellationPending)
+            {
+                return;
             }
 
             // The transaction starts only when the model reports a card after UpdateCardInserted.
