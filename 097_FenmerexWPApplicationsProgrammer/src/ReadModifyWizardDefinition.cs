@@ -119,11 +119,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             // check it. It unsubscribes only when the message came from one of this wizard's own
             // pages.
             if (Pages.Any(page => page.IsValueCreated && page.Value == message.InvokingPage))
+            {
                 EA.Unsubscribe(this);
 
-            // Disposes whenever an invoking page is given, even one from another wizard. Only the
-            // unsubscribe depends on the page check.
-            Dispose();
+                // Disposes only together with the unsubscribe, when the page belongs to this wizard.
+                Dispose();
+            }
 
             return Task.CompletedTask;
         }
