@@ -282,12 +282,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.RS232
 				data = new byte[ACTIVITY_DOWNLOAD_MESSAGE_LENGTH];
 				data[3] = 0x06;
 				//Date
-				data[10] = ((byte)(date & 0x000000FF));
-				// The date is written big-endian across bytes 7 to 10, e.g. 0x01020304 gives 01 02
+				data[9] = ((byte)(date & 0x000000FF));
+				// The date is written big-endian across bytes 6 to 9, e.g. 0x01020304 gives 01 02
 				// 03 04.
-				data[9] = ((byte)((date & 0x0000FF00) >> 08));
-				data[8] = ((byte)((date & 0x00FF0000) >> 16));
-				data[7] = ((byte)((date & 0xFF000000) >> 24));
+				data[8] = ((byte)((date & 0x0000FF00) >> 08));
+				data[7] = ((byte)((date & 0x00FF0000) >> 16));
+				data[6] = ((byte)((date & 0xFF000000) >> 24));
 			}
 			//VU Events, Faults or Activities Data
 			else
