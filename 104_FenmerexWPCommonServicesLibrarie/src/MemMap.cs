@@ -35,7 +35,7 @@ public class MemMap
     /// <exception cref="ArgumentOutOfRangeException">If range exceeds 32-bit address space</exception>
     public bool IsFilled(uint address, uint length, out uint firstEmptyAddress)
     {
-        uint currentAddress = address;
+        ulong currentAddress = address;
 
         if (length == 0)
         {
@@ -51,11 +51,11 @@ public class MemMap
         {
             if ((currentAddress >= block.First) && (currentAddress <= block.Last))
             {
-                uint offset = currentAddress - block.First;
+                uint offset = (uint)(currentAddress - block.First);
                 // Assumes the blocks it walks through are contiguous; each covered block moves the
                 // cursor to its end.
                 currentAddress += Math.Min(length, (block.Size - offset));
-                if (currentAddress >= (address + length))
+                if (currentAddress >= ((ulong)address + length))
                 {
                     firstEmptyAddress = 0;
                     return true;
@@ -63,14 +63,14 @@ public class MemMap
             }
             else if (block.First > currentAddress)
             {
-                firstEmptyAddress = currentAddress;
+                firstEmptyAddress = (uint)currentAddress;
                 return false;
             }
         }
 
-        if (currentAddress < address + length)
+        if (currentAddress < (ulong)address + length)
         {
-            firstEmptyAddress = currentAddress;
+            firstEmptyAddress = (uint)currentAddress;
             return false;
         }
 
@@ -287,6 +287,10 @@ public class MemMap
             var newBlock = new Block(address + handled);
             // A new block gets at most 1 MiB; the next pass continues from there.
             uint currentLength = Math.Min(count - handled, MaxBlockSize);
+            if (nextIndex >= 0)
+            {
+                currentLength = Math.Min(currentLength, blocks[nextIndex].First - (address + handled));
+            }
             newBlock.Data.AddRange(buffer.Skip((int)(start + handled)).Take((int)currentLength));
 
             blocks.Insert(prevIndex + 1, newBlock);
