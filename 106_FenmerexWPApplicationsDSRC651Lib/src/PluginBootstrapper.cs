@@ -28,9 +28,8 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.WizardDefinitions
             var container = IoC.Get<IUnityContainer>();
 
             container.RegisterType<IDefaultWizardDefinition, DSRC651WizardDefinition>();
-            // Only files matching this exact name in the current working directory are loaded; if
-            // the process starts elsewhere, the catalog finds nothing.
-            var catalog = new DirectoryCatalog(Environment.CurrentDirectory, "Fenmerex.WP.Applications.ProductUpgrade.Libraries.BL.dll");
+            // Only files matching this exact name in the application's base directory are loaded.
+            var catalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.ProductUpgrade.Libraries.BL.dll");
             container.RegisterCatalog(catalog);
         }
     }
