@@ -78,10 +78,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.DateTimeConversion
         /// </summary>
         private static string ReplaceSeparator(string date)
         {
-            // Only text longer than 10 characters keeps a tail, taken from index 16 onwards and
+            // Only text longer than 16 characters keeps a tail, taken from index 16 onwards and
             // left unchanged. Output from ConvertDateToOutput is always the 10-character
             // "dd?MM?yyyy", so here the tail is empty.
-            string time = (date.Length > 10) ? date.Substring(16) : "";
+            string time = (date.Length > 16) ? date.Substring(16) : "";
             string value = date.Substring(0, date.Length - time.Length);
             // Both '/' and '-' become '.', so "05/03/2024" and "05-03-2024" both store as
             // "05.03.2024".
@@ -129,7 +129,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.DateTimeConversion
                 dateSep = '-';
             }
             // The mask reuses the input's own separator. In a custom format string, '/' is
-            // replaced by the current culture's date separator, so the caller still runs
+            // replaced by the invariant culture's date separator, so the caller still runs
             // ReplaceSeparator afterwards.
             string dateMask = "dd" + dateSep + "MM" + dateSep + "yyyy";
 
@@ -162,7 +162,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.DateTimeConversion
                 // If a part is not a number, the result is an empty string. Numbers out of range,
                 // such as month 13, make the DateTime constructor throw.
                 DateTime newTime = new DateTime(y, m, d);
-                return newTime.Date.ToString(dateMask);
+                return newTime.Date.ToString(dateMask, CultureInfo.InvariantCulture);
             }
             else
                 return String.Empty;
