@@ -11,8 +11,8 @@ namespace Fenmerex.WP.Common.Annex1bDataDefinitions
     {
         public byte CoDriverSlot 
         {
-            // Returns the nibble unshifted, so a value of 1 reads back as 0x10, not as 1.
-            get { return (byte)(Value & 0xF0); }
+            // Returns the high nibble shifted down, so a value of 1 reads back as 1.
+            get { return (byte)((Value & 0xF0) >> 4); }
             // The setter shifts left by four, so it expects a value from 0 to 15; higher bits are
             // lost.
             set { Value = (byte)((Value & 0x0F) | (System.Convert.ToByte(value) << 4)); }
