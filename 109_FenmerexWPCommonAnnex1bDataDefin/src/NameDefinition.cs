@@ -36,10 +36,10 @@ namespace Fenmerex.WP.Common.Annex1bDataDefinitions
 			this.Value = new byte[36];
 		}
 		/// <summary>
-		/// Value is still null when CodePage is set here, so this constructor throws
-		/// NullReferenceException.
+		/// Value is allocated by the parameterless constructor before CodePage and Name
+		/// are set here.
 		/// </summary>
-		public NameDefinition(byte codePg, byte[] nm) 
+		public NameDefinition(byte codePg, byte[] nm) : this()
 		{
             this.CodePage = codePg;
             this.Name = nm;
