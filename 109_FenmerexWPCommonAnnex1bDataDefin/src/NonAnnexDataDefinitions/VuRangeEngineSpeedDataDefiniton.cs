@@ -24,14 +24,20 @@ namespace Fenmerex.WP.Common.Annex1bDataDefinitions.NonAnnexDataDefinitions
 			}
 			set
 			{
-				// Overwrites existing entries by index, so Value must already hold at least as
-				// many entries; a byte index wraps after 255 entries.
+				// Overwrites existing entries by index and appends entries beyond the
+				// current count; a byte index wraps after 255 entries.
 				byte i = 0;
 
 				foreach (UInt16 rpm in value)
 				{
 					// The product is truncated to sixteen bits, so inputs above 8191 wrap.
-					this.Value[i++] = (UInt16)(rpm * 8);
+					if (i < this.Value.Count)
+						this.Value[i++] = (UInt16)(rpm * 8);
+					else
+					{
+						this.Value.Add((UInt16)(rpm * 8));
+						i++;
+					}
 				}
 			}
 		}
