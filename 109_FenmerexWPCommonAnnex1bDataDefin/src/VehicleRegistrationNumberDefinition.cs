@@ -48,6 +48,7 @@ namespace Fenmerex.WP.Common.Annex1bDataDefinitions
 
         public VehicleRegistrationNumberDefinition(byte codePg, byte[] reg)
         {
+            Value = new byte[14];
             CodePage = codePg;
             VehicleRegNumber = reg;
         }
