@@ -175,7 +175,11 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.BL
 
          // Starting the next test does not depend on whether a cancellation was pending.
          if(performNextTest)
+         {
+            StopPulseTimer();
+            StopTestTimer();
             start();
+         }
       }
 
       #endregion
@@ -273,6 +277,8 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.BL
          else
          {
             _testCounter = 0;
+            myDataProvider.PulseFired -= PulseFiredHandler;
+            myDataProvider.PulseFired += PulseFiredHandler;
             _oscillatorRangeSteps = getValueRange(RANGE_START_AT_ZERO, RANGE_MAX, NumberOfTestsToRun, RANGE_INCLUDE_MAX);
             _capturedOscillatorRangeSteps = new double[NumberOfTestsToRun];
          }
