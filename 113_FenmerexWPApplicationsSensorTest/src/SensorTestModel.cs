@@ -115,13 +115,15 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.BL.Models
             // Comms are opened before the background capture starts, so the worker runs against an
             // open link.
             _dataProvider.InitiateComms();
+            StartTimer();
             beginPulseCapture();
         }
 
         public void StopSensorTest()
         {
-            // Cancellation is requested at most once, before comms close, so the worker's token is
-            // already set when StopComms runs.
+            // A stopped test no longer times out. Cancellation is requested at most once, before
+            // comms close, so the worker's token is already set when StopComms runs.
+            StopTimer();
             if (_cancellationTokenSource != null)
                 if(!_cancellationTokenSource.IsCancellationRequested)
                     _cancellationTokenSource.Cancel();
