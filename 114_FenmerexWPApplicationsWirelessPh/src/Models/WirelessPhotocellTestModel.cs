@@ -176,7 +176,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.Models
                 RequestComms ( );
                 // The mode switch and the pulse capture run under the same port request, so the
                 // port is not released between the acknowledgement and the capture.
-                MyInterfaceComms.SendMessage ( MessageTypes.ApplyWirelessPhotocellMode, 6, PHOTOCELL_FD_MODE );
+                MyInterfaceComms.SendMessage ( MessageTypes.ApplyWirelessPhotocellMode, 6, PHOTOCELL_WHEEL_MODE );
                 theReturnValue = !MyInterfaceComms.WaitForResponse ( MessageTypes.WirelessPhotocellModeAck, 1000, "Waiting for ApplyWirelessPhotocellWheelMode ack " );
                 if ( theReturnValue )
                 {
