@@ -222,7 +222,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Host
 
 
         // get the main path for our features and config files etc.
-        var mainPath = Environment.CurrentDirectory;
+        var mainPath = AppDomain.CurrentDomain.BaseDirectory;
 
         // the aggregate catalog of all parts that are available
         var catalog = new AggregateCatalog(
@@ -258,12 +258,12 @@ namespace Fenmerex.WP.Applications.TachographSwap.Host
         /// <returns></returns>
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
-            // Files are loaded by relative path, so they resolve against the process working
-            // directory, like the MEF catalog.
+            // Files are loaded from the application base directory, like the MEF catalog.
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
             var assemblyNames = new List<Assembly>()
                 {
                         Assembly.GetEntryAssembly(),
-                        Assembly.LoadFrom("Fenmerex.WP.Applications.TachographSwap.Libraries.UI.dll")
+                        Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.TachographSwap.Libraries.UI.dll"))
                     };
             // Index 0 is the entry assembly; all of its references are loaded so that their views
             // and view models can be found.
@@ -271,9 +271,9 @@ namespace Fenmerex.WP.Applications.TachographSwap.Host
             
              assemblyNames.AddRange( referencedAssemblies.Select(Assembly.Load));
 
-            assemblyNames.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            assemblyNames.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            assemblyNames.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            assemblyNames.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            assemblyNames.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            assemblyNames.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
 
             // Views are only found in assemblies added here, since LocateForModelType searches
             // AssemblySource.Instance alone.
