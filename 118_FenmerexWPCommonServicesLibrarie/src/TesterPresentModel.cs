@@ -213,9 +213,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
         {
             if (TesterPresentRunning)
             {
-                // Turning AutoReset back on only takes effect if the timer is still enabled; after
-                // a paused timer has fired once and stopped, this call alone does not restart it.
+                // Turning AutoReset back on and enabling the timer again also restarts a paused
+                // timer that has already fired once and stopped.
                 TesterPresentTimer.AutoReset = true;
+                TesterPresentTimer.Start();
                 Trace.WriteLine("[TesterPresent] -- ResumeTesterPresent()");
             }
         }
