@@ -151,11 +151,12 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
         #region Private Functions    
 
         /// <summary>
-        /// Also used for retry; isConnected is not reset here, so it stays true after any earlier
-        /// success.
+        /// Also used for retry; isConnected is reset here, so each attempt needs a fresh
+        /// heartbeat.
         /// </summary>
         private void ConfigurationStart()
         {
+            this.isConnected = false;
             this.CanNext = false;
             this.CanPrevious = false;
 
