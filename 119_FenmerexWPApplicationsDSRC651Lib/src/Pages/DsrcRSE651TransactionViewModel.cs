@@ -511,6 +511,9 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
             echoTimer.Stop();
 
             CanCancel = true;
+            CanPrevious = true;
+            CanNext = true;
+            CanHelp = true;
             showWait = Visibility.Hidden;
             // The bar is forced to 100 whether the run passed, failed or timed out.
             transactionProgress = 100;
