@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Dialogs;
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Dialogs
@@ -12,6 +13,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
     public sealed class DialogShellViewModel : Conductor<IScreen>, IResult, IDialog
     {
         private readonly IDialogPageViewModel innerContent;
+        private bool completionRaised;
 
         public DialogShellViewModel(IDialogPageViewModel content)
         {
@@ -57,6 +59,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
         public async Task ExecuteAsync(ActionExecutionContext context)
         {
             innerContent.Init(context);
+            completionRaised = false;
 
             var wm = IoC.Get<IWindowManager>();
             await wm.ShowDialogAsync(this);
@@ -76,6 +79,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
             Result = innerContent.Result;
             Cancelled = cancelRequested || innerContent.Cancelled;
 
+            completionRaised = true;
             var listeners = Completed;
             listeners?.Invoke(this, new ResultCompletionEventArgs
             {
@@ -84,6 +88,21 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
 
             // The dialog result is true for OK and false for Cancel.
             await TryCloseAsync(!Cancelled);
+        }
+
+        protected override async Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
+        {
+            await base.OnDeactivateAsync(close, cancellationToken);
+
+            if (close && !completionRaised)
+            {
+                completionRaised = true;
+                Cancelled = true;
+                Completed?.Invoke(this, new ResultCompletionEventArgs
+                {
+                    WasCancelled = true
+                });
+            }
         }
 
         public void Populate()
