@@ -368,6 +368,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
             OnCancel = null;
             OnFinish = null;
             TaskbarProgressState = TaskbarItemProgressState.None;
+            SystemEvents.DisplaySettingsChanged -= displaySettingsChanged;
+            SystemEvents.PowerModeChanged -= PowerModeChanged;
             EA.Unsubscribe(this);
             EA.Publish(new WizardStatusMessage(false));
         }
@@ -584,7 +586,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
            
             if (currentPage != null)
             {
-                if(!currentPage.OnError()) await Task.CompletedTask;
+                if(!currentPage.OnError()) return;
             }
             else
             {
