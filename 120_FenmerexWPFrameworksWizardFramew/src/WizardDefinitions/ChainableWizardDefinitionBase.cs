@@ -31,6 +31,8 @@ public abstract class ChainableWizardDefinitionBase<TNextWizardMessage> : Wizard
     protected ChainableWizardDefinitionBase(WizardDefinitionBase previousDefinition,
         IList<Lazy<IPageViewModel>> pages) : base(previousDefinition, pages)
     {
+        // Subscribes to the event aggregator so that HandleAsync receives the hand-over message.
+        EA.Subscribe(this);
     }
 
     public override Tuple<IWizardDefinition, IPageViewModel> Next()
