@@ -276,7 +276,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
                 case EnumHomeButtonAction.FromHomeOnWizard:
 
                     // A sub-wizard never answers this itself. The request goes to the parent,
-                    // passing the parent as homeChainPredessor, so the parent disposes it when the
+                    // passing itself as homeChainPredessor, so the parent disposes it when the
                     // chain action is CloseAllSubWizards.
                     if (previousDefinition != null)
                     {
@@ -290,7 +290,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
                         // The cast requires every parent in the chain to derive from
                         // WizardDefinitionBase; any other IWizardDefinition makes the cast throw
                         // InvalidCastException.
-                        return ((WizardDefinitionBase)previousDefinition).HomeCore(action, false, previousDefinition, enumWizardHomeChnAct);
+                        return ((WizardDefinitionBase)previousDefinition).HomeCore(action, false, this, enumWizardHomeChnAct);
                     }
 
                     // Only the top-level wizard reaches this point. It resets like DoDefault when
@@ -312,8 +312,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
                         return HomeCore(EnumHomeButtonAction.DoDefault, true, this, enumWizardHomeChnAct);
                     }
 
-                    // Here the forwarding wizard passes itself as homeChainPredessor. This differs
-                    // from FromHomeOnWizard, which passes the parent.
+                    // Here the forwarding wizard passes itself as homeChainPredessor, as
+                    // FromHomeOnWizard does.
                     return ((WizardDefinitionBase)previousDefinition).HomeCore(action, false, this, enumWizardHomeChnAct);
                     
                 case EnumHomeButtonAction.DoPrevious:
@@ -826,9 +826,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
 
             public IList<Lazy<IPageViewModel>> WithDialogViewContextOfType<TDialogViewContext>() where TDialogViewContext : IEmbeddedPageViewContext
             {
-                // Only the model is passed here; TDialogViewContext is not used when this page is
-                // built.
-                owner.Add(() => IoC.Get<IPageEmbeddedDialogViewModel>(PageVm, IoC.Get<TPageViewModel>(Model, owner.LazyModel.Value)));
+                // The model and a resolved TDialogViewContext are passed when this page is built.
+                owner.Add(() => IoC.Get<IPageEmbeddedDialogViewModel>(PageVm, IoC.Get<TPageViewModel>(Model, owner.LazyModel.Value, PageViewContext, IoC.Get<TDialogViewContext>())));
                 return owner.Pages;
             }
 
