@@ -23,9 +23,9 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Libraries.BL
         {
             IUnityContainer container = IoC.Get<IUnityContainer>();
 
-            // Looks only in the current working directory, for that single file name, so a
-            // different start folder finds no plug-ins.
-            DirectoryCatalog daCatalog = new DirectoryCatalog(Environment.CurrentDirectory, "Fenmerex.WP.Applications.ProductUpgrade.Libraries.DA.dll");
+            // Looks only in the application base directory, for that single file name, so the
+            // start folder does not matter.
+            DirectoryCatalog daCatalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.ProductUpgrade.Libraries.DA.dll");
 
             // Adds the data-access parts found in that catalog to the Unity container.
             container.RegisterCatalog(daCatalog, false);
