@@ -46,6 +46,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ComAllocationManager
         private ICommsDisposableObject _comPortLeaseHolder;
         private IInterfaceComms _comms;
         private bool debug = false;
+        private readonly object _requestLock = new object();
 
         #endregion Private members
 
@@ -122,6 +123,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.ComAllocationManager
         /// <returns>The comms object</returns>
         public IInterfaceComms RequestComPort(ICommsDisposableObject comPortLeaseHolder)
         {
+            lock (_requestLock)
+            {
             // A missing or unparsable "uidebug" setting leaves debug false. When true, every check
             // and the lease bookkeeping are skipped, but a comms object is still returned.
             bool.TryParse(System.Configuration.ConfigurationManager.AppSettings["uidebug"], out debug);
@@ -217,6 +220,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ComAllocationManager
             // Return the comms object
             _comms = new InterfaceComms("", false);
             return _comms;
+            }
             
         }
 
