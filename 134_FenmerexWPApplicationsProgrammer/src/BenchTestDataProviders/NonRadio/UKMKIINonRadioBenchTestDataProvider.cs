@@ -70,9 +70,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.BenchTestDataProvider
             testDefinition.Add(new BenchTestStep("RunningTeachographAtKmPerHForS", new string[] { "140", "10" }, 7, EnumBenchTestCommand.SetSpeed, new[] { "140" }, 0, 0, false, 0, 0, 0, 1, 0, false, false, 10, false, 0, 140, 0));
             testDefinition.Add(new BenchTestStep("RunningTeachographAtKmPerHForS", new string[] { "160", "10" }, 7, EnumBenchTestCommand.SetSpeed, new[] { "160" }, 0, 0, false, 0, 0, 0, 1, 0, false, false, 10, false, 0, 160, 0));
             testDefinition.Add(new BenchTestStep("RunningTeachographAtKmPerHForS", new string[] { "180", "10" }, 7, EnumBenchTestCommand.SetSpeed, new[] { "180" }, 0, 0, false, 0, 0, 0, 1, 0, false, false, 10, false, 0, 180, 0));
-            // The zero-speed run sends "10" as its command value rather than "0", and it is the
+            // The zero-speed run sends "0" as its command value, and it is the
             // only step that passes the longer set of trailing arguments.
-            testDefinition.Add(new BenchTestStep("RunningTeachographAtKmPerHForS", new string[] { "0", "10" }, 8, EnumBenchTestCommand.SetSpeed, new[] { "10" }, 0, 0, false, 0, 0, 0, 1, 0, false, false, 10, false, 0, 0, 0, "", false, false, false, 0, true));
+            testDefinition.Add(new BenchTestStep("RunningTeachographAtKmPerHForS", new string[] { "0", "10" }, 8, EnumBenchTestCommand.SetSpeed, new[] { "0" }, 0, 0, false, 0, 0, 0, 1, 0, false, false, 10, false, 0, 0, 0, "", false, false, false, 0, true));
 
             testDefinition.Add(new BenchTestStep("OpenTachographAndCheckChartToClock", new string[] { "5" }, 9, EnumBenchTestCommand.None, new[] { "0" }, 0, 0, true, 0, 0, 1, 1, 0, false, false, 0, false, 0, 0, 0));
 
