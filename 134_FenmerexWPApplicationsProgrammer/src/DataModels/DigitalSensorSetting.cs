@@ -24,8 +24,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
         /// </summary>
         public void ClearSetting()
         {
-            // BigSettingValue is not reset here, so it keeps its last value after ClearSetting.
+            // BigSettingValue is reset here as well, so it does not keep its last value after ClearSetting.
             this.SettingValue = 0;
+            this.BigSettingValue = 0;
             this.EnumSecondSourceOfMotionUpdate = EnumSecondSourceOfMotionUpdate.None;
         }
         #endregion
