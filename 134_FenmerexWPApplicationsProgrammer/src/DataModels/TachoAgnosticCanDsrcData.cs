@@ -82,9 +82,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
 
         public void SetDsrcSerialNumber(byte[] data)
         {
-            // Bytes 0 to 3 form one big endian number; a first byte of 0x80 or more makes the int
-            // shift negative before it is converted to double.
-            var data14To17 = Convert.ToDouble(((data[0] << 24) + (data[1] << 16) + (data[2] << 8) + (data[3])));
+            // Bytes 0 to 3 form one big endian number; the first byte is shifted as unsigned so the
+            // value stays positive before it is converted to double.
+            var data14To17 = Convert.ToDouble((((uint)data[0] << 24) + ((uint)data[1] << 16) + ((uint)data[2] << 8) + (uint)data[3]));
             var data14To17Str = Convert.ToString(data14To17);
             // Padding to ten digits fits the largest 32 bit value, and the same ten digits are
             // stored as SerialNumber.
