@@ -35,9 +35,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
       // round trips.
       var table = GetData("usp_UnitCalibrationSettings_Select");
 
-      if (table.Rows.Count > 0)
+      if (table.Rows.Count > 0 && !(table.Rows[0]["CalibrationDueDate"] is DBNull))
       {
-        // Only the first row is used; a null or unparsable value throws instead of returning null.
+        // Only the first row is used; a null value gives null and an unparsable value throws.
         date = DateTime.Parse(table.Rows[0]["CalibrationDueDate"].ToString());
       }
 
