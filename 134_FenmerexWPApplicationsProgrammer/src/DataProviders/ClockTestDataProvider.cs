@@ -231,7 +231,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         // The reply is expected as "time date offset" separated by single spaces, for example "9:5
         // 03.07.2014 -01:30"; the three helpers below split it on the first two spaces.
         string offsetDateTimeStr = formatDisplayAnnex1BParameters.FormatTimeDateOffset(_interfaceComms, tachoType.TachoNameId);
-        pcTime.Time = GetOffSetTime(offsetDateTimeStr);
+        pcTime.Time = ConvertTimeToOutput(GetOffSetTime(offsetDateTimeStr));
         pcTime.Date = GetOffSetDate(offsetDateTimeStr);
 
         string offset = GetOffSet(offsetDateTimeStr);
@@ -505,14 +505,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
       // line.
       responseMesssage responseMessage = _kLine.StartKlineSession(_interfaceComms, (byte)KlineMessageTypes.Kline_DiagnosticMessage_EXCEPTDIS, true);
       CheckResponseMessageStatus(responseMessage);
-      CurrentSessionType = KlineMessageTypes.Kline_DiagnosticMessage_EXCEPTDIS;
 
       responseMessage = _kLine.SecurityProcess(_interfaceComms, tachoNameId, "");
       CheckResponseMessageStatus(responseMessage);
 
-      _kLine.WriteFingerPrint(_interfaceComms, tachoNameId, _fingerprint);
-      // WriteFingerPrint's result is not captured, so this checks the security response again.
+      responseMessage = _kLine.WriteFingerPrint(_interfaceComms, tachoNameId, _fingerprint);
+      // The fingerprint write response is checked like the others.
       CheckResponseMessageStatus(responseMessage);
+      CurrentSessionType = KlineMessageTypes.Kline_DiagnosticMessage_EXCEPTDIS;
     }
 
     /// <summary>
@@ -739,7 +739,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
       try
       {
         // Needs two-digit hour and minute, because the fixed positions would split "9:05" wrongly;
-        // GetDateTimes passes the raw tacho reply straight in.
+        // GetDateTimes pads the tacho time to two digits before passing it in.
         string timePart = currentTime.Substring(0, currentTime.IndexOf(" ")).Trim();
         string datePart = currentTime.Substring(currentTime.IndexOf(" ")).Trim();
         string dayStr = datePart.Substring(0, 2);
