@@ -443,6 +443,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 // Nothing is added when the unit reports this parameter as unsupported.
                 if (type.CheckForParameterSupported())
                 {
+                    expectedLength = (byte)vmEcuHwVersionNumber.Length;
                     ReadModifyParameters.Add(new ReadModify(
                                     ReadModifyParameterType.WPVMECUSWVerNo,
                                     WPResources.WPVMECUSWVerNo, vmEcuHwVersionNumber,
