@@ -119,6 +119,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // The base list is fetched only after ValueListHelper is set, so the base class can
             // rely on the helper too.
             _readModifyList = base.GetCanParameters();
+            lastParameterIndex = 0;
             AddCanbusType();
             AddResetHeartbeat();
             AddCanTripResetServiceComponent();
@@ -525,10 +526,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         }
 
         /// <summary>
-        /// This is the insertion point shared by the CAN Add methods and is never reset here. It
-        /// starts at 0, so the first CAN entry goes to the head of the list returned by
-        /// base.GetCanParameters. Because the field keeps its value across calls, a second call to
-        /// GetCanParameters inserts at whatever position the earlier call left behind.
+        /// This is the insertion point shared by the CAN Add methods and is reset to 0 by each
+        /// GetCanParameters call, so the first CAN entry goes to the head of the list returned by
+        /// base.GetCanParameters.
         /// </summary>
         private int lastParameterIndex = 0;
 
