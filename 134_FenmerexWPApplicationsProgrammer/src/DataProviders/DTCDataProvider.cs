@@ -234,9 +234,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     KlineMessage.KlineMessageTypes.REPORT_DTC_SNAPSHOT_BY_DTC_NUMBER, parameterRecord);
                 if (_responseMessage.status)
                 {
-                    // Replies shorter than 18 bytes carry no snapshot. The time fields are zeroed,
+                    // Replies too short to hold the snapshot fields carry no snapshot. The time fields are zeroed,
                     // while DTCstatus keeps its earlier value.
-                    if (_responseMessage.receivedData.Length < 18)
+                    if (_responseMessage.receivedData.Length < ((tacho == "SE5000" || tacho == "SE5000_Connekt" || tacho == "Smartach") ? 18 : 19))
                     {
                         _statusList.count = 0;
                         _statusList.seconds = 0;
@@ -271,7 +271,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             var timeIncident = new Fenmerex.WP.Common.Services.Libraries.DateTimeConversion.DateTimeConversion.TimeStruct();
                             // Bytes 15 to 18 hold a big-endian seconds count, which is converted
                             // by DateFromSeconds. For example, 00 00 01 00 gives 256 seconds.
-                            timeIncident = unixTime.DateFromSeconds((ulong)(_responseMessage.receivedData[18] + (_responseMessage.receivedData[17] << 8) + (_responseMessage.receivedData[16] << 16) + (_responseMessage.receivedData[15] << 24)));
+                            timeIncident = unixTime.DateFromSeconds((ulong)(_responseMessage.receivedData[18] + (_responseMessage.receivedData[17] << 8) + (_responseMessage.receivedData[16] << 16) + ((uint)_responseMessage.receivedData[15] << 24)));
                             _statusList.seconds = timeIncident.seconds;
                             _statusList.minutes = timeIncident.minutes;
                             _statusList.hours = timeIncident.hours;
