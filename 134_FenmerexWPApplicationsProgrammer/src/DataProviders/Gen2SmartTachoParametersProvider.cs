@@ -143,6 +143,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 var seals = GetSealsNumbers(TachoSealsOriginalValue, TachoType.TachoId);
                 for (int i = 0; i < seals.Length; i++)
                 {
+                    if (seals[i] == null)
+                    {
+                        continue;
+                    }
                     parameters.Add(seals[i]);
                 }
             }
