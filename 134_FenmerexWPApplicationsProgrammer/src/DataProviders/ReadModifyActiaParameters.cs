@@ -85,8 +85,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         #region Public Methods
 
         /// <summary>
-        /// Always returns true. Failures in the legal or CAN writes are only traced, and pairing
-        /// still runs after them.
+        /// Returns false if the legal or CAN writes fail. Failures are traced, and pairing is
+        /// skipped after them.
         /// </summary>
         public bool SaveAllActiaParams()
         {
@@ -124,14 +124,19 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     if (!WriteLegalParams(_LegalParamValues))
                     {
                         Debug.WriteLine("SAVE ALL ACTIA METHOD ERROR:: Error saving legal params");
+                        result = false;
                     }
 
                     if (!WriteCANParams(_CANParamValues))
                     {
                         Debug.WriteLine("SAVE ALL ACTIA METHOD ERROR:: Error saving CAN params");
+                        result = false;
                     }
                     
-                    SmartachPairSender();
+                    if (result)
+                    {
+                        SmartachPairSender();
+                    }
                 }
             }
             finally
