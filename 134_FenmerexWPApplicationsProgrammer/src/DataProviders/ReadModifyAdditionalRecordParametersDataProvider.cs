@@ -411,8 +411,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             for (int i = 0; i < readModifyParams.Count; i++)
             {
                 readModifyParam = readModifyParams[i];
-                // Compound saves clear the flags of their sibling entries, so those siblings are
-                // skipped as the loop reaches them.
+                // A successful compound save clears the flags of its sibling entries, so those
+                // siblings are skipped as the loop reaches them.
                 if (readModifyParam.IsDirty)
                 {
                     //Save the Single Parameter
@@ -485,13 +485,25 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             ReadModifyParameterType.RevBandLimitsEconomyBand);
 
                         //set Dirty Flag
+                        var rbDirty = new bool[3];
                         for (int i = 0; i < 3; i++)
                         {
                             if (rbLimRMPs[i] != null)
+                            {
+                                rbDirty[i] = rbLimRMPs[i].IsDirty;
                                 rbLimRMPs[i].IsDirty = false;
+                            }
                         }
 
-                        blnResult = UpdateCompoundAnalogueReadModifyParameter(KlineRDITypes.RevBandLimits, rbLimRMPs);
+                        try
+                        {
+                            blnResult = UpdateCompoundAnalogueReadModifyParameter(KlineRDITypes.RevBandLimits, rbLimRMPs);
+                        }
+                        finally
+                        {
+                            if (!blnResult)
+                                RestoreDirtyFlags(rbLimRMPs, rbDirty);
+                        }
                         break;
                     case ReadModifyParameterType.AdditionalDataRecordsAdder1and2:
                         blnResult = UpdateDigitalReadModifyParameter(KlineDigitalRDITypes.AdditionalDataRecordsAdder1and2,
@@ -517,9 +529,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     case ReadModifyParameterType.VURangesEngineSpeedData14:
                     case ReadModifyParameterType.VURangesEngineSpeedData15:
                         // The 15 engine-speed ranges are written as one block. Each entry's dirty
-                        // flag is cleared up front, so later entries in the SaveReadModifyParams
-                        // loop are skipped and the block is sent once, not fifteen times.
+                        // flag is cleared up front and restored only if the write fails, so after a
+                        // successful write later entries in the SaveReadModifyParams loop are
+                        // skipped and the block is sent once, not fifteen times.
                         var vurESDrmps = new ReadModify[15];
+                        var vurESDdirty = new bool[15];
                         for (int i = 0; i < vurESDrmps.Length; i++)
                         {
                             vurESDrmps[i] = ReadModify.Utility.ExtractParameter(readModifyParams,
@@ -527,11 +541,22 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                             //set Dirty Flag
                             if (vurESDrmps[i] != null)
+                            {
+                                vurESDdirty[i] = vurESDrmps[i].IsDirty;
                                 vurESDrmps[i].IsDirty = false;
+                            }
                         }
 
-                        blnResult = UpdateCompoundVresdParameter(KlineDigitalRDITypes.VURangesEngineSpeedData,
-                            vurESDrmps);
+                        try
+                        {
+                            blnResult = UpdateCompoundVresdParameter(KlineDigitalRDITypes.VURangesEngineSpeedData,
+                                vurESDrmps);
+                        }
+                        finally
+                        {
+                            if (!blnResult)
+                                RestoreDirtyFlags(vurESDrmps, vurESDdirty);
+                        }
                         break;
                     case ReadModifyParameterType.VURangesVehicleSpeedData1:
                     case ReadModifyParameterType.VURangesVehicleSpeedData2:
@@ -552,6 +577,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         // block: one write for the whole set, with all dirty flags cleared before
                         // sending.
                         var vurVSDrmps = new ReadModify[15];
+                        var vurVSDdirty = new bool[15];
                         for (int i = 0; i < vurVSDrmps.Length; i++)
                         {
                             vurVSDrmps[i] = ReadModify.Utility.ExtractParameter(readModifyParams,
@@ -559,11 +585,22 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                             //set Dirty Flag
                             if (vurVSDrmps[i] != null)
+                            {
+                                vurVSDdirty[i] = vurVSDrmps[i].IsDirty;
                                 vurVSDrmps[i].IsDirty = false;
+                            }
                         }
 
-                        blnResult = UpdateCompoundVrvsdParameter(KlineDigitalRDITypes.VURangesVehicleSpeedData,
-                            vurVSDrmps);
+                        try
+                        {
+                            blnResult = UpdateCompoundVrvsdParameter(KlineDigitalRDITypes.VURangesVehicleSpeedData,
+                                vurVSDrmps);
+                        }
+                        finally
+                        {
+                            if (!blnResult)
+                                RestoreDirtyFlags(vurVSDrmps, vurVSDdirty);
+                        }
                         break;
                     case ReadModifyParameterType.VehicleSpeedReg:
                         blnResult = UpdateDigitalReadModifyParameter(KlineDigitalRDITypes.VehicleSpeedReg,
@@ -579,6 +616,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             return blnResult
                 ? EnumReadModifyDataProviderSaveSingleParameterResult.SuccessNoReset
                 : EnumReadModifyDataProviderSaveSingleParameterResult.Failed;
+        }
+
+        private static void RestoreDirtyFlags(ReadModify[] items, bool[] wasDirty)
+        {
+            for (int i = 0; i < items.Length; i++)
+            {
+                if (items[i] != null && wasDirty[i])
+                    items[i].IsDirty = true;
+            }
         }
 
         private bool UpdateCompoundAnalogueReadModifyParameter(KlineRDITypes analogParam,
