@@ -922,9 +922,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// <returns></returns>
         public override bool SaveReadModifyParams(List<ReadModify> readModifyParams)
         {
-            // The result reflects only the last dirty parameter processed. An earlier failure is
-            // hidden if a later save succeeds, and with nothing dirty the method returns false.
+            // The result is false if any dirty parameter fails to save, and with nothing dirty the
+            // method returns false.
             var returnRes = false;
+            var anyFailed = false;
             ReadModify param = null;
 
             for (int i = 0; i < readModifyParams.Count; i++)
@@ -1008,13 +1009,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             saveResult = SaveSingleReadModifyParameter(readModifyParams, param.Type);
                             break;
                     }
-                    // A NotSupported result counts as success, and the parameter is marked clean.
+                    // A NotSupported result counts as success, but the parameter stays dirty.
                     if (saveResult == EnumReadModifyDataProviderSaveSingleParameterResult.Failed)
-                        returnRes = false;
+                        anyFailed = true;
                     else
                     {
                         // the Smartach data is not written here so don't reset the dirty flag
-                        if (TachoType.TachoId != EnumSupportedTachographModel.Smartach)
+                        if (saveResult != EnumReadModifyDataProviderSaveSingleParameterResult.NotSupported)
                         {
                             param.IsDirty = false;
                         }
@@ -1022,7 +1023,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     }
                 }
             }
-            return returnRes;
+            return returnRes && !anyFailed;
         }
 
         public void ResetComms()
