@@ -286,6 +286,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         {
             var readModifyParameterError = EnumReadModifyDataProviderSaveSingleParameterResult.Success;
             var response = false;
+            var saveFailed = false;
 
             // An index loop is used because entries in readModifyParams can be replaced with
             // freshly read copies while it runs.
@@ -403,10 +404,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         break;
                 }
 
-                // The overall result reflects only the last dirty parameter processed. An earlier
-                // failure is overwritten by a later success.
+                // The overall result is false if any dirty parameter processed failed to save.
                 if (readModifyParameterError == EnumReadModifyDataProviderSaveSingleParameterResult.Unsuccessful)
+                {
                     response = false;
+                    saveFailed = true;
+                }
                 else
                 {
                     // For Siemens_A1000PP the dirty flag is never cleared.
@@ -419,7 +422,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     
             }
             
-            return response;
+            return response && !saveFailed;
         }
 
         /// <summary>
