@@ -1688,8 +1688,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             {
                 // Each hex digit is decoded by its ASCII code: letters subtract 55 ('A' = 65 gives
                 // 10) and digits subtract 48 ('0' = 48 gives 0). Only upper-case A-F decode
-                // correctly, and the string must hold at least two characters unless it is exactly
-                // "0". Example: "1F" gives (1 << 4) + 15 = 0x1F.
+                // correctly, and a one-character string is read with a leading zero. Example: "1F"
+                // gives (1 << 4) + 15 = 0x1F.
+                value = value.PadLeft(2, '0');
                 if (value[0] > '9')   // Hex value (> 9)
                 {
                     returnByte = (byte)((System.Convert.ToByte(value[0]) - 55) << 4);
@@ -1727,8 +1728,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             {
                 // Packs eight hex characters into four bytes, most significant first, so i walks
                 // the output and idx walks pairs of characters. Example: "0000FEF1" gives { 0x00,
-                // 0x00, 0xFE, 0xF1 }. Any string other than "0" must hold at least eight
-                // characters.
+                // 0x00, 0xFE, 0xF1 }. A shorter string is read with leading zeros.
+                value = value.PadLeft(8, '0');
                 for (byte i = 0, idx = 0; i < 4; i++, idx += 2)
                 {
                     if (value[idx] > '9')   // Hex value (> 9)
@@ -1766,8 +1767,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             else
             {
                 // Two-byte form for the 1381 PGN, which is read back from the device as a 16-bit
-                // value. Example: "FE6C" gives { 0xFE, 0x6C }. Any string other than "0" must hold
-                // at least four characters.
+                // value. Example: "FE6C" gives { 0xFE, 0x6C }. A shorter string is read with
+                // leading zeros.
+                value = value.PadLeft(4, '0');
                 for (byte i = 0, idx = 0; i < 2; i++, idx += 2)
                 {
                     if (value[idx] > '9')   // Hex value (> 9)
