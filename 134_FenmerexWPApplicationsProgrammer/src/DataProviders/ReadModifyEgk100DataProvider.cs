@@ -29,8 +29,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// </summary>
         private const int RANGEADJUSTMENT_EGK100_POORECONOMY_MIN = 200;
         /// <summary>
-        /// Holds the last settings block that was read. Saving is refused while this is null, and
-        /// its length sets how many bytes are compared after a save.
+        /// Holds the last settings block that was read. Saving is refused while this is null.
         /// </summary>
         private byte[] _originalData;
 
@@ -216,8 +215,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 ushort x = 3; // data requested offset in data response
                 bool comparisonSuccess = true;
-                // Only bytes from index 3 up to the length of the read block are compared.
-                while (x < _originalData.Length && comparisonSuccess)
+                // Bytes from index 3 up to the end of the write message are compared.
+                while (x < messageData.Length && comparisonSuccess)
                 {
                     comparisonSuccess = (messageData[x] == confirmationData[x]);
                     x++;
@@ -400,9 +399,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (value < 20000 || value > 30000)
                 value = 20000;
 
-            // 25000 shows as "25" plus the separator plus "0". The remainder is not zero-padded,
-            // so 25500 shows as "25.500".
-            ReadModify returnValue = new ReadModify(ReadModifyParameterType.PulsesPerRev, WPResources.PulsesPerRev, System.Convert.ToString(value / 1000) + DecimalDelimiter + System.Convert.ToString(value % 1000));
+            // 25000 shows as "25" plus the separator plus "0". Only the tenths digit of the
+            // remainder is shown, so 25500 shows as "25.5".
+            ReadModify returnValue = new ReadModify(ReadModifyParameterType.PulsesPerRev, WPResources.PulsesPerRev, System.Convert.ToString(value / 1000) + DecimalDelimiter + System.Convert.ToString((value % 1000) / 100));
             returnValue.Metadata = new ReadModifyParameterMetadata(KeyboardDataType.Decimal, 2, 4, 20, 30, KeyboardInputType.Initialised);
             returnValue.Metadata.Precision = 1;
 
