@@ -152,7 +152,7 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host
             AggregateCatalog catalog;
             // This registration is repeated below; the later one replaces it.
             container.RegisterType<IUsbDiskModel, UsbDiskModel>(new InjectionMember[0]);
-            currentDirectory = Environment.CurrentDirectory;
+            currentDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
             Trace.TraceInformation("ApplicationBootstrapper.BuildContainer() - UsbDiskModel...");
 
@@ -172,8 +172,7 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host
             // registrations above.
             container.RegisterType<IDetectUsbViewModel, DetectUsbViewModel>(new InjectionConstructor(typeof(IUsbManagerModel), typeof(IProductUpgradeDataProvider), typeof(IProductUpgradeDatabaseProvider), typeof(Common.Services.Contracts.UserImpersonation.ICredentials)));
 
-            // Only DLLs in the current working directory that match these patterns are composed,
-            // so the program must be started from its own folder.
+            // Only DLLs in the application folder that match these patterns are composed.
             ComposablePartCatalog[] catalogs = new ComposablePartCatalog[]
             {
 
@@ -193,15 +192,16 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host
 
         /// <summary>
         /// Caliburn searches these assemblies for views; the UI assemblies are loaded by file name
-        /// from the working directory.
+        /// from the application folder.
         /// </summary>
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
             List<Assembly> assemblyList = new List<Assembly>
             {
                 // first assembly is typically the entry point of the application
                 Assembly.GetEntryAssembly(),
-                Assembly.LoadFrom("Fenmerex.WP.Applications.ProductUpgrade.Libraries.UI.dll"),
+                Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.ProductUpgrade.Libraries.UI.dll")),
             };
 
             AssemblyName[] assemblyNames = assemblyList[0].GetReferencedAssemblies();
@@ -209,9 +209,9 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host
             // lookup.
             assemblyList.AddRange(assemblyNames.Select(Assembly.Load));
 
-            assemblyList.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            assemblyList.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            assemblyList.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            assemblyList.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            assemblyList.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            assemblyList.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
 
             AssemblySource.Instance.AddRange(assemblyList);
             return base.SelectAssemblies();

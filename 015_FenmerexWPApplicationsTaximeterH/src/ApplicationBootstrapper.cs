@@ -186,7 +186,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Host
             container.RegisterType<IAppEnvironmentDataProvider, AppEnvironmentDataProvider>(new InjectionConstructor(serverName, databaseName));
             container.RegisterInstance<IAllocationManager>(AllocationManager.Instance);
             
-            var executablePath = Environment.CurrentDirectory;
+            var executablePath = AppDomain.CurrentDomain.BaseDirectory;
 
 
             // The model is registered before its data provider; Unity resolves by type at resolve
@@ -214,9 +214,8 @@ namespace Fenmerex.WP.Applications.Taximeter.Host
                .RegisterType<IKeypadViewModel, KeyboardViewModel>();
             
 
-            // Only assemblies in the current directory whose file names match these patterns
-            // become MEF parts; the directory is taken from Environment.CurrentDirectory, not from
-            // the executable's location.
+            // Only assemblies in the application's base directory whose file names match these
+            // patterns become MEF parts.
             var catalog = new AggregateCatalog
                 (
                     new DirectoryCatalog(executablePath, "*Attributes.dll"),
@@ -234,7 +233,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Host
             var assemblies = new List<Assembly>() 
             { 
                 Assembly.GetEntryAssembly(), 
-                Assembly.LoadFrom("Fenmerex.WP.Applications.Taximeter.Libraries.UI.dll")
+                Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.Taximeter.Libraries.UI.dll"))
             };
 
             // Referenced assemblies of the entry assembly are added so that views defined in them
@@ -242,11 +241,11 @@ namespace Fenmerex.WP.Applications.Taximeter.Host
             var referencedAssemblies = assemblies[0].GetReferencedAssemblies();
             assemblies.AddRange(referencedAssemblies.Select(Assembly.Load));
 
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
             
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
            
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
 
             // Views are located by searching AssemblySource.Instance, so an assembly not added
             // here cannot supply views.

@@ -57,12 +57,12 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Plugins
         private static void BuildContainer()
         {
             var unityContainer = IoC.Get<IUnityContainer>();
-            // Only libraries in the working folder whose names end in WizardFramework.Plugins.dll
+            // Only libraries in the application folder whose names end in WizardFramework.Plugins.dll
             // are scanned, so plugins must be copied there under that suffix.
 #if NET
-            var catalog = new DirectoryCatalog(Environment.CurrentDirectory, "*WizardFrameworkNet6.Plugins.dll");
+            var catalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "*WizardFrameworkNet6.Plugins.dll");
 #else
-            var catalog = new DirectoryCatalog(Environment.CurrentDirectory, "*WizardFramework.Plugins.dll");
+            var catalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "*WizardFramework.Plugins.dll");
 #endif
             var aggregateCatalog = new AggregateCatalog(catalog);
 

@@ -52,10 +52,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
             container.RegisterType<IDefaultWizardDefinition, TaximeterWizardDefinition>();
 
             // catalog the library BL alt dll      
-            var services = new DirectoryCatalog(Environment.CurrentDirectory, "Fenmerex.WP.Applications.Taximeter.Libraries.BL.dll");
-            // Relative to the process's current directory; if the working directory differs from
-            // the application folder, the services dll is not found and its types are not
-            // registered.
+            var services = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.Taximeter.Libraries.BL.dll");
             container.RegisterCatalog(services, false);
         }
 

@@ -152,7 +152,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Host
 
             container.RegisterType<IInterfaceComms, InterfaceComms>(new InjectionConstructor(iFBcomPort, false));
 
-            var path = System.Environment.CurrentDirectory;
+            var path = System.AppDomain.CurrentDomain.BaseDirectory;
 
             // Components registered with ContainerControlledLifetimeManager are singletons for the
             // container, so every consumer shares one serial link, message queue, device model and
@@ -245,7 +245,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Host
                                                                                new InjectionConstructor(typeof(IDsrcRSE622Model),
                                                                                                         typeof(IPageViewContext)));
 
-            // Only assemblies in the working directory that match these name patterns are scanned
+            // Only assemblies in the application folder that match these name patterns are scanned
             // for MEF parts; a plugin with another file name is not picked up.
             var catalog = new AggregateCatalog(
                             new DirectoryCatalog(path, "*Attributes.dll"),
@@ -264,12 +264,13 @@ namespace Fenmerex.WP.Applications.DSRC622.Host
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
             // Index 0 must stay the entry assembly because its referenced assemblies are added
-            // next. LoadFrom resolves the relative file names against the current directory.
-            var listOfAssemblies = new List<Assembly> { Assembly.GetEntryAssembly(), Assembly.LoadFrom("Fenmerex.WP.Applications.DSRC622.Libraries.UI.dll") };
+            // next. LoadFrom resolves the file names against the application folder.
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            var listOfAssemblies = new List<Assembly> { Assembly.GetEntryAssembly(), Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.DSRC622.Libraries.UI.dll")) };
             listOfAssemblies.AddRange(listOfAssemblies[0].GetReferencedAssemblies().Select(Assembly.Load));
-            listOfAssemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            listOfAssemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            listOfAssemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            listOfAssemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            listOfAssemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            listOfAssemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
             Caliburn.Micro.AssemblySource.Instance.AddRange(listOfAssemblies);
             return base.SelectAssemblies();
         }

@@ -25,9 +25,9 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.BL
         private static void BuildContainer()
         {
             var container = IoC.Get<IUnityContainer>();
-            // Only the named data-access assembly is loaded, and only from the process working
-            // directory, so launching from another directory finds no plugins.
-            var catalog = new DirectoryCatalog(System.Environment.CurrentDirectory, "Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.dll");
+            // Only the named data-access assembly is loaded, and only from the application
+            // folder, whatever the working directory is.
+            var catalog = new DirectoryCatalog(System.AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.WirelessBrake.Libraries.DA.dll");
             // The second argument is passed as false to RegisterCatalog.
             container.RegisterCatalog(catalog, false);
         }

@@ -37,10 +37,10 @@ namespace Fenmerex.WP.Applications.CrossReference.Libraries.PL.WizardDefinitions
 
             container.RegisterType<IDefaultWizardDefinition, CrossReferenceWizardDefinition>();
 
-            // Loads only the lookup logic assembly, searched for in the current working directory,
-            // so starting from another directory finds nothing.
+            // Loads only the lookup logic assembly, searched for in the application's base
+            // directory, whatever the working directory is.
             var subDirCatalog = new DirectoryCatalog(
-                Environment.CurrentDirectory,
+                AppDomain.CurrentDomain.BaseDirectory,
                 "Fenmerex.WP.Applications.CrossReference.Libraries.BL.dll");
 
             // Makes the MEF parts from that catalog resolvable through Unity.
@@ -52,7 +52,7 @@ namespace Fenmerex.WP.Applications.CrossReference.Libraries.PL.WizardDefinitions
                 Assembly.LoadFrom(
                     string.Format(
                         "{0}\\{1}",
-                        Environment.CurrentDirectory,
+                        AppDomain.CurrentDomain.BaseDirectory,
                         "Fenmerex.WP.Common.Controls.KeyboardControl.dll")));
         }
 

@@ -134,9 +134,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
 
 
             //mef MyPlugins
-            string myPluginsFolder = Environment.CurrentDirectory;
-            // The plugin folders are read from the current directory, not from the executable
-            // folder. Only file names matching these patterns are composed.
+            string myPluginsFolder = AppDomain.CurrentDomain.BaseDirectory;
+            // The plugin folders are read from the application folder. Only file names matching
+            // these patterns are composed.
             var catalog = new ComposablePartCatalog[]
             {
                 new DirectoryCatalog(myPluginsFolder, "*Attributes.dll"),
@@ -316,16 +316,17 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
 
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
-            // LoadFrom with a bare file name resolves against the current directory. A missing
+            // LoadFrom resolves the file names against the application folder. A missing
             // assembly throws and stops start-up.
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
             var assemblies = new List<Assembly>
                              {
-                                 Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"),
-                                 Assembly.LoadFrom("Fenmerex.WP.Common.Controls.PDFViewerControl.dll"),      //  view for the EULA                                 
-                                 Assembly.LoadFrom("Fenmerex.WP.Applications.WorkshopSettings.Libraries.UI.dll"),
-                                 Assembly.LoadFrom("Fenmerex.WP.Common.Controls.KeyboardControl.dll"),
-                                 Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"),
-                                 Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"),
+                                 Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")),
+                                 Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Common.Controls.PDFViewerControl.dll")),      //  view for the EULA                                 
+                                 Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.WorkshopSettings.Libraries.UI.dll")),
+                                 Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Common.Controls.KeyboardControl.dll")),
+                                 Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")),
+                                 Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")),
                              };
 
             // The assemblies are added before the base call, so view lookup and Caliburn.Micro

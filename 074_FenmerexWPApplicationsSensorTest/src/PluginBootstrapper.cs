@@ -40,15 +40,15 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.PL.WizardDefinitions.MK
             container.RegisterType<IDefaultWizardDefinition,
                                    SensorAndCableTestWizardDefinition>();
 
-            // Both components are looked up in the current working directory, so a different
-            // working directory leaves them unfound.
-            var catalog = new DirectoryCatalog(Environment.CurrentDirectory, "Fenmerex.WP.Applications.SensorTest.Libraries.BL.dll");
+            // Both components are looked up in the application's base directory, whatever the
+            // working directory is.
+            var catalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.SensorTest.Libraries.BL.dll");
             container.RegisterCatalog(catalog);
 
             // Adding the assembly to AssemblySource lets Caliburn.Micro find views and view models
             // in it.
             AssemblySource.Instance.Add(Assembly.LoadFrom(string.Format("{0}\\{1}", 
-                                                                        System.Environment.CurrentDirectory,
+                                                                        System.AppDomain.CurrentDomain.BaseDirectory,
                                                                         "Fenmerex.WP.Common.Controls.KeyboardControl.dll")));
 
 

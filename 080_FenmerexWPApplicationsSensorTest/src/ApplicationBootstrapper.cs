@@ -175,9 +175,9 @@ namespace Fenmerex.WP.Applications.SensorTest.Host
               string.Format("ApplicationBootstrapper.BuildContainer() - BEFORE MEF: {0} assemblies loaded",
                             AppDomain.CurrentDomain.GetAssemblies().Length));
 
-            // Plugins are looked up in the current working directory, not in the exe folder, so
-            // the launch directory matters.
-            var directory = Environment.CurrentDirectory;
+            // Plugins are looked up in the exe folder, not in the current working directory, so
+            // the launch directory does not matter.
+            var directory = AppDomain.CurrentDomain.BaseDirectory;
            
             var catalog = new AggregateCatalog(
                
@@ -199,21 +199,22 @@ namespace Fenmerex.WP.Applications.SensorTest.Host
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
             Trace.WriteLine("[ApplicationBootstrapper][SelectAssemblies]");
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
 
             List<Assembly> assemblies = new List<Assembly>
                                             {
                                                  //SensorTest
                 Assembly.GetEntryAssembly(),
-                Assembly.LoadFrom("Fenmerex.WP.Applications.SensorTest.Libraries.UI.dll"),
+                Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.SensorTest.Libraries.UI.dll")),
                                             };
             // Only assemblies referenced by the entry assembly are added, not their own references
             // in turn.
             var referencedAssemblies = assemblies[0].GetReferencedAssemblies();
             assemblies.AddRange(referencedAssemblies.Select(Assembly.Load));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
-            assemblies.Add(Assembly.LoadFrom("FenmeRex.WP.Common.Controls.KeyboardControl.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "FenmeRex.WP.Common.Controls.KeyboardControl.dll")));
 
             // Assemblies are added to AssemblySource here, and LocateForModelType searches only
             // this list.

@@ -190,7 +190,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Host
             container.RegisterType<IInterfaceComms, Fenmerex.WP.Common.Services.Libraries.IFBoardComms.InterfaceComms>(new InjectionConstructor(serialPort, false));
             
             // Technician Domain Models
-            var parentDirectory = Environment.CurrentDirectory;
+            var parentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             
             container.RegisterType<IDsrcRSE651Settings, DsrcRSE651Settings>();
             
@@ -232,7 +232,7 @@ namespace Fenmerex.WP.Applications.DSRC651.Host
                 new DirectoryCatalog(parentDirectory, @"*DSRC651.Libraries.PL.WizardDefinitions.dll")
                 );
 
-            // Adds the MEF parts from the matching assemblies in the working directory to the
+            // Adds the MEF parts from the matching assemblies in the application folder to the
             // Unity container, so the wizard definitions resolve through it.
             container.RegisterCatalog(catalog, false);
 
@@ -240,22 +240,23 @@ namespace Fenmerex.WP.Applications.DSRC651.Host
         }
 
         /// <summary>
-        /// The UI assemblies are loaded by file name relative to the working directory. A missing
+        /// The UI assemblies are loaded by file name from the application folder. A missing
         /// one throws and stops startup.
         /// </summary>
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
             var assemblies = new List<Assembly>
                 {
                     Assembly.GetEntryAssembly(),
-                    Assembly.LoadFrom("Fenmerex.WP.Applications.DSRC651.Libraries.UI.dll")
+                    Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.DSRC651.Libraries.UI.dll"))
                 };
             var entryAssemblyReferences = assemblies[0].GetReferencedAssemblies();
             assemblies.AddRange(entryAssemblyReferences.Select(Assembly.Load));
 
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
 
             AssemblySource.Instance.AddRange(assemblies);
 

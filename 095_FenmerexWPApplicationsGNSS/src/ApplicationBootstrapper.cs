@@ -232,10 +232,9 @@ namespace Fenmerex.WP.Applications.GNSS
         /// </summary>
         private static AggregateCatalog RegisterStubCatalogs()
         {
-            // Catalog folders come from the current working directory, not the executable's
-            // folder. Starting the program from another directory changes which assemblies are
-            // found.
-            string folder = Environment.CurrentDirectory;
+            // Catalog folders come from the application's base directory, not the working
+            // directory.
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
 
             ComposablePartCatalog[] catalogs = {
                 new DirectoryCatalog (folder, "Fenmerex.WP.Applications.ProgrammerTest.Stubs.dll")
@@ -249,7 +248,7 @@ namespace Fenmerex.WP.Applications.GNSS
         /// </summary>
         private static AggregateCatalog RegisterCatalogs()
         {
-            string folder = Environment.CurrentDirectory;
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
 
             // These are file search patterns, so every matching assembly in the folder is added,
             // plus this executable.

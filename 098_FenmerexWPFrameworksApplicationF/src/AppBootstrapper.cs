@@ -184,9 +184,8 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host
 		/// </summary>
 		protected override IEnumerable<Assembly> SelectAssemblies()
 		{
-			// The empty path makes LoadFrom resolve the file names against the working directory
-			// outside the designer.
-			string path = string.Empty;
+			// Outside the designer the file names are resolved against the application folder.
+			string path = AppDomain.CurrentDomain.BaseDirectory;
 			if (Execute.InDesignMode)
 			{
 				path = @"R:\Workshop_Platform\Output\Debug\";

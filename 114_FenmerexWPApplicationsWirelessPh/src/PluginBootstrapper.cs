@@ -40,10 +40,9 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL
         {
             var iocContainer = IoC.Get<IUnityContainer>();
 
-            // Only the DA assembly with this exact file name, found in the current working
-            // directory, is loaded. If the process starts from another directory, its data
-            // providers are not found.
-            var directoryCatalog = new DirectoryCatalog(Environment.CurrentDirectory, "Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.DA.dll");
+            // Only the DA assembly with this exact file name, found in the application's base
+            // directory, is loaded, whatever the working directory is.
+            var directoryCatalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.DA.dll");
 
             // Makes the MEF parts of that assembly available through the Unity container, so the
             // constructor dependencies of the model, such as the database and settings providers,

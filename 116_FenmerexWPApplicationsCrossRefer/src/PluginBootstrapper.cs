@@ -34,10 +34,10 @@ namespace Fenmerex.WP.Applications.CrossReference.Libraries.BL
 			container.RegisterType<ICrossReferenceModel, CrossReferenceModel>(new InjectionConstructor(typeof (ICrossReferenceDataProvider)));
 
 
-			// Only this single data-access assembly in the current working directory is loaded,
+			// Only this single data-access assembly in the application's base directory is loaded,
 			// not the whole application folder.
 			var dir =
-				new DirectoryCatalog(Environment.CurrentDirectory,
+				new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory,
 				                     "Fenmerex.WP.Applications.CrossReference.Libraries.DA.dll");
 			container.RegisterCatalog(dir);
 		}

@@ -140,9 +140,9 @@ namespace Fenmerex.WP.Applications.CrossReference.Host
 
             container.RegisterType<IAppEnvironmentDataProvider, AppEnvironmentDataProvider>(new InjectionConstructor(serverName, databaseName));
 
-            // Plugins are found in the current working directory, so starting the program from
-            // another folder finds none.
-            string binFolder = Environment.CurrentDirectory;
+            // Plugins are found in the application's base directory, whatever the working
+            // directory is.
+            string binFolder = AppDomain.CurrentDomain.BaseDirectory;
             var catalog = new AggregateCatalog(
                 new DirectoryCatalog(binFolder, "*Attributes.dll"),
                 new DirectoryCatalog(binFolder, "*ApplicationFramework.Plugins.dll"),
@@ -153,10 +153,11 @@ namespace Fenmerex.WP.Applications.CrossReference.Host
         }
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
             var newAssemblyList = new List<Assembly>
             {
                 Assembly.GetEntryAssembly(),
-                Assembly.LoadFrom("Fenmerex.WP.Applications.CrossReference.Libraries.UI.dll")
+                Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.CrossReference.Libraries.UI.dll"))
             };
 
             var entryReferences = newAssemblyList[0].GetReferencedAssemblies();
@@ -164,9 +165,9 @@ namespace Fenmerex.WP.Applications.CrossReference.Host
             // models can be found.
             newAssemblyList.AddRange(entryReferences.Select(Assembly.Load));
 
-            newAssemblyList.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            newAssemblyList.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            newAssemblyList.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            newAssemblyList.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            newAssemblyList.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            newAssemblyList.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
             
             AssemblySource.Instance.AddRange(newAssemblyList);
             return base.SelectAssemblies();

@@ -179,9 +179,9 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Host
 
             Trace.WriteLine(String.Format("ApplicationBootstrapper.BuildContainer() - BEFORE MEF: {0} assemblies loaded", AppDomain.CurrentDomain.GetAssemblies().Length));
 
-            // The catalogs scan the current working directory, so plugins are found only when the
-            // process starts in the folder holding them.
-            var directory = Environment.CurrentDirectory;
+            // The catalogs scan the application's base directory, so plugins are found whatever
+            // the working directory is.
+            var directory = AppDomain.CurrentDomain.BaseDirectory;
 
             var catalogList = new ComposablePartCatalog[]
             {
@@ -316,13 +316,14 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Host
 
         /// <summary>
         /// Fills AssemblySource so that LocateForModelType can search the UI assemblies. The
-        /// LoadFrom paths are relative and depend on the current directory.
+        /// LoadFrom paths are resolved against the application's base directory.
         /// </summary>
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
             Debug.WriteLine("In SelectAssemblies");
 
             var entryAssembly = Assembly.GetEntryAssembly();
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
 
             var assemblies = new List<Assembly>();
 
@@ -331,7 +332,7 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Host
                 assemblies.Add(entryAssembly);
             }
 
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.UI.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.UI.dll")));
 
             // Referenced assemblies come from the first entry, which is the entry assembly when
             // present, otherwise the Libraries.UI assembly.
@@ -340,12 +341,12 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Host
             assemblies.AddRange(referenceAssembly.Select(Assembly.Load));
 
             assemblies.Add(
-                Assembly.LoadFrom(
-                    "Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.dll"));
+                Assembly.LoadFrom(System.IO.Path.Combine(baseDir,
+                    "Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.dll")));
             assemblies.Add(
-                Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom(
-                "Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.Base.dll"));
+                Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir,
+                "Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.Base.dll")));
 
             AssemblySource.Instance.AddRange(assemblies);
 

@@ -111,21 +111,22 @@ namespace Fenmerex.WP.Applications.SE5000CS.Host
         {
             Debug.WriteLine("In SelectAssemblies");
             var list = new List<Assembly> { Assembly.GetEntryAssembly() };
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
 
             //also load the UI assembly;
-            list.Add(Assembly.LoadFrom("Fenmerex.WP.Applications.SE5000CS.Libraries.UI.dll"));
+            list.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.SE5000CS.Libraries.UI.dll")));
 
             // Pulls in every assembly referenced by the entry assembly, which is list[0], so that
             // their views and view models can be located.
             list.AddRange(list[0].GetReferencedAssemblies().Select(Assembly.Load));
 
-            list.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
+            list.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
 
-            list.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
+            list.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
 
-            list.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            list.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
 
-            list.Add(Assembly.LoadFrom("FenmeRex.WP.Common.Controls.KeyboardControl.dll"));
+            list.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "FenmeRex.WP.Common.Controls.KeyboardControl.dll")));
 
             AssemblySource.Instance.AddRange(list);
             // The assemblies are added to AssemblySource directly, and the base result is returned
@@ -437,9 +438,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Host
 
             Trace.WriteLine(string.Format("ApplicationBootstrapper.BuildContainer() - BEFORE MEF: {0} assemblies loaded", AppDomain.CurrentDomain.GetAssemblies().Length));
 
-            // The MEF catalogs scan the current working directory, not the executable's folder.
-            // Starting the application from another directory means the plugin DLLs are not found.
-            string appPath = Environment.CurrentDirectory;
+            // The MEF catalogs scan the executable's folder, not the current working directory.
+            string appPath = AppDomain.CurrentDomain.BaseDirectory;
 
             var catalog1 = new System.ComponentModel.Composition.Hosting.DirectoryCatalog(appPath, "*SE5000CS.Libraries.PL.WizardDefinitions.dll");
             var catalog2 = new System.ComponentModel.Composition.Hosting.DirectoryCatalog(appPath, "*Attributes.dll");

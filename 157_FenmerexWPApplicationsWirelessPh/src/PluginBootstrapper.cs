@@ -31,9 +31,9 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.WizardDefi
             // Registering a new type replaces any earlier default wizard mapping in the container.
             container.RegisterType<IDefaultWizardDefinition, WirelessPhotocellTestWizardDefinition>();
 
-            // Loads the business-logic assembly by exact file name from the current working
-            // directory, so it must sit beside the running executable's working folder.
-            var catalog = new DirectoryCatalog(Environment.CurrentDirectory, "Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.dll");
+            // Loads the business-logic assembly by exact file name from the application's base
+            // directory, so it must sit beside the running executable.
+            var catalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.dll");
             MefContrib.Integration.Unity.UnityContainerExtensions.RegisterCatalog(container, catalog, false);
         }
     }

@@ -113,7 +113,7 @@ namespace Fenmerex.WP.Applications.Diagnostics.Host
 
             Trace.WriteLine("ApplicationBootstrapper.BuildContainer() - BEFORE MEF: " + AppDomain.CurrentDomain.GetAssemblies().Length + " assemblies loaded");
 
-            string exeDirectory = Environment.CurrentDirectory;
+            string exeDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
             var catalog = new AggregateCatalog(
                 new DirectoryCatalog(exeDirectory, "*Diagnostics.Libraries.PL.WizardDefinitions.dll"),
@@ -133,18 +133,19 @@ namespace Fenmerex.WP.Applications.Diagnostics.Host
         {
             Debug.WriteLine("In SelectAssemblies");
             var loadedAssemblies = new List<Assembly>();
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
 
             loadedAssemblies.Add(Assembly.GetEntryAssembly());
-            loadedAssemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Applications.Diagnostics.Libraries.UI.dll"));
+            loadedAssemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.Diagnostics.Libraries.UI.dll")));
             AssemblyName[] referencedAssemblies = loadedAssemblies[0].GetReferencedAssemblies();
             loadedAssemblies.AddRange(
                 referencedAssemblies
                 .Select(Assembly.Load));
 
             //Added globally because there can be more than one view/viewmodel dll
-            loadedAssemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            loadedAssemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            loadedAssemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            loadedAssemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            loadedAssemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            loadedAssemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
 
             AssemblySource.Instance.AddRange(loadedAssemblies);
             return base.SelectAssemblies();

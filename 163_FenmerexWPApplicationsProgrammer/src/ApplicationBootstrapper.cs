@@ -345,9 +345,9 @@ namespace Fenmerex.WP.Applications.Programmer.Host
         /// <returns>Returns a core aggregate catalog, to be used where access to core shared assemblies is required</returns>
         private static AggregateCatalog RegisterStubCatalogs()
         {
-            // CurrentDirectory is the process working directory, not necessarily the folder of the
-            // executable. The stub DLL is found only when the two are the same.
-            string currentAppPath = System.Environment.CurrentDirectory;
+            // BaseDirectory is the folder of the executable, whatever the process working
+            // directory is.
+            string currentAppPath = System.AppDomain.CurrentDomain.BaseDirectory;
 
             var catalogs = new ComposablePartCatalog[]
             {
@@ -366,11 +366,11 @@ namespace Fenmerex.WP.Applications.Programmer.Host
         /// <returns>Returns a core aggregate catalog, to be used where access to core shared assemblies is required</returns>
         private static AggregateCatalog RegisterCatalogs()
         {
-            // Each DirectoryCatalog scans the working directory with a file-name pattern. A DLL is
+            // Each DirectoryCatalog scans the application folder with a file-name pattern. A DLL is
             // composed only if its name matches one of these patterns, so renaming an assembly can
             // silently drop its exports. The executing assembly is added directly so this host's
             // own exports are always included.
-            string currentAppPath = System.Environment.CurrentDirectory;
+            string currentAppPath = System.AppDomain.CurrentDomain.BaseDirectory;
 
             var catalogs = new ComposablePartCatalog[]
             {

@@ -30,9 +30,9 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Libraries.PL.WizardDefinitions
 
             unityContainer.RegisterType<IDefaultWizardDefinition, ProductUpgradeWizardDefinition>();
 
-            // The catalog is scoped to the working folder at load time, so the business logic
-            // library must sit in the process's current directory, not beside this plugin.
-            DirectoryCatalog catalog = new DirectoryCatalog(CurrentDirectory, "Fenmerex.WP.Applications.ProductUpgrade.Libraries.BL.dll");
+            // The catalog is scoped to the application folder, so the business logic library
+            // must sit beside the executable, whatever the working directory is.
+            DirectoryCatalog catalog = new DirectoryCatalog(System.AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.ProductUpgrade.Libraries.BL.dll");
 
             unityContainer.RegisterCatalog(catalog);
         }

@@ -36,14 +36,14 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.WizardDefinitio
             // yields an ApplicationSheetWizardDefinition.
             myContainer.RegisterType<IDefaultWizardDefinition, ApplicationSheetWizardDefinition>();
 
-            // The business-layer DLL is looked up in the current working directory, not the
-            // plugin's own folder; if it is absent there, none of its parts are registered.
-            var wizardDefs = new DirectoryCatalog(Environment.CurrentDirectory, "Fenmerex.WP.Applications.ApplicationSheet.Libraries.BL.dll");
+            // The business-layer DLL is looked up in the application's base directory; if it is
+            // absent there, none of its parts are registered.
+            var wizardDefs = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.ApplicationSheet.Libraries.BL.dll");
             myContainer.RegisterCatalog(wizardDefs, false);
 
             // Adding the keyboard control assembly lets Caliburn.Micro locate views from it;
             // LoadFrom throws if the file is missing.
-            Caliburn.Micro.AssemblySource.Instance.Add(Assembly.LoadFrom(string.Format("{0}\\{1}", Environment.CurrentDirectory, "Fenmerex.WP.Common.Controls.KeyboardControl.dll")));
+            Caliburn.Micro.AssemblySource.Instance.Add(Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Common.Controls.KeyboardControl.dll")));
         }
         #endregion
     }

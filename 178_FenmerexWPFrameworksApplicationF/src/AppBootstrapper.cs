@@ -129,9 +129,8 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host
 
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
-            // Outside design mode the path is empty, so the DLLs load relative to the working
-            // directory.
-            var path = string.Empty;
+            // Outside design mode the DLLs load from the application folder.
+            var path = AppDomain.CurrentDomain.BaseDirectory;
 
             if (Execute.InDesignMode)
             {

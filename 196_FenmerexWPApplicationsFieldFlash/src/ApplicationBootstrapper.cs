@@ -142,9 +142,9 @@ sealed class ApplicationBootstrapper : BootstrapperBase, IHandle<ThreadingExcept
 
 
         Trace.WriteLine(string.Format("ApplicationBootstrapper.BuildContainer() - BEFORE MEF: {0} assemblies loaded", AppDomain.CurrentDomain.GetAssemblies().Length));
-        var path = Environment.CurrentDirectory;
-        // Only DLLs in the current working directory whose names match these patterns are scanned,
-        // so launching from another directory finds no plugins.
+        var path = AppDomain.CurrentDomain.BaseDirectory;
+        // Only DLLs in the application folder whose names match these patterns are scanned,
+        // whatever the working directory is.
         var catalogs = new ComposablePartCatalog[]
         {
             new DirectoryCatalog(path, "*Attributes.dll"),
@@ -258,8 +258,9 @@ sealed class ApplicationBootstrapper : BootstrapperBase, IHandle<ThreadingExcept
         Assembly[] assemblies;
 
         var mainAssembly = Assembly.GetEntryAssembly();
+        var baseDir = AppDomain.CurrentDomain.BaseDirectory;
         // Force loading of the UI project
-        var uiAssembly = Assembly.LoadFrom("Fenmerex.WP.Applications.FieldFlash.Libraries.UI.dll");
+        var uiAssembly = Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.FieldFlash.Libraries.UI.dll"));
 
 
         var assembly = new List<Assembly>();
@@ -275,11 +276,11 @@ sealed class ApplicationBootstrapper : BootstrapperBase, IHandle<ThreadingExcept
         assembly.AddRange(references.Select(Assembly.Load));
 
         // Add Frameworks
-        assembly.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.dll"));
-        assembly.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.dll"));
+        assembly.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.dll")));
+        assembly.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.dll")));
 
         // Wizard:App Add in assembly which contains base view model classes - Fenmerex.WP.Frameworks
-        assembly.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.Base.dll"));
+        assembly.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.Base.dll")));
 
         assemblies = assembly.ToArray();
         // Views are found by LocateForModelType only in assemblies added to AssemblySource here.

@@ -44,13 +44,13 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.PL.WizardDefinitions.MK
             container.RegisterType<IDefaultWizardDefinition, CalibrationWizardDefinition>();
 
             // Load the project and associated assemblies
-            var catalog = new DirectoryCatalog(Environment.CurrentDirectory, "Fenmerex.WP.Applications.Calibration.Libraries.BL.dll");
-            // This relies on the BL assembly being in the current working directory. If the file
+            var catalog = new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.Calibration.Libraries.BL.dll");
+            // This relies on the BL assembly being in the application's base directory. If the file
             // is not found, the catalog comes up empty and no BL parts are registered.
             container.RegisterCatalog(catalog);
 
             //Load Keyboard dll for calibration
-            var assembly = Assembly.LoadFrom(string.Format("{0}\\{1}", Environment.CurrentDirectory,
+            var assembly = Assembly.LoadFrom(string.Format("{0}\\{1}", AppDomain.CurrentDomain.BaseDirectory,
                                   "Fenmerex.WP.Common.Controls.KeyboardControl.dll"));
             // This is added to AssemblySource so that Caliburn.Micro can find views and view
             // models in the keyboard assembly.

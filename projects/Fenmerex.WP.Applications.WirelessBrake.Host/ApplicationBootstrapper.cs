@@ -69,7 +69,7 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Host
             container.RegisterType<IWirelessBrakeViewModel, WirelessBrakeViewModel>();
             container.RegisterType<IDefaultWizardDefinition, WirelessBrakeWizardDefinition>();
 
-            string directory = Environment.CurrentDirectory;
+            string directory = AppDomain.CurrentDomain.BaseDirectory;
             container.RegisterCatalog(new AggregateCatalog(
                 new DirectoryCatalog(directory, "*Attributes.dll"),
                 new DirectoryCatalog(directory, "*ApplicationFramework.Plugins.dll"),

@@ -14,7 +14,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host
 	{
 		/// <summary>
 		/// File names of the host's MVVM assemblies (views and view models) that the host does not
-		/// reference; SelectAssemblies loads each from the working directory.
+		/// reference; SelectAssemblies loads each from the application folder.
 		/// </summary>
 		protected abstract IList<string> GetUnreferencedMvvmAssemblies();
 	}

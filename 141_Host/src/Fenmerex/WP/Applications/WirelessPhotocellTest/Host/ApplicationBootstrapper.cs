@@ -203,9 +203,9 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Host {
                 (new InjectionConstructor(typeof(IWirelessPhotocellTestModel)));
 
             // Register stuff for dependancy injection.
-            var directory = Environment.CurrentDirectory;
-            // Plugins are found by file-name pattern in the working directory, so starting the
-            // program from another folder finds none.
+            var directory = AppDomain.CurrentDomain.BaseDirectory;
+            // Plugins are found by file-name pattern in the application folder, whatever the
+            // working directory is.
             var catalog = new AggregateCatalog(
                 new DirectoryCatalog(directory, "*Attributes.dll"),
                 new DirectoryCatalog(directory, "*ApplicationFramework.Plugins.dll"),
@@ -218,10 +218,11 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Host {
         }
 
         protected override IEnumerable<Assembly> SelectAssemblies() {
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
             var assemblies = new List<Assembly>
             {
                 Assembly.GetEntryAssembly(),
-                Assembly.LoadFrom("Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.UI.dll")
+                Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.UI.dll"))
             };
 
             // The entry assembly's references are loaded as well so that views they define can be
@@ -229,9 +230,9 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Host {
             var entryAssemblyReferences = assemblies[0].GetReferencedAssemblies();
             assemblies.AddRange(entryAssemblyReferences.Select(Assembly.Load));
 
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
 
             //so the view locator uses the plugin assemblies
             AssemblySource.Instance.AddRange(assemblies);

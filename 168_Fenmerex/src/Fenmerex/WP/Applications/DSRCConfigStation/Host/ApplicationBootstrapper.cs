@@ -128,9 +128,9 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Host
             Trace.WriteLine(
                 $@"ApplicationBootstrapper.BuildContainer() - BEFORE MEF: {AppDomain.CurrentDomain.GetAssemblies().Length} assemblies loaded");
 
-            // Plug-in DLLs are searched in the current working directory, not the executable
-            // folder, so starting from another directory finds no plug-ins.
-            var path = Environment.CurrentDirectory;
+            // Plug-in DLLs are searched in the executable folder, not the current working
+            // directory, so the start directory does not matter.
+            var path = AppDomain.CurrentDomain.BaseDirectory;
             ComposablePartCatalog[] catalogs =
             {
                 new DirectoryCatalog(path, "*Attributes.dll"),
@@ -221,15 +221,16 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Host
                 assemblies.Add(enteredAssembly);
             }
 
-            // LoadFrom resolves these relative paths against the current directory.
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Applications.DSRCConfigStation.Libraries.UI.dll"));
+            // LoadFrom resolves these file names against the application folder.
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Applications.DSRCConfigStation.Libraries.UI.dll")));
             // assemblies[0] is the entry assembly only when it is not null; otherwise it is the UI
             // library.
             var refAss = assemblies[0].GetReferencedAssemblies();
             assemblies.AddRange(refAss.Select(Assembly.Load));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.dll"));
-            assemblies.Add(Assembly.LoadFrom("Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.Base.dll"));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.dll")));
+            assemblies.Add(Assembly.LoadFrom(System.IO.Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.UI.Base.dll")));
 
             // Views are searched only in these assemblies, so a view outside them is never found
             // by LocateForModelType.

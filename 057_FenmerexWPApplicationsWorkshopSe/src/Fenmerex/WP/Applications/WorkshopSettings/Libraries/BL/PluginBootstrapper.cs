@@ -45,10 +45,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL
 
             // Register the MEF exports of the DataAccess plugin with the Unity container
 
-            var catalogDataAccess = new DirectoryCatalog(System.Environment.CurrentDirectory, "Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.dll");
+            var catalogDataAccess = new DirectoryCatalog(System.AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.dll");
 
-            // Only the named data-access assembly in the process's current directory is scanned.
-            // If the working directory is elsewhere, none of its exports are registered.
+            // Only the named data-access assembly in the application's base directory is scanned,
+            // whatever the working directory is.
             container.RegisterCatalog(catalogDataAccess);
 
         }
