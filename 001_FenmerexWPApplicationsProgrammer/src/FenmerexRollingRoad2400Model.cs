@@ -49,7 +49,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             // Comms are opened once before all three sends; startComms is used only to reopen them
             // after a failed try.
-            myCommsHelper.InitiateComms(true);
+            try
+            {
+                myCommsHelper.InitiateComms(true);
+            }
+            catch (Exception)
+            {
+                myCommsHelper.StopCommsResources();
+            }
 
             // These two delegates let a retry tear down the comms resources and open them again
             // before trying once more.

@@ -48,7 +48,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // We need to set Comms to standard so that sending W and K Factors will use correct Comms settings
             // Specifically Bus Idle Time needs to be 50ms so we can send to 2400/g2 tachographs
             // Also this allows us to use SRE-OCXC similar to Primary Model
-            myCommsHelper.InitiateComms(true);
+            try
+            {
+                myCommsHelper.InitiateComms(true);
+            }
+            catch (Exception)
+            {
+                myCommsHelper.StopCommsResources();
+            }
 
             // Define the cleanup action and retry action
             System.Func<bool> cleanUp = () => myCommsHelper.StopCommsResources();

@@ -46,7 +46,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
     {
       ITachoType theTacho = myDataProvider.CurrentTacograph;
 
-      myCommsHelper.InitiateComms(true);
+      try
+      {
+        myCommsHelper.InitiateComms(true);
+      }
+      catch (Exception)
+      {
+        myCommsHelper.StopCommsResources();
+      }
 
       // Between failed attempts the retry helper can stop and reopen the link; these delegates
       // supply both steps.
@@ -65,7 +72,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
       , Func<bool> startComms)
     {
       if (CurrentTachographCanBeUpdatedWithWFactor)
-        RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendWFactorToTachograph(theTacho, myAverageWFactor), cleanUp, startComms);
+        RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendWFactorToTachograph(theTacho, GetAveragedWFactor()), cleanUp, startComms);
     }
 
     private void SendKFactor(
@@ -74,7 +81,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
      , Func<bool> startComms)
     {
       if (CurrentTachographCanBeUpdatedWithKFactor)
-        RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendKFactorToTachograph(theTacho, myCalculatedKFactor), cleanUp, startComms);
+        RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendKFactorToTachograph(theTacho, GetCalculatedKFactor()), cleanUp, startComms);
     }
   }
 

@@ -440,9 +440,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 try
                 {
-                    // This sends the cached average field directly. Unless GetAveragedWFactor has
-                    // been called since the last reset, it still holds Int32.MinValue.
-                    aOperationResult = myCommsHelper.SendWFactorToTachograph(aCurrentTacho, myAverageWFactor);
+                    // The average comes through GetAveragedWFactor, which computes it if it is not
+                    // yet cached.
+                    aOperationResult = myCommsHelper.SendWFactorToTachograph(aCurrentTacho, GetAveragedWFactor());
                 }
                 catch (Exception e)
                 {
@@ -462,9 +462,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             {
                 try
                 {
-                    // The K-factor field is only set by GetCalculatedKFactor or
-                    // GetDilSwitchSettings. Both of those require the Complete state.
-                    aOperationResult = myCommsHelper.SendKFactorToTachograph(aCurrentTacho, myCalculatedKFactor);
+                    // The K factor comes through GetCalculatedKFactor, which computes it if it is
+                    // not yet cached.
+                    aOperationResult = myCommsHelper.SendKFactorToTachograph(aCurrentTacho, GetCalculatedKFactor());
                 }
                 catch (Exception e)
                 {

@@ -59,7 +59,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             //copy the tacho to this local variable incase it is changed by another thread whilst this method is executing
             ITachoType theTacho = myDataProvider.CurrentTacograph;
 
-            myCommsHelper.InitiateComms(true);
+            try
+            {
+                myCommsHelper.InitiateComms(true);
+            }
+            catch (Exception)
+            {
+                myCommsHelper.StopCommsResources();
+            }
 
             var cleanUp = new System.Func<bool>(() => myCommsHelper.StopCommsResources());
             // Restart reopens for writing so a retried send runs in the same security state as the
@@ -78,7 +85,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             if (this.CurrentTachographCanBeUpdatedWithWFactor)
             {
-                RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendWFactorToTachograph(theTacho, myAverageWFactor), cleanUp, startComms);
+                RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendWFactorToTachograph(theTacho, GetAveragedWFactor()), cleanUp, startComms);
             }
         }
 
@@ -90,7 +97,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             if (this.CurrentTachographCanBeUpdatedWithKFactor)
             {
-                RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendKFactorToTachograph(theTacho, myCalculatedKFactor), cleanUp, startComms);
+                RollingRoadUtil.PerformRetryableAction(() => myCommsHelper.SendKFactorToTachograph(theTacho, GetCalculatedKFactor()), cleanUp, startComms);
             }
         }
     }

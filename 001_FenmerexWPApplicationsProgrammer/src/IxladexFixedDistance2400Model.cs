@@ -68,7 +68,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             // Comms are opened here because InitiateComms is overridden to do nothing for this
             // family, so every send below depends on this call.
-            _commsHelper.InitiateComms(true);
+            try
+            {
+                _commsHelper.InitiateComms(true);
+            }
+            catch (Exception)
+            {
+                _commsHelper.StopCommsResources();
+            }
 
             
             // Each send retries through PerformRetryableAction, which is given this cleanup and a

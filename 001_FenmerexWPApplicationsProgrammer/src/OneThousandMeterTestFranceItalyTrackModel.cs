@@ -192,14 +192,20 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
         private void CleanUpComms(Task[] tasks)
         {
-            // stop the comms
-            kLine.StopCommsResourcesFromProgrammingState(comms, tachoNameId);
+            try
+            {
+                // stop the comms
+                kLine.StopCommsResourcesFromProgrammingState(comms, tachoNameId);
 
-            // The photocell is returned to idle before resetEvent is set, so StopTest returns only
-            // after idle mode is acknowledged.
-            SetPhotocellToIdleMode();
-
-            resetEvent.Set();
+                // The photocell is returned to idle before resetEvent is set, so StopTest returns
+                // only after idle mode is acknowledged.
+                SetPhotocellToIdleMode();
+            }
+            finally
+            {
+                // Set even when a cleanup command throws, so StopTest cannot hang.
+                resetEvent.Set();
+            }
 
             // Only the first faulted task's first inner exception is published; the break stops
             // any further reports.

@@ -72,7 +72,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             // Comms are opened here and not in InitiateComms, which deliberately leaves them
             // closed; all test data must already be collected before this method runs.
-            this.myCommsHelper.InitiateComms(true);
+            try
+            {
+                this.myCommsHelper.InitiateComms(true);
+            }
+            catch (Exception)
+            {
+                this.myCommsHelper.StopCommsResources();
+            }
 
             // Each send gets the same pair of callbacks: one closes the comms resources and the
             // other reopens them with the same argument as the opening call, so a retry can run on

@@ -43,7 +43,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
 
             // Comms are opened here rather than in InitiateComms, which for this model
             // deliberately opens nothing; both sends below depend on this link being open.
-            myCommsHelper.InitiateComms(true);
+            try
+            {
+                myCommsHelper.InitiateComms(true);
+            }
+            catch (Exception)
+            {
+                myCommsHelper.StopCommsResources();
+            }
 
             // Tears down the comms resources between retries; its bool result is passed back to
             // PerformRetryableAction, which decides whether to carry on.

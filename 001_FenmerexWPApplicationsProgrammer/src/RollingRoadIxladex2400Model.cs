@@ -98,7 +98,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             // The line is opened before any write, and the same open call is handed to every
             // retry, so a failed send closes the resources and reopens the line before trying
             // again.
-            _commsHelper.InitiateComms(true);
+            try
+            {
+                _commsHelper.InitiateComms(true);
+            }
+            catch (Exception)
+            {
+                _commsHelper.StopCommsResources();
+            }
             Func<bool> cleanUp = () => _commsHelper.StopCommsResources();
             Func<bool> startuUp = () => _commsHelper.InitiateComms(true);
 

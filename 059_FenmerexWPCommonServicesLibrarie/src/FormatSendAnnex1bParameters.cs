@@ -1001,6 +1001,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                     ResponseMessage = KlineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.KWP_SE1381_SerialNumber, txdata);
                     result = ResponseMessage.receivedData;
                 }
+                else
+                {
+                    return false;
+                }
             }
             state = false;
             if (ResponseMessage.status == true)
@@ -1043,6 +1047,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                 {
                     ResponseMessage = KlineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.KWP_SE5000_PulseFactor, txdata);
                     result = ResponseMessage.receivedData;
+                }
+                else
+                {
+                    return false;
                 }
             }
 

@@ -116,10 +116,9 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             {
                 // The timeout passed is the constant 5. The reply comes back as ParamSetRsRoot,
                 // the same type as the beacon update reply.
-                rSE622DataProvider.SetTransactionTimeout(EchoTransaction.transactionTimeout);
-                // The flag is raised only after the command is sent, so a reply that arrives
-                // before this line is lost and the loop waits for another.
+                // The flag is raised before sending, so an early reply still clears it.
                 this.waitForTransactionTimeout = true;
+                rSE622DataProvider.SetTransactionTimeout(EchoTransaction.transactionTimeout);
                 // Only this wait also ends on IsCancelled. The other waits in this class keep
                 // polling until their reply arrives or CleanUp clears the flag.
                 while (this.waitForTransactionTimeout && !IsCancelled)
@@ -140,8 +139,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("ECHO - TRANSMODEL:  GET BEACON ID START");
             if (!IsCancelled)
             {
-                this.rSE622DataProvider.GetDeviceParameters();
                 this.waitForParamGet = true;
+                this.rSE622DataProvider.GetDeviceParameters();
                 while (this.waitForParamGet)
                 {
                     Thread.Sleep(200);
@@ -162,8 +161,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             {
                 // Sends the beaconId stored by GetBeaconId, which is already the device value plus
                 // 10. Without GetBeaconId first, the field is 0.
-                rSE622DataProvider.IncrementBeaconId(beaconId);
                 this.waitForParamSet = true;
+                rSE622DataProvider.IncrementBeaconId(beaconId);
                 while (this.waitForParamSet)
                 {
                     Thread.Sleep(200);
@@ -181,8 +180,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("ECHO - TRANSMODEL:  START ECHO TRANSACTION START");
             if (!IsCancelled)
             {
-                rSE622DataProvider.StartEchoTransaction();
                 this.waitForTransactionStart = true;
+                rSE622DataProvider.StartEchoTransaction();
                 // Cleared by an ObuTransEchoRoot message, which also stores the result returned by
                 // ReturnTransaction.
                 while (this.waitForTransactionStart)
@@ -202,8 +201,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("ECHO - TRANSMODEL:  STOP ECHO TRANSACTION START");
             if (!IsCancelled)
             {
-                rSE622DataProvider.StopTransaction();
                 this.waitForTransactionStop = true;
+                rSE622DataProvider.StopTransaction();
                 while (this.waitForTransactionStop)
                 {
                     Thread.Sleep(200);
@@ -221,8 +220,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("ECHO - TRANSMODEL:  CLEAR TRANSACTION START");
             if (!IsCancelled)
             {
-                rSE622DataProvider.ClearBuffer();
                 this.waitForBufferClear = true;
+                rSE622DataProvider.ClearBuffer();
                 while (this.waitForBufferClear)
                 {
                     Thread.Sleep(200);

@@ -92,8 +92,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("INITIALIZE - TRANSMODEL:  PING DEVICE");
             // There is no cancel check or timeout here. If no PingRsRoot reply arrives, only
             // CleanUp from another thread ends the wait.
-            rSE622DataProvider.PingCommand();
             this.waitForPing = true;
+            rSE622DataProvider.PingCommand();
             while (this.waitForPing)
             {
                 Thread.Sleep(500);
@@ -108,8 +108,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
         public IInitializeDevice StopTransaction()
         {
             Console.WriteLine("INITIALIZE - TRANSMODEL:  STOP TRANSACTION");
-            rSE622DataProvider.StopTransaction();
             this.waitForTransactionStop = true;
+            rSE622DataProvider.StopTransaction();
             while (this.waitForTransactionStop)
             {
                 Thread.Sleep(500);
@@ -126,8 +126,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             Console.WriteLine("INITIALIZE - TRANSMODEL:  SET DEVICE TIME");
             // Sends local time as a 14-digit string, for example 2:05:09 pm on 3 March 2021
             // becomes "20210303140509".
-            rSE622DataProvider.SetTime(DateTime.Now.ToString("yyyyMMddHHmmss"));
             this.waitForSetTime = true;
+            rSE622DataProvider.SetTime(DateTime.Now.ToString("yyyyMMddHHmmss"));
             while (this.waitForSetTime)
             {
                 Thread.Sleep(500);
@@ -142,8 +142,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
         public IInitializeDevice GetDeviceTime()
         {
             Console.WriteLine("INITIALIZE - TRANSMODEL:  GET DEVICE TIME");
-            rSE622DataProvider.GetDateTime();
             this.waitForGetTime = true;
+            rSE622DataProvider.GetDateTime();
             while (this.waitForGetTime)
             {
                 Thread.Sleep(500);
@@ -158,8 +158,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
         public IInitializeDevice GetDeviceStatus()
         {
             Console.WriteLine("INITIALIZE - TRANSMODEL:  GET DEVICE STATUS");
-            rSE622DataProvider.GetDeviceStatus();
             this.waitForStatus = true;
+            rSE622DataProvider.GetDeviceStatus();
             while (this.waitForStatus)
             {
                 Thread.Sleep(500);

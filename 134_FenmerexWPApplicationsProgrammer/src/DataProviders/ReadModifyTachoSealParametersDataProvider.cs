@@ -136,7 +136,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                                 var returnResult = this.GetSealsNumbers(this._tachoSealParamTachoData, this.TachoType.TachoId);
                               for (int i = 0; i < returnResult.Length; i++)
                               {
-                                  _paramsDisplayData.Add(returnResult[i]);
+                                  if (returnResult[i] != null)
+                                  {
+                                      _paramsDisplayData.Add(returnResult[i]);
+                                  }
                               }
                             }
                         break;

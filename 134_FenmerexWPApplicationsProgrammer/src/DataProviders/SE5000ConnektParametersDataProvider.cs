@@ -202,12 +202,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
             if (!KLineMessageRoutines.CheckForParameterSupported(ec)) {
                 return;
             }
-            // GetSealsNumbers can return null slots when fewer than five records arrive, and those
-            // nulls are added to r as they are.
+            // GetSealsNumbers leaves null slots when fewer than five records arrive; they are
+            // skipped.
             var sealsList = GetSealsNumbers(TachoSealsOriginalValue, TachoType.TachoId);
             foreach (var seal in sealsList) 
             {
-                r.Add(seal);
+                if (seal != null)
+                {
+                    r.Add(seal);
+                }
             }
         }
 

@@ -192,7 +192,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                                     // Smartach sends the date as a big-endian 32-bit count of
                                     // seconds in bytes 7-10. Day and month are printed without
                                     // zero padding, for example "5.3.2024".
-                                    ts = dc.DateFromSeconds((ulong)(response.receivedData[10] + (response.receivedData[9] << 8) + (response.receivedData[8] << 16) + (response.receivedData[7] << 24)));
+                                    ts = dc.DateFromSeconds((ulong)(response.receivedData[10] + (response.receivedData[9] << 8) + (response.receivedData[8] << 16) + ((uint)response.receivedData[7] << 24)));
 
                                     tachoInformation.EcuManufacturingDate = ((Convert.ToString(ts.days)) + '.');
                                     tachoInformation.EcuManufacturingDate = ((tachoInformation.EcuManufacturingDate) + (Convert.ToString(ts.months)) + '.');

@@ -47,12 +47,19 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.ViewModels.Pag
             ThreadTaskFactory.Instance.StartNew(() =>
                 {
                     // DoAction and AfterAction run on the background task, in that order; an
-                    // exception in DoAction skips AfterAction, so Next is never enabled and the
-                    // wizard does not advance.
+                    // exception in DoAction skips AfterAction, so Next is never enabled, but the
+                    // marquee stops and Previous and Cancel become available.
                     DoAction();
                     AfterAction();
-                }, () => Trace.WriteLine(GetType() +
-                                         "::OnViewLoaded() : An exception during the IPerformAction model.DoAction() task or its model.AfterAction() completion cleanup. "));
+                }, () =>
+                {
+                    Trace.WriteLine(GetType() +
+                                    "::OnViewLoaded() : An exception during the IPerformAction model.DoAction() task or its model.AfterAction() completion cleanup. ");
+                    StartMarquee = false;
+                    CanPrevious = true;
+                    CanCancel = true;
+                    ParentRefresh();
+                });
         }
 
         /// <summary>

@@ -189,7 +189,10 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLib.Models
         protected override void OnTouchUp(TouchEventArgs e)
         {
             base.OnTouchUp(e);
+            bool wasPressed = IsPressed;
             IsPressed = false;
+            if (wasPressed)
+                OnClick();
         }
 
         protected override void OnTouchLeave(TouchEventArgs e)

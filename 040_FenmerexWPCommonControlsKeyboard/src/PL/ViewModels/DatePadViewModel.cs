@@ -315,6 +315,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
                         if (this.Month.Length == 0)
                         {
                             this._selectedTextBox = SelectableTextBox.Day;
+                            this._currentIndex = this.Day.Length;
                             this.Delete();
                         }
                         else
@@ -332,6 +333,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
                         if (this.Year.Length == 0)
                         {
                             this._selectedTextBox = SelectableTextBox.Month;
+                            this._currentIndex = this.Month.Length;
                             this.Delete();
                         }
                         else

@@ -763,9 +763,9 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
         {
             if (ValidateAllFields())
             {
-                // The event is raised only after every enabled field passes. With no subscriber,
-                // raising it throws, because it is invoked without a null check.
-                EnterPressed(this, new EventArgs());
+                // The event is raised only after every enabled field passes; with no subscriber
+                // nothing is raised.
+                EnterPressed?.Invoke(this, new EventArgs());
             }
         }
 
@@ -776,9 +776,8 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
 
         public void Escape()
         {
-            // This is raised without validation or a null check, so cancelling always works but
-            // needs a subscriber.
-            EscapePressed(this, new EventArgs());
+            // This is raised without validation, so cancelling always works.
+            EscapePressed?.Invoke(this, new EventArgs());
         }
 
         /// <summary>

@@ -131,7 +131,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
                 case 0:
                     if (Hours.Length < 2)
                     {
-                        Hours = "0" + Hours;
+                        Hours = Hours.PadLeft(2, '0');
                     }
                     _tabIndex = ++_tabIndex;
                     break;
@@ -236,7 +236,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             }
 
             // A single hour digit is padded first, e.g. "7:30" becomes "07:30".
-            if (defaultContent.Length < 5)
+            if (defaultContent.Length < 5 && defaultContent.Contains(":"))
                 defaultContent = PadTime(defaultContent);
 
             try

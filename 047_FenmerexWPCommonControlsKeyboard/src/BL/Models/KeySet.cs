@@ -50,6 +50,7 @@ public class KeySet : IKeySet
         // State4; for any other culture a State4 element is ignored.
         var isExpandedCharSet =
             _lcid.Equals("pl-PL") ||
+            _lcid.Equals("cs-CZ") ||
             _lcid.Equals("cz-CZ") ||
             _lcid.Equals("ru-RU") ||
             _lcid.Equals("uk-UA") ||

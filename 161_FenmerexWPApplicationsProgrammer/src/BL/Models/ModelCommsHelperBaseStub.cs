@@ -322,11 +322,13 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     {
                         responseMessage = myKlineMessageRoutines.WriteFingerPrint(myInterfaceComms, tachoType.TachoNameId, myFingerprint);
                         myInterfaceComms.Wait(20);
-                        // The tester-present result is not checked. The value returned is the
-                        // status of the fingerprint write, and the 50 ms pause gives the periodic
-                        // message time to start.
-                        myKlineMessageRoutines.StartTesterPresent(myInterfaceComms, KLineMessageRoutines.Test.Period_500ms_Voltage);
-                        myInterfaceComms.Wait(50);
+                        // Tester present starts only after a good fingerprint write, whose status
+                        // is returned; the 50 ms pause gives the periodic message time to start.
+                        if (responseMessage.status)
+                        {
+                            myKlineMessageRoutines.StartTesterPresent(myInterfaceComms, KLineMessageRoutines.Test.Period_500ms_Voltage);
+                            myInterfaceComms.Wait(50);
+                        }
                     }
                 }
             }

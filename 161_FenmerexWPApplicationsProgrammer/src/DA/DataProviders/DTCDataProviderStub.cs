@@ -363,9 +363,9 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                             DateTimeConversion conversion = new DateTimeConversion();
                             // The four bytes 15 to 18 form a big-endian seconds count. Byte 15 is
-                            // shifted by 24 as an int before the widening to ulong, so a top byte
-                            // of 0x80 or more turns negative and sign-extends.
-                            timeStruct = conversion.DateFromSeconds((ulong)(_responseMessage.receivedData[18]) + (ulong)(_responseMessage.receivedData[17] << 8) + (ulong)(_responseMessage.receivedData[16] << 16) + (ulong)(_responseMessage.receivedData[15] << 24));
+                            // widened to ulong before its shift by 24, so a top byte of 0x80 or
+                            // more does not sign-extend.
+                            timeStruct = conversion.DateFromSeconds((ulong)(_responseMessage.receivedData[18]) + (ulong)(_responseMessage.receivedData[17] << 8) + (ulong)(_responseMessage.receivedData[16] << 16) + ((ulong)_responseMessage.receivedData[15] << 24));
 
                             _statusList.seconds = (byte)timeStruct.seconds;
                             _statusList.minutes = timeStruct.minutes;

@@ -115,7 +115,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                                 // Bytes 7 to 10 form a big-endian count of seconds that
                                 // DateFromSeconds turns into a date, e.g. 00 00 01 00 gives 256
                                 // seconds.
-                                manufacturingDate = dateTimeConversion.DateFromSeconds((ulong)(response.receivedData[10] + (response.receivedData[9] << 8) + (response.receivedData[8] << 16) + (response.receivedData[7] << 24)));
+                                manufacturingDate = dateTimeConversion.DateFromSeconds((ulong)(response.receivedData[10] + (response.receivedData[9] << 8) + (response.receivedData[8] << 16) + ((uint)response.receivedData[7] << 24)));
 
                                 tachographInformation.EcuManufacturingDate = Convert.ToString(manufacturingDate.days) + '.';
                                 tachographInformation.EcuManufacturingDate = tachographInformation.EcuManufacturingDate + Convert.ToString(manufacturingDate.months) + '.';

@@ -313,11 +313,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status)
             {
-                // The byte's decimal text is reparsed as hex. For example, 0x0C (12) becomes "12",
-                // which reads as 0x12, giving 18, so the output is "18". Bytes of 100 or more form
-                // text like "100" = 0x100, which overflows byte and throws.
-                var highByte = byte.Parse(theResponse.receivedData[7].ToString(), System.Globalization.NumberStyles.HexNumber).ToString("00");
-                var lowByte = byte.Parse(theResponse.receivedData[8].ToString(), System.Globalization.NumberStyles.HexNumber).ToString("00");
+                // Each byte is shown as two hex digits, as the send side writes it, so 0x12 gives
+                // "12".
+                var highByte = theResponse.receivedData[7].ToString("X2");
+                var lowByte = theResponse.receivedData[8].ToString("X2");
 
                 // High part first. For example, bytes 1 and 2 give "01" + "02" = "0102".
                 hwVersionInformation = highByte + lowByte;
@@ -330,8 +329,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             return new Tuple<String, EnumErrorCode>(hwVersionInformation, error);
         }
         /// <summary>
-        /// Decoded the same way as FormatHWVersionInformation, including the overflow for byte
-        /// values of 100 and above.
+        /// Decoded the same way as FormatHWVersionInformation.
         /// </summary>
         public Tuple<String, EnumErrorCode> FormatSWVersionInformation(IInterfaceComms boardComms)
         {
@@ -344,8 +342,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             if (theResponse.status)
             {
                 // Generic format is [SoftwareNumber,SoftwareVariant] = [06,06] = Version 6.6
-                var highByte = byte.Parse(theResponse.receivedData[7].ToString(), System.Globalization.NumberStyles.HexNumber).ToString("00");
-                var lowByte = byte.Parse(theResponse.receivedData[8].ToString(), System.Globalization.NumberStyles.HexNumber).ToString("00");
+                var highByte = theResponse.receivedData[7].ToString("X2");
+                var lowByte = theResponse.receivedData[8].ToString("X2");
 
                 swVersionInformation = highByte + lowByte;
             }

@@ -509,9 +509,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 		{
 			var success = false;
 			var hexData = new byte[2];
-			// The hex string fills the 2-byte buffer from the start. A one-character value becomes
-			// "X " after padding, and the space is not a hex digit, so parsing throws.
-			StringToByteArray(value.PadRight(2)).CopyTo(hexData, 0);
+			// The hex string fills the 2-byte buffer from the start. A short value is padded with
+			// '0', so "1" becomes "1000".
+			StringToByteArray(value.PadRight(4, '0')).CopyTo(hexData, 0);
 			theResponse = _klineRoutine.WriteData(boardComms, KlineDigitalRDITypes.GMLANDataValueF155, hexData);
 			if (theResponse.status)
 			{
@@ -532,7 +532,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 		{
 			var success = false;
 			var hexData = new byte[2];
-			StringToByteArray(value.PadRight(2)).CopyTo(hexData, 0);
+			StringToByteArray(value.PadRight(4, '0')).CopyTo(hexData, 0);
 			theResponse = _klineRoutine.WriteData(boardComms, KlineDigitalRDITypes.GMLANDataValueF154, hexData);
 			if (theResponse.status)
 			{
@@ -553,7 +553,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 		{
 			var success = false;
 			var hexData = new byte[3];
-			StringToByteArray(value.PadRight(3)).CopyTo(hexData, 0);
+			StringToByteArray(value.PadRight(4, '0')).CopyTo(hexData, 0);
 			// The third byte is always sent as zero, whatever the value supplies.
 			hexData[2] = 0x00;
 			theResponse = _klineRoutine.WriteData(boardComms, KlineDigitalRDITypes.GMLANDataValueF151, hexData);
@@ -576,7 +576,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 		{
 			var success = false;
 			var hexData = new byte[3];
-			StringToByteArray(value.PadRight(3)).CopyTo(hexData, 0);
+			StringToByteArray(value.PadRight(4, '0')).CopyTo(hexData, 0);
 			hexData[2] = 0x00;
 			theResponse = _klineRoutine.WriteData(boardComms, KlineDigitalRDITypes.GMLANDataValueF150, hexData);
 			if (theResponse.status)
