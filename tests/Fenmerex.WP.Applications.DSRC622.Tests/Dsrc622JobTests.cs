@@ -24,6 +24,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Tests
         {
             public readonly QMessageReceiver Receiver = new QMessageReceiver(new QMessageBuilderPort(), new QMessageDeserialize());
             public int BstRequests;
+            public long EchoFramesReceived = 25;
             public event EventHandler<QNotifyEventArgs> DataReceived, StatusChanged;
             public bool IsPortOpen => true;
             public IQSerialComms SetPortConfiguration(IPortConfiguration portConfiguration) => this;
@@ -41,7 +42,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Tests
                     case "StatusList-Rq": reply = new StatusListRsRoot { StatusList_Rs = new StatusListRs { StatusListRsDataElement = new StatusListRsData { DevSerial = 622017 } } }; break;
                     case "ParamList-Rq": reply = new ParamListRsRoot { ParamList_Rs = new ParamListRs { ParamListRsDataElement = new ParamListRsData { DSRCBeaconId = 5 } } }; break;
                     case "BstTest-Rq": BstRequests++; reply = new BstRunRoot { BstRun = new BstRun { BstRunDataElement = new BstRunData { SessionId = 1, Bsts = 20 } } }; break;
-                    case "TransStart": reply = new ObuTransEchoRoot { ObuTransEcho = new ObuTransEcho { ObuTransDataElement = new ObuTransEchoData { TransactionModel = "ECHO_REPEAT_f013", ObuTransEchoReportElement = new ObuTransEchoReport { FramesSent = 25, FramesReceived = 25 } } } }; break;
+                    case "TransStart": reply = new ObuTransEchoRoot { ObuTransEcho = new ObuTransEcho { ObuTransDataElement = new ObuTransEchoData { TransactionModel = "ECHO_REPEAT_f013", ObuTransEchoReportElement = new ObuTransEchoReport { FramesSent = 25, FramesReceived = EchoFramesReceived } } } }; break;
                 }
                 string json = reply != null ? JsonConvert.SerializeObject(reply) : "{\"" + name.Replace("-Rq", "-Rs") + "\":{}}";
                 Task.Delay(200).ContinueWith(t => Receiver.OnDataReceived(this, new QNotifyEventArgs(json + "\r")));
@@ -100,6 +101,20 @@ namespace Fenmerex.WP.Applications.DSRC622.Tests
             model.StartDsrcTransaction();
 
             Assert.AreEqual(true, passed);
+        }
+
+        /// <summary>An echo that loses a frame fails.</summary>
+        [Test, Timeout(20000)]
+        public void EchoTransactionWithALostFrameFails()
+        {
+            var model = Model(Provider(new Rse622 { EchoFramesReceived = 24 }), out _);
+            bool? passed = null;
+            model.EchoTestCompleteHandler += (s, e) => passed = e.TransactionOk;
+
+            model.TransactionType = DsrcEnumerations.TransactionType.Echo;
+            model.StartDsrcTransaction();
+
+            Assert.AreEqual(false, passed);
         }
     }
 }

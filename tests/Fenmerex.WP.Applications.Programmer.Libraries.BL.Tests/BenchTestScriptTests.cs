@@ -110,6 +110,24 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             CollectionAssert.AreEqual(new byte[] { 1, 0x1F, 0x40, 125 }, (byte[])bench.Comms.Call("SendMessage")[2]);
         }
 
+        /// <summary>
+        /// The fallback non-radio script (UK MK II, for a country without its own) runs its 0 km/h row with the
+        /// pulses stopped, so the chart records standstill.
+        /// </summary>
+        [Test]
+        public void BenchTest_FallbackNonRadioScriptStopsThePulsesForItsZeroSpeedRow()
+        {
+            Country(EnumSupportedCountry.Portugal, "P");
+            var model = BenchModel(Analogue("1324", radio: false));
+            model.Kfactor = 8000;
+            var zero = model.GetSteps().Single(s => s.Command == EnumBenchTestCommand.SET_TACHO_SPEED && s.TextParams?[0] == "0");
+
+            model.SetTachoSpeed(int.Parse(zero.CommandParams[0]), zero.Time, zero.StopPulses);
+
+            // Pulse generation off (all zero), not on at a speed (1, K-factor, speed).
+            CollectionAssert.AreEqual(new byte[4], (byte[])bench.Comms.Call("SendMessage")[2]);
+        }
+
         [Test]
         public void BenchTest_CustomTestStopsThePulsesAfterTheLastDatabaseSpeed()
         {

@@ -49,6 +49,22 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.AreEqual(8000, model.GetAveragedWFactor());
         }
 
+        /// <summary>Send after the runs, before anything asked for the average: the average is written, not the not-yet-computed marker.</summary>
+        [Test]
+        public void FixedDistance1_SendWritesTheAverageThoughNoPageAskedForItFirst()
+        {
+            bench.IfData = Bench.Capture((2, 40), (3, 199));
+            var tacho = Tacho("SE5000");
+            var model = new FixedDistance1Model(Settings(tacho, EnumSupportedCountry.United_Kingdom),
+                new FixedDistance1ModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel());
+            model.InitiateComms();
+            DriveFixedDistance1(model, model.StopStepCompleted, distance => model.SetDistanceMeasured(int.Parse(distance)));
+
+            model.SendResultsToTachograph();
+
+            Assert.IsTrue(bench.KLineRequests.Any(r => BitConverter.ToString(r).StartsWith("2E-F9-1D-1F-40")));
+        }
+
         /// <summary>Two runs over the 20 m track, each point stopped at and 120 mm keyed in past it.</summary>
         private void DriveFixedDistance1(FixedDistance1Model model, Action stop, Action<string> distance)
         {

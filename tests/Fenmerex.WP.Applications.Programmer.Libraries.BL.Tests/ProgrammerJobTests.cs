@@ -101,6 +101,30 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.IsNotNull(bench.Comms.Calls.Find(c => c.Item1 == "SendMessage" && (MessageTypes)c.Item2[0] == MessageTypes.IF_PULSE_GENERATION));
         }
 
+        /// <summary>The box's totals already run (500 received, 4000 sent) when the test starts: they are the baseline.</summary>
+        [Test]
+        public void KFactor_TotalsRunningAtTheStartAreTheBaseline()
+        {
+            var frames = new System.Collections.Generic.Queue<byte[]>(Enumerable.Repeat(Bench.Capture((3, 4000), (22, 1), (23, 500)), 13));
+            frames.Enqueue(Bench.Capture((1, 100), (3, 4000), (4, 100), (5, 99), (22, 1), (23, 500), (24, 100), (25, 99)));
+            var last = Bench.Capture((1, 100), (3, 12000), (4, 100), (5, 99), (22, 1), (23, 1500), (24, 100), (25, 99));
+            bench.Comms.Returns["get_ResponseMessage"] = a => new ResponseMessageType
+            {
+                ReceivedMessageType = MessageTypes.PULSE_DATA_CAPTURE,
+                ReceivedData = frames.Count > 0 ? frames.Dequeue() : last
+            };
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            var tacho = Tacho("8400");
+            var model = new KFactorModel(Settings(tacho), new KFactorModelCommsHelper(new KLineMessageRoutines(), tacho, Fingerprint), new DilHandlerModel());
+            var done = new ManualResetEventSlim();
+            model.StateChanged += (s, e) => done.Set();
+
+            model.StartKFactorTest();
+
+            Assert.IsTrue(done.Wait(10000));
+            Assert.AreEqual(8000, model.KFactor);
+        }
+
         [Test]
         public void SpeedVerification_RollerPulsesGiveTheRollerSpeed()
         {
@@ -131,6 +155,17 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
             Assert.AreEqual(8000, bench.WaitFor<IOneThousandMeterTestInitialValuesMessage>().KFactor);
             CollectionAssert.IsSubsetOf(new byte[] { 0x81, 0x10 }, bench.Services);
+        }
+
+        /// <summary>Leaving the rolling road 1000 m page before its test started stops at once.</summary>
+        [Test]
+        public void OneThousandMetresRollingRoad_StopBeforeTheStartReturns()
+        {
+            Country(EnumSupportedCountry.France, "FR");
+            var model = new OneThousandMeterTestFranceItalyPortugalRollingRoadModel(new KLineMessageRoutines(), Settings(Tacho("SE5000")),
+                new FormatDisplayAnnex1bParameters(), new Bench.ProgrammerOnSql());
+
+            Assert.IsTrue(System.Threading.Tasks.Task.Run(model.StopTest).Wait(2000));
         }
 
         [Test]
@@ -307,6 +342,23 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         }
 
         /// <summary>
+        /// An EGK100 save (ReadModifyModel.SaveChangedData) is checked against the unit's whole echo: a unit that
+        /// echoes its old economy band has not taken the edit, and the save fails.
+        /// </summary>
+        [Test]
+        public void ReadModify_AnEgk100SaveFailsWhenTheEchoedEconomyBandDiffers()
+        {
+            // K 12000, pulses per rev 25.5, low power 1000, economy 1500, poor economy 1800; the box echoes it unchanged.
+            bench.IfData = new byte[] { 0xE0, 0x2E, 0xFF, 0x80, 0x3E, 0xDC, 0x85, 0x70 };
+            var model = ReadModify(Tacho("EGK100", EnumSupportedTachographModel.EGK100, false));
+            var rows = model.GetReadModifyParams();
+            rows.Find(p => p.Type == ReadModifyParameterType.EconomyBand).Value = "1600";
+
+            Assert.Throws<Common.XCut.SyleliaExceptions.SyleliaException>(() => model.SaveChangedData(rows));
+        }
+
+
+        /// <summary>
         /// Cancel on the group page before any group was opened writes the page's capture files, marks the comms
         /// closed and goes back to the menu (AutoPrevious).
         /// </summary>
@@ -437,6 +489,19 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             model.RequestCanBusData(token);
 
             Assert.AreEqual("80.0", model.GenerateContext(token).Speed);
+        }
+
+        [Test]
+        public void CanDsrc_ReplyOverThreeFollowingFramesGivesTheWholeHardwareNumber()
+        {
+            // A first frame (length 24: 0x62, identifier 0xF192, three text bytes), then three following frames of seven.
+            var text = "ABCDEFGHIJKLMNOPQRSTU\0\0\0".Select(c => (byte)c).ToArray();
+            var frames = new[] { new byte[] { 0x10, 24, 0x62, 0xF1, 0x92 }.Concat(text.Take(3)) }
+                .Concat(Enumerable.Range(0, 3).Select(i => new[] { (byte)(0x21 + i) }.Concat(text.Skip(3 + 7 * i).Take(7))));
+            bench.IfData = frames.SelectMany(f => new byte[] { 0xC6, 0xCA, 0xF0, 0x7E, 8 }.Concat(f)).ToArray();
+            var model = new CanDsrcDataTestModel(Settings(Tacho("SE5000")), new CanDsrcTestDataProvider());
+
+            Assert.AreEqual("ABCDEFGHIJKLMNOPQRSTU", model.GenerateContext(new CancellationTokenSource()).HardwareNumber);
         }
 
         [Test]

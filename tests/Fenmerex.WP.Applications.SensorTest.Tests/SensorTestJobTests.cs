@@ -53,6 +53,13 @@ namespace Fenmerex.WP.Applications.SensorTest.Tests
         }
 
         [Test]
+        public void SettingTheDividerFailsWhenTheBoxSendsNoReply()
+        {
+            var manager = Box(null, out _, out _);
+            Assert.IsFalse(new SensorDividerModel(new SensorDividerDataProvider(manager)).SetDivider(EnumSensorDividerRatio.DivideBy2));
+        }
+
+        [Test]
         public void CableTest()
         {
             var manager = Box(new byte[] { 0x01 }, out var comms, out _);

@@ -14,6 +14,7 @@ using Fenmerex.WP.Common.Services.Contracts.KLine.Parameters.Enums;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataModels;
 using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.DataProviders;
+using Fenmerex.WP.Common.Services.Contracts.KLine.TachoProvider.KLineProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.DataModels;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.ReadFormatProviders;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProviders;
@@ -125,6 +126,24 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
             CollectionAssert.AreEqual(new object[] { (ushort)20, string.Empty }, swapDb.Call("GetCurrentDownloadParameterSetData").Take(2));
         }
 
+        [Test]
+        public void TheIdentifiedTachoBecomesTheConnectedOne()
+        {
+            // As TachoSelectViewModel does once the type is chosen: the unit read over the K-line and found in the database.
+            var identified = new TachographInformation { TachoId = EnumSupportedTachographModel.FenmerexSE5000, TachoName = "SE5000", EcuSerialNumber = "0000012345" };
+            var kLine = Double.Of<ITachoKLineProvider>(out var line);
+            line.Returns["GetConnectedTachoInformation"] = a => identified;
+            var db = Double.Of<ITachoDataProvider>(out var tachoDb, ("TachoParameters", Double.Of<ITachoParametersDataProvider>(out _)));
+            tachoDb.Returns["GetTachoVersionDbInformation"] = a => true;
+            var connected = (TachographInformation)container.Resolve<ITachographInformation>();
+            connected.NormalisedSwVersion = "7.6";
+            var provider = new TachoProviderBase(unit.Box, connected, db, kLine);
+
+            provider.SetConnectedTachoInformation(Double.Of<ITachoType>(out _, ("TachoId", EnumSupportedTachographModel.FenmerexSE5000), ("TachoNameId", "SE5000")));
+
+            Assert.AreEqual("0000012345", provider.ConnectedTacho.EcuSerialNumber);
+        }
+
         private void StoreSwapSet()
         {
             swapDb.Returns["ReadSwapParameterSetFromDB"] = a =>
@@ -181,6 +200,16 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
                 var chained = (WizardDefinitionBase)Common.Helpers.CaliburnMicroExtensions.IoC.GetWizard(flow, "previousDefinition", main);
                 Assert.IsTrue(chained.HasParentWizard, flow.Name);
             }
+        }
+
+        [Test]
+        public void ANegativeLastOdometerSyncOffsetIsWrittenBelowTheBias()
+        {
+            // -5400 s as the unit reads it (two's complement): 30 minutes and 1 hour below the bias of 125.
+            var bytes = new Libraries.DA.DataProviders.Helpers.SwapParamFormatConverter()
+                .ConvertIntTimeOffsetToPartTimeDateByteArray8(unchecked((uint)-5400), Double.Of<ITachoParameter<byte[]>>(out _));
+
+            Assert.AreEqual(new byte[] { 95, 124 }, new[] { bytes[6], bytes[7] });
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Tests
 
             Assert.IsTrue(done.Wait(5000));
             var sent = comms.Calls.Where(c => c.Item1 == "SendMessage").Select(c => c.Item2).ToList();
-            Assert.That(sent[0], Is.EqualTo(new object[] { MessageTypes.ApplyWirelessPhotocellMode, 6, new byte[] { 0x36, 0x4D, 0x00, 0x01, 0x01, 0x85 } }));
+            Assert.That(sent[0], Is.EqualTo(new object[] { MessageTypes.ApplyWirelessPhotocellMode, 6, new byte[] { 0x36, 0x4D, 0x00, 0x01, 0x02, 0x86 } })); // wheel mode
             Assert.That(sent[1][0], Is.EqualTo(MessageTypes.ApplyWheelPulseCapture));
             Assert.That(((PulseCaptureSetup.PulseCaptureMessage)sent[1][2]).rollerFactor1Start, Is.EqualTo(PulseCaptureSetup.PulseCaptureStartTypes.WHEEL_SPEED2_SM));
             Assert.That(sent.Last()[2], Is.EqualTo(IdleMode));

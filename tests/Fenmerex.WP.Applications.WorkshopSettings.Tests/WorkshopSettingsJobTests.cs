@@ -141,6 +141,21 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         }
 
         [Test]
+        public void IxladexCorrectionTable_UnwrittenControllerCellsLoad()
+        {
+            // The controller's reply: header 0x93 0x96, 128 table bytes, never written so all ones.
+            var reply = new byte[133];
+            reply[0] = 0x93;
+            reply[1] = 0x96;
+            for (var i = 4; i < 132; i++) reply[i] = 0xFF;
+            Box(sent => reply);
+
+            var table = new IxladexCorrectionTableModel(null).PopulateCorrectionTableFromController();
+
+            Assert.That(table.Rows[0][1], Is.EqualTo((ushort)0xFFFF));
+        }
+
+        [Test]
         public void TechnicianPinStorage_ListsTheStoredCardHolders()
         {
             var provider = SqlStandIn.Of<PinNumberStorageDataProvider>(out var sql);

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using NUnit.Framework;
 
 namespace Fenmerex.WP.Common.Services.Libraries.DateTimeConversion.Tests
@@ -19,6 +21,24 @@ namespace Fenmerex.WP.Common.Services.Libraries.DateTimeConversion.Tests
 
             var back = conversion.DateFromSeconds(seconds);
             Assert.AreEqual(new[] { year, month, day, hour, minute, second }, new int[] { back.years, back.months, back.days, back.hours, back.minutes, back.seconds });
+        }
+
+        /// <summary>A culture whose date separator is ". " (two characters) still stores the date as dd.MM.yyyy.</summary>
+        [Test]
+        public void DateIsStoredWithDotsUnderATwoCharacterSeparator()
+        {
+            var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            culture.DateTimeFormat.DateSeparator = ". ";
+            var previous = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = culture;
+            try
+            {
+                Assert.AreEqual("05.03.2024", new DateTimeConversion().RemoveLocalisationSeparator("05/03/2024"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previous;
+            }
         }
     }
 }

@@ -25,5 +25,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal.Tests
             box.Next[box.Next.Length - 1]++;
             Assert.Throws<SyleliaCommunicationException>(() => new FormatSendCalibrationParameters().FormatKfactor(box, 8000, "SE5000", 0x6E));
         }
+
+        [Test]
+        public void DsrcSerialNumber_ForAModelWithNoSuchWrite_SendsNothingAndIsNotConfirmed()
+        {
+            var box = new TachoOnTheBox();
+            var send = new FormatSendCalibrationParameters();
+            Assert.IsTrue(send.FormatDsrcSerialNumber(box, "1234567890ABCDEF12", "SE5000_Connekt", 0x6E));
+            var sent = box.Sent.Count;
+
+            // "SE5000" has no DSRC serial number write: the earlier reply is not taken as its confirmation.
+            Assert.IsFalse(send.FormatDsrcSerialNumber(box, "1234567890ABCDEF12", "SE5000", 0x6E));
+            Assert.AreEqual(sent, box.Sent.Count);
+        }
     }
 }

@@ -35,5 +35,17 @@ namespace Fenmerex.WP.Common.XCut.Tests
 
             Assert.AreEqual("1.2345", ratio.Value);
         }
+
+        [Test]
+        public void ANegativeValueIsRaisedToTheMinimum()
+        {
+            // The overspeed as ReadModifySre8400DataProvider gives it: 1 to 180 km/h.
+            var overspeed = new ReadModify(ReadModifyParameterType.Overspeed, "Overspeed", "60",
+                new ReadModifyParameterMetadata(KeyboardDataType.UnsignedInt, 1, 3, 1, 180, KeyboardInputType.NumericKeypad));
+
+            overspeed.Value = "-5";
+
+            Assert.AreEqual("1", overspeed.Value);
+        }
     }
 }
