@@ -9,7 +9,6 @@ using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
 using System.IO;
 using System.Diagnostics;
 using System.Threading;
-using Caliburn.Micro;
 using System.IO.Compression;
 
 

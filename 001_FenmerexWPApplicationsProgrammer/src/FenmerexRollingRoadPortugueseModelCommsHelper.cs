@@ -248,7 +248,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                                 // Blocks until something outside moves the state off
                                 // BaseSpeedCalibration; the main loop's clean-up runs once at the
                                 // end.
-                                StartFenmerexRollingRoadTestSpeedWait(cancellationToken, () => { });
+                                StartFenmerexRollingRoadTestSpeedWait(cancellationToken);
                                 if (cancellationToken.IsCancellationRequested)
                                 {
                                     return;
@@ -291,35 +291,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         /// Complete Fenmerex test operations while waiting for a good speed.
         /// </summary>
         /// <param name="cancellationToken">Token for cancelling asynchronous operation.</param>
-        /// <param name="cleanUpWorkAndThread">Clean up operation.</param>
-        private void StartFenmerexRollingRoadTestSpeedWait(CancellationToken cancellationToken, Action cleanUpWorkAndThread)
+        private void StartFenmerexRollingRoadTestSpeedWait(CancellationToken cancellationToken)
         {
-            // This exception is only used in the Finally block
-            Exception exceptionDuringBCalibration = null;
-
             #region Base calibration
-            try
-            {
-                var resetTimeOut = false;
-                Trace.WriteLine("---> Pre WaitForSpeed() call.");
-                WaitForSpeed(cancellationToken, myCurrentRollingRoadKFactor, ref resetTimeOut);
-                Trace.WriteLine("---> Post WaitForSpeed() call.");
-                if (cancellationToken.IsCancellationRequested)
-                {
-                    return;
-                }
-            }
-            catch (Exception ex)
-            {
-                exceptionDuringBCalibration = ex;
-                throw;
-            }
-            finally
-            {
-                // Runs the clean-up action passed in by the caller.
-                cleanUpInfo = new Tuple<CancellationToken, Exception>(cancellationToken, exceptionDuringBCalibration);
-                cleanUpWorkAndThread();
-            }
+            // An exception goes to the caller, which records it and runs the clean-up.
+            var resetTimeOut = false;
+            Trace.WriteLine("---> Pre WaitForSpeed() call.");
+            WaitForSpeed(cancellationToken, myCurrentRollingRoadKFactor, ref resetTimeOut);
+            Trace.WriteLine("---> Post WaitForSpeed() call.");
             #endregion Base calibration
         }
 

@@ -371,6 +371,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
         /// </exception>
         private void DoCustomTachographDownload(List<DownloadType> requestedDownloads, CancellationToken token, DateTime? startDate = null, DateTime? endDate = null)
         {
+            // Lifted comparison of nullable dates: this is false when either date is null. The
+            // check only applies when both are supplied, and runs before the port is requested.
+            if (endDate < startDate)
+            {
+                exceptionForTest = new InvalidEndDateException("End Date is before start date");
+                throw exceptionForTest;
+            }
+
             if (iRs232Msg == null)
             {
                 iRs232Msg = new Rs232MessageRoutines();
@@ -379,15 +387,6 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
             if (iComms == null)
             {
                 iComms = allocMan.RequestComPort(this);
-            }
-
-            // Lifted comparison of nullable dates: this is false when either date is null. The
-            // check only applies when both are supplied.
-            if (endDate < startDate)
-            {
-                exceptionForTest = new InvalidEndDateException("End Date is before start date");
-                allocMan.ReleaseComPort(this);
-                throw exceptionForTest;
             }
 
             listDownloadData.Clear();

@@ -11,9 +11,7 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
     using Fenmerex.WP.Applications.Taximeter.BL.Interfaces.Models;
     using Fenmerex.WP.Applications.Taximeter.Libraries.PL.Messages;
     using Fenmerex.WP.Applications.Taximeter.Libraries.PL.ViewModels.Pages;
-    using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
     using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-    using Fenmerex.WP.Common.XCut.Enum;
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.Messages;
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL;
     using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
@@ -79,14 +77,8 @@ namespace Fenmerex.WP.Applications.Taximeter.Libraries.PL.WizardDefinitions
         /// </param>
         public Task HandleAsync(InvokeKeyboardSubWizardMessage message, CancellationToken cancellationToken)
         {
-            // The direct cast throws InvalidCastException if a message carries any model other
-            // than ParameterEx.
-            var model = (ParameterEx)message.Model;
-            // The help section set by the sender is kept, so the keypad step reads it in its
-            // constructor as the page intended.
-            Trace.WriteLine("Keypad help section: " + model.IntEnumHelpFileSection);
-
-            // The message is passed on so the keypad step works on the same model the page sent.
+            // The message is passed on unchanged, so the keypad step works on the same model the
+            // page sent and reads the help section the sender set.
             InvokeSubWizard<KeypadSubWizardDefintion>(this, message);
             return Task.CompletedTask;
         }

@@ -108,9 +108,6 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
 
         public WirelessPhotocellTestViewModel(IWirelessPhotocellTestModel wirelessPhotocellTestModel)
         {
-            // This static system event is subscribed here and removed on deactivation, so the
-            // handler does not keep this instance reachable after the page closes.
-            SystemEvents.PowerModeChanged += OnPowerChange;
             this.wirelessPhotocellTestModel = wirelessPhotocellTestModel;
             Description = Utils.Translate("WPPhotocellTest");
             HomeButtonAction = EnumHomeButtonAction.Cancel;
@@ -129,7 +126,8 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.PL.ViewModels
             // Status messages only reach this page while it is subscribed. Unsubscribing in
             // OnDeactivate stops a closed page from reacting to a test still running.
             CaliburnMicroExtensions.EA.Subscribe(this);
-            SystemEvents.PowerModeChanged -= OnPowerChange;
+            // The static system event is only held while the page is active and is removed on
+            // deactivation, so it does not keep a closed page reachable.
             SystemEvents.PowerModeChanged += OnPowerChange;
             EnabledWirelessPhotocellTestButtons = true;
             PhotocellStatusText = Utils.Translate("WPDetected");

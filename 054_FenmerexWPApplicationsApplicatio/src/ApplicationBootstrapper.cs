@@ -237,21 +237,22 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Host
         {
             Debug.WriteLine("In SelectAssemblies");
             // LoadFrom paths are resolved against the application's base directory.
+            var baseDir = AppDomain.CurrentDomain.BaseDirectory;
             var list = new List<Assembly> { Assembly.GetEntryAssembly() };
-            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Applications.ApplicationSheet.Libraries.UI.dll")));
+            list.Add(Assembly.LoadFrom(Path.Combine(baseDir, "Fenmerex.WP.Applications.ApplicationSheet.Libraries.UI.dll")));
 
             #region Load to Fulfill MEF requirements
             AssemblyName[] array = list[0].GetReferencedAssemblies();
             // Referenced assemblies are loaded eagerly so their exported types are visible to view
             // lookup and MEF.
             list.AddRange(array.Select(Assembly.Load));
-            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
-            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
-            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
+            list.Add(Assembly.LoadFrom(Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
+            list.Add(Assembly.LoadFrom(Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
+            list.Add(Assembly.LoadFrom(Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));
             #endregion
 
             #region Common Controls
-            list.Add(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FenmeRex.WP.Common.Controls.KeyboardControl.dll")));
+            list.Add(Assembly.LoadFrom(Path.Combine(baseDir, "FenmeRex.WP.Common.Controls.KeyboardControl.dll")));
             #endregion
 
             // Assemblies are added to AssemblySource here, so LocateForModelType searches them as

@@ -100,7 +100,6 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
             // ShowWizard clears the flag once the wizard shell is resolved, before ShowDialog
             // blocks until the wizard closes.
             ShowWizard();
-            _initialisationInProgress = false;
         }
         
         private void ShowWizard()

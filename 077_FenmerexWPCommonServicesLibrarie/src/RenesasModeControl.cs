@@ -235,16 +235,15 @@ namespace Fenmerex.WP.Common.Services.Libraries.RenesasUpgrader
             else
             {
                 // Strips the three-letter prefix from the port name, for example "COM7" becomes
-                // "7" and then 7.
-                try
+                // "7" and then 7. A name that does not parse leaves PortNumber unchanged.
+                if (comport != null && comport.Length > 3 && int.TryParse(comport.Substring(3), out var parsedPort))
                 {
-                    comport = comport.Substring(3, (comport.Length - 3));
-                    PortNumber = Convert.ToInt32(comport);
+                    PortNumber = parsedPort;
                     Trace.WriteLine($"{PortNumber}");
                 }
-                catch (Exception ex)
+                else
                 {
-                    Trace.WriteLine($"SetRenesasBootMode::Invalid port name : {ex.Message}");
+                    Trace.WriteLine($"SetRenesasBootMode::Invalid port name : {comport}");
                 }
             }
             // Closes the wrapper's handle so that the following FT_OpenEx can open the device.

@@ -801,11 +801,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             IxladexGlobalFactorText = calibrationSetting.IxladexGlobalFactor.ToString(CultureInfo.GetCultureInfo(this.language.Culture));
             IxladexLinearFactorText = calibrationSetting.IxladexLinearFactor.ToString(CultureInfo.GetCultureInfo(this.language.Culture));
 
-            // Gives one decimal place with rounding, e.g. 2.47 shows as "2.5". The pattern is
-            // applied by string.Format with the selected language culture, and the ToString call
-            // after it leaves the string as it is.
-            string autoCorrectionFactor = string.Format(CultureInfo.GetCultureInfo(this.language.Culture), "{0:0.0}", calibrationSetting.AutoCorrFact);
-            AutoCorrectionFactorText = autoCorrectionFactor.ToString(CultureInfo.GetCultureInfo(this.language.Culture));
+            // Gives one decimal place with rounding, e.g. 2.47 shows as "2.5", in the selected
+            // language culture like the fields above.
+            AutoCorrectionFactorText = calibrationSetting.AutoCorrFact.ToString("0.0", CultureInfo.GetCultureInfo(this.language.Culture));
 
             IxladexSpeedRecordingYesText = WPResources.WPYes;
             IxladexSpeedRecordingNoText = WPResources.WPNo;

@@ -154,25 +154,19 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
                 //Get the panning distance in meters, not kilometres
                 if (_model.FieldToEdit == EnumIxladexMaintenanceType.PanDistance)
                 {
-                    // Empty or non-numeric input is reported before the length check runs.
+                    // Empty or non-numeric input gets the same message as an invalid length.
                     uint panInput;
-                    if (!uint.TryParse(numPadViewModel.OutputContent, out panInput))
+                    if (uint.TryParse(numPadViewModel.OutputContent, out panInput) && ValidateTotalMaintenance(numPadViewModel.OutputContent))
                     {
-                        numPadViewModel.ErrorMessage = string.Format(WPResources.WPInputCannotBeLessThanParam, TOTAL_LENGTH);
-                        return;
-                    }
-                    var panCalculationMeters = panInput * 1000;
-                    uint panCalculationDistance = panCalculationMeters / 5;
-
-                    if (ValidateTotalMaintenance(numPadViewModel.OutputContent))
-                    {
+                        var panCalculationMeters = panInput * 1000;
+                        uint panCalculationDistance = panCalculationMeters / 5;
                         _model.SetMaintenanceDetails(panCalculationDistance, _model.IxladexRollerMaintenanceDetails.CurrentMaintenance);                       
                         //Inform the wizard
                         EA.Publish(new SubWizardDoneMessage());
                     }
                     else
                     {
-                        //The content length is invalid
+                        //The content is not a number or its length is invalid
                         numPadViewModel.ErrorMessage = string.Format(WPResources.WPInputCannotBeLessThanParam, TOTAL_LENGTH);
                     }
                 } 

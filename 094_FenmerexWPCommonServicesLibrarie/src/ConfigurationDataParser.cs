@@ -660,7 +660,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser
             {
                 // One block per line; each line needs both an RDI tag pair and a Data tag pair,
                 // and a line without them makes Between throw.
-                StreamReader expEcuConfigReader = new StreamReader(filename);
+                using StreamReader expEcuConfigReader = new StreamReader(filename);
                 try
                 {
                     string curEcuConfigLine;
@@ -703,10 +703,6 @@ namespace Fenmerex.WP.Common.Services.Libraries.SE5000ConfigurationFileParser
                     // exception is then rethrown unchanged.
                     Trace.WriteLine(exception.InnerException);
                     throw;
-                }
-                finally
-                {
-                    expEcuConfigReader.Dispose();
                 }
             }
 

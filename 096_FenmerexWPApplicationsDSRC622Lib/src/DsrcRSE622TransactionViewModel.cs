@@ -1017,7 +1017,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
                 }
             }
 
-            if (checkCardBackgroundWorker != null && checkCardBackgroundWorker.CancellationPending)
+            if (((BackgroundWorker)sender).CancellationPending)
             {
                 return;
             }

@@ -78,17 +78,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.DateTimeConversion
         /// </summary>
         private static string ReplaceSeparator(string date)
         {
-            // Only text longer than 16 characters keeps a tail, taken from index 16 onwards and
-            // left unchanged. Output from ConvertDateToOutput is always the 10-character
-            // "dd?MM?yyyy", so here the tail is empty.
-            string time = (date.Length > 16) ? date.Substring(16) : "";
-            string value = date.Substring(0, date.Length - time.Length);
-            // Both '/' and '-' become '.', so "05/03/2024" and "05-03-2024" both store as
-            // "05.03.2024".
-            string result = value.Replace('/', '.');
+            // The input is the invariant "dd?MM?yyyy" from ConvertDateToOutput. Both '/' and '-'
+            // become '.', so "05/03/2024" and "05-03-2024" both store as "05.03.2024".
+            string result = date.Replace('/', '.');
             result = result.Replace('-', '.');
-            string result2 = result + time;
-            return result2;
+            return result;
         }
 
         private string ConvertTimeToOutput(string oldTime)

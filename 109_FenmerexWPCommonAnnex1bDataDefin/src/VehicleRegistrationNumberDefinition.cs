@@ -46,9 +46,8 @@ namespace Fenmerex.WP.Common.Annex1bDataDefinitions
             Value = new byte[14];
         }
 
-        public VehicleRegistrationNumberDefinition(byte codePg, byte[] reg)
+        public VehicleRegistrationNumberDefinition(byte codePg, byte[] reg) : this()
         {
-            Value = new byte[14];
             CodePage = codePg;
             VehicleRegNumber = reg;
         }

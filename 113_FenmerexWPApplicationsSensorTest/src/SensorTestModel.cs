@@ -220,8 +220,8 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.BL.Models
         private void TestTimerElapsedHandler(object sender, System.Timers.ElapsedEventArgs e)
         {
             Trace.WriteLine("Sensor Test Timed out. No Sensor Detected.");
-            // The timer is stopped first so it cannot fire again while the test shuts down.
-            StopTimer();
+            // StopSensorTest stops the timer first, so it cannot fire again while the test shuts
+            // down.
             StopSensorTest();
             // Handlers receive null EventArgs and must not use the second argument.
             if (SensorTestFailed != null)

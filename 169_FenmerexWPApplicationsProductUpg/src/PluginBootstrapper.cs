@@ -3,7 +3,6 @@ using System.ComponentModel.Composition.Hosting;
 using MefContrib.Integration.Unity;
 using Unity;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.WizardDefinitions;
-using static System.Environment;
 using static Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 
 namespace Fenmerex.WP.Applications.ProductUpgrade.Libraries.PL.WizardDefinitions

@@ -740,13 +740,15 @@ public class VUUpdateProvider : CommsDisposableObject, IVUUpdateProvider
             // dispose the background worker thread.
             DisposeThread(workerThread);
 
-            HandleUnhandledException(e.Error).Wait();
-
-            // Hardware errors are shown to the user only; all other errors are also published as
-            // threading exceptions.
+            // Hardware errors are logged and shown to the user here; all other errors are
+            // published as threading exceptions, which the host logs and shows.
             if (e.Error is not SyleliaException syleliaException || syleliaException.ErrorCode != EnumErrorCode.EC_Common_HWO_Exception)
             {
                 EA.Publish(new ThreadingExceptionMessage(this, e.Error));
+            }
+            else
+            {
+                HandleUnhandledException(e.Error).Wait();
             }
         }
         else
@@ -769,7 +771,7 @@ public class VUUpdateProvider : CommsDisposableObject, IVUUpdateProvider
 
         Trace.TraceInformation($"FieldFlash::ApplicationBootstrapper::HandleUnhandledException : {exp.GetType()} : {exp.Message}");
 
-        new DisplayExceptionToUserMessage(exp, EnumAppCode.App_Optimo_FieldFlash, fingerprint, "C:\\Your Documents\\OptimoErrorLogs\\");
+        EA.Publish(new DisplayExceptionToUserMessage(exp, EnumAppCode.App_Optimo_FieldFlash, fingerprint, "C:\\Your Documents\\OptimoErrorLogs\\"));
         await Task.CompletedTask;
     }
 

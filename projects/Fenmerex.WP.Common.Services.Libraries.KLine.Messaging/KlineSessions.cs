@@ -1,33 +1,33 @@
 namespace Fenmerex.WP.Common.Services.Libraries.KLine.Messaging
 {
     // The diagnostic session types that StartKlineSession sends, under the names the Programmer's data
-    // providers (part 134) use. Declared in no part; StartKlineSession sends each value as a
-    // KlineMessage.KlineMessageTypes: 0x02 the programming session, 0x03 the adjustment (extended)
-    // session, 0x04 the standard (default) session. 0x01 is the stop message, which is not a session:
-    // the link itself is stopped by StopKlineComms.
+    // providers (part 134) use. Declared in no part; StartKlineSession sends each value as the
+    // KlineMessage.KlineMessageTypes it names: the programming session, the adjustment (extended)
+    // session, the standard (default) session. The stop message is not a session: the link itself is
+    // stopped by StopKlineComms.
 
     public enum KlineSessionTypes : byte
     {
-        SessionTypeDefault = 0x04,
-        SessionTypeManufacturerExtended = 0x03,
+        SessionTypeDefault = (byte)KlineMessage.KlineMessageTypes.KLINE_STANDARD_MESSAGE,
+        SessionTypeManufacturerExtended = (byte)KlineMessage.KlineMessageTypes.KLINE_ADJUST_MESSAGE,
     }
 
     public enum KlineSession : byte
     {
-        NormalSession = 0x04,
-        RoutineControlSessionOpen = 0x02,
+        NormalSession = (byte)KlineMessage.KlineMessageTypes.KLINE_STANDARD_MESSAGE,
+        RoutineControlSessionOpen = (byte)KlineMessage.KlineMessageTypes.KLINE_PROG_MESSAGE,
     }
 
     public enum KlineSessions : byte
     {
-        extendedDiagnosticSession = 0x03,
+        extendedDiagnosticSession = (byte)KlineMessage.KlineMessageTypes.KLINE_ADJUST_MESSAGE,
     }
 
     /// <summary>The same sessions as byte constants, the form ReadModifyActiaParameters passes them in.</summary>
     public static class KlineDiagnosticSessionTypes
     {
-        public const byte initSession2 = 0x02;
-        public const byte StopSession = 0x04;
+        public const byte initSession2 = (byte)KlineMessage.KlineMessageTypes.KLINE_PROG_MESSAGE;
+        public const byte StopSession = (byte)KlineMessage.KlineMessageTypes.KLINE_STANDARD_MESSAGE;
     }
 
     /// <summary>

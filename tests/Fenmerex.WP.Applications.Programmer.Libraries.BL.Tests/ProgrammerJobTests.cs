@@ -357,7 +357,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.Throws<Common.XCut.SyleliaExceptions.SyleliaException>(() => model.SaveChangedData(rows));
         }
 
-
         /// <summary>
         /// Cancel on the group page before any group was opened writes the page's capture files, marks the comms
         /// closed and goes back to the menu (AutoPrevious).

@@ -129,15 +129,14 @@ namespace Fenmerex.WP.Applications.TachographSwap.Tests
         [Test]
         public void TheIdentifiedTachoBecomesTheConnectedOne()
         {
-            // As TachoSelectViewModel does once the type is chosen: the unit read over the K-line and found in the database.
-            var identified = new TachographInformation { TachoId = EnumSupportedTachographModel.FenmerexSE5000, TachoName = "SE5000", EcuSerialNumber = "0000012345" };
-            var kLine = Double.Of<ITachoKLineProvider>(out var line);
-            line.Returns["GetConnectedTachoInformation"] = a => identified;
+            // As TachoSelectViewModel does once the type is chosen: the unit read over the K-line (the plug-in's own
+            // K-line provider; every identification record reads "07.06", the serial 0000012345) and found in the database.
+            foreach (ushort rdi in new ushort[] { 0xFD45, 0xF18A, 0xF18B, 0xF192, 0xF193, 0xF194, 0xF195, 0xF197, 0xF90B })
+                unit.Data[rdi] = System.Text.Encoding.ASCII.GetBytes("07.06");
+            unit.Data[0xF18C] = System.Text.Encoding.ASCII.GetBytes("0000012345");
             var db = Double.Of<ITachoDataProvider>(out var tachoDb, ("TachoParameters", Double.Of<ITachoParametersDataProvider>(out _)));
             tachoDb.Returns["GetTachoVersionDbInformation"] = a => true;
-            var connected = (TachographInformation)container.Resolve<ITachographInformation>();
-            connected.NormalisedSwVersion = "7.6";
-            var provider = new TachoProviderBase(unit.Box, connected, db, kLine);
+            var provider = new TachoProviderBase(unit.Box, new TachographInformation(), db, container.Resolve<ITachoKLineProvider>());
 
             provider.SetConnectedTachoInformation(Double.Of<ITachoType>(out _, ("TachoId", EnumSupportedTachographModel.FenmerexSE5000), ("TachoNameId", "SE5000")));
 

@@ -228,18 +228,6 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             return newDate;
         }
         
-        private bool ValidCharacter(int testAscii)
-        {
-            if (testAscii >= 32 && testAscii <= 255)
-            {
-                return true;
-            }
-            else
-            {
-                return false;
-            }
-        }
-
         private bool ValidateFrameCount(IDecryptedRtmData decryptedRtmData)
         {
             // Passes only when the rate is above 99 percent, so an error rate of exactly 1 percent

@@ -144,11 +144,7 @@ namespace Fenmerex.WP.Common.XCut.ThreadManager
             Trace.WriteLine("------------------------------------------------------------------");
             #endregion
             
-            Thread thread;
-            lock (this)
-            {
-                thread = _cancellationTokenSourcesByThreads.FirstOrDefault(x => x.Value == tokenSource).Key;
-            }
+            Thread thread = GetThread(tokenSource);
 
             // A missing thread means the entry was already removed, so the failure cannot be tied
             // to a live thread and is rethrown wrapped instead of raised as an event.

@@ -55,6 +55,8 @@ namespace Fenmerex.WP.Common.XCut.ThreadingTpl
         {
             return t =>
                 {
+                    // Only a faulted action needs cleanup; a finished one gives a finished task.
+                    if (!t.IsFaulted) return;
                     Trace.WriteLine(GetType().Name + " invoking callback cleanup action.");
                     // Cleanup runs before the event; if it throws, the exception event is not
                     // raised.
@@ -100,9 +102,8 @@ namespace Fenmerex.WP.Common.XCut.ThreadingTpl
         {
             // The returned Task is the continuation, not the action; it finishes once any fault
             // handling has run.
-            var continuationAction = GetContinationAction(faultCleanupAction);
             return base.StartNew(action).ContinueWith(
-                t => { if (t.IsFaulted) continuationAction(t); },
+                GetContinationAction(faultCleanupAction),
                 TaskContinuationOptions.ExecuteSynchronously);
         }
 
@@ -110,9 +111,8 @@ namespace Fenmerex.WP.Common.XCut.ThreadingTpl
         {
             // A cancelled action skips the continuation, so faultCleanupAction does not run on
             // cancellation; a finished action gives a finished task.
-            var continuationAction = GetContinationAction(faultCleanupAction);
             return base.StartNew(action, cancellationToken).ContinueWith(
-                t => { if (t.IsFaulted) continuationAction(t); },
+                GetContinationAction(faultCleanupAction),
                 TaskContinuationOptions.NotOnCanceled | TaskContinuationOptions.ExecuteSynchronously);
         }
     }

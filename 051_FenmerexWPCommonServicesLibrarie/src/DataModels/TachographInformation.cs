@@ -230,8 +230,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.DataModels
                 if (TachoId == EnumSupportedTachographModel.QUARIREX1381 ||
                     TachoId == EnumSupportedTachographModel.Smart1)
                 {
-                    // The 'R' must be present with at least one character after it; IndexOf
-                    // returns -1 otherwise, and Substring then throws ArgumentOutOfRangeException.
+                    // The character after the 'R' is read; an 'R' at the end makes Substring throw
+                    // ArgumentOutOfRangeException, and without an 'R' the first character is read.
                     if (SystemSupplierEcuHardwareNumber != string.Empty)
                     {
                         string revVersion = SystemSupplierEcuHardwareNumber.Substring(SystemSupplierEcuHardwareNumber.IndexOf('R') + 1, 1);

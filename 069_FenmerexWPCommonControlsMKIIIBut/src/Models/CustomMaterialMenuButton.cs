@@ -260,7 +260,7 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
 
         /// <summary>
         /// Touch up and touch leave both clear IsPressed, which brings back the active image
-        /// through OnIsPressedChanged.
+        /// through OnIsPressedChanged; touch up on a pressed button also raises Click.
         /// </summary>
         protected override void OnTouchUp(TouchEventArgs e)
         {

@@ -408,7 +408,7 @@ namespace Fenmerex.WP.Common.Controls.MKIIIButtonLibNet6.Models
 
         /// <summary>
         /// Releasing or dragging off the button clears the pressed state so the image returns to
-        /// active.
+        /// active; releasing a pressed button also raises Click.
         /// </summary>
         protected override void OnTouchUp(System.Windows.Input.TouchEventArgs e)
         {

@@ -32,12 +32,10 @@ namespace Fenmerex.WP.Common.Annex1bDataDefinitions.NonAnnexDataDefinitions
 				{
 					// The product is truncated to sixteen bits, so inputs above 8191 wrap.
 					if (i < this.Value.Count)
-						this.Value[i++] = (UInt16)(rpm * 8);
+						this.Value[i] = (UInt16)(rpm * 8);
 					else
-					{
 						this.Value.Add((UInt16)(rpm * 8));
-						i++;
-					}
+					i++;
 				}
 			}
 		}

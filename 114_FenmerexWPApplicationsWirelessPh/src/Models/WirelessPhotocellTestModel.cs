@@ -42,11 +42,6 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.Models
         private readonly Byte[] PHOTOCELL_WHEEL_MODE = new Byte[] { 0x36, 0x4D, 0x00, 0x01, 0x02, 0x86 };
 
         /// <summary>
-        /// FD mode data
-        /// </summary>
-        private readonly Byte[] PHOTOCELL_FD_MODE = new Byte[] { 0x36, 0x4D, 0x00, 0x01, 0x01, 0x85 };
-
-        /// <summary>
         /// Idle mode data
         /// </summary>
         private readonly Byte[] PHOTOCELL_IDLE_MODE = new Byte[] { 0x36, 0x4D, 0x00, 0x01, 0x00, 0x84 };

@@ -234,9 +234,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     KlineMessage.KlineMessageTypes.REPORT_DTC_SNAPSHOT_BY_DTC_NUMBER, parameterRecord);
                 if (_responseMessage.status)
                 {
+                    bool se5000Layout = tacho == "SE5000" || tacho == "SE5000_Connekt" || tacho == "Smartach";
                     // Replies too short to hold the snapshot fields carry no snapshot. The time fields are zeroed,
                     // while DTCstatus keeps its earlier value.
-                    if (_responseMessage.receivedData.Length < ((tacho == "SE5000" || tacho == "SE5000_Connekt" || tacho == "Smartach") ? 18 : 19))
+                    if (_responseMessage.receivedData.Length < (se5000Layout ? 18 : 19))
                     {
                         _statusList.count = 0;
                         _statusList.seconds = 0;
@@ -248,7 +249,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     }
                     else
                     {
-                        if (tacho == "SE5000"  || tacho == "SE5000_Connekt" || tacho == "Smartach")
+                        if (se5000Layout)
                         {
                             _statusList.DTCstatus = _responseMessage.receivedData[9];//DTC Status
                             _statusList.count = _responseMessage.receivedData[11];//count

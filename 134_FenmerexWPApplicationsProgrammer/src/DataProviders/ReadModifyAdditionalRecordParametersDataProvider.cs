@@ -473,7 +473,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     case ReadModifyParameterType.RevBandLimitsEconomyBand:
                         // All three rev-band limits go to the unit in a single write. Changing any
                         // one of them therefore sends all three, and their dirty flags are cleared
-                        // here before the write result is known. The array order (low power, poor
+                        // once the write has succeeded. The array order (low power, poor
                         // economy, economy) must match the indices read in
                         // UpdateCompoundAnalogueReadModifyParameter.
                         var rbLimRMPs = new ReadModify[3];
@@ -484,25 +484,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         rbLimRMPs[2] = ReadModify.Utility.ExtractParameter(readModifyParams,
                             ReadModifyParameterType.RevBandLimitsEconomyBand);
 
-                        //set Dirty Flag
-                        var rbDirty = new bool[3];
-                        for (int i = 0; i < 3; i++)
-                        {
-                            if (rbLimRMPs[i] != null)
-                            {
-                                rbDirty[i] = rbLimRMPs[i].IsDirty;
-                                rbLimRMPs[i].IsDirty = false;
-                            }
-                        }
+                        blnResult = UpdateCompoundAnalogueReadModifyParameter(KlineRDITypes.RevBandLimits, rbLimRMPs);
 
-                        try
+                        //reset Dirty Flag
+                        if (blnResult)
                         {
-                            blnResult = UpdateCompoundAnalogueReadModifyParameter(KlineRDITypes.RevBandLimits, rbLimRMPs);
-                        }
-                        finally
-                        {
-                            if (!blnResult)
-                                RestoreDirtyFlags(rbLimRMPs, rbDirty);
+                            for (int i = 0; i < 3; i++)
+                            {
+                                if (rbLimRMPs[i] != null)
+                                    rbLimRMPs[i].IsDirty = false;
+                            }
                         }
                         break;
                     case ReadModifyParameterType.AdditionalDataRecordsAdder1and2:
@@ -529,33 +520,27 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     case ReadModifyParameterType.VURangesEngineSpeedData14:
                     case ReadModifyParameterType.VURangesEngineSpeedData15:
                         // The 15 engine-speed ranges are written as one block. Each entry's dirty
-                        // flag is cleared up front and restored only if the write fails, so after a
-                        // successful write later entries in the SaveReadModifyParams loop are
-                        // skipped and the block is sent once, not fifteen times.
+                        // flag is cleared once the write has succeeded, so later entries in the
+                        // SaveReadModifyParams loop are skipped and the block is sent once, not
+                        // fifteen times.
                         var vurESDrmps = new ReadModify[15];
-                        var vurESDdirty = new bool[15];
                         for (int i = 0; i < vurESDrmps.Length; i++)
                         {
                             vurESDrmps[i] = ReadModify.Utility.ExtractParameter(readModifyParams,
                                 paramTypeFromName("VURangesEngineSpeedData" + (i + 1)));
+                        }
 
-                            //set Dirty Flag
-                            if (vurESDrmps[i] != null)
+                        blnResult = UpdateCompoundVresdParameter(KlineDigitalRDITypes.VURangesEngineSpeedData,
+                            vurESDrmps);
+
+                        //reset Dirty Flag
+                        if (blnResult)
+                        {
+                            for (int i = 0; i < vurESDrmps.Length; i++)
                             {
-                                vurESDdirty[i] = vurESDrmps[i].IsDirty;
-                                vurESDrmps[i].IsDirty = false;
+                                if (vurESDrmps[i] != null)
+                                    vurESDrmps[i].IsDirty = false;
                             }
-                        }
-
-                        try
-                        {
-                            blnResult = UpdateCompoundVresdParameter(KlineDigitalRDITypes.VURangesEngineSpeedData,
-                                vurESDrmps);
-                        }
-                        finally
-                        {
-                            if (!blnResult)
-                                RestoreDirtyFlags(vurESDrmps, vurESDdirty);
                         }
                         break;
                     case ReadModifyParameterType.VURangesVehicleSpeedData1:
@@ -574,32 +559,26 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     case ReadModifyParameterType.VURangesVehicleSpeedData14:
                     case ReadModifyParameterType.VURangesVehicleSpeedData15:
                         // The 15 vehicle-speed ranges are handled the same way as the engine-speed
-                        // block: one write for the whole set, with all dirty flags cleared before
-                        // sending.
+                        // block: one write for the whole set, with all dirty flags cleared once
+                        // the write has succeeded.
                         var vurVSDrmps = new ReadModify[15];
-                        var vurVSDdirty = new bool[15];
                         for (int i = 0; i < vurVSDrmps.Length; i++)
                         {
                             vurVSDrmps[i] = ReadModify.Utility.ExtractParameter(readModifyParams,
                                 paramTypeFromName("VURangesVehicleSpeedData" + (i + 1)));
+                        }
 
-                            //set Dirty Flag
-                            if (vurVSDrmps[i] != null)
+                        blnResult = UpdateCompoundVrvsdParameter(KlineDigitalRDITypes.VURangesVehicleSpeedData,
+                            vurVSDrmps);
+
+                        //reset Dirty Flag
+                        if (blnResult)
+                        {
+                            for (int i = 0; i < vurVSDrmps.Length; i++)
                             {
-                                vurVSDdirty[i] = vurVSDrmps[i].IsDirty;
-                                vurVSDrmps[i].IsDirty = false;
+                                if (vurVSDrmps[i] != null)
+                                    vurVSDrmps[i].IsDirty = false;
                             }
-                        }
-
-                        try
-                        {
-                            blnResult = UpdateCompoundVrvsdParameter(KlineDigitalRDITypes.VURangesVehicleSpeedData,
-                                vurVSDrmps);
-                        }
-                        finally
-                        {
-                            if (!blnResult)
-                                RestoreDirtyFlags(vurVSDrmps, vurVSDdirty);
                         }
                         break;
                     case ReadModifyParameterType.VehicleSpeedReg:
@@ -616,15 +595,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             return blnResult
                 ? EnumReadModifyDataProviderSaveSingleParameterResult.SuccessNoReset
                 : EnumReadModifyDataProviderSaveSingleParameterResult.Failed;
-        }
-
-        private static void RestoreDirtyFlags(ReadModify[] items, bool[] wasDirty)
-        {
-            for (int i = 0; i < items.Length; i++)
-            {
-                if (items[i] != null && wasDirty[i])
-                    items[i].IsDirty = true;
-            }
         }
 
         private bool UpdateCompoundAnalogueReadModifyParameter(KlineRDITypes analogParam,

@@ -1014,7 +1014,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         anyFailed = true;
                     else
                     {
-                        // the Smartach data is not written here so don't reset the dirty flag
+                        // nothing was written for a NotSupported result, so don't reset the dirty flag
                         if (saveResult != EnumReadModifyDataProviderSaveSingleParameterResult.NotSupported)
                         {
                             param.IsDirty = false;

@@ -406,10 +406,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 // The overall result is false if any dirty parameter processed failed to save.
                 if (readModifyParameterError == EnumReadModifyDataProviderSaveSingleParameterResult.Unsuccessful)
-                {
-                    response = false;
                     saveFailed = true;
-                }
                 else
                 {
                     // For Siemens_A1000PP the dirty flag is never cleared.

@@ -1678,8 +1678,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         {
             byte returnByte;
 
-            // A lone "0" is handled on its own because the two-digit decode below reads value[1],
-            // which a one-character string does not have.
+            // A lone "0" is handled on its own; the two-digit decode below would also give 0, as
+            // it pads a one-character string with a leading zero.
             if (value == "0")
             {
                 returnByte = 0;

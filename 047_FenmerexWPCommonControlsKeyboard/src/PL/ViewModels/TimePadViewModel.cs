@@ -202,8 +202,8 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
         }
 
         /// <summary>
-        /// Presets without ":" are ignored; otherwise up to two hour characters and the whole
-        /// minute part are used.
+        /// Presets without ":" are ignored; otherwise up to two hour characters, a one-digit hour
+        /// padded with a leading zero, and the whole minute part are used.
         /// </summary>
         private void ParseDefaultContent(string enteredTime)
         {
@@ -212,7 +212,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
                 return;
 
             var splittedTime = enteredTime.Split(':');
-            Hours = splittedTime[0].Substring(0, Math.Min(2, splittedTime[0].Length));
+            Hours = splittedTime[0].PadLeft(2, '0').Substring(0, 2);
             Minutes = splittedTime[1];
         }
 

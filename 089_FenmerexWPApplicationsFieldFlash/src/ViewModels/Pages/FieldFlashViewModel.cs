@@ -461,8 +461,8 @@ namespace Fenmerex.WP.Applications.FieldFlash.Libraries.PL.ViewModels.Pages
         }
 
         /// <summary>
-        /// Shared by Upgrade: on success Deploy is enabled. Hardware errors, which VUUpdateProvider
-        /// only logs, are published here; it publishes the others itself.
+        /// Shared by Upgrade: on success Deploy is enabled. Errors other than SoftCanceled change
+        /// nothing here, and the busy indicator is already off.
         /// </summary>
         private void UpdateTransferCompleted(object sender, RunWorkerCompletedEventArgs args)
         {
@@ -492,9 +492,6 @@ namespace Fenmerex.WP.Applications.FieldFlash.Libraries.PL.ViewModels.Pages
                 DeployEnabled = false;
                 return;
             }
-
-            if (args.Error is SyleliaException { ErrorCode: EnumErrorCode.EC_Common_HWO_Exception })
-                CaliburnMicroExtensions.EA.Publish(new ThreadingExceptionMessage(this, args.Error));
         }
 
         private void VerificationCheckCompleted(object sender, RunWorkerCompletedEventArgs args)
@@ -520,9 +517,6 @@ namespace Fenmerex.WP.Applications.FieldFlash.Libraries.PL.ViewModels.Pages
                 DeployEnabled = false;
                 return;
             }
-
-            if (args.Error is SyleliaException { ErrorCode: EnumErrorCode.EC_Common_HWO_Exception })
-                CaliburnMicroExtensions.EA.Publish(new ThreadingExceptionMessage(this, args.Error));
         }
 
         private void DeploymentCompleted(object sender, RunWorkerCompletedEventArgs args)
@@ -550,8 +544,6 @@ namespace Fenmerex.WP.Applications.FieldFlash.Libraries.PL.ViewModels.Pages
                 InitiateUpdateEnabled = false;
                 DeployEnabled = false;
             }
-            else if (args.Error is SyleliaException { ErrorCode: EnumErrorCode.EC_Common_HWO_Exception })
-                CaliburnMicroExtensions.EA.Publish(new ThreadingExceptionMessage(this, args.Error));
             // The busy indicator is cleared here on every non-cancelled path, including errors
             // that are not SoftCanceled.
             CaliburnMicroExtensions.EA.Publish(new WizardContentBusyIndicatorMessage(false));

@@ -67,7 +67,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
 
         /// <summary>
         /// The coroutine entry starts the dialog without awaiting it and passes no context;
-        /// Completed is raised later from OK or Cancel.
+        /// Completed is raised later from OK or Cancel, or as cancelled when the window is closed
+        /// another way.
         /// </summary>
         public void Execute(CoroutineExecutionContext context) => _ = ExecuteAsync(null);
 

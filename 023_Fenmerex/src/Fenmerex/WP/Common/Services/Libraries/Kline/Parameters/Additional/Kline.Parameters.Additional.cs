@@ -650,11 +650,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             else if (tacho == EnumSupportedTachographModel.DTCO1388_SE5002_CONNEKT_00004628590D0000)
                 theResponse = _klineRoutine.ReadData(boardComms, KlineMessage.KlineDigitalRDITypes.RDI_READ_SEAL_DATA);
             else
-                errCode = EnumErrorCode.ErrorNotExpected;
+                // For an unsupported model no request is sent, so theResponse still holds the
+                // previous reply or the initial empty one and is not looked at.
+                return new Tuple<byte[], EnumErrorCode>(sealData, EnumErrorCode.ErrorNotExpected);
 
-            // For an unsupported model, theResponse still holds the previous reply or the initial
-            // empty one, so it is not passed to the error mapping.
-            if (errCode != EnumErrorCode.ErrorNotExpected && theResponse.status == true)
+            if (theResponse.status == true)
             {
                 // Only go through 55 bytes of seal data
                 while (i < buffSize)
@@ -664,10 +664,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                     i++;
                 }
             }
-            else if (errCode != EnumErrorCode.ErrorNotExpected)
+            else
             {
-                // Turns a failed or missing reply into an error code. For an unsupported model,
-                // the ErrorNotExpected set above is kept.
+                // Turns a failed or missing reply into an error code.
                 errCode = _klineRoutine.DetermineKlineResponseError(theResponse, true);
             }
 
