@@ -151,8 +151,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             if (KLineMessageRoutines.CheckForParameterSupported(_gnssCurrentStateResponse.Item2))
                             {
                                 var parameter = _gnssCurrentStateResponse.Item1;
-                                gnssParameters.Add(new ReadModify(ReadModifyParameterType.GNSSLatitude, WPResources.WPLatitude, parameter.Latitude.ToString(CultureInfo.InvariantCulture)));
-                                gnssParameters.Add(new ReadModify(ReadModifyParameterType.GNSSLongitude, WPResources.WPLongitude, parameter.Longitude.ToString(CultureInfo.InvariantCulture)));
+                                gnssParameters.Add(new ReadModify(ReadModifyParameterType.GNSSLatitude, WPResources.WPLatitude, ((decimal)parameter.Latitude / 1000).ToString(CultureInfo.InvariantCulture)));
+                                gnssParameters.Add(new ReadModify(ReadModifyParameterType.GNSSLongitude, WPResources.WPLongitude, ((decimal)parameter.Longitude / 1000).ToString(CultureInfo.InvariantCulture)));
                             }
                         }
                         break;
@@ -382,10 +382,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         // The stored original bytes and the edited byte go out together, and
                         // paramType decides which setup byte the new value replaces. If nothing
                         // has been read yet, the stored bytes are still null.
-                        result = writeGNSSData.FormatGnssSetUpData(InterfaceComms, TachoType.TachoNameId, _gnssSetUpDataOriginalValue, paramType, ValueToByte(value), 0x6E);
-                        // Security is reset to the standard level only when the write succeeds.
-                        // After a failed write the device stays at system level.
-                        if (result)
+                        try
+                        {
+                            result = writeGNSSData.FormatGnssSetUpData(InterfaceComms, TachoType.TachoNameId, _gnssSetUpDataOriginalValue, paramType, ValueToByte(value), 0x6E);
+                        }
+                        // Security is reset to the standard level after the write, whether or not
+                        // it succeeds.
+                        finally
                         {
                             securityLevelDataProvider.ResetToStandardLevelSecurity(TachoType.TachoNameId);
                         }
