@@ -473,17 +473,17 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         if (((ITachoTypeExt)TachoType).Version.CompareTo("1.0") > 0) compoundParams2[2] = ReadModify.Utility.ExtractParameter(readModifyParams,
                             ReadModifyParameterType.ILLMandDimParam);
 
-                        // Every member of the compound goes out in one write. Clearing IsDirty
-                        // here stops the save loop from sending the same block again for a sibling
-                        // parameter that is also dirty.
-                        for (int i = 0; i < compoundParams2.Length; i++)
-                        {
-                            if (compoundParams2[i] != null)
-                                compoundParams2[i].IsDirty = false;
-                        }
-
                         Saved = UpdateCompoundDigitalDimParameter(
                             KlineDigitalRDITypes.DimParameters, compoundParams2);
+
+                        // Every member of the compound goes out in one write. Clearing IsDirty
+                        // after a successful write stops the save loop from sending the same block
+                        // again for a sibling parameter that is also dirty.
+                        for (int i = 0; i < compoundParams2.Length; i++)
+                        {
+                            if (compoundParams2[i] != null && Saved)
+                                compoundParams2[i].IsDirty = false;
+                        }
                         break;
                 }
             }
