@@ -324,7 +324,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             if (!wFactor.Equals(String.Empty) && !wFactor.Equals(WPResources.WPSelfTest))
             {
                 int pulses;
-                if (int.TryParse(wFactor, out pulses))
+                // Divisor text as shown after a read ("/n") maps back to its descriptor code.
+                if (wFactor.StartsWith("/", StringComparison.Ordinal) && int.TryParse(wFactor.Substring(1), out pulses) && pulses > 0)
+                    result = (byte)(pulses <= 2 ? pulses : pulses / 2 + 1);
+                else if (int.TryParse(wFactor, out pulses))
                 {
                     if (pulses >= 0)
                     {
