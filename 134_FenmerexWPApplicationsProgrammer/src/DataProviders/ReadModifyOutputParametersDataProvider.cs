@@ -523,9 +523,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                     case KlineDigitalRDITypes.CardSupportLen:
 
-                        // Card support is written only for QUARIREX_1381. For other models this case
-                        // returns false.
-                        if (TachoType.TachoId == EnumSupportedTachographModel.QUARIREX_1381)
+                        // Card support is written only for SE5000_Connekt, the one model it is read
+                        // for. For other models this case returns false.
+                        if (TachoType.TachoId == EnumSupportedTachographModel.SE5000_Connekt)
                         {
                             bParameterSaved = _kLineSendFormat.FormatCardSupport(
                                 InterfaceComms,
