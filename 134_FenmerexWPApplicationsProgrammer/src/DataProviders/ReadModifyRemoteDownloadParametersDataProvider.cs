@@ -283,10 +283,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         _boolResponse = fnFormat.FormatCAN2OnOff(InterfaceComms, TachoType.TachoNameId);
                         if (KLineMessageRoutines.CheckForParameterSupported(_boolResponse.Item2))
                         {
-                            // Here the boolean goes in as "True" or "False", unlike the "1"/"0"
-                            // form used in the full read, so the current option is looked up with
-                            // that text.
-                            readModifyParameter = GetCAN2OnOff(_boolResponse.Item1.ToString(CultureInfo.InvariantCulture));
+                            readModifyParameter = GetCAN2OnOff(BoolToString(_boolResponse.Item1));
                         }
                         break;
                     case ReadModifyParameterType.QUARIREXRemoteDownloadCAN2Parameters:
@@ -304,7 +301,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         _boolResponse = fnFormat.FormatCAN2RemoteDownload(InterfaceComms, TachoType.TachoNameId);
                         if (KLineMessageRoutines.CheckForParameterSupported(_boolResponse.Item2))
                         {
-                            readModifyParameter = GetCAN2RemoteDownload(_boolResponse.Item1.ToString(CultureInfo.InvariantCulture));
+                            readModifyParameter = GetCAN2RemoteDownload(BoolToString(_boolResponse.Item1));
                         }
                         break;
                     case ReadModifyParameterType.RemoteDownloadActivationStatus:
@@ -528,7 +525,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                         // Both flags go out in one write, so changing either one also sends the
                         // current value of the other.
-                        success = fnFormat.FormatQUARIREXRemoteDownloadCAN2Parameters(InterfaceComms, TachoType.TachoNameId, ValueToQUARIREXParams(rx0x353, rx0x1A0), 110);
+                        success = fnFormat.FormatQUARIREXRemoteDownloadCAN2Parameters(InterfaceComms, TachoType.TachoNameId, ValueToQUARIREXParams(rx0x1A0, rx0x353), 110);
                         break;
                 }
 
