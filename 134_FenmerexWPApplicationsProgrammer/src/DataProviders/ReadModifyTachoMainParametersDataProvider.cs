@@ -362,6 +362,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         _result = _formatSendParams.FormatSendDigitalSingleByteParameter(InterfaceComms, ValueToByte(value), digitalParam);
                         break;
 
+                    case KlineDigitalRDITypes.SOFT_CAL_OVERSPEED_SETTING:
                     case KlineDigitalRDITypes.SOFT_CAL_OVERSPEED_OP:
                         _result = _formatSendParams.FormatSendDigitalSingleByteParameter(InterfaceComms, ValueToByte(value), digitalParam);
                         break;
