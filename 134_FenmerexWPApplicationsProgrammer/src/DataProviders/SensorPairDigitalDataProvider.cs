@@ -131,9 +131,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 if (token.IsCancellationRequested)
                 {
                    kLineMessageRoutines.RoutineControl(_interfaceComms, _tachoIdString, KlineRoutineControlTypes.RoutineControlStop);
-                   // A cancellation stops the routine and reports true, so a cancel is not treated
-                   // as a failure here.
-                   return true;
+                   // A cancellation stops the routine and reports false, as the sensor was not paired.
+                   return false;
 
                 }
             } while (response.nack && attemptNumber < 100);
@@ -161,7 +160,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     if (token.IsCancellationRequested)
                     {
                         kLineMessageRoutines.RoutineControl(_interfaceComms, _tachoIdString, KlineRoutineControlTypes.RoutineControlStop);
-                        return true;
+                        return false;
                     }
                 } while (!(pairingResult == 0x61 || pairingResult == 0x62 || pairingResult == 0x63 || pairingResult == 0x64) && attemptNumber < 100);
             }
