@@ -29,7 +29,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// </summary>
         private string _tachoIdString = string.Empty;
         /// <summary>
-        /// True only after OpenComms succeeded; CloseComms clears it whatever the outcome.
+        /// True only after OpenComms or OpenSession succeeded; CloseComms clears it whatever the outcome.
         /// </summary>
         private bool _commsState;
         private ISensorPair2400DataProvider perform2400PairDataProvider;
@@ -93,7 +93,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         public bool StartCommsSession(string tacho)
         {
             this._tachoIdString = tacho;
-            return this.OpenSession(this._tachoIdString, ref this._interfaceComms, ref this.kLineMessageRoutines, this._fingerprint);
+            bool sessionResult = this.OpenSession(this._tachoIdString, ref this._interfaceComms, ref this.kLineMessageRoutines, this._fingerprint);
+            if (sessionResult)
+            {
+                this._commsState = true;
+            }
+
+            return sessionResult;
         }
 
         /// <summary>
