@@ -28,8 +28,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// <returns>The pulsar value that is in the database.</returns>
         public short GetPulsarValue()
         {
-            // -1 means no row was returned; it is also what the caller sees when the table is
-            // empty.
+            // -1 means no row or no stored value was returned; it is also what the caller sees
+            // when the table is empty.
             short pulsarVal = -1;
 
             DataTable dataTable = this.GetData("usp_CurrentPulsar_Select", null);
@@ -39,9 +39,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 return pulsarVal;
             }
 
-            // This compares with C# null, which a database NULL is not, so a NULL column reaches
-            // short.Parse and throws.
-            if (dataTable.Rows[0]["PulsarValue"] != null)
+            // A database NULL is not C# null, so it is checked separately before short.Parse.
+            if (dataTable.Rows[0]["PulsarValue"] != null && !dataTable.Rows[0].IsNull("PulsarValue"))
             {
                 pulsarVal = short.Parse(dataTable.Rows[0]["PulsarValue"].ToString());
             }
