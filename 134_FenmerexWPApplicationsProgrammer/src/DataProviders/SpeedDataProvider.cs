@@ -67,7 +67,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
       this.resetEvent.Reset();
       this.tokenSource = new CancellationTokenSource();
       this.token = this.tokenSource.Token;
-      this.captureTask = Task.Factory.StartNew(() => this.CapturePulses(kFactor, this.resetEvent), this.token);
+      this.captureTask = Task.Factory.StartNew(() => { try { this.CapturePulses(kFactor, this.resetEvent); } finally { this.resetEvent.Set(); } }, this.token);
       this.StartSpeed(speed, kFactor);
     }
 
@@ -174,12 +174,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
     /// Stops test...
     /// </summary>
     public void StopTest() {
-      // Does nothing if no test was started, it is already cancelled, or the capture task has
-      // finished.
+      // Does nothing if no test was started or it is already cancelled.
       if (this.tokenSource == null 
         || this.tokenSource.IsCancellationRequested 
-        || this.captureTask == null 
-        || this.captureTask.IsCompleted)
+        || this.captureTask == null)
         return;
 
       try{
@@ -198,7 +196,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
         // Cancelling in finally ends the capture loop even when stopping the speed throws; the
         // wait is capped at one second.
         this.tokenSource.Cancel();
-        var wait = this.captureTask.Wait(1000);
+        var wait = this.captureTask.IsCompleted || this.captureTask.Wait(1000);
         Trace.WriteIf(wait, "SpeedSimulator: StopTest() capture pulse task completed successfully!");
       }
     }
@@ -234,7 +232,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
       Trace.WriteLine("durationInSeconds : " + durationInSeconds);
       // One-shot timer; the final speed stops pulses when it fires, and in every case the
       // continuation runs after the timer is disposed.
-      duration = new Timer((x) => {
+      Timer timer = null;
+      timer = new Timer((x) => {
         if (isFinalSpeed) {
           Trace.WriteLine("SpeedSimulator: Stopping after specified duration.");
           this.StopSpeed();
@@ -244,14 +243,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
         // callback is still being torn down.
         Task.Factory.StartNew(() => {
           wait.WaitOne();
-          duration = null;
+          Interlocked.CompareExchange(ref duration, null, timer);
           wait.Dispose();
           Trace.WriteLine("Duration timer disposed");
           continuation();
         });
         Trace.WriteLine("Disposing duration timer");
-        duration.Dispose(wait);
-      }, null, durationInSeconds * 1000, 0);
+        timer.Dispose(wait);
+      }, null, Timeout.Infinite, 0);
+      duration = timer;
+      timer.Change(durationInSeconds * 1000, 0);
 
       this.StartSpeed(speed, kFactor);
     }
