@@ -42,7 +42,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                 _interfaceComms.Wait(20);
                 // The start-up reply must carry 0xEA 0x8F at bytes 5-6. Any other reply that is
-                // not a timeout ends the method quietly, without an exception.
+                // not a timeout is an invalid response.
                 if (response.status && response.receivedData[5] == 0xEA && response.receivedData[6] == 0x8F)
                 {
                     response = _klineRoutine.StartKlineSession(_interfaceComms, 0x04, true); //Extended Diagnostic Session
@@ -84,11 +84,22 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         throw new SyleliaCommunicationException("Timed out when setting session type", EnumErrorCode.COMMS_TIMEOUT,
                                     new SyleliaAppExtendedExceptionInfo());
                     }
+                    else
+                    {
+                        throw new SyleliaCommunicationException("Error (not timeout) when setting session type",
+                                    EnumErrorCode.KLineCommsErrorInvalidResponse,
+                                    new SyleliaAppExtendedExceptionInfo());
+                    }
 
                 }
                 else if (response.errorCode == 0x01)  //Timeout
                 {
                     throw new SyleliaCommunicationException("Timeout returned when attempting to start comms", EnumErrorCode.COMMS_TIMEOUT,
+                                new SyleliaAppExtendedExceptionInfo());
+                }
+                else
+                {
+                    throw new SyleliaCommunicationException("Invalid response when attempting to start comms", EnumErrorCode.KLineCommsErrorInvalidResponse,
                                 new SyleliaAppExtendedExceptionInfo());
                 }
             }
