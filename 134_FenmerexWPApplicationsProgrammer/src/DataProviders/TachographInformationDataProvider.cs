@@ -603,9 +603,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         }
                         else
                         {
-                            // A failed session start does not set Error, so the caller gets an
-                            // empty result marked as success, and StopKlineComms still runs.
+                            // A failed session start sets Error, so the caller sees the empty
+                            // result as a failure and StopKlineComms is skipped.
                             Trace.WriteLine("[ReturnTachographInformation][FAILED TO START KLINE SESSION][KLINE_PROG_MESSAGE]");
+                            tachoInformation.Error = true;
                         }
                         if (!tachoInformation.Error)
                         {
