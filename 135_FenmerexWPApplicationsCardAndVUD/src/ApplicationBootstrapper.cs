@@ -198,7 +198,7 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Host
             // registered in Unity as a singleton instance.
             foreach (var result in container.GetExports<IPartImportsSatisfiedNotification>())
             {
-                _unity.RegisterInstance(result.Value);
+                _unity.RegisterInstance(result.Value.GetType(), result.Value);
             }
 
             Trace.WriteLine(String.Format("ApplicationBootstrapper.BuildContainer() - AFTER MEF {0} assemblies loaded", AppDomain.CurrentDomain.GetAssemblies().Length));
