@@ -1551,12 +1551,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.CardDldAPI
             // The name fields are copied before the status is checked. A short or empty response
             // throws ArgumentException here, not CardDownloadException.
             byte[] holderName = new byte[35];
-            // The driver layout puts the surname at offset 68 (36 bytes) and the first names at
+            // The driver layout puts the surname at offset 68 (35 bytes) and the first names at
             // offset 104 (35 bytes), with the offsets including the two protocol bytes.
             Array.Copy(cardResponse.receivedData, 104, holderName, 0, 35);
             downloadMetadata.HolderName = System.Text.Encoding.Default.GetString(holderName);
-            holderName = new byte[36];
-            Array.Copy(cardResponse.receivedData, 68, holderName, 0, 36);
+            holderName = new byte[35];
+            Array.Copy(cardResponse.receivedData, 68, holderName, 0, 35);
             downloadMetadata.HolderSurname = System.Text.Encoding.Default.GetString(holderName);
 
             if (cardResponse.status && !token.IsCancellationRequested)
@@ -1608,8 +1608,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.CardDldAPI
             Trace.WriteLine("GetWorkshopCardId");
             status.CurrentDownloadType = DownloadType.EF_IDENTIFICATION;
             cardResponse = iCardMsg.SendReadCardFileMessage(iComms, EF_IDENTIFICATION, COMPANY_EF_ID_FILE_LEN, 0);
-            byte[] holderName = new byte[36];
-            Array.Copy(cardResponse.receivedData, 68, holderName, 0, 36);
+            byte[] holderName = new byte[35];
+            Array.Copy(cardResponse.receivedData, 68, holderName, 0, 35);
             downloadMetadata.HolderName = System.Text.Encoding.Default.GetString(holderName);
             downloadMetadata.HolderSurname = "";
 
