@@ -50,7 +50,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         {
             bool setting = false;
 
-            if (FieldValue.Length < MaximumLength)
+            if (FieldValue == null || FieldValue.Length < MaximumLength)
             {
                 setting = true;
             }
