@@ -22,12 +22,13 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 
         /// <summary>
         /// The order of checks matters: the null and length tests run first, so the parse only sees
-        /// text of at most one character, but an empty string or a non-digit still throws, and only
+        /// text of at most one character; an empty string or a non-digit returns false, and only
         /// "0" passes the check that the value is below 1.
         /// </summary>
         public bool ValidatePropertyForSave()
         {
-			return FieldValue != null && FieldValue.Length <= MaximumLength && int.Parse(FieldValue) < 1;
+			int value;
+			return FieldValue != null && FieldValue.Length <= MaximumLength && int.TryParse(FieldValue, out value) && value < 1;
         }
 
         /// <summary>
