@@ -26,7 +26,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         public bool ValidatePropertyForSave()
         {
 
-            return !string.IsNullOrEmpty(FieldValue) && (FieldValue.Length <= MaximumLength && FieldValue.Length > 0);
+            byte parsedValue;
+            return !string.IsNullOrEmpty(FieldValue) && (FieldValue.Length <= MaximumLength && FieldValue.Length > 0) && byte.TryParse(FieldValue, out parsedValue);
         }
 
         public bool ValidatePropertyForAdd(string character)
