@@ -19,13 +19,13 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         }
 
         /// <summary>
-        /// Only the length is checked, up to 500 characters; digits and port range are not, so text
-        /// that passes can still fail int.Parse on save.
+        /// The length is checked, up to 500 characters, and the text must parse as an Int;
+        /// the port range is not checked.
         /// </summary>
         public bool ValidatePropertyForSave()
         {
-
-            return FieldValue != null && (FieldValue.Length <= MaximumLength && FieldValue.Length > 0);
+            int port;
+            return FieldValue != null && (FieldValue.Length <= MaximumLength && FieldValue.Length > 0) && int.TryParse(FieldValue, out port);
 
         }
 
