@@ -27,8 +27,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
                 FieldValue = FieldValue.Replace("m", string.Empty);
 
             // Needs 2 to 4 characters and a value from 20 to 1000. Short-circuiting keeps
-            // int.Parse from running on null, but non-numeric text such as "1a" still throws.
-            return FieldValue != null && (FieldValue.Length <= MaximumLength && FieldValue.Length > 1 && int.Parse(FieldValue) <= 1000 && int.Parse(FieldValue) >= 20);
+            // int.TryParse from running on null, and non-numeric text such as "1a" returns false.
+            int parsedValue;
+            return FieldValue != null && (FieldValue.Length <= MaximumLength && FieldValue.Length > 1 && int.TryParse(FieldValue, out parsedValue) && parsedValue <= 1000 && parsedValue >= 20);
         }
 
         public bool ValidatePropertyForAdd(string character)
