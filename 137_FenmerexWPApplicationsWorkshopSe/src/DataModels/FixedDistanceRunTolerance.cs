@@ -45,11 +45,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 
         /// <summary>
         /// Length must be 3 exactly, being above 2 and below 4, so "1.5" passes but "0.25" and "2"
-        /// are rejected; the length checks run before the parses, which throw on non-numeric text.
+        /// are rejected; the length checks run before the parse, and non-numeric text is rejected.
         /// </summary>
         public bool ValidatePropertyForSave()
         {
-			return (FieldValue != null) && (FieldValue.Length < MaximumLength) && (FieldValue.Length > 2) && (float.Parse(FieldValue) >= 0.1) && (float.Parse(FieldValue) <= 2.0);
+			float value;
+			return (FieldValue != null) && (FieldValue.Length < MaximumLength) && (FieldValue.Length > 2) && float.TryParse(FieldValue, out value) && (value >= 0.1) && (value <= 2.0);
  
         }
 
