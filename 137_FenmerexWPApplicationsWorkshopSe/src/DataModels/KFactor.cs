@@ -28,9 +28,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
                 return false;
             }
 
-            // Only length is checked, so an empty string passes here and then makes int.Parse
-            // throw when the parameter is built.
-            return (FieldValue.Length <= MaximumLength);
+            // Empty or non-digit text is rejected here because int.Parse would throw when the
+            // parameter is built.
+            int value;
+            return (FieldValue.Length <= MaximumLength && int.TryParse(FieldValue, out value));
         }
 
         /// <summary>
@@ -56,8 +57,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 
         public SyleliaSqlParameter ReturnDatabaseParameter()
         {
-            // Seven digits, at most 9999999, always fit in an int, so parsing only fails on
-            // non-digit text.
+            // Seven digits, at most 9999999, always fit in an int, and ValidatePropertyForSave
+            // has refused non-digit text.
             return new SyleliaSqlParameter("kFactor", SqlDbType.Int, int.Parse(FieldValue));
         }
 
