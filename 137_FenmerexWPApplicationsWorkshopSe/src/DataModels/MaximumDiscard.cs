@@ -28,9 +28,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
                 return false;
             }
 
-            // The && stops int.Parse from running on text over three characters; "100" passes and
-            // "101" fails, but empty or non-digit text throws.
-            return (FieldValue.Length <= MaximumLength && int.Parse(FieldValue) <= 100);
+            // The && stops int.TryParse from running on text over three characters; "100" passes and
+            // "101" fails, and empty or non-digit text fails.
+            int discard;
+            return (FieldValue.Length <= MaximumLength && int.TryParse(FieldValue, out discard) && discard <= 100);
         }
 
         public bool ValidatePropertyForAdd(string character)
