@@ -1,6 +1,7 @@
 namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 {
     using System.Data;
+    using System.Linq;
 
     using Interfaces.DataModels;
     using Interfaces.Enums;
@@ -28,9 +29,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
                 return false;
             }
 
-            // No lower bound and no digit check: "" passes here and then makes int.Parse throw;
-            // "0" passes and is saved as 0.
-            return (FieldValue.Length <= MaximumLength);
+            // Only one or two ASCII digits pass, so int.Parse succeeds; "0" passes and is saved as 0.
+            return (FieldValue.Length > 0 && FieldValue.Length <= MaximumLength && FieldValue.All(c => c >= '0' && c <= '9'));
         }
 
         public bool ValidatePropertyForAdd(string character)
