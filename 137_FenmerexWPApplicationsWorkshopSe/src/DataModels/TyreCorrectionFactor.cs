@@ -17,12 +17,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         }
 
         /// <summary>
-        /// Checks only that the value is present and at most 40 characters; it does not check that
-        /// the text is a number.
+        /// Checks that the value is present, at most 40 characters, and a number that fits a byte
+        /// (0 to 255).
         /// </summary>
         public bool ValidatePropertyForSave()
         {
-            return (!string.IsNullOrEmpty(FieldValue) && FieldValue.Length <= MaximumLength && FieldValue.Length > 0); 
+            return (!string.IsNullOrEmpty(FieldValue) && FieldValue.Length <= MaximumLength && FieldValue.Length > 0 && byte.TryParse(FieldValue, out byte parsedValue)); 
         }
         public bool ValidatePropertyForAdd(string character)
         {
