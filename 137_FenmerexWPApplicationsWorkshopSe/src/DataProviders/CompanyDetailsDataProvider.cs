@@ -74,9 +74,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
             
             var returnValue = Execute("usp_WorkshopCompanyAddressDetails_Update", parameterList);
 
-            // Success needs exactly four affected rows, one for each address line. Any other count
-            // gives false, including 1.
-            return returnValue == 4;
+            // All four address lines sit in the single company-details row, so success is any
+            // affected row, as in the single-field overload.
+            return returnValue > 0;
         }
 
         /// <summary>
