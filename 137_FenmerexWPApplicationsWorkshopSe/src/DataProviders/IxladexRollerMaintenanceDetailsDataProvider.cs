@@ -165,12 +165,14 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
 
             var ixladexMaintenanceDetails = new IxladexRollerMaintenanceDetails();
 
-            // MaintenanceComms can return null, and reading its properties then throws a
-            // NullReferenceException to the caller.
+            // MaintenanceComms can return null; the counters are then left at their defaults.
             var model = MaintenanceComms(txBuffer);
 
-            ixladexMaintenanceDetails.TotalMaintenanceDistance = model.TotalMaintenanceDistance;
-            ixladexMaintenanceDetails.CurrentMaintenance = model.CurrentMaintenance;
+            if (model != null)
+            {
+                ixladexMaintenanceDetails.TotalMaintenanceDistance = model.TotalMaintenanceDistance;
+                ixladexMaintenanceDetails.CurrentMaintenance = model.CurrentMaintenance;
+            }
 
             return ixladexMaintenanceDetails;
         }
