@@ -18,6 +18,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
             try
             {
                CreateShortcut("Fenmerex.WP.Applications.WirelessBrake.Host.exe", "<OPT Name='WPRollingRoadBrake' ResourceName='WPRollingRoadBrake'/>", isHidden);
+               return true;
             }
             catch (Exception ex)
             {
@@ -62,6 +63,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
                 Trace.WriteLine("Country Model ::: UpdateCountry ::: " + ex.InnerException + "   " + ex.Message);
                 string evnSrc = ConfigurationManager.AppSettings["EventSourceName"];
                 EventLog.WriteEntry(evnSrc, ex.Message + "   " + ex.InnerException, EventLogEntryType.Error);
+                throw;
             }
         }
     }
