@@ -129,6 +129,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
             var wirelessDetails = new WirelessDetails();
             string[] returnData;
             returnData = PanChanComms(txData);
+            if (returnData == null) return null;
             wirelessDetails.WirelessPanID = returnData[0];
             wirelessDetails.WirelessChanID = returnData[1];
 
