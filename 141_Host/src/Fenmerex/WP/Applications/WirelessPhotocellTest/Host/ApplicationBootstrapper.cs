@@ -125,8 +125,12 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Host {
 
             string source = ConfigurationManager.AppSettings["EventSourceName"];
             // EventLog.WriteEntry throws if the EventSourceName setting is missing or the source
-            // is not registered, and that throw would then escape this handler.
-            EventLog.WriteEntry(source, exp.ToString(), EventLogEntryType.Error);
+            // is not registered, so that throw is caught and traced here.
+            try {
+                EventLog.WriteEntry(source, exp.ToString(), EventLogEntryType.Error);
+            } catch (Exception logExp) {
+                Trace.TraceWarning("WirelessPhotocellTest::ApplicationBootstrapper::HandleUnhandledException : event log write failed : {0}", logExp.Message);
+            }
 
             //publish an exception message - the shell VM must be listening to publish to error tray
             EA.Publish(new DisplayExceptionToUserMessage(exp, EnumAppCode.WirelessPhotocellTest));
