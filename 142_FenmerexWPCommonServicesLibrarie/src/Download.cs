@@ -286,9 +286,17 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 {
                     return;
                 }
-                // Code 6 is never requested in this loop and produces no data.
+                // Code 6 downloads the card in each requested slot.
                 if (b == 6)
                 {
+                    if (this.dldSlot1)
+                    {
+                        this.AddCard(1);
+                    }
+                    if (this.dldSlot2)
+                    {
+                        this.AddCard(2);
+                    }
                     continue;
                 }
                 if (b == 1)
