@@ -34,7 +34,10 @@ namespace Fenmerex.WP.Common.Controls.Mk3GridLib
             if (e.NewValue != e.OldValue)
             {
                 ((Mk3Grid) d).GridContext = (IMk3GridContext) e.NewValue;
-                ((Mk3Grid) d).Populate();
+                if (e.NewValue != null)
+                    ((Mk3Grid) d).Populate();
+                else
+                    ((Mk3Grid) d).Children.Clear();
             }
         }
 
@@ -115,8 +118,8 @@ namespace Fenmerex.WP.Common.Controls.Mk3GridLib
                 }
             }
 
-            // Removes earlier children, but event handlers already attached to reused cell content
-            // stay attached.
+            // Removes earlier children; handlers this grid attached to reused cell content are
+            // detached below before they are attached again.
             Children.Clear();
 
             //Add child borders for framework
@@ -137,6 +140,14 @@ namespace Fenmerex.WP.Common.Controls.Mk3GridLib
 
             foreach (var cell in GridContext.Cells)
             {
+                // Content reused from an earlier Populate is taken from its old border or header
+                // first, as an element can have only one parent.
+                var oldParent = LogicalTreeHelper.GetParent(cell.Content);
+                if (oldParent is Border oldBorder)
+                    oldBorder.Child = null;
+                else if (oldParent is GridViewColumnHeader oldHeader)
+                    oldHeader.Content = null;
+
                 // Headers are placed directly and never get touch handlers.
                 if(cell.IsHeader)
                 {
@@ -174,15 +185,22 @@ namespace Fenmerex.WP.Common.Controls.Mk3GridLib
                         var repeatButton = cell.Content as System.Windows.Controls.Primitives.RepeatButton;
                         if(repeatButton!=null)
                         {
+                            repeatButton.Click -= OnButtonClick;
                             repeatButton.Click += OnButtonClick;
                         }
                         else
                         {
                             var button = cell.Content as System.Windows.Controls.Button;
                             if(button!=null)
+                            {
+                                button.Click -= OnButtonClick;
                                 button.Click += OnButtonClick;
+                            }
                             else
+                            {
+                                cell.Content.MouseLeftButtonUp -= OnMouseLeftUp;
                                 cell.Content.MouseLeftButtonUp += OnMouseLeftUp;
+                            }
                         }
                     }
                     Children.Add(border);
