@@ -73,10 +73,12 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Libraries.UI.Views.Windows
             // returned.
             if (source.CompositionTarget == null)
             {
+                source.Dispose();
                 return new System.Drawing.Rectangle(0, 0, 0, 0);
             }
 
             var m = source.CompositionTarget.TransformToDevice;
+            source.Dispose();
             var dpiWidthFactor = (float)m.M11;
             var dpiHeightFactor = (float)m.M22;
 
