@@ -147,8 +147,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
             var testObject = new SettingsDataProvider(myServerName, myDatabaseName, myTachoDataProvider);
 
             // This count guards the language table in the same way as the country count. Every
-            // case fails if the number of rows differs from 14.
-            Assert.AreEqual(14, testObject.GetAllSupportedLanguage().Count, "A supported Language has been added to LanguageTable, but a corresponding TestCase has not been added to GetSupportedLanguageByLanguageId.");
+            // case fails if the number of rows differs from 16.
+            Assert.AreEqual(16, testObject.GetAllSupportedLanguage().Count, "A supported Language has been added to LanguageTable, but a corresponding TestCase has not been added to GetSupportedLanguageByLanguageId.");
 
             var returnedLanguage = testObject.GetSupportedLanguageByLanguageId(languageId);
 
