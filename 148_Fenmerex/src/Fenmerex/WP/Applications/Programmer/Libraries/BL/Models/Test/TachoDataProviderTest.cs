@@ -78,7 +78,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 
             // This count check runs in every case, so one new row in the table fails all cases
             // until this number is raised and a matching TestCase is added.
-            Assert.AreEqual(13, tDataProvider.GetAllTachosFromDB().Count, "A supported Tachograph Model has been added to TachoTypeTable, but a corresponding TestCase has not been added to GetTachoTypeFromDbBasedOnTachoNameId.");
+            Assert.AreEqual(14, tDataProvider.GetAllTachosFromDB().Count, "A supported Tachograph Model has been added to TachoTypeTable, but a corresponding TestCase has not been added to GetTachoTypeFromDbBasedOnTachoNameId.");
             // The lookup is by name code, and the stored record must carry the same code back.
             var tTypeNew = tDataProvider.GetTachoTypeFromDB(tachoNameId);
 
