@@ -38,8 +38,6 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages
 
         public WirelessBrakeViewModel(IWirelessBrakeModel wirelessBrakeModel)
         {
-            SystemEvents.PowerModeChanged += OnPowerChange;
-
             this.wirelessBrakeModel = wirelessBrakeModel;
 
             Description = WPResources.WPRollingRoadBrake;
@@ -108,6 +106,8 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages
             // set the buttons.
             if (this.wirelessBrakeModel.IsCuckooRoller)
                 cuckooPollingTimer.Start();
+
+            SystemEvents.PowerModeChanged += OnPowerChange;
 
             ParentRefresh();
             return base.OnActivateAsync(cancellationToken);
@@ -193,6 +193,7 @@ namespace Fenmerex.WP.Applications.WirelessBrake.Libraries.PL.ViewModels.Pages
         {
             // The model is disposed here, so the page cannot issue brake commands after it is
             // deactivated.
+            SystemEvents.PowerModeChanged -= OnPowerChange;
             this.wirelessBrakeModel.Dispose();
             this.cuckooPollingTimer.Stop();
             this.cuckooPollingTimer.Close();
