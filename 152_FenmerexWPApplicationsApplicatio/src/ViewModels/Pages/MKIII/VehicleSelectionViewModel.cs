@@ -187,6 +187,7 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.ViewModels.Page
             // PageSize is set before the page is restored, so that page is counted in blocks of
             // ten.
             _vehicleOptions.CurrentPage = _model.Vehicles.CurrentPage;
+            NotifyOfPropertyChange(() => Options);
 
 		    // An earlier choice is cleared, so the user must pick a model again before the wizard
 		    // can move on.
