@@ -165,7 +165,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             // parameters in SendWFactorToTachograph.
             if (thisTacho.KLine && thisTacho.TachoId != EnumSupportedTachographModel.DTCO_4_130_to_T_Card)
             {
-                if (openForWriting)
+                if (myInterfaceComms == null)
+                {
+                    myCommsOpen = false;
+                }
+                else if (openForWriting)
                 {
                     myCommsOpen = StartTachoWriteAndIBComms(thisTacho);
                 }
