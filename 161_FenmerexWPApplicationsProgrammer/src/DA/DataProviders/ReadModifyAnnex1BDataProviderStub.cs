@@ -251,16 +251,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                         if (!commCheck)
                         {
-                            // Here a null result counts as a failure. GetRegNation returns null
-                            // for SmartachRadio and Efkon24, so those models would always throw at
-                            // this step. This differs from the optional tyre size and calibration
-                            // date.
+                            // A null result is skipped. GetRegNation returns null for
+                            // SmartachRadio and Efkon24, as with the optional tyre size and
+                            // calibration date.
                             var regNationParameter = GetRegNation(TachoParamDataStub.Annex1b.VehRegNation);
-                            if (regNationParameter == null)
-                            {
-                                commCheck = true;
-                            }
-                            else
+                            if (regNationParameter != null)
                             {
                                 resultParameters.Add(regNationParameter);
                             }
@@ -791,13 +786,13 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         }
 
         /// <summary>
-        /// Saves every dirty parameter in list order. The return value shows only the result of the
-        /// last dirty parameter, so an earlier failure is lost if a later save succeeds. With no
-        /// dirty parameters it returns false.
+        /// Saves every dirty parameter in list order. The return value is true only when no dirty
+        /// parameter failed to save. With no dirty parameters it returns false.
         /// </summary>
         public override bool SaveReadModifyParams(List<ReadModify> readModifyParams)
         {
             bool success = false;
+            bool anyFailed = false;
             ReadModify param = null;
 
             for (int index = 0; index < readModifyParams.Count; index++)
@@ -892,6 +887,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     if (validateResult == EnumReadModifyDataProviderSaveSingleParameterResult.FailWithNoDetails)
                     {
                         success = false;
+                        anyFailed = true;
                     }
                     else
                     {
@@ -899,7 +895,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                         // on the next save.
                         if (TachoType.TachoId != EnumSupportedTachographModel.DigitalGreen)
                             param.IsDirty = false;
-                        success = true;
+                        success = !anyFailed;
                     }
                 }
             }
