@@ -86,7 +86,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             bool saved = false;
 
             // Saving needs a previous successful read, because _originalData is only set in
-            // GetAllReadModifyParameters and it bounds the confirmation loop.
+            // GetAllReadModifyParameters.
             if (readModifyParams != null && readModifyParams.Count > 0 && _originalData != null)
             {
                 // The payload in bytes 3 to 10 uses the same layout as the read data, shifted by
@@ -158,7 +158,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     if (message[byteCount] != returnMessage[byteCount]) hasMatched = false;
                     byteCount++;
                 }
-                while (byteCount < _originalData.Length && hasMatched);
+                while (byteCount < message.Length && hasMatched);
 
                 if (hasMatched) saved = true;
                 else throw new SyleliaException("Data save confirmation failed", EnumErrorCode.CommsErrorSaveConfirmation);
@@ -326,7 +326,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
             // The value is shown as whole part, current-culture separator, then remainder. For
             // example, raw 250 becomes 25000, which is shown as "25" + "." + "0" = "25.0".
-            var tmp = new ReadModify(ReadModifyParameterType.EGK100PulsesPerRev, WPResources.PulsesPerRev, (Convert.ToString(pulsesPerRev / 1000) + DecimalDelimiter + Convert.ToString(pulsesPerRev % 1000)));
+            var tmp = new ReadModify(ReadModifyParameterType.EGK100PulsesPerRev, WPResources.PulsesPerRev, (Convert.ToString(pulsesPerRev / 1000) + DecimalDelimiter + Convert.ToString((pulsesPerRev % 1000) / 100)));
             tmp.Metadata = new ReadModifyParameterMetadata(KeyboardDataType.Float, 2, 4, 20.0, 30.0, KeyboardInputType.Slider);
             tmp.Metadata.Precision = 1;
 
