@@ -349,14 +349,13 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 				        if (TachoType.Version.CompareTo("1.0") > 0)
 				            dimParameters[2] = ReadModify.Utility.ExtractParameter(readModifyParams, ReadModifyParameterType.IlluminationCabDimPresetLightOff);
 
-				        // Clears dirty on all dim entries before the send, so the sibling entries
-				        // are not saved again within the same SaveReadModifyParams loop even if
-				        // this send fails.
-				        for (var i = 0; i < dimParameters.Length; i++)
-				            if (dimParameters[i] != null)
-				                dimParameters[i].IsDirty = false;
-
 				        success = UpdateCompoundDigitalDimParameter(KlineDigitalRDITypes.DimParameters, dimParameters);
+
+				        // Clears dirty on all dim entries once the send succeeds, so the sibling
+				        // entries are not saved again within the same SaveReadModifyParams loop.
+				        for (var i = 0; i < dimParameters.Length; i++)
+				            if (success && dimParameters[i] != null)
+				                dimParameters[i].IsDirty = false;
 				        break;
 				}
 			}
