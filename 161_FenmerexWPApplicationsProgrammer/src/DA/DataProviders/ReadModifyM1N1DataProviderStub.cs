@@ -276,7 +276,17 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             if (!wFactor.Equals("") && !wFactor.Equals(Resources.Properties.WPResources.WPSelfTest))
             {
                 int wValue;
-                if (int.TryParse(wFactor, out wValue))
+                if (wFactor.StartsWith("/", StringComparison.Ordinal))
+                {
+                    // Displayed ratio "/N" maps back to the raw byte shown by getDivisionRatio.
+                    int ratio;
+                    if (int.TryParse(wFactor.Substring(1), out ratio) && ratio > 0)
+                    {
+                        if (ratio <= 2) divisionratio = (byte)ratio;
+                        else if (ratio % 2 == 0 && ratio / 2 + 1 <= byte.MaxValue) divisionratio = (byte)(ratio / 2 + 1);
+                    }
+                }
+                else if (int.TryParse(wFactor, out wValue))
                 {
                     if (wValue >= 0)
                     {
