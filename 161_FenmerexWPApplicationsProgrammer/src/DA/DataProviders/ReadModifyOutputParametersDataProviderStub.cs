@@ -294,8 +294,12 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                         break;
 
                     case KlineDigitalRDITypes.RPMFactor:
+                        // The plain RPM factor is shown and edited as a raw integer, so it is sent as typed.
+                        result = formatSende.FormatRPMFactor(InterfaceComms, TachoType.TachoNameId, ValueToUShort(value), 0x6E);
+                        break;
+
                     case KlineDigitalRDITypes.RPMFactorCAN:
-                        // Both RPM variants take the text as a decimal and send it scaled by 1000,
+                        // The CAN variant takes the text as a decimal and sends it scaled by 1000,
                         // through ValueToDoubleToUShort.
                         result = formatSende.FormatRPMFactor(InterfaceComms, TachoType.TachoNameId, ValueToDoubleToUShort(value), 0x6E);
                         break;
