@@ -189,7 +189,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     case ReadModifyParameterType.CAN2OnOff:
                         _boolResponse = formatter.FormatCAN2OnOff(InterfaceComms, this.TachoType.TachoNameId);
                         if (KLineMessageRoutines.CheckForParameterSupported(_boolResponse.Item2))
-                            readModifyParam = GetCAN2OnOff(_boolResponse.Item1.ToString(CultureInfo.InvariantCulture));
+                            readModifyParam = GetCAN2OnOff(BoolToString(_boolResponse.Item1));
                         break;
                     case ReadModifyParameterType.QUARIREXRemoteDownloadCAN2Parameters:
                         ReadModify[] quarirexParams = new ReadModify[2];
@@ -206,7 +206,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     case ReadModifyParameterType.CAN2RemoteDownload:
                         _boolResponse = formatter.FormatCAN2RemoteDownload(InterfaceComms, this.TachoType.TachoNameId);
                         if (KLineMessageRoutines.CheckForParameterSupported(_boolResponse.Item2))
-                            readModifyParam = GetCAN2RemoteDownload(_boolResponse.Item1.ToString(CultureInfo.InvariantCulture));
+                            readModifyParam = GetCAN2RemoteDownload(BoolToString(_boolResponse.Item1));
                         break;
                     case ReadModifyParameterType.RemoteDownloadActivationStatus:
                         _byteResponse = formatter.FormatRemoteDownloadActivationStatus(InterfaceComms, this.TachoType.TachoNameId);
