@@ -469,16 +469,15 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     ovDefRam = (short)(ovspdkmh * 11 / 2 - 44);
                     break;
                 case ScaleTypes.Scale80Mph:
-                    // These scales cast through byte, so results wrap modulo 256. For example, 80
-                    // mph at 40 gives 342, which is stored as 86. Integer division truncates
+                    // For example, 80 mph at 40 gives 342. Integer division truncates
                     // before the subtraction.
-                    ovDefRam = (byte)(ovspdkmh * 19 / 2 - 38);
+                    ovDefRam = (short)(ovspdkmh * 19 / 2 - 38);
                     break;
                 case ScaleTypes.Scale160Kmh:
-                    ovDefRam = (byte)(ovspdkmh * 9 / 2 - 36);
+                    ovDefRam = (short)(ovspdkmh * 9 / 2 - 36);
                     break;
                 case ScaleTypes.Scale180Kmh:
-                    ovDefRam = (byte)(ovspdkmh * 9 / 2 - 90);
+                    ovDefRam = (short)(ovspdkmh * 9 / 2 - 90);
                     break;
                 default: //Scale125Kmh
                     //Extracted values needed to make KMH match what was on the tacho face
