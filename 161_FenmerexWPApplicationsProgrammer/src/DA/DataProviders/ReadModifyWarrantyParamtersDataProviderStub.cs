@@ -123,15 +123,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                                 if (KLineMessageRoutines.CheckForParameterSupported(_strResponse.Item2))
                                     digitalTachoProgParamToReturn = GetTimeOfActivation(_strResponse.Item1);
                                 break;
-                            // WarrantyTime is read with the MaxWarrantyTime formatter and returned
-                            // as a MaxWarrantyTime entry. Callers matching on Type therefore never
-                            // see WarrantyTime from this path.
+                            // WarrantyTime is read with the WarrantyTime formatter and returned
+                            // as a WarrantyTime entry.
                             case ReadModifyParameterType.WarrantyTime:
-                                _byteResponse = formatDisplayWarrantyParameters.FormatMaxWarrantyTime(InterfaceComms,
+                                _byteResponse = formatDisplayWarrantyParameters.FormatWarrantyTime(InterfaceComms,
                                     TachoType.TachoNameId);
                                 if (KLineMessageRoutines.CheckForParameterSupported(_byteResponse.Item2))
                                     digitalTachoProgParamToReturn =
-                                        GetMaxWarrantyTime(_byteResponse.Item1.ToString(CultureInfo.InvariantCulture));
+                                        GetWarrantyTime(_byteResponse.Item1.ToString(CultureInfo.InvariantCulture));
                                 break;
                             case ReadModifyParameterType.WarrantyValidityTime:
                                 _strResponse = formatDisplayWarrantyParameters.FormatWarrantyValidityTime(InterfaceComms,
