@@ -188,11 +188,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                         // Comms are marked closed even when the close throws, so a later open
                         // starts again.
                         _commsOpen = false;
+                        _closingkLineWriteComms = false;
                     }
 
                 // This is reached only when no exception escaped, so after a rethrow
-                // _kLineWriteCommsClosed stays false and _closingkLineWriteComms stays true, which
-                // blocks any further close.
+                // _kLineWriteCommsClosed stays false and a later close tries again.
                 _closingkLineWriteComms = false;
                 _kLineWriteCommsClosed = true;
             }
