@@ -73,9 +73,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         public bool StartCommsSession(string tacho)
         {
             _tachoIdString = tacho;
-            // The session opened here is not recorded in _commsState, so CloseComms will not close
-            // it.
-            return OpenSession(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            // The session opened here is recorded in _commsState, so CloseComms closes it.
+            bool sessionResult = OpenSession(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            if (sessionResult)
+            {
+                _commsState = true;
+            }
+
+            return sessionResult;
         }
 
         /// <summary>
@@ -89,8 +94,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             try
             {
                 Trace.WriteLine("2400 setting Data provider : going to close comms");
-                // Closes only when StartComms opened comms. Otherwise it returns true. The state
-                // is reset even on an exception.
+                // Closes only when StartComms or StartCommsSession opened comms. Otherwise it returns
+                // true. The state is reset even on an exception.
                 returnValue = (_commsState) ? CloseComms(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines) : true;
             }
             finally
@@ -158,7 +163,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             byte sensorType = 0xFF; 
             Trace.WriteLine("Are we getting the sensor settings");
             var settingResponse = kLineMessageRoutines.ReadData(_interfaceComms, _tachoIdString, KlineMessage.KlineRDITypes.SensorSettings, true);
-            if (settingResponse.status && settingResponse.receivedData.Length > 5) 
+            if (settingResponse.status && settingResponse.receivedData.Length > 6) 
                 sensorType = settingResponse.receivedData[6];
             Trace.WriteLine("Returning the sensor settings");
             return sensorType;
