@@ -28,10 +28,10 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
             if (dataTable.Rows.Count >= 1)
             {
-                if (dataTable.Rows[0]["PulsarValue"] != null)
+                if (dataTable.Rows[0]["PulsarValue"] != null && !dataTable.Rows[0].IsNull("PulsarValue"))
                 {
-                    // Parsing goes through ToString, so a DBNull cell yields an empty string and
-                    // short.Parse throws.
+                    // Parsing goes through ToString, so a DBNull cell is skipped beforehand because
+                    // it would yield an empty string.
                     pulser = short.Parse(dataTable.Rows[0]["PulsarValue"].ToString());
                 }
             }
