@@ -81,9 +81,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             captureTask = Task.Factory.StartNew(() => CapturePulses(kFactor, resetEvent), token);
 
             Trace.WriteLine("Waiting for pulse capture to begin");
-            // Blocks until the capture task has sent its first wait; starting the pulses earlier
+            // Blocks until the capture task has sent its first wait or has ended; starting the pulses earlier
             // could send pulses before capture is ready and lose them from the count.
-            resetEvent.Wait();
+            WaitHandle.WaitAny(new WaitHandle[] { resetEvent.WaitHandle, ((IAsyncResult)captureTask).AsyncWaitHandle });
+            if (captureTask.IsFaulted)
+                captureTask.Wait();
             Trace.WriteLine("Pulse capture started - it is now safe to begin pulse generation");
 
             StartSpeed(speed, kFactor);
@@ -200,9 +202,9 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         /// </summary>
         public void StopTest()
         {
-            // Does nothing unless a test was started, is not already cancelled and its capture
-            // task is still running, so repeated calls are harmless.
-            if (tokenSource != null && !tokenSource.IsCancellationRequested && captureTask != null && !captureTask.IsCompleted)
+            // Does nothing unless a test was started and is not already cancelled, so repeated
+            // calls are harmless.
+            if (tokenSource != null && !tokenSource.IsCancellationRequested && captureTask != null)
             {
                 try
                 {
@@ -227,7 +229,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     tokenSource.Cancel();
                     // Waits up to one second; if the task is still running, execution goes on
                     // anyway and only the trace line is skipped.
-                    bool success = captureTask.Wait(1000);
+                    bool success = captureTask.IsCompleted || captureTask.Wait(1000);
                     Trace.WriteIf(success, "SpeedSimulator: StopTest() capture pulse task completed successfully!");
                 }
             }
@@ -275,7 +277,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
             // One-shot timer that fires after durationInSeconds; with isFinalSpeed, speed is
             // stopped before the continuation runs.
-            duration = new Timer(dummy =>
+            Timer timer = null;
+            timer = new Timer(dummy =>
             {
                 AutoResetEvent wait = new AutoResetEvent(false);
                 if (isFinalSpeed)
@@ -289,9 +292,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     // The continuation waits until the timer signals that its disposal is
                     // complete, so it never runs while this callback is still inside the timer.
                     wait.WaitOne();
-                    // Clears the shared static field, which by now may refer to a timer made by a
-                    // later call.
-                    duration = null;
+                    // Clears the shared static field only if it still refers to this timer.
+                    Interlocked.CompareExchange(ref duration, null, timer);
                     wait.Dispose();
                     Trace.WriteLine("Duration timer disposed");
 
@@ -299,9 +301,12 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 });
 
                 Trace.WriteLine("Disposing duration timer");
-                duration.Dispose(wait);
+                if (!timer.Dispose(wait))
+                    wait.Set();
 
-            }, null, durationInSeconds * 1000, Timeout.Infinite);
+            }, null, Timeout.Infinite, Timeout.Infinite);
+            duration = timer;
+            timer.Change(durationInSeconds * 1000, Timeout.Infinite);
 
             // Pulses begin at once; the timer only controls what happens at the end of the
             // duration.
