@@ -41,14 +41,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 _interfaceComms.Wait(20);
 
                 // Startup counts as good only when reply bytes 5 and 6 are 0xEA and 0x8F. Any
-                // other reply without timeout code 1 returns without an exception or a reset.
+                // other reply without timeout code 1 is an unexpected response.
                 if (response.status && response.receivedData[5] == 0xEA && response.receivedData[6] == 0x8F)
                 {
                     response = _klineRoutine.StartKlineSession(_interfaceComms, 0x04, true);
                     _interfaceComms.Wait(20);
 
                     // Byte 5 must be 0x81 to accept the session. A reply that is not a NACK and
-                    // not a timeout falls through silently.
+                    // not a timeout is an unexpected response.
                     if (response.status && response.receivedData[5] == 0x81)
                     {
                         response = _klineRoutine.EcuReset(_interfaceComms, Common.Services.Libraries.KLine.KlineMessage.KlineMessageTypes.KLINE_ACT_RESETKEYREQUEST);
@@ -75,11 +75,16 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                         {
                             throw new SyleliaCommunicationException(EnumErrorCode.CmS_RESET_TIMEOUT);
                         }
+                        throw new SyleliaCommunicationException(EnumErrorCode.CmS_RESP_UNEXP);
                     }
                 }
                 else if (response.errorCode == 1)
                 {
                     throw new SyleliaCommunicationException(EnumErrorCode.CmS_RESET_TIMEOUT);
+                }
+                else
+                {
+                    throw new SyleliaCommunicationException(EnumErrorCode.CmS_RESP_UNEXP);
                 }
             }
             finally
