@@ -559,10 +559,10 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     }
                     else
                     {
-                        // A failed session start is only logged and does not set Error, so the
-                        // result reports no error with every field empty, and comms are still
-                        // stopped.
+                        // A failed session start is logged and sets Error, so comms are left to
+                        // the Dispose call.
                         Trace.WriteLine(@"[ReturnTachographInformation][FAILED TO START KLINE SESSION][KLINE_PROG_MESSAGE]");
+                        tachographInformation.Error = true;
                     }
 
                     if (!tachographInformation.Error)
