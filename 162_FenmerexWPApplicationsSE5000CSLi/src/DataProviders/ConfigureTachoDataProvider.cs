@@ -148,9 +148,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                         response = kLineMessageRoutines.TachoDigitalSE5000CSSecurityAccess(interfaceComms);
                         interfaceComms.Wait(DelayBetweenCommandsShort);
                         // When a fingerprint is written, its result replaces the security-access
-                        // result. A failed unlock is then overridden by a successful fingerprint
-                        // write.
-                        if (fingerPrint)
+                        // result. The fingerprint is only written after a successful unlock.
+                        if (fingerPrint && response.status)
                         {
                             // The fingerprint label depends on the model: DigitalTacho uses
                             // SE5000, Rev3Digital uses SE5000_Connekt, and any other digital model
