@@ -261,7 +261,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
 
         private void OpenCommsForWriting(IInterfaceComms interfaceComms)
         {
-            if (CommsState) return;
+            CloseComms(interfaceComms);
 
             var response = KLine.FastStartKlineComms(interfaceComms, 6000);
             KLine.CheckForException(response);
