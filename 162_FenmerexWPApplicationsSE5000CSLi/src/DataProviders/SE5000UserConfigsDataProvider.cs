@@ -178,19 +178,19 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                 xmldoc.Load(fs);
 
                 xmlnode = xmldoc.GetElementsByTagName("manufacturer");
-                string manufacturer = xmlnode[0].ChildNodes.Item(0).InnerText.Trim();
+                string manufacturer = xmlnode[0].InnerText.Trim();
 
                 xmlnode = xmldoc.GetElementsByTagName("model");
-                string model = xmlnode[0].ChildNodes.Item(0).InnerText.Trim();
+                string model = xmlnode[0].InnerText.Trim();
 
                 xmlnode = xmldoc.GetElementsByTagName("year");
-                string year = xmlnode[0].ChildNodes.Item(0).InnerText.Trim();
+                string year = xmlnode[0].InnerText.Trim();
 
                 xmlnode = xmldoc.GetElementsByTagName("engine");
-                string engine = xmlnode[0].ChildNodes.Item(0).InnerText.Trim();
+                string engine = xmlnode[0].InnerText.Trim();
 
                 xmlnode = xmldoc.GetElementsByTagName("gearbox");
-                string gearbox = xmlnode[0].ChildNodes.Item(0).InnerText.Trim();
+                string gearbox = xmlnode[0].InnerText.Trim();
                 
                 result = new SE5000UserConfig
                 {
