@@ -74,9 +74,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                 // 4F reverse to 4F FD, which reads as 0xFD4F.
                 BlockData RDII = configData.FirstOrDefault(x => BitConverter.ToUInt16(x.RDI.Reverse().ToArray(), 0) == 0xFD4F);
 
-                // When no block matches, RDII is whatever FirstOrDefault returns, and this check
-                // runs on that value.
-                if (BitConverter.ToUInt16(RDII.RDI.Reverse().ToArray(), 0) == 0xFD4F)
+                // When no block matches, RDII is null and the 255 branch below runs.
+                if (RDII != null && BitConverter.ToUInt16(RDII.RDI.Reverse().ToArray(), 0) == 0xFD4F)
                 {
                     // The first data byte of the matching block is stored as the vehicle's CAN
                     // type.
@@ -119,7 +118,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                 // SMART2 pass.
                 BlockData RDII = configData.FirstOrDefault(x => BitConverter.ToUInt16(x.RDI.Reverse().ToArray(), 0) == 0xFD4F);
 
-                if (BitConverter.ToUInt16(RDII.RDI.Reverse().ToArray(), 0) == 0xFD4F)
+                if (RDII != null && BitConverter.ToUInt16(RDII.RDI.Reverse().ToArray(), 0) == 0xFD4F)
                 {
                     SetVehicleSE5000CANType(EnumSupportedTachographModel.SE5000_CONNEKT, vehicle.VehicleID, RDII.Data[0]);
                 }
