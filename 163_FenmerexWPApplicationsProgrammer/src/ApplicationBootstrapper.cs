@@ -784,7 +784,7 @@ namespace Fenmerex.WP.Applications.Programmer.Host
             // ResolvedParameter with the benchtest name asks Unity for that specific named
             // registration instead of the default one.
             result.RegisterType<IBenchTestTachoCommands, BenchTestTachoCommands>(
-                new InjectionConstructor(new ResolvedParameter<KLineMessageRoutines>(benchtest), typeof(ITachoDataProvider),
+                new InjectionConstructor(new ResolvedParameter<IKLineMessageRoutines>(benchtest), typeof(ITachoDataProvider),
                     typeof(IKLineFingerprint), typeof(IClockTestActionModel)));
 
             result.RegisterType<IBenchTestModel, BenchTestModel>(DEFAULT,
