@@ -40,7 +40,7 @@ namespace Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions
                                       where bi.IsAssignableFrom(type1) && type1 != bi
                                       select from type in assembly.GetExportedTypes()
                                              where !type.IsInterface && type1.IsAssignableFrom(type)
-                                             select type) result.RegisterType(type1, impls.ElementAt(0));
+                                             select type) if (impls.Any()) result.RegisterType(type1, impls.ElementAt(0));
             }
         }
 
