@@ -120,10 +120,16 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Libraries.BL.Models
 
         public IBitmapImage TakeScreenShot()
         {
-            // Size comes from WPF's primary screen values in device-independent units, cast down
-            // to whole pixels.
-            Bitmap screenshot = new Bitmap((int)SystemParameters.PrimaryScreenWidth,
-                               (int)SystemParameters.PrimaryScreenHeight,
+            // Size comes from WPF's primary screen values in device-independent units, scaled by
+            // the desktop DPI to whole pixels.
+            float scaleX, scaleY;
+            using (Graphics desktop = Graphics.FromHwnd(IntPtr.Zero))
+            {
+                scaleX = desktop.DpiX / 96f;
+                scaleY = desktop.DpiY / 96f;
+            }
+            Bitmap screenshot = new Bitmap((int)Math.Round(SystemParameters.PrimaryScreenWidth * scaleX),
+                               (int)Math.Round(SystemParameters.PrimaryScreenHeight * scaleY),
                                PixelFormat.Format32bppArgb);
 
             Graphics screenGraph = Graphics.FromImage(screenshot);
