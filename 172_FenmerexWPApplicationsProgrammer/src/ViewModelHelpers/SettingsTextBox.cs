@@ -45,14 +45,20 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModelHelpers
 
             Type tachoAgnosticSerialDataType = typeof(TachoAgnosticSerialData);
             var properties = tachoAgnosticSerialDataType.GetProperties();
-            // A property whose existing value is null or not IComparable is skipped, so a
-            // difference there is not detected.
+            // A property whose existing value is null or not IComparable is compared with
+            // Equals instead.
             foreach (var prop in properties)
             {
-                var value1 = prop.GetValue(_tachoAgnosticSerialDataExisting, null) as IComparable;
+                var rawValue1 = prop.GetValue(_tachoAgnosticSerialDataExisting, null);
+                var value1 = rawValue1 as IComparable;
 
                 if (value1 == null)
                 {
+                    if (!Equals(rawValue1, prop.GetValue(_tachoAgnosticSerialDataNew, null)))
+                    {
+                        theyAreTheSame = false;
+                        break;
+                    }
                     continue;
                 }
 
