@@ -245,6 +245,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             {
                 // Comms are closed only when this page opened them, then the exception is
                 // rethrown.
+                _openingComms = false;
                 if (_isCommsOpen) _model.CloseComms(true);
                 throw;
             }
@@ -981,7 +982,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             dblPercentage = dblPercentage * 100;
             // The step passes only when the error is below 1%. Otherwise ActualValue is left
             // unchanged.
-            if (dblPercentage < 1)
+            if (Math.Abs(dblPercentage) < 1)
                 step.ActualValue = step.ExpectedValue;
 
             step.ActualTextValue = Math.Round(dblPercentage, 2, MidpointRounding.ToEven).ToString(CultureInfo.InvariantCulture);
