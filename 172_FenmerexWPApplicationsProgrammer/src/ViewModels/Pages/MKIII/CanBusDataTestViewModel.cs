@@ -252,6 +252,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     {
                         Trace.WriteLine("Error : CanBusTestViewModel : GetCanBusDataDoWork : " + ex.Message);
                         _doWork = false;
+                        if (_cancellationToken.IsCancellationRequested)
+                            return;
                         // The exception is rethrown as a communication error. BackgroundWorker
                         // passes it to RunWorkerCompleted as e.Error.
                         throw new SyleliaCommunicationException("CanBusTestViewModel::GetCanBusDataDoWork",
