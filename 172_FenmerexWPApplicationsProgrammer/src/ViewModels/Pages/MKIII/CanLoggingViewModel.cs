@@ -188,6 +188,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // Starting a worker that is already busy would throw, so repeated starts are skipped.
             if (!_getCanBusData.IsBusy)
             {
+                if (_cancellationToken.IsCancellationRequested)
+                {
+                    _cancellationToken = new CancellationTokenSource();
+                }
+
+                ContextReceived -= CanLoggingViewModelContextRecieved;
+                ContextReceived += CanLoggingViewModelContextRecieved;
                 _doWork = true;
                 CaliburnMicroExtensions.EA.Publish(new WizardContentBusyIndicatorMessage(true,
                     WPResources.PleaseWait));
@@ -235,6 +242,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                         Trace.WriteLine("Error : CanBusTestViewModel : GetCanBusDataDoWork : " + ex.Message);
 
                         _doWork = false;
+                        if (_cancellationToken.IsCancellationRequested)
+                            return;
 
                         // Errors can't be captured in background worker so repackage exception here.
                         throw new SyleliaCommunicationException("CanBusTestViewModel::GetCanBusDataDoWork", ex,
