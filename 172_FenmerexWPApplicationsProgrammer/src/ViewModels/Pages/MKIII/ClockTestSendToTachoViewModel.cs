@@ -37,15 +37,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         private string _showSuccess = ITEM_COLLAPSED;
 
         private string _showFailed = ITEM_COLLAPSED;
-        private DateTimeWrapper _tachoLocal;
+        private DateTimeWrapper _tachoUtc;
 
         #endregion
 
         #region Enumerator Declarations
 
         /// <summary>
-        /// Compared against the minutes component of the PC UTC minus tachograph local difference,
-        /// not the total minutes.
+        /// Compared against the total minutes of the PC UTC minus tachograph UTC difference,
+        /// in either direction.
         /// </summary>
         private const int MAX_TIME_DIFFERENCE = 20;
         private const string ITEM_VISIBLE = "Visible";
@@ -199,6 +199,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     Message = WPResources.InformationSentToTheTachograph;
                     Data = string.Format("{0} : {1}" ,WPResources.TACHOUTCTIMEAndDATE, e.SentTime);
                     Offset = string.Format("{0} : {1}", WPResources.TimeOffset, e.Offset);
+                    ShowSuccess = ITEM_VISIBLE;
+                    CanNext = true;
                 }
                 else
                 {
@@ -226,9 +228,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// </summary>
         private void ModelTimesRetrieved(object sender, ClockTestTimeEventArgs e)
         {
-            // A direct cast, so a TachoLocal of another type throws here rather than becoming
+            // A direct cast, so a TachoUTC of another type throws here rather than becoming
             // null.
-            _tachoLocal = (DateTimeWrapper)e.TachoLocal;
+            _tachoUtc = (DateTimeWrapper)e.TachoUTC;
             var result = TimeAdjustmentValid(); 
 
             if (result)
@@ -370,7 +372,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         /// <summary>
         /// Returns true when sending needs no confirmation. These three models and every
-        /// non-digital tacho skip the comparison. A digital tacho with no local time, empty fields
+        /// non-digital tacho skip the comparison. A digital tacho with no UTC time, empty fields
         /// or an unparsable time returns false, so the technician is asked.
         /// </summary>
         private bool TimeAdjustmentValid()
@@ -385,9 +387,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
                 if (_tachoType.IsDigital)
                 {
-                    if (_tachoLocal != null)
+                    if (_tachoUtc != null)
                     {
-                        if (_tachoLocal.Time != string.Empty && _tachoLocal.Date != string.Empty)
+                        if (_tachoUtc.Time != string.Empty && _tachoUtc.Date != string.Empty)
                         {
                             try
                             {
@@ -396,12 +398,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                                     // The text must match "HH:mm dd MMM yyyy" in the current
                                     // culture, e.g. "14:05 03 Mar 2021" in an English culture.
                                     // Month names in any other culture make this throw.
-                                    var tachoLocalTime = DateTime.ParseExact(_tachoLocal.Time + " " + _tachoLocal.Date, format, CultureInfo.CurrentCulture);                                                               
+                                    var tachoUtcTime = DateTime.ParseExact(_tachoUtc.Time + " " + _tachoUtc.Date, format, CultureInfo.CurrentCulture);                                                               
                                   
-                                // TimeSpan.Minutes is the 0-59 component, not the total. A gap of
-                                // 1 h 5 min gives 5 and passes. Any negative gap (tacho ahead of
-                                // the PC) also passes.
-                                if (appUtcTime.Subtract(tachoLocalTime).Minutes < MAX_TIME_DIFFERENCE)
+                                // The total gap in minutes between the two UTC clocks is compared
+                                // in either direction, so a tacho ahead of or behind the PC is
+                                // judged alike and the local offset does not count.
+                                if (Math.Abs(appUtcTime.Subtract(tachoUtcTime).TotalMinutes) < MAX_TIME_DIFFERENCE)
                                     return true;
                                 return false;
                             }
