@@ -113,7 +113,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                         DataType = KeyboardDataType.Numeric,
 
                         KeyPressed = kpvm => WFactor = int.Parse(kpvm.OutputContent),
-                        ButtonPressed = kpvm => WFactor = string.IsNullOrWhiteSpace(kpvm.OutputContent) ? 0 : ushort.Parse(kpvm.OutputContent)
+                        ButtonPressed = kpvm => WFactor = string.IsNullOrWhiteSpace(kpvm.OutputContent) ? 0 : int.Parse(kpvm.OutputContent)
                     };
                 }
                 return _wFactorUpdater;
