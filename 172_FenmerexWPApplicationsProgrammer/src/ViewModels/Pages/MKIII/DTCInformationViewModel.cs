@@ -109,6 +109,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
 		public override void Populate()
 		{
+			// A token cancelled when the page was last left is replaced before a new read.
+			if (_cancellationToken.IsCancellationRequested)
+				_cancellationToken = new CancellationTokenSource();
 			// The list is read once per instance unless the last read found nothing.
 			if (_initialList == null)
 				RunGetDTCListThread();
@@ -135,6 +138,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 		{
 			// Workers are stopped before unsubscribing and disposing the model, which cuts off
 			// background use of the model through these workers.
+			try
+			{
+				_cancellationToken.Cancel();
+			}
+			catch (ObjectDisposedException)
+			{
+			}
 			DisposeThread(_getDTCList);
 			DisposeThread(_clearDTCList);
 			EA.Publish(new DigiPrintEnableMessage(false));
@@ -251,12 +261,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 				throw e.Error;
 			}
 
-			// When cancelled, only the DTC comms are closed. The displayed list, the flags and the
-			// busy indicator are left as they were.
+			// When cancelled (the page was left), the read has closed its own DTC comms and the
+			// model is disposed, so only the token is released. The displayed list, the flags and
+			// the busy indicator are left as they were.
 			if (_cancellationToken.IsCancellationRequested)
 			{
 				_cancellationToken.Dispose();
-				_model.CloseDTCComms();
 			}
 			else
 			{
