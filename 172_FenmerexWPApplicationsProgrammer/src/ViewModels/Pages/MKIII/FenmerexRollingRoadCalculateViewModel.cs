@@ -43,13 +43,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
             // ========= Fenmerex V2: Bench Mark
             LFactorCorrectionFactorVisibility = PageViewContext.LFactorCorrectionFactorVisibility;
-            // These assign the backing fields directly, with no change notification. They must run
-            // before the view reads them.
-            speed = String.Format(WPResources.SpeedEqualsKmPerH, "0");
+            // These assign through the properties, so the view is notified of the initial values.
+            Speed = String.Format(WPResources.SpeedEqualsKmPerH, "0");
             // The L value is shown only once the state is past Idle+1. With Idle set just above,
             // it is empty here.
-            lFactor = WPResources.WPLFactor + " = " + ((int)myModel.CurrentState > (int)(EnumRollingRoadFenmerexState.Idle + 1) ? myModel.GetCalculatedLFactor() + WPResources.Mm : String.Empty);
-            calculatingWFactor = myModel.CurrentState == (EnumRollingRoadFenmerexState.Idle + 2) ? true : false;
+            LFactor = WPResources.WPLFactor + " = " + ((int)myModel.CurrentState > (int)(EnumRollingRoadFenmerexState.Idle + 1) ? myModel.GetCalculatedLFactor() + WPResources.Mm : String.Empty);
+            CalculatingWFactor = myModel.CurrentState == (EnumRollingRoadFenmerexState.Idle + 2) ? true : false;
             Description = String.Format(WPResources.ParamRollingRoad, WPResources.WPFenmerex);
 
             CanNext = false;
@@ -201,6 +200,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // When L arrives its value is shown in mm, and the view switches to the W-calculation
             // indicator.
             LFactor = WPResources.WPLFactor + " = " + myModel.GetCalculatedLFactor() + WPResources.Mm;
+            NotifyOfPropertyChange(() => LFactorCorrectionFactor);
             CalculatingWFactor = true;
 
             await Task.CompletedTask;
