@@ -355,6 +355,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         public void PrintButton()
         {
+            CanNext = true;
+            changingPage = true;
             // Auto advance the wizard
             EA.Publish(new AutoAdvanceWizardMessage());
         }
