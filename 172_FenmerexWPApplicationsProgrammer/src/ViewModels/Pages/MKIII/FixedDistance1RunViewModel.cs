@@ -296,6 +296,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 myModel.StopCommsResources();
                 myModel.Dispose();
             }
+            changingPage = false;
 
             // The base deactivation runs in every case, including while the keyboard sub-wizard is
             // open.
@@ -305,10 +306,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         private bool changingPage = false;
         public override bool CanWizardMoveForward()
         {
-            // This flag is set before the base check and is never reset, so any later deactivation
-            // skips disposal.
-            changingPage = true;
-            return base.CanWizardMoveForward();
+            // This flag records whether the move forward is allowed, and it is cleared on the next
+            // deactivation.
+            changingPage = base.CanWizardMoveForward();
+            return changingPage;
         }
 
         /// <summary>
