@@ -33,7 +33,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
     {
         /// <summary>
         /// The model raises StateChanged; this page passes the model's state through to bindings
-        /// and disposes the model on deactivation.
+        /// and disposes the model when the page is closed.
         /// </summary>
         private IKFactorModel myModel;
 
@@ -196,9 +196,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
         protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
         {
-            // The model is disposed on every deactivation, whether or not the page is being
-            // closed.
-            myModel.Dispose();
+            // The model is disposed only when the page is being closed, so a later activation can
+            // start the test again.
+            if (close)
+            {
+                myModel.Dispose();
+            }
             return base.OnDeactivateAsync(close, cancellationToken);
         }
 
