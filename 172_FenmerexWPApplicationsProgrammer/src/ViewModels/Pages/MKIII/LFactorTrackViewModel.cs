@@ -107,9 +107,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             Trace.WriteLine("outputcontent :" + numPadViewModel.OutputContent);
             Trace.WriteLine("parsedValue :" + numPadViewModel.Parameter?.ToString());           
 
-            // double.Parse uses the thread's current culture and throws on empty or malformed
-            // text.
-            _model.LFactorTrackValue = double.Parse(numPadViewModel.OutputContent); 
+            // The keypad's decimal key types the current culture's separator, so the value is
+            // parsed in that culture; text that does not parse is not accepted.
+            double value;
+            if (!double.TryParse(numPadViewModel.OutputContent, out value))
+                return;
+            _model.LFactorTrackValue = value; 
 
             ChainToNextWizard();
         }
