@@ -104,9 +104,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// <returns></returns>
         protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
         {
-            // The model is disposed on every deactivation, not only on close, so reactivating this
-            // instance would start a test on a disposed model.
-            model.Dispose();
+            // The model is disposed only when the page closes, so a reactivated page can start the
+            // test again.
+            if (close)
+                model.Dispose();
 
             return base.OnDeactivateAsync(close, cancellationToken);
         }
