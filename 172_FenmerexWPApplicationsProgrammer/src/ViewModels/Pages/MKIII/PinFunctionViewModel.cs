@@ -314,8 +314,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             _dispatcherTimer.Stop();
 
             // A cancelled session must not go back with a PIN error, so commsCancelled is checked
-            // with pinOk. Note that a cancel also takes the else branch and publishes the accepted
-            // message.
+            // with pinOk. A cancel publishes neither message.
             if (pinOk == false && commsCancelled == false)
             {
                 Trace.WriteLine("--> PIN incorrect returned by Tacho. Returning to PIN entry page and showing error.");
@@ -330,7 +329,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 wm.AllowForcedNavigationFromType = typeof(TachoCommsProgressViewModel);
                 EA.Publish(wm);
             }
-            else
+            else if (commsCancelled == false)
             {
                 Trace.WriteLine("--> PIN correct. Publishing TachoPinAcceptedMessage to trigger advance to success page.");
                 EA.Publish(new TachoPinAcceptedMessage());
