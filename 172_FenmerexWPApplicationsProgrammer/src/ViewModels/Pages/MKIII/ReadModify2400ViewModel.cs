@@ -132,7 +132,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 {
                     // After the last retry the kept list is emptied before the base handler
                     // reports the error.
-                    currentParameters.Clear();
+                    currentParameters = new List<ReadModify>();
                     this.saveThreadRetryCount = 0;
                     base.SaveIndividualBgThreadCompleted(sender, e);
                 }
