@@ -826,7 +826,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // A metadata length of 28 means the user typed only the 19-character part in the
             // keyboard dialog, as set in ParameterTextBoxSelected. The 9-character prefix added
             // here makes 9 + 19 = 28.
-            if (item.Type == ReadModifyParameterType.VehicleManufacturerEcuHardwareNumber && item.Metadata.MinParameterLength == 28)
+            if (item.Type == ReadModifyParameterType.VehicleManufacturerEcuHardwareNumber && item.Metadata.MinParameterLength == 28
+                && item.Value != null && item.Value.Length < item.Metadata.MinParameterLength)
             {
                 item.Value = "TEA2+0101" + item.Value;
                 item.IsDirty = false;
