@@ -1344,7 +1344,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // Stored even in low-speed mode, so leaving that mode can restore the axle factor from
             // it.
             rearRollerDetected = message.RearRollerDetected;
-            model.SetIxladexSpecificFactorFromSelectedAxle(rearRollerDetected);
+            if (ShowLowSpeedOptions != Visibility.Visible)
+            {
+                model.SetIxladexSpecificFactorFromSelectedAxle(rearRollerDetected);
+            }
 
             // Dual-axle text is shown with a rear roller or in low-speed mode. Otherwise the
             // single tyre size from the model is shown.
