@@ -173,6 +173,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             this.model.EndVerificationCalculations();
             this.model.SendEjectVehicleMessage(false);
             this.speedRecordingActive = false;
+            this.stabiliseTimer.Enabled = false;
+            this.testTimer.Enabled = false;
         }
 
         #endregion
