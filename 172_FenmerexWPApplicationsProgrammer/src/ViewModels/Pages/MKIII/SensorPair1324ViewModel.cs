@@ -47,12 +47,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
       Description = string.Format(WPResources.PairingSensor);
 
       ConfigureTimer();
-
-      // Both timers start at construction, so the progress animation and the seconds countdown run
-      // before the view loads and before pairing begins.
-      dispatcherTimer.Start();
-
-      _timerDuration.Start();
     }
     #endregion
 
@@ -348,6 +342,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         cancellationTokenSource = new CancellationTokenSource();
         token = cancellationTokenSource.Token;
 
+        // Timeout and countdown start from zero for each run.
+        pairingDuration = TimeSpan.Zero;
+        _iCountdownDuration = 180; //(specification says 180 seconds)
+        dispatcherTimer.Start();
+        _timerDuration.Start();
+
 
         // Start the pairing process in the background.
         pairSenderBackgroundTask = ThreadTaskFactory.Instance.StartNew(PairSender, token, CleanUpComms);
@@ -521,8 +521,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         //if comms not working.
         if (!token.IsCancellationRequested)
         {
-          // Update the page display w.r.t. pairing process outcome.
-          SensorPairingComplete(isOk);
+          // Update the page display w.r.t. pairing process outcome, on the UI thread.
+          synchronizationContext.Send(_ =>
+          {
+            if (!token.IsCancellationRequested)
+            {
+              SensorPairingComplete(isOk);
+            }
+          }, null);
         }
 
         Trace.WriteLine(".PairSender() - calling CleanUpComms");
@@ -610,7 +616,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
     {
       Trace.WriteLine(GetType().Name + ".SensorParingComplete() entered, isPairingOk=" + isPairingOk);
 
-      // Called from the background thread when pairing ends and from the timer tick on timeout.
+      // Called on the UI thread when pairing ends and from the timer tick on timeout.
       dispatcherTimer.Stop();
       UpdateSensorPairingDisplay(false);
 
