@@ -45,11 +45,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
       Description = string.Format(WPResources.PairingSensor);
 
       ConfigureTimer();
-
-      // Both timers start at construction, before the view loads and pairing begins.
-      dispatcherTimer.Start();
-
-      _timerDuration.Start();
     }
     #endregion
 
@@ -337,6 +332,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         // real time.
         dispatcherTimer.Interval = TimeSpan.FromMilliseconds(600);
 
+        pairingDuration = TimeSpan.Zero;
+        progressConfiguration = 0;
+        _iCountdownDuration = 180;
+        dispatcherTimer.Start();
+        _timerDuration.Start();
+
         // Both are created here only, so Cancel before the first view load would dereference null.
         _mres = new ManualResetEvent(false);
         threadRunning = true;
@@ -346,7 +347,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
 
         // Start the pairing process in the background.
-        pairSenderBackgroundTask = new Task(PairSender, token);
+        pairSenderBackgroundTask = new Task(PairSender);
         pairSenderBackgroundTask.Start();
       }
     }
@@ -391,10 +392,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         progressConfiguration = 1;
       }
 
-      // Unlike SensorPair1324, the token is not cancelled here, so PairSender may still call
-      // SensorPairingComplete later and overwrite this failure result.
+      // The token is cancelled here, so PairSender does not call SensorPairingComplete later.
       if (pairingDuration.TotalSeconds > timeout.TotalSeconds)
       {
+        cancellationTokenSource.Cancel();
         System.Diagnostics.Trace.WriteLine("**************************************************");
         System.Diagnostics.Trace.WriteLine("Sensor Pairing has timed out");
         System.Diagnostics.Trace.WriteLine("**************************************************");
@@ -471,8 +472,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         //if comms not working.
         if (!token.IsCancellationRequested)
         {
-          // Update the page display w.r.t. pairing process outcome.
-          SensorPairingComplete(isOk);
+          // Update the page display w.r.t. pairing process outcome, on the UI thread. Posted, not
+          // sent, as Cancel waits on the UI thread for this task to end.
+          synchronizationContext.Post(_ =>
+          {
+            if (!token.IsCancellationRequested)
+            {
+              SensorPairingComplete(isOk);
+            }
+          }, null);
         }
 
         // Always cleanup the comms link.
