@@ -223,6 +223,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         private int _iCountdownDuration = 180;
         private TimeSpan pairingDuration;
         private int progressConfiguration;
+        private int pairingResultRecorded;
         /// <summary>
         /// Pairing is failed once the accumulated tick time passes this, that is after 301 ticks of
         /// 600 ms, about 180.6 seconds.
@@ -244,11 +245,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             TachoName = sensorPairDigitalModel.GetTachoNameID();
 
             ConfigureTimer();
-
-            // Both timers start in the constructor, so the animation and countdown run before the
-            // view has loaded and the pairing task has started.
-            dispatcherTimer.Start();
-            _timerDuration.Start();
         }
 
         #endregion Public Construction
@@ -350,6 +346,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // When cancelled, nothing is shown or recorded and the sub-wizard is closed instead.
             if (token.IsCancellationRequested == false)
             {
+                if (Interlocked.Exchange(ref pairingResultRecorded, 1) == 1)
+                {
+                    return;
+                }
+
                 UpdateSensorPairingDisplay(false);
 
                 threadRunning = false;
@@ -472,6 +473,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 dispatcherTimer.Interval = TimeSpan.FromMilliseconds(600);
 
                 threadRunning = true;
+                pairingResultRecorded = 0;
+
+                // Timeout and countdown start from zero for each run.
+                pairingDuration = TimeSpan.Zero;
+                _iCountdownDuration = 180;
+                dispatcherTimer.Start();
+                _timerDuration.Start();
 
                 _mres = new ManualResetEvent(false);
                 cancellationTokenSource = new CancellationTokenSource();
