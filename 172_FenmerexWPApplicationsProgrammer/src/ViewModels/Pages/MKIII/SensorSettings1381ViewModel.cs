@@ -495,9 +495,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // update
             if(secondSourceSupported)
             {
-                // Assigned to the field, not the property, so no change notification is raised for
+                // Assigned through the property, so a change notification is raised for
                 // SenderTypeActual.
-                senderTypeActual = Utils.Translate(KLineSensorTypesResource.ReturnKLineSensorTypesResource(sensorSettings.SensorType));
+                SenderTypeActual = Utils.Translate(KLineSensorTypesResource.ReturnKLineSensorTypesResource(sensorSettings.SensorType));
                 IMSEnableValue = ReturnTranslatedSecondSourceIMSEnabledString(sensorSettings.SecondSourceOfMotion.IMSEnable);
                 IMSValue = ReturnTranslatedSecondSourceIMSString(sensorSettings.SecondSourceOfMotion.SecondSourceIMS, false);
 
