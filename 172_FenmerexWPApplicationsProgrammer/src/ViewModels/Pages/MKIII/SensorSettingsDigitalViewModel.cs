@@ -561,7 +561,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // between "Disabled" and "n/a".
             _bIsSecondSourceSupported = secondSourceSupported;
 
-            senderTypeActual = Utils.Translate(KLineSensorTypesResource.ReturnKLineSensorTypesResource(sensorSettings.SensorType));
+            SenderTypeActual = Utils.Translate(KLineSensorTypesResource.ReturnKLineSensorTypesResource(sensorSettings.SensorType));
             // The second source fields are left untouched when the tachograph does not support a
             // second source.
             if (secondSourceSupported)
