@@ -50,8 +50,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// </summary>
         private const int ExtAnalogTimerInterval = 550;
         /// <summary>
-        /// Passed to every model request; cancelled once on deactivation and never recreated, so
-        /// reactivating this instance reuses an already cancelled token.
+        /// Passed to every model request; cancelled on deactivation and replaced with a fresh
+        /// source when the page is populated again.
         /// </summary>
         private CancellationTokenSource _cancellationToken = new CancellationTokenSource();
         private TachoAgnosticSerialData _tachoData;
@@ -138,6 +138,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         {
             try
             {
+                if (_cancellationToken.IsCancellationRequested)
+                    _cancellationToken = new CancellationTokenSource();
+                ContextRecieved -= SerialDataTestViewModelContextRecieved;
+                ContextRecieved += SerialDataTestViewModelContextRecieved;
+                if (_updateTimer != null) { _updateTimer.Start(); }
                 ConfigureBackgroundWorker();
                 // Any failure starting the worker sends the wizard back one page instead of
                 // leaving a half configured page.
@@ -300,6 +305,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     {
                         System.Diagnostics.Trace.WriteLine("Error : SerialDataTestViewModel : GetSerialDataDoWork : " + exception.Message);
                         _doWork = false;
+                        if (_cancellationToken.IsCancellationRequested)
+                            return;
                         // The exception ends the loop and reaches RunWorkerCompleted through
                         // e.Error, where comms are shut down.
                         throw new SyleliaCommunicationException("SerialDataTestViewModel::GetSerialDataDoWork", exception, EnumErrorCode.CommsData, new SyleliaAppExtendedExceptionInfo());
