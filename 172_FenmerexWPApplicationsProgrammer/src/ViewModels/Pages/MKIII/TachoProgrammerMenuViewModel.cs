@@ -56,15 +56,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             }
         }
         /// <summary>
-        /// The getter writes _currentPage back into the collection on every read. Paging must go
-        /// through the collection's CurrentPage, because _currentPage is never changed in this
-        /// class and the getter would put it back to 0.
+        /// The getter copies the collection's CurrentPage into _currentPage on every read. Paging
+        /// goes through the collection's CurrentPage.
         /// </summary>
         public PaginatedObservableCollection<IWizardMenuButton> Options
         {
             get
             {
-                _options.CurrentPage = _currentPage;
+                if (_options != null)
+                    _currentPage = _options.CurrentPage;
                 return _options;
             }
             private set
@@ -125,7 +125,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         {                      
             CanPrevious = false;
             // A null type leaves Options unassigned. The CanNext line at the end of this method
-            // then reads a null collection on the first call.
+            // then sets CanNext to false.
             CurrentTachoType = _menuModel.GetTachoTypeFromDB();
             
             if (CurrentTachoType != null)
@@ -168,7 +168,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             
             // Paging is zero-based. With 20 buttons at 18 per page, TotalPages is 2 and CanNext is
             // true only on page 0.
-            CanNext = Options.CurrentPage < Options.TotalPages - 1;
+            CanNext = Options != null && Options.CurrentPage < Options.TotalPages - 1;
         }
         private ImageSource GetImageSource(string resKey)
         {
