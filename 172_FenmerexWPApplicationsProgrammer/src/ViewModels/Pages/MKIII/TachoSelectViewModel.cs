@@ -213,6 +213,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 if (((currentPage + 1) < Options.TotalPages) && SelectedOption == null)
                 {
                     currentPage++;
+                    Options.CurrentPage = currentPage;
                     NotifyOfPropertyChange(() => Options);
                 }
             }
@@ -227,6 +228,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             if ((currentPage - 1) >= 0)
             {
                 currentPage--;
+                if (Options != null)
+                    Options.CurrentPage = currentPage;
                 NotifyOfPropertyChange(() => Options);
             }
 
@@ -413,6 +416,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 // stays disabled until a selection is made.
                 if (Options.Count <= Options.PageSize)
                     CanNext = false;
+                else
+                    CanNext = true;
 
                 tachoModel.TachoSelectedManually = true;
 
