@@ -174,12 +174,12 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 }).ContinueWith(t =>
                 {
                     // The busy indicator is cleared before rethrowing, so a failure doesn't leave
-                    // the page blocked; the exception then propagates through the ignored
-                    // continuation task.
+                    // the page blocked; the exception is then rethrown on the UI dispatcher.
                     if (t.IsFaulted)
                     {
                         EA.Publish(new WizardContentBusyIndicatorMessage(false));
-                        throw t.Exception;
+                        Application.Current.Dispatcher.BeginInvoke(new System.Action(() => throw t.Exception));
+                        return;
                     }
 
                     this.Options = this.GetManufacturers();
@@ -248,7 +248,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 if (t.IsFaulted)
                 {
                     EA.Publish(new WizardContentBusyIndicatorMessage(false));
-                    throw t.Exception;
+                    Application.Current.Dispatcher.BeginInvoke(new System.Action(() => throw t.Exception));
+                    return;
                 }
 
                 this.Options = this.GetManufacturers();
