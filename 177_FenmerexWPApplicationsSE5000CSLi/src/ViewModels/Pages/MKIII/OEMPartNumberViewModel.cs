@@ -453,6 +453,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 return;
 
             parameterSet.Value = valueListItem;
+            model.Parameter = parameterSet.Name;
             RunSaveIndividualBgThread();
         }
 
