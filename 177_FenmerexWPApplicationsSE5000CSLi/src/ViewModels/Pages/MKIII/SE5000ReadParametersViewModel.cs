@@ -141,9 +141,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
 
         protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
         {
-            // The parameters go out on every deactivation; if the read never finished,
-            // _configParams is still null.
-            EA.Publish(new SE5000ConfigurationParameterMessage(_configParams));
+            // The parameters go out on deactivation only once a read has produced them.
+            if (_configParams != null)
+                EA.Publish(new SE5000ConfigurationParameterMessage(_configParams));
             return base.OnDeactivateAsync(close, cancellationToken);
         }
 
