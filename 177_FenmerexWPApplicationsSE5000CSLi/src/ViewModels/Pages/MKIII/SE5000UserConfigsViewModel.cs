@@ -296,9 +296,8 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
                 string errorMsg = "";
                 try
                 {
-                    // File.Copy without overwrite throws when the target exists; since the dialog
-                    // already asked about overwriting, agreeing to it still ends in the error box.
-                    System.IO.File.Copy(selectedItem.FilePath, saveFileDialog.FileName);
+                    // The dialog already asked about overwriting, so an existing target is replaced.
+                    System.IO.File.Copy(selectedItem.FilePath, saveFileDialog.FileName, true);
                 }
                 catch (Exception e)
                 {
