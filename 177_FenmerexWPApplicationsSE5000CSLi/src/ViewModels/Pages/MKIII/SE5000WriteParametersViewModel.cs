@@ -23,8 +23,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
     public class SE5000WriteParametersViewModel : PageViewModel, ISE5000WriteParametersViewModel
     {
         /// <summary>
-        /// Parameters are appended on every save and this list is never cleared, so running the
-        /// save twice on one instance sends the first set again.
+        /// Holds the parameters of the latest save; it is cleared before each save fills it.
         /// </summary>
         private List<ISE5000ConfigurationParameter> configParams = new List<ISE5000ConfigurationParameter>();
 
@@ -128,6 +127,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             else
             {
                 var parameters =activeUserConfigModel.UserConfig.GetParameters();
+                configParams.Clear();
                 configParams.AddRange(parameters);
                 writeUgcModel.SaveAllConfigurationParameters(configParams);
                 // Success is recorded only when the save returns without throwing; an exception
