@@ -32,6 +32,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
         private bool isLoading = false;
         private ITachographInformation currentTacho;
         private BackgroundWorker determineTachoType;
+        private bool restartDetermineTachoType;
         private CancellationTokenSource cancellationToken;
         private readonly ITachoConnectModel connectModel;
         private readonly ISE5000CSModel model;
@@ -163,10 +164,11 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
         private void RunDetermineTachoTypeThread()
         {
             if (determineTachoType == null) { ConfigureDetermineTachoType(); }
-            // While a run is still busy, a new activation only requests a cancel and does not
-            // start a fresh run.
+            // While a run is still busy, a new activation requests a cancel and the fresh run
+            // starts once the old run has completed.
             if (determineTachoType.IsBusy)
             {
+                restartDetermineTachoType = true;
                 determineTachoType.CancelAsync();
             }
             else
@@ -203,7 +205,17 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
         {
             // The token is cancelled in OnDeactivateAsync, so a result that arrives after the page
             // has left is thrown away and the connection is closed.
-            if (cancellationToken.IsCancellationRequested)
+            var restart = restartDetermineTachoType;
+            restartDetermineTachoType = false;
+            if (restart && !cancellationToken.IsCancellationRequested)
+            {
+                connectModel.CloseComms();
+                connectModel.ResetTachoType();
+                currentTacho = null;
+                IsLoading = true;
+                (sender as BackgroundWorker).RunWorkerAsync();
+            }
+            else if (cancellationToken.IsCancellationRequested)
             {
                 connectModel.CloseComms();
             }
