@@ -224,6 +224,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             {
                 // Clears any earlier vehicle details first, so a failed lookup never leaves the
                 // last pass's data showing.
+                ResetFields();
                 Manufacturer = string.Empty;
                 Model = string.Empty;
                 Year = string.Empty;
