@@ -189,6 +189,9 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
             // creates a new one when the field is null.
             DisposeThread(worker);
 
+            ErrorCauseColHeading = null;
+            Errors = new ObservableCollection<string>();
+
             if (model.DownloadIsComplete)//successful download
             {
                 // Trailing padding is trimmed from each name part. Example: "ANNA  " and "SMITH "
@@ -198,7 +201,7 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
                 DownloadTimeMessage = model.Metadata.DownloadDateTime.ToLongDateString();
 
                 // Errors are only filled when there are validation problems; otherwise the list
-                // stays as it was.
+                // stays empty.
                 if (validationModel.InvalidFile || validationModel.ExpiredCertificates)
                 {
                     ErrorCauseColHeading = WPResources.ERROR;
