@@ -134,8 +134,16 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
             if (_bgThreadLoad.CancellationPending)
             { e.Cancel = true; return; }
 
-            var dialog = new OpenFileDialog();
-            var fileSelected = dialog.ShowDialog();
+            fileName = null;
+            // The dialog is made and shown on the UI thread: a common dialog may only be shown on
+            // the thread that made it.
+            OpenFileDialog dialog = null;
+            bool? fileSelected = null;
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
+            {
+                dialog = new OpenFileDialog();
+                fileSelected = dialog.ShowDialog();
+            });
 
             if (fileSelected == true)
             {
@@ -167,16 +175,21 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
             // steps back to the previous page.
             if (!string.IsNullOrEmpty(fileName))
             {
-                // Errors are only replaced for an invalid file or expired certificates; otherwise
-                // the list from an earlier run stays as it was.
+                // Errors are filled for an invalid file or expired certificates; otherwise
+                // the list is cleared.
                 if (model.InvalidFile || model.ExpiredCertificates)
                 {
                     ErrorCauseColHeading = WPResources.ERROR;
                     Errors = new ObservableCollection<string>(model.ValidationErrors);
                 }
+                else
+                {
+                    ErrorCauseColHeading = null;
+                    Errors = new ObservableCollection<string>();
+                }
 
                 // The Event 15 result is only set for tachograph files; for other files the
-                // message keeps its previous value.
+                // message is cleared.
                 if (model.Event15 && model.IsTachograph)
                 {
                     Event15Message = WPResources.Failed;
@@ -185,6 +198,11 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
                 else if (model.IsTachograph)
                 {
                     Event15Message = WPResources.WPPass;
+                    Event15Color = "Green";
+                }
+                else
+                {
+                    Event15Message = string.Empty;
                     Event15Color = "Green";
                 }
             }
