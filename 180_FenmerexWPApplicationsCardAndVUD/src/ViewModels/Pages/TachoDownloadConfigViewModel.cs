@@ -127,9 +127,10 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
             
             set
             {
-                // The separator is turned back into dots before parsing, and DateTime.Parse uses
-                // the current culture; text it cannot read throws a FormatException.
-                startDate = DateTime.Parse(value.Replace(separator, "."));
+                // The separator is turned back into dots before parsing, and the text is read
+                // day-first (en-GB), as the getter shows it; text it cannot read throws a
+                // FormatException.
+                startDate = DateTime.Parse(value.Replace(separator, "."), new CultureInfo("en-GB"));
                 NotifyOfPropertyChange(() => StartDate);
             }
         }
@@ -140,7 +141,7 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
 
             set
             {
-                endDate = DateTime.Parse(value.Replace(separator, "."));
+                endDate = DateTime.Parse(value.Replace(separator, "."), new CultureInfo("en-GB"));
                 NotifyOfPropertyChange(() => EndDate);
             }
         }
