@@ -24,6 +24,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
         private readonly ITachoSwapModel model;
         private bool canRead;
         private Visibility readActionWaitIndicatorVisibility;
+        private volatile bool readSucceeded;
 
         public SwapActionPageViewModel(ITachoSwapModel model)
         {
@@ -83,12 +84,20 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
             Task.Factory.StartNew(() =>
             {
                 DoRead(currentCulture);
-                // Runs even when the read failed, because DoRead catches its own exceptions. The
-                // busy indicator is therefore always cleared and the wizard still advances.
-                AfterRead();
+                // DoRead catches its own exceptions. The busy indicator is always cleared, and the
+                // wizard advances only when the read succeeded.
+                if (readSucceeded)
+                {
+                    AfterRead();
+                }
+                else
+                {
+                    EA.Publish(new WizardContentBusyIndicatorMessage(false));
+                    CanRead = true;
+                }
             }).ContinueWith(t =>
             {
-                // Reached only when the task faults, which can only come from AfterRead.
+                // Reached only when the task faults, which can only come from the steps after DoRead.
                 // InnerException is read without a null check.
                 if (t.Exception == null)
                     return;
@@ -103,6 +112,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
         {
             // Disabled before the task starts, so a second click cannot start a parallel read.
             CanRead = false;
+            readSucceeded = false;
             EA.Publish(new WizardContentBusyIndicatorMessage(true, WPResources.PleaseWait, true));
         }
 
@@ -115,6 +125,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
                 Thread.CurrentThread.CurrentUICulture = currentCulture;
                 Thread.CurrentThread.CurrentCulture = currentCulture;
                 model.ReadTachoParameters();
+                readSucceeded = true;
             }
             catch (Exception e)
             {
