@@ -36,6 +36,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
         private bool hasSreSmart_2Data;
 
         private Visibility writeActionWaitIndicatorVisibility;
+        private bool writeSucceeded;
         /// <summary>
         /// A version id stays 0 until Populate finds a matching entry. The view flag stays false
         /// with it, so a button bound to the flag is hidden while its id is 0.
@@ -330,9 +331,12 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
             Task.Factory.StartNew(() =>
             {
                 DoWrite(sourceTachoVersionId);
-                // DoWrite swallows its own exceptions, so this always runs. The wizard advances
-                // even after a failed write. In that case Faults keeps its previous value.
-                AfterWrite();
+                // DoWrite swallows its own exceptions. The wizard only advances after a
+                // successful write; otherwise the busy indicator is hidden and the page stays.
+                if (writeSucceeded)
+                    AfterWrite();
+                else
+                    EA.Publish(new WizardContentBusyIndicatorMessage(false));
             }).ContinueWith(t =>
             {
                 // Only exceptions from AfterWrite reach here.
@@ -348,11 +352,13 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
 
         private void DoWrite(ushort sourceTachoVersionId)
         {
+            writeSucceeded = false;
             try
             {
                 // The faults the write returns are kept in the shared model for the pages that
                 // follow.
                 model.Faults = model.Swap.WriteStoredTachoSwapDataToConnectedTacho(sourceTachoVersionId);
+                writeSucceeded = true;
             }
             catch (Exception e)
             {
