@@ -80,7 +80,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
             this.CanCancel = true;
             this.CanPrevious = true;               // allow navigation to Stored Data Page
             // At this point _dataSubPageCount is still 1, so Next depends only on whether a later
-            // group exists. NextDataPage recomputes it once the real sub-page count is known.
+            // group exists. DoGetStoredData recomputes it once the real sub-page count is known.
             this.CanNext = this.GetCanNextForDataPage();
             this.CanFinish = true;
             //Begin Dynamic Tacho
@@ -273,6 +273,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
 
                 //Begin Dynamic Tacho
                 SetDataPage(_dataPageIndex);
+                this.CanNext = GetCanNextForDataPage();
                 //End Dynamic Tacho
             }
             catch (Exception ex)
