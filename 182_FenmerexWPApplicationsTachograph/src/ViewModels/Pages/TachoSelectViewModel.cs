@@ -224,6 +224,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
                 if (_currentPage + 1 < Options.TotalPages && SelectedOption == null)
                 {
                     _currentPage++;
+                    Options.CurrentPage = _currentPage;
                     NotifyOfPropertyChange(() => Options);
                 }
             }
@@ -240,6 +241,8 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
             if (_currentPage - 1 >= 0)
             {
                 _currentPage--;
+                if (Options != null)
+                    Options.CurrentPage = _currentPage;
                 NotifyOfPropertyChange(() => Options);
                 return false;
             }
@@ -298,7 +301,8 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
 
         /// <summary>
         /// Runs after detection ends, whether it succeeded, failed or was cancelled. On error,
-        /// comms are closed and the menu is shown because _currentTacho stays null.
+        /// comms are closed and the menu is shown because _currentTacho stays null. When the page
+        /// has been left meanwhile, nothing is selected or shown; its next activation detects again.
         /// </summary>
         private void WorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -312,6 +316,12 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
             var workerThread = sender as BackgroundWorker;
 
             DisposeThread(workerThread);
+
+            if (!IsActive)
+            {
+                _currentTacho = null;
+                return;
+            }
 
             if (_currentTacho != null)
             {
