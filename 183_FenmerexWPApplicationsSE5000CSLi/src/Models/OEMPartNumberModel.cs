@@ -363,9 +363,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.BL.Models
         {
             Trace.WriteLine("[ReadModifyModel][CloseComms]");
             // The provider stops comms only for K-Line tachographs other than Siemens1380. In
-            // every case the flags are cleared afterwards. _oemPartNumberDataProvider must be set,
-            // or this throws.
-            if (this._oemPartNumberDataProvider.TachoType.KLine && !(this._tachoType.TachoId == EnumSupportedTachographModel.Siemens1380))
+            // every case the flags are cleared afterwards. With no _oemPartNumberDataProvider set,
+            // only the flags are cleared.
+            if (this._oemPartNumberDataProvider != null && this._oemPartNumberDataProvider.TachoType.KLine && !(this._tachoType.TachoId == EnumSupportedTachographModel.Siemens1380))
              _commsState = this._oemPartNumberDataProvider.StopCommsResources(_commsState);
 
             this.ResetCommsStatus();
