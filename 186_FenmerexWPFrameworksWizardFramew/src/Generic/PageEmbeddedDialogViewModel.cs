@@ -40,10 +40,17 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.ViewModels.Pag
         //   any nested gates
         public override bool CanNext => pageVm.CanNext;
 
+        protected override Task OnActivateAsync(CancellationToken cancellationToken)
+        {
+            // The shell deactivates a page it leaves, so a page shown again subscribes again.
+            EA.Subscribe(this);
+            return base.OnActivateAsync(cancellationToken);
+        }
+
         protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
         {
-            // The unsubscribe here pairs with the subscribe in the constructor, so refresh
-            // messages stop once the page is deactivated.
+            // Refresh messages stop while the page is not shown; OnActivateAsync subscribes
+            // again when the page is shown again.
             EA.Unsubscribe(this);
             return base.OnDeactivateAsync(close, cancellationToken);
         }
