@@ -4,6 +4,7 @@ using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.PL.Interfaces;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
+using Fenmerex.WP.Common.XCut.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -54,8 +55,8 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
         #region class properties
 
         /// <summary>
-        /// The list is rebuilt on every get and reuses the plugged-in TimeScale as a converter,
-        /// which overwrites its Seconds.
+        /// The list is rebuilt on every get using a local TimeScale as a converter, so the
+        /// loaded Seconds stay untouched.
         /// </summary>
         public List<string> ScreenOffSettings => GetScreenOffComboBoxOptions();
 
@@ -137,12 +138,12 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
         {
             List<string> comboBoxItemsList = new List<string>();
 
+            TimeScale converter = new TimeScale(displayOffOptions);
             for (int i = 0; i < displayOffOptions.Length; i++)
             {
-                // This leaves the shared scale holding the last option's seconds once the loop
-                // ends.
-                displayOffSettingsPluggedIn.Seconds = displayOffOptions[i];
-                comboBoxItemsList.Add(displayOffSettingsPluggedIn.SecondsToDisplayValue);
+                // The local converter keeps the shared scales free of option values.
+                converter.Seconds = displayOffOptions[i];
+                comboBoxItemsList.Add(converter.SecondsToDisplayValue);
             }
 
             return comboBoxItemsList;
@@ -152,10 +153,11 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
         {
             List<string> comboBoxItemsList = new List<string>();
 
+            TimeScale converter = new TimeScale(sleepModeOptions);
             for (int i = 0; i < sleepModeOptions.Length; i++)
             {
-                sleepModeSettingsPluggedIn.Seconds = sleepModeOptions[i];
-                comboBoxItemsList.Add(sleepModeSettingsPluggedIn.SecondsToDisplayValue);
+                converter.Seconds = sleepModeOptions[i];
+                comboBoxItemsList.Add(converter.SecondsToDisplayValue);
             }
 
             return comboBoxItemsList;
@@ -164,10 +166,15 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
         {
             CanNext = false;
             // The busy indicator is shown here and cleared at the end of DetermineSettings, which
-            // runs on the thread pool.
+            // runs on the thread pool; when that fails, the continuation clears it and reports
+            // the error.
             EA.Publish(new WizardContentBusyIndicatorMessage(true, WPResources.PleaseWait, true));
 
-            Task.Run(() => DetermineSettings());
+            Task.Run(() => DetermineSettings()).ContinueWith(t =>
+            {
+                EA.Publish(new WizardContentBusyIndicatorMessage(false, null));
+                EA.Publish(new ThreadingExceptionMessage(this, t.Exception.InnerException));
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private Task DetermineSettings()
