@@ -484,6 +484,8 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.PL.ViewModels.Pag
         // The busy indicator is cleared in EvaluateCloudResponse once the update query completes.
         CaliburnMicroExtensions.EA.Publish(new WizardContentBusyIndicatorMessage(true, WPResources.GettingUpgrade));
 
+        this.FlashButtonEnabled = true;
+
         // Errors thrown here reach EvaluateCloudResponse through the task's Exception.
         this.model.GetUpdateInfo();
       }
