@@ -33,6 +33,7 @@ public class VUUpdateProvider : CommsDisposableObject, IVUUpdateProvider
     private IUDSOnCAN udsOnCANProvider;
     private UDSMessage response;
     private CancellationToken cancellationToken;
+    private CancellationTokenSource cancelSource;
 
     private BackgroundWorker updateVU;
     /// <summary>
@@ -83,7 +84,8 @@ public class VUUpdateProvider : CommsDisposableObject, IVUUpdateProvider
     #region Public Methods
     public void PerformVUUpdate(Func<byte[], CancellationToken, Dictionary<string, byte[]>> obtainVUP, Action<string?, int, CancellationToken> reportActivity, CancellationToken cancellationToken, ProgressChangedEventHandler progressHandler = null, RunWorkerCompletedEventHandler continueWith = null)
     {
-        this.cancellationToken = cancellationToken;
+        cancelSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+        this.cancellationToken = cancelSource.Token;
 
         updateStep = 0;
 
@@ -107,7 +109,8 @@ public class VUUpdateProvider : CommsDisposableObject, IVUUpdateProvider
 
     public void VerifyVUUpdate(Action<string?, int, CancellationToken> reportActivity, CancellationToken cancellationToken, ProgressChangedEventHandler progressHandler = null, RunWorkerCompletedEventHandler continueWith = null)
     {
-        this.cancellationToken = cancellationToken;
+        cancelSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+        this.cancellationToken = cancelSource.Token;
 
         updateStep = 1;
 
@@ -129,7 +132,8 @@ public class VUUpdateProvider : CommsDisposableObject, IVUUpdateProvider
 
     public void DeployVUUpdate(Action<string?, int, CancellationToken> reportActivity, CancellationToken cancellationToken, ProgressChangedEventHandler progressHandler = null, RunWorkerCompletedEventHandler continueWith = null)
     {
-        this.cancellationToken = cancellationToken;
+        cancelSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+        this.cancellationToken = cancelSource.Token;
 
         updateStep = 2;
 
@@ -152,6 +156,7 @@ public class VUUpdateProvider : CommsDisposableObject, IVUUpdateProvider
     public void CancelUpdate()
     {
         updateVU?.CancelAsync();
+        cancelSource?.Cancel();
     }
     #endregion
 
@@ -178,11 +183,10 @@ public class VUUpdateProvider : CommsDisposableObject, IVUUpdateProvider
                 _ => throw new ArgumentOutOfRangeException(nameof(updateStep))
             };
 
-            // continueWith is subscribed before VUUpdateRunWorkerCompleted, so the caller's
-            // handler runs first and sees the worker and comms state before they are released and
-            // nulled.
-            updateVU.RunWorkerCompleted += continueWith;
+            // continueWith is subscribed after VUUpdateRunWorkerCompleted, so the caller's
+            // handler runs once the worker and comms state have been released and nulled.
             updateVU.RunWorkerCompleted += VUUpdateRunWorkerCompleted;
+            updateVU.RunWorkerCompleted += continueWith;
 
             updateVU.ProgressChanged += progressHandler;
         }
