@@ -72,9 +72,10 @@ sealed class ApplicationBootstrapper : BootstrapperBase, IHandle<ThreadingExcept
         IoC.BuildUp = BuildUp;
         BuildContainer();
 
-        // The fingerprint is read here, after BuildContainer, yet BuildContainer already passes it
-        // to VUUpdateProvider, so that registration receives the empty string it was set to.
+        // The fingerprint is read here, after BuildContainer, so VUUpdateProvider is registered
+        // again with the value just read.
         fingerprint = ((IAppEnvironmentDataProvider)IoC.GetInstance(typeof(IAppEnvironmentDataProvider), null)).GetAppFingerprint();
+        unity.RegisterType<IVUUpdateProvider, VUUpdateProvider>(new InjectionConstructor(fingerprint));
         System.Diagnostics.Trace.WriteLine("[ApplicationBootstrapper] LocateForModelType");
         // This is a good place to define if the view of the button should be a button or a list.
         ViewLocator.LocateForModelType = LocateForModelType;
@@ -159,7 +160,7 @@ sealed class ApplicationBootstrapper : BootstrapperBase, IHandle<ThreadingExcept
         {
             // Each MEF export is registered by its runtime type, so a later export of the same
             // type replaces the earlier one.
-            unity.RegisterInstance(export.Value);
+            unity.RegisterInstance(export.Value.GetType(), export.Value);
         }
         Trace.WriteLine(string.Format("ApplicationBootstrapper.BuildContainer() - AFTER MEF {0} assemblies loaded", AppDomain.CurrentDomain.GetAssemblies().Length));
     }
