@@ -20,9 +20,11 @@ public class EntryPoint
         Trace.WriteLine("[FieldFlash.EntryPoint.Main] entered ----------------------------------");
         try
         {
-            // A zero timeout tests ownership without waiting; an abandoned mutex throws and lands
-            // in the catch.
-            bool isOnlyInstance = singleton.WaitOne(TimeSpan.Zero, true);
+            // A zero timeout tests ownership without waiting; an abandoned mutex is now owned by
+            // this instance.
+            bool isOnlyInstance;
+            try { isOnlyInstance = singleton.WaitOne(TimeSpan.Zero, true); }
+            catch (AbandonedMutexException) { isOnlyInstance = true; }
             if (!isOnlyInstance)
             {
                 Trace.WriteLine("OPTIMO_APP_MUTEX instance detected - There is already an OPTIMO Application already running");
