@@ -129,6 +129,7 @@ namespace OptimoLogger.ViewModels
             // A second click while the worker is still busy starts nothing.
             if (!bw.IsBusy)
             {
+                ResetProcess();
                 bw.RunWorkerAsync();
             }
 
@@ -216,9 +217,7 @@ namespace OptimoLogger.ViewModels
 
         private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
-            // This runs on the worker thread, yet it replaces ProcessList and shows message boxes
-            // on error.
-            ResetProcess();
+            // ProcessList is reset on the UI thread in Go before the worker starts.
             BackgroundWorker worker = sender as BackgroundWorker;
             if (worker.CancellationPending)
             {
@@ -262,6 +261,7 @@ namespace OptimoLogger.ViewModels
                     worker.ReportProgress(1);
                 }
                 log.Info("End Process");
+                e.Result = status;
             }
         }
 
@@ -306,7 +306,7 @@ namespace OptimoLogger.ViewModels
             else
             {
                 CanGo = true;
-                Result = "Done!";
+                Result = Equals(e.Result, true) ? "Failed!" : "Done!";
             }
         }
 
@@ -346,10 +346,14 @@ namespace OptimoLogger.ViewModels
                 }
                 else
                 {
-                    // The overall colour turns green on any non-failing step and is never set back
-                    // to red.
+                    // The overall colour turns green on any non-failing step and is set back to red
+                    // below if any step failed.
                     ResultColor = new SolidColorBrush(Colors.Green);
                 }
+            }
+            if (fail)
+            {
+                ResultColor = new SolidColorBrush(Colors.Red);
             }
 
         }
