@@ -33,18 +33,22 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
 
             try
             {
-                // PanChanComms returns null on a wrong length, wrong header or exception, so
-                // indexing it here throws and no IBData is returned; the finally block still
+                // PanChanComms returns null on a wrong length, wrong header or exception, in which
+                // case PanId and ChannelId keep their defaults; the finally block still
                 // releases the port.
                 var panChanResult = PanChanComms();
 
                 var ibData = new IBData
                 {
                     IBFirmware = GetFirmwareVersion(),
-                    WirelessFirmware = GetWirelessRev8051(),
-                    PanId = panChanResult[0],
-                    ChannelId = panChanResult[1]                    
+                    WirelessFirmware = GetWirelessRev8051()
                 };
+
+                if (panChanResult != null)
+                {
+                    ibData.PanId = panChanResult[0];
+                    ibData.ChannelId = panChanResult[1];
+                }
 
                 // ReleaseComPort runs twice on success, here and again in finally, so it must
                 // tolerate a second call for the same owner.
