@@ -56,14 +56,14 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataProvider
         };
 
         /// <summary>
-        /// The card and VU overloads never clear each other's metadata. After a VU call, a later
-        /// card call on the same instance is still saved as a VU download, because vuMetadata is
-        /// tested first.
+        /// The card overload clears the VU metadata, so after a VU call, a later card call on the
+        /// same instance is saved as a card download, even though vuMetadata is tested first.
         /// </summary>
         public void SetData(byte[] downloadData, Common.Services.Libraries.CardDldAPI.DownloadMetadata metadata, CountryType currentCountry)
         {
             this.downloadData = downloadData;
             cardMetadata = metadata;
+            vuMetadata = null;
             this.currentCountry = currentCountry;
             initialized = true;
         }
