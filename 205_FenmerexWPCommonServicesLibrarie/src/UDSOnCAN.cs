@@ -26,6 +26,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         /// Tester present messages are sent every 3500 ms while the timer runs.
         /// </summary>
         private System.Timers.Timer timer = new System.Timers.Timer(period);
+        private readonly object busLock = new object();
         private bool broadcast = false, inSession = false;
         private CANBusSetup.BaudRateTypes baudRate
             = CANBusSetup.BaudRateTypes.eBaudRate250;
@@ -215,6 +216,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         {
             // The receive identifier must exist before ApplyCANSettings, because it is passed to
             // the bus setup as the receive identifier.
+            sendIdentifier = (messageId << (2 * 8))
+                             | (destinationAddress << (1 * 8))
+                             | sourceAddress;
             receiveIdentifier = (messageId << (2 * 8))
                                 | (sourceAddress   << (1 * 8))
                                 | destinationAddress;
@@ -280,7 +284,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
 
             // The timer is stopped around every request so a tester present message cannot
             // interleave on the bus or overwrite the shared UDSMessage field mid-exchange.
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                     .BuildDiagSessionMessage(subFunction);
@@ -297,7 +301,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             // The handler is attached only on the first successful open. Later opens reuse it, so
             // tester present is not sent several times per tick.
             if (!inSession)
-                timer.Elapsed += (sender, arg) => SendTesterPresent();
+                timer.Elapsed += (sender, arg) =>
+                {
+                    lock (busLock)
+                    {
+                        if (timer.Enabled)
+                            SendTesterPresent();
+                    }
+                };
             inSession = true;
             timer.AutoReset = true;
             timer.Enabled = true;
@@ -339,7 +350,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             WriteTrace($"Opening secure session with security " +
                 $"level [0x{securityLevel:X2}]");
 
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                     .BuildRequestSeedMessage(securityLevel);
@@ -392,7 +403,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             WriteTrace($"Requesting adding file " +
                 $"\"{fileName}\"");
 
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                     .BuildRequestFileTransfer(
@@ -418,7 +429,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             WriteTrace($"Requesting resuming of file " +
                 $"\"{fileName}\"");
 
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                     .BuildRequestFileTransfer(
@@ -434,7 +445,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             WriteTrace($"Requesting removal of file " +
                 $"\"{fileName}\"");
 
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                     .BuildRequestFileTransfer(
@@ -461,7 +472,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         {
             WriteTrace($"Transferring data");
 
-            timer.Stop();
+            StopTimer();
 
             // Initialize reportProgress
             reportProgress ??= (percentage => { });
@@ -514,7 +525,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         {
             WriteTrace($"Transferring data");
 
-            timer.Stop();
+            StopTimer();
 
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
@@ -527,7 +538,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         {
             WriteTrace($"Reading data by identifier \"{RDI:X}\"");
 
-            timer.Stop();
+            StopTimer();
 
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
@@ -541,7 +552,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         {
             WriteTrace($"Writing data by identifier \"{RDI:X}\"");
 
-            timer.Stop();
+            StopTimer();
 
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
@@ -555,7 +566,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         public void TransferExitRequest()
         {
             WriteTrace($"Requesting transfer exit");
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                     .BuildTransferExitRequest();
@@ -568,7 +579,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             WriteTrace($"Requesting stop of routine " +
                 $"[0x{routine:X4}]");
 
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                     .BuildRoutineControlMessage(
@@ -594,7 +605,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             WriteTrace($"Requesting start of routine " +
                 $"[0x{routine:X4}]");
 
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                 .BuildRoutineControlMessage(
@@ -630,7 +641,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             WriteTrace($"Requesting result of routine " +
                 $"[0x{routine:X4}]");
 
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                 .BuildRoutineControlMessage(
@@ -675,7 +686,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                 $"[{BitConverter.ToString(memoryAddress)}] with size " +
                 $"[{BitConverter.ToString(memorySize)}]");
 
-            timer.Stop();
+            StopTimer();
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage
                     .BuildRequestDownloadMessage(
@@ -710,7 +721,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         {
             WriteTrace($"Controlling DTC Settings: {(on ? "ON" : "OFF")}");
 
-            timer.Stop();
+            StopTimer();
 
             UDSMessage = Common.Services.Libraries.UDS.UDSMessage.BuildControlDTCSettingsMessage(on);
             SendMessage();
@@ -738,7 +749,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         {
             WriteTrace($"Clearing DTC: X{dtcHighByte:X2} X{dtcMidByte:X2} X{dtcLowByte:X2}" +
                 $"{(memorySelection != null ? $"X{memorySelection:X2}" : "")}");
-            timer.Stop();
+            StopTimer();
 
             UDSMessage = Common.Services.Libraries.UDS.UDSMessage.BuildClearDiagnosticInformationMessage(dtcHighByte, dtcMidByte, dtcLowByte, memorySelection);
             SendMessage();
@@ -754,7 +765,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         public void ECUReset(byte resetType)
         {
             WriteTrace($"ECU Reset: X{resetType:X2}");
-            timer.Stop();
+            StopTimer();
 
             UDSMessage = Common.Services.Libraries.UDS.UDSMessage.BuildECUResetMessage(resetType);
             SendMessage();
@@ -801,7 +812,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                                          byte nodeIdentificationNumberLB = 0)
         {
             WriteTrace($"Communication Control: X{subFunction:X2}");
-            timer.Stop();
+            StopTimer();
 
             UDSMessage =
                 Common.Services.Libraries.UDS.UDSMessage.BuildCommunicationControl(
@@ -963,6 +974,17 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                 chunks.Add(chunk);
             }
             return chunks;
+        }
+
+        /// <summary>
+        /// Stops the timer and waits for any tester present message already in progress.
+        /// </summary>
+        private void StopTimer()
+        {
+            lock (busLock)
+            {
+                timer.Stop();
+            }
         }
 
         private static void CheckForTimeout(byte retries)
