@@ -40,6 +40,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         bool inSession = false;
         int baudRate = Canlib.canBITRATE_500K;
         readonly int canlibhandle;
+        int readTimeout = 1000;
 
         public IUDSOnCAN.EnumBaudRate BaudRateType 
         {
@@ -783,6 +784,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         /// <exception cref="SyleliaException"></exception>
         void SendMessage(ushort timeout = 1000, byte retriesLeft = 3)
         {
+            var request = UDSMessage;
             try
             {
                 byte retries = 5;
@@ -836,8 +838,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                 //if it is the first message, it is possible the ECU was still booting
                 if (inSession && retriesLeft > 0)
                 {
-                    // The recursion restarts from UDSMessage. When a response has been read, this
-                    // now holds that response and no longer the original request.
+                    // The recursion restarts from UDSMessage, which is first set back to the
+                    // original request.
+                    UDSMessage = request;
                     SendMessage(150, --retriesLeft);
                 }
                 else
@@ -853,6 +856,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     inSession && 
                     (retriesLeft > 0))
                 {
+                    UDSMessage = request;
                     SendMessage(150, --retriesLeft);
                 }
                 else
@@ -919,6 +923,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     // permits N consecutive frames before the next flow control read.
                     --frameCounter;
 
+                    // Consecutive frames keep the separation time from the last flow control frame.
+                    if ((frame[0] & 0xF0) == 0x20 && waitFrames > 0)
+                    {
+                        Thread.Sleep(waitFrames <= 0x7F ? waitFrames : (waitFrames >= 0xF1 && waitFrames <= 0xF9 ? 1 : 0x7F));
+                    }
+
                     //send can of flag is set to extended then set to 4
                     ret = Canlib.canWriteWait(canlibhandle, (int)sendIdentifier, frame, 8, MessageType == IUDSOnCAN.EnumMessageType.Extended ? Canlib.canMSG_EXT : 0, 200);
 
@@ -940,9 +950,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
         }
         byte[] ReadFrameCANLib()
         {
-            // Waits at most 1000 ms for any accepted frame. No message in that time becomes a
-            // CommsTimeout, which SendMessage may retry.
-            Canlib.canStatus ret = Canlib.canReadWait(canlibhandle, out int _, buffer, out int dlc, out int _, out long _, 1000);
+            // Waits at most readTimeout ms (1000 by default) for any accepted frame. No message in
+            // that time becomes a CommsTimeout, which SendMessage may retry.
+            Canlib.canStatus ret = Canlib.canReadWait(canlibhandle, out int _, buffer, out int dlc, out int _, out long _, readTimeout);
             if (ret == Canlib.canStatus.canERR_NOMSG)
             {
                 throw new SyleliaException("CAN comms have timed out!", Common.XCut.Enum.EnumErrorCode.CommsTimeout);
@@ -1182,7 +1192,15 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                 // longer 2000 ms timeout, and the caller checks it again.
                 case 0x78:
                     Trace.WriteLine("Request accepted, waiting");
-                    UDSMessage = new UDSMessage(WaitMessageCANLib(receiveIdentifier, timeout));
+                    readTimeout = timeout;
+                    try
+                    {
+                        UDSMessage = new UDSMessage(WaitMessageCANLib(receiveIdentifier, timeout));
+                    }
+                    finally
+                    {
+                        readTimeout = 1000;
+                    }
                     return true;
                 default:
                     throw (SyleliaException)uDSException;
