@@ -78,7 +78,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             myCommsOpen = false;
             myCommsOpenForWriting = false;
             // The port is obtained from the allocation manager with this instance as the owner. It
-            // may be null, and InitiateComms checks for that on non K-line types.
+            // may be null, and InitiateComms checks for that.
             myInterfaceComms = CommsAllocationManager.RequestComPort(this);
         }
 
@@ -186,7 +186,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
              * Initiate sequence. */
             if (tachoType.KLine && tachoType.TachoId != EnumSupportedTachographModel.Fourth)
             {
-                if (openForWriting)
+                if (myInterfaceComms == null)
+                {
+                    myCommsOpen = false;
+                }
+                else if (openForWriting)
                 {
                     // This runs while myCommsOpen may still be true from an earlier open.
                     // StartTachoWriteAndIBComms then skips restarting K-line comms and goes

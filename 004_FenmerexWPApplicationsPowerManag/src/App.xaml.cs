@@ -75,11 +75,18 @@ namespace Fenmerex.WP.Applications.PowerManagementIcon
 
         public void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
-            // If the setting is missing, the source name is null and WriteEntry throws from inside
-            // this handler.
+            // If the setting is missing, the source name is null and WriteEntry throws; that throw
+            // is caught and traced, so the exception is still marked handled.
             var eventSourceName = ConfigurationManager.AppSettings["EventSourceName"];
 
-            EventLog.WriteEntry(eventSourceName, e.Exception.Message, EventLogEntryType.Error);
+            try
+            {
+                EventLog.WriteEntry(eventSourceName, e.Exception.Message, EventLogEntryType.Error);
+            }
+            catch (Exception logExp)
+            {
+                DebugTrace("App.UnhandledException: event log write failed: " + logExp.Message);
+            }
 
             DebugTrace("App.UnhandledException: ");
             DebugTrace("EventSource=" + eventSourceName);

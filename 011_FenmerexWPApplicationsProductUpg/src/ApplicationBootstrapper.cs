@@ -101,7 +101,7 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host
 
         /// <summary>
         /// Logs to the event log under the source named in config, then asks the UI to display the
-        /// error; a missing or unregistered source makes WriteEntry throw here.
+        /// error; a missing or unregistered source makes WriteEntry throw, which is caught and traced.
         /// </summary>
         private void HandleUnhandledException(Exception exp)
         {
@@ -114,7 +114,14 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host
 
             // log to event log
             string eventSourceName = ConfigurationManager.AppSettings["EventSourceName"];
-            EventLog.WriteEntry(eventSourceName, exp.ToString(), EventLogEntryType.Error);
+            try
+            {
+                EventLog.WriteEntry(eventSourceName, exp.ToString(), EventLogEntryType.Error);
+            }
+            catch (Exception logExp)
+            {
+                Trace.TraceWarning("ProductUpgrade::ApplicationBootstrapper::HandleUnhandledException : event log write failed : {0}", logExp.Message);
+            }
 
             EA.Publish(new DisplayExceptionToUserMessage(exp, EnumAppCode.ProductUpgrade));
         }

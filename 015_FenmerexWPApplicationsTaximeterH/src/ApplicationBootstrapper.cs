@@ -153,10 +153,17 @@ namespace Fenmerex.WP.Applications.Taximeter.Host
            Trace.TraceInformation ("Taximeter::ApplicationBootstrapper::HandleUnhandledException : {0} : {1}", exp.GetType(), exp.Message );
             
         
-            // EventSourceName must be set in the config file; EventLog.WriteEntry throws on a null
-            // or empty source name.
+            // EventLog.WriteEntry throws on a null or empty source name or a source that is not
+            // registered; that throw is caught and traced, so the error is still shown.
             var eventSourceName = ConfigurationManager.AppSettings["EventSourceName"];
-            EventLog.WriteEntry(eventSourceName, exp.ToString(), EventLogEntryType.Error);
+            try
+            {
+                EventLog.WriteEntry(eventSourceName, exp.ToString(), EventLogEntryType.Error);
+            }
+            catch (Exception logExp)
+            {
+                Trace.TraceWarning("Taximeter::ApplicationBootstrapper::HandleUnhandledException : event log write failed : {0}", logExp.Message);
+            }
 
             EA.Publish(new DisplayExceptionToUserMessage(exp, EnumAppCode.Taximeter));
         }

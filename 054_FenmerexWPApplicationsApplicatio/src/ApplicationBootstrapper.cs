@@ -113,9 +113,16 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Host
 			Trace.TraceInformation("ApplicationSheet::ApplicationBootstrapper::HandleUnhandledException : {0} : {1}", exp.GetType(), exp.Message);
 
 			// EventSourceName must be set in app settings and the event source must exist,
-			// otherwise logging throws from inside the handler.
+			// otherwise logging throws; that throw is caught and traced here.
 			String sSource = ConfigurationManager.AppSettings["EventSourceName"];
-			EventLog.WriteEntry(sSource, exp.ToString(), EventLogEntryType.Error);
+			try
+			{
+				EventLog.WriteEntry(sSource, exp.ToString(), EventLogEntryType.Error);
+			}
+			catch (Exception logExp)
+			{
+				Trace.TraceWarning("ApplicationSheet::ApplicationBootstrapper::HandleUnhandledException : event log write failed : {0}", logExp.Message);
+			}
             EA.Publish(new DisplayExceptionToUserMessage(exp, EnumAppCode.ApplicationSheet));
         }
         #endregion

@@ -423,8 +423,15 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Host
 
             string eventSourceName = ConfigurationManager.AppSettings["EventSourceName"];
             // The event source name is read from configuration. WriteEntry throws if that source
-            // is null, empty or cannot be registered, and the throw happens inside this handler.
-            EventLog.WriteEntry(eventSourceName, exp.ToString(), EventLogEntryType.Error);
+            // is null, empty or cannot be registered; that throw is caught and traced here.
+            try
+            {
+                EventLog.WriteEntry(eventSourceName, exp.ToString(), EventLogEntryType.Error);
+            }
+            catch (Exception logExp)
+            {
+                Trace.TraceWarning("WorkshopSettings::ApplicationBootstrapper::HandleUnhandledException : event log write failed : {0}", logExp.Message);
+            }
 
             // The user is shown a message only after start-up completes, since the message display
             // depends on the wizard shell being up.

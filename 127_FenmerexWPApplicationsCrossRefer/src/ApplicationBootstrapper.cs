@@ -111,8 +111,15 @@ namespace Fenmerex.WP.Applications.CrossReference.Host
             Trace.TraceInformation( "CrossReference::ApplicationBootstrapper::HandleUnhandledException : {0} : {1}", exp.GetType(), exp.Message);
             string source = ConfigurationManager.AppSettings["EventSourceName"];
             // Needs the "EventSourceName" setting to name an event log source that already exists,
-            // otherwise this write throws inside the handler.
-            EventLog.WriteEntry( source, exp.ToString(), EventLogEntryType.Error);
+            // otherwise this write throws; that throw is caught and traced here.
+            try
+            {
+                EventLog.WriteEntry( source, exp.ToString(), EventLogEntryType.Error);
+            }
+            catch ( Exception logExp )
+            {
+                Trace.TraceWarning( "CrossReference::ApplicationBootstrapper::HandleUnhandledException : event log write failed : {0}", logExp.Message );
+            }
             EA.Publish( new DisplayExceptionToUserMessage( exp, EnumAppCode.CrossRef ) );
         }
 

@@ -289,8 +289,16 @@ namespace Fenmerex.WP.Applications.SE5000CS.Host
             string eventSourceName = ConfigurationManager.AppSettings["EventSourceName"];
 
             // The event source name comes from the EventSourceName app setting.
-            // EventLog.WriteEntry needs that source to exist or be creatable by the current user.
-            System.Diagnostics.EventLog.WriteEntry(eventSourceName, exp.ToString(), System.Diagnostics.EventLogEntryType.Error);
+            // EventLog.WriteEntry needs that source to exist or be creatable by the current user;
+            // otherwise it throws, which is caught and traced here.
+            try
+            {
+                System.Diagnostics.EventLog.WriteEntry(eventSourceName, exp.ToString(), System.Diagnostics.EventLogEntryType.Error);
+            }
+            catch (Exception logExp)
+            {
+                Trace.TraceWarning("SE5000CS::ApplicationBootstrapper::HandleUnhandledException : event log write failed : {0}", logExp.Message);
+            }
 
             string[] args = Environment.GetCommandLineArgs();
 

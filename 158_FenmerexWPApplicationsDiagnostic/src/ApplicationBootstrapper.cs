@@ -123,7 +123,7 @@ namespace Fenmerex.WP.Applications.Diagnostics.Host
 
             foreach (var export in container.GetExports<IPartImportsSatisfiedNotification>())
             {
-                unity.RegisterInstance(export.Value);
+                unity.RegisterInstance(export.Value.GetType(), export.Value);
             }
 
             Trace.WriteLine("ApplicationBootstrapper.BuildContainer() - AFTER MEF " + AppDomain.CurrentDomain.GetAssemblies().Length + " assemblies loaded");

@@ -253,10 +253,18 @@ namespace Fenmerex.WP.Applications.ScreenCamCapture.Host
                 exp.GetType(), exp.Message);
 
             // WriteEntry needs the event source name from configuration. The exception text is
-            // logged in full, stack trace included.
+            // logged in full, stack trace included; a missing or unregistered source makes it
+            // throw, which is caught and traced here.
             var eventSourceName = ConfigurationManager.AppSettings["EventSourceName"];
-            System.Diagnostics.EventLog.WriteEntry(eventSourceName, exp.ToString(),
-                System.Diagnostics.EventLogEntryType.Error);
+            try
+            {
+                System.Diagnostics.EventLog.WriteEntry(eventSourceName, exp.ToString(),
+                    System.Diagnostics.EventLogEntryType.Error);
+            }
+            catch (Exception logExp)
+            {
+                Trace.TraceWarning("ScreenCamCapture::ApplicationBootstrapper::HandleUnhandledException : event log write failed : {0}", logExp.Message);
+            }
         }
 
         #endregion

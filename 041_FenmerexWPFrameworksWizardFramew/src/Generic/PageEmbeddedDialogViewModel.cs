@@ -30,8 +30,8 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.ViewModels.Pages.G
       this.CanNext = pageVm.CanNext;
       CanFinish = pageVm.CanFinish;
 
-      // Subscribed for its lifetime until deactivation, so refresh requests from the embedded page
-      // reach the wizard.
+      // Subscribed while the page is shown (again on each activation), so refresh requests from
+      // the embedded page reach the wizard.
       EA.Subscribe(this);
     }
 
@@ -54,9 +54,17 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.ViewModels.Pages.G
       }
     }
 
+    protected override Task OnActivateAsync(CancellationToken cancellationToken)
+    {
+      // The shell deactivates a page it leaves, so a page shown again subscribes again.
+      EA.Subscribe(this);
+
+      return base.OnActivateAsync(cancellationToken);
+    }
+
     protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
     {
-      // Unsubscribing on deactivate means later refresh requests are no longer forwarded.
+      // Refresh requests are not forwarded while the page is not shown.
       EA.Unsubscribe(this);
 
       return base.OnDeactivateAsync(close, cancellationToken);

@@ -21,7 +21,16 @@ namespace WorkshopSettingsApp
         public void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
             string eventSource = ConfigurationManager.AppSettings["EventSourceName"];
-            EventLog.WriteEntry(eventSource, e.Exception.Message, EventLogEntryType.Error);
+            // A missing or unregistered source makes WriteEntry throw; that is caught and traced,
+            // so the exception below is still marked handled.
+            try
+            {
+                EventLog.WriteEntry(eventSource, e.Exception.Message, EventLogEntryType.Error);
+            }
+            catch (System.Exception logExp)
+            {
+                Trace.TraceWarning("WorkshopSettingsApp::App : event log write failed : {0}", logExp.Message);
+            }
             // Marking the exception handled keeps the application running instead of shutting
             // down.
             e.Handled = true;

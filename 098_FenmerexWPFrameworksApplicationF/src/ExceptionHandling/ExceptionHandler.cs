@@ -115,8 +115,16 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.Host.ExceptionHa
                 // Post a message to the Windows event log to preserve the detail of the problem
                 string eSource = ConfigurationManager.AppSettings["EventSourceName"];
                 // EventLog.WriteEntry needs a source name. It is read from the EventSourceName app
-                // setting.
-                EventLog.WriteEntry(eSource, unpackedExceptions, EventLogEntryType.Error);
+                // setting; a missing or unregistered source makes it throw, which is caught and
+                // traced so the user is still shown the error.
+                try
+                {
+                    EventLog.WriteEntry(eSource, unpackedExceptions, EventLogEntryType.Error);
+                }
+                catch (Exception logEx)
+                {
+                    Trace.TraceWarning("ExceptionHandler.HandleUnhandledException: event log write failed: {0}", logEx.Message);
+                }
 
                 // Check the hierarchy for an SyleliaException and extract the SyleliaException if present.
                 // If no SyleliaException is present, report the innermost standard exception to the user.

@@ -168,8 +168,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         // The open flag is always cleared, so a later StartComms will try to open
                         // again.
                         _commsOpen = false;
+                        _closingkLineWriteComms = false;
                     }
-                    _closingkLineWriteComms = false;
                     _kLineWriteCommsClosed = true;
                 }
                 else

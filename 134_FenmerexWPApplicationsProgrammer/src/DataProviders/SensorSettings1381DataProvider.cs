@@ -95,9 +95,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         {
             _tachoIdString = tacho;
 
-            // Unlike StartComms, this always asks for a session and leaves the open flag
-            // unchanged.
-            return OpenSession(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            // Unlike StartComms, this always asks for a session; a session opened here sets the
+            // open flag, so a later CloseComms closes it.
+            bool sessionResult = OpenSession(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            if (sessionResult)
+            {
+                _commsState = true;
+            }
+
+            return sessionResult;
         }
        
         public bool CloseComms()

@@ -20,8 +20,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
     {
         private IInterfaceComms _interfaceComms;
         /// <summary>
-        /// True only after a successful OpenComms. CloseComms always resets it to false, even when
-        /// the close call throws.
+        /// True only after a successful OpenComms or OpenSession. CloseComms always resets it to
+        /// false, even when the close call throws.
         /// </summary>
         private bool _commsState { get; set; }
         private readonly IKLineFingerprint _fingerprint;
@@ -95,13 +95,17 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         }
 
         /// <summary>
-        /// Unlike StartComms, this neither checks nor updates _commsState. A session opened here
-        /// does not stop a later StartComms from opening comms again.
+        /// A session opened here sets _commsState, so a later CloseComms closes it.
         /// </summary>
         public bool StartCommsSession(string tacho)
         {
             _tachoIdString = tacho;
-            return OpenSession(this._tachoIdString, ref this._interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            bool sessionResult = OpenSession(this._tachoIdString, ref this._interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            if (sessionResult)
+            {
+                _commsState = true;
+            }
+            return sessionResult;
         }
 
         /// <summary>

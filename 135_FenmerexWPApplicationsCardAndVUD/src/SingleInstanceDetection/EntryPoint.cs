@@ -28,8 +28,12 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Host.SingleInstanceDetect
             try
             {
                 // A zero timeout checks ownership without waiting; if another process holds the
-                // mutex, this one exits before any window is created.
-                if (!singleton.WaitOne(TimeSpan.Zero, true))
+                // mutex, this one exits before any window is created. An abandoned mutex is now
+                // owned by this instance.
+                bool isOnlyInstance;
+                try { isOnlyInstance = singleton.WaitOne(TimeSpan.Zero, true); }
+                catch (AbandonedMutexException) { isOnlyInstance = true; }
+                if (!isOnlyInstance)
                 {
                     Trace.WriteLine(
                         @"OPTIMO_APP_MUTEX instance detected - There is already an OPTIMO Application already running");

@@ -17,12 +17,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
             SettingsUpdateType = WorkshopSettingsUpdateTypeEnum.Device;
         }
         /// <summary>
-        /// Requires exactly 1 character with a value of at least 1, so "0" fails and a non-digit
-        /// throws in int.Parse.
+        /// Requires exactly 1 character with a value of at least 1, so "0" and a non-digit fail.
         /// </summary>
         public bool ValidatePropertyForSave()
         {
-            return FieldValue != null && (FieldValue.Length == MaximumLength && int.Parse(FieldValue) >= 1);
+            int value;
+            return FieldValue != null && (FieldValue.Length == MaximumLength && int.TryParse(FieldValue, out value) && value >= 1);
         }
 
         /// <summary>

@@ -32,8 +32,9 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
                 return false;
             }
 
-            // A non-digit character of length 1 makes int.Parse throw rather than return false.
-            return FieldValue.Length == MaximumLength && int.Parse(FieldValue) >= 1;
+            // A non-digit character of length 1 returns false.
+            int value;
+            return FieldValue.Length == MaximumLength && int.TryParse(FieldValue, out value) && value >= 1;
         }
 
         public bool ValidatePropertyForAdd(string character)

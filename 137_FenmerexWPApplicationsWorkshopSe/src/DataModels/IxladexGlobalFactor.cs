@@ -52,12 +52,13 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 
 
         /// <summary>
-        /// Checks length only, not whether the text is numeric, so "abc" passes here and then fails
-        /// in int.Parse.
+        /// Checks the length and that the text parses as an int, so "abc" is rejected here
+        /// rather than failing in int.Parse.
         /// </summary>
         public bool ValidatePropertyForSave()
         {
-            return FieldValue != null && (FieldValue.Length > 0 && FieldValue.Length <= MaximumLength);
+            int value;
+            return FieldValue != null && (FieldValue.Length > 0 && FieldValue.Length <= MaximumLength) && int.TryParse(FieldValue, out value);
         }
 
         /// <summary>

@@ -57,11 +57,13 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         }
 
         /// <summary>
-        /// Both checks always return true, so MaximumLength (4) is never enforced by this class.
+        /// Save accepts any text double.Parse takes and add always returns true, so MaximumLength
+        /// (4) is never enforced by this class.
         /// </summary>
         public bool ValidatePropertyForSave()
         {
-            return true;
+            double value;
+            return double.TryParse(FieldValue, out value);
         }
 
         public bool ValidatePropertyForAdd(string character)

@@ -28,9 +28,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
                 return false;
             }
 
-            // Only length is checked, so empty or non-digit text passes here and makes int.Parse
-            // throw when the parameter is built.
-            return (FieldValue.Length <= MaximumLength);
+            // Empty or non-digit text is rejected here because int.Parse would throw when the
+            // parameter is built.
+            int value;
+            return (FieldValue.Length <= MaximumLength && int.TryParse(FieldValue, out value));
         }
 
         public bool ValidatePropertyForAdd(string character)

@@ -27,8 +27,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 
 
         /// <summary>
-        /// A valid single digit gives 0 to 9; a non-digit that passed validation makes int.Parse
-        /// throw.
+        /// A valid single digit gives 0 to 9; validation refuses a non-digit, on which int.Parse
+        /// would throw.
         /// </summary>
         public SyleliaSqlParameter ReturnDatabaseParameter()
         {
@@ -53,7 +53,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 
         public bool ValidatePropertyForSave()
         {
-            return FieldValue != null && (FieldValue.Length > 0 && FieldValue.Length <= MaximumLength);
+            int value;
+            return FieldValue != null && (FieldValue.Length > 0 && FieldValue.Length <= MaximumLength) && int.TryParse(FieldValue, out value);
         }
 
         /// <summary>

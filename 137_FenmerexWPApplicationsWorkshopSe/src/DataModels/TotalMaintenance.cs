@@ -19,12 +19,13 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
         #region ITotalMaintenance Members
 
         /// <summary>
-        /// Accepts 0 up to 99999998; the length is checked first so int.Parse only sees at most 8
-        /// characters, yet non-digit text still throws rather than returning false.
+        /// Accepts 0 up to 99999998; the length is checked first so the parse only sees at most 8
+        /// characters, and empty or non-digit text returns false.
         /// </summary>
         public bool ValidatePropertyForSave()
         {
-            return (FieldValue != null && FieldValue.Length <= MaximumLength && int.Parse(FieldValue) >= 0 && int.Parse(FieldValue) < 99999999); 
+            int value;
+            return (FieldValue != null && FieldValue.Length <= MaximumLength && int.TryParse(FieldValue, out value) && value >= 0 && value < 99999999); 
         }
         /// <summary>
         /// Uses &lt;= rather than &lt;, so one more character is allowed when the value already

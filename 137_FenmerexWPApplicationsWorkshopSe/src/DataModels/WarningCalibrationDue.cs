@@ -18,11 +18,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
      
         /// <summary>
         /// Allows at most 3 characters and a parsed value of at most 365; nothing here sets a lower
-        /// bound, and non-numeric text makes int.Parse throw.
+        /// bound, and non-numeric text returns false.
         /// </summary>
         public bool ValidatePropertyForSave()
         {
-            return (!string.IsNullOrEmpty(FieldValue) && FieldValue.Length <= MaximumLength && int.Parse(FieldValue) <= 365); 
+            int value;
+            return (!string.IsNullOrEmpty(FieldValue) && FieldValue.Length <= MaximumLength && int.TryParse(FieldValue, out value) && value <= 365); 
         }
 
         /// <summary>

@@ -24,7 +24,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 		/// </summary>
 		public bool ValidatePropertyForSave()
 		{
-			return (FieldValue != null && FieldValue.Length==MaximumLength && !(int.Parse(FieldValue) < 1));
+			int port;
+			return (FieldValue != null && FieldValue.Length==MaximumLength && int.TryParse(FieldValue, out port) && !(port < 1));
 		}
 
 		public bool ValidatePropertyForAdd(string character)

@@ -135,11 +135,19 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.Host.Excepti
 
                 // Write event log entry. The event viewer will show the first line
                 // of the entry and truncate the rest so that we have to be careful
-                // what we include.
+                // what we include. A missing or unregistered source makes it throw,
+                // which is caught and traced so the user is still shown the error.
                 var eventSourceName = ConfigurationManager.AppSettings["EventSourceName"];
-                EventLog.WriteEntry(eventSourceName,
-                    exHierarchyUnpacked,
-                    EventLogEntryType.Error);
+                try
+                {
+                    EventLog.WriteEntry(eventSourceName,
+                        exHierarchyUnpacked,
+                        EventLogEntryType.Error);
+                }
+                catch (Exception logEx)
+                {
+                    Trace.TraceWarning("ExceptionHandler.HandleUnhandledException: event log write failed: {0}", logEx.Message);
+                }
 
                 // Initialise the exception to display. If we found an SyleliaException
                 // in the hierarchy, then display it. Else, display the inner most.

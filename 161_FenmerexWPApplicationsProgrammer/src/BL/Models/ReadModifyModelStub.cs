@@ -466,7 +466,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             // Only K-Line units other than M1 are stopped through the data provider, and the state
             // it returns replaces the shared one. The reset that follows clears the open flag on
             // every path, so CommsOpen is false after this method whether or not a stop was sent.
-            if (_readModifyDataProvider.TachoType.KLine && _tachoType.TachoId != EnumSupportedTachographModel.M1)
+            if (_readModifyDataProvider != null && _readModifyDataProvider.TachoType.KLine && _tachoType.TachoId != EnumSupportedTachographModel.M1)
                 _commsState = _readModifyDataProvider.StopCommsResources(_commsState);
 
             ResetCommsStatus();

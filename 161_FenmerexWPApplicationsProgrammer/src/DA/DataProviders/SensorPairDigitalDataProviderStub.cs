@@ -150,9 +150,9 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 if (token.IsCancellationRequested)
                 {
                     // On cancellation the routine is stopped on the tachograph and the method
-                    // returns true, skipping the result checks below.
+                    // returns false, skipping the result checks below.
                     kLineMessageRoutines.RoutineControl(_interfaceComms, _tachoIdString, KlineMessage.KlineRoutineControlTypes.T1StopRoutine);
-                    return true;
+                    return false;
                 }
 
             } while (kResponse.nack && counter < 100);
@@ -185,7 +185,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 if (token.IsCancellationRequested)
                 {
                     kLineMessageRoutines.RoutineControl(_interfaceComms, _tachoIdString, KlineMessage.KlineRoutineControlTypes.T1StopRoutine);
-                    return true;
+                    return false;
                 }
 
                 } while (

@@ -103,9 +103,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         public bool StartCommsSession(string tacho)
         {
             _tachoIdString = tacho;
-            // The session opened here is not tracked in _commsState, so CloseComms leaves it
-            // alone.
-            return OpenSession(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            // The session opened here is recorded in _commsState, so CloseComms closes it.
+            bool sessionResult = OpenSession(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            if (sessionResult)
+            {
+                _commsState = true;
+            }
+
+            return sessionResult;
         }
 
         /// <summary>
@@ -117,7 +122,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         {
             try
             {
-                 // Closes only a session opened through StartComms. With none open it returns
+                 // Closes only a session opened through StartComms or StartCommsSession. With none open it returns
                  // true. The state is cleared even if closing throws.
                  return (_commsState) ? CloseComms(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines) : true;
                 

@@ -125,9 +125,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         public bool StartCommsSession(string tacho)
         {
             _tachoIdString = tacho;
-            // Opens a session without checking or setting _commsState, so CloseComms will not
-            // close it unless OpenComms also ran.
-            return OpenSession(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            // The session opened here is recorded in _commsState, so CloseComms closes it.
+            bool sessionResult = OpenSession(_tachoIdString, ref _interfaceComms, ref kLineMessageRoutines, _fingerprint);
+            if (sessionResult)
+            {
+                _commsState = true;
+            }
+
+            return sessionResult;
         }
 
         public bool CloseComms()

@@ -231,6 +231,11 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.P
             // RunLoadBgThread reuses this instance instead of building a new one.
             DisposeThread(localWorker);
 
+            ErrorCauseColHeading = null;
+            Errors = new ObservableCollection<string>();
+            ActivitiesSkippedMessage = String.Empty;
+            Event15Message = String.Empty;
+
             // When the download did not complete, all three header lines show the invalid text
             // instead of metadata. Errors, the skipped note and the Event 15 check keep their
             // defaults.

@@ -118,6 +118,7 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Libraries.PL.ViewModels.Page
 
             this._manufacturerOptions.PageSize = this.getPageSize();
             this._manufacturerOptions.CurrentPage = this._model.Manufacturers.CurrentPage;
+            this.NotifyOfPropertyChange(() => this.Options);
 
             // Any earlier choice is cleared, so CanWizardMoveForward pages instead of moving on
             // until a new button is pressed.

@@ -185,6 +185,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 myModel.StopCommsResources();
                 myModel.Dispose();
             }
+            changingPage = false;
             return base.OnDeactivateAsync(close, cancellationToken);
         }
         public override bool CanWizardMoveForward()

@@ -211,6 +211,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 // The model survives a forward move so that later pages can still use it.
                 myModel.Dispose();
             }
+            changingPage = false;
 
             return base.OnDeactivateAsync(close, cancellationToken);
         }

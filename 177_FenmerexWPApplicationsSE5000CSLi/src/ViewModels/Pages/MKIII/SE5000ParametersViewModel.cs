@@ -49,7 +49,6 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             // parameters are dropped, not merged.
             TachoParameters = new PaginatedObservableCollection<TachoParameter>() { PageSize = 500 }; //change this number to change amount of results per PaginatedObservableCollection, https://codereview.stackexchange.com/questions/193340/paginatedobservablecollectiont
             var configParameters = message.ConfigParams;
-            // A null ConfigParams, sent when reading did not finish, throws here.
             foreach (var configParameter in configParameters)
             {
                 _tachoParameters.Add(new TachoParameter()

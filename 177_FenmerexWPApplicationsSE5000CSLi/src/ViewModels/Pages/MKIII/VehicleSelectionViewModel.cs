@@ -151,6 +151,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             // The current page is restored from the model so the list returns to the page it was
             // on.
             vehicleOptions.CurrentPage = model.Vehicles.CurrentPage;
+            NotifyOfPropertyChange(() => Options);
             // A selection left over from an earlier visit would make CanWizardMoveForward leave at
             // once.
             model.Vehicles.CurrentVehicleObject = null; //Set the vehicle to nulll otherwise CanWizardMoveForward() will return true;

@@ -142,10 +142,10 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Host
             var compositionContainer = new CompositionContainer(aggregateCatalog);
 
             // Each MEF export of IPartImportsSatisfiedNotification is created here and registered
-            // as a single shared instance in Unity.
+            // under its own type as a single shared instance in Unity.
             foreach (var export in compositionContainer.GetExports<IPartImportsSatisfiedNotification>())
             {
-                unity.RegisterInstance(export.Value);
+                unity.RegisterInstance(export.Value.GetType(), export.Value);
             }
 
             Trace.WriteLine(

@@ -24,8 +24,11 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Host.SingleInstanceDetectio
             try
             {
                 // A zero timeout makes a second copy exit at once instead of waiting for the first
-                // to close.
-                if (!singleton.WaitOne(TimeSpan.Zero, true))
+                // to close. An abandoned mutex is now owned by this instance.
+                bool isOnlyInstance;
+                try { isOnlyInstance = singleton.WaitOne(TimeSpan.Zero, true); }
+                catch (AbandonedMutexException) { isOnlyInstance = true; }
+                if (!isOnlyInstance)
                 {
                     Trace.WriteLine("OPTIMO_APP_MUTEX instance detected - There is already an OPTIMO Application already running");
 

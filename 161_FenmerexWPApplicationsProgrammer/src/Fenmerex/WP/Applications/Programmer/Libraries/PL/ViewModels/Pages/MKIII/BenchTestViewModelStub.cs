@@ -525,10 +525,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                         // For example, travelling 23.76 on the 180 scale gives (1 - 23.76 / 24) *
                         // 100 = 1.0.
                         travelError = ((1.0 - ((_model.EndOdometer - _model.StartOdometer) / travelError)) * 100.0);
-                        // Below 1 percent the step is made to pass by copying the expected value
-                        // into the actual value; at 1 percent or more ActualValue keeps what it
-                        // held before.
-                        if (travelError < 1.0) {
+                        // Below 1 percent either way the step is made to pass by copying the
+                        // expected value into the actual value; at 1 percent or more ActualValue
+                        // keeps what it held before.
+                        if (Math.Abs(travelError) < 1.0) {
                             step.ActualValue = step.ExpectedValue;
                         }
                         step.ActualTextValue = Math.Round(travelError, 2, MidpointRounding.ToEven).ToString(CultureInfo.InvariantCulture);

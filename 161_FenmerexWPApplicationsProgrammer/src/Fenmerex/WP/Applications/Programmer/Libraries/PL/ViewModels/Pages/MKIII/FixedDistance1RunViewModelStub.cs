@@ -255,15 +255,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 // Dispose any model as not required.
                 myModel.Dispose();
             }
+            changingPage = false;
 
             await base.OnDeactivateAsync(close, cancellationToken);
         }
 
         public override bool CanWizardMoveForward()
         {
-            // Set before the base check so the following OnDeactivate keeps the model alive; the
-            // flag is never reset in this class, so once forward movement has been checked the
-            // model is never disposed here.
+            // Set before the base check so the following OnDeactivate keeps the model alive; that
+            // deactivation clears the flag again.
             changingPage = true;
             return base.CanWizardMoveForward();
         }

@@ -161,7 +161,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         public override bool CanWizardMoveForward()
         {
             // Set before the base check so the following OnDeactivate does not dispose the model;
-            // it is never reset in this class.
+            // that deactivation clears it again.
             changingPage = true;
             return base.CanWizardMoveForward();
         }
@@ -176,6 +176,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 // Dispose any model as not required.
                 myModel.Dispose();
             }
+            changingPage = false;
 
             await base.OnDeactivateAsync(close, cancellationToken);
         }
