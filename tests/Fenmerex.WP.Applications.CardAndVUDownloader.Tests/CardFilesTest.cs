@@ -1,4 +1,10 @@
 using System.Data;
+using System.Globalization;
+using Caliburn.Micro;
+using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Interfaces.Models;
+using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Messages;
+using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.Pages;
+using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
 using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Models;
 using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataModels;
 using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.DA.DataProviders;
@@ -11,6 +17,7 @@ using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Tests.Shared;
 using NUnit.Framework;
 using Double = Fenmerex.WP.Tests.Shared.Double;
+using IoC = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions.IoC;
 using VUMetadata = Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6.DownloadMetadata;
 
 namespace Fenmerex.WP.Applications.CardAndVUDownloader.Tests
@@ -78,6 +85,48 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Tests
             var saved = Directory.GetFiles(folder, "*" + files.GetVUDownloadFileName(), SearchOption.AllDirectories);
             Assert.That(saved, Has.Length.EqualTo(1));
             Assert.That(File.ReadAllBytes(saved[0]), Is.EqualTo(data));
+        }
+
+        [Test]
+        public async Task VUDownloadDatesEnteredOnTheConfigPageAreReadDayFirst()
+        {
+            // A Swedish (year-first) machine: the page shows its dates day-first, "dd-MM-yyyy".
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+            var keyboard = new KeyboardRequests();
+            var events = new EventAggregator();
+            events.SubscribeOnPublishedThread(keyboard);
+            IoC.GetInstance = (type, key) => events;
+            try
+            {
+                var model = Double.Of<IVUDownloadModel>(out _);
+                var page = new TachoDownloadConfigViewModel(model);
+                await ((IActivate)page).ActivateAsync();
+
+                // As the keypad answers the page: the text typed, handed to the parameter's Enter callback.
+                page.SetStartDate();
+                keyboard.Last.EnterPressed("13-03-2024");
+                page.SetEndDate();
+                keyboard.Last.EnterPressed("05-04-2024");
+                await ((IDeactivate)page).DeactivateAsync(true);
+
+                Assert.That(model.StartDate, Is.EqualTo(new DateTime(2024, 3, 13)));
+                Assert.That(model.EndDate, Is.EqualTo(new DateTime(2024, 4, 5)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        private class KeyboardRequests : IHandle<InvokeKeyboardSubWizardMessage>
+        {
+            public ParameterEx Last;
+            public Task HandleAsync(InvokeKeyboardSubWizardMessage message, CancellationToken cancellationToken)
+            {
+                Last = (ParameterEx)message.Model;
+                return Task.CompletedTask;
+            }
         }
 
         [Test]

@@ -2,6 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Caliburn.Micro;
+using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Interfaces.Models;
+using Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Diagnostics.Libraries.DA.Interfaces.DataProviders;
@@ -10,6 +15,8 @@ using Fenmerex.WP.Common.PowerManagement.Enum;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.ProductValidationLibrary;
+using Fenmerex.WP.Common.XCut.Messages;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using NUnit.Framework;
 using Fenmerex.WP.Tests.Shared;
 using Double = Fenmerex.WP.Tests.Shared.Double;
@@ -99,6 +106,41 @@ namespace Fenmerex.WP.Applications.Diagnostics.Tests
             finally
             {
                 model.SetTurnOffDisplayAfter(before, PowerSourceType.PluggedIn);
+            }
+        }
+
+        /// <summary>A power plan that answers no screen-off timeout (the model's null): the page lowers the busy indicator it
+        /// raised over the whole window and reports the failure.</summary>
+        [Test]
+        public void PowerManagement_APlanWithoutATimeoutDoesNotLeaveThePageBusy()
+        {
+            var seen = new PageMessages();
+            var events = new EventAggregator();
+            events.SubscribeOnPublishedThread(seen);
+            IoC.GetInstance = (type, key) => events;
+            var page = new PowerManagementViewModel(Double.Of<IPowerManagementModel>(out _));
+
+            page.Populate();
+
+            Assert.IsTrue(seen.Reported.Wait(5000), "the failure is reported");
+            lock (seen.Busy) Assert.AreEqual(new[] { true, false }, seen.Busy);
+        }
+
+        private class PageMessages : IHandle<WizardContentBusyIndicatorMessage>, IHandle<ThreadingExceptionMessage>
+        {
+            public readonly List<bool> Busy = new List<bool>();
+            public readonly ManualResetEventSlim Reported = new ManualResetEventSlim();
+
+            public Task HandleAsync(WizardContentBusyIndicatorMessage message, CancellationToken cancellationToken)
+            {
+                lock (Busy) Busy.Add(message.IsBusy);
+                return Task.CompletedTask;
+            }
+
+            public Task HandleAsync(ThreadingExceptionMessage message, CancellationToken cancellationToken)
+            {
+                Reported.Set();
+                return Task.CompletedTask;
             }
         }
     }

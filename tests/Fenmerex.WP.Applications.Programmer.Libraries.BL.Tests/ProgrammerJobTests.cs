@@ -214,6 +214,18 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             CollectionAssert.AreEqual(new byte[] { 1, 0x1F, 0x40, 60 }, (byte[])bench.Comms.Call("SendMessage")[2]);
         }
 
+        /// <summary>A box that sends no capture data when the pulse capture starts does not leave the start waiting for ever.</summary>
+        [Test]
+        public void SpeedSimulator_StartTestReturnsWhenThePulseCaptureCannotStart()
+        {
+            bench.Register<IProgrammerDataProvider>(new Bench.ProgrammerOnSql());
+            var wait = bench.Comms.Returns["WaitForResponse"];
+            bench.Comms.Returns["WaitForResponse"] = a => (MessageTypes)a[0] == MessageTypes.Capture ? true : wait(a);
+            var model = new SpeedSimulatorModel(new KLineMessageRoutines(), Tacho("SE5000"), new FormatDisplayAnnex1bParameters());
+
+            Assert.IsTrue(System.Threading.Tasks.Task.Run(() => model.StartTest(60, 8000)).Wait(5000));
+        }
+
         /// <summary>
         /// The speed simulator starts from the K factor the workshop stored (a K-line 2400) or the one the unit's own
         /// provider reads through the box (an EGK100), with no Annex 1B read over the K-line.
@@ -291,6 +303,22 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
             Pick(model, ReadModifyParameterGroupType.CanBusParameters, ReadModifyParameterType.ACANType, WPResources.WPCANFAST, "2E-FD-4F-01");
             Pick(model, ReadModifyParameterGroupType.OutputParameters, ReadModifyParameterType.D4PinFunction, WPResources.LowSpeed, "2E-FD-08-02");
+        }
+
+        /// <summary>The output group's card support, read and shown on a Connekt only, is written there and read back.</summary>
+        [Test]
+        public void ReadModify_AConnektCardSupportPickIsWrittenAndReadBack()
+        {
+            var records = new System.Collections.Generic.Dictionary<int, byte>();
+            bench.Payload = request =>
+            {
+                var id = request.Length > 2 ? request[1] << 8 | request[2] : 0;
+                if (request[0] == 0x2E) records[id] = request[3];
+                return request[0] == 0x22 ? Enumerable.Repeat(records.TryGetValue(id, out var value) ? value : (byte)0, 16).ToArray() : new byte[0];
+            };
+            var model = ReadModify(Tacho("SE5000_Connekt", EnumSupportedTachographModel.SyleliaSE5000_Connekt));
+
+            Pick(model, ReadModifyParameterGroupType.OutputParameters, ReadModifyParameterType.CardSupport, WPResources.WPGen2Cards, "2E-FD-B2-01");
         }
 
         /// <summary>
@@ -446,6 +474,22 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
             CollectionAssert.AreEqual(new byte[] { 0x81, 0x10, 0x11 }, bench.Services);
             Assert.IsNotNull(bench.Alloc.Call("ReleaseComPort"));
+        }
+
+        /// <summary>A session reply that fails (a frame whose checksum is wrong) is an error, not a reset: no reset is sent.</summary>
+        [Test]
+        public void TachoReset_AFailedSessionReplyIsAnErrorAndNoResetIsSent()
+        {
+            var received = bench.Comms.Returns["get_ReceivedData"];
+            bench.Comms.Returns["get_ReceivedData"] = a =>
+            {
+                var data = (byte[])((byte[])received(a)).Clone();
+                if (bench.Services.Last() == 0x10) data[data.Length - 1]++;
+                return data;
+            };
+
+            Assert.Throws<Common.XCut.SyleliaExceptions.SyleliaCommunicationException>(() => new TachoResetModel(new TachoResetDataProvider()).ResetTacho());
+            CollectionAssert.AreEqual(new byte[] { 0x81, 0x10 }, bench.Services);
         }
 
         [Test]

@@ -2,17 +2,24 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using System.Text;
 using System.Threading;
+using Caliburn.Micro;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModelHelpers;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
+using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
+using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
 using Fenmerex.WP.Resources.Properties;
@@ -91,6 +98,43 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
             page.HandleAsync(Double.Of<IRollingRoadSpeedMessage>(out _, ("Speed", 396f)), CancellationToken.None);
 
             Assert.AreEqual("39.6", page.Speed);
+        }
+
+        /// <summary>
+        /// The serial data page rebuilds its rows only for a frame that differs from the last one
+        /// (TachoAgnosticSerialDataComparer): the first VIN, after frames that had none, is a difference.
+        /// </summary>
+        [Test]
+        public void SerialData_TheFirstVinReadIsADifference()
+        {
+            var last = new TachoAgnosticSerialData();
+            var frame = (TachoAgnosticSerialData)last.Clone();
+            frame.SetVin(Encoding.Default.GetBytes(new string(' ', 27) + "VF1AB000012345678 "));
+
+            Assert.IsFalse(new TachoAgnosticSerialDataComparer(last, frame).CompareSerialData());
+        }
+
+        /// <summary>
+        /// The clock test's send page (ClockTestSendToTachoViewModel) sends the PC's UTC time to a digital tachograph
+        /// without asking only when the tachograph's UTC clock is within 20 minutes of it, either way; the local time,
+        /// UTC plus the unit's offset, does not count.
+        /// </summary>
+        [TestCase(0, 60, true)]
+        [TestCase(-65, -65, false)]
+        [TestCase(30, 30, false)]
+        public void ClockTestSend_TheTimeIsSentWithoutAskingOnlyWhenTheTachographsUtcClockIsRight(int utcMinutes, int localMinutes, bool sentWithoutAsking)
+        {
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            var model = Double.Of<IClockTestModel>(out var clock);
+            clock.Returns["GetCurrentTachoType"] = a => Double.Of<ITachoType>(out _, ("TachoId", EnumSupportedTachographModel.SyleliaSE5000), ("IsDigital", true));
+            var page = new ClockTestSendToTachoViewModel(model);
+            ((IActivate)page).ActivateAsync().Wait();
+            var now = DateTime.UtcNow;
+            DateTimeWrapper At(int minutes) => new DateTimeWrapper { Time = now.AddMinutes(minutes).ToString("HH:mm"), Date = now.AddMinutes(minutes).ToString("dd MMM yyyy") };
+
+            ((EventHandler<ClockTestTimeEventArgs>)clock.Call("add_TimesRetrieved")[0])(model, new ClockTestTimeEventArgs(At(0), At(utcMinutes), At(localMinutes)));
+
+            Assert.AreEqual(sentWithoutAsking, clock.Call("RunSendTimeToTachoThread") != null);
         }
     }
 }

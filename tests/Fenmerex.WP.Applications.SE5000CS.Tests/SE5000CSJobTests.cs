@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Threading;
@@ -101,6 +102,21 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
         }
 
         [Test]
+        public void OemPartNumbers_LeftBeforeTheFirstRead_CommsStopWithoutError()
+        {
+            var container = IoC.GetInstance;
+            IoC.GetInstance = (type, key) => type == typeof(IInterfaceComms) ? new TachoOnTheBox() : container?.Invoke(type, key);
+            var model = new OEMPartNumberModel(Double.Of<ISettingsDataProvider>(out _), Double.Of<IKLineFingerprint>(out _), SqlStandIn.Of<VerifyTachoDataProvider>(out _))
+            {
+                CurrentTacho = new TachographInformation { TachoId = EnumSupportedTachographModel.SE5000, TachoNameId = "SE5000", NormalisedSwVersion = "7.6", IsDigital = true }
+            };
+            model.PopulateParameterGroups();
+
+            // OEMPartNumberViewModel does this when its load is cancelled before it has read anything.
+            Assert.DoesNotThrow(model.StopCommsResources);
+        }
+
+        [Test]
         public void ConfigureAnSE5000_ManufacturerThenVehicle_BothQueriesTakeTheTachosAdrAnswer()
         {
             var makers = SqlStandIn.Of<ManufacturerDataProvider>(out var makersDb);
@@ -122,6 +138,37 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
             // An SE5000 reports no ADR answer (Unknown): both lists are asked for without the non-ADR filter.
             CollectionAssert.AreEqual(new object[] { false, (byte)0 }, makersDb.Call("usp_SE5000VehicleManufacturersByTachoProperties_Select").Values);
             CollectionAssert.AreEqual(new object[] { (short)7, false, (byte)0 }, vehiclesDb.Call("usp_SE5000VehicleModelsByManufacturerAndTachoProperties_Select").Values);
+        }
+
+        [Test]
+        public void ConfigureAConnekt_AVehicleFileWithoutACanBlock_Is255AndTheNextVehicleIsStillProcessed()
+        {
+            var previousDirectory = Environment.CurrentDirectory;
+            var folder = Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                Directory.CreateDirectory("ConfigFiles");
+                const string Variant = "<parameter RDI_ID=\"FD51\"><size>1</size><dataHex>02</dataHex></parameter><parameter RDI_ID=\"FD45\"><size>1</size><dataDecimal>1</dataDecimal></parameter>";
+                File.WriteAllText(Path.Combine("ConfigFiles", "TGX.xml"), "<parameters>" + Variant + "</parameters>");
+                File.WriteAllText(Path.Combine("ConfigFiles", "TGS.xml"), "<parameters>" + Variant + "<parameter RDI_ID=\"FD4F\"><size>1</size><dataHex>02</dataHex></parameter></parameters>");
+                var vehicles = SqlStandIn.Of<VehicleDataProvider>(out var db);
+                db.Tables["usp_SE5000ConnektVehicleModelsAll_Select"] = a => SqlStandIn.Table(VehicleColumns,
+                    new object[] { 3, "MAN", "TGX", "TGX" }, new object[] { 4, "MAN", "TGS", "TGS" });
+                var model = new SE5000CSModel(SqlStandIn.Of<ManufacturerDataProvider>(out _), vehicles)
+                {
+                    CurrentTacho = new TachographInformation { TachoId = EnumSupportedTachographModel.SE5000Connekt }
+                };
+
+                model.ProcessConfigs();
+
+                var canTypes = db.Calls.Where(c => c.Item1 == "usp_SE5000ConnektVehicleModelCANType_Update").Select(c => (int)c.Item2["@vehicleID"] + ":" + c.Item2["@canType"]);
+                CollectionAssert.AreEqual(new[] { "3:255", "4:2" }, canTypes);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = previousDirectory;
+                Directory.Delete(folder, true);
+            }
         }
 
         [Test]

@@ -78,6 +78,17 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         }
 
         [Test]
+        public void EditCompanyDetails_AddressLinesSavedInTheOneCompanyRowAreASuccess()
+        {
+            var model = new AddressUpdateModel(SqlStandIn.Of<CompanyDetailsDataProvider>(out var company));
+            model.AddressDetails = new AddressDetails { AddressLine1 = "1 Mill Lane", AddressLine2 = "Fenmere", AddressLine3 = "", AddressLine4 = "" };
+
+            // the procedure updates the single company-details row: one row affected
+            Assert.That(model.UpdateCompanyDetails(), Is.True);
+            Assert.That(company.Call("usp_WorkshopCompanyAddressDetails_Update")["addressLine1"], Is.EqualTo("1 Mill Lane"));
+        }
+
+        [Test]
         public void EditWorkshopSettings_StationNumberGoesToTheWorkshopSettingsProcedure()
         {
             var model = UpdateModel(out var company, out var settings, out _, out _);
@@ -129,6 +140,20 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
             Assert.That(model.UpdateCompanyDetails(), Is.True);
             Assert.That(calibration.Call("usp_RollingRoad_Update")["kFactor"], Is.EqualTo(8000));
             Assert.That(settings.Calls, Is.Empty);
+        }
+
+        [Test]
+        public void NumberSetting_SavedEmptyOrWithADecimalPointIsRefused()
+        {
+            var model = UpdateModel(out _, out _, out _, out _);
+
+            // the number page starts empty, and its pad has a decimal point key
+            foreach (var setting in new IIndividualSetting[] { new KFactor { FieldValue = "" }, new NumberLMeasurements { FieldValue = "" }, new MaxLFactorError { FieldValue = "" },
+                new CurrentMaintenance { FieldValue = "" }, new TotalMaintenance { FieldValue = "" }, new MaximumDiscard { FieldValue = "1.5" }, new DsrcServerPort { FieldValue = "1.5" } })
+            {
+                model.WorkshopSettingsProperty = setting;
+                Assert.That(model.ValidatePropertyForSave(), Is.False, setting.GetType().Name);
+            }
         }
 
         [Test]

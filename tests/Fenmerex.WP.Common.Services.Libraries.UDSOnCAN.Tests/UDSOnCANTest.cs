@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Castle.DynamicProxy;
+using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
 using Fenmerex.WP.Common.Services.Libraries.Tests;
 using Fenmerex.WP.Common.Services.Libraries.UDS;
 using NUnit.Framework;
@@ -20,6 +23,41 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN.Tests
 
             Assert.AreEqual(0x31, ex.ErrorCode);
             Assert.AreEqual(0x22, ex.RequestSID);
+        }
+
+        /// <summary>
+        /// A UDSOnCAN used as made, with no MessageId, address or Broadcast set, sends its requests on the default
+        /// diagnostic identifier (tester 0xF1 to unit 0xEE), the same as one told that unit address 0xEE.
+        /// </summary>
+        [Test]
+        public void RequestsGoOutOnTheDefaultIdentifier()
+        {
+            byte[] canFrame = { 0x00, 0x00, 0x00, 0x00, 0x08, 0x05, 0x62, 0xF1, 0x8C, 0x31, 0x32, 0xFF, 0xFF };
+            var sent = new List<byte[]>();
+            var box = new ProxyGenerator().CreateInterfaceProxyWithTarget(InterfaceBoxStandIn.Answering(canFrame), new SentFrames(sent));
+            using var asMade = new UDSOnCAN(box);
+            using var addressed = new UDSOnCAN(box) { DestinationAddress = 0xEE };
+
+            asMade.ReadDataByIdentifier(0xF18C);
+            addressed.ReadDataByIdentifier(0xF18C);
+
+            Assert.AreEqual(2, sent.Count);
+            Assert.AreEqual(sent[1][..4], sent[0][..4]);
+        }
+
+        /// <summary>Keeps the CAN frames handed to the box for transmission.</summary>
+        private sealed class SentFrames : IInterceptor
+        {
+            private readonly List<byte[]> sent;
+
+            public SentFrames(List<byte[]> sent) => this.sent = sent;
+
+            public void Intercept(IInvocation invocation)
+            {
+                if (invocation.Method.Name == "SendMessage" && invocation.Arguments[0] is MessageTypes.TransmitDataMessage && invocation.Arguments[^1] is byte[] frame)
+                    sent.Add(frame);
+                invocation.Proceed();
+            }
         }
     }
 }
