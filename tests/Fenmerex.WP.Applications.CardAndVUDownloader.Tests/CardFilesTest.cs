@@ -1,7 +1,6 @@
 using System.Data;
 using System.Globalization;
 using Caliburn.Micro;
-using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.BL.Messages;
 using Fenmerex.WP.Applications.CardAndVUDownloader.Libraries.PL.ViewModels.Pages;
 using Fenmerex.WP.Common.Controls.KeyboardControlNet6.BL.Models;
@@ -96,10 +95,10 @@ namespace Fenmerex.WP.Applications.CardAndVUDownloader.Tests
             var keyboard = new KeyboardRequests();
             var events = new EventAggregator();
             events.SubscribeOnPublishedThread(keyboard);
+            var model = new VUDownloadModel(Double.Of<ISettingsDataProvider>(out _), Double.Of<IVUDownloadProvider>(out _), new DownloadFileProvider());
             IoC.GetInstance = (type, key) => events;
             try
             {
-                var model = Double.Of<IVUDownloadModel>(out _);
                 var page = new TachoDownloadConfigViewModel(model);
                 await ((IActivate)page).ActivateAsync();
 

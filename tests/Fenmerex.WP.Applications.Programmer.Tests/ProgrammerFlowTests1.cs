@@ -8,18 +8,17 @@ using Caliburn.Micro;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models.Messages;
+using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModelHelpers;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
-using Fenmerex.WP.Common.XCut.DTO;
 using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.EventArgs;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
 using Fenmerex.WP.Resources.Properties;
@@ -115,26 +114,35 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
         }
 
         /// <summary>
-        /// The clock test's send page (ClockTestSendToTachoViewModel) sends the PC's UTC time to a digital tachograph
-        /// without asking only when the tachograph's UTC clock is within 20 minutes of it, either way; the local time,
-        /// UTC plus the unit's offset, does not count.
+        /// The clock test's send page (ClockTestSendToTachoViewModel) over the program's own clock model and provider
+        /// on the box: the PC's UTC time is sent to a digital tachograph without asking only when the tachograph's UTC
+        /// clock is within 20 minutes of it, either way; its local time, UTC plus the unit's offset, does not count.
         /// </summary>
-        [TestCase(0, 60, true)]
-        [TestCase(-65, -65, false)]
-        [TestCase(30, 30, false)]
-        public void ClockTestSend_TheTimeIsSentWithoutAskingOnlyWhenTheTachographsUtcClockIsRight(int utcMinutes, int localMinutes, bool sentWithoutAsking)
+        [TestCase(0, 1, true)]
+        [TestCase(-65, 0, false)]
+        [TestCase(30, 0, false)]
+        public void ClockTestSend_TheTimeIsSentWithoutAskingOnlyWhenTheTachographsUtcClockIsRight(int utcMinutes, int offsetHours, bool sentWithoutAsking)
         {
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            var model = Double.Of<IClockTestModel>(out var clock);
-            clock.Returns["GetCurrentTachoType"] = a => Double.Of<ITachoType>(out _, ("TachoId", EnumSupportedTachographModel.SyleliaSE5000), ("IsDigital", true));
-            var page = new ClockTestSendToTachoViewModel(model);
+            var bench = new Bench();
+            var utc = DateTime.UtcNow.AddMinutes(utcMinutes);
+            // The time record: seconds x4, minutes, hours, month, day x4, years since 1985, offset minutes and hours + 125.
+            bench.Payload = request => request[0] == 0x22
+                ? new byte[] { (byte)(utc.Second * 4), (byte)utc.Minute, (byte)utc.Hour, (byte)utc.Month, (byte)(utc.Day * 4), (byte)(utc.Year - 1985), 125, (byte)(125 + offsetHours) }
+                : new byte[0];
+            bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", "SE5000"), ("TachoId", (int)EnumSupportedTachographModel.SyleliaSE5000),
+                ("EnumName", EnumSupportedTachographModel.SyleliaSE5000.ToString()), ("TachoTypeImageFilePath", ""), ("IsDigital", "True"), ("IsAnalogue", "False"),
+                ("IsRadioStyle", "True"), ("HasDilSwitches", "False"), ("KFactorMin", 2400), ("KFactorMax", 25000), ("LFactorMin", 2400), ("LFactorMax", 25000),
+                ("WFactorMin", 2400), ("WFactorMax", 25000));
+            var tachos = new Bench.TachoOnSql();
+            tachos.GetTachoTypeFromDB("SE5000");
+            var page = new ClockTestSendToTachoViewModel(new ClockTestModel(new ClockTestDataProvider(new Bench.FingerprintOnSql()), tachos, new Bench.SettingsOnSql(tachos)));
+
             ((IActivate)page).ActivateAsync().Wait();
-            var now = DateTime.UtcNow;
-            DateTimeWrapper At(int minutes) => new DateTimeWrapper { Time = now.AddMinutes(minutes).ToString("HH:mm"), Date = now.AddMinutes(minutes).ToString("dd MMM yyyy") };
 
-            ((EventHandler<ClockTestTimeEventArgs>)clock.Call("add_TimesRetrieved")[0])(model, new ClockTestTimeEventArgs(At(0), At(utcMinutes), At(localMinutes)));
-
-            Assert.AreEqual(sentWithoutAsking, clock.Call("RunSendTimeToTachoThread") != null);
+            // The page ends asking (Yes/No shown) or having sent (the send's result shown).
+            Assert.IsTrue(SpinWait.SpinUntil(() => page.ShowBtns == "Visible" || page.Message.StartsWith(WPResources.WPSendingCurrentTime) || page.ShowSuccess == "Visible", 10000));
+            Assert.AreEqual(sentWithoutAsking, page.ShowBtns != "Visible");
         }
     }
 }
