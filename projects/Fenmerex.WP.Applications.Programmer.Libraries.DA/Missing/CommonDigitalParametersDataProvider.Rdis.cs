@@ -1,7 +1,7 @@
 namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 {
     /// <summary>
-    /// The digital RDIs that CommonSE5000ParametersDataProvider.6.cs reads and keys its value lists by.
+    /// The digital RDIs that CommonSE5000ParametersDataProvider.AdditionalTachoParameters.cs reads and keys its value lists by.
     /// The numbers are the ones the code gives these parameters: the RDI description map of part 085
     /// (ResourceMaps) and the digital_RDI_* identifiers of part 155; the printer drawer is read from the
     /// RDI FormatPrinterDrawerState reads.
