@@ -196,9 +196,9 @@ namespace Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models
         /// <summary>
         /// Gets the driver duty.
         /// </summary>
-        /// <param name="p0">The p0.</param>
+        /// <param name="driver">The driver.</param>
         /// <returns></returns>
-        int GetDriverDuty(int p0);
+        int GetDriverDuty(int driver);
 
         /// <summary>
         /// Gets the tacho type.

@@ -749,7 +749,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             response.errorCode = (int)EnumErrorCode.KNone;
 
             var tacho = TachoType.TachoNameId;
-            var value1 = false;
+            var commsReady = false;
             var result = false;
             Trace.WriteLine("[Annex1B][WriteAnalogueAnnexData] --- 1");
 
@@ -762,14 +762,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     Trace.WriteLine("[Annex1B][WriteAnalogueAnnexData] --- 3");
                     response = OpenComms();
                     CommsState.CommsOpen = response.status;
-                    value1 = response.status;
+                    commsReady = response.status;
                 }
                 else
                 {
-                    value1 = true;
+                    commsReady = true;
                 }
 
-                if (value1)
+                if (commsReady)
                 {
                     Trace.WriteLine("[Annex1B][WriteAnalogueAnnexData] --- 4");
                     // CommsOpen marks that the programming session, security and fingerprint are
@@ -789,12 +789,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                         response = KLine.WriteFingerPrint(InterfaceComms, tacho, _fingerprint);
                         KLine.CheckForException(response);
-                        value1 = response.status;
+                        commsReady = response.status;
                         CommsOpen = true;
                     }
                     //Final check just to double check comms still open
                     Trace.WriteLine("[Annex1B][WriteAnalogueAnnexData] --- 6");
-                    if (value1)
+                    if (commsReady)
                     {
                         switch (parameter)
                         {
@@ -859,18 +859,18 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     // comms are only opened here for running on simulator or for testing outside context of the wizard.
                     response = OpenComms();
                     CommsState.CommsOpen = response.status;
-                    value1 = response.status;
+                    commsReady = response.status;
                     // For 1324/1391, opening comms here forces the session and security sequence
                     // below to run again.
                     CommsOpen = false;
                 }
                 else
                 {
-                    value1 = true;
+                    commsReady = true;
                 }
 
 
-                if (value1)
+                if (commsReady)
                 {
                     if (!CommsOpen)
                     {
@@ -883,12 +883,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
                         response = KLine.WriteFingerPrint(InterfaceComms, tacho, _fingerprint);
                         KLine.CheckForException(response);
-                        value1 = response.status;
+                        commsReady = response.status;
                         CommsOpen = true;
                     }
 
                     //Final check just to double check comms still open
-                    if (value1)
+                    if (commsReady)
                     {
                         if (parameter == KlineRDITypes.WFactor)
                         {
@@ -968,7 +968,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             response.errorCode = (int)EnumErrorCode.KNone;
 
             var tacho = TachoType.TachoNameId;
-            var value1 = false;
+            var commsReady = false;
             var result = false;
 
 #pragma warning disable S1067 // Expressions should not be too complex
@@ -1013,7 +1013,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                             InterfaceComms.Wait(50);
                             response = KLine.WriteFingerPrint(InterfaceComms, tacho, _fingerprint);
                             KLine.CheckForException(response);
-                            value1 = response.status;
+                            commsReady = response.status;
                             CommsOpen = true;
                         }
                         catch (Exception)

@@ -1238,11 +1238,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 switch (digitalParam)
                 {
                     case KlineDigitalRDITypes.RDICAN2RemoteDownload:
-                        string value1 = ReadModifyValueListHelper.ValueFromValueList(compoundParams[0]);
+                        string can2TC01OnOff = ReadModifyValueListHelper.ValueFromValueList(compoundParams[0]);
                         // Uses the wake-up value captured at read time, so the read must come
                         // before this save.
-                        string value2 = ReadModifyValueListHelper.ValueFromValueList(_CAN2WakeUpOnD3);
-                        result = canParams.FormatQUARIREXRemoteDownloadCAN2Parameters(InterfaceComms, TachoType.TachoNameId, ReadModifyRemoteDownloadParametersDataProvider.ValueToQUARIREXParams(value1, value2), VelocityTimeout);
+                        string can2WakeUpOnD3 = ReadModifyValueListHelper.ValueFromValueList(_CAN2WakeUpOnD3);
+                        result = canParams.FormatQUARIREXRemoteDownloadCAN2Parameters(InterfaceComms, TachoType.TachoNameId, ReadModifyRemoteDownloadParametersDataProvider.ValueToQUARIREXParams(can2TC01OnOff, can2WakeUpOnD3), VelocityTimeout);
                         break;
                     default:
                         return false;

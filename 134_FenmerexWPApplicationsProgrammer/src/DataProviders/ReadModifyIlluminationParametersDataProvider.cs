@@ -505,10 +505,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// <returns></returns>
         private double GetTachoVersion(string version)
         {
-            double num = -1.0;
+            double tachoVersion = -1.0;
 
             // Parse to central double format (2.1 instead of 2,1).
-            if (!Double.TryParse(version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out num))
+            if (!Double.TryParse(version, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out tachoVersion))
             {
                 throw new SyleliaException(
                     String.Format("Failure trying to parse an DTCO1381 version number of: {0}.",
@@ -520,7 +520,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                 });
             }
 
-            return num;
+            return tachoVersion;
         }
 
         private bool UpdateCompoundDimModeParams(KlineDigitalRDITypes digitalParam, ReadModify[] compoundParams)
@@ -740,14 +740,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// <returns>converted object</returns>
         private static DimModeParameters ValueToDimModeParameters(string value)
         {
-            var Dim_Mode_Parameters = new DimModeParameters();
-            return Dim_Mode_Parameters;
+            return new DimModeParameters();
         }
 
         private byte[] ValueToByteArray(string value)
         {
-            var dimModeArray = new byte[10];
-            return dimModeArray;
+            return new byte[10];
         }
 
         #endregion

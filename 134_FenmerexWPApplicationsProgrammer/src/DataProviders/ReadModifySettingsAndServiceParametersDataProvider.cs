@@ -1123,9 +1123,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     break;
                 default:
                     enabled = false;
-                    for (int index1 = 0; index1 < possibleValues.Count; index1++)
+                    for (int optionIndex = 0; optionIndex < possibleValues.Count; optionIndex++)
                     {
-                        possibleValues[index1].Enabled = false;
+                        possibleValues[optionIndex].Enabled = false;
                     }
                     break;
             }
