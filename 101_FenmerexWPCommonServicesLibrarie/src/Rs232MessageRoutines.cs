@@ -70,16 +70,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.RS232
 			// A 10 ms pause before each message keeps a gap after the previous exchange.
 			comms.Wait(10);
 			byte[] downloadMessage = message.CreateRs232TransferDataMessage(downloadType, date);
-			Rs232Message.responseMesssage response = SendRs232Message(comms, downloadMessage, true);
-			return response;
+			return SendRs232Message(comms, downloadMessage, true);
 		}
 
 		public Rs232Message.responseMesssage SendRs232AcknowledgeSubmessage(IInterfaceComms comms, UInt16 receivedSubmessageCounter)
 		{
 			comms.Wait(10);
 			byte[] acknowledgeMessage = message.CreateRs232AcnowledgeSubMessage(receivedSubmessageCounter);
-			Rs232Message.responseMesssage response = SendRs232Message(comms, acknowledgeMessage, true);
-			return response;
+			return SendRs232Message(comms, acknowledgeMessage, true);
 		}
 
 		public Rs232Message.responseMesssage SendRs232CommsMessage(IInterfaceComms comms, EnumRs232DownloadMessageType msgType, byte sessionType = 0x81, byte baudRate = 0x01)

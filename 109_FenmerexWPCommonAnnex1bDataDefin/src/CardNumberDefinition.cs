@@ -59,8 +59,7 @@ namespace Fenmerex.WP.Common.Annex1bDataDefinitions
         {
             get
             {
-                CardConsecutiveIndexDefinition per = new CardConsecutiveIndexDefinition(Value[13]);
-                return per;
+                return new CardConsecutiveIndexDefinition(Value[13]);
             }
             set 
             {
@@ -73,8 +72,7 @@ namespace Fenmerex.WP.Common.Annex1bDataDefinitions
         {
             get
             {
-                CardReplacementIndexDefinition per = new CardReplacementIndexDefinition(Value[14]);
-                return per;
+                return new CardReplacementIndexDefinition(Value[14]);
             }
             set
             {
@@ -86,8 +84,7 @@ namespace Fenmerex.WP.Common.Annex1bDataDefinitions
         {
             get
             {
-                CardRenewalIndexDefinition per = new CardRenewalIndexDefinition(Value[15]);
-                return per;
+                return new CardRenewalIndexDefinition(Value[15]);
             }
             set
             {

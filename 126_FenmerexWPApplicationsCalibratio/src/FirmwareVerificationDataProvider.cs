@@ -35,8 +35,7 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.DA.DataProviders
 
         public string RunIBStatus(EnumIBStatusMessageType messageType)
         {
-            string retVal = message_IBStatus(messageType);
-            return retVal;
+            return message_IBStatus(messageType);
         }
 
         private string message_IBStatus(EnumIBStatusMessageType statusMessageType)
@@ -52,8 +51,7 @@ namespace Fenmerex.WP.Applications.Calibration.Libraries.DA.DataProviders
                 throw new SyleliaCommunicationException("message_IBStatus() timeout", EnumErrorCode.GenericCommunicationsNoResponse, new SyleliaAppExtendedExceptionInfo());
             if (_interfaceComms.ReceivedData == null)
                 throw new SyleliaCommunicationException("message_IBStatus() no data received", EnumErrorCode.CommsUnexpectedData, new SyleliaAppExtendedExceptionInfo());
-            string result = GetIBStatusResult(_interfaceComms.ReceivedData, statusMessageType);
-            return result;
+            return GetIBStatusResult(_interfaceComms.ReceivedData, statusMessageType);
         }
 
         private string GetIBStatusResult(byte[] receivedData, EnumIBStatusMessageType statusMessageType)

@@ -63,8 +63,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
 
         protected IWizardOptionBuilder MakeWizard()
         {
-            var builder = new WizardOptionBuilderBuilder(this);
-            return builder;
+            return new WizardOptionBuilderBuilder(this);
         }
 
         private sealed class WizardOptionBuilderBuilder : IWizardOptionBuilder

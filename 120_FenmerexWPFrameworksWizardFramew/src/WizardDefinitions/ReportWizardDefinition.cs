@@ -85,8 +85,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
         /// </summary>
         protected static IWizardOptionBuilder BuildReportWizard()
         {
-            var wzOptBldr = new ReportWizardBuilder();
-            return wzOptBldr;
+            return new ReportWizardBuilder();
         }
 
         #endregion

@@ -81,8 +81,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.WizardDef
         {
             // The Lazy only wraps a model that has already been supplied, so nothing is resolved
             // from IoC here.
-            var builder = new WizardDefinitionBase.WizardPagesBuilder<TModel>(new Lazy<TModel>(() => model));
-            return builder;
+            return new WizardDefinitionBase.WizardPagesBuilder<TModel>(new Lazy<TModel>(() => model));
         }
         #endregion
     }

@@ -446,8 +446,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels
         private static int BcdToInt(int input)
         {
             var bcd = Convert.ToString(input, 16);
-            var decimalNum = int.Parse(bcd);
-            return decimalNum;
+            return int.Parse(bcd);
         }
         #endregion
 

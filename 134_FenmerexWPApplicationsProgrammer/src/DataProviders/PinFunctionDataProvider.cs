@@ -146,8 +146,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// <returns>response message containing any errors or data</returns>
         private KlineHeader.responseMesssage StopKLine()
         {
-            KlineHeader.responseMesssage messageResponse = _kLineMessageRoutines.StopKlineComms(_interfaceComms);
-            return messageResponse;
+            return _kLineMessageRoutines.StopKlineComms(_interfaceComms);
         }
 
         #endregion

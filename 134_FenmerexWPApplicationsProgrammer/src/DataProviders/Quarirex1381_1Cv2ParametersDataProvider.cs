@@ -92,8 +92,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
       public override List<ReadModify> GetTachoSealsParameters()
       {
-         List<ReadModify> tachoSealsParameters = gen2SmartTachoParametersProvider.GetTachoSealsParameters();
-         return tachoSealsParameters;
+         return gen2SmartTachoParametersProvider.GetTachoSealsParameters();
       }
 
       /// <summary>

@@ -318,7 +318,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // ends it.
             _kLine.StartTesterPresent(_interfaceComms, KLineMessageRoutines.Test.First);
 
-            _interfaceComms.Wait((int)100);
+            _interfaceComms.Wait(100);
         }
 
         private void ResponseMesssage(KlineRoutineControlTypes controlType, int waitPeriod)

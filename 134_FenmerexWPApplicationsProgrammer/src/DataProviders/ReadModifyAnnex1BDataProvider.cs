@@ -795,7 +795,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         {
                             // 252 is the 1324-only offset identifier, matched by the same literal
                             // in WriteAnalogueAnnexData.
-                            result = UpdateReadModifyParameter((int)252, readModifyParam.Value.Replace(".", _separator));
+                            result = UpdateReadModifyParameter(252, readModifyParam.Value.Replace(".", _separator));
                         }
                         else
                         {

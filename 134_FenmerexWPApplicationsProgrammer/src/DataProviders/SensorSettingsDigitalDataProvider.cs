@@ -252,8 +252,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// </summary>
         private int ReturnByteValueAsInteger(Byte[] byteArray)
         {
-            int settingValue = byteArray[7];
-            return settingValue;
+            return byteArray[7];
         }
 
         /// <summary>
@@ -262,14 +261,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         /// </summary>
         private EnumSecondSourceOfMotionSupported ReturnByteValueAsSupportedSecondSource(Byte[] byteArray)
         {
-            EnumSecondSourceOfMotionSupported settingValue = (EnumSecondSourceOfMotionSupported)byteArray[7];
-            return settingValue;
+            return (EnumSecondSourceOfMotionSupported)byteArray[7];
         }
 
         private EnumSecondSourceOfMotionCANMessage ReturnByteValueAsCANMessage(Byte[] byteArray)
         {
-            EnumSecondSourceOfMotionCANMessage settingValue = (EnumSecondSourceOfMotionCANMessage)byteArray[7];
-            return settingValue;
+            return (EnumSecondSourceOfMotionCANMessage)byteArray[7];
         }
 
         /// <summary>

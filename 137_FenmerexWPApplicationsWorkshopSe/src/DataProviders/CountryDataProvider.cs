@@ -28,8 +28,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         public IList<ICountry> ReturnSupportedCountries()
         {
             var dataTable = GetData("usp_SupportedCountryAll_Select", null);
-            var retVal = BuildCountryList(dataTable);
-            return retVal;
+            return BuildCountryList(dataTable);
         }
 
         public ICountry ReturnSelectedCountry()

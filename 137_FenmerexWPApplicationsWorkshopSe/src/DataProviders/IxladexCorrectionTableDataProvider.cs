@@ -20,8 +20,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         /// </summary>
         public DataTable GetIxladexCorrectionTable()
         {
-            var result = GetData("usp_IxladexCorrectionValues_Select", null);
-            return result;
+            return GetData("usp_IxladexCorrectionValues_Select", null);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			// Two runs are set, so the model moves to DisplayFinalResult only after both runs are
 			// complete.
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int) 10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			// Any settings call made before this point would be recorded as an expectation instead
 			// of returning the stubbed value.
 			mocks.ReplayAll();
@@ -64,7 +64,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			//////////////////////////////////
@@ -97,7 +97,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			FixedDistance1Model fd1 = CreateFixedDistance1Model();
@@ -121,7 +121,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			FixedDistance1Model fd1 = CreateFixedDistance1Model();
@@ -142,7 +142,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			//////////////////////////////////
@@ -170,7 +170,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			//////////////////////////////////
@@ -203,7 +203,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			// state accepts.
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			FixedDistance1Model mdlFixedDistance1 = CreateFixedDistance1Model();
@@ -228,7 +228,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			//For ECE, Step 1 is point1drivetopoint state.
@@ -252,7 +252,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			FixedDistance1Model mdlFixedDistance1 = CreateFixedDistance1Model();
@@ -277,7 +277,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			FixedDistance1Model mdlFixedDistance1 = CreateFixedDistance1Model();
@@ -302,7 +302,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			FixedDistance1Model mdlFixedDistance1 = CreateFixedDistance1Model();
@@ -327,7 +327,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			FixedDistance1Model mdlFixedDistance1 = CreateFixedDistance1Model();
@@ -354,7 +354,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			FixedDistance1Model mdlFixedDistance1 = CreateFixedDistance1Model();
@@ -380,7 +380,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			//////////////////////////////////
@@ -418,7 +418,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			//////////////////////////////////
@@ -459,7 +459,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			//////////////////////////////////
@@ -500,7 +500,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			// With one run set, the second SetDistanceMeasured below finishes the whole step and
 			// moves the model to DisplayFinalResult instead of starting a second run.
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(1).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			//////////////////////////////////
@@ -541,7 +541,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models.Test
 			mocks.BackToRecordAll();
 			Expect.Call(mockSettingsDataProvider.CurrentCountryId).Return(EnumSupportedCountry.Germany);
 			Expect.Call(mockSettingsDataProvider.FixedDistance1NumberOfRuns).Return(2).Repeat.AtLeastOnce();
-			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return((int)10).Repeat.AtLeastOnce();
+			Expect.Call(mockSettingsDataProvider.FixedDistanceTrackLength).Return(10).Repeat.AtLeastOnce();
 			mocks.ReplayAll();
 
 			//////////////////////////////////
