@@ -149,7 +149,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // Variant 1 reads the diagnostic standard as a structured response and splits it into
             // four hex entries. Every other variant reads it as one ASCII string of up to 10
             // characters.
-            if (diagnosticVariant == 1)
+            if (diagnosticVariant == BRADETO)
             {
                 (var diagnosticStandard, var type) =
                         MainParamsDataFormat.FormatDiagnosticStandardBradeto(InterfaceComms);
@@ -276,7 +276,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         {
             // The ECU identification is only read for diagnostic variant 1. For other variants, no
             // entry is added.
-            if (diagnosticVariant == 1)
+            if (diagnosticVariant == BRADETO)
             {
                 (var ecuIdParameters, var type) =
                         MainParamsDataFormat.FormatECUId(InterfaceComms, TachoType.TachoNameId);
@@ -325,7 +325,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // This is the inverse of the variant check in AddDiagnosticStandardParameters. For
             // variant 1, the active session is already shown there as one of the four hex fields,
             // so it is not read again here.
-            if (diagnosticVariant != 1)
+            if (diagnosticVariant != BRADETO)
             {
                 (var activeDiagnosticSession, var type) =
                         MainParamsDataFormat.FormatDisplayDigitalSingleByteResponse(InterfaceComms, KlineDigitalRDITypes.ActiveDiagnosticSession);
@@ -347,11 +347,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // whatever the identifier version is. After that, any identifier version other than 1
             // gives 7. Variant 1 with identifier version 1 gives 5. Any other combination, such as
             // variant 3 with identifier version 1, keeps the initial 0.
-            if (diagnosticVariant == 0)
+            if (diagnosticVariant == ISO)
             {
                 expectedLength = 13;
             }
-            else if (diagnosticVariant == 2)
+            else if (diagnosticVariant == MELLETOR)
             {
                 expectedLength = 11;
             }
@@ -359,7 +359,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             {
                 expectedLength = 7;
             }
-            else if (diagnosticVariant == 1 && identifierVersion == 1)
+            else if (diagnosticVariant == BRADETO && identifierVersion == 1)
             {
                 expectedLength = 5;
             }
@@ -382,11 +382,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             byte expectedLength;
             // Variant 0 reads 13 characters. Every other variant reads 10, and only variant 3 asks
             // for the value in hex form.
-            if (diagnosticVariant == 0)
+            if (diagnosticVariant == ISO)
             {
                 expectedLength = 13;
             }
-            else if (diagnosticVariant == 3)
+            else if (diagnosticVariant == TORRONIX)
             {
                 expectedLength = 10;
                 hexFormat = true;
@@ -459,7 +459,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // Variant 3 reads the hardware number in array form through its own formatter. All
             // other variants read an ASCII string and use VMECUHNLength as both the minimum and
             // maximum length.
-            if (diagnosticVariant == 3)
+            if (diagnosticVariant == TORRONIX)
             {
                 (var vmEcuHardwareNumber, var type) =
                         MainParamsDataFormat.FormatVMECUHNArray(InterfaceComms, TachoType.TachoNameId);

@@ -76,11 +76,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             byte paddingLength;
             // The expected name length depends on the diagnostic variant: 13 for variant 2, 8 for
             // variant 3, and 32 for any other value.
-            if (diagnosticVariant == 2)
+            if (diagnosticVariant == MELLETOR)
             {
                 paddingLength = 13;
             }
-            else if (diagnosticVariant == 3)
+            else if (diagnosticVariant == TORRONIX)
             {
                 paddingLength = 8;
             }
@@ -128,7 +128,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         {
             // Variant 3 reads the same identifier but files it under a separate parameter type, so
             // the two can be written back differently.
-            if (diagnosticVariant == 3)
+            if (diagnosticVariant == TORRONIX)
             {
                 var (number, ret) = MainParamsDataFormat.FormatDisplayDigitalASCIIStringResponse(InterfaceComms, KlineDigitalRDITypes.SystemSupplierHardwareVersionNumber);
                 if (KLineMessageRoutines.CheckForParameterSupported(ret))

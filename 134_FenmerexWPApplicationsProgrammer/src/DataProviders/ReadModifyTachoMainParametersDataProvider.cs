@@ -406,9 +406,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         // with diagnostic variant 1 and identifier version 1, or for 1318 with
                         // identifier version 1 and any variant except 2. Since identifierVersion
                         // is never set away from 0 in this class, the false form is used.
-                        if (diagnosticVariant == (byte)1 && identifierVersion == (byte)1
+                        if (diagnosticVariant == MERCEDES && identifierVersion == (byte)1
                             && (TachoType.TachoId == EnumSupportedTachographModel.DIGIT_1381_LIGHFOOT || TachoType.TachoId == EnumSupportedTachographModel.DIGIT_DTCO_1381)
-                            || ((diagnosticVariant != (byte)2) && (identifierVersion == (byte)1) && (TachoType.TachoId == EnumSupportedTachographModel.DIGIT_1318)))
+                            || ((diagnosticVariant != VW) && (identifierVersion == (byte)1) && (TachoType.TachoId == EnumSupportedTachographModel.DIGIT_1318)))
                         {
                             _result = _formatSendParams.FormatVMSparePartNumber(InterfaceComms, TachoType.TachoNameId, value, true, 0x6E);
                         }
@@ -611,7 +611,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                         _securityLevelDp.SetToSystemLevelSecurity();
                         // Diagnostic variant 3 writes the hardware number in the Torronix structured
                         // format. The others use a plain string write.
-                        if (diagnosticVariant == (byte)3)
+                        if (diagnosticVariant == TORRONIX)
                             result = UpdateECUHwNum(KlineDigitalRDITypes.CHASSIS_ID_EDIT, paramToSave.Value);
                         else
                             result = UpdateDigitalReadModifyParameter(KlineDigitalRDITypes.CHASSIS_ID_EDIT, paramToSave.Value);
@@ -881,9 +881,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // The software number length depends on the diagnostic variant. Variant 0 uses 13
             // ASCII chars, variant 3 uses 10 chars written as hex, and any other variant uses 10
             // ASCII chars.
-            if (diagnosticVariant == 0)
+            if (diagnosticVariant == ISO)
                 lenToWrite = 13;
-            else if (diagnosticVariant == (byte)3)
+            else if (diagnosticVariant == TORRONIX)
             {
                 lenToWrite = 10;
                 writeAsHex = true;
@@ -933,9 +933,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             byte lenToWrite = 0;
             // The field length depends on the variant: 13 for variant 2, 8 for variant 3, and 32
             // otherwise.
-            if (diagnosticVariant == (byte)2)
+            if (diagnosticVariant == VW)
                 lenToWrite = 13;
-            else if (diagnosticVariant == (byte)3)
+            else if (diagnosticVariant == TORRONIX)
                 lenToWrite = 8;
             else
                 lenToWrite = 32;//MODEL_NAME

@@ -873,6 +873,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders {
         /// Diagnostic variant 0 gives a length of 13, variants 1 and 2 give 11, and any other
         /// variant gives 0.
         /// </summary>
-        protected override byte VMECUHNLength => diagnosticVariant == 0 ? (byte)13 : (byte)(diagnosticVariant == 1 || diagnosticVariant == 2 ? 11 : 0);
+        protected override byte VMECUHNLength => diagnosticVariant == ISO ? (byte)13 : (byte)(diagnosticVariant == BRADETO || diagnosticVariant == MELLETOR ? 11 : 0);
     }
 }
