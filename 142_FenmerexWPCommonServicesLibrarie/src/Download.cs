@@ -163,11 +163,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                     throw new SyleliaException(sreCommunicationException.Message, XCut.Enum.EnumErrorCode.E9999_ERR_GENERAL_EXCEPTION);
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                Exception ex3 = ex2;
-                Trace.WriteLine(ex3.Message);
-                throw new SyleliaException(ex3.Message, XCut.Enum.EnumErrorCode.E9999_ERR_GENERAL_EXCEPTION);
+                Trace.WriteLine(ex.Message);
+                throw new SyleliaException(ex.Message, XCut.Enum.EnumErrorCode.E9999_ERR_GENERAL_EXCEPTION);
             }
             finally
             {
@@ -214,24 +213,24 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         /// </summary>
         private bool FindLisleComms()
         {
-            FTDI.FT232R_EEPROM_STRUCTURE ft232R_EEPROM_STRUCTURE = new FTDI.FT232R_EEPROM_STRUCTURE();
-            FTDI.FT_DEVICE_INFO_NODE[] array = new FTDI.FT_DEVICE_INFO_NODE[20];
-            this.ftdi.GetDeviceList(array);
-            foreach (FTDI.FT_DEVICE_INFO_NODE ft_DEVICE_INFO_NODE in array)
+            FTDI.FT232R_EEPROM_STRUCTURE eeprom = new FTDI.FT232R_EEPROM_STRUCTURE();
+            FTDI.FT_DEVICE_INFO_NODE[] devices = new FTDI.FT_DEVICE_INFO_NODE[20];
+            this.ftdi.GetDeviceList(devices);
+            foreach (FTDI.FT_DEVICE_INFO_NODE device in devices)
             {
                 // Entries after the last enumerated device stay null, so the first null ends the
                 // scan.
-                if (ft_DEVICE_INFO_NODE == null)
+                if (device == null)
                 {
                     break;
                 }
-                if (ft_DEVICE_INFO_NODE.Type == FTDI.FT_DEVICE.FT_DEVICE_232R)
+                if (device.Type == FTDI.FT_DEVICE.FT_DEVICE_232R)
                 {
-                    FTDI.FT_STATUS ft_STATUS = this.ftdi.OpenByLocation(ft_DEVICE_INFO_NODE.LocId);
-                    if (ft_STATUS == FTDI.FT_STATUS.FT_OK)
+                    FTDI.FT_STATUS status = this.ftdi.OpenByLocation(device.LocId);
+                    if (status == FTDI.FT_STATUS.FT_OK)
                     {
-                        ft_STATUS = this.ftdi.ReadFT232REEPROM(ft232R_EEPROM_STRUCTURE);
-                        if (ft_STATUS == FTDI.FT_STATUS.FT_OK && ft232R_EEPROM_STRUCTURE.Manufacturer.ToLower() == "lisle design")
+                        status = this.ftdi.ReadFT232REEPROM(eeprom);
+                        if (status == FTDI.FT_STATUS.FT_OK && eeprom.Manufacturer.ToLower() == "lisle design")
                         {
                             return true;
                         }
@@ -252,18 +251,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         /// </summary>
         private bool FindGenericComms()
         {
-            FTDI.FT_DEVICE_INFO_NODE[] array = new FTDI.FT_DEVICE_INFO_NODE[20];
-            this.ftdi.GetDeviceList(array);
-            foreach (FTDI.FT_DEVICE_INFO_NODE ft_DEVICE_INFO_NODE in array)
+            FTDI.FT_DEVICE_INFO_NODE[] devices = new FTDI.FT_DEVICE_INFO_NODE[20];
+            this.ftdi.GetDeviceList(devices);
+            foreach (FTDI.FT_DEVICE_INFO_NODE device in devices)
             {
-                if (ft_DEVICE_INFO_NODE == null)
+                if (device == null)
                 {
                     break;
                 }
-                if (ft_DEVICE_INFO_NODE.Type == FTDI.FT_DEVICE.FT_DEVICE_232R && !(ft_DEVICE_INFO_NODE.Description == "comms"))
+                if (device.Type == FTDI.FT_DEVICE.FT_DEVICE_232R && !(device.Description == "comms"))
                 {
-                    FTDI.FT_STATUS ft_STATUS = this.ftdi.OpenByLocation(ft_DEVICE_INFO_NODE.LocId);
-                    if (ft_STATUS == FTDI.FT_STATUS.FT_OK)
+                    FTDI.FT_STATUS status = this.ftdi.OpenByLocation(device.LocId);
+                    if (status == FTDI.FT_STATUS.FT_OK)
                     {
                         return true;
                     }
@@ -280,14 +279,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         private void DownloadTacho()
         {
             this.SendUploadRequest();
-            foreach (byte b in this.trepList)
+            foreach (byte trep in this.trepList)
             {
                 if (this.token.IsCancellationRequested)
                 {
                     return;
                 }
                 // Code 6 downloads the card in each requested slot.
-                if (b == 6)
+                if (trep == 6)
                 {
                     if (this.dldSlot1)
                     {
@@ -299,41 +298,41 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                     }
                     continue;
                 }
-                if (b == 1)
+                if (trep == 1)
                 {
-                    bool flag = false;
+                    bool overviewParsed = false;
                     // Probes the generations in order 0, 32, 48. The first overview that both
                     // downloads and parses fixes the addon for the rest of the session.
-                    foreach (byte b2 in new byte[]
+                    foreach (byte candidateAddon in new byte[]
                     {
-                        0,
-                        32,
-                        48
+                        GEN1_ADDON,
+                        GEN2V1_ADDON,
+                        GEN2V2_ADDON
                     })
                     {
                         try
                         {
-                            this.ParseOverview(this.AddTrep((byte)(b + b2)), b2);
-                            this.addon = b2;
-                            flag = true;
+                            this.ParseOverview(this.AddTrep((byte)(trep + candidateAddon)), candidateAddon);
+                            this.addon = candidateAddon;
+                            overviewParsed = true;
                             break;
                         }
                         catch
                         {
                         }
                     }
-                    if (this.addon == 32 || this.addon == 48)
+                    if (this.addon == GEN2V1_ADDON || this.addon == GEN2V2_ADDON)
                     {
                         this.Metadata.Gen2 = true;
                     }
-                    if (!flag)
+                    if (!overviewParsed)
                     {
                         throw new SyleliaException("Unknown tachograph generation encountered!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
                     }
                 }
                 else
                 {
-                    if (b == 2)
+                    if (trep == 2)
                     {
                         this.AddActivities();
                     }
@@ -341,21 +340,21 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                     {
                         // On the 48 generation, code 4 is requested with the 32 offset instead (4
                         // + 32 = 36).
-                        if (b == 4 && this.addon == 48)
+                        if (trep == 4 && this.addon == GEN2V2_ADDON)
                         {
-                            this.AddTrep((byte)(b + 32));
+                            this.AddTrep((byte)(trep + GEN2V1_ADDON));
                         }
                         else
                         {
                             // Codes below 6 get the generation offset, for example 3 becomes 35 on
                             // generation 32. Higher codes are sent unchanged.
-                            if (b < 6)
+                            if (trep < 6)
                             {
-                                this.AddTrep((byte)(b + this.addon));
+                                this.AddTrep((byte)(trep + this.addon));
                             }
                             else
                             {
-                                this.AddTrep(b);
+                                this.AddTrep(trep);
                             }
                         }
                     }
@@ -377,87 +376,87 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         /// </summary>
         private void ParseOverview(byte[] overview, byte addon)
         {
-            int index = 2;
+            int index = TREP_FIRST_DATA_BYTE;
             switch (addon)
             {
-                case 0:
+                case GEN1_ADDON:
                     // Skips the two generation-1 certificates, 2 × GEN1_CERTLEN = 2 × 194 = 388
                     // bytes.
                     index += 388;
-                    this.Metadata.VIN = Encoding.ASCII.GetString(overview[index..(index + 17)]);
-                    index += 17;
+                    this.Metadata.VIN = Encoding.ASCII.GetString(overview[index..(index + VIN_LEN)]);
+                    index += VIN_LEN;
                     this.Metadata.CountryCode = overview[index++];
                     this.Metadata.CodePage = overview[index++];
-                    this.Metadata.VRN = Encoding.ASCII.GetString(overview[index..(index + 13)]);
-                    index += 13;
+                    this.Metadata.VRN = Encoding.ASCII.GetString(overview[index..(index + VRN_LEN)]);
+                    index += VRN_LEN;
                     // Timestamps are big-endian seconds since the Unix epoch. ReverseEndianness
                     // assumes a little-endian host.
                     this.Metadata.DownloadDateTime =
                         DateTime.UnixEpoch.AddSeconds(BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt32(overview, index)));
                     index += 4;
-                    DateTime dateTime =
+                    DateTime recordedStart =
                         DateTime.UnixEpoch.AddSeconds(BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt32(overview, index)));
                     // The start becomes the later of the requested start and the recorded start.
-                    this.activitiesStart = ((this.activitiesStart.CompareTo(dateTime) < 0) ? dateTime : this.activitiesStart);
+                    this.activitiesStart = ((this.activitiesStart.CompareTo(recordedStart) < 0) ? recordedStart : this.activitiesStart);
                     index += 4;
-                    DateTime dateTime2 =
+                    DateTime recordedEnd =
                         DateTime.UnixEpoch.AddSeconds(BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt32(overview, index)));
                     // The requested end is kept only if it is not after the recorded end and not
                     // before the start. Otherwise the recorded end is used.
-                    this.activitiesEnd = (!(dateTime2.CompareTo(this.activitiesEnd) >= 0 && this.activitiesEnd.CompareTo(this.activitiesStart) >= 0) ? dateTime2 : this.activitiesEnd);
+                    this.activitiesEnd = (!(recordedEnd.CompareTo(this.activitiesEnd) >= 0 && this.activitiesEnd.CompareTo(this.activitiesStart) >= 0) ? recordedEnd : this.activitiesEnd);
                     index += 4;
                     break;
-                case 32:
-                case 48:
+                case GEN2V1_ADDON:
+                case GEN2V2_ADDON:
                 {
                     // Each generation-2 record has a type byte, which ++index skips, then a
                     // big-endian record size and record count. The block spans size × count bytes,
                     // for example 2 × 100 = 200.
-                    ushort num = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
-                    ushort num2 = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
+                    ushort recordSize = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
+                    ushort recordCount = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
                     // The first two records are skipped whole. The + 2 moves past the count field
                     // to the record data.
-                    index += 2 + (int)(num * num2);
-                    num = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
-                    num2 = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
-                    index += 2 + (int)(num * num2);
-                    num = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
-                    num2 = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
+                    index += 2 + recordSize * recordCount;
+                    recordSize = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
+                    recordCount = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
+                    index += 2 + recordSize * recordCount;
+                    recordSize = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
+                    recordCount = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
                     // The first 17 bytes of this record are read as the VIN before the whole
                     // record is skipped.
-                    this.Metadata.VIN = Encoding.ASCII.GetString(overview[(index += 2)..(index + 17)]);
-                    index += num * num2;
-                    num = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
-                    num2 = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
+                    this.Metadata.VIN = Encoding.ASCII.GetString(overview[(index += 2)..(index + VIN_LEN)]);
+                    index += recordSize * recordCount;
+                    recordSize = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
+                    recordCount = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
                     // On the 48 generation the record holds a country byte before the code page.
                     // On 32 the code page comes first. Either way, the VRN read takes 12 bytes.
-                    if (addon == 48)
+                    if (addon == GEN2V2_ADDON)
                     {
                         this.Metadata.CountryCode = overview[index += 2];
                         this.Metadata.CodePage = overview[index + 1];
-                        this.Metadata.VRN = Encoding.ASCII.GetString(overview[(index + 2)..(index + 2 + 13 - 1)]);
+                        this.Metadata.VRN = Encoding.ASCII.GetString(overview[(index + 2)..(index + 2 + VRN_LEN - 1)]);
                     }
                     else
                     {
                         this.Metadata.CodePage = overview[index += 2];
-                        this.Metadata.VRN = Encoding.ASCII.GetString(overview[(index + 1)..(index + 1 + 13 - 1)]);
+                        this.Metadata.VRN = Encoding.ASCII.GetString(overview[(index + 1)..(index + 1 + VRN_LEN - 1)]);
                     }
 
-                    index += num * num2;
-                    num = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
-                    num2 = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
+                    index += recordSize * recordCount;
+                    recordSize = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
+                    recordCount = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
                     this.Metadata.DownloadDateTime =
                         DateTime.UnixEpoch.AddSeconds(BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt32(overview, index += 2)));
-                    index += num * num2;
-                    num = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
-                    num2 = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
-                    DateTime dateTime3 =
+                    index += recordSize * recordCount;
+                    recordSize = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, ++index));
+                    recordCount = BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt16(overview, index += 2));
+                    DateTime gen2RecordedStart =
                         DateTime.UnixEpoch.AddSeconds(BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt32(overview, index += 2)));
-                    this.activitiesStart = ((this.activitiesStart.CompareTo(dateTime3) < 0) ? dateTime3 : this.activitiesStart);
-                    DateTime dateTime4 =
+                    this.activitiesStart = ((this.activitiesStart.CompareTo(gen2RecordedStart) < 0) ? gen2RecordedStart : this.activitiesStart);
+                    DateTime gen2RecordedEnd =
                         DateTime.UnixEpoch.AddSeconds(BinaryPrimitives.ReverseEndianness(BitConverter.ToUInt32(overview, index + 4)));
-                    this.activitiesEnd = (!(dateTime4.CompareTo(this.activitiesEnd) >= 0 && this.activitiesEnd.CompareTo(this.activitiesStart) >= 0) ? dateTime4 : this.activitiesEnd);
-                    index += num * num2;
+                    this.activitiesEnd = (!(gen2RecordedEnd.CompareTo(this.activitiesEnd) >= 0 && this.activitiesEnd.CompareTo(this.activitiesStart) >= 0) ? gen2RecordedEnd : this.activitiesEnd);
+                    index += recordSize * recordCount;
                     break;
                 }
                 default:
@@ -477,7 +476,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             }
             
             List<byte> list = new List<byte>();
-            ushort num = 1;
+            ushort submessageCounter = 1;
             this.SendDownloadRequest(trep);
             list.Add(118);
             list.Add(trep);
@@ -500,7 +499,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 {
                     return Array.Empty<byte>(); 
                 }
-                this.SendRequestNextSubmessage(this.rxdata![4], num += 1);
+                this.SendRequestNextSubmessage(this.rxdata![4], submessageCounter += 1);
                 list.AddRange(this.rxdata[8..^1]);
             }
             this.downloadData.AddRange(list);
@@ -509,15 +508,15 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
 
         private byte[] AddCard(byte slot)
         {
-            byte[] array;
+            byte[] cardData;
             if (this.token.IsCancellationRequested)
             {
-                array = Array.Empty<byte>();
+                cardData = Array.Empty<byte>();
             }
             else
             {
                 List<byte> list = new List<byte>();
-                ushort num = 1;
+                ushort submessageCounter = 1;
                 this.SendDownloadCardRequest(slot);
                 list.Add(118);
                 list.Add(6);
@@ -533,16 +532,16 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 {
                     if (this.token.IsCancellationRequested)
                     {
-                        array = Array.Empty<byte>();
-                        return array;
+                        cardData = Array.Empty<byte>();
+                        return cardData;
                     }
-                    this.SendRequestNextSubmessage(this.rxdata[4], num += 1);
+                    this.SendRequestNextSubmessage(this.rxdata[4], submessageCounter += 1);
                     list.AddRange(this.rxdata[8..^1]);
                 }
                 this.downloadData.AddRange(list);
-                array = list.ToArray();
+                cardData = list.ToArray();
             }
-            return array;
+            return cardData;
         }
 
         /// <summary>
@@ -551,18 +550,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         /// </summary>
         private void AddActivities()
         {
-            int num = (int)(this.activitiesEnd - this.activitiesStart).TotalDays;
-            while (num >= 0)
+            int dayOffset = (int)(this.activitiesEnd - this.activitiesStart).TotalDays;
+            while (dayOffset >= 0)
             {
                 if (this.token.IsCancellationRequested)
                 {
                     break;
                 }
                 List<byte> list = new List<byte>();
-                ushort num2 = 1;
+                ushort submessageCounter = 1;
                 // A day the recorder reports as unavailable is skipped and flagged, and the loop
                 // continues with the remaining days.
-                if (!this.SendDownloadActivitiesRequest((uint)(this.activitiesStart.AddDays(num) - DateTime.UnixEpoch).TotalSeconds))
+                if (!this.SendDownloadActivitiesRequest((uint)(this.activitiesStart.AddDays(dayOffset) - DateTime.UnixEpoch).TotalSeconds))
                 {
                     this.ActivitiesSkipped = true;
                 }
@@ -587,12 +586,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                         {
                             return;
                         }
-                        this.SendRequestNextSubmessage(this.rxdata[4], num2 += 1);
+                        this.SendRequestNextSubmessage(this.rxdata[4], submessageCounter += 1);
                         list.AddRange(this.rxdata[8..^1]);
                     }
                     this.downloadData.AddRange(list);
                 }
-                num--;
+                dayOffset--;
             }
         }
 
@@ -632,7 +631,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 238,
                 240,
                 0,
-                16,
+                SID_STARTSESSION,
                 129,
                 0
             };
@@ -665,11 +664,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         /// </summary>
         private void NegotiateBaudRate()
         {
-            EnumBaudRates enumBaudRates = EnumBaudRates.Bd9600;
+            EnumBaudRates acceptedRate = EnumBaudRates.Bd9600;
             foreach (object obj in Enum.GetValues(typeof(EnumBaudRates)))
             {
-                EnumBaudRates enumBaudRates2 = (EnumBaudRates)obj;
-                if (enumBaudRates2 > this.maxBaudRate)
+                EnumBaudRates offeredRate = (EnumBaudRates)obj;
+                if (offeredRate > this.maxBaudRate)
                 {
                     break;
                 }
@@ -683,10 +682,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                     238,
                     240,
                     0,
-                    135,
+                    SID_BAUDRATE,
                     1,
                     1,
-                    (byte)enumBaudRates2,
+                    (byte)offeredRate,
                     0
                 };
                 this.txdata[3] = (byte)(this.txdata.Length - 5);
@@ -708,7 +707,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 {
                     break;
                 }
-                enumBaudRates = enumBaudRates2;
+                acceptedRate = offeredRate;
             }
             // This frame's reply is never read. The 1 s waits let the recorder change speed before
             // the local rate follows it, and the purge then drops receive bytes left from the
@@ -719,7 +718,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 238,
                 240,
                 0,
-                135,
+                SID_BAUDRATE,
                 2,
                 3,
                 0
@@ -728,7 +727,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             this.txdata[^1] = Download.Checksum(this.txdata);
             this.SendRs232Message(this.txdata);
             Task.Delay(1000).Wait();
-            this.SetBaudRate(enumBaudRates);
+            this.SetBaudRate(acceptedRate);
             Task.Delay(1000).Wait();
             this.ftdi.Purge(1U);
         }
@@ -741,7 +740,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 238,
                 240,
                 0,
-                53,
+                SID_REQUESTUPLOAD,
                 0,
                 0,
                 0,
@@ -786,7 +785,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 238,
                 240,
                 0,
-                54,
+                SID_TRANSFERDATA,
                 6,
                 slot,
                 0
@@ -809,7 +808,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 238,
                 240,
                 0,
-                54,
+                SID_TRANSFERDATA,
                 trep,
                 0
             };
@@ -834,7 +833,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 238,
                 240,
                 0,
-                54,
+                SID_TRANSFERDATA,
                 (byte)(2 + this.addon),
                 (byte)((date & 4278190080U) >> 24),
                 (byte)((date & 16711680U) >> 16),
@@ -848,7 +847,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             this.GetRs232Message();
             // A reject of this request carrying DATA_NOT_AVAILABLE means no record for that day.
             // It is reported as false, not thrown.
-            if (this.rxdata![4] == 127 && this.rxdata[5] == 54 && this.rxdata[6] == 250)
+            if (this.rxdata![4] == SID_REJECT && this.rxdata[5] == SID_TRANSFERDATA && this.rxdata[6] == DATA_NOT_AVAILABLE)
             {
                 return false;
             }
@@ -882,7 +881,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 238,
                 240,
                 0,
-                131
+                SID_ACK
             });
             list.AddRange(data);
             list.Add(0);
@@ -901,7 +900,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 238,
                 240,
                 1,
-                55,
+                SID_TRANSFEREXIT,
                 0
             };
             // Recomputing gives the same length, 6 − 5 = 1, as the literal it replaces.
@@ -931,7 +930,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
                 238,
                 240,
                 1,
-                130,
+                SID_CLOSECOMMS,
                 0
             };
             this.txdata[3] = (byte)(this.txdata.Length - 5);
@@ -955,14 +954,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         private void SendRs232Message(IEnumerable<byte> data)
         {
             this.txdata = data.ToArray();
-            uint num = 0U;
+            uint bytesWritten = 0U;
             string text = "";
             for (int i = 0; i < this.txdata.Length; i++)
             {
                 text += string.Format("0x{0:X2} ", this.txdata[i]);
             }
-            this.ftStatus = this.ftdi.Write(this.txdata, this.txdata.Length, ref num);
-            if (this.ftStatus != FTDI.FT_STATUS.FT_OK || (long)((ulong)num) != (long)this.txdata.Length)
+            this.ftStatus = this.ftdi.Write(this.txdata, this.txdata.Length, ref bytesWritten);
+            if (this.ftStatus != FTDI.FT_STATUS.FT_OK || (long)((ulong)bytesWritten) != (long)this.txdata.Length)
             {
                 throw new SyleliaCommunicationException(string.Format("Could not write message [{0}] to serial device \"{1}\"!", text, "US232R"), XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
             }
@@ -975,37 +974,37 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         /// </summary>
         private IEnumerable<byte> GetRs232Message(int depth = 0, int maxDepth = 5)
         {
-            uint num = 0U;
-            uint num2 = 5U;
-            this.rxdata = new byte[268];
-            DateTime dateTime = DateTime.Now;
-            while (num < num2)
+            uint received = 0U;
+            uint expectedLength = 5U;
+            this.rxdata = new byte[MAX_LENGTH];
+            DateTime startTime = DateTime.Now;
+            while (received < expectedLength)
             {
                 // The 6 s limit covers the whole message, not each single read.
-                if ((DateTime.Now - dateTime).TotalSeconds > 6)
+                if ((DateTime.Now - startTime).TotalSeconds > 6)
                 {
                     throw new SyleliaCommunicationException("UDS timed out on serial device \"US232R\"!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
                 }
                 byte[] data = new byte[1];
-                uint num3 = 0U;
-                this.ftStatus = this.ftdi.Read(data, 1U, ref num3);
+                uint bytesRead = 0U;
+                this.ftStatus = this.ftdi.Read(data, 1U, ref bytesRead);
                 if (this.ftStatus != FTDI.FT_STATUS.FT_OK)
                 {
                     throw new SyleliaCommunicationException("Invalid UDS message received on serial device \"US232R\"!", XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
                 }
-                if (num3 != 0U)
+                if (bytesRead != 0U)
                 {
-                    this.rxdata[(int)num] = data[0];
-                    if (num == 3U)
+                    this.rxdata[(int)received] = data[0];
+                    if (received == 3U)
                     {
-                        num2 += (uint)this.rxdata![(int)num];
+                        expectedLength += (uint)this.rxdata![(int)received];
                     }
-                    num += 1U;
+                    received += 1U;
                 }
             }
-            this.rxdata = this.rxdata![..(int)num];
+            this.rxdata = this.rxdata![..(int)received];
             string text = "";
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < received; i++)
             {
                 text += $"0x{this.rxdata[i]:X2} ";
             }
@@ -1013,13 +1012,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
             Trace.WriteLine($"[Rs232Comms][ThreadID = {Environment.CurrentManagedThreadId}][GetRs232Message()] Received Message: {text}");
             // Six bytes is the shortest reply accepted. Indexes 4 to 6 are read below and by
             // callers.
-            if (num < 6U)
+            if (received < 6U)
             {
                 throw new SyleliaCommunicationException(string.Format("Invalid UDS message received [{0}] on serial device \"{1}\"!", text, "US232R"), XCut.Enum.EnumErrorCode.E2814_ERR_DOWNLOAD_RS232_COMMS);
             }
             // A reject whose third byte is 120 means the reply is still pending. The method reads
             // again, up to maxDepth (5) more times, and the final message replaces rxdata.
-            if (this.rxdata[4] == 127 && this.rxdata[6] == 120)
+            if (this.rxdata[4] == SID_REJECT && this.rxdata[6] == 120)
             {
                 if (depth >= maxDepth)
                 {
@@ -1032,32 +1031,32 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
 
         private void SetBaudRate(EnumBaudRates rate)
         {
-            FTDI.FT_STATUS ft_STATUS;
+            FTDI.FT_STATUS status;
 
             switch (rate)
             {
 
                 case EnumBaudRates.Bd9600:
-                    ft_STATUS = this.ftdi.SetBaudRate(9600U);
+                    status = this.ftdi.SetBaudRate(9600U);
                     break;
                 case EnumBaudRates.Bd19200:
-                    ft_STATUS = this.ftdi.SetBaudRate(19200U);
+                    status = this.ftdi.SetBaudRate(19200U);
                     break;
                 case EnumBaudRates.Bd38400:
-                    ft_STATUS = this.ftdi.SetBaudRate(38400U);
+                    status = this.ftdi.SetBaudRate(38400U);
                     break;
                 case EnumBaudRates.Bd57600:
-                    ft_STATUS = this.ftdi.SetBaudRate(57600U);
+                    status = this.ftdi.SetBaudRate(57600U);
                     break;
                 case EnumBaudRates.Bd115200:
-                    ft_STATUS = this.ftdi.SetBaudRate(115200U);
+                    status = this.ftdi.SetBaudRate(115200U);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(rate));
 
             }
 
-            this.ftStatus = ft_STATUS;
+            this.ftStatus = status;
         }
 
         /// <summary>
@@ -1066,12 +1065,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPINet6
         /// </summary>
         private static byte Checksum(IEnumerable<byte> data)
         {
-            byte b = 0;
-            foreach (byte b2 in data)
+            byte sum = 0;
+            foreach (byte value in data)
             {
-                b += b2;
+                sum += value;
             }
-            return b;
+            return sum;
         }
     }
 }
