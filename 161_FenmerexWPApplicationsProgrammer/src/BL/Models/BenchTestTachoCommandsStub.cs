@@ -954,8 +954,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
             // first; BitConverter is little-endian on this platform, so index 1 is the high byte.
             // For example K-factor 8000 (0x1F40) and speed 90 (0x005A) give 01 1F 40 00 5A. Higher
             // bytes are dropped, so both values must fit in 16 bits.
-            var message = new byte[] { 0x01, kFactorArray[1], kFactorArray[0], speedArray[1], speedArray[0] };
-            return message;
+            return new byte[] { 0x01, kFactorArray[1], kFactorArray[0], speedArray[1], speedArray[0] };
         }
 
         /// <summary>

@@ -32,8 +32,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
         /// </summary>
         public ITachographInformation ReturnTachographInformation()
         {
-            ITachographInformation tachographInformation = _tachographInformationDataProvider.ReturnTachographInformation();
-            return tachographInformation;
+            return _tachographInformationDataProvider.ReturnTachographInformation();
         }
         #endregion
 

@@ -270,8 +270,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             // leaving the rest zero.
             int length_input = 4;
             byte[] send_ReadDTCstatus = new byte[length_input];
-            byte tx8;
-            tx8 = 0;
+            byte offsetShift;
+            offsetShift = 0;
 
             if ((tacho == "2400") || (tacho == "1324"))
             {
@@ -284,27 +284,27 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                     // The 1324 response is one byte shorter in front, so every offset below moves
                     // back by one.
                     if (tacho == "1324")
-                        tx8 = 1;
+                        offsetShift = 1;
 
                     // The fields are written into the shared _statusList, so GetDTCSummary must
                     // have run before this to create it.
-                    _statusList.DTCstatus = _responseMessage.receivedData[8 - tx8];
-                    _statusList.count = _responseMessage.receivedData[9 - tx8];
+                    _statusList.DTCstatus = _responseMessage.receivedData[8 - offsetShift];
+                    _statusList.count = _responseMessage.receivedData[9 - offsetShift];
                     // The seconds byte is shifted right by two before use, for example 0xF0
                     // becomes 60.
-                    _statusList.seconds = _responseMessage.receivedData[10 -tx8];
+                    _statusList.seconds = _responseMessage.receivedData[10 -offsetShift];
                     _statusList.seconds >>= 2;
-                    _statusList.minutes = _responseMessage.receivedData[11 - tx8];
-                    _statusList.hours = _responseMessage.receivedData[12 - tx8];
-                    _statusList.months = _responseMessage.receivedData[13 - tx8];
-                    _statusList.days = _responseMessage.receivedData[14 - tx8];
+                    _statusList.minutes = _responseMessage.receivedData[11 - offsetShift];
+                    _statusList.hours = _responseMessage.receivedData[12 - offsetShift];
+                    _statusList.months = _responseMessage.receivedData[13 - offsetShift];
+                    _statusList.days = _responseMessage.receivedData[14 - offsetShift];
                     _statusList.days >>= 2;
 
                     // The 1324 day value is shifted and then increased by one, unlike the 2400.
                     if (tacho == "1324")
                         _statusList.days+= 1;
 
-                    _statusList.years = _responseMessage.receivedData[15 - tx8];
+                    _statusList.years = _responseMessage.receivedData[15 - offsetShift];
                     // The year is stored as an offset from 1985, for example 38 becomes 2023.
                     _statusList.years += (ushort)1985;
                 }

@@ -768,8 +768,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
         private static VURangesVehicleSpeedData ValueToVuVehicleRanges(string value)
         {
-            VURangesVehicleSpeedData vrvSd = new VURangesVehicleSpeedData();
-            return vrvSd;
+            return new VURangesVehicleSpeedData();
         }
 
         #endregion Methods

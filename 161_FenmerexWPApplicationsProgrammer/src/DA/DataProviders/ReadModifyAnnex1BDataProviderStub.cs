@@ -319,14 +319,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                         if (!commCheck)
                         {
-                            var value1 = TachoParamDataStub.Annex1b.KFactor;
-                            if (value1 == Convert.ToUInt16("FEFF", 16))
+                            var kFactorValue = TachoParamDataStub.Annex1b.KFactor;
+                            if (kFactorValue == Convert.ToUInt16("FEFF", 16))
                             {
                                 commCheck = true;
                             }
                             else
                             {
-                                var kfactor = GetKFactor(Convert.ToString(value1));
+                                var kfactor = GetKFactor(Convert.ToString(kFactorValue));
                                 if (kfactor != null && kfactor.Metadata != null)
                                     resultParameters.Add(kfactor);
                             }
@@ -374,14 +374,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                         if (!commCheck)
                         {
-                            var value2 = TachoParamDataStub.Annex1b.LFactor;
-                            if (value2 == Convert.ToUInt16("FEFF", 16))
+                            var lFactorValue = TachoParamDataStub.Annex1b.LFactor;
+                            if (lFactorValue == Convert.ToUInt16("FEFF", 16))
                             {
                                 commCheck = true;
                             }
                             else
                             {
-                                var lfactor = GetLFactor(Convert.ToString(value2));
+                                var lfactor = GetLFactor(Convert.ToString(lFactorValue));
                                 if (lfactor != null)
                                     resultParameters.Add(lfactor);
                             }
@@ -389,14 +389,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                         if (!commCheck)
                         {
-                            var value3 = TachoParamDataStub.Annex1b.SpeedAuthorised;
-                            if (value3 == Convert.ToUInt16("FEFF", 16))
+                            var speedAuthorisedValue = TachoParamDataStub.Annex1b.SpeedAuthorised;
+                            if (speedAuthorisedValue == Convert.ToUInt16("FEFF", 16))
                             {
                                 commCheck = true;
                             }
                             else
                             {
-                                var speedParameter = GetSpeedAuthorised(value3);
+                                var speedParameter = GetSpeedAuthorised(speedAuthorisedValue);
                                 if (speedParameter != null)
                                     resultParameters.Add(speedParameter);
                             }
@@ -453,14 +453,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                             if (!commCheck)
                             {
-                                var value1 = TachoParamDataStub.Annex1b.KFactor;
-                                if (value1 == Convert.ToUInt16("FEFF", 16))
+                                var kFactorValue = TachoParamDataStub.Annex1b.KFactor;
+                                if (kFactorValue == Convert.ToUInt16("FEFF", 16))
                                 {
                                     commCheck = true;
                                 }
                                 else
                                 {
-                                    var kfactor = GetKFactor(Convert.ToString(value1));
+                                    var kfactor = GetKFactor(Convert.ToString(kFactorValue));
                                     if (kfactor != null)
                                         resultParameters.Add(kfactor);
                                 }
@@ -508,14 +508,14 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                             if (!commCheck)
                             {
-                                var value2 = TachoParamDataStub.Annex1b.LFactor;
-                                if (value2 == Convert.ToUInt16("FEFF", 16))
+                                var lFactorValue = TachoParamDataStub.Annex1b.LFactor;
+                                if (lFactorValue == Convert.ToUInt16("FEFF", 16))
                                 {
                                     commCheck = true;
                                 }
                                 else
                                 {
-                                    var lfactor = GetLFactor(Convert.ToString(value2));
+                                    var lfactor = GetLFactor(Convert.ToString(lFactorValue));
                                     if (lfactor != null)
                                         resultParameters.Add(lfactor);
                                 }

@@ -494,15 +494,15 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         private ReadModify[] GetQUARIREXRemoteDownloadCAN2Parameters(QUARIREXRemoteDownloadCAN2Parameters value)
         {
             ushort paramType = (ushort)KlineDigitalRDITypes.Type_FD3A;
-            ReadModify[] params1 = new ReadModify[1];
-            params1[0] = new ReadModify(
+            ReadModify[] parameters = new ReadModify[1];
+            parameters[0] = new ReadModify(
                 ReadModifyParameterType.QUARIREXRemoteDownloadCAN2Parameters,
                 WPResources.CAN2WakeUpOnD3,
                 _ValListHelper.GetCurrentOption(paramType,  BoolToString(value.CAN2WakeUpOnD3)),
                 _ValListHelper.GetValueList(paramType),
                  true);
 
-            this._CAN2WakeUpOnD3 = params1[0];
+            this._CAN2WakeUpOnD3 = parameters[0];
 
             _CAN2TC01 = new ReadModify(ReadModifyParameterType.CAN2TC01OnOff,
                 "CAN2TC01OnOff",
@@ -510,7 +510,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 _ValListHelper.GetValueList(paramType),
                 true);
 
-            return params1;
+            return parameters;
         }
 
         private ReadModify GetCAN2RemoteDownload(string value)

@@ -139,8 +139,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         /// <returns></returns>
         public ISensorSettings ReturnSensorSettings()
         {
-            ISensorSettings sensorSettings = ReadDigitalSensorSetting();
-            return sensorSettings;
+            return ReadDigitalSensorSetting();
         }
 
         /// <summary>
@@ -260,8 +259,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         /// <returns></returns>
         private int ReturnByteValueAsInteger(byte[] byteArray)
         {
-            int convertedBytesToInteger = (int)byteArray[0x07];
-            return convertedBytesToInteger;
+            return (int)byteArray[0x07];
         }
 
         private EnumSecondSourceOfMotionIMSOptions ReturnByteValueAsSupportedIMSSource(byte[] byteArray)

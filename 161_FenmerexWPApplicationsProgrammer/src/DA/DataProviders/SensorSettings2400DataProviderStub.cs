@@ -191,8 +191,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         public ISensorSettings ReturnSensorSettings()
         {
             byte readSensorSetting = Read2400SensorSettings();
-            ISensorSettings sensorSettings = PopulateSensorSettings(readSensorSetting);
-            return sensorSettings;
+            return PopulateSensorSettings(readSensorSetting);
         }
 
         protected override void DisposeOfManagedObjects()

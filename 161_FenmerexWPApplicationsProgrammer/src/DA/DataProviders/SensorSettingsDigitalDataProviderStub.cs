@@ -168,8 +168,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         /// <returns>model is null if comms not enabled.</returns>
         public ISensorSettings ReturnSensorSettings()
         {
-            var settings = ReadDigitalSensorSetting();
-            return settings;
+            return ReadDigitalSensorSetting();
         }
 
         /// <summary>
@@ -272,8 +271,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         {
             // The value is the single byte at index 7 of the reply, so it is always between 0 and
             // 255.
-            var value = byteArray[7];
-            return value;
+            return byteArray[7];
         }
 
         private EnumSecondSourceOfMotionSupported ReturnByteValueAsSupportedSecondSource(byte[] byteArray)

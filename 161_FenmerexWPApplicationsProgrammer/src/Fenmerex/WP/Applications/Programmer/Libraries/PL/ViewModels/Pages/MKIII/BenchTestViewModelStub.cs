@@ -1340,8 +1340,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         }
 
         private IMk3GridContext GetContext() {
-            var context = new Mk3GridContext(GetColumnSchema(), GetCells());
-            return context;
+            return new Mk3GridContext(GetColumnSchema(), GetCells());
         }
 
         private IList<IMk3GridColumnSchema> GetColumnSchema() {
