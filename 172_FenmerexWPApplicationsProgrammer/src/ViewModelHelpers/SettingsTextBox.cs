@@ -49,12 +49,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModelHelpers
             // Equals instead.
             foreach (var prop in properties)
             {
-                var rawValue1 = prop.GetValue(_tachoAgnosticSerialDataExisting, null);
-                var value1 = rawValue1 as IComparable;
+                var rawExistingValue = prop.GetValue(_tachoAgnosticSerialDataExisting, null);
+                var existingValue = rawExistingValue as IComparable;
 
-                if (value1 == null)
+                if (existingValue == null)
                 {
-                    if (!Equals(rawValue1, prop.GetValue(_tachoAgnosticSerialDataNew, null)))
+                    if (!Equals(rawExistingValue, prop.GetValue(_tachoAgnosticSerialDataNew, null)))
                     {
                         theyAreTheSame = false;
                         break;
@@ -62,10 +62,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModelHelpers
                     continue;
                 }
 
-                var value2 = prop.GetValue(_tachoAgnosticSerialDataNew, null);
+                var newValue = prop.GetValue(_tachoAgnosticSerialDataNew, null);
                 // The new value goes to CompareTo untyped. A null new value counts as different
                 // when the existing value is not null.
-                if (value1.CompareTo(value2) != 0)
+                if (existingValue.CompareTo(newValue) != 0)
                 {
                     theyAreTheSame = false;
                     break;

@@ -827,14 +827,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             {
                 case "Start":
                 case "Continue":
-                    _model.SetTachoSpeed((int)step.ExpectedValue, (int)step.Time, step.StopPulses);
+                    _model.SetTachoSpeed((int)step.ExpectedValue, step.Time, step.StopPulses);
 
                     step.ActualValue = _model.GetTachoSpeed();
 
                     break;
 
                 case "Stop":
-                    _model.SetTachoSpeed((int)step.ExpectedValue, (int)step.Time, step.StopPulses);
+                    _model.SetTachoSpeed((int)step.ExpectedValue, step.Time, step.StopPulses);
 
                     // At stop, the distance is recorded in hundredths. For example, 1.234 becomes
                     // 123.

@@ -75,7 +75,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 NotifyOfPropertyChange(() => WFactor);
                 // The range check result is discarded, so the setter never rejects a value or
                 // changes visibility by itself.
-                bool b = _model.WFactorInRange(_wFactor);
+                _model.WFactorInRange(_wFactor);
             }
         }
 

@@ -440,9 +440,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         public double GetAutomaticCorrectionFactor(double lTrack, double lRoller)
         {
             var automaticFactor = lTrack;
-            var lRollerFactor = (double)lRoller;
-            var result = -Math.Round((automaticFactor - lRollerFactor) * 100.0 / lRollerFactor, 2);
-            return result;
+            var lRollerFactor = lRoller;
+            return -Math.Round((automaticFactor - lRollerFactor) * 100.0 / lRollerFactor, 2);
         }
 
         public void DualAxleVehicleStop()

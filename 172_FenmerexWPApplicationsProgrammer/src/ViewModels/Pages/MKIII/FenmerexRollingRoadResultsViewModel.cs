@@ -393,8 +393,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     dsSettingsAsAString += dsSettings[ii] ? string.Format(" {0} ", ii.ToString(System.Globalization.CultureInfo.InvariantCulture)) : " _ ";
                 }
 
-                string hardCodedText = string.Format(WPResources.DILSWSettings, dsSettingsAsAString);
-                return hardCodedText;
+                return string.Format(WPResources.DILSWSettings, dsSettingsAsAString);
             }
         }
 

@@ -244,8 +244,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     text = text + ((dilSwitchSettings[item] == true) ? " " + item.ToString(CultureInfo.InvariantCulture) + " " : " _ ");
                 }
 
-                string dilSwitchText = String.Format(WPResources.DILSWSettings, text);
-                return dilSwitchText;
+                return String.Format(WPResources.DILSWSettings, text);
             }
         }
 

@@ -154,8 +154,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             Task.Run(() =>
             {
                 var rdiAddress = ushort.Parse(rdi, System.Globalization.NumberStyles.HexNumber);
-                byte[] result = model.GetSingleRDI(rdiAddress);
-                return result;
+                return model.GetSingleRDI(rdiAddress);
             }).ContinueWith(result =>
             {
                 // The continuation runs whether or not the task failed; comms status is reset on
@@ -217,8 +216,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 model.SetSingleRDI(rdiAddress, value, oldVal);
                 // The value is read again after the write so the page shows what the device
                 // actually holds, not what was typed.
-                byte[] result = model.GetSingleRDI(rdiAddress);
-                return result;
+                return model.GetSingleRDI(rdiAddress);
             }).ContinueWith(result =>
             {
                 if (result.IsFaulted && result.Exception != null)

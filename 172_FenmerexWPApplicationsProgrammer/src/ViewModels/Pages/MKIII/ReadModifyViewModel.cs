@@ -260,11 +260,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             }
             catch (Exception ex)
             {
-                SyleliaException ex2 = ex as SyleliaException;
+                SyleliaException syleliaException = ex as SyleliaException;
                 // A CAN timeout leaves the comms resources running, presumably so a retry can
                 // reuse them. Any other error stops them, and the exception is always rethrown to
                 // the wizard.
-                if (ex2 == null || ex2.ErrorCode != EnumErrorCode.EC2101VehicleCommunicationCanTimeout)
+                if (syleliaException == null || syleliaException.ErrorCode != EnumErrorCode.EC2101VehicleCommunicationCanTimeout)
                 {
                     this.model.StopCommsResourcesWithoutDispose();
                 }
@@ -381,7 +381,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         {
           
 
-            string s1 = "";
+            string defaultContent = "";
             if (labelText == Resources.Properties.WPResources.NextCalibrationDate)
             {
                 // The default next calibration date is two years from today minus one day. For
@@ -390,20 +390,20 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 DateTime date = DateTime.Now;
                 date = date.AddYears(2);
                 date = date.AddDays(-1);
-                s1 = date.ToShortDateString().Replace('/', '.');
+                defaultContent = date.ToShortDateString().Replace('/', '.');
 
             }
             else if (labelText == Resources.Properties.WPResources.WPTime)
             {
-                s1 = DateTime.Now.TimeOfDay.Hours.ToString().PadLeft(2,'0') + ":" + DateTime.Now.TimeOfDay.Minutes.ToString().PadLeft(2, '0');
+                defaultContent = DateTime.Now.TimeOfDay.Hours.ToString().PadLeft(2,'0') + ":" + DateTime.Now.TimeOfDay.Minutes.ToString().PadLeft(2, '0');
             }
             else if (labelText == Resources.Properties.WPResources.WPDate)
             {
                 DateTime date = DateTime.Now;
-                s1 = date.ToShortDateString().Replace('/', '.');
+                defaultContent = date.ToShortDateString().Replace('/', '.');
             }
             else
-                s1 = text;
+                defaultContent = text;
 
             if (labelText == Resources.Properties.WPResources.WPVehicleManufacturerHardwareNumber)
             {
@@ -414,7 +414,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 {
                     minParamLength = 19;
                     maxParamLength = 19;
-                    s1 = string.Empty;
+                    defaultContent = string.Empty;
                 }
             }
 
@@ -423,18 +423,18 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
             // chosen for the date labels.
             if (text == "00.00.0000")
             {
-                s1 = DateTime.Now.ToShortDateString().Replace('/', '.');  
+                defaultContent = DateTime.Now.ToShortDateString().Replace('/', '.');  
             }
 
             if (labelText == Resources.Properties.WPResources.WPDsrcSerialNumber)
             {
                 minParamLength = 10;
                 maxParamLength = 10;
-                s1 = string.Empty;
+                defaultContent = string.Empty;
             }
             if (labelText == Resources.Properties.WPResources.WPChanoNumber)
             {
-                s1 = string.Empty;
+                defaultContent = string.Empty;
             }
             if (labelText.Equals(Resources.Properties.WPResources.WPLFactor))
             {
@@ -452,7 +452,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     EnterPressed = KeyboardEnterPressed,
                     ValidationCallback = this.GetValidationCallbackMethod(labelText),
                     KeyboardType = keyboardType,
-                    DefaultContent = s1
+                    DefaultContent = defaultContent
                 };
                 var model = new LFactorSelectionModel()
                 {
@@ -478,7 +478,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     EnterPressed = KeyboardEnterPressed,
                     ValidationCallback = this.GetValidationCallbackMethod(labelText),
                     KeyboardType = keyboardType,
-                    DefaultContent = s1
+                    DefaultContent = defaultContent
                 };
                 EA.Publish(new InvokeKeyboardSubWizardMessage(parameter));
             }
@@ -655,12 +655,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 {
                     // A deleted seal position is written as ten '?' characters, which is the same
                     // width as a 10-digit seal number, and then saved immediately.
-                    string s1 = "??????????";
+                    string deletedSealNumber = "??????????";
                     Regex regex = new Regex(@"\d+");
                     int index = Int32.Parse(regex.Match(parameterSet.Type.ToString()).Value) - 1;
 
 
-                    this.readModifyParams[index].Value = s1;
+                    this.readModifyParams[index].Value = deletedSealNumber;
                     this.readModifyParams[index].Name = Resources.Properties.WPResources.WPUnusedMeaningSealPositionNoUsed;
 
                     RunSaveIndividualBgThread();

@@ -165,8 +165,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     settings += (!dilSettings[i] ? " _ " : string.Format(" {0} ", i.ToString(CultureInfo.InvariantCulture)));
                 }
 
-                string settingsString = string.Format(WPResources.DILSWSettings, settings);
-                return settingsString;
+                return string.Format(WPResources.DILSWSettings, settings);
             }
         }
 

@@ -178,8 +178,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 {
                     settings += switchValues[i] ? String.Format(" {0} ", i.ToString(CultureInfo.InvariantCulture)) : " _ ";
                 }
-                String text = String.Format(Resources.Properties.WPResources.DILSWSettings, settings);
-                return text;
+                return String.Format(Resources.Properties.WPResources.DILSWSettings, settings);
             }
         }
 

@@ -395,8 +395,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                     // including a missing setting, uses the "svg_" prefixed resources.
                     string imagename = System.Configuration.ConfigurationManager.AppSettings["svgimages"] == "off" ?
                                                                                              model.TachoImageName : $"svg_{model.TachoImageName}";
-                    ImageSource imgUnclickedsvg = (ImageSource)SharedResources.TryFindSvgImgSrcResource($"{imagename}_up", "/Images/T21/T21", "Fenmerex.WP.Themes");
-                    ImageSource imgClickedsvg = (ImageSource)SharedResources.TryFindSvgImgSrcResource($"{imagename}_down", "/Images/T21/T21", "Fenmerex.WP.Themes");
+                    ImageSource imgUnclickedsvg = SharedResources.TryFindSvgImgSrcResource($"{imagename}_up", "/Images/T21/T21", "Fenmerex.WP.Themes");
+                    ImageSource imgClickedsvg = SharedResources.TryFindSvgImgSrcResource($"{imagename}_down", "/Images/T21/T21", "Fenmerex.WP.Themes");
                     
                     options.Add(new CustomMenuButton
                     {

@@ -64,7 +64,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             selected = false;
             options = new PaginatedObservableCollection<ICustomButton>()
             {
-                new SelectableButton { Width = 200.0, Height = 100.0, IsEnabled = true, Selected = false, AssociatedText = "TERE", Tag = (int) 0 }
+                new SelectableButton { Width = 200.0, Height = 100.0, IsEnabled = true, Selected = false, AssociatedText = "TERE", Tag = 0 }
             };
 
             HomeButtonAction = EnumHomeButtonAction.NeverShow;
@@ -400,8 +400,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.PL.ViewModels.Pages.MKIII
             // Supported means at least one QUARIREX1381 vehicle manufacturer is found for the current
             // tacho; zero means not supported.
             int foundVehicleCount = _model.Manufacturers.GetQUARIREX1381VehicleManufacturersCount(_model.CurrentTacho);
-            var isSupported = foundVehicleCount > 0;
-            return isSupported;
+            return foundVehicleCount > 0;
         }
     }
 
