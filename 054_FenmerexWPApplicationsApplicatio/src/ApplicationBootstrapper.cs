@@ -249,10 +249,10 @@ namespace Fenmerex.WP.Applications.ApplicationSheet.Host
             list.Add(Assembly.LoadFrom(Path.Combine(baseDir, "Fenmerex.WP.Applications.ApplicationSheet.Libraries.UI.dll")));
 
             #region Load to Fulfill MEF requirements
-            AssemblyName[] array = list[0].GetReferencedAssemblies();
+            AssemblyName[] referencedAssemblies = list[0].GetReferencedAssemblies();
             // Referenced assemblies are loaded eagerly so their exported types are visible to view
             // lookup and MEF.
-            list.AddRange(array.Select(Assembly.Load));
+            list.AddRange(referencedAssemblies.Select(Assembly.Load));
             list.Add(Assembly.LoadFrom(Path.Combine(baseDir, "Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.dll")));
             list.Add(Assembly.LoadFrom(Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.dll")));
             list.Add(Assembly.LoadFrom(Path.Combine(baseDir, "Fenmerex.WP.Frameworks.WizardFramework.Libraries.UI.Base.dll")));

@@ -288,8 +288,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                     time_date_struct.months = (byte)((timestring[dotindex1] - '0') * 10 + (timestring[dotindex1 + 1] - '0'));
                 }
 
-                int temp        = (Convert.ToInt16((timestring[dotindex2] - '0') * 1000) + (timestring[dotindex2 + 1] - '0') * 100 + (timestring[dotindex2 + 2] - '0') * 10 + (timestring[dotindex2 + 3] - '0'));
-                time_date_struct.years = (ushort)temp;
+                int year        = (Convert.ToInt16((timestring[dotindex2] - '0') * 1000) + (timestring[dotindex2 + 1] - '0') * 100 + (timestring[dotindex2 + 2] - '0') * 10 + (timestring[dotindex2 + 3] - '0'));
+                time_date_struct.years = (ushort)year;
 
                 ulong seconds = dt.SecondsFromDate(time_date_struct);
 
@@ -352,10 +352,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                     txdata[3] = (byte)((timestring[dotindex1] - '0') * 10 + (timestring[dotindex1 + 1] - '0'));
                 }
 
-                int temp        = (Convert.ToInt16((timestring[dotindex2] - '0') * 1000) + (timestring[dotindex2 + 1] - '0') * 100 + (timestring[dotindex2 + 2] - '0') * 10 + (timestring[dotindex2 + 3] - '0'));
+                int year        = (Convert.ToInt16((timestring[dotindex2] - '0') * 1000) + (timestring[dotindex2 + 1] - '0') * 100 + (timestring[dotindex2 + 2] - '0') * 10 + (timestring[dotindex2 + 3] - '0'));
                 // Year is sent as an offset, so 2023 is sent as 38; years before 1985 or after
                 // 2240 wrap when cast to byte.
-                txdata[5] = (byte)(temp - 1985);
+                txdata[5] = (byte)(year - 1985);
 
                 // A leading '-' makes the whole offset negative; it is stripped before the hours
                 // are read.

@@ -57,16 +57,16 @@ namespace Fenmerex.WP.Applications.DynamicScreenCalibration
 
                 // Stays true unless devcon prints its no-match sentence, so empty or unexpected
                 // output still picks the UPDD shortcut.
-                bool flag = true;
+                bool matchingDeviceFound = true;
                 foreach (string outputLine in outputLines)
                 {
                     if (outputLine.Trim() == "No matching devices found.")
                     {
-                        flag = false;
+                        matchingDeviceFound = false;
                         break;
                     }
                 }
-                if (flag)
+                if (matchingDeviceFound)
                 {
                     touchScreenPath = STARTOUCH_TOUCHSCREEN_PATH;
                 }

@@ -116,25 +116,25 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.ReadFormatProvi
           // The value is shown in thousandths, padded to exactly three decimals using the current
           // culture's separator. For example, 1234 becomes "1.234", 1500 becomes "1.500" and 2000
           // becomes "2.000".
-          string temp = Convert.ToString(FormatShortIntTo3pointPrecision(value));
+          string displayText = Convert.ToString(FormatShortIntTo3pointPrecision(value));
 
-          int occurance = temp.IndexOf(info.NumberDecimalSeparator);
+          int occurance = displayText.IndexOf(info.NumberDecimalSeparator);
           if (occurance > -1)
           {
-              string substr = temp.Substring(occurance);
+              string substr = displayText.Substring(occurance);
 
               // Here substr includes the separator, so three decimals means a length of 4. "1.5"
               // is padded to "1.500".
               if (substr.Length < 4)
               {
-                  temp = temp.PadRight(temp.Length + 4 - substr.Length, '0');
+                  displayText = displayText.PadRight(displayText.Length + 4 - substr.Length, '0');
               }
           }
           else
           {
-              temp += info.NumberDecimalSeparator + "000";
+              displayText += info.NumberDecimalSeparator + "000";
           }
-          formattedDisplay = temp;
+          formattedDisplay = displayText;
 
       }
       //TGD-898 : Display value with 4 decimal precision.
@@ -146,23 +146,23 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.ReadFormatProvi
           // The value is shown in ten-thousandths with four decimals. For example, 31415 becomes
           // "3.1415" and 30000 becomes "3.0000". Here substr includes the separator, so the target
           // length is 5.
-          string temp = Convert.ToString(FormatShortIntTo4pointPrecision(value));
+          string displayText = Convert.ToString(FormatShortIntTo4pointPrecision(value));
 
-          int occurance = temp.IndexOf(info.NumberDecimalSeparator);
+          int occurance = displayText.IndexOf(info.NumberDecimalSeparator);
           if (occurance > -1)
           {
-              string substr = temp.Substring(occurance);
+              string substr = displayText.Substring(occurance);
 
               if (substr.Length < 5)
               {
-                  temp = temp.PadRight(temp.Length + 5 - substr.Length, '0');
+                  displayText = displayText.PadRight(displayText.Length + 5 - substr.Length, '0');
               }
           }
           else
           {
-              temp += info.NumberDecimalSeparator + "0000";
+              displayText += info.NumberDecimalSeparator + "0000";
           }
-          formattedDisplay = temp;
+          formattedDisplay = displayText;
 
       }
       //TGD-579

@@ -62,7 +62,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
         Trace.WriteLine("[ByteWriteFormatProvider]CheckMapCustomerTypeValue() Entered Method.");
         Trace.WriteLine("Source value=" + value);
         byte VersionToParseByte = 0;
-        bool index = false;
+        bool isKnownCustomerType = false;
         var ParameterValues = new ParameterValues();
 
         if ( !byte.TryParse(Config.NormalisedSwVersion, out VersionToParseByte))
@@ -73,13 +73,13 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
         
         if (VersionToParseByte < 26) //Version 14-25
         {
-          byte s = 0x00;
+          byte fallbackValue = 0x00;
           foreach (ParameterValues.Values item in ParameterValues.customerTypeOld)
           {
             // A value found in the version's list is kept unchanged unless the letter or code
-            // mapping below applies. A value in neither falls back to s.
+            // mapping below applies. A value in neither falls back to fallbackValue.
             if (value == Convert.ToByte(item.Value)) //First priority
-              index = true;
+              isKnownCustomerType = true;
           }
 
           // In this branch 'S', 'M' and 'G' become 0x02, 0x03 and 0x04. The mapping takes
@@ -98,18 +98,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
                 formattedData[0] = 0x04;
                 break;
             }
-            index = true;
+            isKnownCustomerType = true;
           }
-          if (!index)
-            formattedData[0] = s;
+          if (!isKnownCustomerType)
+            formattedData[0] = fallbackValue;
         }
         else if (VersionToParseByte >= 26 && VersionToParseByte <= 28) //Version 26-28
         {
-          byte s = 0x00;
+          byte fallbackValue = 0x00;
           foreach (ParameterValues.Values item in ParameterValues.customerTypeOldV30)
           {
             if (value == Convert.ToByte(item.Value)) //First priority
-              index = true;
+              isKnownCustomerType = true;
           }
 
           //87,90 new customertype
@@ -133,20 +133,20 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
                 formattedData[0] = 0x07;
                 break;
             }
-            index = true;
+            isKnownCustomerType = true;
           }
-          if (!index)
-            formattedData[0] = s;
+          if (!isKnownCustomerType)
+            formattedData[0] = fallbackValue;
         }
         else //New Customer types
         {
           // From version 29 the mapping goes the other way, from codes to letters. An unknown
           // value becomes 'Y' instead of 0x00.
-          var s = (byte)'Y';
+          var fallbackValue = (byte)'Y';
           foreach (ParameterValues.Values item in ParameterValues.customerTypeNew)
           {
             if (value == Convert.ToByte(item.Value)) //First priority
-              index = true;
+              isKnownCustomerType = true;
           }
 
           if (Array.IndexOf(new byte[] { 0x02, 0x03, 0x04, 0x05, 0x07 }, value) > -1)
@@ -169,10 +169,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
                 formattedData[0] = (byte)'Z';
                 break;
             }
-            index = true;
+            isKnownCustomerType = true;
           }
-          if (!index)
-            formattedData[0] = s;
+          if (!isKnownCustomerType)
+            formattedData[0] = fallbackValue;
         }
 
 
@@ -194,7 +194,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
         Trace.WriteLine("[ByteWriteFormatProvider]CheckMapCustomerTypeValue() Entered Method.");
         Trace.WriteLine("Source value=" + value);
         byte VersionToParseByte = 0;
-        bool index = false;
+        bool isKnownCustomerType = false;
         var ParameterValues = new ParameterValues();
 
         if (!byte.TryParse(Config.NormalisedSwVersion, out VersionToParseByte))
@@ -204,12 +204,12 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
         
         if (VersionToParseByte < 26) //Version 14-25
         {
-          byte s = 0x00;
+          byte fallbackValue = 0x00;
           foreach (ParameterValues.Values item in ParameterValues.customerTypeOld)
           {
             if (value == Convert.ToByte(item.Value)) //First priority
             {
-              index = true;
+              isKnownCustomerType = true;
             }
           }
 
@@ -227,21 +227,21 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
                 formattedData[0] = 0x04;
                 break;
             }
-            index = true;
+            isKnownCustomerType = true;
           }
-          if (!index)
+          if (!isKnownCustomerType)
           {
-            formattedData[0] = s;
+            formattedData[0] = fallbackValue;
           }
         }
         else if (VersionToParseByte >= 26 && VersionToParseByte <= 28) //Version 26-28
         {
-          byte s = 0x00;
+          byte fallbackValue = 0x00;
           foreach (ParameterValues.Values item in ParameterValues.customerTypeOldV30)
           {
             if (value == Convert.ToByte(item.Value)) //First priority
             {
-              index = true;
+              isKnownCustomerType = true;
             }
           }
 
@@ -266,21 +266,21 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
                 formattedData[0] = 0x07;
                 break;
             }
-            index = true;
+            isKnownCustomerType = true;
           }
-          if (!index)
+          if (!isKnownCustomerType)
           {
-            formattedData[0] = s;
+            formattedData[0] = fallbackValue;
           }
         }
         else //New Customer types
         {
-          var s = (byte)'Y';
+          var fallbackValue = (byte)'Y';
           foreach (ParameterValues.Values item in ParameterValues.customerTypeNew)
           {
             if (value == Convert.ToByte(item.Value)) //First priority
             {
-              index = true;
+              isKnownCustomerType = true;
             }
           }
 
@@ -304,11 +304,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.WriteFormatProv
                 formattedData[0] = (byte)'Z';
                 break;
             }
-            index = true;
+            isKnownCustomerType = true;
           }
-          if (!index)
+          if (!isKnownCustomerType)
           {
-            formattedData[0] = s;
+            formattedData[0] = fallbackValue;
           }
         }
         Trace.WriteLine("Mapped value=" + formattedData[0]);

@@ -143,10 +143,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Messages
 
             // Skips the opening brace and quote, so the name starts at the third character. For
             // {"PingRs":...} this reads "PingRs" and stops at the closing quote.
-            string tmp = JsonMessage.Substring(2);
-            for (int i = 0; i < tmp.Length; i++)
+            string afterBrace = JsonMessage.Substring(2);
+            for (int i = 0; i < afterBrace.Length; i++)
             {
-                c = tmp[i];
+                c = afterBrace[i];
                 if (char.IsLetter(c))
                 {
                     name = name + c;
@@ -244,10 +244,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Messages
             // be picked instead. The offset of 3 skips id":.
             int index = JsonMessage.IndexOf("id");
             char c;
-            string tmp = JsonMessage.Substring(index + 3);
-            for (int i = 0; i < tmp.Length; i++)
+            string afterId = JsonMessage.Substring(index + 3);
+            for (int i = 0; i < afterId.Length; i++)
             {
-                c = tmp[i];
+                c = afterId[i];
                 // Digits are collected until the first comma, and other characters are skipped.
                 // int.Parse throws if no digits are found, or if the id is the last field with no
                 // comma after it and later digits get appended.

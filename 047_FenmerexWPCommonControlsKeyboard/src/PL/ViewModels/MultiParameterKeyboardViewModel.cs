@@ -467,9 +467,9 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
     /// </summary>
     public bool ValidateCurrentField()
     {
-        bool flag = baseKeyboardViewModel.CheckMinMaxLength();
+        bool isLengthValid = baseKeyboardViewModel.CheckMinMaxLength();
 
-        if (!flag)
+        if (!isLengthValid)
         {
             if (baseKeyboardViewModel.OutputContent.Length < Parameter.MinParamLength)
                 baseKeyboardViewModel.ErrorMessage = string.Format(WPResources.WPInputCannotBeLessThanParam, Parameter.MinParamLength);
@@ -479,7 +479,7 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
             ErrorMessage = baseKeyboardViewModel.ErrorMessage;
         }
 
-        return flag;
+        return isLengthValid;
     }
 
     /// <summary>
@@ -488,7 +488,7 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
     /// </summary>
     private bool ValidateAllFields()
     {
-        bool flag = false;
+        bool allFieldsValid = false;
         string currentOutPut = baseKeyboardViewModel.OutputContent;
         int currentMinParamLength = Parameter.MinParamLength;
         int currentMaxParamLength = Parameter.MaxParamLength;
@@ -502,7 +502,7 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
                 {
                     if (ValidateParameter4())
                     {
-                        flag = true;
+                        allFieldsValid = true;
                     }
                 }
             }
@@ -513,7 +513,7 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
         Parameter.MinParamLength = currentMinParamLength;
         Parameter.MaxParamLength = currentMaxParamLength;
 
-        return flag;
+        return allFieldsValid;
     }
 
     /// <summary>
@@ -521,7 +521,7 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
     /// </summary>
     private bool ValidateParameter1()
     {
-        bool flag = true;
+        bool isValid = true;
 
         if (parameter1Enable)
         {
@@ -534,14 +534,14 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
                 Parameter.MaxParamLength = _param.ParameterMixMaxLengths[0].Item2;
             }
 
-            flag = ValidateCurrentField();
+            isValid = ValidateCurrentField();
         }
-        return flag;
+        return isValid;
     }
 
     private bool ValidateParameter2()
     {
-        bool flag = true;
+        bool isValid = true;
 
         if (parameter2Enable)
         {
@@ -554,14 +554,14 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
                 Parameter.MaxParamLength = _param.ParameterMixMaxLengths[1].Item2;
             }
 
-            flag = ValidateCurrentField();
+            isValid = ValidateCurrentField();
         }
-        return flag;
+        return isValid;
     }
 
     private bool ValidateParameter3()
     {
-        bool flag = true;
+        bool isValid = true;
 
         if (parameter3Enable)
         {
@@ -574,14 +574,14 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
                 Parameter.MaxParamLength = _param.ParameterMixMaxLengths[2].Item2;
             }
 
-            flag = ValidateCurrentField();
+            isValid = ValidateCurrentField();
         }
-        return flag;
+        return isValid;
     }
 
     private bool ValidateParameter4()
     {
-        bool flag = true;
+        bool isValid = true;
 
         if (parameter4Enable)
         {
@@ -594,9 +594,9 @@ public class MultiParameterKeyboardViewModel : Screen, IKeypadViewModel
                 Parameter.MaxParamLength = _param.ParameterMixMaxLengths[3].Item2;
             }
 
-            flag = ValidateCurrentField();
+            isValid = ValidateCurrentField();
         }
-        return flag;
+        return isValid;
     }
     private enum EnumSelectedParameter
     {

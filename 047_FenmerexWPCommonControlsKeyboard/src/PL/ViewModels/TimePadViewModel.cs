@@ -223,7 +223,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
         public bool CheckValidTime(string enteredTime)
         {
             Debug.WriteLine("In CheckValidTime" + enteredTime);
-            var flag = false;
+            var isValidTime = false;
             if (!enteredTime.Contains(":"))
                 return false;
 
@@ -252,14 +252,14 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControlNet6.PL.ViewModels
             try
             {
                 var timeCheck = DateTime.Parse("01-01-2001 " + enteredTime);
-                flag = true;
+                isValidTime = true;
             }
             catch (Exception ex)
             {
                 Debug.WriteLine("[TimePadViewModel] : CheckValidTime : " + ex.Message);
-                flag = false;
+                isValidTime = false;
             }
-            return flag;
+            return isValidTime;
         }
 
         private string PadTime(string enteredTime)
