@@ -127,10 +127,10 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
             // Base members are used so that filling the page does not run the override and copy
             // items back into backup.
             base.ClearItems();
-            List<T> temp = list.Select(x => x).Skip(CurrentItem - 1).Take(MaxItemsToDisplay).ToList();
-            for (int i = 0; i < temp.Count(); i++)
+            List<T> pageItems = list.Select(x => x).Skip(CurrentItem - 1).Take(MaxItemsToDisplay).ToList();
+            for (int i = 0; i < pageItems.Count(); i++)
             {
-                base.InsertItem(i, temp.ElementAt(i));
+                base.InsertItem(i, pageItems.ElementAt(i));
             }
         }
 
@@ -173,14 +173,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
 
         public CustomPaginObservableCollection<T> AllItems()
         {
-            CustomPaginObservableCollection<T> temp = new CustomPaginObservableCollection<T>(backup);
-            return temp;
+            return new CustomPaginObservableCollection<T>(backup);
         }
 
         public CustomPaginObservableCollection<T> MovePrevious()
         {
-            CustomPaginObservableCollection<T> temp = new CustomPaginObservableCollection<T>(backup.Skip(CurrentItem - MaxItemsToDisplay).Take(MaxItemsToDisplay));
-            return temp;
+            return new CustomPaginObservableCollection<T>(backup.Skip(CurrentItem - MaxItemsToDisplay).Take(MaxItemsToDisplay));
         }
 
         public int TotalItemsCount()

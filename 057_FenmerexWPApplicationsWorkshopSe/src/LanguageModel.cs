@@ -72,9 +72,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
         public ILanguage ReturnSelectedLanguage()
         {
             //---get the selected language---
-            ILanguage obj = languageDataProvider.ReturnSelectedLanguage();
-
-            return obj;
+            return languageDataProvider.ReturnSelectedLanguage();
         }
 
         public bool UpdateOSLanguage(ILanguage language)
@@ -188,9 +186,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
 
         private bool IsOptimoShortcut(string resourceName)
         {
-            bool returnValue = resourceName.Contains("<OPT Name");
-
-            return returnValue;
+            return resourceName.Contains("<OPT Name");
         }
 
         private string BuildShortcutName(string desktopShortcut)

@@ -101,9 +101,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
         {
             
             // Reads the last byte, so an empty list throws ArgumentOutOfRangeException.
-            bool retVal = (data[data.Count - 1] == CalculateChecksum(data));
-       
-            return retVal;
+            return (data[data.Count - 1] == CalculateChecksum(data));
         }
 
         private static int CalculateChecksum(IList<byte> data)

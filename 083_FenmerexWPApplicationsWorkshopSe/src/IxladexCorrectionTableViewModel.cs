@@ -268,8 +268,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.PL.ViewModels.Page
             var rowData = row.Item;
             var properties = TypeDescriptor.GetProperties(rowData);
             var property = properties[boundPropertyName];
-            var value = property.GetValue(rowData);
-            return value;
+            return property.GetValue(rowData);
         }
     }
 }

@@ -52,8 +52,7 @@ namespace Fenmerex.WP.Applications.SensorTest.Libraries.DA.DataProviders
             if (_interfaceComms.ReceivedData == null)
                 throw new SyleliaCommunicationException("message_CableTest() no data received", EnumErrorCode.CommsRxNoData, new SyleliaAppExtendedExceptionInfo());
 
-            bool retVal = getCableTestResult(_interfaceComms.ReceivedData);
-            return retVal;
+            return getCableTestResult(_interfaceComms.ReceivedData);
 
         }
 

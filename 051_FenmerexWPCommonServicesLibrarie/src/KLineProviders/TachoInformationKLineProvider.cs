@@ -649,9 +649,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.TachoProvider.KLineProvide
             int insert1 = input / 10;
             int insert2 = input % 10;
 
-            Byte output = (Byte)((insert1 << 4) | insert2);
-
-            return output;
+            return (Byte)((insert1 << 4) | insert2);
         }
     }
 

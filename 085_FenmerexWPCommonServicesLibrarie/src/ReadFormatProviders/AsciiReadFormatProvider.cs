@@ -19,9 +19,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.ReadFormatProvi
         {
             DoPreFormatting(ref receivedData);
 
-            var value = Utils.ConvertToAscii(receivedData);
-
-            return value;
+            return Utils.ConvertToAscii(receivedData);
         }
 
         public override string GetDisplayFormat(string value)

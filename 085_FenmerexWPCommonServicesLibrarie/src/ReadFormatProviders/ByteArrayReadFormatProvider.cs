@@ -25,9 +25,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.ReadFormatProvi
         {
             DoPreFormatting(ref receivedData);
 
-            var value = receivedData;
-
-            return value;
+            return receivedData;
         }
 
         public override string GetDisplayFormat(byte[] value)

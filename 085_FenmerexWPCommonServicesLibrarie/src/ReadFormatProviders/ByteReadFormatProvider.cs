@@ -21,9 +21,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.ReadFormatProvi
 
             // Only the first extracted byte is used; an empty extraction, such as a reply shorter
             // than the start byte, throws IndexOutOfRangeException.
-            var retValue = receivedData[0];
-
-            return retValue;
+            return receivedData[0];
         }
 
         public override string GetDisplayFormat(byte value)

@@ -532,8 +532,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders.Hel
         {
             // The speed moves into the high byte, e.g. 90 gives 0x5A00;
             // ConvertSpeedAuthorisedShortIntToByte reverses this.
-            ushort retVal = (ushort)(value << 8);
-            return retVal;
+            return (ushort)(value << 8);
         }
 
         /// <summary>
@@ -543,8 +542,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders.Hel
         /// <returns>byte speed authorised value.</returns>
         public byte ConvertSpeedAuthorisedShortIntToByte(short value)
         {
-            byte retVal = (byte)((value & 0xFF00) >> 8);
-            return retVal;
+            return (byte)((value & 0xFF00) >> 8);
         }
 
         /// <summary>
