@@ -93,14 +93,14 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
          
             // Timeout is the 500 ms send interval plus 500 ms of margin, so the first Capture
             // message can arrive late without failing the start.
-            SendPulseCaptureMessage(ic, c, (int)(c.interval+500));
+            SendPulseCaptureMessage(ic, c, c.interval+500);
         }
         /// <summary>
         /// Stop Tacho Pulse Capture
         /// </summary>
         public static bool StopTachoPulseCapture(this IInterfaceComms ic)
         {
-            const PulseCaptureStartTypes lFactor1Start = PulseCaptureStartTypes.Disabled;
+            const PulseCaptureStartTypes wFactorStart = PulseCaptureStartTypes.Disabled;
             const int interval = 0;
 
             // Only the wFactor channel is disabled here; the lFactor1 and roller channels are left
@@ -108,12 +108,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
             PulseCaptureMessage stopMessage = new PulseCaptureMessage()
             {
                 interval = interval,
-                wFactorStart = lFactor1Start
+                wFactorStart = wFactorStart
             };
             
-            bool result = SendStopPulseCaptureMessage(ic, stopMessage);
-
-           return result;
+            return SendStopPulseCaptureMessage(ic, stopMessage);
         }
 
         /// <summary>
@@ -139,7 +137,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.IFBoardComms
 
                 // WaitForResponse returns true when it timed out, not when a response arrived; the
                 // loop repeats while this is true.
-                timedOut = ic.WaitForResponse(MessageTypes.InterfaceOk, (int)1000, "InterfaceCommsExtensions.StopTachoPulseCapture");
+                timedOut = ic.WaitForResponse(MessageTypes.InterfaceOk, 1000, "InterfaceCommsExtensions.StopTachoPulseCapture");
 
                 if (timedOut)
                 {

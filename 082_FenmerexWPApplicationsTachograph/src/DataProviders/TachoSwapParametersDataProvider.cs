@@ -148,19 +148,19 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
                             {
                                 if (y.RDI == 64818 && dfValue != DBNull.Value)
                                 {
-                                    Byte[] bArray = (Byte[])(y.ObjectValue);
+                                    Byte[] valueBytes = (Byte[])(y.ObjectValue);
                                     String dispData = string.Empty;
-                                    byte b = (byte)0;
+                                    byte index = (byte)0;
                                     // Each pair of bytes is read as a big-endian word and divided
                                     // by 8. For example, 0x01 and 0x90 give 400 / 8, shown as
                                     // "50.000". Because the loop stops at the upper bound, a
                                     // trailing odd byte is not shown.
-                                    for (b = 0; b < bArray.GetUpperBound(0); b += 2)
+                                    for (index = 0; index < valueBytes.GetUpperBound(0); index += 2)
                                     {
-                                        double wordValue = (ushort)(bArray[b] << 8);
-                                        wordValue += bArray[b + 1];
+                                        double wordValue = (ushort)(valueBytes[index] << 8);
+                                        wordValue += valueBytes[index + 1];
                                         wordValue /= 8d;
-                                        if (b > 0)
+                                        if (index > 0)
                                         {
                                             dispData += ", ";
                                         }
@@ -177,21 +177,21 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
                                     String dispData = string.Empty;
                                     if (y.Id == 304 || y.Id == 308 || y.Id == 312)
                                     {
-                                        Byte[] bArray2 = (Byte[])(y.ObjectValue);
-                                        byte b = (byte)0;
-                                        for (b = 0; b < bArray2.Length; b++)
+                                        Byte[] valueBytes = (Byte[])(y.ObjectValue);
+                                        byte index = (byte)0;
+                                        for (index = 0; index < valueBytes.Length; index++)
                                         {
                                             // Each byte becomes two hex characters, high nibble
                                             // first. Adding 7 after '9' moves the nibble 10 onto
                                             // 'A', so 0x3F shows as "3F".
-                                            byte newByte = (byte)((int)((bArray2[b] & 0xF0) >> 4) + (byte)'0');
+                                            byte newByte = (byte)(((valueBytes[index] & 0xF0) >> 4) + (byte)'0');
                                             if (newByte > 57)
                                             {
                                                 newByte = (byte)(newByte + 7);
                                             }
                                             dispData += Convert.ToChar(newByte);
 
-                                            newByte = (byte)((bArray2[b] & 0x0F) + (byte)'0');
+                                            newByte = (byte)((valueBytes[index] & 0x0F) + (byte)'0');
                                             if (newByte > 57)
                                             {
                                                 newByte = (byte)(newByte + 7);
@@ -229,16 +229,16 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
                                         // Characters 5 and 6 are shown as two digits per nibble.
                                         // Unlike the hex loops, there is no letter adjustment
                                         // here.
-                                        byte convertByte = (byte)((int)((actualValue[5] & 0xF0) >> 4) + (byte)'0');
+                                        byte convertByte = (byte)(((actualValue[5] & 0xF0) >> 4) + (byte)'0');
                                         dispData += Convert.ToChar(convertByte);
 
-                                        convertByte = (byte)((int)(actualValue[5] & 0x0F) + (byte)'0');
+                                        convertByte = (byte)((actualValue[5] & 0x0F) + (byte)'0');
                                         dispData += Convert.ToChar(convertByte);
 
-                                        convertByte = (byte)((int)((actualValue[6] & 0xF0) >> 4) + (byte)'0');
+                                        convertByte = (byte)(((actualValue[6] & 0xF0) >> 4) + (byte)'0');
                                         dispData += Convert.ToChar(convertByte);
 
-                                        convertByte = (byte)((int)(actualValue[6] & 0x0F) + (byte)'0');
+                                        convertByte = (byte)((actualValue[6] & 0x0F) + (byte)'0');
                                         dispData += Convert.ToChar(convertByte);
 
                                         for (index = 7; index < actualValue.Length; index++)
@@ -266,16 +266,16 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
                                     // Characters 0 and 1 are expanded into nibble digits and the
                                     // rest are copied. The value needs at least 2 characters, or
                                     // indexing throws.
-                                    byte convertByte = (byte)((int)((actualValue[0] & 0xF0) >> 4) + (byte)'0');
+                                    byte convertByte = (byte)(((actualValue[0] & 0xF0) >> 4) + (byte)'0');
                                     dispData += Convert.ToChar(convertByte);
 
-                                    convertByte = (byte)((int)(actualValue[0] & 0x0F) + (byte)'0');
+                                    convertByte = (byte)((actualValue[0] & 0x0F) + (byte)'0');
                                     dispData += Convert.ToChar(convertByte);
 
-                                    convertByte = (byte)((int)((actualValue[1] & 0xF0) >> 4) + (byte)'0');
+                                    convertByte = (byte)(((actualValue[1] & 0xF0) >> 4) + (byte)'0');
                                     dispData += Convert.ToChar(convertByte);
 
-                                    convertByte = (byte)((int)(actualValue[1] & 0x0F) + (byte)'0');
+                                    convertByte = (byte)((actualValue[1] & 0x0F) + (byte)'0');
                                     dispData += Convert.ToChar(convertByte);
 
                                     for (int index = 2; index < actualValue.Length; index++)
@@ -293,19 +293,19 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.DA.DataProviders
                             {
                                 if (y.RDI == 64912 && dfValue != DBNull.Value)
                                 {
-                                    Byte[] bArray2 = (Byte[])(y.ObjectValue);
+                                    Byte[] valueBytes = (Byte[])(y.ObjectValue);
                                     String dispData = string.Empty;
-                                    byte b = (byte)0;
-                                    for (b = 0; b < bArray2.Length; b++)
+                                    byte index = (byte)0;
+                                    for (index = 0; index < valueBytes.Length; index++)
                                     {
-                                        byte newByte = (byte)((int)((bArray2[b] & 0xF0) >> 4) + (byte)'0');
+                                        byte newByte = (byte)(((valueBytes[index] & 0xF0) >> 4) + (byte)'0');
                                         if (newByte > 57)
                                         {
                                             newByte = (byte)(newByte + 7);
                                         }
                                         dispData += Convert.ToChar(newByte);
 
-                                        newByte = (byte)((int)(bArray2[b] & 0x0F) + (byte)'0');
+                                        newByte = (byte)((valueBytes[index] & 0x0F) + (byte)'0');
                                         if (newByte > 57)
                                         {
                                             newByte = (byte)(newByte + 7);
