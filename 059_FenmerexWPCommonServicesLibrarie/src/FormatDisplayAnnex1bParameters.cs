@@ -1026,7 +1026,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                 {
                     // Takes the 8 data bytes starting at reply byte 7; this needs at least 15
                     // received bytes.
-                    Array.Copy(initResponse.receivedData, 7, responseBuffer, 0, 8);
+                    Array.Copy(initResponse.receivedData, DIGITAL_FIRST_DATA_BYTE, responseBuffer, 0, 8);
 
                     //Serial number
                     serialNum = ((uint)responseBuffer[0] << 24);
@@ -1100,7 +1100,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                     initResponse = _klineRoutine.ReadData(boardComms, KlineMessage.KlineDigitalRDITypes.DSRC_Serial_Number_OLD_MSG);
                     if (initResponse.status)
                     {
-                        Array.Copy(initResponse.receivedData, 7, responseBuffer, 0, 8);
+                        Array.Copy(initResponse.receivedData, DIGITAL_FIRST_DATA_BYTE, responseBuffer, 0, 8);
 
                         //Serial number
                         serialNum = ((uint)responseBuffer[0] << 24);
@@ -1184,7 +1184,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                 {
                     // The same layout and decoding as FormatDsrcSerialNumber: 4 bytes of decimal
                     // serial number, then two raw-nibble bytes, then two hex bytes.
-                    Array.Copy(initResponse.receivedData, 7, responseBuffer, 0, 8);
+                    Array.Copy(initResponse.receivedData, DIGITAL_FIRST_DATA_BYTE, responseBuffer, 0, 8);
 
                     //Serial number
                     serialNum = ((uint)responseBuffer[0] << 24);

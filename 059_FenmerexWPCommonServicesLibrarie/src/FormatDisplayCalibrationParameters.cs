@@ -959,7 +959,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                 if (initResponse.status)
                 {
                     // Bytes 7 to 14 of the reply hold the eight serial-number bytes.
-                    Array.Copy(initResponse.receivedData, 7, encryptedSn, 0, 8);
+                    Array.Copy(initResponse.receivedData, DIGITAL_FIRST_DATA_BYTE, encryptedSn, 0, 8);
 
                     // The first four bytes form a big-endian number, and D10 zero-pads it to ten
                     // digits. For example, 00 00 30 39 gives "0000012345".
@@ -1024,7 +1024,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
                 initResponse = _klineRoutine.ReadData(boardComms, KlineMessage.KlineDigitalRDITypes.DSRCSERIALNO_INTELLIC);
                 if (initResponse.status)
                 {
-                    Array.Copy(initResponse.receivedData, 7, encryptedSn, 0, 8);
+                    Array.Copy(initResponse.receivedData, DIGITAL_FIRST_DATA_BYTE, encryptedSn, 0, 8);
 
                     decryptedSn = (uint)encryptedSn[0] << 24;
                     decryptedSn = decryptedSn + ((uint)encryptedSn[1] << 16);
@@ -1093,7 +1093,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Legal
 
                 if (initResponse.status)
                 {
-                    Array.Copy(initResponse.receivedData, 7, encryptedSn, 0, 8);
+                    Array.Copy(initResponse.receivedData, DIGITAL_FIRST_DATA_BYTE, encryptedSn, 0, 8);
 
                     decryptedSn = (uint)encryptedSn[0] << 24;
                     decryptedSn = decryptedSn + ((uint)encryptedSn[1] << 16);
