@@ -1,5 +1,8 @@
-using Fenmerex.WP.Applications.DSRC622.Libraries.UI.ViewModels.Pages;
 using Fenmerex.WP.Themes;
+using System.Windows;
+using System.Windows.Controls;
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.Gauge;
 
 namespace Fenmerex.WP.Applications.DSRC622.Libraries.UI.Views.Pages
 {
@@ -8,11 +11,13 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.UI.Views.Pages
     /// </summary>
     public partial class DetectDsrcRSE622View : UserControlBase
     {
+        /// <summary>
+        /// Named controls in the markup, including the Telerik radial gauge and the custom menu
+        /// buttons, exist as fields only after InitializeComponent runs, so nothing may touch them
+        /// before that call.
+        /// </summary>
         public DetectDsrcRSE622View()
         {
-            // InitializeComponent builds the elements declared in the XAML and assigns the named
-            // fields, such as radialGauge and myNeedle, so none of them may be touched before this
-            // call.
             InitializeComponent();
         }
     }

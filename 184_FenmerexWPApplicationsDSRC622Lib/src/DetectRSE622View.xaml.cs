@@ -7,9 +7,12 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.UI.Views.Pages
     /// </summary>
     public partial class DetectRSE622View : UserControlBase
     {
+        /// <summary>
+        /// InitializeComponent must run first; connection labels and the stop viewbox are null
+        /// until then.
+        /// </summary>
         public DetectRSE622View()
         {
-            // Until this runs, fields like CannotConnect and ViewStopImport are still null.
             InitializeComponent();
         }
     }

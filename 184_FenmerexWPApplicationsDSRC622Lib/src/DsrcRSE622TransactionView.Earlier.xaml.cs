@@ -7,12 +7,9 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.UI.Views.Pages
     /// </summary>
     public partial class DsrcRSE622TransactionView : UserControlBase
     {
-        /// <summary>
-        /// Transaction labels and the spinner exist only after InitializeComponent has loaded the
-        /// markup.
-        /// </summary>
         public DsrcRSE622TransactionView()
         {
+            // Named labels such as lblVrnText stay null until the markup has been loaded here.
             InitializeComponent();
         }
     }
