@@ -180,7 +180,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
         public CanbusTxDataMessage[] BuildCanMessages(uint identifier, byte[] data)
         {
             var canMessages = new List<CanbusTxDataMessage>();
-            var tempIdentifier = GetIdentifier(identifier);
+            var txIdentifier = GetIdentifier(identifier);
 
             // The first frame reads six payload bytes unconditionally, so the payload must hold at
             // least 6 bytes; SendCanMessage only calls this for more than 7.
@@ -193,7 +193,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
             {
                 // Every frame reports length code 8; the last one is padded with 0xFF.
                 CanbusTxDataMessage canMessage = new CanbusTxDataMessage();
-                canMessage.identifier = tempIdentifier;
+                canMessage.identifier = txIdentifier;
                 canMessage.LengthCode = 8;
 
                 if (firstMessage)
@@ -266,16 +266,16 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
             {
                 // Any identifier above 0x8FFF is taken as extended: bits 0 to 15 go to the two
                 // extended bytes.
-                ri.txbneid0 = (byte)((uint)(identifier & 0xFF));
-                ri.txbneid8 = (byte)((uint)((identifier & 0xFF00) >> 8));
+                ri.txbneid0 = (byte)(identifier & 0xFF);
+                ri.txbneid8 = (byte)((identifier & 0xFF00) >> 8);
                 // Bits 21 to 28 go to the high standard byte.
-                ri.txbnsidh = (byte)((uint)((identifier & 0x1FE00000) >> 21));
+                ri.txbnsidh = (byte)((identifier & 0x1FE00000) >> 21);
                 // Bits 18 to 20 move to bits 5 to 7, 0x08 marks the frame as extended, and bits 16
                 // and 17 stay in bits 0 and 1.
                 ri.txbnsidl = (byte)(
-                    ((uint)((identifier & 0x001C0000) >> 13)) +
+                    ((identifier & 0x001C0000) >> 13) +
                     0x08 + // set EXIDE
-                     ((uint)((identifier & 0x00030000) >> 16))
+                     ((identifier & 0x00030000) >> 16)
                     );
             }
             //Standard
@@ -283,8 +283,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
             {
                 // Standard identifiers put bits 3 to 10 in the high byte and bits 0 to 2 in the
                 // top three bits of the low byte. Example: 0x7E0 gives 0xFC and 0x00.
-                ri.txbnsidh = (byte)((uint)((identifier & 0x7F8) >> 3));
-                ri.txbnsidl = (byte)((uint)((identifier & 0x7) << 5));
+                ri.txbnsidh = (byte)((identifier & 0x7F8) >> 3);
+                ri.txbnsidl = (byte)((identifier & 0x7) << 5);
             }
 
             return ri;
@@ -335,20 +335,20 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
             //Extended
             if (identifier > 0x8FFF)
             {
-                ri.rxbneid0 = (byte)((uint)(identifier & 0xFF));
-                ri.rxbneid8 = (byte)((uint)((identifier & 0xFF00) >> 8));
-                ri.rxbnsidh = (byte)((uint)((identifier & 0x1FE00000) >> 21));
+                ri.rxbneid0 = (byte)(identifier & 0xFF);
+                ri.rxbneid8 = (byte)((identifier & 0xFF00) >> 8);
+                ri.rxbnsidh = (byte)((identifier & 0x1FE00000) >> 21);
                 ri.rxbnsidl = (byte)(
-                    ((uint)((identifier & 0x001C0000) >> 13)) +
+                    ((identifier & 0x001C0000) >> 13) +
                     0x08 + // set EXIDE
-                     ((uint)((identifier & 0x00030000) >> 16))
+                     ((identifier & 0x00030000) >> 16)
                     );
             }
             //Standard
             else
             {
-                ri.rxbnsidh = (byte)((uint)((identifier & 0x7F8) >> 3));
-                ri.rxbnsidl = (byte)((uint)((identifier & 0x7) << 5));
+                ri.rxbnsidh = (byte)((identifier & 0x7F8) >> 3);
+                ri.rxbnsidl = (byte)((identifier & 0x7) << 5);
             }
 
             return ri;
@@ -701,7 +701,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
         /// </summary>
         public List<byte[]> SplitMessages(byte[] fullMessage)
         {
-            var ret = new List<byte[]>();
+            var frames = new List<byte[]>();
             uint i = 0;
             while (i < fullMessage.Length)
             {
@@ -709,10 +709,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
                 byte[] frame = new byte[length + 5];
                 Array.Copy(fullMessage, i, frame, 0, length + 5);
                 i += length + 5;
-                ret.Add(frame);
+                frames.Add(frame);
             }
 
-            return ret;
+            return frames;
         }
 
         /// <summary>
@@ -757,8 +757,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
                 case FrameType.SingleFrame:
                     //mask high bits to get size in bytes from lower bits
                     length = ((uint)(frame[5] & 0x0F));
-                    ret = ((byte[])frame.ToList().GetRange(6, (int)Math.Min(length, (uint)(frame.Length - 6))).ToArray());
-                    length = length - ((uint)Math.Min(length, (uint)frame.Length - 6));
+                    ret = frame.ToList().GetRange(6, (int)Math.Min(length, (uint)(frame.Length - 6))).ToArray();
+                    length = length - Math.Min(length, (uint)frame.Length - 6);
                     return ret;
 
                 // Example: 0x10 0x14 gives a total of 20; a 13-byte frame yields 6 bytes from
@@ -766,8 +766,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
                 case FrameType.FirstFrame:
                     //laid out as 4 high bits, then 12 low bits giving length of message
                     length = ((uint)((frame[5] & 0x0F) << 0x08) + (uint)frame[6]);
-                    ret = ((byte[])frame.ToList().GetRange(7, (int)Math.Min(length, (uint)(frame.Length - 7))).ToArray());
-                    length = length - ((uint)Math.Min(length, (uint)frame.Length - 7));
+                    ret = frame.ToList().GetRange(7, (int)Math.Min(length, (uint)(frame.Length - 7))).ToArray();
+                    length = length - Math.Min(length, (uint)frame.Length - 7);
                     return ret;
 
                 // Uses the remaining length from earlier frames; with 14 left, a 13-byte frame
@@ -775,8 +775,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.Canbus
                 case FrameType.ConsecutiveFrame:
                     //strip off high bits (frame serial)
                     //ensure length is relative to current dataset, take in last received length
-                    ret = ((byte[])frame.ToList().GetRange(6, (int)Math.Min(length, (uint)(frame.Length - 6))).ToArray());
-                    length = length - ((uint)Math.Min(length, (uint)frame.Length - 6));
+                    ret = frame.ToList().GetRange(6, (int)Math.Min(length, (uint)(frame.Length - 6))).ToArray();
+                    length = length - Math.Min(length, (uint)frame.Length - 6);
                     return ret;
 
                 // Flow control frames land here.
