@@ -890,11 +890,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
 
                 Canlib.canStatus ret;
                 byte frameCounter = 1;
-                byte waitFrames = 10;
-                bool flag = false;
+                byte separationTime = 10;
+                bool noFurtherFlowControl = false;
                 // frameCounter starts at 1, so the first frame goes out without waiting. Once the
                 // counter has counted down to 0, a flow control frame is read before the next
-                // frame. Its block size reloads the counter. A block size of 0 sets flag, and
+                // frame. Its block size reloads the counter. A block size of 0 sets noFurtherFlowControl, and
                 // every remaining frame is then sent without reading another flow control frame.
                 foreach (var frame in frames)
                 {
@@ -903,17 +903,17 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                         throw new ArgumentOutOfRangeException("message");
                     }
 
-                    if (!flag && frameCounter < 1)
+                    if (!noFurtherFlowControl && frameCounter < 1)
                     {
                         do
                         {
                             var response = ReadFrameCANLib();
 
-                            (flowState, frameCounter, waitFrames) = ParseFlowControlFrame(response);
+                            (flowState, frameCounter, separationTime) = ParseFlowControlFrame(response);
 
                             if (frameCounter == 0)
                             {
-                                flag = true;
+                                noFurtherFlowControl = true;
                             }
                         }
                         while (flowState == FlowState.Wait);
@@ -924,9 +924,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                     --frameCounter;
 
                     // Consecutive frames keep the separation time from the last flow control frame.
-                    if ((frame[0] & 0xF0) == 0x20 && waitFrames > 0)
+                    if ((frame[0] & 0xF0) == 0x20 && separationTime > 0)
                     {
-                        Thread.Sleep(waitFrames <= 0x7F ? waitFrames : (waitFrames >= 0xF1 && waitFrames <= 0xF9 ? 1 : 0x7F));
+                        Thread.Sleep(separationTime <= 0x7F ? separationTime : (separationTime >= 0xF1 && separationTime <= 0xF9 ? 1 : 0x7F));
                     }
 
                     //send can of flag is set to extended then set to 4
@@ -1012,34 +1012,34 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             byte index = 0;
             for (int i = 0; i < data.Length;)
             {
-                byte[] b = new byte[8];
+                byte[] frame = new byte[8];
 
                 if (first)
                 {
                     first = !first;
                     // The length is split across the low nibble of byte 0 and all of byte 1. For
                     // example, 300 bytes gives 11 2C.
-                    b[0] = (byte)(0x10 | (data.Length & 0xF00) >> 8);
-                    b[1] = (byte)(data.Length & 0x0FF);
-                    b[2] = data[i + 0];
-                    b[3] = data[i + 1];
-                    b[4] = data[i + 2];
-                    b[5] = data[i + 3];
-                    b[6] = data[i + 4];
-                    b[7] = data[i + 5];
+                    frame[0] = (byte)(0x10 | (data.Length & 0xF00) >> 8);
+                    frame[1] = (byte)(data.Length & 0x0FF);
+                    frame[2] = data[i + 0];
+                    frame[3] = data[i + 1];
+                    frame[4] = data[i + 2];
+                    frame[5] = data[i + 3];
+                    frame[6] = data[i + 4];
+                    frame[7] = data[i + 5];
 
                     i += 6;
                 }
                 else
                 {
-                    b[0] = (byte)(0x20 | index);
-                    b[1] = (byte)(data.Length >= (i + 1) ? data[i + 0] : 0xFF);
-                    b[2] = (byte)(data.Length >= (i + 2) ? data[i + 1] : 0xFF);
-                    b[3] = (byte)(data.Length >= (i + 3) ? data[i + 2] : 0xFF);
-                    b[4] = (byte)(data.Length >= (i + 4) ? data[i + 3] : 0xFF);
-                    b[5] = (byte)(data.Length >= (i + 5) ? data[i + 4] : 0xFF);
-                    b[6] = (byte)(data.Length >= (i + 6) ? data[i + 5] : 0xFF);
-                    b[7] = (byte)(data.Length >= (i + 7) ? data[i + 6] : 0xFF);
+                    frame[0] = (byte)(0x20 | index);
+                    frame[1] = (byte)(data.Length >= (i + 1) ? data[i + 0] : 0xFF);
+                    frame[2] = (byte)(data.Length >= (i + 2) ? data[i + 1] : 0xFF);
+                    frame[3] = (byte)(data.Length >= (i + 3) ? data[i + 2] : 0xFF);
+                    frame[4] = (byte)(data.Length >= (i + 4) ? data[i + 3] : 0xFF);
+                    frame[5] = (byte)(data.Length >= (i + 5) ? data[i + 4] : 0xFF);
+                    frame[6] = (byte)(data.Length >= (i + 6) ? data[i + 5] : 0xFF);
+                    frame[7] = (byte)(data.Length >= (i + 7) ? data[i + 6] : 0xFF);
 
                     i += 7;
                 }
@@ -1047,7 +1047,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                 //update sequence number
                 index = (byte)((index + 1) % 16);
 
-                frames.Add(b);
+                frames.Add(frame);
             }
 
             return frames;
