@@ -13,9 +13,9 @@ namespace Fenmerex.WP.Common.HelpersNet6.UI_Utils
         {
             var decFormat = "N" + numberDecimalDigits;
 
-            NumberFormatInfo dobleNumberInfo = Thread.CurrentThread.CurrentCulture.NumberFormat;
+            NumberFormatInfo numberFormat = Thread.CurrentThread.CurrentCulture.NumberFormat;
 
-            var res = d.ToString(decFormat, dobleNumberInfo);
+            var res = d.ToString(decFormat, numberFormat);
 
             // Zero and tiny negatives above -double.Epsilon get a plus sign, so 0.0 shows as
             // "+0.0" and 2.345 with one digit as "+2.3".

@@ -121,10 +121,10 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
             if (interfaceComms != null)
             {
                 //SWAP address
-                uint temp = (identifier & 0xFFFF0000) | (identifier & 0xFF00) >> 8 | (identifier & 0xFF) << 8;
+                uint responseIdentifier = (identifier & 0xFFFF0000) | (identifier & 0xFF00) >> 8 | (identifier & 0xFF) << 8;
                 // For a broadcast reply the middle bytes are forced to 0xFF10 and only the top and
                 // lowest bytes are kept, so 0x18EA3412 becomes 0x18FF1012.
-                temp = expectBroadcast ? (temp & 0xFF0000FF) | 0x00FF1000 : temp;
+                responseIdentifier = expectBroadcast ? (responseIdentifier & 0xFF0000FF) | 0x00FF1000 : responseIdentifier;
 
                 CANBusMessage message = new CANBusMessage();
                 CANBusMessage.CanbusTxDataMessage canMessage = message.BuildShortCanMessage(identifier, data);
@@ -153,7 +153,7 @@ namespace Fenmerex.WP.Applications.DSRCConfigStation.Libraries.DA.DataProviders
                 }
                 catch { }
                 // Apply other settings
-                new CANBusSetup().ApplySettings(interfaceComms, settings, temp);
+                new CANBusSetup().ApplySettings(interfaceComms, settings, responseIdentifier);
 
                 // sends CAN message to device
                 byte[] txMessage = message.SendTxData(canMessage);

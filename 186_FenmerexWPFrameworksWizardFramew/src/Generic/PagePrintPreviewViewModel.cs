@@ -185,10 +185,10 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.ViewModels.Pag
             }
         }
 
-        private void DoPrint(int p)
+        private void DoPrint(int copies)
         {
             // The copy count is narrowed to short, so it must stay within 1 to 32767.
-            var printer = new ReportPrintDocument(reportPreview.LocalReport) { PrinterSettings = { Copies = (short)p } };
+            var printer = new ReportPrintDocument(reportPreview.LocalReport) { PrinterSettings = { Copies = (short)copies } };
             // Perform the print
             printer.Print();
         }

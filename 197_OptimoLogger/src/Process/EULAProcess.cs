@@ -76,11 +76,11 @@ namespace OptimoLogger.Process
             foreach (FileInfo file in files)
             {
                 {
-                    string temppath = Path.Combine(destDirName, file.Name);
-                    EulaLog.Info("EULA location: " + temppath);
+                    string destPath = Path.Combine(destDirName, file.Name);
+                    EulaLog.Info("EULA location: " + destPath);
                     // With overwrite set to false, a file already at the target throws IOException
                     // and fails the whole step.
-                    file.CopyTo(temppath, false);
+                    file.CopyTo(destPath, false);
                 }
 
             }
@@ -91,9 +91,9 @@ namespace OptimoLogger.Process
                 foreach (DirectoryInfo subdir in dirs)
                 {
                     {
-                        string temppath = Path.Combine(destDirName, subdir.Name);
-                        EulaLog.Info("EULA location: " + temppath);
-                        DirectoryCopy(subdir.FullName, temppath, copySubDirs);
+                        string destPath = Path.Combine(destDirName, subdir.Name);
+                        EulaLog.Info("EULA location: " + destPath);
+                        DirectoryCopy(subdir.FullName, destPath, copySubDirs);
                     }
                 }
             }

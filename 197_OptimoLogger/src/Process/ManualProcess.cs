@@ -79,11 +79,11 @@ namespace OptimoLogger.Process
             foreach (FileInfo file in files)
             {
                 {
-                    string temppath = Path.Combine(destDirName, file.Name);
-                    ManualLog.Info("Manual location: " + temppath);
+                    string destPath = Path.Combine(destDirName, file.Name);
+                    ManualLog.Info("Manual location: " + destPath);
                     // With overwrite set to false, an existing file makes CopyTo throw, so
                     // rerunning over filled folders fails the step.
-                    file.CopyTo(temppath, false);
+                    file.CopyTo(destPath, false);
                 }
 
             }
@@ -94,11 +94,11 @@ namespace OptimoLogger.Process
                 foreach (DirectoryInfo subdir in dirs)
                 {
                     {
-                        string temppath = Path.Combine(destDirName, subdir.Name);
-                        ManualLog.Info("Manual location: " + temppath);
+                        string destPath = Path.Combine(destDirName, subdir.Name);
+                        ManualLog.Info("Manual location: " + destPath);
                         // Recursion depth follows the source tree; every level copies its files
                         // before its subfolders.
-                        DirectoryCopy(subdir.FullName, temppath, copySubDirs);
+                        DirectoryCopy(subdir.FullName, destPath, copySubDirs);
                     }
                 }
             }
