@@ -102,8 +102,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                 {
                     case HttpStatusCode.OK:
                         var jsonText = await response.Content.ReadAsStringAsync();
-                        var res = JsonConvert.DeserializeObject<Smart2RUPResponse>(jsonText);
-                        return res;
+                        return JsonConvert.DeserializeObject<Smart2RUPResponse>(jsonText);
                     case HttpStatusCode.BadRequest:
                         var content = await response.Content.ReadAsStringAsync();
                         // This assumes a 400 body holds at least one message. A body that cannot
@@ -189,8 +188,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                 {
                     case HttpStatusCode.OK:
                         var jsonText = await response.Content.ReadAsStringAsync();
-                        var res = JsonConvert.DeserializeObject<Smart2VUPInfoResponse>(jsonText);
-                        return res;
+                        return JsonConvert.DeserializeObject<Smart2VUPInfoResponse>(jsonText);
                     case HttpStatusCode.BadRequest:
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);
@@ -313,8 +311,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                 {
                     case HttpStatusCode.OK:
                         var jsonText = await response.Content.ReadAsStringAsync();
-                        var res = JsonConvert.DeserializeObject<Smart2VUPResponse>(jsonText);
-                        return res;
+                        return JsonConvert.DeserializeObject<Smart2VUPResponse>(jsonText);
                     case HttpStatusCode.BadRequest:
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);
@@ -380,8 +377,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                 {
                     case HttpStatusCode.OK:
                         var jsonText = await response.Content.ReadAsStringAsync();
-                        var res = JsonConvert.DeserializeObject<DSRCDataResponse>(jsonText);
-                        return res;
+                        return JsonConvert.DeserializeObject<DSRCDataResponse>(jsonText);
                     case HttpStatusCode.BadRequest:
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);
@@ -459,8 +455,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.ConnectedService
                 {
                     case HttpStatusCode.OK:
                         var jsonText = await response.Content.ReadAsStringAsync();
-                        var res = JsonConvert.DeserializeObject<DSRCUpgradeResponse>(jsonText);
-                        return res;
+                        return JsonConvert.DeserializeObject<DSRCUpgradeResponse>(jsonText);
                     case HttpStatusCode.BadRequest:
                         var content = await response.Content.ReadAsStringAsync();
                         var error = JsonConvert.DeserializeObject<BadRequest>(content);

@@ -37,8 +37,7 @@ public class TachoSelectModel : ITachoSelectModel
     public int SetCurrentTachoType(ITachoType parameterValue)
     {
         // The integer result of the database write is passed back to the caller unchanged.
-        var value = _tachoDataProvider.SetTachoTypeInDB(parameterValue);
-        return value;
+        return _tachoDataProvider.SetTachoTypeInDB(parameterValue);
     }
     // Get the tacho type from the database
     public ITachoType? GetTachoTypeFromDB() => _tachoDataProvider.GetTachoTypeFromDB();
