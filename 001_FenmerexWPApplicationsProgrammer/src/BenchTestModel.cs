@@ -215,9 +215,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             _tachoCommands.StartCollectingPulses();
         }
 
-        public virtual int GetDriverDuty(int p0)
+        public virtual int GetDriverDuty(int driver)
         {
-            return _tachoCommands.GetDriverDuty(p0);
+            return _tachoCommands.GetDriverDuty(driver);
         }
 
         public double CurrentSpeed

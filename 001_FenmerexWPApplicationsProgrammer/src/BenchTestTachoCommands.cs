@@ -487,14 +487,13 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     servicedata2 = servicedata2.Substring(0, 2);
                     string varreceived = servicedata + servicedata2;
 
-                    int num = Convert.ToInt32(varreceived, 16);
+                    int rawSpeed = Convert.ToInt32(varreceived, 16);
 
-                    if (num != 0)
+                    if (rawSpeed != 0)
                     {
                         // The value is in 1/256 km/h units: 0x3C80 (15488) gives 60.5. A zero
                         // value keeps the raw byte 7 set above.
-                        double distanceTravelledKm = num / 256.0;
-                        receivedspeed = Math.Round(distanceTravelledKm, 3);
+                        receivedspeed = Math.Round(rawSpeed / 256.0, 3);
                     }
                 }
 
@@ -553,10 +552,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                 {
                     if (driver == 1)
                     {
-                        KlineHeader.responseMesssage tmp = _kLine.ReadData(_interfaceComms, KlineMessage.KlineDigitalRDITypes.Duty1);
+                        KlineHeader.responseMesssage duty1Response = _kLine.ReadData(_interfaceComms, KlineMessage.KlineDigitalRDITypes.Duty1);
                         // Digital duty is byte 7 of the reply and returns at once; any driver
                         // other than 1 reads Duty2.
-                        return tmp.receivedData[7];
+                        return duty1Response.receivedData[7];
                     }
                     KlineHeader.responseMesssage resp = _kLine.ReadData(_interfaceComms, KlineMessage.KlineDigitalRDITypes.Duty2);
 

@@ -88,14 +88,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         var buf = new byte[4];
                         // The high nibble of byte 5 picks the frame kind: 0x10 is a first frame,
                         // 0x20 a data frame, and anything else a single frame.
-                        var tmp = (byte) (receivedData[0][5 + mesgPtr] & 0xF0);
+                        var frameType = (byte) (receivedData[0][5 + mesgPtr] & 0xF0);
 
-                        if (tmp == 0x10)
+                        if (frameType == 0x10)
                         {
                             //data length
                             DataLength = receivedData[0][6 + mesgPtr];
-                            int temp = receivedData[0][8 + mesgPtr] << 8;
-                            RDI = (ushort) (temp + receivedData[0][9 + mesgPtr]);
+                            int rdiHighByte = receivedData[0][8 + mesgPtr] << 8;
+                            RDI = (ushort) (rdiHighByte + receivedData[0][9 + mesgPtr]);
 
                             // The payload holds DataLength minus 3 bytes; a length under 3 clears
                             // the buffer so no later data frame is stored.
@@ -121,7 +121,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                                 }
                             }
                         }
-                        else if (tmp == 0x20)
+                        else if (frameType == 0x20)
                         {
                             //data
                             var lastIndex = DataLength > 13 ? mesgPtr + DataLength + 5 + 6 * ((DataLength - 14) / 7) : mesgPtr + DataLength - 1;
@@ -177,8 +177,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         {
                             // In a single frame the identifier sits in bytes 7 and 8, one byte
                             // earlier than in a first frame.
-                            int temp = receivedData[0][7 + mesgPtr] << 8;
-                            RDI = (ushort) (temp + receivedData[0][8 + mesgPtr]);
+                            int rdiHighByte = receivedData[0][7 + mesgPtr] << 8;
+                            RDI = (ushort) (rdiHighByte + receivedData[0][8 + mesgPtr]);
 
                             if (RDI == 0xF19D)
                             {

@@ -191,15 +191,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         _count1319++;
                         if (_count1319 < 4)
                         {
-                            double tmp = pulseData.NewPulseTime - pulseData.OldPulseTime;
-                            tmp = tmp/3;
-                            _1319Val += tmp;
+                            double thirdOfInterval = pulseData.NewPulseTime - pulseData.OldPulseTime;
+                            thirdOfInterval = thirdOfInterval/3;
+                            _1319Val += thirdOfInterval;
                             _retry--;
                             return;
                         }
-                        double tmp1 = pulseData.NewPulseTime - pulseData.OldPulseTime;
-                        tmp1 = tmp1/3;
-                        _1319Val += tmp1;
+                        double lastThirdOfInterval = pulseData.NewPulseTime - pulseData.OldPulseTime;
+                        lastThirdOfInterval = lastThirdOfInterval/3;
+                        _1319Val += lastThirdOfInterval;
                         pulseWidth = _1319Val;
                         Trace.WriteLine("1319 Actual Pulse Width : " + _1319Val);
                         _1319Val = 0;

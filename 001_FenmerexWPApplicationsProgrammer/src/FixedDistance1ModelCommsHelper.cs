@@ -179,12 +179,12 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                             }
                             break;//next
                         case (int)EnumFixedDistance1State.AwaitTachoPulsesPoint2:
-                            byte[] temp = WaitForPulseCapture(true, cancellationToken);
+                            byte[] capturedBytes = WaitForPulseCapture(true, cancellationToken);
                             if (cancellationToken.IsCancellationRequested)
                                 return;
-                            IPulseCaptureData logic5 = MyInterfaceComms.GetPulseCaptureData();
-                            PulseCaptureData.CapturedPulseData tempCapData5 = logic5.GetPulseData(temp);
-                            pulseCount = (int)tempCapData5.wFactorCount;
+                            IPulseCaptureData pulseCaptureData = MyInterfaceComms.GetPulseCaptureData();
+                            PulseCaptureData.CapturedPulseData capturedPulses = pulseCaptureData.GetPulseData(capturedBytes);
+                            pulseCount = (int)capturedPulses.wFactorCount;
                             // A zero count means no pulses are in the capture yet; the loop keeps
                             // waiting.
                             if (pulseCount > 0)
@@ -192,7 +192,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                                 // Turns the running total into the absolute index of the first
                                 // pulse in this batch, e.g. total 1000 with 40 new pulses gives
                                 // 961.
-                                absolutePulseCount = (int)tempCapData5.wFactorTotalCount - pulseCount + 1;
+                                absolutePulseCount = (int)capturedPulses.wFactorTotalCount - pulseCount + 1;
                                 loop = false;
                             }
                             break;//loop

@@ -534,15 +534,15 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                             // The outlier is removed by shifting the later entries down one place
                             // and zeroing the last slot, which keeps the array packed from index
                             // 0.
-                            for (int index2 = index; index2 < lFactor1count; index2++)
+                            for (int shiftIndex = index; shiftIndex < lFactor1count; shiftIndex++)
                             {
-                                if (index2 < (lFactor1count - 1))
+                                if (shiftIndex < (lFactor1count - 1))
                                 {
-                                    lFactorData[index2] = lFactorData[index2 + 1];
+                                    lFactorData[shiftIndex] = lFactorData[shiftIndex + 1];
                                 }
                                 else
                                 {
-                                    lFactorData[index2] = 0;
+                                    lFactorData[shiftIndex] = 0;
                                 }
                             }
                             lFactor1count--;
