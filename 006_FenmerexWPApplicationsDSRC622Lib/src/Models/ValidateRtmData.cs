@@ -215,11 +215,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.BL.Models
             string hex = BitConverter.ToString(dateArray).Replace("-", string.Empty);
             // int.Parse of 8 hex digits gives a negative int when the top bit is set; for example,
             // 0x80000000 gives a date before 1970.
-            int num = int.Parse(hex, NumberStyles.HexNumber);
+            int secondsSince1970 = int.Parse(hex, NumberStyles.HexNumber);
 
             // For example, 0x5F5E1000 = 1600000000 seconds after 1970-01-01, with Kind left
             // unspecified.
-            TimeSpan timeSpan = new TimeSpan(0, 0, 0, num);
+            TimeSpan timeSpan = new TimeSpan(0, 0, 0, secondsSince1970);
             DateTime dateTime = new DateTime(1970, 1, 1);
 
             newDate = dateTime.Add(timeSpan);

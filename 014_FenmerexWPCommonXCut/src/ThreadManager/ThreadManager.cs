@@ -104,29 +104,29 @@ namespace Fenmerex.WP.Common.XCut.ThreadManager
             {
                 // Lock-free subscribe: retries until the combined delegate is swapped in without
                 // another thread having changed the field meanwhile.
-                ThreadManagerException threadException = this._invokeThreadException;
-                ThreadManagerException threadException2;
+                ThreadManagerException current = this._invokeThreadException;
+                ThreadManagerException previous;
                 do
                 {
-                    threadException2 = threadException;
-                    ThreadManagerException value2 = (ThreadManagerException)Delegate.Combine(threadException2, value);
-                    threadException = Interlocked.CompareExchange<ThreadManagerException>(ref this._invokeThreadException, value2, threadException2);
+                    previous = current;
+                    ThreadManagerException combined = (ThreadManagerException)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange<ThreadManagerException>(ref this._invokeThreadException, combined, previous);
                 }
-                while (threadException != threadException2);
+                while (current != previous);
             }
             remove
             {
                 // Same compare-and-swap retry as subscribing, so concurrent unsubscribes never
                 // lose a handler.
-                ThreadManagerException threadException = this._invokeThreadException;
-                ThreadManagerException threadException2;
+                ThreadManagerException current = this._invokeThreadException;
+                ThreadManagerException previous;
                 do
                 {
-                    threadException2 = threadException;
-                    ThreadManagerException value2 = (ThreadManagerException)Delegate.Remove(threadException2, value);
-                    threadException = Interlocked.CompareExchange<ThreadManagerException>(ref this._invokeThreadException, value2, threadException2);
+                    previous = current;
+                    ThreadManagerException remaining = (ThreadManagerException)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange<ThreadManagerException>(ref this._invokeThreadException, remaining, previous);
                 }
-                while (threadException != threadException2);
+                while (current != previous);
             }
         }
 

@@ -87,11 +87,11 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Di
             Cancelled = cancelRequested || innerContent.Cancelled;
 
             completionRaised = true;
-            var tmp = Completed;
-            if (tmp != null)
+            var handler = Completed;
+            if (handler != null)
             {
                 var args = new ResultCompletionEventArgs { WasCancelled = Cancelled };
-                tmp(this, args);
+                handler(this, args);
             }
             // Closes with dialog result true on OK and false on cancel, based on the Cancelled
             // flag.

@@ -76,9 +76,9 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
                                 // Reads child nodes until the reader comes back to the Letter's
                                 // own depth, meaning its end tag. A self-closing <Letter/> would
                                 // make the loop read past the element.
-                                int d = xmlReader.Depth;
+                                int letterDepth = xmlReader.Depth;
                                 xmlReader.Read();
-                                while (!(xmlReader.Depth == d))
+                                while (!(xmlReader.Depth == letterDepth))
                                 {
                                     switch (xmlReader.Name)
                                     {

@@ -9,9 +9,9 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models
     /// </summary>
     public class Letter : KeypadBtnBase
     {
-        private string x;
+        private string identifier;
 
-        public string Identifier { get => x; set => x = value; }
+        public string Identifier { get => identifier; set => identifier = value; }
 
         static Letter()
         {

@@ -243,7 +243,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             {
                 // The parse checks that the text is a time of day; on failure the catch leaves
                 // Hours and Minutes empty.
-                var temp= DateTime.Parse("01-01-2001" + " " + defaultContent);
+                var parsedTime= DateTime.Parse("01-01-2001" + " " + defaultContent);
                 var arrTime = defaultContent.Split(new[] { ':' });
                 Hours = arrTime[0].Substring(0,2);
                 Minutes = arrTime[1];
@@ -280,7 +280,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             {
                 // The fixed date only gives the parser a whole date and time; hours above 23 or
                 // minutes above 59 make it throw.
-                DateTime temp = DateTime.Parse("01-01-2001" + " " + enteredTime);
+                DateTime parsedTime = DateTime.Parse("01-01-2001" + " " + enteredTime);
                 isValid = true;
             }
             catch (Exception ex)

@@ -260,7 +260,7 @@ namespace Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels
             {
                 // The fixed date lets the parser check only the time part; out-of-range hours or
                 // minutes throw and are treated as invalid.
-                DateTime temp = DateTime.Parse("01-01-2001" + " " + enteredTime);
+                DateTime parsedTime = DateTime.Parse("01-01-2001" + " " + enteredTime);
                 isValid = true;
             }
             catch (Exception ex)

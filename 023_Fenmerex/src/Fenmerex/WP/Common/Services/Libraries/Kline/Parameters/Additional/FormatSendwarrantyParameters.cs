@@ -49,11 +49,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             Boolean result = false;
 
             // WriteData takes an array, so the single value is wrapped.
-            var value1 = new[] { value };
+            var valueArray = new[] { value };
 
             if (tacho == "SE5000" || tacho == "SE5000_Connekt")
             {
-                theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.RecodeWarranty, value1);
+                theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.RecodeWarranty, valueArray);
             }
             else
             {
