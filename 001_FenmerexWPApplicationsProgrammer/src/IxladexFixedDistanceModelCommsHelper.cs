@@ -97,8 +97,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         {
             FormatDisplayAnnex1bParameters _devFormat = new FormatDisplayAnnex1bParameters();
             // Only formats and returns the time offset read through the interface connection.
-            string speedTooLowLabel = _devFormat.FormatTimeOffset(myInterfaceComms, _settingsDataProvider.CurrentTacograph.TachoNameId);
-            return speedTooLowLabel;
+            return _devFormat.FormatTimeOffset(myInterfaceComms, _settingsDataProvider.CurrentTacograph.TachoNameId);
         }
         #endregion
 

@@ -662,9 +662,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             }
 
             var sendAnnex1b = new FormatSendAnnex1bParameters();
-            bool success = sendAnnex1b.FormatLFactor(myInterfaceComms, lFactor, tachoType.TachoNameId, tachoRdiResponse);
-
-            return success;
+            return sendAnnex1b.FormatLFactor(myInterfaceComms, lFactor, tachoType.TachoNameId, tachoRdiResponse);
         }
 
         /// <summary>
@@ -698,9 +696,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             }
 
             var sendAnnex1b = new FormatSendAnnex1bParameters();
-            bool success = sendAnnex1b.FormatPpr(myInterfaceComms, (ushort)pulsesPerRev, tachoType.TachoNameId, tachoRdiResponse);
-
-            return success;
+            return sendAnnex1b.FormatPpr(myInterfaceComms, (ushort)pulsesPerRev, tachoType.TachoNameId, tachoRdiResponse);
         }
 
         /// <summary>
@@ -795,9 +791,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             }
 
             var sendAnnex1b = new FormatSendAnnex1bParameters();
-            bool success = sendAnnex1b.FormatTimeDate(myInterfaceComms, timeDate, tachoType.TachoNameId, tachoRdiResponse);
-
-            return success;
+            return sendAnnex1b.FormatTimeDate(myInterfaceComms, timeDate, tachoType.TachoNameId, tachoRdiResponse);
         }
 
         /// <summary>

@@ -468,9 +468,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
       private PulseCaptureData.CapturedPulseData CapturedPulseData( IInterfaceComms ic )
       {
          var pulseDataCapture = new PulseCaptureData();
-         var pulseData = pulseDataCapture.GetPulseData( ic.ReceivedData );
-
-         return pulseData;
+         return pulseDataCapture.GetPulseData( ic.ReceivedData );
       }
 
       #endregion

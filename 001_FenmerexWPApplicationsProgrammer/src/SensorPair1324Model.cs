@@ -109,9 +109,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         public bool CloseComms()
         {
             Trace.WriteLine(this.GetType().Name + ".CloseComms() entered. Calling sensorPair1324DataProvider.CloseComms().");
-            var closingSuccessfuly = sensorPair1324DataProvider.CloseComms();
-
-            return closingSuccessfuly;
+            return sensorPair1324DataProvider.CloseComms();
         }
 
         /// <summary>

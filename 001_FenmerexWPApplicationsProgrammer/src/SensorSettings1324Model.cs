@@ -92,8 +92,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
         public ISensorSettings ReturnSensorSettings()
         {
             // Returns what the provider gives without a null check.
-            ISensorSettings sensorSettings = sensorSettingsDataProvider.ReturnSensorSettings();
-            return sensorSettings;
+            return sensorSettingsDataProvider.ReturnSensorSettings();
         }
 
         public bool CloseComms()

@@ -28,8 +28,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models {
         }
 
         public int SetCurrentTachoType(ITachoType parameterValue) {
-            int result = _tachoDataProvider.SetTachoTypeInDB(parameterValue);
-            return result;
+            return _tachoDataProvider.SetTachoTypeInDB(parameterValue);
         }
 
         public ITachoType GetTachoTypeFromDB() {

@@ -20,8 +20,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models {
 
         [ExcludeFromCodeCoverage]
         public ITachographInformation ReturnTachographInformation() {
-            ITachographInformation tachographInformation = _tachographInformationDataProvider.ReturnTachographInformation();
-            return tachographInformation;
+            return _tachographInformationDataProvider.ReturnTachographInformation();
         }
 
         private int _currentPage;

@@ -75,8 +75,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.BL.Models
                     path = string.Format("{0}{1}_{2}{3}", baseFileName, docDetails.AlphaValue, "EN", ".pdf");
                 }
             }
-            string fullfilepath = langHelpFilePath + path;
-            return fullfilepath;
+            return langHelpFilePath + path;
         }
 
         /// <summary>

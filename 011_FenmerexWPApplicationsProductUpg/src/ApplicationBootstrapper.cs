@@ -232,9 +232,7 @@ namespace Fenmerex.WP.Applications.ProductUpgrade.Host
         {
             if (modelType == null)
             {
-                var textblock = new TextBlock { Text = string.Format("No model type supplied!") };
-
-                return textblock;
+                return new TextBlock { Text = string.Format("No model type supplied!") };
             }
             // Cuts the generic arity suffix, so Foo`1 becomes Foo, and removes every occurrence of
             // "Model" in the full name, namespaces included.

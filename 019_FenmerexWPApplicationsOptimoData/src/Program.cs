@@ -353,8 +353,7 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool
         public static int Invalidate_Stored_Procedures_Count(string sn, string dbn)
         {
             DataProvider dataProvider = new DataProvider(sn, dbn);
-            var countbr = dataProvider.Validate_Stored_Procedures();
-            return countbr;
+            return dataProvider.Validate_Stored_Procedures();
         }
 
         /// <summary>
@@ -366,8 +365,7 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool
         public static int Broken_Dependencies_Count(string sn, string dbn)
         {
             DataProvider dataProvider = new DataProvider(sn, dbn);
-            var countbr = dataProvider.CountBrokenReferences();
-            return countbr;
+            return dataProvider.CountBrokenReferences();
         }
         #endregion
     }

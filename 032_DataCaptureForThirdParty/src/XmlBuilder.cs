@@ -181,9 +181,7 @@ namespace DataCaptureForThirdParty
             // The configured pattern takes the country as {0} and the process as {1}. The enum
             // formats by its name, for example "BenchTest". This queries the database again on
             // each call.
-            string sFilename = string.Format(ConfigurationManager.AppSettings["XmlLocationOptimo2"], GetCurrentCountry().CountryDescription, ProcessName);
-            
-            return sFilename;
+            return string.Format(ConfigurationManager.AppSettings["XmlLocationOptimo2"], GetCurrentCountry().CountryDescription, ProcessName);
         }
 
         internal static Func<ICountry> GetCurrentCountry = () =>

@@ -28,9 +28,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.BL.Models
             string connectedTachoName = _klineProvider.DetermineConnectedTachoType(_interfaceComms, token);
 
             if (token.IsCancellationRequested) return null;
-            ITachoType connectedTachoType = GetTachoTypeFromDB(connectedTachoName);
-
-            return connectedTachoType;
+            return GetTachoTypeFromDB(connectedTachoName);
         }
 
         /// <summary>

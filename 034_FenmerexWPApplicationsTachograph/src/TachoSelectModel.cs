@@ -45,8 +45,7 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.BL.Models
         /// </summary>
         public int SetCurrentTachoType(ITachoType parameterValue)
         {
-            int returnVal = _tachoDataProvider.SetTachoTypeInDB(parameterValue);
-            return returnVal;
+            return _tachoDataProvider.SetTachoTypeInDB(parameterValue);
         }
 
         /// <summary>

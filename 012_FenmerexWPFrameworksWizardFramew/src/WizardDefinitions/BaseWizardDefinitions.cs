@@ -65,9 +65,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
 
         protected IWizardPagesBuilder MakeWizard()
         {
-            var wizard = new WizardPagesBuilder<TModel>(new Lazy<TModel>(() => model));
-
-            return wizard;
+            return new WizardPagesBuilder<TModel>(new Lazy<TModel>(() => model));
         }
     }
 

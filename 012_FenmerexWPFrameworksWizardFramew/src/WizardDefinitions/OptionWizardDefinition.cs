@@ -46,8 +46,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
         protected IWizardOptionBuilder MakeWizard() {
             // Every call starts a new, independent builder, so each option should come from its
             // own MakeWizard chain.
-            var wizardOptionBuilder = new WizardOptionBuilderBuilder(this);
-            return wizardOptionBuilder;
+            return new WizardOptionBuilderBuilder(this);
         }
 
         public abstract IList<Tuple<string, Lazy<IWizardDefinition>>> GetOptions();

@@ -74,8 +74,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
         /// </summary>
         protected static IWizardOptionBuilder BuildReportWizard()
         {
-            var builder = new ReportWizardBuilder();
-            return builder;
+            return new ReportWizardBuilder();
         }
 
         protected interface IWizardOptionBuilder

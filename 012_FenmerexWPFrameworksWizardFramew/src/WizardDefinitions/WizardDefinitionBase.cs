@@ -450,9 +450,7 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinit
     /// </returns>
     protected static IWizardBuilder MakeWizard()
     {
-      var wb = new WizardBuilder();
-
-      return wb;
+      return new WizardBuilder();
     }
 
     /// <summary>

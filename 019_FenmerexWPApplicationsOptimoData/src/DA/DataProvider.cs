@@ -109,8 +109,7 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool.DA
                 Console.WriteLine(bro);
             }
 
-            var allReferences = lreferences;
-            return allReferences;
+            return lreferences;
         }
 
         /// <summary>
@@ -134,8 +133,7 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool.DA
         /// <returns></returns>
         public int CountBrokenReferences()
         {
-            var res = this.Find_Broken_Dependencies();
-            return res;
+            return this.Find_Broken_Dependencies();
         }
 
         /// <summary>
@@ -145,8 +143,7 @@ namespace Fenmerex.WP.Applications.OptimoDatabaseMigrationTool.DA
         public int Validate_Stored_Procedures()
         {
             var lsp = this.GetListOfStoreProcedures();
-            int spcount = this.StoreProceduresRefresh(lsp);
-            return spcount;
+            return this.StoreProceduresRefresh(lsp);
         }
         #endregion
     }
