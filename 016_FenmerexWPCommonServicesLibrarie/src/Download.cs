@@ -1001,10 +1001,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
                 // This is a 4 byte big-endian count of seconds since 1970 at
                 // LAST_DOWNLOAD_TIME_LOC (435 to 438). For example, 0x00 0x01 0x51 0x80 gives
                 // 86400, which is 1970-01-02 00:00.
-                secondsSince1970 = ((uint)overview[435]) << 24;
-                secondsSince1970 += ((uint)overview[436]) << 16;
-                secondsSince1970 += ((uint)overview[437]) << 8;
-                secondsSince1970 += overview[438];
+                secondsSince1970 = ((uint)overview[LAST_DOWNLOAD_TIME_LOC]) << 24;
+                secondsSince1970 += ((uint)overview[LAST_DOWNLOAD_TIME_LOC + 1]) << 16;
+                secondsSince1970 += ((uint)overview[LAST_DOWNLOAD_TIME_LOC + 2]) << 8;
+                secondsSince1970 += overview[LAST_DOWNLOAD_TIME_LOC + 3];
 
                 time = TimeSpan.FromSeconds(secondsSince1970);
 
@@ -1014,10 +1014,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
             {
                 // MIN_DOWNLOAD_TIME_LOC: bytes 426 to 429, read the same big-endian way. The
                 // overview must hold at least 439 bytes, or indexing throws.
-                secondsSince1970 = ((uint)overview[426]) << 24;
-                secondsSince1970 += ((uint)overview[427]) << 16;
-                secondsSince1970 += ((uint)overview[428]) << 8;
-                secondsSince1970 += overview[429];
+                secondsSince1970 = ((uint)overview[MIN_DOWNLOAD_TIME_LOC]) << 24;
+                secondsSince1970 += ((uint)overview[MIN_DOWNLOAD_TIME_LOC + 1]) << 16;
+                secondsSince1970 += ((uint)overview[MIN_DOWNLOAD_TIME_LOC + 2]) << 8;
+                secondsSince1970 += overview[MIN_DOWNLOAD_TIME_LOC + 3];
 
                 time = TimeSpan.FromSeconds(secondsSince1970);
 
@@ -1025,10 +1025,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.TachoDldAPI
             }
 
             // The range is LSB to get the last date (max date) and MSB as the first date (min date)
-            secondsSince1970 = ((uint)overview[430]) << 24;
-            secondsSince1970 += ((uint)overview[431]) << 16;
-            secondsSince1970 += ((uint)overview[432]) << 8;
-            secondsSince1970 += overview[433];
+            secondsSince1970 = ((uint)overview[MAX_DOWNLOAD_TIME_LOC]) << 24;
+            secondsSince1970 += ((uint)overview[MAX_DOWNLOAD_TIME_LOC + 1]) << 16;
+            secondsSince1970 += ((uint)overview[MAX_DOWNLOAD_TIME_LOC + 2]) << 8;
+            secondsSince1970 += overview[MAX_DOWNLOAD_TIME_LOC + 3];
 
             time = TimeSpan.FromSeconds(secondsSince1970);
 

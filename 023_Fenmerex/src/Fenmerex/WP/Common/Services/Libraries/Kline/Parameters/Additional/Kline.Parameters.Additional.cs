@@ -69,7 +69,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                 // The service identifier is read from index 4 of the received data. A reply
                 // shorter than five bytes with status true would throw IndexOutOfRangeException
                 // here, before CheckForException is reached.
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -99,7 +99,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -137,7 +137,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -187,7 +187,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -230,7 +230,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -267,7 +267,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -299,7 +299,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -331,7 +331,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -360,7 +360,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -393,7 +393,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -434,7 +434,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -465,7 +465,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                 {
                     result = true;
                 }
@@ -498,7 +498,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             // The else branch leaves result false, which is also its initial value.
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier)
                     result = true;
             }
             else
@@ -524,7 +524,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.RDI_SET_HARDWARE_VER_NUM, setValue);
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier) result = true;
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier) result = true;
             }
             else
             {
@@ -550,7 +550,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.RDI_SET_SW_PART_NUMBER, setValue);
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier) result = true;
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier) result = true;
             }
             else
             {
@@ -574,7 +574,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.RDI_SET_HW_PART_NUMBER, setValue);
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[4] == serviceIdentifier) result = true;
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == serviceIdentifier) result = true;
             }
             else
             {
