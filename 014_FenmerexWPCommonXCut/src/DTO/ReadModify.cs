@@ -104,7 +104,7 @@ namespace Fenmerex.WP.Common.XCut.DTO
         }
 
         /// <summary>
-        /// The property form CommonSE5000ParametersDataProvider.6.cs builds its entries in: type, name,
+        /// The property form CommonSE5000ParametersDataProvider.AdditionalTachoParameters.cs builds its entries in: type, name,
         /// value, list and metadata set one by one, the list's active item marked when IsValueListMode
         /// is set (as the value-list constructor does).
         /// </summary>

@@ -129,7 +129,7 @@ namespace Fenmerex.WP.Common.XCut.DTO
         }
 
         /// <summary>
-        /// The property form CommonSE5000ParametersDataProvider.6.cs sets the limits in.
+        /// The property form CommonSE5000ParametersDataProvider.AdditionalTachoParameters.cs sets the limits in.
         /// </summary>
         public KeyboardDataType Format { get { return DataType; } set { DataType = value; } }
         public int NumberOfCharsForValue { get { return MinParameterLength; } set { MinParameterLength = value; } }

@@ -17,7 +17,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
         protected List<ReadModify> _ReadModifyDisplayItems => r;
         protected List<ReadModify> ReadModifyParameters => r;
 
-        // The reference speed mean filter block (.6.cs names it dafSmfp, the main file symerioSmfp).
+        // The reference speed mean filter block (the AdditionalTachoParameters piece names it dafSmfp, the main file symerioSmfp).
         private SpeedMeanFilterParameters dafSmfp => symerioSmfp;
     }
 }
