@@ -34,10 +34,10 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
     /// Jobs from the wizard definition the menu chains to, resolved from the host's own registrations (HostStart),
     /// with the outside things replaced: the workshop database under the program's own providers and the interface
     /// box (Bench, of the BL tests). The host's start is Windows only: its bootstrapper needs WPF (the models' side of
-    /// these jobs runs under Mono in the BL tests' ProgrammerFlowTests1).
+    /// these jobs runs under Mono in the BL tests' ProgrammerJobTests.ChainedJobs).
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
-    public class ProgrammerFlowTests1
+    public class ChainedJobTests
     {
         private IUnityContainer Start(EnumSupportedCountry country)
         {

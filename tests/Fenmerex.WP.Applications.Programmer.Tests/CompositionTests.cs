@@ -14,7 +14,7 @@ using Double = Fenmerex.WP.Tests.Shared.Double;
 namespace Fenmerex.WP.Applications.Programmer.Tests
 {
     [TestFixture]
-    public class ProgrammerFlowTests2
+    public class CompositionTests
     {
         /// <summary>
         /// The sensor settings press on a digital unit with no variant of its own chains to the digital variant. Windows
