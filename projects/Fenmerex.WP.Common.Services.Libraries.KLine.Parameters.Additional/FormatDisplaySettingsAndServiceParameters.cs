@@ -58,7 +58,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             // These defaults are what the caller receives when the read fails or the model is not
             // listed, so the error code has to be checked before the value is used.
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             // No model check is made here, so any tacho string sends the request. The tacho
             // argument is not used.
@@ -83,7 +83,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                                string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             // No model check is made here either, and the tacho argument is not used.
             theResponse = _klineRoutine.ReadData(boardComms,
@@ -107,7 +107,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                      string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             // Auto country selection is read through the world timezone parameter. There is no
             // model check.
@@ -132,7 +132,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                    string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             // SE5000 models and Efkon/Intellic_1C read the same setting through different
             // requests, but both take the byte at index 7.
@@ -180,7 +180,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                          string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "SE5000") ||
                 (tacho == "SE5000_Connekt"))
@@ -213,7 +213,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             // This array is never filled or returned, because the data goes into
             // ignitionActivityParameters.
             byte[] theReturnData = new byte[NUMBER_OF_PROTOCOL_BYTES];
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
             IgnitionActivityParameters ignitionActivityParameters = new IgnitionActivityParameters();
             DateTimeConversion.DateTimeConversion dtConvert = new DateTimeConversion.DateTimeConversion();
             DateTimeConversion.DateTimeConversion.TimeStruct ignitionDate = new DateTimeConversion.DateTimeConversion.TimeStruct();
@@ -263,7 +263,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                   string tacho)
         {
             string theReturnData = string.Empty;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
             // The buffer has a fixed size of two because exactly two language bytes are read.
             byte[] data = new byte[2];
             ASCIIEncoding theEncoder = new ASCIIEncoding();
@@ -301,7 +301,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                              string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "2400") ||
                 (tacho == "2200") ||                                                                 //1C14.1097.CI
@@ -366,7 +366,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                       bool isDC)
         {
             string theReturnData = string.Empty;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
             DateTimeConversion.DateTimeConversion dtConvert = new DateTimeConversion.DateTimeConversion();
 
             byte[] theArray;
@@ -503,7 +503,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                         string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "SE5000") ||
                 (tacho == "SE5000_Connekt"))
@@ -534,7 +534,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                     string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "SE5000") ||
                 (tacho == "SE5000_Connekt"))
@@ -565,7 +565,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                     string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "SE5000") ||
                 (tacho == "SE5000_Connekt"))
@@ -595,7 +595,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         public Tuple<SpeedMeanFilterParameters, EnumErrorCode> FormatSpeedMeanFilterParameters(IInterfaceComms boardComms,
             string tacho)
         {
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
             SpeedMeanFilterParameters theReturnData = new SpeedMeanFilterParameters();
 
             if ((tacho == "SE5000") || (tacho == "SE5000_Connekt"))
@@ -630,7 +630,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                     string tacho)
         {
             ushort theReturnData = (ushort)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "1381") || (tacho == "1381_1C"))
             {
@@ -664,7 +664,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                              string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "1381") || (tacho == "1381_1C"))
             {
@@ -694,7 +694,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                            string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "1381") || (tacho == "1381_1C"))
             {
@@ -724,7 +724,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                                          string tacho)
         {
             WarningExpiryDateParameters theReturnData = new WarningExpiryDateParameters();
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "1381") || (tacho == "1381_1C"))
             {
@@ -760,7 +760,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                            string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             // Like the next few reads, this one is limited to the 2400/2200 analogue units. The
             // single byte is taken at index 6, which is ANALOGUE_FIRST_DATA_BYTE.
@@ -792,7 +792,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                 string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "2400") || (tacho == "2200"))                                                                       //1C14.1097.CI
             {
@@ -822,7 +822,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "2400") || (tacho == "2200"))                                                                    //1C14.1097.CI
             {
@@ -852,7 +852,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                              string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "2400") || (tacho == "2200"))                                                                       //1C14.1097.CI
             {
@@ -882,7 +882,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                          string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "2400") || (tacho == "2200"))                                                                       //1C14.1097.CI
             {
@@ -912,7 +912,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                 string tacho)
         {
             ushort theReturnData = (ushort)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "2400") || (tacho == "2200"))                                                                      //1C14.1097.CI
             {
@@ -945,7 +945,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                              string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if ((tacho == "2400") || (tacho == "2200"))                                                                       //1C14.1097.CI
             {
@@ -976,7 +976,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                    string tachoVersion)
         {
             string theReturnData = string.Empty;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             byte[] data = new byte[2];
 
@@ -1034,7 +1034,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                   string tacho)
         {
             byte theReturnData = (byte)0x00;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             // This parameter exists only for the Connekt variant, so plain SE5000 gets
             // SoftwareError.
@@ -1066,7 +1066,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
                                                                                 string tacho)
         {
             IgnitionVoltageParameters theReturnData = new IgnitionVoltageParameters();
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
 
             if (tacho == "SE5000_Connekt")
             {
@@ -1104,7 +1104,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             // This string is never assigned a read value. The CHANO bytes are returned in
             // returnClass.
             string theReturnData = string.Empty;
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
             QuarirexChanoNumber returnClass = new QuarirexChanoNumber();
             
             // Only "1381" is accepted here, not "1381_1C". Both read failures are reported as
@@ -1174,7 +1174,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         public Tuple<byte, EnumErrorCode> FormatCentralizedLanguage(IInterfaceComms boardComms,
                                                                     string tacho)
         {
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
             byte theReturnData = 0;
 
             // This is limited to the Connekt variant, and it reads the UI on/off parameter.
@@ -1205,7 +1205,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         public Tuple<byte, EnumErrorCode> FormatSleepActivation(IInterfaceComms boardComms,
                                                                 string tacho)
         {
-            EnumErrorCode theReturnCode = (EnumErrorCode)0x00;
+            EnumErrorCode theReturnCode = EnumErrorCode.NoError;
             byte theReturnData = 0;
 
             // No model check is made, so the request goes out for any tacho string.
