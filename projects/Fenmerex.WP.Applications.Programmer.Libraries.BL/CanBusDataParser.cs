@@ -47,9 +47,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     //250KB
                     //Extract the CAN BUS ID from the data
                     canBusId = receivedData[0][3 + mesgPtr];
-                    canBusId += (uint) ((uint) receivedData[0][2 + mesgPtr] << 8);
-                    canBusId += (uint) ((uint) receivedData[0][1 + mesgPtr] << 16);
-                    canBusId += (uint) ((uint) receivedData[0][0 + mesgPtr] << 24);
+                    canBusId += (uint) receivedData[0][2 + mesgPtr] << 8;
+                    canBusId += (uint) receivedData[0][1 + mesgPtr] << 16;
+                    canBusId += (uint) receivedData[0][0 + mesgPtr] << 24;
                 }
                 else
                 {
@@ -62,16 +62,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         canBusId = 0;
                         // Only the top two identifier bytes are used here, so the switch can match
                         // only ids whose low 16 bits are zero.
-                        canBusId += (uint) ((uint) receivedData[0][1 + mesgPtr] << 16);
-                        canBusId += (uint) ((uint) receivedData[0][0 + mesgPtr] << 24);                        
+                        canBusId += (uint) receivedData[0][1 + mesgPtr] << 16;
+                        canBusId += (uint) receivedData[0][0 + mesgPtr] << 24;                        
                     }
                     else
                     {
                         //Extract the CAN BUS ID from the data
                         canBusId = receivedData[0][3 + mesgPtr];
-                        canBusId += (uint) ((uint) receivedData[0][2 + mesgPtr] << 8);
-                        canBusId += (uint) ((uint) receivedData[0][1 + mesgPtr] << 16);
-                        canBusId += (uint) ((uint) receivedData[0][0 + mesgPtr] << 24);
+                        canBusId += (uint) receivedData[0][2 + mesgPtr] << 8;
+                        canBusId += (uint) receivedData[0][1 + mesgPtr] << 16;
+                        canBusId += (uint) receivedData[0][0 + mesgPtr] << 24;
                     }
                 }
 

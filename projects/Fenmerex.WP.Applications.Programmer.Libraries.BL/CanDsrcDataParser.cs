@@ -46,9 +46,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     //250KB
                     //Extract the CAN BUS ID from the data
                     canBusId = receivedData[0][3 + mesgPtr];
-                    canBusId += (uint) ((uint) receivedData[0][2 + mesgPtr] << 8);
-                    canBusId += (uint) ((uint) receivedData[0][1 + mesgPtr] << 16);
-                    canBusId += (uint) ((uint) receivedData[0][0 + mesgPtr] << 24);
+                    canBusId += (uint) receivedData[0][2 + mesgPtr] << 8;
+                    canBusId += (uint) receivedData[0][1 + mesgPtr] << 16;
+                    canBusId += (uint) receivedData[0][0 + mesgPtr] << 24;
                 }
                 else
                 {
@@ -59,16 +59,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                         //The received msg did not contain any data - see if the TF_LOW register holds any 
                         //pertinent data
                         canBusId = 0;
-                        canBusId += (uint) ((uint) receivedData[0][1 + mesgPtr] << 16);
-                        canBusId += (uint) ((uint) receivedData[0][0 + mesgPtr] << 24);                        
+                        canBusId += (uint) receivedData[0][1 + mesgPtr] << 16;
+                        canBusId += (uint) receivedData[0][0 + mesgPtr] << 24;                        
                     }
                     else
                     {
                         //Extract the CAN BUS ID from the data
                         canBusId = receivedData[0][3 + mesgPtr];
-                        canBusId += (uint) ((uint) receivedData[0][2 + mesgPtr] << 8);
-                        canBusId += (uint) ((uint) receivedData[0][1 + mesgPtr] << 16);
-                        canBusId += (uint) ((uint) receivedData[0][0 + mesgPtr] << 24);
+                        canBusId += (uint) receivedData[0][2 + mesgPtr] << 8;
+                        canBusId += (uint) receivedData[0][1 + mesgPtr] << 16;
+                        canBusId += (uint) receivedData[0][0 + mesgPtr] << 24;
                     }
                 }
 
