@@ -90,7 +90,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.IsTrue(model.StartComms());
             var settings = model.ReturnSensorSettings();
 
-            Assert.AreEqual((EnumSecondSourceOfMotionSupported)1, settings.SecondSourceOfMotion.SecondSourceOfMotionEnabled);
+            Assert.AreEqual(EnumSecondSourceOfMotionSupported.SupportedACAN, settings.SecondSourceOfMotion.SecondSourceOfMotionEnabled);
             // The source lists no hardware part numbers: the second source row stays hidden, and nothing is thrown.
             Assert.IsFalse(model.ConnectedTachographSupportsSecondSourceOfMotion());
             CollectionAssert.IsEmpty(bench.Published.OfType<ThreadingExceptionMessage>());
