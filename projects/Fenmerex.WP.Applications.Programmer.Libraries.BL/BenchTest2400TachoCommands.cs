@@ -406,10 +406,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     result = result.AddHours(commsValues[2]);
                     // Built up from DateTime.MinValue (year 1, Jan 1), so day and month are
                     // one-based and the year field counts from 1985. Example: fields 38/1/6 give
-                    // 2023-01-06.
-                    result = result.AddDays(commsValues[3] - 1);
-                    result = result.AddMonths(commsValues[4] - 1);
+                    // 2023-01-06. The year and month go first, so 29 February is not clamped in the
+                    // non-leap year 1.
                     result = result.AddYears(commsValues[5] + 1985 - 1);
+                    result = result.AddMonths(commsValues[4] - 1);
+                    result = result.AddDays(commsValues[3] - 1);
                     // Adding the offset turns the device time into local time for the stored zone.
                     result = result.Add(utcOffset);
                 }

@@ -886,16 +886,16 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             //32768 pulses is 0.1 m
             //1,000,000 pulses is ~ 3.052m
 
-            if (_belgianDistanceCovered != 0)
+            var belgianTestMileage = _belgianDistanceCovered;
+            if (belgianTestMileage != 0)
             {
-                // Divides and rounds the stored total in place, so each call shrinks it again; a
-                // second call without new pulses returns a value 1,000,000 times smaller. Zero is
-                // left alone and returns zero.
-                _belgianDistanceCovered /= 1000000;
-                _belgianDistanceCovered = (Math.Round(_belgianDistanceCovered, 1, MidpointRounding.AwayFromZero));
+                // Divides and rounds a copy, so the stored total keeps its pulses and a second
+                // call returns the same value. Zero is left alone and returns zero.
+                belgianTestMileage /= 1000000;
+                belgianTestMileage = (Math.Round(belgianTestMileage, 1, MidpointRounding.AwayFromZero));
             }
 
-            return _belgianDistanceCovered;
+            return belgianTestMileage;
         }
 
         private string RemoveLeadingPlusSign(string inputString)

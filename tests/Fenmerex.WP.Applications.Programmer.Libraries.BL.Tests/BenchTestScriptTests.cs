@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
@@ -147,6 +148,42 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.AreEqual(EnumBenchTestCommand.POLL_DRIVER_DUTY, steps[steps.IndexOf(duty) + 1].Command);
             Assert.AreEqual(30, steps[steps.IndexOf(duty) + 2].Time);
             Assert.AreEqual(EnumBenchTestCommand.WAIT, steps[steps.IndexOf(duty) + 2].Command);
+        }
+
+        /// <summary>The 2400's clock read (the bootstrapper's BenchTest2400Model over BenchTest2400TachoCommands) keeps a leap day.</summary>
+        [Test]
+        public void BenchTest_2400ClockReadsTheLeapDay()
+        {
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            var tacho = Analogue("2400", radio: true);
+            BenchModel(tacho); // Seeds the workshop rows the bench model reads.
+            var commands = new BenchTest2400TachoCommands(new KLineMessageRoutines(), tacho, Fingerprint, new ClockTestActionModel(new ClockTestActionDataProvider(Fingerprint), tacho))
+                { Kfactor = 8000, SpeedScale = 125 };
+            var model = new BenchTest2400Model(commands, Settings(tacho), new Bench.CustomBenchTestOnSql(), new Bench.ProgrammerOnSql(), new BenchTestFactory());
+            Assert.IsTrue(model.OpenComms());
+            // Seconds x4, minutes, hours, month, day x4, years since 1985 (39: 2024), offsets + 125.
+            bench.Payload = request => new byte[] { 0, 30, 14, 2, 29 * 4, 39, 125, 125 };
+
+            Assert.AreEqual(new DateTime(2024, 2, 29, 14, 30, 0), model.GetTachoClock());
+        }
+
+        /// <summary>The Belgian distance row (ShowBelgiam8400DistanceStep) may be shown more than once after the pulses are collected.</summary>
+        [Test]
+        public void BenchTest_BelgianDistanceReadsTheSameEachTime()
+        {
+            Country(EnumSupportedCountry.Belguim, "B");
+            var model = BenchModel(Analogue("1324", radio: true));
+            model.Kfactor = 8000;
+            // One capture of 8000 W pulses (word 2), 1 km at K 8000; then nothing more.
+            var frames = new System.Collections.Concurrent.ConcurrentQueue<byte[]>(new[] { Bench.Capture((2, 8000)) });
+            bench.Comms.Returns["get_ReceivedData"] = a => frames.TryDequeue(out var frame) ? frame : new byte[0];
+
+            model.StartCollectingPulses();
+            Assert.IsTrue(System.Threading.SpinWait.SpinUntil(() => frames.IsEmpty, 10000));
+            model.StopCollectingPulses();
+
+            Assert.AreEqual(1.0m, model.GetBelgianTestMileage());
+            Assert.AreEqual(1.0m, model.GetBelgianTestMileage());
         }
 
         [Test]

@@ -414,10 +414,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     dateTime = dateTime.AddMinutes((int)timedata[1]);
                     dateTime = dateTime.AddHours((int)timedata[2]);
                     // Day and month are 1-based, so 1 is subtracted. The year byte counts from
-                    // 1985, so 0 maps to 1985 when added to year 1.
-                    dateTime = dateTime.AddDays(timedata[3] - 1);
-                    dateTime = dateTime.AddMonths(timedata[4] - 1);
+                    // 1985, so 0 maps to 1985 when added to year 1. The year and month go first,
+                    // so 29 February is not clamped in the non-leap year 1.
                     dateTime = dateTime.AddYears((int)timedata[5] + 1985 - 1);
+                    dateTime = dateTime.AddMonths(timedata[4] - 1);
+                    dateTime = dateTime.AddDays(timedata[3] - 1);
 
                     // The local offset is applied after the UTC fields are built.
                     dateTime = dateTime.Add(tacoOffset);

@@ -620,12 +620,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     // below is zero.
                     speed = (double)comms.receivedData[7];
 
-                    string speedHigh = string.Format("{0:x}", comms.receivedData[7]);  //BenchTest: comms.receivedData[8]  motar actual: comms.receivedData[7] 
-                    string speedLow = string.Format("{0:x}", comms.receivedData[8]);   //BenchTest: comms.receivedData[9]  motar actual: comms.receivedData[8] 
-                    // Each byte is written in hex with no leading zero and then padded on the
-                    // right, so a byte below 0x10 becomes its digit followed by 0: 0x05 turns into
-                    // "50", not "05". For example bytes 0x50 and 0x80 give "5080" = 20608, divided
-                    // by 256 = 80.5.
+                    string speedHigh = string.Format("{0:x2}", comms.receivedData[7]);  //BenchTest: comms.receivedData[8]  motar actual: comms.receivedData[7] 
+                    string speedLow = string.Format("{0:x2}", comms.receivedData[8]);   //BenchTest: comms.receivedData[9]  motar actual: comms.receivedData[8] 
+                    // Each byte is written as two hex digits, so 0x05 turns into "05"; the right
+                    // padding below then changes nothing. For example bytes 0x50 and 0x80 give
+                    // "5080" = 20608, divided by 256 = 80.5.
                     speedHigh += "00";
                     speedHigh = speedHigh.Substring(0, 2);
                     
@@ -1079,15 +1078,15 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
         /// <returns>Returns the distance travelled during the Belgian test</returns>
         public decimal GetBelgianTestMileage()
         {
-            // Each call divides the stored total again, so a second call returns a value a
-            // millionth as large; it must be read once per test. For example 12,345,678 becomes
-            // 12.3.
-            if (_belgianDistanceCovered != 0)
+            // A copy is divided, so the stored total keeps its pulses and a second call returns the
+            // same value. For example 12,345,678 becomes 12.3.
+            var belgianTestMileage = _belgianDistanceCovered;
+            if (belgianTestMileage != 0)
             {
-                _belgianDistanceCovered /= 1000000;
-                _belgianDistanceCovered = Math.Round(_belgianDistanceCovered, 1, MidpointRounding.AwayFromZero);
+                belgianTestMileage /= 1000000;
+                belgianTestMileage = Math.Round(belgianTestMileage, 1, MidpointRounding.AwayFromZero);
             }
-            return _belgianDistanceCovered;
+            return belgianTestMileage;
         }
 
         /// <summary>
