@@ -108,7 +108,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             var parameterValues = new SubsystemIdentificationParameter();
             // The reply is decoded as one id byte followed by a two-byte message, so it needs at
             // least ten bytes from the frame start.
-            theResponse = this._klineRoutine.ReadData(boardComms, KlineDigitalRDITypes.SecondaryDTCSupplyThreshold);
+            theResponse = this._klineRoutine.ReadData(boardComms, KlineDigitalRDITypes.SubsystemIdentification);
 
             if (theResponse.status)
             {

@@ -222,10 +222,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (tacho == "1381" || tacho == "1381_1C")
             {
-                // This reads the same RDI as FormatRemoteDownloadCANConfig, but only for 1381
-                // models, and takes bit 0 of the byte at offset 7 as a flag instead of returning
-                // the whole byte.
-                theResponse = _klineRoutine.ReadData(boardComms, KlineDigitalRDITypes.TRANSMIT_ID_FOR_REMOTE_DOWNLOAD_CAN_CMD);
+                // This reads the RDI that FormatSendRemoteDownloadParameters.FormatCAN2RemoteDownload
+                // writes, only for 1381 models, and takes bit 0 of the byte at offset 7 as a flag.
+                theResponse = _klineRoutine.ReadData(boardComms, KlineDigitalRDITypes.E3RemoteDownloadConfig);
                 if (theResponse.status)
                 {
                     // Only the low bit counts, so 0x03 is enabled and 0x02 is disabled.

@@ -78,13 +78,11 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             }
             else if (paramType == ReadModifyParameterType.ActiveDiagnosticVersion)
             {
-                // Version maps to index 1 even though the record stores the variant at index 1.
-                // The position, not the field name, decides which byte is replaced.
-                positionValue = 1;
+                positionValue = 2;
             }
             else if (paramType == ReadModifyParameterType.ActiveDiagnosticVariant)
             {
-                positionValue = 2;
+                positionValue = 1;
             }
             else if (paramType == ReadModifyParameterType.ActiveDiagnosticSession)
             {
