@@ -206,8 +206,8 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pa
             // A new collection drops the user's ticks: the selection returns to the initial one,
             // not the last ticked state.
             DataCollection = new SelectableObservableCollection<T>(model.Filter(matching));
-            // The filtered list must hold every initially selected id, otherwise this throws.
-            DataCollection.PreSelected(model.InitialSelection());
+            // Only the initially selected ids that the filter kept are ticked again.
+            DataCollection.PreSelected(model.InitialSelection().Where(id => DataCollection.Any(item => item.Id == id)));
         }
 
         /// <summary>

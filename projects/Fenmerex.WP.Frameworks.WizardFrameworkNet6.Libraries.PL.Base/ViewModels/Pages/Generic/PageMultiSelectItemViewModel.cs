@@ -117,7 +117,7 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
         public void Search(string matching)
         {
             DataCollection = new SelectableObservableCollection<T>(model.Filter(matching));
-            DataCollection.PreSelected(model.InitialSelection());
+            DataCollection.PreSelected(model.InitialSelection().Where(id => DataCollection.Any(item => item.Id == id)));
         }
         public void ResetSearch()
         {
