@@ -7,6 +7,8 @@ using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataMode
 using Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Libraries.IFBoardComms;
+using Fenmerex.WP.Resources;
+using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Tests.Shared;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -154,6 +156,13 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
                 model.WorkshopSettingsProperty = setting;
                 Assert.That(model.ValidatePropertyForSave(), Is.False, setting.GetType().Name);
             }
+        }
+
+        /// <summary>The number page's label for a setting is its translated resource id (NumberUpdateViewModel).</summary>
+        [Test]
+        public void NumberSetting_AutoCorrectionFactorIsLabelledAsItself()
+        {
+            Assert.That(Utils.Translate(new AutoCorrectionFactor().RetrieveResourceId()), Is.EqualTo(WPResources.AutoCorrFact));
         }
 
         [Test]

@@ -46,7 +46,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataModels
 
         public string RetrieveResourceId()
 		{
-			return "MaxDiscardPerc";
+			return "AutoCorrFact";
 		}
         
         /// <summary>
