@@ -419,6 +419,9 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
 
         private void OpenPortBackgroundWorkerDoWork(object sender, DoWorkEventArgs e)
         {
+            // The run checks its own worker, not the field, which a later activation replaces.
+            var worker = (BackgroundWorker)sender;
+
             // Intialising the countdown timer
             timeoutTimer.Start();
 
@@ -439,11 +442,11 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
                     // ports, three full passes report values 1 to 12.
                     currentNumber++;
 
-                    openPortBackgroundWorker.ReportProgress(currentNumber);
+                    worker.ReportProgress(currentNumber);
 
                     // Checks for cancellation before touching the next port, so a cancel from the
                     // timeout or deactivation never starts a new open attempt.
-                    if (openPortBackgroundWorker.CancellationPending) {repeatCount = 3; break;}
+                    if (worker.CancellationPending) {repeatCount = 3; break;}
 
                     portConfiguration.PortName = portName;
                     Trace.WriteLine("PORT- START OF PORT LOOP " + portName);
@@ -467,7 +470,7 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
 
                     // Checks again after an open attempt, which may block. This marks the run as
                     // cancelled so the completion handler sees e.Cancelled.
-                    if (openPortBackgroundWorker.CancellationPending)
+                    if (worker.CancellationPending)
                     {
                         e.Cancel = true; break;
                     }

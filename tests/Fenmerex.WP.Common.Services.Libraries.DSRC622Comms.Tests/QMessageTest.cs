@@ -1,6 +1,7 @@
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.JsonModels;
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Messages;
 using Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Repositories;
+using Newtonsoft.Json;
 using NUnit.Framework;
 
 namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Tests
@@ -30,6 +31,17 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.Tests
             var message = (PingRsRoot)new QMessageDeserialize().DeserializeJson(response, "PingRsRoot");
             Assert.AreEqual(42, message.Ping_Rs.Id);
             Assert.AreEqual("2.1.0", message.Ping_Rs.PingRsDataElement.Version);
+        }
+
+        /// <summary>The file cancel request is written and read under its own key, as the comms' JSON does.</summary>
+        [Test]
+        public void FileCancelRequestUsesItsOwnKey()
+        {
+            var json = JsonConvert.SerializeObject(new FileCancelRqRoot { FileGet_Rq = new FileCancelRq { Id = 7 } });
+            StringAssert.StartsWith("{\"FileCancel-Rq\":{\"id\":7", json);
+
+            var read = JsonConvert.DeserializeObject<FileCancelRqRoot>("{\"FileCancel-Rq\":{\"id\":7,\"data\":{\"sid\":3}}}");
+            Assert.AreEqual(3, read.FileGet_Rq.FileCancelRqDataElement.SessionId);
         }
     }
 }

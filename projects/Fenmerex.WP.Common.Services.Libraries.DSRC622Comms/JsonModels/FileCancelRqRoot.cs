@@ -71,7 +71,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.DSRC622Comms.JsonModels
 		/// The JSON key comes from this attribute string, not from the property or class name.
 		/// Changing the string changes which key is read and written.
 		/// </summary>
-		[JsonProperty("FileGet-Rq")]
+		[JsonProperty("FileCancel-Rq")]
 		public FileCancelRq FileGet_Rq { get => _fileCancelRq; set => _fileCancelRq = value; }
 
 		/// <summary>
