@@ -29,7 +29,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
         , Caliburn.Micro.IHandle<InvokeKFactorChainedWizardMessage>
     {
         /// <summary>
-        /// Set in InitialisePages, then disposed when a chained re-run is requested.
+        /// Set in InitialisePages, then disposed when a chained re-run is requested; still null
+        /// when the request arrives before the pages are built.
         /// </summary>
         private IKFactorModel _model;
 
@@ -128,7 +129,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK
             // Unsubscribing first stops this instance from also reacting to the chained wizard it
             // is about to start.
             EA.Unsubscribe(this); // Stop subscribing to <see cref="InvokeKFactorChainedWizardMessage"/> now we have received one.
-            this._model.Dispose();
+            this._model?.Dispose();
 
             // The new K-factor wizard is chained to this instance's previous definition rather
             // than to this instance, so chains do not nest deeper with each re-run.

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using Fenmerex.MkIII.Applications.Programmer.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.BL.Interfaces.Models;
@@ -12,7 +15,9 @@ using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
+using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
+using Fenmerex.WP.Applications.Programmer.Libraries.PL.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModelHelpers;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK;
@@ -20,6 +25,8 @@ using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
+using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
+using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.WizardDefinitions;
 using Fenmerex.WP.Resources.Properties;
 using Fenmerex.WP.Tests.Shared;
@@ -97,6 +104,55 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
             page.HandleAsync(Double.Of<IRollingRoadSpeedMessage>(out _, ("Speed", 396f)), CancellationToken.None);
 
             Assert.AreEqual("39.6", page.Speed);
+        }
+
+        /// <summary>Unity as the wizards resolve from it, with an event aggregator that records what is published.</summary>
+        private static IUnityContainer Wizards(List<object> published)
+        {
+            IUnityContainer unity = new UnityContainer();
+            unity.RegisterInstance(Double.Of<IEventAggregator>(out var ea));
+            ea.Returns["PublishAsync"] = a => { published.Add(a[0]); return Task.CompletedTask; };
+            IoC.GetInstance = (type, key) => unity.Resolve(type, key);
+            return unity;
+        }
+
+        /// <summary>The DTC page shows two codes a page: Next on the first of three pages shows the second and stays.</summary>
+        [Test]
+        public void Dtcs_NextShowsTheNextPageOfCodesAndStaysOnThePage()
+        {
+            Wizards(new List<object>());
+            var model = Double.Of<IDTCInformationModel>(out var m);
+            m.Returns["BuildDTCList"] = a => new ObservableCollection<IDTCInformation>(new IDTCInformation[5]);
+            var page = new DTCInformationViewModel(model);
+
+            page.Populate();
+            Assert.IsTrue(SpinWait.SpinUntil(() => page.Options != null, 10000));
+
+            Assert.IsFalse(page.CanWizardMoveForward());
+            Assert.AreEqual(1, page.Options.CurrentPage);
+            Assert.IsTrue(page.CanNext);
+        }
+
+        /// <summary>
+        /// A K-factor repeat reaching a K-factor wizard whose page was never built still starts the new K-factor
+        /// wizard, on its page.
+        /// </summary>
+        [Test]
+        public void KFactor_ARepeatBeforeThePageIsBuiltStartsTheNewKFactorWizard()
+        {
+            var published = new List<object>();
+            var unity = Wizards(published);
+            var model = Double.Of<IKFactorModel>(out _, ("Locale", Double.Of<ICountryType>(out _)));
+            unity.RegisterInstance(model);
+            unity.RegisterInstance(Double.Of<IPageViewContext>(out _));
+            // Unity's scan of the page's members loads WPF, which Mono lacks: the page is made as Unity would.
+            unity.RegisterFactory<KFactorViewModel>(c => new KFactorViewModel(model));
+
+            new KFactorWizardDefinition(new ProgrammerWizardDefinition()).HandleAsync(new InvokeKFactorChainedWizardMessage(), CancellationToken.None);
+
+            var invoked = published.OfType<WizardInvokedMessage>().Single().Wizard;
+            Assert.IsInstanceOf<KFactorWizardDefinition>(invoked.Item1);
+            Assert.IsInstanceOf<KFactorViewModel>(invoked.Item2);
         }
 
         /// <summary>

@@ -160,8 +160,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 		{
 			if (Options != null)
 			{
-				// Paging stays within 0..TotalPages-1. For example, with 2 pages the move from
-				// page 1 is refused, CanNext becomes false, and the result is false.
+				// Next shows the next page of codes and keeps the wizard here; CanNext is false on
+				// the last page, and the result is true only once past it.
 				if (!(Options.CurrentPage + 1 > Options.TotalPages))
 				{
 					Options.CurrentPage++;
@@ -170,7 +170,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 				}
 				CanNext = Options.CurrentPage + 1 < Options.TotalPages;
 				ParentRefresh();
-				return Options.CurrentPage < Options.TotalPages;
+				return Options.CurrentPage >= Options.TotalPages;
 			}
 
 			return false;

@@ -151,9 +151,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
 
                 ParentRefresh();
 
-                // Returns true while still inside the pages, so the wizard moves on only from the
-                // last page.
-                return Options.CurrentPage < Options.TotalPages;
+                // Returns true only once past the last page, so Next shows the next page of codes
+                // and the wizard moves on only from the last page.
+                return Options.CurrentPage >= Options.TotalPages;
             }
             return false;
         }
