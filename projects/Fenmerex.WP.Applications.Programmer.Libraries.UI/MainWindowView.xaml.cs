@@ -39,7 +39,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.UI.Views
 		{
 			// The exit caption is set in code rather than bound, so it must be refreshed here
 			// after a culture change.
-			Exit.Caption = WPResources.NoResource;
+			Exit.Caption = WPResources.WPExit;
 
 			return Task.CompletedTask;
 		}

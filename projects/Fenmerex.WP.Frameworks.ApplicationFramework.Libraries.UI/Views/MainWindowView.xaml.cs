@@ -33,7 +33,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.Views
         {
             // Runs on every culture change, rereading the resource so the caption follows the new
             // language.
-            Exit.Caption = WPResources.NoResource;
+            Exit.Caption = WPResources.WPExit;
             return System.Threading.Tasks.Task.CompletedTask;
         }
     }

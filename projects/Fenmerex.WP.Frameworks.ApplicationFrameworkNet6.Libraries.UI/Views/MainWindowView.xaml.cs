@@ -33,7 +33,7 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.Views
         {
             // Only the exit button is relabelled on a culture change; other captions keep whatever
             // they had.
-            this.Exit.Caption = WPResources.NoResource; 
+            this.Exit.Caption = WPResources.WPExit; 
             
             return Task.CompletedTask;
         }

@@ -122,10 +122,6 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.Views.Dialogs
             // The host is captured here because OnContentRendered needs it; if rendering happens
             // before Loaded, LoadPdf is skipped.
             wfiHost = (WinFormsInteropHost)sender;
-
-            // The help window closes as soon as the host loads, so WindowClosing runs DisposePdf
-            // before any PDF could be started.
-            this.Close();
         }
 
         protected override void OnContentRendered(EventArgs e)
@@ -137,6 +133,10 @@ namespace Fenmerex.WP.Frameworks.ApplicationFramework.Libraries.UI.Views.Dialogs
             {
                 wfiHost.LoadPdf();
                 Trace.WriteLine("Help Window now rendered - now showing help PDFViewer ( PDF loading may still be in progress ).");
+
+                // The help window closes once the viewer has been started, so WindowClosing runs
+                // DisposePdf after the PDF was handed to it.
+                this.Close();
             }
         }
         #endregion

@@ -38,10 +38,8 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.Views.Dia
         {
             Trace.WriteLine("PDFViewer WinFormsHost interop container loaded.");
 
-            // Keeps the host for OnContentRendered and WindowClosing, then closes the window at
-            // once, so this window is never left open for the user.
+            // Keeps the host for OnContentRendered and WindowClosing.
             this.wfiHost = (WinFormsInteropHost) sender;
-            base.Close();
         }
 
         /// <summary>
@@ -58,6 +56,10 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.Views.Dia
             {
                 this.wfiHost.LoadPdf();			// Open PDF Doc member 'DocPath'
                 Trace.WriteLine("Help Window now rendered - now showing help PDFViewer ( PDF loading may still be in progress ).");
+
+                // Closes the window once the viewer has been started, so this window is not left
+                // open for the user.
+                base.Close();
             }
         }
         #endregion Event Handlers
