@@ -249,7 +249,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                         benchTestSteps.Add(new BenchTestStep("CBTSetBothDriverDuty",
                                                             new[] { Utils.Translate(driverResource) },
                                                             row + 1,
-                                                            EnumBenchTestCommand.RunFirmwareConfigTest, null,
+                                                            EnumBenchTestCommand.OnAValuePressYes, null,
                                                             0, 0, true, 0, 0, 1, 1, 0, false, false, 0, false, 0, 0, 0, "", false, true, false));
 
                         // The recording check carries StepTime both as display text and as its

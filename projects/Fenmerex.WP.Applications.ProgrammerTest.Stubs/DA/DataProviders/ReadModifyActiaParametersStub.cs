@@ -60,7 +60,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         /// <summary>
         /// Writes only when at least one legal or CAN entry is dirty. StopComms always runs in
         /// finally, so a save closes the session and the line even when nothing is written.
-        /// SyleliaException reaches the caller and other exceptions are only logged.
+        /// SyleliaException reaches the caller; other exceptions are logged and return false.
         /// </summary>
         public bool SaveAllActiaParams()
         {
@@ -92,15 +92,17 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 
                 if(IsDirty)
                 {
-                    // A failed legal write is only logged and does not stop the CAN write or
-                    // pairing.
+                    // A failed legal write makes the result false but does not stop the CAN write
+                    // or pairing.
                     if(!WriteLegalParams(_LegalParamValues))
                     {
                         Debug.WriteLine("SAVE ALL ACTIA METHOD ERROR:: Error saving legal params");
+                        retVal = false;
                     }
                     if (!WriteCANParams(_CANParamValues))
                     {
                         Debug.WriteLine("SAVE ALL ACTIA METHOD ERROR:: Error saving CAN params");
+                        retVal = false;
                     }
 
                     // Pairing runs after both write groups, and its SyleliaCommunicationException goes
@@ -115,6 +117,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             catch(Exception ex)
             {
                 Debug.WriteLine("SAVE ALL ACTIA METHOD ERROR:: " + ex.Message);
+                retVal = false;
             }
             finally
             {

@@ -230,7 +230,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                             readModifyParam = GetShowRemoteDownload(_byteResponse.Item1.ToString(CultureInfo.InvariantCulture));
                         break;
                     case ReadModifyParameterType.RemoteDownloadCANWakeup:
-                        _byteResponse = formatter.FormatShowRemoteDownload(InterfaceComms, this.TachoType.TachoNameId);
+                        _byteResponse = formatter.FormatCANWakeup(InterfaceComms, this.TachoType.TachoNameId);
                         if (KLineMessageRoutines.CheckForParameterSupported(_byteResponse.Item2))
                             readModifyParam = GetRemoteDownloadCANWakeup(_byteResponse.Item1.ToString(CultureInfo.InvariantCulture));
                         break;
