@@ -620,16 +620,16 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     // below is zero.
                     speed = (double)comms.receivedData[7];
 
-                    string speedHigh = string.Format("{0:x2}", comms.receivedData[7]);  //BenchTest: comms.receivedData[8]  motar actual: comms.receivedData[7] 
-                    string speedLow = string.Format("{0:x2}", comms.receivedData[8]);   //BenchTest: comms.receivedData[9]  motar actual: comms.receivedData[8] 
-                    // Each byte is written as two hex digits, so 0x05 turns into "05"; the right
-                    // padding below then changes nothing. For example bytes 0x50 and 0x80 give
-                    // "5080" = 20608, divided by 256 = 80.5.
-                    speedHigh += "00";
-                    speedHigh = speedHigh.Substring(0, 2);
+                    string speedHigh = string.Format("{0:x}", comms.receivedData[7]);  //BenchTest: comms.receivedData[8]  motar actual: comms.receivedData[7] 
+                    string speedLow = string.Format("{0:x}", comms.receivedData[8]);   //BenchTest: comms.receivedData[9]  motar actual: comms.receivedData[8] 
+                    // Each byte is written in hex with no leading zero and then padded on the
+                    // left, so a byte below 0x10 keeps its value: 0x05 turns into "05". For example
+                    // bytes 0x50 and 0x80 give "5080" = 20608, divided by 256 = 80.5.
+                    speedHigh = "00" + speedHigh;
+                    speedHigh = speedHigh.Substring(speedHigh.Length - 2);
                     
-                    speedLow += "00";
-                    speedLow = speedLow.Substring(0, 2);
+                    speedLow = "00" + speedLow;
+                    speedLow = speedLow.Substring(speedLow.Length - 2);
                     
                     string speedString = speedHigh + speedLow;
                     int intSpeed = Convert.ToInt32(speedString, 16);
