@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -15,7 +14,6 @@ using Fenmerex.WP.Applications.Programmer.Libraries.BL.Models;
 using Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.DataModels;
-using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataModels;
 using Fenmerex.WP.Applications.Programmer.Libraries.DA.Interfaces.DataProviders;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.Messages;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModelHelpers;
@@ -23,6 +21,7 @@ using Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKIII;
 using Fenmerex.WP.Applications.Programmer.Libraries.PL.WizardDefinitions.MK;
 using Fenmerex.WP.Common.Services.Contracts.ComPort;
 using Fenmerex.WP.Common.Services.Contracts.KLine.Messaging;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Pages.Generic;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
@@ -106,6 +105,17 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
             Assert.AreEqual("39.6", page.Speed);
         }
 
+        /// <summary>The digital radio-style tachograph selected from the database's tacho types.</summary>
+        private static Bench.TachoOnSql Tacho(Bench bench, string name, EnumSupportedTachographModel id)
+        {
+            bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", name), ("TachoId", (int)id), ("EnumName", id.ToString()),
+                ("TachoTypeImageFilePath", ""), ("IsDigital", "True"), ("IsAnalogue", "False"), ("IsRadioStyle", "True"), ("HasDilSwitches", "False"),
+                ("KFactorMin", 2400), ("KFactorMax", 25000), ("LFactorMin", 2400), ("LFactorMax", 25000), ("WFactorMin", 2400), ("WFactorMax", 25000));
+            var tachos = new Bench.TachoOnSql();
+            tachos.GetTachoTypeFromDB(name);
+            return tachos;
+        }
+
         /// <summary>Unity as the wizards resolve from it, with an event aggregator that records what is published.</summary>
         private static IUnityContainer Wizards(List<object> published)
         {
@@ -116,14 +126,20 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
             return unity;
         }
 
-        /// <summary>The DTC page shows two codes a page: Next on the first of three pages shows the second and stays.</summary>
+        /// <summary>
+        /// The DTC page over the program's own DTC model and provider on the box shows two codes a page: with five codes
+        /// from a smart reader (no per-code detail request), Next on the first of three pages shows the second and stays.
+        /// </summary>
         [Test]
         public void Dtcs_NextShowsTheNextPageOfCodesAndStaysOnThePage()
         {
-            Wizards(new List<object>());
-            var model = Double.Of<IDTCInformationModel>(out var m);
-            m.Returns["BuildDTCList"] = a => new ObservableCollection<IDTCInformation>(new IDTCInformation[5]);
-            var page = new DTCInformationViewModel(model);
+            var bench = new Bench();
+            // 0x19 0x01: the number of codes (format, count 00 05); 0x19 0x02: five codes of 3 bytes and a status.
+            bench.Payload = request => request[0] != 0x19 ? new byte[0]
+                : request[1] == 0x01 ? new byte[] { 0x01, 0x00, 0x05 } : Enumerable.Range(1, 5).SelectMany(i => new byte[] { 0, 0x23, (byte)i, 0x08 }).ToArray();
+            bench.Sql["usp_CurrentCountry_Select"] = Bench.Row(("CountryId", (int)EnumSupportedCountry.United_Kingdom), ("AlphaRefTag", "UK"), ("CountryDesc", "UK"), ("IsSupported", "True"));
+            var tachos = Tacho(bench, "SmartReader", EnumSupportedTachographModel.TACHO_SMART_READER);
+            var page = new DTCInformationViewModel(new DTCInformationModel(new Bench.SettingsOnSql(tachos), new DTCDataProvider()));
 
             page.Populate();
             Assert.IsTrue(SpinWait.SpinUntil(() => page.Options != null, 10000));
@@ -140,9 +156,12 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
         [Test]
         public void KFactor_ARepeatBeforeThePageIsBuiltStartsTheNewKFactorWizard()
         {
+            var bench = new Bench();
+            bench.Sql["usp_CurrentCountry_Select"] = Bench.Row(("CountryId", (int)EnumSupportedCountry.United_Kingdom), ("AlphaRefTag", "UK"), ("CountryDesc", "UK"), ("IsSupported", "True"));
+            var tachos = new Bench.TachoOnSql();
+            IKFactorModel model = new KFactorModel(new Bench.SettingsOnSql(tachos), new KFactorModelCommsHelper(new KLineMessageRoutines(), tachos, new Bench.FingerprintOnSql()), new DilHandlerModel());
             var published = new List<object>();
             var unity = Wizards(published);
-            var model = Double.Of<IKFactorModel>(out _, ("Locale", Double.Of<ICountryType>(out _)));
             unity.RegisterInstance(model);
             unity.RegisterInstance(Double.Of<IPageViewContext>(out _));
             // Unity's scan of the page's members loads WPF, which Mono lacks: the page is made as Unity would.
@@ -186,12 +205,7 @@ namespace Fenmerex.WP.Applications.Programmer.Tests
             bench.Payload = request => request[0] == 0x22
                 ? new byte[] { (byte)(utc.Second * 4), (byte)utc.Minute, (byte)utc.Hour, (byte)utc.Month, (byte)(utc.Day * 4), (byte)(utc.Year - 1985), 125, (byte)(125 + offsetHours) }
                 : new byte[0];
-            bench.Sql["usp_TachoTypeByTachoNameId_Select"] = Bench.Row(("TachoNameId", "SE5000"), ("TachoId", (int)EnumSupportedTachographModel.SyleliaSE5000),
-                ("EnumName", EnumSupportedTachographModel.SyleliaSE5000.ToString()), ("TachoTypeImageFilePath", ""), ("IsDigital", "True"), ("IsAnalogue", "False"),
-                ("IsRadioStyle", "True"), ("HasDilSwitches", "False"), ("KFactorMin", 2400), ("KFactorMax", 25000), ("LFactorMin", 2400), ("LFactorMax", 25000),
-                ("WFactorMin", 2400), ("WFactorMax", 25000));
-            var tachos = new Bench.TachoOnSql();
-            tachos.GetTachoTypeFromDB("SE5000");
+            var tachos = Tacho(bench, "SE5000", EnumSupportedTachographModel.SyleliaSE5000);
             var page = new ClockTestSendToTachoViewModel(new ClockTestModel(new ClockTestDataProvider(new Bench.FingerprintOnSql()), tachos, new Bench.SettingsOnSql(tachos)));
 
             ((IActivate)page).ActivateAsync().Wait();
