@@ -477,14 +477,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     receivedspeed = result.receivedData[7];
 
                     // Builds a 16-bit big-endian value from bytes 7 and 8 via hex strings.
-                    // Appending "00" and keeping two chars means a byte below 0x10 such as 0x5
-                    // becomes "50", not "05".
+                    // Each byte is padded on the left, so a byte below 0x10 such as 0x5
+                    // becomes "05".
                     string servicedata = string.Format("{0:x}", result.receivedData[7]);
                     string servicedata2 = string.Format("{0:x}", result.receivedData[8]);
-                    servicedata += "00";
-                    servicedata = servicedata.Substring(0, 2);
-                    servicedata2 += "00";
-                    servicedata2 = servicedata2.Substring(0, 2);
+                    servicedata = "00" + servicedata;
+                    servicedata = servicedata.Substring(servicedata.Length - 2);
+                    servicedata2 = "00" + servicedata2;
+                    servicedata2 = servicedata2.Substring(servicedata2.Length - 2);
                     string varreceived = servicedata + servicedata2;
 
                     int rawSpeed = Convert.ToInt32(varreceived, 16);

@@ -224,6 +224,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                                     return;
                                 }
 
+                                if (wFactorTimeoutOccurred)
+                                {
+                                    throw new Fenmerex.WP.Common.XCut.SyleliaExceptions.SyleliaCommunicationException(
+                                        "Timed out waiting for L pulses",
+                                        Fenmerex.WP.Common.XCut.Enum.EnumErrorCode.Communications,
+                                        new Fenmerex.WP.Common.XCut.SyleliaExceptions.SyleliaAppExtendedExceptionInfo());
+                                }
+
                                 theStates.MoveToNextStep();
                                 // Clearing stage1 skips the roller-stop delay when the W factor
                                 // follows straight on from the L factor in this run. The 10 x 100

@@ -207,6 +207,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                                 {
                                     return;
                                 }
+                                if (resetTimeOut)
+                                {
+                                    throw new SyleliaCommunicationException("Timed out waiting for L pulses", EnumErrorCode.Communications, new SyleliaAppExtendedExceptionInfo());
+                                }
                                 initCommsForNewSpeed = false;
                                 //Post complete message
                                 OnLFactorCalculated(new PulseCountEventArgs(lFactorValue, true));

@@ -588,14 +588,14 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             if (HaveMeasuredFrontLFactors)
             {
                 // Needs at least two entries, and four when rear readings are used. If only the
-                // rear readings are measured, the sum holds the rear pair but is still divided by
-                // 4, e.g. 800+802 gives 401.
+                // rear readings are measured, the rear pair alone is averaged, e.g. 800+802 gives
+                // 801.
                 sum = LFactors[0] + LFactors[1];
             }
 
             if (HaveMeasuredRearLFactors)
             {
-                frontWheelHousingTimesOneOrTwo = 4;
+                frontWheelHousingTimesOneOrTwo = (byte)(HaveMeasuredFrontLFactors ? 4 : 2);
                 sum += LFactors[2] + LFactors[3];
             }
 

@@ -150,6 +150,21 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.AreEqual(EnumBenchTestCommand.WAIT, steps[steps.IndexOf(duty) + 2].Command);
         }
 
+        /// <summary>The custom test's speed rows go eight to a screen, the lines of each screen numbered from 1.</summary>
+        [Test]
+        public void BenchTest_CustomTestNumbersEachScreenOfSpeedsFromLineOne()
+        {
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            var rows = Bench.Row(("Speed", 10), ("StepTime", 30), ("DriverActivity_ID", (byte)2), ("DriverActivityTypeDescription", "Work"), ("DriverResourceID", "Work"));
+            for (var speed = 20; speed <= 100; speed += 10) rows.Rows.Add(speed, 30, (byte)2, "Work", "Work");
+            bench.Sql["usp_BenchTestSteps_Select"] = rows;
+            var model = BenchModel(Analogue("1324", radio: false), analogueBenchTestType: 1);
+
+            var lines = model.GetSteps().Where(s => s.Command == EnumBenchTestCommand.SET_TACHO_SPEED && s.Time == 30).Select(s => s.TextPositionIndex);
+
+            CollectionAssert.AreEqual(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 1, 2 }, lines);
+        }
+
         /// <summary>The 2400's clock read (the bootstrapper's BenchTest2400Model over BenchTest2400TachoCommands) keeps a leap day.</summary>
         [Test]
         public void BenchTest_2400ClockReadsTheLeapDay()
@@ -184,6 +199,18 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
             Assert.AreEqual(1.0m, model.GetBelgianTestMileage());
             Assert.AreEqual(1.0m, model.GetBelgianTestMileage());
+        }
+
+        /// <summary>A digital unit's speed (GET_TACHO_SPEED rows) whose high byte is below 0x10: 0x05 0x80 is 5.5 km/h.</summary>
+        [Test]
+        public void BenchTest_DigitalSpeedKeepsAHighByteBelow0x10()
+        {
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            var model = BenchModel(Tacho("SE5000"));
+            bench.Payload = request => request[0] == 0x22 ? new byte[] { 0x05, 0x80, 0, 0 } : new byte[0];
+            Assert.IsTrue(model.OpenComms());
+
+            Assert.AreEqual(5.5, model.GetTachoSpeed());
         }
 
         [Test]

@@ -287,7 +287,8 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
         /// <summary>
         /// A value picked from a row's list (ReadModifyViewModel.ValueListSelected) is written under the record the
-        /// row was read from, and the row reads it back: the CAN group's ACAN type and the output group's D4 pin.
+        /// row was read from, and the row reads it back: the CAN group's ACAN type, the output group's D4 pin and the
+        /// illumination group's offset typed on the pad.
         /// </summary>
         [Test]
         public void ReadModify_APickedValueIsWrittenToItsRecordAndReadBack()
@@ -303,6 +304,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
 
             Pick(model, ReadModifyParameterGroupType.CanBusParameters, ReadModifyParameterType.ACANType, WPResources.WPCANFAST, "2E-FD-4F-01");
             Pick(model, ReadModifyParameterGroupType.OutputParameters, ReadModifyParameterType.D4PinFunction, WPResources.LowSpeed, "2E-FD-08-02");
+            Pick(model, ReadModifyParameterGroupType.IlluminationParameters, ReadModifyParameterType.IlluminationOffset, "5", "2E-FF-AB-05");
         }
 
         /// <summary>The output group's card support, read and shown on a Connekt only, is written there and read back.</summary>

@@ -584,8 +584,6 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             switch (TachoType.TachoId)
             {
                 case EnumSupportedTachographModel.DTCO1381_1B:
-                case EnumSupportedTachographModel.SE5000:
-                case EnumSupportedTachographModel.FENMEREX_SE5000_Connekt:
                     return false;
 
                 default:

@@ -178,11 +178,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                                                             false, 0, 0, 0, "", false, false, false, 0, false, false));
 
                     // The break depends on the row index, not on how many steps were added, and it
-                    // comes after the row's own step. For example, row 8 becomes step 9 and a
-                    // separator follows, so countOffset becomes 8. Row 9 then becomes 9 + 1 - 8 =
-                    // 2. When row 8 is skipped because of a null, no break is inserted at that
+                    // comes after the row's own step. For example, row 7 becomes step 8 and a
+                    // separator follows, so countOffset becomes 8. Row 8 then becomes 8 + 1 - 8 =
+                    // 1. When row 7 is skipped because of a null, no break is inserted at that
                     // point.
-                    if (row > 0 && row % 8 == 0)
+                    if ((row + 1) % 8 == 0)
                     {
                         benchTestStepList.Add(new BenchTestStep("", null, 0, EnumBenchTestCommand.NONE, null, 0, 0, false, 0, 0, 0, 1, 0, false, false, 0, true, 0, 0, 0, "", false, false, false, 0, false, false));
                         countOffset += 8;

@@ -330,17 +330,16 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         {
             var responseMessage = this._kLine.StartKlineSession(this._interfaceComms, (byte)KlineMessage.KlineMessageTypes.Connection, true);
             this.CheckResponseMessageStatus(responseMessage);
-            // The session type is marked as Connection before security runs, so a security failure
-            // that throws still leaves it marked and the next call will not restart the session.
-            this.CurrentSessionType = KlineMessage.KlineMessageTypes.Connection;
 
             responseMessage = this._kLine.SecurityProcess(this._interfaceComms, tachoNameId, string.Empty);
             this.CheckResponseMessageStatus(responseMessage);
 
-            this._kLine.WriteFingerPrint(this._interfaceComms, tachoNameId, this._fingerprint);
-            
-            // This checks the security response again, not the fingerprint write.
+            responseMessage = this._kLine.WriteFingerPrint(this._interfaceComms, tachoNameId, this._fingerprint);
             this.CheckResponseMessageStatus(responseMessage);
+
+            // The session type is marked as Connection only once every step has passed, so a step
+            // that throws leaves the next call to start the session again.
+            this.CurrentSessionType = KlineMessage.KlineMessageTypes.Connection;
         }
 
         protected void CheckResponseMessageStatus(Common.Services.Libraries.KLine.KlineHeader.responseMesssage responseMessage)

@@ -178,11 +178,11 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                                                              0,
                                                              0, false, 0, 0, 0, 1, 0, false, false, stepTime.Value, false, 0, 0, 0));
 
-                        // Inserts a section boundary after the 9th, 17th, 25th... row (row 8, 16,
-                        // 24...), but only when that row produced a step; a row skipped for a null
-                        // Speed or StepTime at such an index inserts no boundary and adds nothing
-                        // to lineJump.
-                        if (row > 0 && row % 8 == 0)
+                        // Inserts a section boundary after the 8th, 16th, 24th... row (row 7, 15,
+                        // 23...), so each section is numbered 1 to 8, but only when that row produced
+                        // a step; a row skipped for a null Speed or StepTime at such an index inserts
+                        // no boundary and adds nothing to lineJump.
+                        if ((row + 1) % 8 == 0)
                         {
                             benchTestSteps.Add(new BenchTestStep("", null, 0, EnumBenchTestCommand.SectionBoundary, null, 0, 0, false, 0, 0, 0, 1, 0, false, false, 0, true, 0, 0, 0));
                             lineJump += 8;

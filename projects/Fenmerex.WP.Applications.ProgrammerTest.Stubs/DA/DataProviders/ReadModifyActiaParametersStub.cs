@@ -92,8 +92,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
                 
                 if(IsDirty)
                 {
-                    // A failed legal write makes the result false but does not stop the CAN write
-                    // or pairing.
+                    // A failed legal write makes the result false but does not stop the CAN write;
+                    // pairing runs only when both writes succeeded.
                     if(!WriteLegalParams(_LegalParamValues))
                     {
                         Debug.WriteLine("SAVE ALL ACTIA METHOD ERROR:: Error saving legal params");
@@ -107,7 +107,10 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 
                     // Pairing runs after both write groups, and its SyleliaCommunicationException goes
                     // to the caller.
-                    SmartachPairSender();
+                    if (retVal)
+                    {
+                        SmartachPairSender();
+                    }
                 }
             }
             catch(SyleliaException)

@@ -300,8 +300,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 			//Get the correct parameter to save...
 			var modifyParameter = ReadModify.Utility.ExtractParameter(readModifyParams, type);
 
-			// SE4400, SE4000Elec and SE5000 never save single parameters, so all their saves
-			// report Fail.
+			// SE4400 and SE4000Elec never save single parameters, so all their saves report
+			// Fail.
 			if (CanTachoSaveSingleParams())
 			{
 				//Determine which parameter to save...
@@ -422,7 +422,6 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
 			{
 				case EnumSupportedTachographModel.SE4400:
 				case EnumSupportedTachographModel.SE4000Elec:
-				case EnumSupportedTachographModel.SE5000:
 					canSaveParams = false;
 					break;
 			}
