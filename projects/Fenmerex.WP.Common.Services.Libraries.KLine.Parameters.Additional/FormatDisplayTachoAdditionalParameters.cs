@@ -372,7 +372,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         {
             EnumErrorCode errorCode = 0;
             SubsystemIdentificationParameter subsystemId = new SubsystemIdentificationParameter();
-            theResponse = _klineRoutine.ReadData(boardComms, (KlineMessage.KlineDigitalRDITypes)0xFE4b);
+            theResponse = _klineRoutine.ReadData(boardComms, KlineMessage.KlineDigitalRDITypes.KLINE_RDI_SUBSYS_IDS);
             if (theResponse.status)
             {
                 subsystemId.IdentificationId = theResponse.receivedData[DIGITAL_FIRST_DATA_BYTE];

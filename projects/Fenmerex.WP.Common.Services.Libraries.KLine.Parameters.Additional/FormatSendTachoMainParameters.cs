@@ -121,8 +121,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         /// <param name="configurationList"></param>
         public bool FormatQUARIREXConfigurationList(IInterfaceComms boardComms, QUARIREXConfigurationList configurationList)
         {
-            // The method makes two writes in sequence. The result reflects only the last positive
-            // reply, so a failed first write is hidden if the second succeeds.
+            // The method makes two writes in sequence. The result is true only when both replies
+            // are positive with the expected service identifier.
             bool formatResult = false;
 
             Byte[] bytes = configurationList.Data();
@@ -159,9 +159,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (theResponse.status == true)
             {
-                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] == 110)
+                if (theResponse.receivedData[LONG_RESPONSE_SID_POSITION] != 110)
                 {
-                    formatResult = true;
+                    formatResult = false;
                 }
             }
             else

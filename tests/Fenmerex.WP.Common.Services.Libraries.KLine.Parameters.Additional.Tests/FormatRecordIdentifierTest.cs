@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Fenmerex.WP.Common.Services.Libraries.KLine.Messaging;
+using Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.CompoundParameters;
 using Fenmerex.WP.Common.XCut.Enum;
 using Fenmerex.WP.Tests.Shared;
 using Kline.Parameters.Additional.CompoundParameters;
@@ -42,6 +43,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Test
         }
 
         [Test]
+        public void FormatSubsystemIdentification_TachoAdditionalReadsBackTheRecordTheSendWrote()
+        {
+            OnUnit(new FormatSendTachoAdditionalParameters()).FormatSubsystemIdentification(null,
+                new SubsystemIdentificationParameter { IdentificationMessage = 0x1234 }, ReadModifyParameterType.VehicleOdometerId, "05", 0x6E);
+
+            var result = OnUnit(new FormatDisplayTachoAdditionalParameters()).FormatSubsystemIdentification(null);
+
+            Assert.AreEqual(5, result.subsystemId.IdentificationId);
+            Assert.AreEqual(0x1234, result.subsystemId.IdentificationMessage);
+        }
+
+        [Test]
         public void FormatCAN2RemoteDownload_ReadsBackTheFlagTheSendWrote()
         {
             OnUnit(new FormatSendRemoteDownloadParameters()).FormatCAN2RemoteDownload(null, "1381", true, 0x6E);
@@ -65,6 +78,29 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Test
 
             // The record is status, variant, version, session.
             CollectionAssert.AreEqual(new byte[] { 1, 2, 9, 4 }, records[Rdi.KLINE_RDI_ACTIVE_DIAGNOSTIC]);
+        }
+
+        [Test]
+        public void FormatQUARIREXConfigurationList_EnablingAnEntryWithOtherBitsSendsTheEnableMessage()
+        {
+            var list = new QUARIREXConfigurationList(new byte[] { 0xfd, 0x20, 0x02, 0x00 }) { EnableChassisId = true };
+
+            OnUnit(new FormatSendTachoMainParameters()).FormatQUARIREXConfigurationList(null, list);
+
+            CollectionAssert.AreEqual(list.CHID_ENABLE_MESSAGE, records[Rdi.KLINE_RDI_ENABLE_CHANGE_CHASSIS_ID]);
+        }
+
+        [Test]
+        public void FormatQUARIREXConfigurationList_AnUnconfirmedListWriteIsNoSuccess()
+        {
+            var send = new FormatSendTachoMainParameters();
+            var routines = Double.Of<IKLineMessageRoutines>(out var unit);
+            // Both writes answer positively; the list write's reply carries another service identifier than 0x6E.
+            unit.Returns["WriteData"] = a => new KlineHeader.responseMesssage
+                { status = true, receivedData = new byte[] { 0, 0, 0, 0, (byte)((Rdi)a[1] == Rdi.KLINE_RDI_SOMETHING_HIGH ? 0x7B : 0x6E) } };
+            typeof(FormatSendTachoMainParameters).GetField("_klineRoutine", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(send, routines);
+
+            Assert.IsFalse(send.FormatQUARIREXConfigurationList(null, new QUARIREXConfigurationList()));
         }
     }
 }

@@ -58,8 +58,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Comp
             }
             set
             {
-                // Enabling ORs the flag into an existing entry, so other bits already set in bytes
-                // 2 and 3 stay set. If no entry exists, the first free slot is used. Disabling
+                // Enabling sets an existing entry's bytes 2 and 3 to 01 00, the value the getter
+                // reads as enabled. If no entry exists, the first free slot is used. Disabling
                 // drops the entry and appends a free slot, keeping the count the same. The method
                 // returns straight after changing the list, so the loop is never resumed. Throws
                 // when enabling and there is no matching entry and no free slot to use.
@@ -69,8 +69,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Comp
                     {
                         if (value)
                         {
-                            _value[2] |= CHID_ENABLED[2];
-                            _value[3] |= CHID_ENABLED[3];
+                            _value[2] = CHID_ENABLED[2];
+                            _value[3] = CHID_ENABLED[3];
 
                         }
                         else
