@@ -142,8 +142,8 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
 
         public CustomPaginObservableCollection<T> CurrentPage()
         {
-            // Pages over the items visible in this instance, not over backup.
-            return new CustomPaginObservableCollection<T>(this.Select(x => x).Skip(CurrentItem).Take(MaxItemsToDisplay).ToList());
+            // This instance holds only the visible page, so its items are the current page.
+            return new CustomPaginObservableCollection<T>(this.Select(x => x).Take(MaxItemsToDisplay).ToList());
            
         }
 
@@ -186,7 +186,7 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.BL.Models
            return backup.Count;
         }
 
-        public bool CanPrevoius => CurrentItem - MaxItemsToDisplay < 0;
+        public bool CanPrevoius => CurrentItem - MaxItemsToDisplay >= 0;
 
         public bool CanNext => CurrentItem + MaxItemsToDisplay <= backup.Count;
 

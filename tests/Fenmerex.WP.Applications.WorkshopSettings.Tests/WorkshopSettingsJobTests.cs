@@ -91,6 +91,16 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
         }
 
         [Test]
+        public void EditCompanyDetails_LocationFlagResetInTheFlagRowIsASuccess()
+        {
+            var model = new AddressUpdateModel(SqlStandIn.Of<CompanyDetailsDataProvider>(out var company));
+
+            // the procedure resets the one flag row: one row affected
+            Assert.That(model.ResetWorkshopLocationFlag(), Is.True);
+            Assert.That(company.Call("usp_ResetOptimoGnssLocationFlag"), Is.Not.Null);
+        }
+
+        [Test]
         public void EditWorkshopSettings_StationNumberGoesToTheWorkshopSettingsProcedure()
         {
             var model = UpdateModel(out var company, out var settings, out _, out _);
@@ -260,6 +270,20 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Tests
             model.SaveSelectedBenchTestType();
 
             Assert.That(sql.Call("usp_AnalogueBenchTestType_Update")["@benchTestTypeID"], Is.EqualTo((short)1));
+        }
+
+        [Test]
+        public void CustomBenchTest_StepsPagedOnwardAreTheCurrentPage()
+        {
+            var steps = new CustomPaginObservableCollection<string> { TotalMaxItems = 10 };
+            for (var i = 0; i < 10; i++) steps.Add(i.ToString());
+
+            // the speed page: 7 steps first, then Next shows 8 at a time
+            steps.First(7);
+            steps.NextPage(8);
+
+            Assert.That(steps.CurrentPage(), Is.EqualTo(new[] { "7", "8", "9" }));
+            Assert.That(steps.CanPrevoius, Is.True);
         }
     }
 }

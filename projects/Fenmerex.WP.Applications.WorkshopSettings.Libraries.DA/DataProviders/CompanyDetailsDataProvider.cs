@@ -80,12 +80,12 @@ namespace Fenmerex.WP.Applications.WorkshopSettings.Libraries.DA.DataProviders
         }
 
         /// <summary>
-        /// Success here means Execute returned 0. A result greater than zero counts as failure.
+        /// Succeeds when any row is affected, as the updates above do.
         /// </summary>
         public bool ResetWorkshopLocationFlag()
         {
             var returnValue = Execute("usp_ResetOptimoGnssLocationFlag", null);
-            return returnValue == 0;
+            return returnValue > 0;
         }
     }
 }
