@@ -136,6 +136,10 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels.Pages
                 ParameterColHeading = ResourceResx.PARAMETER;
                 ErrorCauseColHeading = ResourceResx.ERROR;
                 
+                // The page is kept when the user goes back and writes again, so only the last
+                // write's faults are listed.
+                Options.Clear();
+
                 // In each fault tuple, Value is the parameter and Key is the exception. The
                 // readable reason comes from the inner exception's message.
                 foreach ((ITachoParameter Value, Exception Key) fault in model.Faults)

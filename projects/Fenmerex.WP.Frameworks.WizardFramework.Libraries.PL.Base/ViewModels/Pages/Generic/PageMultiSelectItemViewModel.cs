@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.PL.Lists;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts;
@@ -34,6 +35,12 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pa
         /// selected item in the list
         /// </summary>
         private T selectedItem;
+
+        /// <summary>
+        /// ids ticked when the list was last rebuilt by a search, so the ticks of items that a
+        /// search hides come back when they are listed again
+        /// </summary>
+        private IList<int> ticked = new List<int>();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PageMultiSelectItemViewModel{T}"/> class.
@@ -203,11 +210,13 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pa
         /// <param name="matching">The matching.</param>
         public void Search(string matching)
         {
-            // A new collection drops the user's ticks: the selection returns to the initial one,
-            // not the last ticked state.
+            // A new collection keeps the user's ticks: those of the listed items, and those kept
+            // from items that an earlier search hid.
+            ticked = ticked.Where(id => DataCollection.All(item => item.Id != id)).Union(DataCollection.Selected()).ToList();
             DataCollection = new SelectableObservableCollection<T>(model.Filter(matching));
-            // Only the initially selected ids that the filter kept are ticked again.
-            DataCollection.PreSelected(model.InitialSelection().Where(id => DataCollection.Any(item => item.Id == id)));
+            // Only the ticked ids that the filter kept are ticked again.
+            DataCollection.PreSelected(ticked.Where(id => DataCollection.Any(item => item.Id == id)));
+            RefreshAll();
         }
 
         /// <summary>
@@ -215,8 +224,10 @@ namespace Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pa
         /// </summary>
         public void ResetSearch()
         {
+            ticked = ticked.Where(id => DataCollection.All(item => item.Id != id)).Union(DataCollection.Selected()).ToList();
             DataCollection = new SelectableObservableCollection<T>(model.GetList());
-            DataCollection.PreSelected(model.InitialSelection());
+            DataCollection.PreSelected(ticked);
+            RefreshAll();
         }
     }
 }

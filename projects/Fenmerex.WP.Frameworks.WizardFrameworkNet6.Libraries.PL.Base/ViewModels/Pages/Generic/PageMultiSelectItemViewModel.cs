@@ -1,6 +1,7 @@
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.PL.Lists;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Contracts.UI.ViewContexts;
 using Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.Utils;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModels.Pages.Generic
@@ -13,6 +14,9 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
         private readonly ISelectableFilterableDataList<T> model;
         private T selectedItem;
         private SelectableObservableCollection<T> dataCollection;
+        // Ids ticked when the list was last rebuilt by a search, so the ticks of items that a
+        // search hides come back when they are listed again.
+        private IList<int> ticked = new List<int>();
 
         public PageMultiSelectItemViewModel(
             ISelectableFilterableDataList<T> model, 
@@ -46,8 +50,8 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
         public bool CanNone => DataCollection.Selected().Count > 0;
 
         /// <summary>
-        /// Next needs at least one ticked item in the visible list, so an item ticked before a
-        /// narrowing search does not count.
+        /// Next needs at least one ticked item in the visible list, so a ticked item that a
+        /// narrowing search hides does not count.
         /// </summary>
         public override bool CanNext => DataCollection.Any(di => di.Selected);
 
@@ -111,18 +115,22 @@ namespace Fenmerex.WP.Frameworks.WizardFrameworkNet6.Libraries.PL.Base.ViewModel
         }
 
         /// <summary>
-        /// Builds a new collection from the model and ticks it from the initial selection again, so
-        /// unsaved ticks are lost when searching or resetting.
+        /// Builds a new collection from the model and ticks it from the user's ticks, those of the
+        /// listed items and those kept from items that an earlier search hid.
         /// </summary>
         public void Search(string matching)
         {
+            ticked = ticked.Where(id => DataCollection.All(item => item.Id != id)).Union(DataCollection.Selected()).ToList();
             DataCollection = new SelectableObservableCollection<T>(model.Filter(matching));
-            DataCollection.PreSelected(model.InitialSelection().Where(id => DataCollection.Any(item => item.Id == id)));
+            DataCollection.PreSelected(ticked.Where(id => DataCollection.Any(item => item.Id == id)));
+            RefreshAll();
         }
         public void ResetSearch()
         {
+            ticked = ticked.Where(id => DataCollection.All(item => item.Id != id)).Union(DataCollection.Selected()).ToList();
             DataCollection = new SelectableObservableCollection<T>(model.GetList());
-            DataCollection.PreSelected(model.InitialSelection());
+            DataCollection.PreSelected(ticked);
+            RefreshAll();
         }
 
     }
