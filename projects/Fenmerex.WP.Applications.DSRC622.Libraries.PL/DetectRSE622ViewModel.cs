@@ -136,8 +136,21 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
             // The constructor already rejects a null model, so this check never fails here.
             if(dsrcRSE622Model != null)
             {
-                dsrcRSE622Model.ClosePort();
-                dsrcRSE622Model.Dispose();
+                // While the port search is still running, its worker may be inside the model, so
+                // the model is closed and disposed only once that worker has finished.
+                if (openPortBackgroundWorker.IsBusy)
+                {
+                    openPortBackgroundWorker.RunWorkerCompleted += (s, e) =>
+                    {
+                        dsrcRSE622Model.ClosePort();
+                        dsrcRSE622Model.Dispose();
+                    };
+                }
+                else
+                {
+                    dsrcRSE622Model.ClosePort();
+                    dsrcRSE622Model.Dispose();
+                }
             }
             
             return base.Cancel();
@@ -453,7 +466,8 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
                     if (dsrcRSE622Model.OpenPort(portConfiguration))
                     {
                         Trace.WriteLine("PORT- PORT HAS BEEN OPENED " + portName);
-                        if ( dsrcRSE622Model.IsPortOperational())
+                        // A cancel that came during the check leaves the device unconnected.
+                        if ( dsrcRSE622Model.IsPortOperational() && !worker.CancellationPending)
                         {
                             Trace.WriteLine("PORT- PORT IS OPERATIONAL " + portName);
                             // The wizard is not advanced here. It moves on only when the model

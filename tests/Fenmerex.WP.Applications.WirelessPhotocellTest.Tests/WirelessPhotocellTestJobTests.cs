@@ -41,6 +41,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Tests
             var box = Double.Of<IInterfaceComms>(out comms, ("ReceivedData", reply));
             var manager = Double.Of<IAllocationManager>(out alloc);
             alloc.Returns["RequestComPort"] = a => box;
+            statuses.Clear();
             var ea = new EventAggregator();
             ea.SubscribeOnPublishedThread(this);
             IoC.GetInstance = (type, key) => type == typeof(IEventAggregator) ? ea : (object)manager;
@@ -68,6 +69,27 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Tests
             Assert.That(statuses.Select(s => s.PulsesCaptured), Is.EqualTo(new byte[] { 0, 1, 1 }));
             Assert.IsFalse(statuses.Last().TestInProgress);
             Assert.IsTrue(statuses.Last().TestPassed);
+        }
+
+        [Test]
+        public void Dispose_EndsAPulseCaptureOnAUnitThatNeverPulses()
+        {
+            var model = Photocell(null);
+            var waiting = new ManualResetEventSlim();
+            comms.Returns["WaitForResponse"] = a =>
+            {
+                if (!(a[2] is CancellationToken token)) return false;
+                waiting.Set();
+                Thread.Sleep(10);
+                return token.IsCancellationRequested ? EnumWaitForResponseResult.Stopped : EnumWaitForResponseResult.TimedOut;
+            };
+            var capture = Task.Run(() => model.StartPhotocellWheelPulseCapture());
+            Assert.IsTrue(waiting.Wait(5000));
+
+            model.Dispose(); // the page leaving
+
+            Assert.IsTrue(capture.Wait(5000), "capture still waiting for a pulse");
+            Assert.IsFalse(capture.Result);
         }
 
         [Test]

@@ -54,7 +54,7 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.Models
         /// <summary>
         /// One cancellation token 
         /// </summary>
-        private readonly CancellationTokenSource tokenSource;
+        private CancellationTokenSource tokenSource;
 
         /// <summary>
         ///  One cancellation token 
@@ -104,6 +104,13 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.Models
         /// </summary>
         public void RunWirelessPhotocellTest()
         {
+            // A source cancelled when the page was left is replaced, so a test started after the
+            // page is shown again can wait for pulses.
+            if (tokenSource.IsCancellationRequested)
+            {
+                tokenSource = new CancellationTokenSource ( );
+            }
+
             // The test runs on a background task, so the caller returns at once and the result
             // arrives only through the published status message. An exception inside the task is
             // not seen by the caller.
@@ -216,8 +223,8 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.Models
 
             MyInterfaceComms.SendMessage(MessageTypes.ApplyWheelPulseCapture, PULSE_CAPTURE_MSG_LENGTH, thePulseCaptureMessage);
 
-            // The token comes from one source created in the constructor. Once that source is
-            // cancelled, every later capture loop sees the Stopped result.
+            // The token comes from the current source. Once Dispose has cancelled it, every later
+            // capture loop sees the Stopped result until the next run replaces the source.
             token = tokenSource.Token;
 
             // With no cancellation this loop has no limit on attempts. A 3000 timeout or any
@@ -261,6 +268,14 @@ namespace Fenmerex.WP.Applications.WirelessPhotocellTest.Libraries.BL.Models
         #endregion
 
         #region DisposableObject
+
+        /// <summary>Ends a capture still waiting for pulses, so it gives the com port back, on
+        /// every call, as the page disposes the model each time it is left.</summary>
+        public override void Dispose()
+        {
+            tokenSource.Cancel ( );
+            base.Dispose ( );
+        }
 
         /// <summary>Disposes of managed resources.</summary>
         protected override void DisposeOfManagedObjects()
