@@ -434,9 +434,18 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
                 Common.Services.Libraries.UDS.UDSMessage
                     .BuildRequestFileTransfer(
                 Common.Services.Libraries.UDS.UDSMessage
-                    .FileTransferMode.ADD_FILE,
+                    .FileTransferMode.RESUME_FILE,
                 fileName, 0x0, fileLength);
             SendMessage();
+            // After the block length (Data[1] bytes from Data[2]) and the data format comes the
+            // 8-byte big-endian file position the unit already holds, where the upload goes on.
+            var position = 3 + UDSMessage!.Data[1];
+            fileLength = 0;
+            for (var i = 0; i < 8; i++)
+            {
+                fileLength <<= 8;
+                fileLength += UDSMessage.Data[position + i];
+            }
             timer.Start();
         }
 

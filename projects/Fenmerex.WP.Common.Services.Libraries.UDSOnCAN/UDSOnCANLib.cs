@@ -371,9 +371,21 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN
             {
                 semaphore.WaitOne();
                 {
-                    UDSMessage = UDSMessage.BuildRequestFileTransfer(UDSMessage.FileTransferMode.AddFile, fileName, 0, fileLength);
+                    UDSMessage = UDSMessage.BuildRequestFileTransfer(UDSMessage.FileTransferMode.ResumeFile, fileName, 0, fileLength);
                     
                     SendMessage();
+
+                    // After the block length (Data[1] bytes from Data[2]) and the data format comes
+                    // the 8-byte big-endian file position the unit already holds, where the upload
+                    // goes on.
+                    int position = 3 + UDSMessage.Data[1];
+                    fileLength = 0;
+
+                    for (int i = 0; i < 8; i++)
+                    {
+                        fileLength = fileLength << 8;
+                        fileLength = fileLength + UDSMessage.Data[position + i];
+                    }
                 }
             }
             finally

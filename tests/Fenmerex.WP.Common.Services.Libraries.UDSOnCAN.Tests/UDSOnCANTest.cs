@@ -45,7 +45,30 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN.Tests
             Assert.AreEqual(sent[1][..4], sent[0][..4]);
         }
 
-        /// <summary>Keeps the CAN frames handed to the box for transmission.</summary>
+        /// <summary>
+        /// Resuming an interrupted upload asks the unit to resume the file (mode 6), not to add it anew (mode 1), and
+        /// hands back the file position the unit answers (78 06, block length 01 FF, format 00, position 0x1234).
+        /// </summary>
+        [Test]
+        public void ResumeFileRequestResumesAndGivesThePositionToGoOnFrom()
+        {
+            byte[] answer = { 0x00, 0x00, 0x00, 0x00, 0x08, 0x10, 0x0D, 0x78, 0x06, 0x01, 0xFF, 0x00, 0x00,
+                              0x00, 0x00, 0x00, 0x00, 0x08, 0x21, 0x00, 0x00, 0x00, 0x00, 0x00, 0x12, 0x34 };
+            var sent = new List<byte[]>();
+            var box = new ProxyGenerator().CreateInterfaceProxyWithTarget(InterfaceBoxStandIn.Answering(answer), new SentFrames(sent));
+            using var uds = new UDSOnCAN(box);
+            ulong fileLength = 0x5000;
+
+            uds.ResumeFileRequest("a", ref fileLength);
+
+            Assert.AreEqual(new byte[] { 0x10, 0x0F, 0x38, 0x06 }, sent[0][5..9]);
+            Assert.AreEqual(0x1234UL, fileLength);
+        }
+
+        /// <summary>
+        /// Keeps the CAN frames handed to the box for transmission; after a first frame the box gives the unit's
+        /// flow control (continue, no further waits) before the answer.
+        /// </summary>
         private sealed class SentFrames : IInterceptor
         {
             private readonly List<byte[]> sent;
@@ -56,7 +79,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDSOnCAN.Tests
             {
                 if (invocation.Method.Name == "SendMessage" && invocation.Arguments[0] is MessageTypes.TransmitDataMessage && invocation.Arguments[^1] is byte[] frame)
                     sent.Add(frame);
-                invocation.Proceed();
+                if (invocation.Method.Name == "get_ReceivedData" && sent.Count > 0 && (sent[^1][5] & 0xF0) == 0x10)
+                    invocation.ReturnValue = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x03, 0x30, 0x00, 0x00 };
+                else
+                    invocation.Proceed();
             }
         }
     }

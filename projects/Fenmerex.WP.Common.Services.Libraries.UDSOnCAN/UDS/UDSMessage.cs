@@ -37,8 +37,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDS
         {
             AddFile = 0x01,
             DeleteFile = 0x02,
+            ResumeFile = 0x06,
             ADD_FILE = AddFile,
             DELETE_FILE = DeleteFile,
+            RESUME_FILE = ResumeFile,
         }
 
         public enum RoutineControlOption : byte
@@ -100,8 +102,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.UDS
         }
 
         /// <summary>
-        /// Mode, 2-byte name length, ASCII name; adding a file also sends the data format, the
-        /// size length and the uncompressed and compressed sizes (both fileLength).
+        /// Mode, 2-byte name length, ASCII name; adding or resuming a file also sends the data
+        /// format, the size length and the uncompressed and compressed sizes (both fileLength).
         /// </summary>
         public static UDSMessage BuildRequestFileTransfer(FileTransferMode mode, string fileName,
                                                           byte dataFormat, ulong fileLength)
