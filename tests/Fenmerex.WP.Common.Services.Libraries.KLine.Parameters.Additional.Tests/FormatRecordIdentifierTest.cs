@@ -20,10 +20,10 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Test
     {
         private readonly Dictionary<Rdi, byte[]> records = new Dictionary<Rdi, byte[]>();
 
-        private T OnUnit<T>(T formatter)
+        private T OnUnit<T>(T formatter, System.Func<object[], object> write = null)
         {
             var routines = Double.Of<IKLineMessageRoutines>(out var unit);
-            unit.Returns["WriteData"] = a => { records[(Rdi)a[1]] = (byte[])a[2]; return new KlineHeader.responseMesssage(0); };
+            unit.Returns["WriteData"] = write ?? (a => { records[(Rdi)a[1]] = (byte[])a[2]; return new KlineHeader.responseMesssage(0); });
             unit.Returns["ReadData"] = a => records.TryGetValue((Rdi)a[1], out var data)
                 ? new KlineHeader.responseMesssage { status = true, receivedData = new byte[7].Concat(data).ToArray() }
                 : new KlineHeader.responseMesssage(0);
@@ -93,12 +93,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Test
         [Test]
         public void FormatQUARIREXConfigurationList_AnUnconfirmedListWriteIsNoSuccess()
         {
-            var send = new FormatSendTachoMainParameters();
-            var routines = Double.Of<IKLineMessageRoutines>(out var unit);
             // Both writes answer positively; the list write's reply carries another service identifier than 0x6E.
-            unit.Returns["WriteData"] = a => new KlineHeader.responseMesssage
-                { status = true, receivedData = new byte[] { 0, 0, 0, 0, (byte)((Rdi)a[1] == Rdi.KLINE_RDI_SOMETHING_HIGH ? 0x7B : 0x6E) } };
-            typeof(FormatSendTachoMainParameters).GetField("_klineRoutine", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(send, routines);
+            var send = OnUnit(new FormatSendTachoMainParameters(), a => new KlineHeader.responseMesssage
+                { status = true, receivedData = new byte[] { 0, 0, 0, 0, (byte)((Rdi)a[1] == Rdi.KLINE_RDI_SOMETHING_HIGH ? 0x7B : 0x6E) } });
 
             Assert.IsFalse(send.FormatQUARIREXConfigurationList(null, new QUARIREXConfigurationList()));
         }
