@@ -727,11 +727,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
                     // with +01:00 sends 13:00.
                     DateTime currentDateTime = dt.AddMinutes(-offset.TotalMinutes);
 
-                    DateTime dateTime = DateTime.Now;
-
+                    // The date is taken from the converted time too, so a time the offset moves
+                    // across midnight is sent with its own day.
                     DateTimeWrapper dtw = new DateTimeWrapper
                     {
-                        Date = dateTime.Day + "." + dateTime.Month + "." + dateTime.Year,
+                        Date = currentDateTime.Day + "." + currentDateTime.Month + "." + currentDateTime.Year,
                         Time = currentDateTime.Hour + ":" + currentDateTime.Minute,
                     };
                     Trace.WriteLine(FormatTimeDateForSending(dtw.ToString()) + " " + timezone);

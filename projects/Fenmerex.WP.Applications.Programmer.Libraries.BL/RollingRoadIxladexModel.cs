@@ -1021,7 +1021,9 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Models
             string time = _speedDownloadStartTime.Hour + "_" + _speedDownloadStartTime.Minute;
             // The file name is built from the country description and the start time to the
             // minute. FileMode.Create overwrites an earlier download started in the same minute
-            // for the same country.
+            // for the same country. The folder is created when missing, as TachoSelectModel does,
+            // so the file can be opened on a fresh machine.
+            System.IO.Directory.CreateDirectory(MY_DOC_PATH);
             using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(System.IO.File.Open(MY_DOC_PATH + @"\" + countryCode + "_" + date + "_" + time + ".PRRD", System.IO.FileMode.Create)))
             {
                 // The block count and each block begin time are written big-endian, with bytes

@@ -213,6 +213,23 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
             Assert.AreEqual(5.5, model.GetTachoSpeed());
         }
 
+        /// <summary>The set-time row (SendTimeToTacho) on a unit an hour ahead: 0:30 is sent as 23:30 of the day before.</summary>
+        [Test]
+        public void BenchTest_TimeTheOffsetMovesAcrossMidnightIsSentWithItsDay()
+        {
+            Country(EnumSupportedCountry.United_Kingdom, "UK");
+            var model = BenchModel(Tacho("SE5000"));
+            // The unit's clock read: seconds x4, minutes, hours, month, day x4, years since 1985, offsets + 125 (+1:00).
+            bench.Payload = request => request[0] == 0x22 ? new byte[] { 0, 0, 12, 1, 4, 39, 125, 126 } : new byte[0];
+            Assert.IsTrue(model.OpenComms());
+
+            model.SendTimeToTacho("0:30");
+
+            var sent = DateTime.Today.AddMinutes(-30);
+            CollectionAssert.AreEqual(new byte[] { 0, 30, 23, (byte)sent.Month, (byte)(sent.Day * 4), (byte)(sent.Year - 1985) },
+                bench.KLineRequests.Last(r => r[0] == 0x2E).Skip(3).Take(6));
+        }
+
         [Test]
         public void BenchTest_KFactorRowIsLeftOutOnlyForTheVisionDesktopInGermany()
         {

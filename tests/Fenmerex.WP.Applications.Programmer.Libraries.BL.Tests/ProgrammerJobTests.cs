@@ -388,6 +388,39 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.BL.Tests
         }
 
         /// <summary>
+        /// A calibration edit on a unit whose single save is NotSupported (a Kienzle 4070) writes nothing, so the row
+        /// stays edited instead of being marked saved.
+        /// </summary>
+        [Test]
+        public void ReadModify_ACalibrationEditTheUnitCannotSaveStaysEdited()
+        {
+            var tacho = Tacho("2400", EnumSupportedTachographModel.Kienzle_4070_ActiveTacho, analogue: true).GetTachoTypeFromDB();
+            var provider = new ReadModifyCalibrationParametersDataProvider(tacho, bench.Box, Fingerprint, new ReadModifyComms());
+            var k = new Common.XCut.DTO.ReadModify(ReadModifyParameterType.Kfactor, WPResources.WPKFactor, "8000");
+            k.Value = "8100";
+
+            Assert.IsTrue(provider.SaveReadModifyParams(new System.Collections.Generic.List<Common.XCut.DTO.ReadModify> { k }));
+            Assert.IsTrue(k.IsDirty);
+            Assert.IsEmpty(bench.KLineRequests);
+        }
+
+        /// <summary>
+        /// A 2400's settings group writes an edited service delay (the row as read, 0 shown for raw 125), offset by
+        /// 125, and the save succeeds.
+        /// </summary>
+        [Test]
+        public void ReadModify_A2400ServiceDelayEditIsWritten()
+        {
+            var tacho = Tacho("2400", EnumSupportedTachographModel.Tacho2400, analogue: true).GetTachoTypeFromDB();
+            var provider = new ReadModifySettingsAndServiceParametersDataProvider(tacho, bench.Box, Fingerprint, new ReadModifyComms());
+            var delay = new Common.XCut.DTO.ReadModify(ReadModifyParameterType.ReadModifyParameterTypeServiceDelay, WPResources.ServiceDelay, "0");
+            delay.Value = "5";
+
+            Assert.IsTrue(provider.SaveReadModifyParams(new System.Collections.Generic.List<Common.XCut.DTO.ReadModify> { delay }));
+            Assert.IsTrue(bench.KLineRequests.Exists(r => r[0] == 0x3B && r[r.Length - 1] == 130));
+        }
+
+        /// <summary>
         /// Cancel on the group page before any group was opened writes the page's capture files, marks the comms
         /// closed and goes back to the menu (AutoPrevious).
         /// </summary>

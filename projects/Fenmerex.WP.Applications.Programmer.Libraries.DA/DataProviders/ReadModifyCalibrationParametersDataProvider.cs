@@ -409,10 +409,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
                     saveFailed = true;
                 else
                 {
-                    // For Siemens_A1000PP the dirty flag is never cleared.
-                    // SaveSingleReadModifyParameter returns NotSupported for it, which still
-                    // counts as success here.
-                    if(TachoType.TachoId!=EnumSupportedTachographModel.Siemens_A1000PP)                   
+                    // A NotSupported result (Kienzle_4070_ActiveTacho, Siemens_A1000PP,
+                    // Dtco_4164_Digital) still counts as success here, but nothing was written,
+                    // so the dirty flag is kept.
+                    if(readModifyParameterError != EnumReadModifyDataProviderSaveSingleParameterResult.NotSupported)
                         readModifyParam.IsDirty = false;
                     response = true;
                 }

@@ -758,8 +758,7 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
             // ignition voltage branch.
             ReadModify param = ReadModify.Utility.ExtractParameter(readModifyParams, type);
             SecurityLevelDataProvider securityProvider = new SecurityLevelDataProvider(InterfaceComms);
-            // On models where CanTachoSaveSingleParams is false, nothing is sent and the result is
-            // Error.
+            // A type with no case below sends nothing, and the result is Error.
             if (CanTachoSaveSingleParams())
             {
                 switch (param.Type)
@@ -1043,19 +1042,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.DA.DataProviders
 
 
         /// <summary>
-        /// The 1324, 2200 and 2400 models return false here, so every single-parameter save on them
-        /// reports Error.
+        /// Every model this provider reads takes single-parameter saves: the settings read only on
+        /// the 1324, 2200 and 2400 are written through UpdateAnalogueReadModifyParameter.
         /// </summary>
         private bool CanTachoSaveSingleParams()
         {
-            switch (TachoType.TachoId)
-            {
-                case EnumSupportedTachographModel.Tacho1324:
-                case EnumSupportedTachographModel.Tacho2200:
-                case EnumSupportedTachographModel.Tacho2400:
-                    return false;
-            }
-
             return true;
         }
 

@@ -903,11 +903,10 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.BL.Models
                     var time2 = tjDateRequested.AddMinutes(-ts.TotalMinutes); // date format: date="23.2.2014" time="14:35"
 
 
-                    DateTime dt = DateTime.Now;
-                    // Only the hour and minute come from time2; the date is always today from the
-                    // system clock, so a requested time pushed across midnight by the offset keeps
-                    // the wrong day. Minutes are not zero-padded, so 13:05 is written as "13:5".
-                    var date2 = new DateTimeWrapper { Date = dt.Day + "." + dt.Month + "." + dt.Year, Time = time2.Hour + ":" + time2.Minute };
+                    // The date comes from time2 with the hour and minute, so a requested time
+                    // pushed across midnight by the offset keeps its own day. Minutes are not
+                    // zero-padded, so 13:05 is written as "13:5".
+                    var date2 = new DateTimeWrapper { Date = time2.Day + "." + time2.Month + "." + time2.Year, Time = time2.Hour + ":" + time2.Minute };
                     Trace.WriteLine(FormatTimeDateForSending(date2.ToString()) + " " + offset);
 
                     success = fsa1b.FormatTimeDate(_interfaceComms, date2 + " " + offset, TachoType.TachoNameId,

@@ -249,9 +249,8 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
         }
 
         /// <summary>
-        /// Sends pulses-per-revolution and then the speed input type. An SyleliaException is only
-        /// logged, and false comes back only when a step is rejected; an exception thrown before
-        /// any step leaves the initial true.
+        /// Sends pulses-per-revolution and then the speed input type. An SyleliaException is
+        /// logged and gives false, as does a step the unit rejects.
         /// </summary>
         public bool WriteCANParams(List<ReadModify> ParamValues)
         {
@@ -275,6 +274,7 @@ namespace Fenmerex.WP.Applications.ProgrammerTest.Stubs.DA.DataProviders
             catch (SyleliaException sre)
             {
                 Debug.WriteLine("WRITE CAN PARAMS ERROR:: " + sre.Message);
+                dataExchangeSuccessful = false;
             }
             return dataExchangeSuccessful;
         }

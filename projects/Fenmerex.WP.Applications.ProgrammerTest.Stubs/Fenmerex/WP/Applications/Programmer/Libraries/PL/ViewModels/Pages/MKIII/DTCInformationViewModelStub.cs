@@ -115,16 +115,26 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
         /// </summary>
         public override void Populate()
         {
+            // A token cancelled when the page was last left is replaced before a new read.
+            if (_cancellationToken.IsCancellationRequested)
+                _cancellationToken = new CancellationTokenSource();
             if (_initialList == null)
             RunGetDTCListThread();
         }
 
         /// <summary>
-        /// Leaving the page cancels and disposes both workers and disposes the model, so a worker
-        /// still running may finish against a disposed model.
+        /// Leaving the page cancels the token the workers' model calls check, then cancels and
+        /// disposes both workers and disposes the model.
         /// </summary>
         protected override async System.Threading.Tasks.Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)
         {
+            try
+            {
+                _cancellationToken.Cancel();
+            }
+            catch (ObjectDisposedException)
+            {
+            }
             DisposeThread(_getDTCList);
             DisposeThread(_clearDTCList);
 
@@ -251,11 +261,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 throw e.Error;
             }
 
-            // When cancelled, comms are closed and the view keeps its current state.
+            // When cancelled (the page was left), the model is disposed and the read leaves no
+            // DTC comms open, so only the token is released; the view keeps its current state.
             if (_cancellationToken.IsCancellationRequested)
             {
                 _cancellationToken.Dispose();
-                _model.CloseDTCComms();
             }
             else
             {
@@ -361,10 +371,11 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels.Pages.MKII
                 throw e.Error;
             }
 
+            // When cancelled (the page was left), the clear has closed its own DTC comms and the
+            // model is disposed, so only the token is released.
             if (_cancellationToken.IsCancellationRequested)
             {
                 _cancellationToken.Dispose();
-                _model.CloseDTCComms();
             }
             else
             {
