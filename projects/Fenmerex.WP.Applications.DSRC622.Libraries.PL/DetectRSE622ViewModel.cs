@@ -380,6 +380,10 @@ namespace Fenmerex.WP.Applications.DSRC622.Libraries.PL.ViewModels.Pages
         private void ConfigureTimers()
         {
             // Timers are rebuilt on every activation so Tick handlers are never attached twice.
+            // The timers of an earlier visit are stopped first, so their ticks cannot start a
+            // search or a timeout on this one.
+            startTimer?.Stop();
+            timeoutTimer?.Stop();
             startTimer = null;
             timeoutTimer = null;
 

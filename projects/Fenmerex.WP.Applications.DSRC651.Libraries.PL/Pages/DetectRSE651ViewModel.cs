@@ -357,11 +357,14 @@ namespace Fenmerex.WP.Applications.DSRC651.Libraries.PL.ViewModels.Pages
         #region Delegate Timer
 
         /// <summary>
-        /// Fresh timers on each activation; handlers on old timers are not removed and old timers
-        /// are not stopped here.
+        /// Fresh timers on each activation; the old timers are stopped first, so their ticks cannot
+        /// start a heartbeat test, count progress or time out on this visit.
         /// </summary>
         private void ConfigureTimers()
         {
+            this.startTimer?.Stop();
+            this.progressTimer?.Stop();
+            this.backgroundTimer?.Stop();
             this.startTimer = null;
             this.startTimer = new DispatcherTimer();
             this.progressTimer = null;
