@@ -102,6 +102,32 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
         }
 
         [Test]
+        public void OemPartNumbers_OfAMercedesUnit_AnEditedTruckHardwarePartNumberIsWritten()
+        {
+            var box = new TachoOnTheBox();
+            box.Records[0xF116] = "A0004467021  ";
+            var container = IoC.GetInstance;
+            IoC.GetInstance = (type, key) => type == typeof(IInterfaceComms) ? box : container?.Invoke(type, key);
+            var vehicles = SqlStandIn.Of<VerifyTachoDataProvider>(out var sql);
+            sql.Tables["usp_VehicleModelsBySerialNumber_Select"] = a => SqlStandIn.Table(
+                new[] { "ID", "VehicleManufacturer", "VehicleModel", "VehicleModelYear", "ConfigFilePath", "ADRVehicle", "CANType" }, new object[] { 5, "MERCEDES", "ACTROS", "2013 ON", "actros.cfg", "False", "" });
+            var model = new OEMPartNumberModel(Double.Of<ISettingsDataProvider>(out _), Double.Of<IKLineFingerprint>(out _), vehicles)
+            {
+                CurrentTacho = new TachographInformation { TachoId = EnumSupportedTachographModel.SE5000, TachoNameId = "SE5000", EcuSerialNumber = "1234", NormalisedSwVersion = "7.6", IsDigital = true }
+            };
+
+            model.PopulateParameterGroups();
+            var rows = model.GetReadModifyParams();
+            var row = rows.Single(r => r.Type == ReadModifyParameterType.MercedesTruckHWPartNumber);
+            Assert.AreEqual("A0004467021", row.Value);
+            row.Value = "A0004467099";
+            model.SaveChangedData(rows);
+
+            Assert.AreEqual("A0004467099  ", box.Records[0xF116]);
+            Assert.IsFalse(row.IsDirty);
+        }
+
+        [Test]
         public void OemPartNumbers_LeftBeforeTheFirstRead_CommsStopWithoutError()
         {
             var container = IoC.GetInstance;

@@ -139,9 +139,10 @@ namespace Fenmerex.WP.Applications.Programmer.Libraries.PL.ViewModels
         /// <param name="cancellationToken"></param>
         public Task HandleAsync(CultureChangedMessage message, CancellationToken cancellationToken)
         {
-            // A culture change rebuilds the main menu from the container so its resource-based
-            // text is read again in the new culture, discarding whatever panel was current.
-            panelView = IoC.Get<MainMenuViewModel>();
+            // A culture change reads the main menu's resource-based text again in the new culture.
+            // The menu already shown is kept, as building a new one launches the Chassis wizard
+            // again; any other panel is replaced by a menu resolved from the container.
+            panelView = panelView as MainMenuViewModel ?? IoC.Get<MainMenuViewModel>();
             NotifyOfPropertyChange(() => ActionButtonText);
             ActiveItem = panelView;
             return Task.CompletedTask;

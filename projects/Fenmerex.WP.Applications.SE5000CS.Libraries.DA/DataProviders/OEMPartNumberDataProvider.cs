@@ -777,6 +777,26 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                     success = this.UpdateApplicationSoftwareId(KlineDigitalRDITypes.ApplicationSoftwareId, param);
 
                     break;
+                case ReadModifyParameterType.MercedesTruckHWPartNumber:
+                    securityLevelProvider.SetToSystemLevelSecurity();
+
+                    success = this.UpdateDigitalReadModifyParameter(KlineDigitalRDITypes.MercedesTruckHWPartnumber, param.Value);
+
+                    if (success)
+                    {
+                        securityLevelProvider.ResetToStandardLevelSecurity(TachoType.TachoNameId);
+                    }
+                    break;
+                case ReadModifyParameterType.MercedesTruckSWPartNumber:
+                    securityLevelProvider.SetToSystemLevelSecurity();
+
+                    success = this.UpdateDigitalReadModifyParameter(KlineDigitalRDITypes.MercedesTruckSWPartnumber, param.Value);
+
+                    if (success)
+                    {
+                        securityLevelProvider.ResetToStandardLevelSecurity(TachoType.TachoNameId);
+                    }
+                    break;
                 default:
                     break;
             }
@@ -1616,6 +1636,12 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                         result = dataFormat.FormatSendDigitalASCIIStringParameter(InterfaceComms, value, value.Length, digitalParam);
                         break;
                     case KlineDigitalRDITypes.EngineType:
+                        result = dataFormatAdditional.FormatSendDigitalASCIIStringParameter(InterfaceComms, value, 13, digitalParam);
+                        break;
+                    case KlineDigitalRDITypes.MercedesTruckHWPartnumber:
+                    case KlineDigitalRDITypes.MercedesTruckSWPartnumber:
+                        // Written as the 13 ASCII characters ReadTruckHWPartNumber and
+                        // ReadTruckSWPartNumber read, padded with spaces.
                         result = dataFormatAdditional.FormatSendDigitalASCIIStringParameter(InterfaceComms, value, 13, digitalParam);
                         break;
                     case KlineDigitalRDITypes.HWVersionInformation:

@@ -88,9 +88,10 @@ namespace Fenmerex.WP.Applications.TachographSwap.Libraries.PL.ViewModels
 
         public Task HandleAsync(CultureChangedMessage message, CancellationToken cancellationToken)
         {
-            // After a culture change a fresh menu panel is resolved from the container, so its
-            // texts are built in the new culture. The previous panel is dropped.
-            panelView = Caliburn.Micro.IoC.Get<MainMenuViewModel>();
+            // After a culture change the menu panel's texts are read again in the new culture. The
+            // menu already shown is kept, as building a new one launches the swap wizard again;
+            // another panel is replaced by a menu resolved from the container.
+            panelView = panelView as MainMenuViewModel ?? Caliburn.Micro.IoC.Get<MainMenuViewModel>();
             NotifyOfPropertyChange(() => ActionButtonText);
             ActiveItem = panelView;
 
