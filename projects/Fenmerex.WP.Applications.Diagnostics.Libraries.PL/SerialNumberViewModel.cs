@@ -4,8 +4,7 @@ using Fenmerex.WP.Common.Controls.ControlsXCut.KeyBoardControl.Enums;
 using Fenmerex.WP.Common.Controls.KeyboardControl.BL.Models;
 using Fenmerex.WP.Common.Controls.KeyboardControl.PL.ViewModels;
 using Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
-using Fenmerex.WP.Common.XCut.Enum;
-using Fenmerex.WP.Common.XCut.SyleliaExceptions;
+using Fenmerex.WP.Common.XCut.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.Messages;
 using Fenmerex.WP.Frameworks.WizardFramework.Contracts.UI.ViewContexts.Enums;
 using Fenmerex.WP.Frameworks.WizardFramework.Libraries.PL.Base.ViewModels.Pages.Generic;
@@ -98,14 +97,17 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
             try
             {
                 // The database is written before the board. If the board update fails, the
-                // database already holds the new number; any failure is raised as SyleliaException,
-                // and the busy indicator is not cleared.
+                // database already holds the new number.
                 await _model.UpdateSerialNumberInDb(serialNumber);
                 await _model.UpdateSerialNumberInIfBoard(serialNumber);
             }
-            catch (System.Exception)
+            catch (System.Exception exception)
             {
-                throw new SyleliaException(EnumErrorCode.ProgrammaticError);
+                // Nothing awaits this task, so the busy indicator is cleared and the model's own
+                // error is reported here.
+                EA.Publish(new WizardContentBusyIndicatorMessage(false, null));
+                EA.Publish(new ThreadingExceptionMessage(this, exception));
+                return;
             }
 
             EA.Publish(new WizardContentBusyIndicatorMessage(false, null));

@@ -65,8 +65,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
 
 
         /// <summary>
-        /// Returns 0 on success and 1 on failure. A file or parse error leaves the return at 0
-        /// because no block was written yet, so the caller can skip the reset.
+        /// Returns 0 on success and 1 on failure. A file or parse error returns 1 before any block
+        /// is written, so the caller skips the reset and reports the upgrade as failed.
         /// </summary>
         public int C8051FirmwareUpgrade()
         {
@@ -141,7 +141,8 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
                 if (exception.ErrorCode == EnumErrorCode.DataReadFailure || exception.ErrorCode == EnumErrorCode.FirmwareCorruptionFile ||
                      exception.ErrorCode == EnumErrorCode.EcuResponseFailure || exception.ErrorCode == EnumErrorCode.FirmwareInUse)
                 {
-                    //Don't need to reset device as the firmware was not upgraded
+                    //Don't need to reset device as the firmware was not upgraded, but the upgrade failed
+                    returnCode = 1;
                 }
                 else
                 {
@@ -424,7 +425,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.InterfaceFirmwareUpgrader
             catch (Exception exception)
             {
                 // Every failure, including the SyleliaException thrown above, is rewrapped with
-                // FirmwareInUse. The caller therefore treats it as "not upgraded" and returns 0.
+                // FirmwareInUse. The caller therefore treats it as "not upgraded" and returns 1.
                 throw new SyleliaFirmwareException("An unknown error occurred during C8051 update", exception, EnumErrorCode.FirmwareInUse, new SyleliaAppExtendedExceptionInfo { SupportingData = "See inner exception for more detail" });
             }
 

@@ -453,7 +453,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
         }
 
         /// <summary>
-        /// Returns only the first payload byte of the EcuIdentification response.
+        /// Returns the first payload byte of the ActiveDiagnosticSession response.
         /// </summary>
         public Tuple<byte, EnumErrorCode> FormatActiveDiagnosticSession(IInterfaceComms boardComms, String tacho)
         {
@@ -463,7 +463,7 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
 
             if (tacho == "SE5000_Connekt" || tacho == "SE5000")
             {
-                theResponse = _klineRoutine.ReadData(boardComms, KlineMessage.KlineDigitalRDITypes.EcuIdentification);
+                theResponse = _klineRoutine.ReadData(boardComms, KlineMessage.KlineDigitalRDITypes.ActiveDiagnosticSession);
 
                 if (theResponse.status)
                 {

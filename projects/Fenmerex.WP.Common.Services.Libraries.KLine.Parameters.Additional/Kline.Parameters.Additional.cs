@@ -382,9 +382,9 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional
             if (tacho == "SE5000_Connekt" ||
                 tacho == "SE5000")
             {
-                // The single session byte is written with the ECU identification record
-                // identifier, the same one FormatECUId uses.
-                theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.RDI_SET_ECU_ID, setValue);
+                // The single session byte is written to the active diagnostic session record,
+                // not to the ECU identification record FormatECUId writes.
+                theResponse = _klineRoutine.WriteData(boardComms, KlineMessage.KlineDigitalRDITypes.ActiveDiagnosticSession, setValue);
             }
             else
             {

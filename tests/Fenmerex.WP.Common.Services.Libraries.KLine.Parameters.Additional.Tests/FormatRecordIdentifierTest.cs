@@ -66,6 +66,19 @@ namespace Fenmerex.WP.Common.Services.Libraries.KLine.Parameters.Additional.Test
         }
 
         [Test]
+        public void FormatActiveDiagnosticSession_SE5000ReadsBackTheSessionTheSendWrote()
+        {
+            // The formatters' own K-line routines, over a stand-in interface box with the unit on its K-line.
+            var box = new TachoOnTheBox();
+
+            Assert.IsTrue(new FormatSendTachoIdentificationParameters().FormatActiveDiagnosticSession(box, "SE5000", 0x85, 0x6E));
+
+            var result = new FormatDisplayTachoIdentificationParameters().FormatActiveDiagnosticSession(box, "SE5000");
+            Assert.AreEqual(EnumErrorCode.NONE, result.Item2);
+            Assert.AreEqual(0x85, result.Item1);
+        }
+
+        [Test]
         public void FormatDiagnosticStandardBradeto_NewVersionReplacesOnlyTheVersionByte()
         {
             var read = new DiagnosticStandardParameter

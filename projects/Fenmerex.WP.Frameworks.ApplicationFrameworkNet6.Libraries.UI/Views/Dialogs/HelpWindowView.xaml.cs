@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
+using Fenmerex.WP.Common.XCut.Messages;
 using CaliburnMicroExtensions = Fenmerex.WP.Common.Helpers.CaliburnMicroExtensions;
 
 namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.Views.Dialogs
@@ -54,7 +55,18 @@ namespace Fenmerex.WP.Frameworks.ApplicationFrameworkNet6.Libraries.UI.Views.Dia
             // Loads only when host_Loaded has already stored the host; otherwise no PDF is opened.
             if (this.wfiHost != null)
             {
-                this.wfiHost.LoadPdf();			// Open PDF Doc member 'DocPath'
+                try
+                {
+                    this.wfiHost.LoadPdf();			// Open PDF Doc member 'DocPath'
+                }
+                catch (Exception exception)
+                {
+                    // A missing help file throws here; nothing above this render callback catches
+                    // it, so it goes to the host's error display and the empty window closes.
+                    CaliburnMicroExtensions.EA.Publish(new ThreadingExceptionMessage(this, exception));
+                    base.Close();
+                    return;
+                }
                 Trace.WriteLine("Help Window now rendered - now showing help PDFViewer ( PDF loading may still be in progress ).");
 
                 // Closes the window once the viewer has been started, so this window is not left
