@@ -103,11 +103,9 @@ namespace Fenmerex.WP.Applications.Diagnostics.Libraries.PL.ViewModels.Pages
             }
             catch (System.Exception exception)
             {
-                // Nothing awaits this task, so the busy indicator is cleared and the model's own
-                // error is reported here.
-                EA.Publish(new WizardContentBusyIndicatorMessage(false, null));
+                // Nothing awaits this task, so the model's own error is reported here, and the busy
+                // indicator is cleared below.
                 EA.Publish(new ThreadingExceptionMessage(this, exception));
-                return;
             }
 
             EA.Publish(new WizardContentBusyIndicatorMessage(false, null));

@@ -72,6 +72,24 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
             Assert.AreEqual("7.6", tacho.NormalisedSwVersion);
         }
 
+        /// <summary>
+        /// The OEM part-number model on the given box, for an SE5000 whose serial number the vehicle database
+        /// gives to the named vehicle.
+        /// </summary>
+        private static OEMPartNumberModel OemPartNumberModelOn(TachoOnTheBox box, int id, string manufacturer, string vehicle, string configFile)
+        {
+            var container = IoC.GetInstance;
+            IoC.GetInstance = (type, key) => type == typeof(IInterfaceComms) ? box : container?.Invoke(type, key);
+            var vehicles = SqlStandIn.Of<VerifyTachoDataProvider>(out var sql);
+            sql.Tables["usp_VehicleModelsBySerialNumber_Select"] = a => SqlStandIn.Table(
+                new[] { "ID", "VehicleManufacturer", "VehicleModel", "VehicleModelYear", "ConfigFilePath", "ADRVehicle", "CANType" }, new object[] { id, manufacturer, vehicle, "2013 ON", configFile, "False", "" });
+            return new OEMPartNumberModel(Double.Of<ISettingsDataProvider>(out _), Double.Of<IKLineFingerprint>(out _), vehicles)
+            {
+                // As SE5000CS's detection gave it (see ConnectAndIdentify).
+                CurrentTacho = new TachographInformation { TachoId = EnumSupportedTachographModel.SE5000, TachoNameId = "SE5000", EcuSerialNumber = "1234", NormalisedSwVersion = "7.6", IsDigital = true }
+            };
+        }
+
         [Test]
         public void OemPartNumbers_OfAMANUnit_TheThreeNumbersAreReadAndAnEditedOneIsWritten()
         {
@@ -79,16 +97,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
             box.Records[0xF187] = "81271016001";
             box.Records[0xF188] = "81271016002";
             box.Records[0xF191] = "81271016003";
-            var container = IoC.GetInstance;
-            IoC.GetInstance = (type, key) => type == typeof(IInterfaceComms) ? box : container?.Invoke(type, key);
-            var vehicles = SqlStandIn.Of<VerifyTachoDataProvider>(out var sql);
-            sql.Tables["usp_VehicleModelsBySerialNumber_Select"] = a => SqlStandIn.Table(
-                new[] { "ID", "VehicleManufacturer", "VehicleModel", "VehicleModelYear", "ConfigFilePath", "ADRVehicle", "CANType" }, new object[] { 3, "MAN", "TGX", "2013 ON", "tgx.cfg", "False", "" });
-            var model = new OEMPartNumberModel(Double.Of<ISettingsDataProvider>(out _), Double.Of<IKLineFingerprint>(out _), vehicles)
-            {
-                // As SE5000CS's detection gave it (see ConnectAndIdentify).
-                CurrentTacho = new TachographInformation { TachoId = EnumSupportedTachographModel.SE5000, TachoNameId = "SE5000", EcuSerialNumber = "1234", NormalisedSwVersion = "7.6", IsDigital = true }
-            };
+            var model = OemPartNumberModelOn(box, 3, "MAN", "TGX", "tgx.cfg");
 
             model.PopulateParameterGroups();
             var rows = model.GetReadModifyParams();
@@ -106,15 +115,7 @@ namespace Fenmerex.WP.Applications.SE5000CS.Tests
         {
             var box = new TachoOnTheBox();
             box.Records[0xF116] = "A0004467021  ";
-            var container = IoC.GetInstance;
-            IoC.GetInstance = (type, key) => type == typeof(IInterfaceComms) ? box : container?.Invoke(type, key);
-            var vehicles = SqlStandIn.Of<VerifyTachoDataProvider>(out var sql);
-            sql.Tables["usp_VehicleModelsBySerialNumber_Select"] = a => SqlStandIn.Table(
-                new[] { "ID", "VehicleManufacturer", "VehicleModel", "VehicleModelYear", "ConfigFilePath", "ADRVehicle", "CANType" }, new object[] { 5, "MERCEDES", "ACTROS", "2013 ON", "actros.cfg", "False", "" });
-            var model = new OEMPartNumberModel(Double.Of<ISettingsDataProvider>(out _), Double.Of<IKLineFingerprint>(out _), vehicles)
-            {
-                CurrentTacho = new TachographInformation { TachoId = EnumSupportedTachographModel.SE5000, TachoNameId = "SE5000", EcuSerialNumber = "1234", NormalisedSwVersion = "7.6", IsDigital = true }
-            };
+            var model = OemPartNumberModelOn(box, 5, "MERCEDES", "ACTROS", "actros.cfg");
 
             model.PopulateParameterGroups();
             var rows = model.GetReadModifyParams();

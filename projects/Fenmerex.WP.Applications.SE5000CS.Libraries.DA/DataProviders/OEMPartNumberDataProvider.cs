@@ -1636,12 +1636,9 @@ namespace Fenmerex.WP.Applications.SE5000CS.Libraries.DA.DataProviders
                         result = dataFormat.FormatSendDigitalASCIIStringParameter(InterfaceComms, value, value.Length, digitalParam);
                         break;
                     case KlineDigitalRDITypes.EngineType:
-                        result = dataFormatAdditional.FormatSendDigitalASCIIStringParameter(InterfaceComms, value, 13, digitalParam);
-                        break;
+                    // The Mercedes truck part numbers are the 13 ASCII characters their reads take.
                     case KlineDigitalRDITypes.MercedesTruckHWPartnumber:
                     case KlineDigitalRDITypes.MercedesTruckSWPartnumber:
-                        // Written as the 13 ASCII characters ReadTruckHWPartNumber and
-                        // ReadTruckSWPartNumber read, padded with spaces.
                         result = dataFormatAdditional.FormatSendDigitalASCIIStringParameter(InterfaceComms, value, 13, digitalParam);
                         break;
                     case KlineDigitalRDITypes.HWVersionInformation:
